@@ -1,0 +1,13 @@
+namespace Mediachase.Commerce.Manager.Apps.Reporting.Filters
+{
+	public partial class SalesFilter
+	{
+		protected global::System.Web.UI.WebControls.Literal Literal1;
+		protected global::Mediachase.Commerce.Manager.Core.Controls.CalendarDatePicker StartDate;
+		protected global::System.Web.UI.WebControls.Literal Literal2;
+		protected global::Mediachase.Commerce.Manager.Core.Controls.CalendarDatePicker EndDate;
+		protected global::System.Web.UI.WebControls.Literal Literal3;
+		protected global::System.Web.UI.WebControls.DropDownList GroupBy;
+		protected global::System.Web.UI.WebControls.Button btnSearch;
+	}
+}

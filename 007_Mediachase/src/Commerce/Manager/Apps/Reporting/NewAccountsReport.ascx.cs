@@ -1,0 +1,72 @@
+using System;
+using Microsoft.Reporting.WebForms;
+using System.Data.SqlTypes;
+using Mediachase.Commerce.Manager.Core.Controls;
+using Mediachase.Web.Console.Reporting.DataSources;
+using Mediachase.Commerce.Orders;
+using Mediachase.Data.Provider;
+using System.Data;
+using Mediachase.Commerce.Storage;
+using Mediachase.Commerce.Catalog;
+using Mediachase.Commerce.Catalog.Dto;
+using Mediachase.Web.Console.Common;
+
+namespace Mediachase.Commerce.Manager.Apps.Reporting
+{
+public partial class NewAccountsReport : System.Web.UI.UserControl
+    {
+	protected void Page_Load(object sender, EventArgs e)
+		{
+        if (!this.IsPostBack)
+            {
+            this.StartDate.Value = DateTime.Now.AddMonths(-1);
+            this.EndDate.Value = DateTime.Now;
+
+            BindReport();
+            }
+		}
+
+    private void BindReport()
+        {
+        DataCommand command = OrderDataHelper.CreateTranDataCommand();
+        command.CommandText = "[calretec_reporting_NewAccounts]";
+        command.CommandType = CommandType.StoredProcedure;
+        command.Parameters = new DataParameters();
+        command.Parameters.Add(new DataParameter("interval", this.GroupBy.SelectedValue, DataParameterType.VarChar));
+        command.Parameters.Add(new DataParameter("startdate", this.StartDate.Value.ToUniversalTime(), DataParameterType.DateTime));
+        command.Parameters.Add(new DataParameter("enddate", this.EndDate.Value.ToUniversalTime(), DataParameterType.DateTime));
+        command.TableMapping = DataHelper.MapTables(new[] { "NewAccountsReport" });
+        command.DataSet = new CustomersDataSet();
+        DataResult ds = DataService.LoadDataSet(command);
+
+        ReportDataSource reportDataSource = new ReportDataSource();
+        reportDataSource.Name = "NewAccountsReport";
+        reportDataSource.Value = ((CustomersDataSet)ds.DataSet).NewAccountsReport;
+
+        // Clear existing data sources
+        this.MyReportViewer.LocalReport.DataSources.Clear();
+        this.MyReportViewer.LocalReport.DataSources.Add(reportDataSource);
+
+        this.MyReportViewer.LocalReport.ReportPath = this.MapPath("Reports\\NewAccounts.rdlc");
+        this.MyReportViewer.DataBind();
+        }
+
+
+    protected void MyReportViewer_BookmarkNavigation(object sender, BookmarkNavigationEventArgs e)
+        {
+        CatalogEntryDto dto = CatalogContext.Current.GetCatalogEntryDto(e.BookmarkId);
+        if (dto.CatalogEntry.Count > 0)
+            {
+            e.Cancel = true;
+            Response.Redirect(ManagementHelper.GetEntryUrl(dto.CatalogEntry[0].CatalogEntryId, dto.CatalogEntry[0].ClassTypeId));
+            }
+
+        e.Cancel = true;
+        }
+
+    protected void btnSearch_Click(object sender, EventArgs e)
+        {
+        this.BindReport();
+        }
+    }
+}

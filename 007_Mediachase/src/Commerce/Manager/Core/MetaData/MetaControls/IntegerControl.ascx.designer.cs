@@ -1,0 +1,15 @@
+namespace Mediachase.Commerce.Manager.Core.MetaData.MetaControls
+{
+	public partial class IntegerControl
+	{
+		protected global::System.Web.UI.WebControls.Label MetaLabelCtrl;
+
+		protected global::System.Web.UI.WebControls.TextBox MetaValueCtrl;
+
+		protected global::System.Web.UI.WebControls.RangeValidator RangeValidator1;
+
+		protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator1;
+
+		protected global::System.Web.UI.WebControls.Label MetaDescriptionCtrl;
+	}
+}

@@ -1,0 +1,26 @@
+using EPiServer.Commerce.Order;
+using Mediachase.BusinessFoundation;
+using Mediachase.Ibn.Web.UI;
+
+namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandlers
+{
+	public class OrderNoteDeleteHandler : EditableCommandHandler
+	{
+		protected override bool IsCommandEnable(IOrderGroup order, CommandParameters commandParameters)
+		{
+			// Both the general editability check and the note-specific check must pass.
+			bool result = base.IsCommandEnable(order, commandParameters) && IsOrderNoteCommandEnable(order, commandParameters);
+			return result;
+		}
+
+		protected override void DoCommand(IOrderGroup order, CommandParameters commandParameters)
+		{
+			// Data binding is requested before the note is removed so the console shows the
+			// remaining notes.
+			CHelper.RequireDataBind();
+			base.DoCommand(order, commandParameters);
+
+			DeleteNoteFromOrder(order, commandParameters);
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using EPiServer.Commerce.Order;
+using Mediachase.BusinessFoundation;
+using Mediachase.Commerce.Manager.Order.CommandHandlers.ReturnFormHandlers.Strategy;
+using Mediachase.Commerce.Orders;
+
+namespace Mediachase.Commerce.Manager.Order.CommandHandlers.ReturnFormHandlers
+{
+	/// <summary>
+	/// Enabled only while the form awaits completion; the command itself changes nothing.
+	/// </summary>
+	public class CompleteReturnFormHandler : TransactionCommandHandler
+	{
+		protected override bool IsReturnCommandEnable(OrderForm returnForm, CommandParameters cp)
+		{
+			var flag = base.IsReturnCommandEnable(returnForm, cp);
+			if (flag)
+			{
+				flag = returnForm.IsAwaitingCompletion();
+			}
+
+			return flag;
+		}
+
+		protected override void DoReturnCommand(OrderForm returnForm, CommandParameters cp)
+		{
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Mediachase.BusinessFoundation.Blob
+{
+    /// <summary>
+    /// Handles blob events that carry BlobEventArgs.
+    /// </summary>
+    public delegate void BlobEventHandler(object sender, BlobEventArgs args);
+}

@@ -1,0 +1,13 @@
+namespace Mediachase.BusinessFoundation
+{
+	/// <summary>
+	/// Client-side grid events that a handler may attach to.
+	/// </summary>
+	public enum ClientGridEvents
+	{
+		RowSelect,
+		OnEdit,
+		OnDblClick,
+		OnClick
+	}
+}

@@ -1,0 +1,17 @@
+namespace Mediachase.BusinessFoundation
+{
+	public enum LayoutMode
+	{
+		/// <summary>
+		/// Default is 0, the value an unset field gets.
+		/// </summary>
+		Default = 0,
+		WithTabs = 1,
+		Split = 2,
+		LeftMenu = 3,
+		/// <summary>
+		/// New jQuery UI 
+		/// </summary>
+		JQueryMode = 4
+	}
+}

@@ -1,0 +1,11 @@
+namespace Mediachase.BusinessFoundation.MetaForm
+{
+	public enum BorderType
+	{
+		/// <summary>
+		/// None is the default.
+		/// </summary>
+		None,
+		TemplateBorder
+	}
+}

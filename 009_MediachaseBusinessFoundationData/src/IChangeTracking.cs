@@ -1,0 +1,12 @@
+namespace Mediachase.BusinessFoundation.Data
+{
+	/// <summary>
+	/// IsChanged stays true until AcceptChanges clears it.
+	/// </summary>
+	public interface IChangeTracking
+	{
+		bool IsChanged { get; }
+
+		void AcceptChanges();
+	}
+}

@@ -1,0 +1,12 @@
+namespace Mediachase.BusinessFoundation.Data
+{
+	/// <summary>
+	/// Ownership of a metadata item.
+	/// </summary>
+	public enum OwnerTypes
+	{
+		Undefined,
+		Private,
+		Public
+	}
+}

@@ -1,0 +1,12 @@
+namespace Mediachase.BusinessFoundation.Data
+{
+	/// <summary>
+	/// The kind of value a primary key id holds.
+	/// </summary>
+	public enum PrimaryKeyIdValueType
+	{
+		Unknown,
+		Integer,
+		Guid
+	}
+}

@@ -1,0 +1,28 @@
+using System;
+
+using Mediachase.Data.Provider.Internal;
+
+namespace Mediachase.BusinessFoundation.Data.Sql.Management {
+	/// <summary>
+	/// A strongly-typed collection of <see cref="Column"/> instances.
+	/// </summary>
+	[Serializable]
+	public class ColumnCollection : IndexedCollectionBase<Column> {
+		/// <summary>
+		/// Items are indexed by Column.Name.
+		/// </summary>
+		public ColumnCollection()
+			: base( delegate( Column x ) { return x.Name; } ) {
+		}
+
+		// do not inline
+		internal void AddInternal( Column column ) {
+			this.AddItem( column );
+		}
+
+		// do not inline
+		internal void RemoveInternal( Column column ) {
+			this.RemoveItem( column );
+		}
+	}
+}

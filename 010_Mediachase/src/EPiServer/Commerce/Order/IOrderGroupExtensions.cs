@@ -1,0 +1,394 @@
+using EPiServer.Framework;
+using EPiServer.ServiceLocation;
+using Mediachase.Commerce;
+using System;
+using System.Linq;
+
+namespace EPiServer.Commerce.Order
+{
+    /// <summary>
+    /// Extensions methods for the order groups.
+    /// </summary>
+    public static class IOrderGroupExtensions
+    {
+        private const string _invalidForm = "Order form does not belong to order group.";
+        private const string _invalidShipment = "Shipment does not belong to order group.";
+
+        /// <summary>
+        /// Resolved from the service locator on first use, not at type load, so the container must
+        /// be configured before any overload without a calculator parameter runs; the instance is
+        /// then cached for the process.
+        /// </summary>
+        private static readonly Lazy<IOrderGroupCalculator> _orderGroupCalculator =
+            new Lazy<IOrderGroupCalculator>(() => ServiceLocator.Current.GetInstance<IOrderGroupCalculator>());
+
+        /// <summary>
+        /// Resolved lazily on first use and then reused, so overloads that take no factory always
+        /// use whichever factory the service locator returned first.
+        /// </summary>
+        private static readonly Lazy<IOrderFactory> _orderFactory =
+            new Lazy<IOrderFactory>(() => ServiceLocator.Current.GetInstance<IOrderFactory>());
+
+        /// <summary>
+        /// Gets the subtotal for the order.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <returns>Subtotal for the order.</returns>
+        public static Money GetSubTotal(this IOrderGroup orderGroup)
+        {
+            return orderGroup.GetSubTotal(_orderGroupCalculator.Value);
+        }
+
+        /// <summary>
+        /// Gets the subtotal for the order using a specific order group calculator.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="orderGroupCalculator">The order group calculator.</param>
+        /// <returns>Subtotal for the order.</returns>
+        public static Money GetSubTotal(this IOrderGroup orderGroup, IOrderGroupCalculator orderGroupCalculator)
+        {
+            return orderGroupCalculator.GetSubTotal(orderGroup);
+        }
+
+        /// <summary>
+        /// Gets the total for the order.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <returns>Total for the order.</returns>
+        public static Money GetTotal(this IOrderGroup orderGroup)
+        {
+            return orderGroup.GetTotal(_orderGroupCalculator.Value);
+        }
+
+        /// <summary>
+        /// Gets the total for the order using a specific order group calculator.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="orderGroupCalculator">The order group calculator.</param>
+        /// <returns>Total for the order.</returns>
+        public static Money GetTotal(this IOrderGroup orderGroup, IOrderGroupCalculator orderGroupCalculator)
+        {
+            return orderGroupCalculator.GetTotal(orderGroup);
+        }
+
+        /// <summary>
+        /// Gets the handling total for the order.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <returns>Handling total for the order.</returns>
+        public static Money GetHandlingTotal(this IOrderGroup orderGroup)
+        {
+            return orderGroup.GetHandlingTotal(_orderGroupCalculator.Value);
+        }
+
+        /// <summary>
+        /// Gets the handling total for the order using a specific order group calculator.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="orderGroupCalculator">The order group calculator.</param>
+        /// <returns>Handling total for the order.</returns>
+        public static Money GetHandlingTotal(this IOrderGroup orderGroup, IOrderGroupCalculator orderGroupCalculator)
+        {
+            return orderGroupCalculator.GetHandlingTotal(orderGroup);
+        }
+
+        /// <summary>
+        /// Gets the order discount total for the order.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="currency">The currency.</param>
+        /// <returns>Order discount total for the order.</returns>
+        public static Money GetOrderDiscountTotal(this IOrderGroup orderGroup, Currency currency)
+        {
+            return orderGroup.GetOrderDiscountTotal(currency, _orderGroupCalculator.Value);
+        }
+
+        /// <summary>
+        /// Gets the order discount total for the order using a specific order group calculator.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="currency">The currency.</param>
+        /// <param name="orderGroupCalculator">The order group calculator.</param>
+        /// <returns>Order discount total for the order.</returns>
+        public static Money GetOrderDiscountTotal(this IOrderGroup orderGroup, Currency currency, IOrderGroupCalculator orderGroupCalculator)
+        {
+            return orderGroupCalculator.GetOrderDiscountTotal(orderGroup, currency);
+        }
+
+        /// <summary>
+        /// Adds the line item to the first form and the first shipment in the order group.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="lineItem">The line item.</param>
+        /// <param name="orderFactory">The order factory.</param>
+        /// <exception cref="ArgumentNullException">lineItem is null.</exception>
+        public static void AddLineItem(this IOrderGroup orderGroup, ILineItem lineItem, IOrderFactory orderFactory)
+        {
+            // Checked before any form or shipment is created, so a null line item leaves the order
+            // group unchanged.
+            Validator.ThrowIfNull(nameof(lineItem), lineItem);
+
+            // Only the first form is considered; later forms are never searched for a shipment.
+            IOrderForm orderForm = orderGroup.Forms.FirstOrDefault();
+
+            // An empty order group gets a new form named after the group, so a line item can be
+            // added before any form exists.
+            if (orderForm == null)
+            {
+                orderForm = orderFactory.CreateOrderForm();
+                orderForm.Name = orderGroup.Name;
+                orderGroup.Forms.Add(orderForm);
+            }
+
+            // The line item always goes to the first shipment of the first form, even when other
+            // shipments exist.
+            IShipment shipment = orderForm.Shipments.FirstOrDefault();
+
+            // A form without shipments gets a new one here, so adding to an empty group creates
+            // both a form and a shipment.
+            if (shipment == null)
+            {
+                shipment = orderFactory.CreateShipment();
+                orderForm.Shipments.Add(shipment);
+            }
+
+            shipment.LineItems.Add(lineItem);
+        }
+
+        /// <summary>
+        /// Adds the line item to the first form and the first shipment in the order group.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="lineItem">The line item.</param>
+        /// <exception cref="ArgumentNullException">lineItem is null.</exception>
+        public static void AddLineItem(this IOrderGroup orderGroup, ILineItem lineItem)
+        {
+            orderGroup.AddLineItem(lineItem, _orderFactory.Value);
+        }
+
+        /// <summary>
+        /// Adds the line item to the form and the first shipment in the form.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="orderForm">The order form.</param>
+        /// <param name="lineItem">The line item.</param>
+        /// <param name="orderFactory">The order factory.</param>
+        /// <exception cref="ArgumentNullException">orderForm is null. Or lineItem is null.</exception>
+        /// <exception cref="InvalidOperationException">The specified form does not belong to the order group.</exception>
+        public static void AddLineItem(this IOrderGroup orderGroup, IOrderForm orderForm, ILineItem lineItem, IOrderFactory orderFactory)
+        {
+            Validator.ThrowIfNull(nameof(lineItem), lineItem);
+            Validator.ThrowIfNull(nameof(orderForm), orderForm);
+            // The form must already be in the group's Forms; an outside form throws instead of
+            // being attached, so nothing is added to a form the group would not hold.
+            orderGroup.EnsureOrderForm(orderForm);
+
+            // Only the first shipment of the given form is used, and one is created when the form
+            // has none.
+            IShipment shipment = orderForm.Shipments.FirstOrDefault();
+
+            if (shipment == null)
+            {
+                shipment = orderFactory.CreateShipment();
+                orderForm.Shipments.Add(shipment);
+            }
+
+            shipment.LineItems.Add(lineItem);
+        }
+
+        /// <summary>
+        /// Adds the line item to the form and the first shipment in the form.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="orderForm">The order form.</param>
+        /// <param name="lineItem">The line item.</param>
+        /// <exception cref="ArgumentNullException">orderForm is null. Or lineItem is null.</exception>
+        /// <exception cref="InvalidOperationException">The specified form does not belong to the order group.</exception>
+        public static void AddLineItem(this IOrderGroup orderGroup, IOrderForm orderForm, ILineItem lineItem)
+        {
+            orderGroup.AddLineItem(orderForm, lineItem, _orderFactory.Value);
+        }
+
+        /// <summary>
+        /// Adds the line item to the shipment.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="shipment">The shipment.</param>
+        /// <param name="lineItem">The line item.</param>
+        /// <exception cref="ArgumentNullException">shipment is null. Or lineItem is null.</exception>
+        /// <exception cref="InvalidOperationException">The specified shipment does not belong to the order group.</exception>
+        public static void AddLineItem(this IOrderGroup orderGroup, IShipment shipment, ILineItem lineItem)
+        {
+            Validator.ThrowIfNull(nameof(lineItem), lineItem);
+            Validator.ThrowIfNull(nameof(shipment), shipment);
+
+            // Membership is checked across the shipments of every form, so the shipment may sit in
+            // any form, not just the first; a shipment not attached to this group throws before
+            // the line item is added.
+            if (!orderGroup.Forms.SelectMany(form => form.Shipments).Contains(shipment))
+            {
+                throw new InvalidOperationException(_invalidShipment);
+            }
+
+            shipment.LineItems.Add(lineItem);
+        }
+
+        /// <summary>
+        /// Adds the shipment to the first form.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="shipment">The shipment.</param>
+        /// <param name="orderFactory">The order factory.</param>
+        /// <exception cref="ArgumentNullException">shipment is null.</exception>
+        public static void AddShipment(this IOrderGroup orderGroup, IShipment shipment, IOrderFactory orderFactory)
+        {
+            // Checked before the form is created, so a null shipment leaves an empty group without
+            // a new form.
+            Validator.ThrowIfNull(nameof(shipment), shipment);
+
+            // New shipments always go to the first form; one named after the group is created when
+            // the group has no forms.
+            IOrderForm orderForm = orderGroup.Forms.FirstOrDefault();
+
+            if (orderForm == null)
+            {
+                orderForm = orderFactory.CreateOrderForm();
+                orderForm.Name = orderGroup.Name;
+                orderGroup.Forms.Add(orderForm);
+            }
+
+            orderForm.Shipments.Add(shipment);
+        }
+
+        /// <summary>
+        /// Adds the shipment to the first form.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="shipment">The shipment.</param>
+        /// <exception cref="ArgumentNullException">shipment is null.</exception>
+        public static void AddShipment(this IOrderGroup orderGroup, IShipment shipment)
+        {
+            orderGroup.AddShipment(shipment, _orderFactory.Value);
+        }
+
+        /// <summary>
+        /// Adds the shipment to the form.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="orderForm">The order form.</param>
+        /// <param name="shipment">The shipment.</param>
+        /// <exception cref="ArgumentNullException">orderForm is null. Or shipment is null.</exception>
+        /// <exception cref="InvalidOperationException">The specified form does not belong to the order group.</exception>
+        public static void AddShipment(this IOrderGroup orderGroup, IOrderForm orderForm, IShipment shipment)
+        {
+            Validator.ThrowIfNull(nameof(shipment), shipment);
+            Validator.ThrowIfNull(nameof(orderForm), orderForm);
+            // Throws when the form is not in the group, so the shipment is never added to a
+            // detached form.
+            orderGroup.EnsureOrderForm(orderForm);
+
+            orderForm.Shipments.Add(shipment);
+        }
+
+        /// <summary>
+        /// Adds the payment to the first form.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="payment">The payment.</param>
+        /// <param name="orderFactory">The order factory.</param>
+        public static void AddPayment(this IOrderGroup orderGroup, IPayment payment, IOrderFactory orderFactory)
+        {
+            // Checked first so a null payment does not leave a freshly created form behind.
+            Validator.ThrowIfNull(nameof(payment), payment);
+
+            // Payments always go to the first form, which is created and named after the group
+            // when none exists.
+            IOrderForm orderForm = orderGroup.Forms.FirstOrDefault();
+
+            if (orderForm == null)
+            {
+                orderForm = orderFactory.CreateOrderForm();
+                orderForm.Name = orderGroup.Name;
+                orderGroup.Forms.Add(orderForm);
+            }
+
+            orderForm.Payments.Add(payment);
+        }
+
+        /// <summary>
+        /// Adds the payment to the first form.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="payment">The payment.</param>
+        public static void AddPayment(this IOrderGroup orderGroup, IPayment payment)
+        {
+            orderGroup.AddPayment(payment, _orderFactory.Value);
+        }
+
+        /// <summary>
+        /// Adds the payment to the form.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <param name="orderForm">The order form.</param>
+        /// <param name="payment">The payment.</param>
+        /// <exception cref="ArgumentNullException">orderForm is null. Or payment is null.</exception>
+        /// <exception cref="InvalidOperationException">The specified form does not belong to the order group.</exception>
+        public static void AddPayment(this IOrderGroup orderGroup, IOrderForm orderForm, IPayment payment)
+        {
+            Validator.ThrowIfNull(nameof(payment), payment);
+            Validator.ThrowIfNull(nameof(orderForm), orderForm);
+            // The form must already belong to the group; otherwise this throws before the payment
+            // is added.
+            orderGroup.EnsureOrderForm(orderForm);
+
+            orderForm.Payments.Add(payment);
+        }
+
+        /// <summary>
+        /// Gets the first form from the order group.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <returns>The first form from the order group. If there is no forms in order group null is returned.</returns>
+        /// <remarks>
+        /// This is a shortcut method for simple orders with single form.
+        /// </remarks>
+        public static IOrderForm GetFirstForm(this IOrderGroup orderGroup)
+        {
+            return orderGroup.Forms.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Gets the first shipment from first form.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        /// <returns>The first shipment from first form. If there is no shipments in the first form or the order group has no forms null is returned.</returns>
+        /// <remarks>
+        /// This is a shortcut method for simple orders with single form and shipment.
+        /// </remarks>
+        public static IShipment GetFirstShipment(this IOrderGroup orderGroup)
+        {
+            // Returns null instead of throwing when the group has no forms; callers must handle
+            // null in both cases.
+            IOrderForm orderForm = orderGroup.Forms.FirstOrDefault();
+
+            if (orderForm == null)
+            {
+                return null;
+            }
+
+            return orderForm.Shipments.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Membership uses Contains on Forms, so the check follows that collection's equality,
+        /// which is reference identity unless the form type overrides it.
+        /// </summary>
+        private static void EnsureOrderForm(this IOrderGroup orderGroup, IOrderForm orderForm)
+        {
+            if (!orderGroup.Forms.Contains(orderForm))
+            {
+                throw new InvalidOperationException(_invalidForm);
+            }
+        }
+    }
+}

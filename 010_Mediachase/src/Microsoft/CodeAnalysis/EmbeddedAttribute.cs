@@ -1,0 +1,9 @@
+namespace Microsoft.CodeAnalysis
+{
+  /// <summary>
+  /// Indicates code is embedded from another assembly.
+  /// </summary>
+  internal sealed class EmbeddedAttribute : System.Attribute
+  {
+  }
+}

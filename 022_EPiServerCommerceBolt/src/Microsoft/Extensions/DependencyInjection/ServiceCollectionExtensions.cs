@@ -1,0 +1,22 @@
+using EPiServer.Commerce.Bolt;
+using EPiServer.Commerce.Order;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+
+namespace Microsoft.Extensions.DependencyInjection
+{
+    public static class ServiceCollectionExtensions
+    {
+        /// <summary>
+        /// Registers the payment method through TryAddEnumerable so repeat calls add it once, while
+        /// still allowing other payment methods beside it.
+        /// </summary>
+        public static IServiceCollection AddBolt(this IServiceCollection services)
+        {
+            services.TryAddEnumerable(
+                ServiceDescriptor.Singleton<IPaymentMethod, BoltPaymentMethod>());
+            services.AddSingleton<IApiService, ApiService>();
+
+            return services;
+        }
+    }
+}
