@@ -6,6 +6,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using AjaxControlToolkit;
 using System.Web.UI.HtmlControls;
+using Mediachase.BusinessFoundation.Data;
 
 namespace Mediachase.BusinessFoundation
 {

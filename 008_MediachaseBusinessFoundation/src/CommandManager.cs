@@ -9,6 +9,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.Script.Serialization;
 using System.Linq;
+using Mediachase.BusinessFoundation.Data;
 
 #endregion
 

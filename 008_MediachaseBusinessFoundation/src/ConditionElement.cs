@@ -24,6 +24,13 @@ namespace Mediachase.BusinessFoundation
 			Key = key;
 		}
 
+		public ConditionElement(ConditionElementType type, string key, string name)
+		{
+			Type = type;
+			Key = key;
+			Name = name;
+		}
+
 		public ConditionElement(ConditionElementType type, string key, string name, string description)
 		{
 			Type = type;

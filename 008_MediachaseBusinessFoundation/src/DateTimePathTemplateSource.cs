@@ -33,7 +33,7 @@ namespace Mediachase.BusinessFoundation
 						return DateTime.Today.AddDays(-1);
 
 					case "ThisWeek":
-					case "ThisWeekyStart":
+					case "ThisWeekStart":
 						// The week starts on Monday: DayOfWeek counts Sunday as 0, so on a
 						// Wednesday (3) this goes back 2 days, and on a Sunday it goes forward 1
 						// day.

@@ -6,6 +6,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.Adapters;
 using System.Web.UI.WebControls;
+using Mediachase.BusinessFoundation.Core.Business;
 namespace Mediachase.BusinessFoundation
 {
 	/// <summary>

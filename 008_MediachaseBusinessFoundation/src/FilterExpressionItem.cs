@@ -5,6 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Mediachase.BusinessFoundation;
 using System.Web.UI.HtmlControls;
+using Mediachase.BusinessFoundation.Core.Business;
 
 namespace Mediachase.BusinessFoundation
 {

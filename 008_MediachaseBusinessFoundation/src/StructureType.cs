@@ -16,6 +16,9 @@ namespace Mediachase.BusinessFoundation
 		MetaView = 3,
 		Navigation = 4,
 		XmlResources = 5,
-		View = 6
+		View = 6,
+		ViewGroup = 7,
+		MetaViewMap = 8,
+		ListView = 9
 	}
 }

@@ -11,6 +11,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Xml.XPath;
 using Mediachase.BusinessFoundation.XmlObjectModel;
+using Mediachase.BusinessFoundation.Data;
 
 #endregion
 

@@ -32,6 +32,11 @@ namespace Mediachase.BusinessFoundation.Data
 		StartsWith,
 		NotStartsWith,
 		EndsWith,
-		NotEndsWith
+		NotEndsWith,
+		GreaterThan,
+		GreaterThanOrEqual,
+		LessThan,
+		LessThanOrEqual,
+		IsBetween
 	}
 }

@@ -163,13 +163,13 @@ namespace Mediachase.FileUploader
 
 							parser.ProcessParser(buffer, readBytes, true);
 
+							preread_bytes += readBytes;
+
 							if (parser.HasProgressUid && UploadProgress.Enabled)
 							{
 								// update upload progress
 								UploadProgress.Provider.UpdateBytesReceived(parser.ProgressUid, preread_bytes);
 							}
-
-							preread_bytes += readBytes;
 						}
 					}
 
@@ -317,10 +317,10 @@ namespace Mediachase.FileUploader
 				{
 					// Chage result
 					UploadProgressInfo info = UploadProgress.Provider.GetInfo(FileUploaderContext.Current.ProgressUid);
-					if (info != null && info.Result == UploadResult.InProgress)
+					if (info != null && info.Result == UploadResult.None)
 					{
 						info.EndUpload = info.LastModified = DateTime.Now;
-						info.Result = info.BytesTotal == info.BytesReceived ? UploadResult.Success : UploadResult.Failed;
+						info.Result = info.BytesTotal == info.BytesReceived ? UploadResult.Succeeded : UploadResult.Faulted;
 						UploadProgress.Provider.Update(info);
 					}
 				}

@@ -25,9 +25,9 @@ namespace Mediachase.Data.Provider
 			{
 
 				// A member counts as matching only when the SqlDbType with the same numeric value
-				// also has the identical name; a shared value with a different name is still
-				// recorded as invalid.
-				if (!sqlDbTypeDic.TryGetValue((SqlDbType)item.Key, out var value) || !string.Equals(item.Value, value, StringComparison.Ordinal))
+				// has a name that stands for the same value here (Integer and Guid are other names
+				// of Int and UniqueIdentifier); otherwise it is recorded as invalid.
+				if (!sqlDbTypeDic.TryGetValue((SqlDbType)item.Key, out var value) || !Enum.TryParse(value, out DataParameterType named) || named != item.Key)
 				{
 					_invalidItems.Add(item.Key);
 				}
@@ -53,7 +53,7 @@ namespace Mediachase.Data.Provider
 
 		#region Private Methods
 
-		private Dictionary<TEnum, string> EnumToDictionary<TEnum>() => Enum.GetValues(typeof(TEnum)).Cast<TEnum>().ToDictionary(v => v, v => Enum.GetName(typeof(TEnum), v));
+		private Dictionary<TEnum, string> EnumToDictionary<TEnum>() => Enum.GetValues(typeof(TEnum)).Cast<TEnum>().Distinct().ToDictionary(v => v, v => Enum.GetName(typeof(TEnum), v));
 
 		#endregion
 	}

@@ -1,5 +1,5 @@
 using System;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 using System.Data;
 using Mediachase.BusinessFoundation.Data.Sql;
 using Mediachase.BusinessFoundation.Data;

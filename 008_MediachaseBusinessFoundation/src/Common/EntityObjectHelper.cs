@@ -3,7 +3,6 @@ using System.Linq;
 using Mediachase.BusinessFoundation.Data.Business;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
 using Mediachase.BusinessFoundation.Data;
-using Mediachase.BusinessFoundation.Data.Enums;
 using System.Reflection;
 
 namespace Mediachase.BusinessFoundation.Common

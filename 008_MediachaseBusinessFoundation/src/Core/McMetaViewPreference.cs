@@ -6,7 +6,6 @@ using Mediachase.BusinessFoundation.Data;
 using Mediachase.BusinessFoundation.Data.Meta;
 using Mediachase.BusinessFoundation.Data.Business;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
-using Mediachase.BusinessFoundation.Data.Cache;
 using Mediachase.Data.Provider;
 using System.Xml.Serialization;
 

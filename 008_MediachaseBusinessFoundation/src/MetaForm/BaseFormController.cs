@@ -3,7 +3,6 @@ namespace Mediachase.BusinessFoundation.MetaForm
 	using System;
 	using System.Collections.Generic;
 	using System.Web.UI.WebControls;
-	using Mediachase.BusinessFoundation.MetaForm.XmlMapping;
 
 	public class BaseFormController
 	{
@@ -181,7 +180,7 @@ namespace Mediachase.BusinessFoundation.MetaForm
 						sItem.Uid = new Guid(item.Uid);
 						if (item.ShowLabel && (item.Labels.Count > 0))
 						{
-							sItem.Title = Mediachase.BusinessFoundation.MetaForm.CHelper.GetResFileString(item.Labels[0].Title);
+							sItem.Title = Mediachase.BusinessFoundation.CHelper.GetResFileString(item.Labels[0].Title);
 						}
 						retVal.Add(sItem);
 					}
@@ -213,7 +212,7 @@ namespace Mediachase.BusinessFoundation.MetaForm
 				dItem.Uid = new Guid(stlItem.Uid);
 				if (stlItem.ShowLabel && (stlItem.Labels.Count > 0))
 				{
-					dItem.Title = Mediachase.BusinessFoundation.MetaForm.CHelper.GetResFileString(stlItem.Labels[0].Title);
+					dItem.Title = Mediachase.BusinessFoundation.CHelper.GetResFileString(stlItem.Labels[0].Title);
 				}
 				retVal.Add(dItem);
 			}
@@ -1498,7 +1497,7 @@ namespace Mediachase.BusinessFoundation.MetaForm
 		/// <param name="title">The title.</param>
 		/// <param name="width">The width.</param>
 		/// <returns></returns>
-		public static FormSection CreateSectionSTL(System.Web.UI.WebControls.BorderType borderType, bool showTitle, string title, Unit width, string columns, int cellPadding)
+		public static FormSection CreateSectionSTL(BorderType borderType, bool showTitle, string title, Unit width, string columns, int cellPadding)
 		{
 			// Labels created here take the current UI culture name as their code, and each section
 			// and its control get new "N"-form Guids.
@@ -1532,7 +1531,7 @@ namespace Mediachase.BusinessFoundation.MetaForm
 		/// <param name="controlType">Type of the control.</param>
 		/// <param name="controlProperty">The control property.</param>
 		/// <returns></returns>
-		public static FormSection CreateSectionCustom(System.Web.UI.WebControls.BorderType borderType, bool showTitle, string title, string controlType, string controlProperty)
+		public static FormSection CreateSectionCustom(BorderType borderType, bool showTitle, string title, string controlType, string controlProperty)
 		{
 			FormSection retVal = new FormSection()
 			{

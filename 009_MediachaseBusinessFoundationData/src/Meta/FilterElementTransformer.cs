@@ -200,6 +200,10 @@ namespace Mediachase.BusinessFoundation.Data.Meta
                 case FilterElementType.NotStartsWith:
                 case FilterElementType.EndsWith:
                 case FilterElementType.NotEndsWith:
+                case FilterElementType.GreaterThan:
+                case FilterElementType.GreaterThanOrEqual:
+                case FilterElementType.LessThan:
+                case FilterElementType.LessThanOrEqual:
 					return CreateFilterElement(srcItem);
 
 				default:

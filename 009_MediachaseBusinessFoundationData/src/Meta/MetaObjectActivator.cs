@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Extensions.Options;
 using System.Data;
-using EPiServer.Data.Cache;
 using System.Reflection;
 using Mediachase.BusinessFoundation.Data.Sql;
 using Mediachase.BusinessFoundation.Data.Meta;
 using Mediachase.BusinessFoundation.Data.Meta.Configuration;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
-using Mediachase.BusinessFoundation.Data.Objects;
 using Mediachase.Data.Provider;
 using EPiServer.ServiceLocation;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
-using Mediachase.Data.Provider.Utils;
 using Mediachase.BusinessFoundation.Data.Sql;
 using Mediachase.BusinessFoundation.Data.Sql.Management;
 using Mediachase.BusinessFoundation.Data.Meta.Management;

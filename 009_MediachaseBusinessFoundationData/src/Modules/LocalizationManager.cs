@@ -855,6 +855,17 @@ namespace Mediachase.BusinessFoundation.Data.Modules
 		public void WriteElementProperties(System.Xml.XmlWriter writer, Meta.Schema.MetaModelElement element)
 		{
 		}
+
+		void Mediachase.BusinessFoundation.Data.Meta.Schema.ISchemaElementHandler.ExecuteCommand(Mediachase.BusinessFoundation.Data.Meta.Schema.SyncCommand cmd)
+		{
+			// Sync commands are not handled by this module, so any call throws.
+			throw new NotSupportedException();
+		}
+
+		int Mediachase.BusinessFoundation.Data.Meta.Schema.ISchemaElementHandler.GetSyncCommandOrderId(Mediachase.BusinessFoundation.Data.Meta.Schema.SyncCommand cmd)
+		{
+			throw new NotSupportedException();
+		}
 		#endregion
 	}
 }

@@ -2,6 +2,7 @@ using System.Data;
 using Mediachase.Data.Provider;
 using Mediachase.BusinessFoundation.Data.Sql.Management;
 using System;
+using System.Collections.Generic;
 using Microsoft.Data.SqlClient;
 
 namespace Mediachase.BusinessFoundation.Data.Sql
@@ -11,8 +12,77 @@ namespace Mediachase.BusinessFoundation.Data.Sql
     /// </summary>
     public class InsertCommandBuilder : SqlCommandBuilder
     {
-		public InsertCommandBuilder( string table ) : base( table ) { }
-		public InsertCommandBuilder( TableConfig config ) : base( config ) { }
+		// Built without values, the script still declares every column as a parameter, so the
+		// mc_{Table}Insert procedure made from it takes the values and returns the new key.
+		public InsertCommandBuilder( string table ) : base( table ) { _insertHandler = new InsertHandler(_values); }
+		public InsertCommandBuilder( TableConfig config ) : base( config ) { _insertHandler = new InsertHandler(_values); }
+
+		private Dictionary<string, object> _values = new Dictionary<string, object>();
+		private InsertHandler _insertHandler;
+
+		/// <summary>
+		/// Gets the values, by column name.
+		/// </summary>
+		public Dictionary<string, object> Values
+		{
+			get { return _values; }
+			protected set { _values = value; }
+		}
+
+		/// <summary>
+		/// Gets the handler that gives the column values; null when the script is built without
+		/// values.
+		/// </summary>
+		protected InsertHandler InsertHandler
+		{
+			get { return _insertHandler; }
+		}
+
+		protected bool UsesInsertHandler
+		{
+			get { return _insertHandler != null; }
+		}
+
+		/// <summary>
+		/// Builds the script for the specified values, keyed by column name.
+		/// </summary>
+		public void Build(Dictionary<string, object> values)
+		{
+			Values = values;
+			_insertHandler = new InsertHandler(values);
+			Build();
+		}
+
+		/// <summary>
+		/// Gets the primary key of the inserted row once the script has run: the identity value the
+		/// script returns in the key parameter, or the key given in the values.
+		/// </summary>
+		public PrimaryKeyId? PrimaryKeyId
+		{
+			get
+			{
+				Column key = TableConfig.Primary.PrimaryKey;
+				if (key == null)
+					return null;
+
+				object value = null;
+				if (key.Identity)
+				{
+					if (Script.Parameters.Contains("@" + key.Name))
+						value = Script.Parameters["@" + key.Name].Value;
+				}
+				else
+				{
+					Values.TryGetValue(key.Name, out value);
+				}
+
+				if (value is int)
+					return new PrimaryKeyId((int)value);
+				if (value is Guid)
+					return new PrimaryKeyId((Guid)value);
+				return null;
+			}
+		}
 
         /// <summary>
         /// Inserts the primary row first. When the key is identity, it returns the new key as
@@ -36,6 +106,13 @@ namespace Mediachase.BusinessFoundation.Data.Sql
 
 			if( null != TableConfig.Primary.PrimaryKey && true == TableConfig.Primary.PrimaryKey.Identity ) {
 				script.AppendLine( "SELECT SCOPE_IDENTITY() AS NEW_PK" );
+				if (UsesInsertHandler)
+				{
+					// The new key also goes to an output parameter, read by PrimaryKeyId, and to the
+					// key column of the extended rows below.
+					script.AppendLine( "SET @" + TableConfig.Primary.PrimaryKey.Name + " = SCOPE_IDENTITY()" );
+					Script.AddParameter( "@" + TableConfig.Primary.PrimaryKey.Name, SqlDbType.Int, null ).Direction = ParameterDirection.InputOutput;
+				}
 			}
 
 			//ExtTables

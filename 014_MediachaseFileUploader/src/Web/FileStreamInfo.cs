@@ -162,7 +162,7 @@ namespace Mediachase.FileUploader.Web
 				// file name extension on each read and never cached.
 				if (string.IsNullOrEmpty(_contentTypeName))
 				{
-					return Web.ContentType.ResolveByPath(this.FileName);
+					return Mediachase.FileUploader.ContentType.ResolveByPath(this.FileName);
 				}
 
 				return _contentTypeName; 

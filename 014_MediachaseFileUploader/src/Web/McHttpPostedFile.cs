@@ -1,10 +1,10 @@
 using System;
 using System.IO;
 using System.Web;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 
 using Mediachase;
-using Mediachase.FileUploader.Web.Util.Storage;
+using Mediachase.BusinessFoundation.Data.Sql;
 
 namespace Mediachase.FileUploader.Web
 {

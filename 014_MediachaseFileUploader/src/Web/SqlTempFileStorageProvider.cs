@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Web;
+using Mediachase.BusinessFoundation.Data.Sql;
 
 #endregion
 
@@ -129,7 +130,7 @@ namespace Mediachase.FileUploader.Web
 				"mcfu_UploadedFiles",
 				"FileStream",
 				SqlBlobAccess.Write,
-				new SqlParameter("@FileId", FileId));
+				new Microsoft.Data.SqlClient.SqlParameter("@FileId", FileId));
 		}
 
 		/// <summary>
@@ -262,7 +263,7 @@ namespace Mediachase.FileUploader.Web
 				"mcfu_UploadedFiles",
 				"FileStream",
 				SqlBlobAccess.Read,
-				new SqlParameter("@FileId", FileId));
+				new Microsoft.Data.SqlClient.SqlParameter("@FileId", FileId));
 		}
 
 		/// <summary>

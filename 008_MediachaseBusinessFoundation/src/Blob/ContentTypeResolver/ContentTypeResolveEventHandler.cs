@@ -1,3 +1,5 @@
+using Mediachase.FileUploader;
+
 namespace Mediachase.BusinessFoundation.Blob.ContentTypeResolver
 {
     /// <summary>

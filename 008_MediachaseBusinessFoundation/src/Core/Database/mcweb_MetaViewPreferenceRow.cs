@@ -3,7 +3,7 @@ using System.Collections;
 using System.Data;
 using Mediachase.BusinessFoundation.Data;
 using Mediachase.BusinessFoundation.Data.Sql;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 
 namespace Mediachase.BusinessFoundation.Core.Database
 {

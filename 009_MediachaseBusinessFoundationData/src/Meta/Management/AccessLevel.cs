@@ -9,6 +9,10 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 	public enum AccessLevel
 	{
 		/// <summary>
+		/// Not set; used for schema elements that are not defined in the model.
+		/// </summary>
+		None = 0,
+		/// <summary>
 		/// System objects.
 		/// </summary>
 		System = 1,

@@ -489,7 +489,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 				_isChanged = value;
 			}
 		}
-		bool System.ComponentModel.IChangeTracking.IsChanged
+		bool IChangeTracking.IsChanged
 		{
 			get
 			{
@@ -503,7 +503,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 			this.IsChanged = false;
 		}
 
-		void System.ComponentModel.IChangeTracking.AcceptChanges()
+		void IChangeTracking.AcceptChanges()
 		{
 			this.AcceptChanges();
 		} 

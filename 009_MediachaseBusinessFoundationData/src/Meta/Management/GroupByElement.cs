@@ -459,7 +459,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
             {
                 // When no type was set explicitly, the type is inferred from ValueSource. Only the
                 // five function keywords count as a function; anything else is treated as a field.
-                if (this._valueSourceType == ValueSourceType.Unknown)
+                if (this._valueSourceType == ValueSourceType.None)
                 {
                     if (!ValueParameterIsFunction(this.ValueSource))
                         return ValueSourceType.Field;

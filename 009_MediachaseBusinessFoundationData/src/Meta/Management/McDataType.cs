@@ -31,6 +31,15 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 		Aggregation,
 		Complex,
 		MultiReference,
-		Decimal
+		Decimal,
+		PrimaryKeyId,
+		Text,
+		Binary,
+		Money,
+		Float,
+		BitMask,
+		ManyObject,
+		Object,
+		LongString
 	}
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Transactions;
 using System.Xml.Serialization;
-using Mediachase.BusinessFoundation.Data.Audit;
 
 namespace Mediachase.BusinessFoundation.Data.Meta.Management
 {

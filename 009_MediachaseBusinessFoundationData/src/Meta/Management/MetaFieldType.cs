@@ -115,7 +115,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 
 		#region Static Installers and Binders
 
-		private static readonly Injected<IOptions<MetaObjectOptions>> _metaObjectOptions;
+		private static readonly Injected<IOptions<Mediachase.BusinessFoundation.Data.Meta.Configuration.MetaObjectOptions>> _metaObjectOptions;
 
 		/// <summary>
 		/// Per type name these caches hold a loaded Type, or string.Empty when the configured entry

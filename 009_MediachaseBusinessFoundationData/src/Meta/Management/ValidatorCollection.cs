@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Mediachase.BusinessFoundation.Data.Meta;
 
 namespace Mediachase.BusinessFoundation.Data.Meta.Management
 {
@@ -22,6 +23,31 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 		  : base()
 		{
 		}
+
+      private MetaObjectPropertyCollection _properties;
+
+      /// <summary>
+      /// Initializes a new instance holding the live validators of a meta object; each field
+      /// validator added validates the properties given.
+      /// </summary>
+      /// <param name="properties">The properties of the meta object.</param>
+		public ValidatorCollection(MetaObjectPropertyCollection properties)
+		  : base()
+		{
+			_properties = properties;
+		}
+
+      /// <summary>
+      /// Adds a live validator to the end; a field validator gets the properties to validate.
+      /// </summary>
+      /// <param name="validator">The validator.</param>
+      public int Add(IValidator validator)
+      {
+          IFieldValidator fieldValidator = validator as IFieldValidator;
+          if (fieldValidator != null)
+              fieldValidator.ObjectToValidate = _properties;
+          return this.List.Add(validator);
+      }
 
         /// <summary>
         /// Inserts a Validator at the specified index.

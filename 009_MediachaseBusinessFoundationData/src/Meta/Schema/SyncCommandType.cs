@@ -23,6 +23,10 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Schema
 		/// <summary>
 		/// Command that deletes element.
 		/// </summary>
-		Remove = 3
+		Remove = 3,
+		/// <summary>
+		/// Command that adds element; the same command as <see cref="Add"/>.
+		/// </summary>
+		Insert = Add
 	}
 }

@@ -15,6 +15,13 @@ namespace Mediachase.BusinessFoundation.Data.Sql.Management {
 			: base( delegate( Column x ) { return x.Name; } ) {
 		}
 
+		/// <summary>
+		/// Index of the column with the same name, or -1.
+		/// </summary>
+		public int IndexOf( Column column ) {
+			return column == null ? -1 : this.IndexOf( column.Name );
+		}
+
 		// do not inline
 		internal void AddInternal( Column column ) {
 			this.AddItem( column );

@@ -8,7 +8,7 @@ using Mediachase.FileUploader.Web.Util;
 
 namespace Mediachase.FileUploader.Web.UI
 {
-	[ToolboxBitmap(typeof(Mediachase.FileUploader.Web.McHttpModule), "fileuploadactions.bmp"),
+	[ToolboxBitmap(typeof(Mediachase.FileUploader.McHttpModule), "fileuploadactions.bmp"),
 	ToolboxData("<{0}:FileUploadActions runat=server></{0}:FileUploadActions>"),
 	Designer(typeof(Mediachase.FileUploader.Web.UI.Design.FileUploadActionsDesigner))
 	]

@@ -8,6 +8,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Configuration;
 
+using Mediachase.BusinessFoundation.Data.Sql;
 using Mediachase.FileUploader.Web.Configuration;
 using Mediachase.FileUploader.Web.Util;
 
@@ -659,7 +660,7 @@ namespace Mediachase.FileUploader.Web.UI
         /// <param name="ColumnName">Column name</param>
         /// <param name="PrimaryKeys">Primary key(s)</param>
         public void SaveAs(FileStreamInfo Info, string ConnectionString, string TableName, string ColumnName,
-            params System.Data.SqlClient.SqlParameter[] PrimaryKeys)
+            params Microsoft.Data.SqlClient.SqlParameter[] PrimaryKeys)
         {
             using (Stream s = Provider.GetStream(Info.StreamUid))
             {

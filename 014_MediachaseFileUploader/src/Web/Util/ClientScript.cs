@@ -39,9 +39,9 @@ namespace Mediachase.FileUploader.Web.Util
 		public static void RegisterShowProgressWindow(Page OwnerPage, string ProgressPagePath, int Width, int Height)
 		{
 			// The top and left values close the JavaScript string literal and reopen it, so the
-			// browser computes the centring when the script runs. Top is taken from screen.width
-			// and left from screen.height, each minus the matching window size, halved.
-			RegisterShowProgressWindow(OwnerPage, ProgressPagePath, string.Format("resizable=0,height={0},width={1},top='+((screen.width - {1}) / 2)+',left='+((screen.height - {0}) / 2)+'", Height, Width));
+			// browser computes the centring when the script runs. Top is taken from screen.height
+			// and left from screen.width, each minus the matching window size, halved.
+			RegisterShowProgressWindow(OwnerPage, ProgressPagePath, string.Format("resizable=0,height={0},width={1},top='+((screen.height - {0}) / 2)+',left='+((screen.width - {1}) / 2)+'", Height, Width));
 		}
 		#endregion
 		#region public static void RegisterShowProgressWindow(ClientScript OwnerPage, string ProgressPagePath, int Top, int Left, int Width, int Height)

@@ -256,7 +256,7 @@ namespace Mediachase.MetaDataPlus.Configurator
 
                 // A missing value on a new object whose field does not allow nulls is replaced by
                 // the type's default.
-                if (value == DBNull.Value && metaObject.ObjectState == MetaObjectState.New && !metaField.AllowNulls)
+                if (value == DBNull.Value && metaObject.ObjectState == MetaObjectState.Added && !metaField.AllowNulls)
                 {
                     // If we have New object state for meta object and the value is null we need to insert default value
                     // based on field data type.

@@ -179,7 +179,7 @@ namespace Mediachase.MetaDataPlus.Internal
 
             // Default publish status is filled in only for new objects, and before the transaction
             // opens.
-            if (metaObject.ObjectState == ObjectState.New)
+            if (metaObject.ObjectState == MetaObjectState.Added)
             {
                 EnsurePublishStatusValues(context, metaObject);
             }
@@ -200,7 +200,7 @@ namespace Mediachase.MetaDataPlus.Internal
         }
 
         public void UpdateBatch(IDictionary<string, IEnumerable<MetaObject>> metaObjectsByLanguage,
-            bool syncDraft)
+            bool syncDraft = true)
         {
             // Unlike Update, default publish status is filled in for every object, whatever its
             // state.

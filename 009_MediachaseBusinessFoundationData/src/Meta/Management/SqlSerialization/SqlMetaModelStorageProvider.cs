@@ -4,7 +4,6 @@ using System.Security.Cryptography;
 using System.ComponentModel;
 using Mediachase.BusinessFoundation.Data.Sql;
 using Mediachase.BusinessFoundation.Data.Sql.Management;
-using Mediachase.BusinessFoundation.Data.Sql.Management.Query;
 
 namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 {

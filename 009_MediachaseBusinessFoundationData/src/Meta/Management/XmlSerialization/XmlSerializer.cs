@@ -1,7 +1,6 @@
 using System.Runtime.Serialization.Formatters.Soap;
 using System.Xml.Serialization;
 using Mediachase.BusinessFoundation.Data.Meta;
-using Mediachase.BusinessFoundation.Data.Caching;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
 
 namespace Mediachase.BusinessFoundation.Data.Meta.Management.XmlSerialization

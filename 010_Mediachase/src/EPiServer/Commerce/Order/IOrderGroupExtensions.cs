@@ -112,7 +112,7 @@ namespace EPiServer.Commerce.Order
         /// <returns>Order discount total for the order.</returns>
         public static Money GetOrderDiscountTotal(this IOrderGroup orderGroup, Currency currency, IOrderGroupCalculator orderGroupCalculator)
         {
-            return orderGroupCalculator.GetOrderDiscountTotal(orderGroup, currency);
+            return orderGroupCalculator.GetOrderDiscountTotal(orderGroup);
         }
 
         /// <summary>

@@ -19,6 +19,7 @@ namespace Mediachase.Commerce.BackgroundTasks
     /// (because of an appdomain recycle or other reason), the queue execution will be restarted.
     /// </remarks>
     [ServiceConfiguration(ServiceType = typeof(IBackgroundTaskManager), Lifecycle = ServiceInstanceScope.Singleton)]
+    [InitializableModule]
     public class BackgroundTaskManager : IBackgroundTaskManager, IInitializableModule
     {
         /// <summary>
@@ -184,8 +185,8 @@ namespace Mediachase.Commerce.BackgroundTasks
         }
 
         /// <summary>
-        /// An immediate stop only cancels a pending graceful wait and does not cancel the running
-        /// task.
+        /// An immediate stop cancels the running and queued tasks and any pending graceful wait
+        /// without blocking.
         /// </summary>
         private void Stop(bool immediate)
         {
@@ -193,6 +194,7 @@ namespace Mediachase.Commerce.BackgroundTasks
             // This is useful for situations where the thread is about to be torn down (e.g. on web request end) and you don't have time to wait for a task to complete.
             if (immediate)
             {
+                _cancellationTokenSource.Cancel();
                 if (_stopWaiterCancellationTokenSource != null)
                 {
                     _stopWaiterCancellationTokenSource.Cancel();
@@ -211,11 +213,13 @@ namespace Mediachase.Commerce.BackgroundTasks
                     // The waiter is built under the lock but run outside it, because the running
                     // Execute loop needs _lock to finish.
                     _stopWaiterCancellationTokenSource = new CancellationTokenSource();
+                    // The field is cleared below, so the waiter keeps the running task itself.
+                    var runningTask = _currentTask;
                     stopWaiter = () =>
                     {
                         try
                         {
-                            _currentTask.Wait(_stopWaiterCancellationTokenSource.Token);
+                            runningTask.Wait(_stopWaiterCancellationTokenSource.Token);
                         }
                         catch
                         {
@@ -224,16 +228,14 @@ namespace Mediachase.Commerce.BackgroundTasks
                         }
                     };
 
-                    // Cancelling makes the token seen by later Execute calls cancelled. Setting
-                    // the source to null means a later Execute that reads it would throw.
+                    // Cancelling makes the token seen by later Execute calls cancelled.
                     _cancellationTokenSource.Cancel();
-                    _cancellationTokenSource = null;
                     _currentTask = null;
                 }
             }
 
-            // Call the waiter outside of the lock on _lock
-            stopWaiter();
+            // Call the waiter outside of the lock on _lock; with no running task there is nothing to wait for.
+            stopWaiter?.Invoke();
         }
 
         private void TryStartExecution()

@@ -89,7 +89,7 @@ namespace Mediachase.Commerce.BackgroundTasks
             {
                 // Every message the task reports passes through AddMessage, so the debug filter
                 // and the progress collapsing apply.
-                var success = this.Task.Execute(progressMessenger: msg => AddMessage(msg), cancellationToken: cancellationToken);
+                var success = this.Task.Execute(addMessage: msg => AddMessage(msg), cancellationToken: cancellationToken);
                 var mostRecentMessage = _messages.Count == 0 ? null : _messages[_messages.Count - 1];
                 if (success)
                 {
@@ -124,9 +124,9 @@ namespace Mediachase.Commerce.BackgroundTasks
                 if (exceptionMessage != null)
                     AddMessage(exceptionMessage);
 
-                // Cancellation and any other exception are kept as separate final statuses; the
+                // Cancellation ends as Interrupted and any other exception as Failed; the
                 // exception is not rethrown.
-                this.TaskStatus = ex is OperationCanceledException ? BackgroundTaskStatus.Cancelled : BackgroundTaskStatus.Crashed;
+                this.TaskStatus = ex is OperationCanceledException ? BackgroundTaskStatus.Interrupted : BackgroundTaskStatus.Failed;
 
                 if (ex is AggregateException ae)
                 {

@@ -1,4 +1,3 @@
-using Mediachase.Commerce.Data;
 
 namespace Mediachase.Commerce.Catalog
 {

@@ -4,7 +4,6 @@ using Mediachase.MetaDataPlus.Configurator;
 using Mediachase.Commerce.Extensions;
 using Mediachase.Commerce.Catalog.Dto;
 using Mediachase.Commerce.Catalog.Managers;
-using Mediachase.BusinessFoundation.Data.Meta.Management;
 using Mediachase.Commerce.Storage;
 using Mediachase.Commerce.Markets;
 

@@ -30,7 +30,7 @@ namespace Mediachase.Commerce.Core
 						if (mf.MetaClass.IsBridge)
 						{
 							// Load objects that are associated with current bridge
-							List<EntityObject> entities = BusinessManager.List(mf.MetaClass.Name,
+							EntityObject[] entities = BusinessManager.List(mf.MetaClass.Name,
 								new FilterElement[] { FilterElement.EqualElement(mf.Name, context.GetTargetPrimaryKeyId().Value) });
 
 							// Iterate through them and delete all objects in database

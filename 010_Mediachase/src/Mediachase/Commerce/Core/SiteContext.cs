@@ -50,6 +50,15 @@ namespace Mediachase.Commerce.Core
             }
         }
 
+        [Obsolete("Use the Currency member instead.")]
+        public string CurrencyCode
+        {
+            get { return Currency.CurrencyCode; }
+            set { Currency = new Currency(value); }
+        }
+
+        public virtual Guid SiteId { get; set; }
+
         public virtual string LanguageName
         {
             // Setting null or an empty string stores null, so the getter falls back to "en".

@@ -8,7 +8,6 @@ using Mediachase.BusinessFoundation.Data.Business;
 
 using Mediachase.BusinessFoundation.Data.Meta.Management;
 using Mediachase.BusinessFoundation.Data.Meta;
-using Mediachase.BusinessFoundation.Data.Synchronization.Handlers;
 
 using Mediachase.BusinessFoundation.Common;
 using Mediachase.Commerce.Customers.Request;
@@ -61,6 +60,21 @@ namespace Mediachase.Commerce.Customers
 		}
 
 		/// <summary>
+		/// Creates the contact of a membership user, named and keyed by its user name, with its e-mail.
+		/// </summary>
+		/// <param name="user">The membership user.</param>
+		/// <returns></returns>
+		public static CustomerContact CreateInstance(System.Web.Security.MembershipUser user)
+		{
+			if (user == null)
+			{
+				throw new ArgumentNullException("user");
+			}
+
+			return CreateInstance(new GenericPrincipal(new GenericIdentity(user.UserName), null), null, user.Email);
+		}
+
+		/// <summary>
 		/// Creates the instance of object.
 		/// </summary>
 		/// <param name="principal">IPrincipal representing user information.</param>
@@ -78,7 +92,7 @@ namespace Mediachase.Commerce.Customers
 
 			// The key is made here rather than by the store, so ContactId and PrimaryKeyId hold
 			// the same Guid before the contact is saved.
-			PrimaryKeyId contactId = Guid.NewGuid();
+			PrimaryKeyId contactId = (PrimaryKeyId)Guid.NewGuid();
 
 			CustomerContact contact = CreateInstance();
 

@@ -317,7 +317,7 @@ namespace Mediachase.Commerce.Customers
 			return BusinessManager.List(
 				"Contact", 
 				fc.ToArray(), 
-				new SortingElement[] { new SortingElement("Modified", SortingElementType.Ascending) }, 
+				new SortingElement[] { new SortingElement("Modified", SortingElementType.Asc) }, 
 				startIndex, 
 				recordsToRetrieve)
 				.OfType<CustomerContact>()
@@ -394,7 +394,7 @@ namespace Mediachase.Commerce.Customers
 			// tell new from existing contacts.
 			try
 			{
-				return BusinessManager.Load("Contact", contactId) as CustomerContact;
+				return BusinessManager.Load("Contact", (PrimaryKeyId)contactId) as CustomerContact;
 			}
 			catch (ObjectNotFoundException) { }
 			return null;			
@@ -423,6 +423,47 @@ namespace Mediachase.Commerce.Customers
 			}
 			catch (ObjectNotFoundException) { }
 			return null;
+		}
+
+		/// <summary>
+		/// Gets the contact of a membership user, the one whose UserId is the user's typed user name.
+		/// </summary>
+		/// <param name="user">The membership user.</param>
+		/// <returns>The contact, or <c>null</c> if the user is <c>null</c> or has no contact.</returns>
+		public virtual CustomerContact GetContactForUser(System.Web.Security.MembershipUser user)
+		{
+			return user == null ? null : GetContactByUserId(_mapUserKey.ToTypedString(user.UserName));
+		}
+
+		/// <summary>
+		/// Gets the membership user of a contact.
+		/// </summary>
+		/// <param name="contact">The contact.</param>
+		/// <returns>The user, or <c>null</c> if the contact is <c>null</c>, has no user or its user does not exist.</returns>
+		public virtual System.Web.Security.MembershipUser GetUserForContact(CustomerContact contact)
+		{
+			var userName = contact == null ? null : _mapUserKey.FromTypedString(contact.UserId);
+			return string.IsNullOrEmpty(userName) ? null : System.Web.Security.Membership.GetUser(userName);
+		}
+
+		/// <summary>
+		/// Gets the membership user of the contact with the given id.
+		/// </summary>
+		/// <param name="contactId">The contact id.</param>
+		public virtual System.Web.Security.MembershipUser GetUserForContactId(PrimaryKeyId contactId)
+		{
+			return GetUserForContact(GetContactById(contactId));
+		}
+
+		/// <summary>
+		/// Returns all contacts.
+		/// </summary>
+		public IEnumerable<CustomerContact> GetAllContacts()
+		{
+			return ExecuteThroughCache(
+				CustomersCache.CreateCacheKey("Contact", string.Empty, "GetAllContacts", string.Empty),
+				_customerOptions.Cache.ContactCollectionCacheExpiration,
+				() => BusinessManager.List("Contact", new FilterElement[] { }).OfType<CustomerContact>().ToList());
 		}
 
 		/// <summary>

@@ -4,7 +4,6 @@ using System.Workflow.ComponentModel;
 using System.Workflow.Runtime;
 using System.Security.Principal;
 
-using Mediachase.Commerce.Engine.ExecLog;
 using EPiServer.ServiceLocation;
 
 namespace Mediachase.Commerce.Engine

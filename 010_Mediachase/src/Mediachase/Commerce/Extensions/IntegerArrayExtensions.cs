@@ -21,7 +21,7 @@ namespace Mediachase.Commerce.Extensions
             }
 
             // Duplicates are dropped and values sorted, so {3,1,3} and {1,3} both yield "1:3".
-            return string.Join(':', array.Distinct().OrderBy(x => x));
+            return string.Join(":", array.Distinct().OrderBy(x => x));
         }
     }
 }

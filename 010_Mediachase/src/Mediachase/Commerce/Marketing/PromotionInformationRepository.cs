@@ -8,6 +8,7 @@ using EPiServer.Framework.Cache;
 using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Catalog.Data;
 using Mediachase.Commerce.Orders;
+using EPiServer.Commerce.Order;
 using Mediachase.Data.Provider;
 using DataParameter = Mediachase.Data.Provider.DataParameter;
 using EPiServerCacheEvictionPolicy = EPiServer.Framework.Cache.CacheEvictionPolicy;

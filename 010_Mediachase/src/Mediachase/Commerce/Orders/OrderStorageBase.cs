@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Mediachase.MetaDataPlus;
 using Mediachase.MetaDataPlus.Configurator;
-using Mediachase.MetaDataPlus.External;
 
 namespace Mediachase.Commerce.Orders
 {

@@ -11,7 +11,7 @@ namespace Mediachase.Commerce.Pricing
         public IEnumerable<Currency> Currencies
         {
             // An unset or null list reads as an empty sequence, so callers never get null back.
-            get => this.currencies ?? NoCurrencies;
+            get => (IEnumerable<Currency>)this.currencies ?? NoCurrencies;
             // The setter copies the list, so later changes to the caller's sequence do not affect
             // the filter.
             set => this.currencies = value?.ToList();
@@ -20,7 +20,7 @@ namespace Mediachase.Commerce.Pricing
         public decimal? Quantity { get; set; }
         public IEnumerable<CustomerPricing> CustomerPricing
         {
-            get => this.customerPricing ?? NoCustomerPricing;
+            get => (IEnumerable<CustomerPricing>)this.customerPricing ?? NoCustomerPricing;
             set => this.customerPricing = value?.ToList();
         }
         public bool ReturnCustomerPricing { get; set; }

@@ -3,7 +3,6 @@ using System.Web.Security;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 using Mediachase.Commerce.Core;
-using Mediachase.Commerce.Security.Dto;
 
 namespace Mediachase.Commerce.Security
 {

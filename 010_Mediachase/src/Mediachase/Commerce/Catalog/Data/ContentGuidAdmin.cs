@@ -101,7 +101,7 @@ namespace Mediachase.Commerce.Catalog.Data
         internal IDictionary<Guid, int> GetEntityIdsByContentGuids(IEnumerable<Guid> contentGuids)
         {
             var ids = new Dictionary<Guid, int>();
-            var table = CatalogDataHelper.CreateCatalogContentGuidIdTable(contentGuids);
+            var table = global::Mediachase.Commerce.Catalog.Internal.CatalogDataHelper.CreateCatalogContentGuidIdTable(contentGuids);
             var dc = CatalogDataHelper.CreateDataCommand();
             dc.CommandText = "calretec_GetCatalogEntryIdsByContentGuids";
             dc.Parameters = new DataParameters

@@ -210,7 +210,7 @@ namespace Mediachase.Commerce.Catalog.Events
             Event catalogSystemEvent = Event.Get(CommerceProductUpdated);
             // Each message is raised on its own under the same raiser id, so one call can produce
             // several remote events.
-            byte[][] messages = RemoteEventDataSerializer.Serialize(e);
+            byte[][] messages = RemoteEventDataSerializer.Serialize(e).ToArray();
             foreach (byte[] barr in messages)
             {
                 catalogSystemEvent.Raise(EventRaiserId, barr);

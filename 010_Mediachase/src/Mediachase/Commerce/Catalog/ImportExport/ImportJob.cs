@@ -97,9 +97,16 @@ namespace Mediachase.Commerce.Catalog.ImportExport
                 throw new ArgumentException("overwriteDuplicates is not a valid bool.", "arguments");
             }
 
-            // isModelsAvailable is not read from the arguments, so a rebuilt job always gets the
-            // default of true.
-            this.Initialize(sourceFile, sourceInZip, overwriteDuplicates);
+            // Arguments written before IsModelsAvailable was added, or holding no valid bool, get
+            // the default of true.
+            string isModelsAvailableStr;
+            bool isModelsAvailable;
+            if (!arguments.TryGetValue("IsModelsAvailable", out isModelsAvailableStr) || !bool.TryParse(isModelsAvailableStr, out isModelsAvailable))
+            {
+                isModelsAvailable = true;
+            }
+
+            this.Initialize(sourceFile, sourceInZip, overwriteDuplicates, isModelsAvailable);
         }
 
         /// <summary>
@@ -152,6 +159,8 @@ namespace Mediachase.Commerce.Catalog.ImportExport
             string sourceFile;
             // the directory to delete after import is done.
             string tempDirectory = null;
+            // the directory the import reads from.
+            string importDirectory;
 
             try
             {
@@ -166,19 +175,19 @@ namespace Mediachase.Commerce.Catalog.ImportExport
                 {
                     stages = _stages;
                     DoExtractArchive(stages, stageIndex, out sourceFile, out tempDirectory);
+                    importDirectory = tempDirectory;
                     ++stageIndex;
                 }
                 else
                 {
                     stages = _stages.Skip(1).ToArray();
                     sourceFile = Path.GetFullPath(_sourceFile);
-                    // On this path the source file's own directory is both the import folder and
-                    // the folder deleted in finally.
-                    tempDirectory = Path.GetDirectoryName(sourceFile);
+                    // The source file's own directory is read, and is not deleted in finally.
+                    importDirectory = Path.GetDirectoryName(sourceFile);
                 }
 
                 // The import reads from the directory, not from the file name chosen above.
-                DoImport(stages, stageIndex, tempDirectory);
+                DoImport(stages, stageIndex, importDirectory);
 
                 return true;
             }

@@ -16,7 +16,7 @@ namespace Mediachase.Commerce.Catalog.Internal
                 return CatalogConfiguration.Instance.Cache.IsEnabled;
             }
 
-            return catalogOptions.UseCache;
+            return catalogOptions.Cache.UseCache;
         }
 
         public static TimeSpan GetCollectionCacheExpiration(this CatalogOptions catalogOptions)
@@ -26,7 +26,7 @@ namespace Mediachase.Commerce.Catalog.Internal
                 return CatalogConfiguration.Instance.Cache.CatalogCollectionTimeout;
             }
 
-            return catalogOptions.CollectionCacheExpiration;
+            return catalogOptions.Cache.CollectionCacheExpiration;
         }
 
         public static TimeSpan GetEntryCacheExpiration(this CatalogOptions catalogOptions)
@@ -36,7 +36,7 @@ namespace Mediachase.Commerce.Catalog.Internal
                 return CatalogConfiguration.Instance.Cache.CatalogEntryTimeout;
             }
 
-            return catalogOptions.EntryCacheExpiration;
+            return catalogOptions.Cache.EntryCacheExpiration;
         }
 
         public static TimeSpan GetNodeCacheExpiration(this CatalogOptions catalogOptions)
@@ -46,7 +46,7 @@ namespace Mediachase.Commerce.Catalog.Internal
                 return CatalogConfiguration.Instance.Cache.CatalogNodeTimeout;
             }
 
-            return catalogOptions.NodeCacheExpiration;
+            return catalogOptions.Cache.NodeCacheExpiration;
         }
 
         public static TimeSpan GetCurrencyCacheExpiration(this CatalogOptions catalogOptions)
@@ -58,7 +58,7 @@ namespace Mediachase.Commerce.Catalog.Internal
                 return CatalogConfiguration.Instance.Cache.CatalogSchemaTimeout;
             }
 
-            return catalogOptions.CurrencyCacheExpiration;
+            return catalogOptions.Cache.CurrencyCacheExpiration;
         }
 
         public static ReadMode GetReadMode(this CatalogOptions catalogOptions)

@@ -47,7 +47,7 @@ namespace Mediachase.Commerce.Catalog.Internal
                 if (reader.Read())
                 {
                     CatalogContentType contentType = (CatalogContentType) reader.GetInt32(1);
-                    return _referenceConverter.GetContentLink(reader.GetInt32(0), contentType);
+                    return _referenceConverter.GetContentLink(reader.GetInt32(0), contentType, 0);
                 }
             }
             // An unknown guid yields EmptyReference rather than an exception.

@@ -2,6 +2,7 @@ using System;
 using Mediachase.BusinessFoundation.Data.Business;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
 using Mediachase.Commerce.Core;
+using AppContext = Mediachase.Commerce.Core.AppContext;
 using Mediachase.Commerce.Shared;
 using EPiServer.ServiceLocation;
 

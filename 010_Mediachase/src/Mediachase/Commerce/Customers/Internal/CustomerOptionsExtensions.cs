@@ -21,7 +21,7 @@ namespace Mediachase.Commerce.Customers.Internal
             {
                 return CustomerConfiguration.Instance.Cache.IsEnabled;
             }
-            return options.UseCache;
+            return options.Cache.UseCache;
         }
 
         public static TimeSpan GetContactCollectionCacheExpiration(this CustomerOptions options)
@@ -30,7 +30,7 @@ namespace Mediachase.Commerce.Customers.Internal
             {
                 return CustomerConfiguration.Instance.Cache.ContactCollectionTimeout;
             }
-            return options.ContactCollectionCacheExpiration;
+            return options.Cache.ContactCollectionCacheExpiration;
         }
 
         public static TimeSpan GetContactCacheExpiration(this CustomerOptions options)
@@ -39,7 +39,7 @@ namespace Mediachase.Commerce.Customers.Internal
             {
                 return CustomerConfiguration.Instance.Cache.ContactTimeout;
             }
-            return options.ContactCacheExpiration;
+            return options.Cache.ContactCacheExpiration;
         }
 
         public static TimeSpan GetAddressCollectionCacheExpiration(this CustomerOptions options)
@@ -48,7 +48,7 @@ namespace Mediachase.Commerce.Customers.Internal
             {
                 return CustomerConfiguration.Instance.Cache.AddressCollectionTimeout;
             }
-            return options.AddressCollectionCacheExpiration;
+            return options.Cache.AddressCollectionCacheExpiration;
         }
 
         public static TimeSpan GetAddressCacheExpiration(this CustomerOptions options)
@@ -57,7 +57,7 @@ namespace Mediachase.Commerce.Customers.Internal
             {
                 return CustomerConfiguration.Instance.Cache.AddressTimeout;
             }
-            return options.AddressCacheExpiration;
+            return options.Cache.AddressCacheExpiration;
         }
 
         public static TimeSpan GetCreditCardCollectionCacheExpiration(this CustomerOptions options)
@@ -66,7 +66,7 @@ namespace Mediachase.Commerce.Customers.Internal
             {
                 return CustomerConfiguration.Instance.Cache.CreditCardCollectionTimeout;
             }
-            return options.CreditCardCollectionCacheExpiration;
+            return options.Cache.CreditCardCollectionCacheExpiration;
         }
 
         public static TimeSpan GetCreditCardCacheExpiration(this CustomerOptions options)
@@ -75,7 +75,7 @@ namespace Mediachase.Commerce.Customers.Internal
             {
                 return CustomerConfiguration.Instance.Cache.CreditCardTimeout;
             }
-            return options.CreditCardCacheExpiration;
+            return options.Cache.CreditCardCacheExpiration;
         }
 
         public static TimeSpan GetOrganizationCollectionCacheExpiration(this CustomerOptions options)
@@ -84,7 +84,7 @@ namespace Mediachase.Commerce.Customers.Internal
             {
                 return CustomerConfiguration.Instance.Cache.OrganizationCollectionTimeout;
             }
-            return options.OrganizationCollectionCacheExpiration;
+            return options.Cache.OrganizationCollectionCacheExpiration;
         }
 
         public static TimeSpan GetOrganizationCacheExpiration(this CustomerOptions options)
@@ -93,7 +93,7 @@ namespace Mediachase.Commerce.Customers.Internal
             {
                 return CustomerConfiguration.Instance.Cache.OrganizationTimeout;
             }
-            return options.OrganizationCacheExpiration;
+            return options.Cache.OrganizationCacheExpiration;
         }
     }
 }

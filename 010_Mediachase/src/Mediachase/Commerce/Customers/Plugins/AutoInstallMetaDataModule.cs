@@ -289,7 +289,7 @@ namespace Mediachase.Commerce.Customers.Plugins
 					options.Add("Modified", "{GlobalMetaInfo:Modified}");
 					options.Add("ModifierId", "{GlobalMetaInfo:Modifier}");
 					options.Add("UserType", "guid");
-					var result = ModuleManager.Install(changeTrackingManifest, options);
+					ModuleManager.Install(changeTrackingManifest, options);
 
 					// unfortunatelly if entry doesn't exist RecentReference cannot be installed
 					if (!ModuleManager.IsModuleInstalled(recentReferenceManifest))

@@ -30,8 +30,8 @@ public class CatalogKeyEventBroadcaster
     /// extra data such as inventory changes are not carried in the serialized form.
     /// </summary>
     private static readonly RemoteEventDataSerializer<CatalogKeyEventArgs, CatalogKey> RemoteEventDataSerializer =
-        new RemoteEventDataSerializer<CatalogKeyEventArgs, CatalogKey>(new RemoteEventDataSerializer<CatalogKeyEventArgs,
-            CatalogKey>.ItemCloner(x => x.CatalogKeys, (x, v) => new CatalogKeyEventArgs(x.Name, v)));
+        new RemoteEventDataSerializer<CatalogKeyEventArgs, CatalogKey>(new[] { new RemoteEventDataSerializer<CatalogKeyEventArgs,
+            CatalogKey>.ItemCloner(x => x.CatalogKeys, (x, v) => new CatalogKeyEventArgs(x.Name, v)) });
 
     //// Price
     public event EventHandler<PriceUpdateEventArgs> PriceUpdated;

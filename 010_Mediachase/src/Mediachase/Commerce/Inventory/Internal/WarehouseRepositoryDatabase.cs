@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using Mediachase.Commerce.Inventory.Database;
 using Mediachase.Commerce.InventoryService;
+using Mediachase.Commerce.InventoryService.Storage;
 using Mediachase.Commerce.InventoryService.Storage.Internal;
 using Mediachase.Commerce.Storage;
 using Mediachase.Data.Provider;

@@ -61,7 +61,7 @@ namespace Mediachase.Commerce.InventoryService.BusinessLogic
                             _completedChange.CatalogEntryCode,
                             _completedChange.WarehouseCode,
                             purchaseAvailableChange: 0,
-                            purchaseOnHandChange: 0,
+                            preorderAvailableChange: 0,
                             backorderAvailableChange: 0,
                             purchaseRequestedChange: -_completedChange.PurchaseRequestedChange,
                             preorderRequestedChange: -_completedChange.PreorderRequestedChange,

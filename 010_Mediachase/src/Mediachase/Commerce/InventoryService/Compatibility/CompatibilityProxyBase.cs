@@ -1,6 +1,6 @@
 using System;
-using Mediachase.Commerce.InventoryService.Compatibility.Internal;
 using Mediachase.Commerce.InventoryService.Internal;
+using Mediachase.Commerce.InventoryService.Storage;
 using Mediachase.Commerce.InventoryService.Storage.Internal;
 using Mediachase.Data.Provider;
 

@@ -27,7 +27,7 @@ namespace Mediachase.Commerce.InventoryService.Internal
                 , processorFactory, false)
         {
         }
-        public InventoryServiceProvider(RequestProcessorFactory processorFactory, IInventoryStorage storage)
+        internal InventoryServiceProvider(RequestProcessorFactory processorFactory, IInventoryStorage storage)
             : this(storage, processorFactory, false)
         {
         }
@@ -263,7 +263,7 @@ namespace Mediachase.Commerce.InventoryService.Internal
         /// Exposed so compatibility proxies can reach the storage directly instead of wrapping the
         /// service.
         /// </summary>
-        public IInventoryStorage GetStorage()
+        internal IInventoryStorage GetStorage()
         {
             return _storage;
         }

@@ -70,7 +70,7 @@ namespace Mediachase.Commerce.InventoryService.Storage
 
 			// A new policy is built for each insert. Query results hang on both master keys, so
 			// either ClearInventoryCache or Invalidate drops them.
-			_getEvictionPolicy = () => new CacheEvictionPolicy(_catalogOptions.InventoryCacheExpiration, CacheTimeoutType.Sliding,
+			_getEvictionPolicy = () => new CacheEvictionPolicy(_catalogOptions.Cache.InventoryCacheExpiration, CacheTimeoutType.Sliding,
 				masterKeys: new[] { _masterKey, _complicatedMasterKey });
 		}
 
@@ -171,7 +171,7 @@ namespace Mediachase.Commerce.InventoryService.Storage
 					// _complicatedMasterKey. Invalidate reaches them only through the keys it is
 					// given.
 					_cache.Insert(GetCacheKey(entryToLoad), inventoryEntries,
-						new CacheEvictionPolicy(_catalogOptions.InventoryCacheExpiration, CacheTimeoutType.Sliding,
+						new CacheEvictionPolicy(_catalogOptions.Cache.InventoryCacheExpiration, CacheTimeoutType.Sliding,
 							masterKeys: new[] { _masterKey, CatalogEntryMasterKey.GetKey(entryToLoad) }));
 				}
 

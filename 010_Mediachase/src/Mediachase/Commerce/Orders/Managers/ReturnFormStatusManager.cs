@@ -326,10 +326,13 @@ namespace Mediachase.Commerce.Orders.Managers
 
         private static T GetStatus<T>(string status, T defaultStatus) where T : struct
         {
-            var returnValue = defaultStatus;
+            T returnValue;
             // TryParse sets its out value to default(T) on failure, so the default passed in is
-            // lost there. Parsing is case-sensitive and also accepts numeric strings.
-            Enum.TryParse(status, out returnValue);
+            // put back then. Parsing is case-sensitive and also accepts numeric strings.
+            if (!Enum.TryParse(status, out returnValue))
+            {
+                returnValue = defaultStatus;
+            }
             return returnValue;
         }
     }

@@ -82,7 +82,7 @@ namespace EPiServer.Commerce.Serialization.Json
 
             writer.WriteStartObject();
 
-            foreach (var key in stringDictionary.Keys)
+            foreach (string key in stringDictionary.Keys)
             {
                 writer.WritePropertyName(key);
                 writer.WriteValue(stringDictionary[key]);

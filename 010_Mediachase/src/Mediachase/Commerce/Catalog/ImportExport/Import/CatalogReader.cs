@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 using Mediachase.BusinessFoundation.Data.Business;
 using Mediachase.Commerce.Catalog.Dto;
-using Mediachase.Commerce.Catalog.ImportExport.SchemaVersioning;
 using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Extensions;
 using Mediachase.MetaDataPlus.Configurator;

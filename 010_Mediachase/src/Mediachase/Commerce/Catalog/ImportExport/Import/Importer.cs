@@ -6,7 +6,6 @@ using EPiServer.Security;
 using Mediachase.Commerce.Assets.ImportExport;
 using Mediachase.Commerce.Catalog.Dto;
 using Mediachase.Commerce.Catalog.Managers;
-using Mediachase.Commerce.Catalog.Storage;
 using Mediachase.Commerce.Catalog.Internal;
 using Mediachase.Commerce.Inventory;
 using Mediachase.Commerce.Pricing;
@@ -141,7 +140,7 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
 
                 CatalogDto catalogImported = null;
 
-                _progressManager.OnEvent("Starting import...", 0);
+                _progressManager.OnEvent("Starting import...", 0d);
 
                 // Two reads skip the first two nodes. With an XML declaration present these are
                 // the declaration and the root element, so the loop starts among the root's

@@ -389,7 +389,7 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
             // Combining with "." and adding a trailing separator makes the prefix test exact, so a
             // sibling folder such as "import2" does not match "import".
             var basePath = Path.GetFullPath(Path.Combine(baseFilePath, "."));
-            if (!Path.EndsInDirectorySeparator(basePath))
+            if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString()) && !basePath.EndsWith(Path.AltDirectorySeparatorChar.ToString()))
             {
                 basePath += Path.DirectorySeparatorChar;
             }

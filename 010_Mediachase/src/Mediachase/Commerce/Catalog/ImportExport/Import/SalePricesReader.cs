@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 using Mediachase.Commerce.Extensions;
 using Mediachase.Commerce.Pricing;
-using Mediachase.Commerce.Pricing.CustomerPricing;
+using static Mediachase.Commerce.Pricing.CustomerPricing;
 
 namespace Mediachase.Commerce.Catalog.ImportExport.Import
 {

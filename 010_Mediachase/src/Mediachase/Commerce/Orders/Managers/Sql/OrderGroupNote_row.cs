@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 using System.Collections;
 using System.Collections.Generic;
 using Mediachase.BusinessFoundation.Data;

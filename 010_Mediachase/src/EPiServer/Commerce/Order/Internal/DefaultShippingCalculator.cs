@@ -1,0 +1,128 @@
+using System.Collections.Generic;
+using System.Linq;
+using EPiServer.ServiceLocation;
+using Mediachase.Commerce;
+
+namespace EPiServer.Commerce.Order.Internal
+{
+    /// <summary>
+    /// Works out the amounts of one shipment: its items from the line item calculator, its shipping
+    /// cost as kept on the shipment, less the shipment discount, and the taxes. Shipping tax is worked
+    /// out per line item on that item's share (by extended price) of the discounted shipping cost.
+    /// Returned amounts come from the return line item calculator, for the items being returned.
+    /// </summary>
+    [ServiceConfiguration(typeof(IShippingCalculator), Lifecycle = ServiceInstanceScope.Singleton)]
+    public class DefaultShippingCalculator : IShippingCalculator
+    {
+        private readonly ILineItemCalculator _lineItemCalculator;
+        private readonly IReturnLineItemCalculator _returnLineItemCalculator;
+        private readonly ITaxCalculator _taxCalculator;
+
+        public DefaultShippingCalculator(ILineItemCalculator lineItemCalculator, IReturnLineItemCalculator returnLineItemCalculator, ITaxCalculator taxCalculator)
+        {
+            _lineItemCalculator = lineItemCalculator;
+            _returnLineItemCalculator = returnLineItemCalculator;
+            _taxCalculator = taxCalculator;
+        }
+
+        /// <summary>
+        /// Gets the shipping cost the shipment keeps (<see cref="IShipmentCalculatedAmount.ShippingCost"/>);
+        /// a shipment that keeps no calculated amounts costs nothing.
+        /// </summary>
+        public virtual Money GetShippingCost(IShipment shipment, IMarket market, Currency currency)
+        {
+            var calculatedAmount = shipment as IShipmentCalculatedAmount;
+            return new Money(currency.Round(calculatedAmount?.ShippingCost ?? decimal.Zero), currency);
+        }
+
+        public virtual Money GetDiscountedShippingAmount(IShipment shipment, IMarket market, Currency currency)
+        {
+            return GetShippingCost(shipment, market, currency) - new Money(currency.Round(shipment.GetShipmentDiscount()), currency);
+        }
+
+        public virtual Money GetShippingItemsTotal(IShipment shipment, Currency currency)
+        {
+            return Sum(shipment.LineItems.Select(lineItem => _lineItemCalculator.GetExtendedPrice(lineItem, currency)), currency);
+        }
+
+        public virtual Money GetShippingReturnItemsTotal(IShipment shipment, Currency currency)
+        {
+            return Sum(shipment.LineItems.OfType<IReturnLineItem>().Select(lineItem => _returnLineItemCalculator.GetExtendedPrice(lineItem, currency)), currency);
+        }
+
+        public virtual ShippingTotals GetShippingTotals(IShipment shipment, IMarket market, Currency currency)
+        {
+            return new ShippingTotals(
+                GetShippingItemsTotal(shipment, currency),
+                GetDiscountedShippingAmount(shipment, market, currency),
+                GetShippingTax(shipment, market, currency),
+                shipment.LineItems.ToDictionary(lineItem => lineItem, lineItem => _lineItemCalculator.GetLineItemPrices(lineItem, currency)));
+        }
+
+        /// <summary>
+        /// Gets the tax on the discounted shipping cost. A shipment that keeps its calculated amounts
+        /// gives its stored tax while that is up to date, and stores a freshly worked out one.
+        /// </summary>
+        public virtual Money GetShippingTax(IShipment shipment, IMarket market, Currency currency)
+        {
+            var calculatedAmount = shipment as IShipmentCalculatedAmount;
+            if (calculatedAmount != null && calculatedAmount.IsShippingTaxUpToDate)
+            {
+                return new Money(calculatedAmount.ShippingTax, currency);
+            }
+
+            var shippingTax = CalculateShippingTax(shipment, market, currency, GetDiscountedShippingAmount(shipment, market, currency));
+            if (calculatedAmount != null)
+            {
+                calculatedAmount.ShippingTax = shippingTax.Amount;
+                calculatedAmount.IsShippingTaxUpToDate = true;
+            }
+            return shippingTax;
+        }
+
+        public virtual Money GetSalesTax(IShipment shipment, IMarket market, Currency currency)
+        {
+            return _lineItemCalculator.GetSalesTax(shipment.LineItems, market, currency, shipment.ShippingAddress);
+        }
+
+        public virtual Money GetReturnShippingTax(IShipment shipment, IMarket market, Currency currency)
+        {
+            return CalculateShippingTax(shipment, market, currency, GetDiscountedShippingAmount(shipment, market, currency));
+        }
+
+        public virtual Money GetReturnSalesTax(IShipment shipment, IMarket market, Currency currency)
+        {
+            return Sum(shipment.LineItems.OfType<IReturnLineItem>().Select(lineItem => _returnLineItemCalculator.GetSalesTax(lineItem, market, currency, shipment.ShippingAddress)), currency);
+        }
+
+        public virtual ShippingTotals GetReturnShippingTotals(IShipment shipment, Currency currency)
+        {
+            return new ShippingTotals(
+                GetShippingReturnItemsTotal(shipment, currency),
+                new Money(decimal.Zero, currency),
+                new Money(decimal.Zero, currency),
+                shipment.LineItems.OfType<IReturnLineItem>().ToDictionary(lineItem => (ILineItem)lineItem, lineItem => _returnLineItemCalculator.GetLineItemPrices(lineItem, currency)));
+        }
+
+        private Money CalculateShippingTax(IShipment shipment, IMarket market, Currency currency, Money shippingAmount)
+        {
+            var lineItems = shipment.LineItems.ToList();
+            var itemsTotal = GetShippingItemsTotal(shipment, currency).Amount;
+            var shippingTax = new Money(decimal.Zero, currency);
+            foreach (var lineItem in lineItems)
+            {
+                // With no item value to share by, the cost is shared equally.
+                var share = itemsTotal != decimal.Zero
+                    ? _lineItemCalculator.GetExtendedPrice(lineItem, currency).Amount / itemsTotal
+                    : decimal.One / lineItems.Count;
+                shippingTax += _taxCalculator.GetShippingTax(lineItem, market, shipment.ShippingAddress, new Money(shippingAmount.Amount * share, currency));
+            }
+            return new Money(currency.Round(shippingTax.Amount), currency);
+        }
+
+        private static Money Sum(IEnumerable<Money> amounts, Currency currency)
+        {
+            return amounts.Aggregate(new Money(decimal.Zero, currency), (total, amount) => total + amount);
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+using System.Data;
+
+namespace Mediachase.Commerce.Orders.Dto
+{
+    /// <summary>
+    /// Typed DataSet of jurisdictions (the address areas that tax and shipping rules apply to) and
+    /// the groups they are gathered in.
+    /// </summary>
+    public class JurisdictionDto : DataSet
+    {
+        public JurisdictionDto()
+        {
+            DataSetName = "JurisdictionDto";
+            Tables.Add(new JurisdictionDataTable());
+            Tables.Add(new JurisdictionGroupDataTable());
+        }
+
+        public JurisdictionDataTable Jurisdiction => (JurisdictionDataTable)Tables["Jurisdiction"];
+
+        public JurisdictionGroupDataTable JurisdictionGroup => (JurisdictionGroupDataTable)Tables["JurisdictionGroup"];
+
+        public class JurisdictionDataTable : TypedTableBase<JurisdictionRow>
+        {
+            public JurisdictionDataTable()
+            {
+                TableName = "Jurisdiction";
+                Columns.Add("JurisdictionId", typeof(int));
+            }
+
+            public int Count => Rows.Count;
+
+            public JurisdictionRow this[int index] => (JurisdictionRow)Rows[index];
+
+            protected override Type GetRowType() => typeof(JurisdictionRow);
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) => new JurisdictionRow(builder);
+        }
+
+        public class JurisdictionGroupDataTable : TypedTableBase<JurisdictionGroupRow>
+        {
+            public JurisdictionGroupDataTable()
+            {
+                TableName = "JurisdictionGroup";
+                Columns.Add("JurisdictionGroupId", typeof(int));
+            }
+
+            public int Count => Rows.Count;
+
+            public JurisdictionGroupRow this[int index] => (JurisdictionGroupRow)Rows[index];
+
+            protected override Type GetRowType() => typeof(JurisdictionGroupRow);
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) => new JurisdictionGroupRow(builder);
+        }
+
+        public class JurisdictionRow : DataRow
+        {
+            internal JurisdictionRow(DataRowBuilder builder) : base(builder)
+            {
+            }
+        }
+
+        public class JurisdictionGroupRow : DataRow
+        {
+            internal JurisdictionGroupRow(DataRowBuilder builder) : base(builder)
+            {
+            }
+        }
+    }
+}

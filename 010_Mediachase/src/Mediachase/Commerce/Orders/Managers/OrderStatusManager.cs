@@ -1,0 +1,44 @@
+using System;
+using System.Linq;
+
+namespace Mediachase.Commerce.Orders.Managers
+{
+    /// <summary>
+    /// Reads and changes the status of orders and their shipments.
+    /// </summary>
+    public static class OrderStatusManager
+    {
+        /// <summary>
+        /// Gets the status of an order group; a status not set or not known reads as null.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        public static OrderStatus GetOrderGroupStatus(OrderGroup orderGroup)
+        {
+            if (orderGroup == null)
+            {
+                throw new ArgumentNullException(nameof(orderGroup));
+            }
+
+            OrderStatus status;
+            return OrderStatus.TryParse(orderGroup.Status, out status) ? status : null;
+        }
+
+        /// <summary>
+        /// Cancels an order: the order and each of its shipments get the Cancelled status. The order is not saved.
+        /// </summary>
+        /// <param name="order">The order.</param>
+        public static void CancelOrder(PurchaseOrder order)
+        {
+            if (order == null)
+            {
+                throw new ArgumentNullException(nameof(order));
+            }
+
+            order.Status = OrderStatus.Cancelled.ToString();
+            foreach (Shipment shipment in order.OrderForms.SelectMany(form => form.Shipments))
+            {
+                shipment.Status = OrderShipmentStatus.Cancelled.ToString();
+            }
+        }
+    }
+}

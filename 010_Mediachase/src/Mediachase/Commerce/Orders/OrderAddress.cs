@@ -1,0 +1,186 @@
+using System;
+using System.Data;
+using System.Runtime.Serialization;
+using System.Xml.Serialization;
+using EPiServer.Commerce.Order;
+using Mediachase.MetaDataPlus.Configurator;
+
+namespace Mediachase.Commerce.Orders
+{
+    /// <summary>
+    /// An address of an order group, named so that shipments and payments can refer to it.
+    /// </summary>
+    [Serializable]
+    public class OrderAddress : OrderStorageBase, IOrderAddress
+    {
+        #region Field names
+        internal const string OrderGroupAddressIdField = "OrderGroupAddressId";
+        internal const string OrderGroupIdField = "OrderGroupId";
+        #endregion
+
+        private OrderGroup _parent;
+
+        #region Constructors
+        /// <summary>
+        /// Initializes a new instance of the <see cref="OrderAddress"/> class of the configured meta class.
+        /// </summary>
+        public OrderAddress() : this(OrderContext.Current.OrderAddressMetaClass)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="OrderAddress"/> class of the given meta class.
+        /// </summary>
+        /// <param name="metaClass">The meta class.</param>
+        protected OrderAddress(MetaClass metaClass) : base(metaClass)
+        {
+        }
+
+        /// <summary>
+        /// Loads an address from a data reader row.
+        /// </summary>
+        protected OrderAddress(MetaClass metaClass, IDataReader reader) : base(metaClass, reader)
+        {
+        }
+
+        protected OrderAddress(SerializationInfo info, StreamingContext context) : base(info, context)
+        {
+        }
+        #endregion
+
+        #region Properties
+        /// <summary>
+        /// Gets the address id, 0 until it is saved.
+        /// </summary>
+        public int OrderGroupAddressId
+        {
+            get { return GetInt(OrderGroupAddressIdField); }
+        }
+
+        /// <summary>
+        /// Gets or sets the id of the order group.
+        /// </summary>
+        public int OrderGroupId
+        {
+            get { return GetInt(OrderGroupIdField); }
+            set { this[OrderGroupIdField] = value; }
+        }
+
+        /// <summary>
+        /// Gets the order group the address belongs to.
+        /// </summary>
+        [XmlIgnore]
+        [Newtonsoft.Json.JsonIgnore]
+        public OrderGroup Parent
+        {
+            get { return _parent; }
+        }
+
+        /// <summary>
+        /// Gets or sets the name the address is referred to by.
+        /// </summary>
+        public string Name
+        {
+            get { return GetString("Name"); }
+            set { this["Name"] = value; }
+        }
+
+        public string FirstName { get { return GetString("FirstName"); } set { this["FirstName"] = value; } }
+
+        public string LastName { get { return GetString("LastName"); } set { this["LastName"] = value; } }
+
+        public string Organization { get { return GetString("Organization"); } set { this["Organization"] = value; } }
+
+        public string Line1 { get { return GetString("Line1"); } set { this["Line1"] = value; } }
+
+        public string Line2 { get { return GetString("Line2"); } set { this["Line2"] = value; } }
+
+        public string City { get { return GetString("City"); } set { this["City"] = value; } }
+
+        public string State { get { return GetString("State"); } set { this["State"] = value; } }
+
+        public string CountryCode { get { return GetString("CountryCode"); } set { this["CountryCode"] = value; } }
+
+        public string CountryName { get { return GetString("CountryName"); } set { this["CountryName"] = value; } }
+
+        public string PostalCode { get { return GetString("PostalCode"); } set { this["PostalCode"] = value; } }
+
+        public string RegionCode { get { return GetString("RegionCode"); } set { this["RegionCode"] = value; } }
+
+        public string RegionName { get { return GetString("RegionName"); } set { this["RegionName"] = value; } }
+
+        public string DaytimePhoneNumber { get { return GetString("DaytimePhoneNumber"); } set { this["DaytimePhoneNumber"] = value; } }
+
+        public string EveningPhoneNumber { get { return GetString("EveningPhoneNumber"); } set { this["EveningPhoneNumber"] = value; } }
+
+        public string FaxNumber { get { return GetString("FaxNumber"); } set { this["FaxNumber"] = value; } }
+
+        public string Email { get { return GetString("Email"); } set { this["Email"] = value; } }
+
+        /// <summary>
+        /// Gets or sets when the address was created.
+        /// </summary>
+        public DateTime Created { get { return GetDateTime("Created"); } set { this["Created"] = value; } }
+
+        /// <summary>
+        /// Gets or sets when the address was last changed.
+        /// </summary>
+        public DateTime Modified { get { return GetDateTime("Modified"); } set { this["Modified"] = value; } }
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// Gets the table the address is stored in.
+        /// </summary>
+        protected override string StorageTableName
+        {
+            get { return "OrderGroupAddress"; }
+        }
+
+        /// <summary>
+        /// Gets the identity field of the storage table.
+        /// </summary>
+        protected override string StorageIdField
+        {
+            get { return OrderGroupAddressIdField; }
+        }
+
+        /// <summary>
+        /// Points the address at its order group.
+        /// </summary>
+        internal void SetParent(OrderGroup orderGroup)
+        {
+            _parent = orderGroup;
+        }
+
+        /// <summary>
+        /// Marks the address as not saved yet, so that saving inserts a copy of it.
+        /// </summary>
+        internal override void MarkAsNew()
+        {
+            base.MarkAsNew();
+            this[OrderGroupAddressIdField] = 0;
+        }
+
+        /// <summary>
+        /// Saves the address under its order group.
+        /// </summary>
+        public override void AcceptChanges()
+        {
+            if (_parent != null)
+            {
+                OrderGroupId = _parent.OrderGroupId;
+            }
+            base.AcceptChanges();
+        }
+        #endregion
+
+        #region IOrderAddress Members
+        string IOrderAddress.Id
+        {
+            get { return Name; }
+            set { Name = value; }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,8 @@
+// Stands in for the CMS host framework: anything that carries content properties.
+namespace EPiServer.Core
+{
+    public interface IContentData
+    {
+        PropertyDataCollection Property { get; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stands in for the CMS host framework: one option for loading content.
+namespace EPiServer.Core
+{
+    public abstract class LoaderOption
+    {
+    }
+}

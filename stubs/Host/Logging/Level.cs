@@ -1,0 +1,10 @@
+// Stands in for the CMS host framework: the severity of a log message.
+namespace EPiServer.Logging
+{
+    public enum Level
+    {
+        Debug,
+        Warning,
+        Error
+    }
+}

@@ -1,0 +1,7 @@
+// Stands in for the CMS host framework: impersonation of users by name.
+namespace EPiServer.Security
+{
+    public interface IUserImpersonation
+    {
+    }
+}

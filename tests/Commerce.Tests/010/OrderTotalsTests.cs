@@ -1,0 +1,202 @@
+using System.Collections.Generic;
+using System.Linq;
+using EPiServer.Commerce.Order;
+using EPiServer.Commerce.Order.Internal;
+using Mediachase.Commerce;
+using Mediachase.Commerce.Markets;
+using Mediachase.Commerce.Orders;
+using Mediachase.MetaDataPlus.Configurator;
+using Xunit;
+
+namespace Commerce.Tests.Part010
+{
+    public class OrderTotalsTests
+    {
+        /// <summary>Stands in for the tax rates kept in the database: 10% sales tax, 20% shipping tax.</summary>
+        private class TenPercentTax : ITaxCalculator
+        {
+            public int Calls;
+
+            public Money GetSalesTax(ILineItem lineItem, IMarket market, IOrderAddress shippingAddress, Money basePrice)
+            {
+                Calls++;
+                return new Money(basePrice.Amount * 0.1m, basePrice.Currency);
+            }
+
+            public Money GetSalesTax(IEnumerable<ILineItem> lineItems, IMarket market, IOrderAddress shippingAddress, Currency currency)
+            {
+                throw new System.NotSupportedException();
+            }
+
+            public Money GetShippingTax(ILineItem lineItem, IMarket market, IOrderAddress shippingAddress, Money basePrice)
+            {
+                return new Money(basePrice.Amount * 0.2m, basePrice.Currency);
+            }
+        }
+
+        private class OneMarket : IMarketService
+        {
+            public IMarket Market;
+            public IEnumerable<IMarket> GetAllMarkets() => new[] { Market };
+            public IMarket GetMarket(MarketId marketId) => Market;
+            public void CreateMarket(IMarket market) { }
+            public void UpdateMarket(IMarket market) { }
+            public void DeleteMarket(MarketId marketId) { }
+        }
+
+        private readonly TenPercentTax _tax = new TenPercentTax();
+        private readonly OneMarket _markets = new OneMarket { Market = new MarketImpl(new MarketId("US")) };
+        private readonly DefaultLineItemCalculator _lineItemCalculator;
+        private readonly DefaultReturnLineItemCalculator _returnLineItemCalculator;
+        private readonly DefaultOrderGroupCalculator _orderGroupCalculator;
+
+        public OrderTotalsTests()
+        {
+            _lineItemCalculator = new DefaultLineItemCalculator(_tax);
+            _returnLineItemCalculator = new DefaultReturnLineItemCalculator(_tax);
+            _orderGroupCalculator = new DefaultOrderGroupCalculator(
+                new DefaultOrderFormCalculator(new DefaultShippingCalculator(_lineItemCalculator, _returnLineItemCalculator, _tax)), _markets);
+        }
+
+        private InMemoryOrderGroup CreateOrder()
+        {
+            var order = new InMemoryOrderGroup(_markets.Market, new Currency("USD"));
+            var form = order.Forms.Single();
+            form.HandlingTotal = 1m;
+            var shipment = form.Shipments.Single();
+            var wine = new InMemoryLineItem { Code = "wine", PlacedPrice = 10m, Quantity = 3m };
+            wine.SetEntryDiscountValue(2m);
+            wine.SetOrderDiscountValue(1m);
+            shipment.LineItems.Add(wine);
+            shipment.LineItems.Add(new InMemoryLineItem { Code = "glass", PlacedPrice = 5m, Quantity = 2m });
+            ((IShipmentCalculatedAmount)shipment).ShippingCost = 7m;
+            shipment.SetShipmentDiscount(2m);
+            return order;
+        }
+
+        [Fact]
+        public void TotalsAnOrderFromItsLinesShippingHandlingAndTax()
+        {
+            var order = CreateOrder();
+
+            var totals = _orderGroupCalculator.GetOrderGroupTotals(order);
+
+            // Items 27 + 10, shipping 7 - 2, handling 1, sales tax 3.70, shipping tax 1.00.
+            Assert.Equal(new Money(37m, "USD"), order.GetSubTotal(_orderGroupCalculator));
+            Assert.Equal(new Money(5m, "USD"), totals.ShippingTotal);
+            Assert.Equal(new Money(4.70m, "USD"), totals.TaxTotal);
+            Assert.Equal(new Money(47.70m, "USD"), order.GetTotal(_orderGroupCalculator));
+            Assert.Equal(new Money(3m, "USD"), _orderGroupCalculator.GetOrderDiscountTotal(order));
+        }
+
+        [Fact]
+        public void LeavesTaxOutOfTheTotalWhenPricesIncludeIt()
+        {
+            var order = CreateOrder();
+            ((MarketImpl)_markets.Market).PricesIncludeTax = true;
+
+            Assert.Equal(new Money(43m, "USD"), order.GetTotal(_orderGroupCalculator));
+        }
+
+        [Fact]
+        public void KeepsTheSalesTaxUntilALineChanges()
+        {
+            var order = CreateOrder();
+            var line = order.Forms.Single().Shipments.Single().LineItems.First();
+            var market = _markets.Market;
+
+            Assert.Equal(new Money(2.70m, "USD"), _lineItemCalculator.GetSalesTax(line, market, order.Currency, null));
+            Assert.Equal(new Money(2.70m, "USD"), _lineItemCalculator.GetSalesTax(line, market, order.Currency, null));
+            line.Quantity = 4m;
+            Assert.Equal(new Money(3.70m, "USD"), _lineItemCalculator.GetSalesTax(line, market, order.Currency, null));
+            Assert.Equal(2, _tax.Calls);
+        }
+
+        [Fact]
+        public void ExtendedPriceTakesOffBothDiscountsAndDiscountedPriceOnlyTheEntryOne()
+        {
+            var line = CreateOrder().Forms.Single().Shipments.Single().LineItems.First();
+
+            var prices = _lineItemCalculator.GetLineItemPrices(line, new Currency("USD"));
+
+            Assert.Equal(27m, prices.ExtendedPrice.Amount);
+            Assert.Equal(28m, prices.DiscountedPrice.Amount);
+        }
+
+        [Fact]
+        public void ReturnsDiscountsPerUnitRoundedToTheCurrency()
+        {
+            var line = new InMemoryLineItem { Code = "wine", PlacedPrice = 10m, Quantity = 3m, ReturnQuantity = 2m };
+            line.SetEntryDiscountValue(10m);
+
+            var prices = _returnLineItemCalculator.GetLineItemPrices(line, new Currency("USD"));
+
+            // 3.33 off each of the 2 returned units.
+            Assert.Equal(13.34m, prices.DiscountedPrice.Amount);
+            Assert.Equal(13.34m, prices.ExtendedPrice.Amount);
+        }
+
+        [Fact]
+        public void SetsDiscountsByExpressionRoundedToNineDecimals()
+        {
+            var line = new InMemoryLineItem { Code = "wine" };
+
+            line.TrySetDiscountValue(x => x.EntryAmount, 1.2345678905m);
+
+            Assert.Equal(1.234567891m, line.TryGetDiscountValue(x => x.EntryAmount));
+            Assert.Equal(0m, ((ILineItem)null).TryGetDiscountValue(x => x.OrderAmount));
+        }
+
+        /// <summary>The stored order classes with no meta class, so that no meta-data database is needed.</summary>
+        private class StoredOrder : OrderGroup
+        {
+            public StoredOrder() : base(System.Guid.NewGuid(), (MetaClass)null) { }
+        }
+
+        private class StoredForm : OrderForm
+        {
+            public StoredForm() : base((MetaClass)null) { }
+        }
+
+        private class StoredShipment : Shipment
+        {
+            public StoredShipment() : base((MetaClass)null) { }
+        }
+
+        private class StoredLineItem : LineItem
+        {
+            public StoredLineItem() : base((MetaClass)null) { }
+        }
+
+        [Fact]
+        public void TotalsAStoredOrderBuiltThroughTheOrderInterfacesLikeAnInMemoryOne()
+        {
+            var order = new StoredOrder();
+            IOrderGroup group = order;
+            group.Currency = new Currency("USD");
+            group.MarketId = _markets.Market.MarketId;
+            var form = new StoredForm { HandlingTotal = 1m };
+            group.Forms.Add(form);
+            IShipment shipment = new StoredShipment();
+            ((IOrderForm)form).Shipments.Add(shipment);
+            var wine = new StoredLineItem { Code = "wine", PlacedPrice = 10m, Quantity = 3m };
+            wine.SetEntryDiscountValue(2m);
+            wine.SetOrderDiscountValue(1m);
+            shipment.LineItems.Add(wine);
+            shipment.LineItems.Add(new StoredLineItem { Code = "glass", PlacedPrice = 5m, Quantity = 2m });
+            ((IShipmentCalculatedAmount)shipment).ShippingCost = 7m;
+            shipment.SetShipmentDiscount(2m);
+
+            Assert.Equal(2, form.LineItems.Count);
+            Assert.Equal(new[] { "0", "1" }, ((Shipment)shipment).LineItemIndexes);
+            Assert.Same(order, shipment.ParentOrderGroup);
+            Assert.Equal(new Money(47.70m, "USD"), group.GetTotal(_orderGroupCalculator));
+
+            // A line taken off its only shipment leaves the form, and the lines after it move up.
+            shipment.LineItems.Remove(wine);
+            Assert.Equal(new[] { "0" }, ((Shipment)shipment).LineItemIndexes);
+            Assert.Equal("glass", shipment.LineItems.Single().Code);
+            Assert.Equal(1, form.LineItems.Count);
+        }
+    }
+}
