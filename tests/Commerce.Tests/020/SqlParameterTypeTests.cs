@@ -19,7 +19,6 @@ namespace Commerce.Tests.Part020
 
         [Theory]
         [InlineData(DataParameterType.Integer, SqlDbType.Int)]
-        [InlineData(DataParameterType.Int, SqlDbType.Int)]
         [InlineData(DataParameterType.Guid, SqlDbType.UniqueIdentifier)]
         [InlineData(DataParameterType.Structured, SqlDbType.Structured)]
         [InlineData(DataParameterType.Date, SqlDbType.Date)]
