@@ -123,6 +123,22 @@ namespace Mediachase.MetaDataPlus
 		}
 
 		/// <summary>
+		/// Sets the value of a meta field. With <paramref name="checkNull"/> a null value for a field
+		/// that does not allow nulls is refused.
+		/// </summary>
+		/// <param name="fieldName">The field name.</param>
+		/// <param name="value">The value.</param>
+		/// <param name="checkNull">Whether to refuse a null value for a field that does not allow nulls.</param>
+		public void SetMetaField(string fieldName, object value, bool checkNull)
+		{
+			if (checkNull && (value == null || value == DBNull.Value) && MetaClass.MetaFields[fieldName]?.AllowNulls == false)
+			{
+				throw new ArgumentNullException(nameof(value), "The meta field " + fieldName + " does not allow nulls.");
+			}
+			this[fieldName] = value;
+		}
+
+		/// <summary>
 		/// Gets the values of all meta fields of the meta class, by field name.
 		/// </summary>
 		public System.Collections.Hashtable GetValues()

@@ -10,6 +10,7 @@ using Xunit;
 
 namespace Commerce.Tests.Part010
 {
+    [Collection("ServiceLocator")]
     public class PaymentTests
     {
         /// <summary>A payment and a form of no meta class, so that no meta-data database is needed.</summary>

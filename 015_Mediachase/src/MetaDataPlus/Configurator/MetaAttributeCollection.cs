@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
+using Mediachase.Data.Provider;
+using Mediachase.MetaDataPlus.Common;
 
 namespace Mediachase.MetaDataPlus.Configurator
 {
@@ -40,6 +42,22 @@ namespace Mediachase.MetaDataPlus.Configurator
 		/// Gets the value of the attribute, or null when it is not set.
 		/// </summary>
 		/// <param name="key">The key.</param>
+		/// <summary>
+		/// Stores the attribute of the owner in the database and keeps it in the collection.
+		/// </summary>
+		/// <param name="key">The key.</param>
+		/// <param name="value">The value.</param>
+		public void Add(string key, string value)
+		{
+			DataService.ThrowIfReadonlyMode();
+			DBHelper.ExecuteNonQuery(Context, CommandType.StoredProcedure, "mdpsp_sys_AddMetaAttribute",
+				new DataParameter("AttrOwnerId", OwnerId, DataParameterType.Int),
+				new DataParameter("AttrOwnerType", (int)OwnerType, DataParameterType.Int),
+				new DataParameter("Key", key, DataParameterType.NVarChar, 256),
+				new DataParameter("Value", DBHelper.Null2DBNull(value), DataParameterType.NVarChar, -1));
+			_attributes[key] = value;
+		}
+
 		public string this[string key]
 		{
 			get

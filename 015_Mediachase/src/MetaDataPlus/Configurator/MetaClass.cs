@@ -15,7 +15,7 @@ namespace Mediachase.MetaDataPlus.Configurator
 		/// </summary>
 		private const string CatalogEntryClassName = "CatalogEntry";
 
-		private List<MetaField> _metaFields;
+		private MetaFieldCollection _metaFields;
 		private MetaClass _parentClass;
 
 		private MetaClass(MetaDataContext context, DataRow row)
@@ -91,6 +91,16 @@ namespace Mediachase.MetaDataPlus.Configurator
 		/// <summary>
 		/// Gets the parent class, or null for a root class.
 		/// </summary>
+		public MetaClass Parent => ParentClass;
+
+		/// <summary>
+		/// Gets whether the class is a user class, not a system class.
+		/// </summary>
+		public bool IsUser => !IsSystem;
+
+		/// <summary>
+		/// Gets the parent class, or null.
+		/// </summary>
 		public MetaClass ParentClass => ParentClassId == 0 ? null : _parentClass ?? (_parentClass = Load(Context, ParentClassId));
 
 		/// <summary>
@@ -101,7 +111,7 @@ namespace Mediachase.MetaDataPlus.Configurator
 		/// <summary>
 		/// Gets the fields of the class, in their order.
 		/// </summary>
-		public IList<MetaField> MetaFields => _metaFields ?? (_metaFields = MetaField.Create(Context, MetaDataPlusDatabase.LoadMetaFieldListByMetaClassId(Context, Id)).ToList());
+		public MetaFieldCollection MetaFields => _metaFields ?? (_metaFields = new MetaFieldCollection(MetaField.Create(Context, MetaDataPlusDatabase.LoadMetaFieldListByMetaClassId(Context, Id))));
 
 		/// <summary>
 		/// Gets a value indicating whether the class is "CatalogEntry" or derives from it.

@@ -57,6 +57,16 @@ namespace Mediachase.MetaDataPlus.Configurator
 		}
 
 		/// <summary>
+		/// Adds the value of a new item to the dictionary in the database and returns the id of the
+		/// stored item.
+		/// </summary>
+		/// <param name="item">The item.</param>
+		public int Add(MetaDictionaryItem item)
+		{
+			return Add(item.Value, item.Value, null, null, _context);
+		}
+
+		/// <summary>
 		/// Adds an item to the dictionary in the database and returns the id of the new item.
 		/// </summary>
 		/// <param name="key">The key.</param>

@@ -7,6 +7,15 @@ namespace Mediachase.MetaDataPlus.Configurator
 	/// </summary>
 	public class MetaDictionaryItem
 	{
+		/// <summary>
+		/// Initializes a new item with the value, to be added to a dictionary.
+		/// </summary>
+		/// <param name="value">The value.</param>
+		public MetaDictionaryItem(string value)
+			: this(0, 0, value)
+		{
+		}
+
 		internal MetaDictionaryItem(int id, int ownerMetaFieldId, string value)
 		{
 			Id = id;

@@ -10,6 +10,7 @@ namespace Mediachase.MetaDataPlus.Configurator
 	public class MetaField
 	{
 		private MetaDictionary _dictionary;
+		private MetaAttributeCollection _attributes;
 
 		private MetaField(MetaDataContext context, DataRow row)
 		{
@@ -114,6 +115,11 @@ namespace Mediachase.MetaDataPlus.Configurator
 		/// Gets a value indicating whether the system keeps this field in every class.
 		/// </summary>
 		public bool IsSystem { get; }
+
+		/// <summary>
+		/// Gets the attributes of the field.
+		/// </summary>
+		public MetaAttributeCollection Attributes => _attributes ?? (_attributes = MetaDataPlusDatabase.LoadMetaAttributes(Context, Id, MetaAttributeOwnerType.MetaField));
 
 		/// <summary>
 		/// Gets the items a dictionary or enum field chooses from.

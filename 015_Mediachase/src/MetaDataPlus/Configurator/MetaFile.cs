@@ -18,6 +18,13 @@ namespace Mediachase.MetaDataPlus.Configurator
 		/// </summary>
 		/// <param name="context">The context.</param>
 		/// <param name="column">Reads a column of the stored file by name.</param>
+		/// <summary>
+		/// Initializes a new file, to be given a value and saved with a meta object.
+		/// </summary>
+		public MetaFile()
+		{
+		}
+
 		internal MetaFile(MetaDataContext context, Func<string, object> column)
 		{
 			_context = context;

@@ -69,7 +69,7 @@ namespace Mediachase.MetaDataPlus.Configurator
                         { context.Language, new[] { metaObject } }
                     };
             IList<MetaObjectInfo> objectInfos;
-            var contentPropertyTable = CreateBatchOfContentPropertyTable(context, metaObjectsByLanguage, out objectInfos);
+            var contentPropertyTable = CreateBatchOfContentPropertyTable(context, metaObjectsByLanguage, false, out objectInfos);
 
             // Syncing is on by default and is turned off by the DisableVersionSync option.
             var syncVersion = !IsDisableVersionSync();
@@ -124,6 +124,7 @@ namespace Mediachase.MetaDataPlus.Configurator
         private static DataTable CreateBatchOfContentPropertyTable(
             MetaDataContext context,
            IDictionary<string, IEnumerable<MetaObject>> metaObjectsByLanguage,
+            bool saveAll,
             out IList<MetaObjectInfo> objectInfos)
         {
             var metaObjectInfosByObjectTypeId = new Dictionary<int, IDictionary<int, MetaObjectInfo>>();
@@ -155,8 +156,8 @@ namespace Mediachase.MetaDataPlus.Configurator
                 context = context.Clone(language);
                 foreach (var metaObject in metaObjectsGroup)
                 {
-                    // Unchanged objects contribute neither rows nor an info entry.
-                    if (metaObject.ObjectState == MetaObjectState.Unchanged)
+                    // Unchanged objects contribute neither rows nor an info entry, unless all are saved.
+                    if (metaObject.ObjectState == MetaObjectState.Unchanged && !saveAll)
                     {
                         continue;
                     }
@@ -276,9 +277,10 @@ namespace Mediachase.MetaDataPlus.Configurator
         public static IEnumerable<MetaObjectInfo> UpdateBatchOfMetaObject(
             MetaDataContext context,
             IDictionary<string, IEnumerable<MetaObject>> metaObjectsByLanguage,
-            bool syncDraft)
+            bool syncDraft,
+            bool saveAll = false)
         {
-            var table = CreateBatchOfContentPropertyTable(context, metaObjectsByLanguage, out var objectInfos);
+            var table = CreateBatchOfContentPropertyTable(context, metaObjectsByLanguage, saveAll, out var objectInfos);
 
             // The stored procedure is called only when at least one field row exists. When every
             // object is Unchanged or all values are skipped, nothing is saved, including creator

@@ -200,7 +200,7 @@ namespace Mediachase.MetaDataPlus.Internal
         }
 
         public void UpdateBatch(IDictionary<string, IEnumerable<MetaObject>> metaObjectsByLanguage,
-            bool syncDraft = true)
+            bool syncDraft = true, bool saveAll = false)
         {
             // Unlike Update, default publish status is filled in for every object, whatever its
             // state.
@@ -214,7 +214,7 @@ namespace Mediachase.MetaDataPlus.Internal
             using (var suppress = new TransactionScope())
             {
                 var updatedObjectInfos =
-                    MetaObjectDB.UpdateBatchOfMetaObject(context, metaObjectsByLanguage, syncDraft);
+                    MetaObjectDB.UpdateBatchOfMetaObject(context, metaObjectsByLanguage, syncDraft, saveAll);
 
                 TransactionScope.OnCommit(() => { ClearDependentCacheItems(updatedObjectInfos); },
                     TransactionScope.ExecutionOrder.Normal);

@@ -75,7 +75,7 @@ namespace Mediachase.Commerce.Catalog
                     FieldName,
                     "Catalog Entry Market Exclusions",
                     "Catalog Entry Market Exclusions",
-                    MetaDataType.EnumMultivalue,
+                    MetaDataType.EnumMultiValue,
                     4,
                     true,
                     false,

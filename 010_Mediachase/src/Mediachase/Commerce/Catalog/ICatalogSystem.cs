@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using Mediachase.Commerce.Catalog.Dto;
 using Mediachase.Commerce.Catalog.Managers;
+using Mediachase.Commerce.Catalog.Objects;
 using Mediachase.Commerce.Catalog.Search;
 
 namespace Mediachase.Commerce.Catalog
@@ -28,6 +29,11 @@ namespace Mediachase.Commerce.Catalog
 		/// Gets the catalog DTO.
 		/// </summary>
 		CatalogDto GetCatalogDto(int catalogId);
+
+		/// <summary>
+		/// Gets the catalogs of the site.
+		/// </summary>
+		CatalogDto GetCatalogDto(Guid siteId);
 
 		/// <summary>
 		/// Saves the catalog.
@@ -444,6 +450,50 @@ namespace Mediachase.Commerce.Catalog
 		/// </summary>
 		void SaveCurrency(CurrencyDto dto);
         
+		#endregion
+
+		#region Objects
+
+		/// <summary>
+		/// Gets the top nodes of the catalog.
+		/// </summary>
+		CatalogNodes GetCatalogNodes(int catalogId);
+
+		/// <summary>
+		/// Gets the nodes of the catalog under the parent node.
+		/// </summary>
+		CatalogNodes GetCatalogNodes(int catalogId, int parentNodeId);
+
+		/// <summary>
+		/// Gets the node with the id, or null.
+		/// </summary>
+		CatalogNode GetCatalogNode(int catalogNodeId);
+
+		/// <summary>
+		/// Gets the node with the code, or null.
+		/// </summary>
+		CatalogNode GetCatalogNode(string code);
+
+		/// <summary>
+		/// Gets the entry with the id, or null.
+		/// </summary>
+		Entry GetCatalogEntry(int catalogEntryId);
+
+		/// <summary>
+		/// Gets the entry with the id and the parts the response group asks for, or null.
+		/// </summary>
+		Entry GetCatalogEntry(int catalogEntryId, CatalogEntryResponseGroup responseGroup);
+
+		/// <summary>
+		/// Gets the entry with the code, or null.
+		/// </summary>
+		Entry GetCatalogEntry(string code);
+
+		/// <summary>
+		/// Gets the entry with the code and the parts the response group asks for, or null.
+		/// </summary>
+		Entry GetCatalogEntry(string code, CatalogEntryResponseGroup responseGroup);
+
 		#endregion
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using EPiServer.Licensing;
 using EPiServer.ServiceLocation;
-using Mediachase.Commerce.Licensing;
 
 namespace Mediachase.Commerce.Catalog
 {

@@ -27,6 +27,19 @@ namespace Mediachase.Commerce.Orders
         public const string ExchangeName = "Exchange";
 
         /// <summary>
+        /// The kinds of carts, one for each of the cart names above.
+        /// </summary>
+        public enum CartTypes
+        {
+            /// <summary>The default cart.</summary>
+            Default,
+            /// <summary>The wish list.</summary>
+            WishList,
+            /// <summary>The cart of an exchange order.</summary>
+            Exchange
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="Cart"/> class for the customer.
         /// </summary>
         /// <param name="name">The cart name.</param>

@@ -121,6 +121,21 @@ namespace Mediachase.Commerce.Orders
         }
 
         /// <summary>
+        /// Finds the purchase orders that match the search, in the page its options give.
+        /// </summary>
+        /// <param name="search">The search, with its parameters and options.</param>
+        /// <param name="totalRecords">The number of all matching purchase orders.</param>
+        public static PurchaseOrder[] Search(Mediachase.Commerce.Orders.Search.OrderSearch search, out int totalRecords)
+        {
+            if (search == null)
+            {
+                throw new ArgumentNullException(nameof(search));
+            }
+
+            return OrderContext.Current.Search<PurchaseOrder>(search.SearchParameters ?? new Mediachase.Commerce.Orders.Search.OrderSearchParameters(), search.SearchOptions ?? new Mediachase.Commerce.Orders.Search.OrderSearchOptions(), out totalRecords);
+        }
+
+        /// <summary>
         /// Gets or sets the exchange order number method.
         /// </summary>
         /// <value>The exchange order number method.</value>

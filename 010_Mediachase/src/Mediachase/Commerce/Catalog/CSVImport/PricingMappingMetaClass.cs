@@ -151,7 +151,7 @@ namespace Mediachase.Commerce.Catalog.CSVImport
 					// is saved unchanged.
 					updatedPrices[updatedPrices.IndexOf(oldPriceValue)] = updatingValue;
 				}
-				else if (newValue.Action == RowAction.Undefined)
+				else if (newValue.Action == RowAction.Default)
 				{
 					// Without an action, prices matching the row are replaced: they are removed
 					// first, then the new value is added.
@@ -323,7 +323,7 @@ namespace Mediachase.Commerce.Catalog.CSVImport
 					object va = values[descriptor.Index];
 					if (descriptor.Name == "sys_RowAction")
 					{
-						Action = va == null ? RowAction.Undefined : getRowAction((string)va);
+						Action = va == null ? RowAction.Default : getRowAction((string)va);
 					}
 					else if (descriptor.Name == "CatalogEntryCode")
 					{

@@ -11,6 +11,21 @@ namespace Mediachase.Commerce.Orders.Managers
     /// </summary>
     public static class JurisdictionManager
     {
+        /// <summary>
+        /// What a jurisdiction is used for. Each kind may be given by either of its two names.
+        /// </summary>
+        public enum JurisdictionType
+        {
+            /// <summary>Taxes.</summary>
+            Tax = 1,
+            /// <summary>Shipping.</summary>
+            Shipping = 2,
+            /// <summary>Taxes (the other name).</summary>
+            TaxJurisdiction = Tax,
+            /// <summary>Shipping (the other name).</summary>
+            ShippingJurisdiction = Shipping
+        }
+
         private static readonly string[] JurisdictionTables = { "Jurisdiction", "JurisdictionGroup" };
         private static Injected<OrderOptions> _orderOptions;
 

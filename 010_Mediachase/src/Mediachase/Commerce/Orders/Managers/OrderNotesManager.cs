@@ -124,6 +124,33 @@ namespace Mediachase.Commerce.Orders.Managers
         }
 
         /// <summary>
+        /// Makes sure the note type is defined in the database, adding it when it is not, and drops the cached
+        /// list of note types so that the next read sees the database.
+        /// </summary>
+        /// <param name="type">The note type.</param>
+        /// <param name="context">The order context the notes are saved through.</param>
+        public static void InitializeOrFixCache(OrderNoteTypes type, OrderContext context)
+        {
+            if (context == null)
+            {
+                throw new ArgumentNullException(nameof(context));
+            }
+
+            var name = type.ToString();
+            if (!GetDefinedOrderNoteTypes().Contains(name, StringComparer.OrdinalIgnoreCase))
+            {
+                var command = OrderDataHelper.CreateConfigDataCommand();
+                command.CommandText = "if not exists (select 1 from OrderNoteType where Name = @Name) insert into OrderNoteType (Name) values (@Name);";
+                command.CommandType = CommandType.Text;
+                command.Parameters = new DataParameters();
+                command.Parameters.Add(new DataParameter("Name", name, DataParameterType.NVarChar, 255));
+                DataService.ExecuteNonExec(command);
+            }
+
+            OrderCache.Remove(OrderCache.CreateCacheKey("ordernotetypes-"));
+        }
+
+        /// <summary>
         /// Returns the names of all defined order note types.
         /// </summary>
         /// <returns>IEnumerable of all order note type names.</returns>

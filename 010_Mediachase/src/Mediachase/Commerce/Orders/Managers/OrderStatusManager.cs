@@ -24,6 +24,30 @@ namespace Mediachase.Commerce.Orders.Managers
         }
 
         /// <summary>
+        /// Gets the status of a purchase order; a status not set or not known reads as null.
+        /// </summary>
+        /// <param name="purchaseOrder">The purchase order.</param>
+        public static OrderStatus GetPurchaseOrderStatus(PurchaseOrder purchaseOrder)
+        {
+            return GetOrderGroupStatus(purchaseOrder);
+        }
+
+        /// <summary>
+        /// Gets the status of a shipment; a status not set or not known reads as null.
+        /// </summary>
+        /// <param name="shipment">The shipment.</param>
+        public static OrderShipmentStatus GetOrderShipmentStatus(Shipment shipment)
+        {
+            if (shipment == null)
+            {
+                throw new ArgumentNullException(nameof(shipment));
+            }
+
+            OrderShipmentStatus status;
+            return OrderShipmentStatus.TryParse(shipment.Status, out status) ? status : null;
+        }
+
+        /// <summary>
         /// Cancels an order: the order and each of its shipments get the Cancelled status. The order is not saved.
         /// </summary>
         /// <param name="order">The order.</param>

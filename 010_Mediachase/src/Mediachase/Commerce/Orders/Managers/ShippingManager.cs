@@ -2,7 +2,11 @@ using System;
 using System.Data;
 using System.Linq;
 using EPiServer.ServiceLocation;
+using System.Globalization;
+using Mediachase.Commerce.Customers;
+using Mediachase.Commerce.Inventory;
 using Mediachase.Commerce.Orders.Dto;
+using Mediachase.Commerce.Orders.Search;
 using Mediachase.Commerce.Storage;
 using Mediachase.Data.Provider;
 
@@ -16,7 +20,10 @@ namespace Mediachase.Commerce.Orders.Managers
     {
         private static readonly string[] ShippingMethodTables = { "ShippingOption", "ShippingMethod", "ShippingCountry", "ShippingRegion", "ShippingPaymentRestriction", "MarketShippingMethods" };
         private static readonly string[] PackageTables = { "Package" };
+        private static readonly string[] HandoffShippingMethodNames = { "In Store Pickup", "Store Delivery" };
+        private const int MaxAddressNameLength = 64;
         private static Injected<OrderOptions> _orderOptions;
+        private static Injected<IWarehouseRepository> _warehouseRepository;
 
         /// <summary>
         /// Gets the active shipping methods of the language.
@@ -135,6 +142,96 @@ namespace Mediachase.Commerce.Orders.Managers
         public static void SavePackage(ShippingMethodDto dto)
         {
             Save(dto, PackageTables);
+        }
+
+        /// <summary>
+        /// Tells whether a shipping method hands the goods off at a warehouse ("In Store Pickup" or
+        /// "Store Delivery") instead of shipping them to an address.
+        /// </summary>
+        /// <param name="shippingMethodName">The shipping method name.</param>
+        public static bool IsHandoffShippingMethod(string shippingMethodName)
+        {
+            return HandoffShippingMethodNames.Any(x => string.Equals(x, shippingMethodName, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// Tells whether an order address is the address of a pickup warehouse.
+        /// </summary>
+        /// <param name="address">The order address.</param>
+        public static bool AddressIsHandoffLocation(OrderAddress address)
+        {
+            return address != null && AddressIsHandoffLocation(address.Name);
+        }
+
+        /// <summary>
+        /// Tells whether a customer address is the address of a pickup warehouse.
+        /// </summary>
+        /// <param name="address">The customer address.</param>
+        public static bool AddressIsHandoffLocation(CustomerAddress address)
+        {
+            return address != null && AddressIsHandoffLocation(address.Name);
+        }
+
+        /// <summary>
+        /// Tells whether an address name is the name of a pickup warehouse.
+        /// </summary>
+        /// <param name="addressName">The address name.</param>
+        public static bool AddressIsHandoffLocation(string addressName)
+        {
+            return GetHandoffLocationFromAddressName(addressName) != null;
+        }
+
+        /// <summary>
+        /// Gets the active pickup warehouse whose address has the name, or null. A warehouse address on an
+        /// order is named after the warehouse, cut to 64 characters.
+        /// </summary>
+        /// <param name="addressName">The address name.</param>
+        public static IWarehouse GetHandoffLocationFromAddressName(string addressName)
+        {
+            if (string.IsNullOrEmpty(addressName))
+            {
+                return null;
+            }
+
+            return _warehouseRepository.Service.List().FirstOrDefault(w => w.IsActive && w.IsPickupLocation && w.Name != null
+                && string.Equals(w.Name.Length > MaxAddressNameLength ? w.Name.Substring(0, MaxAddressNameLength) : w.Name, addressName, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// Finds the shipments that match the parameters, in the page the options give, and counts all that
+        /// match. The where clause and the order are SQL on the columns of the shipments.
+        /// </summary>
+        /// <param name="parameters">The parameters.</param>
+        /// <param name="options">The options.</param>
+        /// <param name="totalRecords">The number of all matching shipments.</param>
+        /// <returns>A table of the ShipmentId and OrderGroupId of each shipment in the page.</returns>
+        public static DataTable GetShipments(OrderSearchParameters parameters, OrderSearchOptions options, out int totalRecords)
+        {
+            if (parameters == null)
+            {
+                throw new ArgumentNullException(nameof(parameters));
+            }
+            if (options == null)
+            {
+                throw new ArgumentNullException(nameof(options));
+            }
+
+            var filter = string.IsNullOrWhiteSpace(parameters.SqlWhereClause) ? "1 = 1" : parameters.SqlWhereClause;
+            var orderBy = string.IsNullOrWhiteSpace(parameters.OrderByClause) ? "ShipmentId" : parameters.OrderByClause;
+
+            var command = OrderDataHelper.CreateTranDataCommand();
+            command.CommandType = CommandType.Text;
+            command.CommandText = "select count(*) from Shipment where " + filter + "; " +
+                "select ShipmentId, OrderGroupId from Shipment where " + filter + " order by " + orderBy + " offset @StartingRecord rows fetch next @RecordsToRetrieve rows only";
+            command.Parameters = new DataParameters();
+            command.Parameters.Add(new DataParameter("StartingRecord", Math.Max(options.StartingRecord, 0), DataParameterType.Int));
+            command.Parameters.Add(new DataParameter("RecordsToRetrieve", Math.Max(options.RecordsToRetrieve, 0), DataParameterType.Int));
+            command.DataSet = new DataSet();
+            command.TableMapping = DataHelper.MapTables("Total", "Shipment");
+
+            var tables = DataService.LoadDataSet(command).DataSet.Tables;
+            totalRecords = Convert.ToInt32(tables["Total"].Rows[0][0], CultureInfo.InvariantCulture);
+            return tables["Shipment"];
         }
 
         private static void Save(ShippingMethodDto dto, string[] tables)

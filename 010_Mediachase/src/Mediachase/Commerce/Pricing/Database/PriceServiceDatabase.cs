@@ -7,7 +7,6 @@ using EPiServer.Events.ChangeNotification;
 using EPiServer.Framework.Cache;
 using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Catalog;
-using Mediachase.Commerce.Custom;
 using Mediachase.Commerce.Engine.Events;
 using Mediachase.Commerce.Storage;
 using Mediachase.Data.Provider;
