@@ -7,6 +7,10 @@ namespace Mediachase.BusinessFoundation.Data
 	{
 		Unknown,
 		Integer,
-		Guid
+		Guid,
+		/// <summary>
+		/// An integer key the database assigns; the same as Integer.
+		/// </summary>
+		Identity = Integer
 	}
 }

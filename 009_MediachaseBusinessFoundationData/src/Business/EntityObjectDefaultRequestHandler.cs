@@ -157,6 +157,16 @@ namespace Mediachase.BusinessFoundation.Data.Business
 		}
 		#endregion
 
+		#region Related
+		/// <summary>
+		/// Lists the entities of the meta class whose reference field holds the given primary key.
+		/// </summary>
+		public static EntityObject[] GetRelatedEntities(PrimaryKeyId primaryKeyId, string metaClassName, string fieldName)
+		{
+			return BusinessManager.List(metaClassName, new FilterElement[] { FilterElement.EqualElement(fieldName, primaryKeyId) });
+		}
+		#endregion
+
 		#region Copy
 		/// <summary>
 		/// Copies every property value of the meta object to the entity.

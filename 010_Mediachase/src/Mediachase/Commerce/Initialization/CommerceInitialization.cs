@@ -46,6 +46,10 @@ namespace Mediachase.Commerce.Initialization
 	{
 		public void Initialize(InitializationEngine context)
 		{
+			// Stored list views and forms are cleaned up when a meta class or field is deleted.
+			Mediachase.BusinessFoundation.Core.ListViewProfile.Init();
+			Mediachase.BusinessFoundation.MetaForm.FormController.Init();
+
 			var serviceProvider = context.Locate.Advanced;
 			var databaseMode = serviceProvider.GetInstance<IDatabaseMode>();
 			// A read-only database must not be written to, so change tracking, price type setup
@@ -125,6 +129,8 @@ namespace Mediachase.Commerce.Initialization
 			services.AddHttpContextOrThreadScoped<SiteContext, DefaultSiteContext>().AddServiceAccessor<SiteContext>();
 			services.AddHttpContextOrThreadScoped<EventContext>(locator => new EventContext()).AddServiceAccessor<EventContext>();
 			services.AddTransient(locator => CustomerContext.Current);
+			// SecurityContext works through the provider the CommerceFramework/Security section names.
+			services.AddTransient(locator => Security.SecurityContext.GetConfiguredSecurityProviderConstructor(null)());
 			services.AddSingleton<IChangeNotificationQueueFactory>(locator => new CommerceChangeQueueFactory(locator.GetService<IConnectionStringHandler>()));
 			services.AddSingleton<IChangeNotificationManager, ChangeNotificationManager>();
 

@@ -1,4 +1,4 @@
-// Stands in for the CMS host framework's web host (ASP.NET Core hosting, whose IWebHostEnvironment no package serves for net48): the environment of the web application.
+// Stands in for ASP.NET Core hosting (Microsoft.AspNetCore.Hosting), whose IWebHostEnvironment no package serves for net48: the environment of the web application.
 namespace Microsoft.AspNetCore.Hosting
 {
     public interface IWebHostEnvironment
