@@ -135,5 +135,74 @@ namespace Commerce.Tests.Part010
             Assert.False(ShippingManager.IsHandoffShippingMethod("Ground"));
             Assert.False(ShippingManager.IsHandoffShippingMethod(null));
         }
+
+        [Fact]
+        public void AllowsReturnStepsByTheReturnFormStatus()
+        {
+            var form = new StoredForm { Name = OrderForm.ReturnName, Status = ReturnFormStatus.AwaitingStockReturn.ToString() };
+            Assert.True(ReturnFormStatusManager.IsReturnForm(form));
+            Assert.True(ReturnFormStatusManager.IsReturnEditable(form));
+            Assert.True(ReturnFormStatusManager.IsAwaitingCompletable(form));
+            Assert.False(ReturnFormStatusManager.IsReturnCompletable(form));
+            Assert.True(ReturnFormStatusManager.IsAllowCreateExchangeOrder(form));
+
+            form.Status = ReturnFormStatus.AwaitingCompletion.ToString();
+            Assert.False(ReturnFormStatusManager.IsReturnEditable(form));
+            Assert.True(ReturnFormStatusManager.IsReturnCompletable(form));
+            Assert.True(ReturnFormStatusManager.IsReturnCancellable(form));
+
+            form.Status = ReturnFormStatus.Complete.ToString();
+            Assert.False(ReturnFormStatusManager.IsReturnCancellable(form));
+            Assert.False(ReturnFormStatusManager.IsAllowCreateExchangeOrder(form));
+        }
+
+        [Fact]
+        public void ReadsAnUnknownReturnStatusAsAwaitingStockReturnAndRefusesNoForm()
+        {
+            var form = new StoredForm { Status = "Lost" };
+
+            Assert.Equal(ReturnFormStatus.AwaitingStockReturn, ReturnFormStatusManager.GetReturnFormStatus(form));
+            Assert.False(ReturnFormStatusManager.IsReturnForm(form));
+            Assert.Throws<ArgumentNullException>(() => ReturnFormStatusManager.IsReturnCancellable(null));
+        }
+
+        [Fact]
+        public void ReceivesAndCancelsAReturnAndListsTheDiscountsOfItemsReturnedInFull()
+        {
+            var service = new DefaultReturnOrderService(null, _orders);
+            var order = CreateOrder(1);
+            var form = order.Forms.Single();
+            form.Shipments.Single().LineItems.Add(new StoredLineItem { Code = "wine", Quantity = 2m });
+            form.Shipments.Single().LineItems.Add(new StoredLineItem { Code = "glass", Quantity = 2m });
+            form.Promotions.Add(Promotion("wine off", "wine"));
+            form.Promotions.Add(Promotion("glass off", "glass"));
+            form.Promotions.Add(Promotion("order off"));
+            IReturnOrderForm returnForm = new StoredForm { Name = OrderForm.ReturnName };
+            IShipment returnShipment = new StoredShipment();
+            returnForm.Shipments.Add(returnShipment);
+            returnShipment.LineItems.Add(new StoredLineItem { Code = "wine", Quantity = 2m, ReturnQuantity = 2m });
+            returnShipment.LineItems.Add(new StoredLineItem { Code = "glass", Quantity = 2m, ReturnQuantity = 1m });
+            order.ReturnForms.Add(returnForm);
+
+            service.InvalidatePromotions(order, returnForm);
+            Assert.Equal("wine off", returnForm.Promotions.Single().Name);
+
+            service.AcknowledgeReceiptOfItems(returnForm);
+            Assert.Equal(ReturnFormStatus.AwaitingCompletion, returnForm.Status);
+            Assert.Throws<InvalidOperationException>(() => service.AcknowledgeReceiptOfItems(returnForm));
+            service.CancelReturn(returnForm);
+            Assert.Equal(ReturnFormStatus.Canceled, returnForm.Status);
+            Assert.Throws<InvalidOperationException>(() => service.CancelReturn(returnForm));
+            Assert.Throws<InvalidOperationException>(() => service.CreateExchangeOrder(order, form.Shipments.Single()));
+        }
+
+        private static EPiServer.Commerce.Marketing.PromotionInformation Promotion(string name, params string[] codes)
+        {
+            return new EPiServer.Commerce.Marketing.PromotionInformation
+            {
+                Name = name,
+                Entries = codes.Select(c => new EPiServer.Commerce.Marketing.PromotionInformationEntry { EntryCode = c }).ToList()
+            };
+        }
     }
 }

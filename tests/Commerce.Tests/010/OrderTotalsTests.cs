@@ -198,5 +198,46 @@ namespace Commerce.Tests.Part010
             Assert.Equal("glass", shipment.LineItems.Single().Code);
             Assert.Equal(1, form.LineItems.Count);
         }
+
+        [Fact]
+        public void BuildsAnInMemoryPurchaseOrderThroughTheFactoryAndTotalsItsCopyApart()
+        {
+            var factory = new EPiServer.Commerce.Orders.Internal.OrderGroupFactory(new IOrderGroupBuilder[] { new InMemoryOrderGroupBuilder() });
+            var order = new InMemoryPurchaseOrder { Currency = new Currency("USD"), MarketId = _markets.Market.MarketId };
+            var form = factory.CreateOrderForm(order);
+            order.Forms.Add(form);
+            var shipment = form.Shipments.Single();
+            var wine = factory.CreateLineItem("wine", order);
+            wine.PlacedPrice = 10m;
+            wine.Quantity = 3m;
+            shipment.LineItems.Add(wine);
+
+            Assert.Same(order, shipment.ParentOrderGroup);
+            Assert.Equal(new Money(33m, "USD"), order.GetTotal(_orderGroupCalculator));
+
+            // The copy holds its own forms and lines, so a change to it leaves the source as it was.
+            var copy = new InMemoryPurchaseOrder(order);
+            copy.Forms.Single().Shipments.Single().LineItems.Single().Quantity = 1m;
+            Assert.Equal(new Money(11m, "USD"), copy.GetTotal(_orderGroupCalculator));
+            Assert.Equal(new Money(33m, "USD"), order.GetTotal(_orderGroupCalculator));
+        }
+
+        private class LateBuilder : InMemoryOrderGroupBuilder, IOrderGroupBuilder
+        {
+            public new int SortOrder => 1;
+            public new System.Type[] ForType => new[] { typeof(InMemoryPurchaseOrder) };
+            public new IPayment CreatePayment() => null;
+        }
+
+        [Fact]
+        public void PicksTheBuilderWithTheHighestSortOrderAndRefusesUnknownOrders()
+        {
+            var factory = new EPiServer.Commerce.Orders.Internal.OrderGroupFactory(new IOrderGroupBuilder[] { new InMemoryOrderGroupBuilder(), new LateBuilder() });
+
+            Assert.Null(factory.CreatePayment(new InMemoryPurchaseOrder()));
+            Assert.IsType<InMemoryPayment>(factory.CreatePayment(new InMemoryOrderGroup(_markets.Market, new Currency("USD"))));
+            Assert.Throws<KeyNotFoundException>(() => factory.CreatePayment(new StoredOrder()));
+            Assert.Throws<System.NotSupportedException>(() => factory.CreateCardPayment(new InMemoryPurchaseOrder()));
+        }
     }
 }

@@ -29,7 +29,7 @@ namespace Mediachase.Commerce.Assets
 			DataContext.Current = new DataContext(Mediachase.BusinessFoundation.Configuration.BusinessFoundationConfigurationSection.Instance.Connection.Database);
 
 			// Ensure metainitialization
-			MetaModel mm = DataContext.Current.MetaModel;
+			MetaClassManager mm = DataContext.Current.MetaModel;
 		}
 
 		#endregion

@@ -6,7 +6,7 @@ namespace Mediachase.Commerce.Core
     /// <summary>
     /// A language defined in the configuration file, keyed by its culture name.
     /// </summary>
-    [Obsolete("The static language configuration is no longer used, language definitions in Episerver CMS are used instead. Will remail at least until January 2019")]
+    [Obsolete("The static language configuration is no longer used; the host's language definitions are used instead.")]
     public class LanguageDefinition : ConfigurationElement
     {
         /// <summary>
