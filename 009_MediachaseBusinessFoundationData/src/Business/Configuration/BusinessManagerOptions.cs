@@ -55,6 +55,12 @@ namespace Mediachase.BusinessFoundation.Data.Business.Configuration
 				Method = "*",
 				TypeName = "Mediachase.Commerce.Customization.CustomPageRequestHandler, Mediachase.Commerce"
 			},
+			new RequestHandler
+			{
+				MetaClass = "Folder",
+				Method = "*",
+				TypeName = "Mediachase.Commerce.Assets.FolderRequestHandler, Mediachase.Commerce"
+			},
 		};
 
 		public IList<RequestHandler> Handlers
