@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using EPiServer.Framework.Cache;
+using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Internal;
 using Mediachase.Data.Provider;
@@ -12,6 +13,7 @@ namespace Mediachase.Commerce.InventoryService.Storage
 	/// <summary>
 	/// A simple wrapper for reading/writing from the cache. All the cache logic for the service is in this class.
 	/// </summary>
+	[ServiceConfiguration(Lifecycle = ServiceInstanceScope.Singleton)]
 	internal partial class InventoryServiceCacheBase
 	{
 		private CatalogOptions _catalogOptions;

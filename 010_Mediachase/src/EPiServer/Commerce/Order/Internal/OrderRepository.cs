@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using EPiServer.ServiceLocation;
+using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Orders.Managers;
+
+namespace EPiServer.Commerce.Order.Internal
+{
+    /// <summary>
+    /// Default implementation of <see cref="IOrderRepository"/> over the stored order classes of <see cref="OrderContext"/>:
+    /// <see cref="ICart"/> is kept as a <see cref="Cart"/>, <see cref="IPurchaseOrder"/> as a <see cref="PurchaseOrder"/> and
+    /// <see cref="IPaymentPlan"/> as a <see cref="PaymentPlan"/> (or the subclasses the order options configure).
+    /// </summary>
+    [ServiceConfiguration(typeof(IOrderRepository), Lifecycle = ServiceInstanceScope.Singleton)]
+    public class OrderRepository : IOrderRepository
+    {
+        private readonly OrderOptions _orderOptions;
+
+        public OrderRepository(OrderOptions orderOptions)
+        {
+            _orderOptions = orderOptions;
+        }
+
+        /// <inheritdoc />
+        public virtual TOrderGroup Load<TOrderGroup>(int orderGroupId) where TOrderGroup : class, IOrderGroup
+        {
+            return Load(typeof(TOrderGroup), orderGroupId) as TOrderGroup;
+        }
+
+        /// <inheritdoc />
+        public virtual IEnumerable<TOrderGroup> Load<TOrderGroup>(Guid customerId, string name) where TOrderGroup : class, IOrderGroup
+        {
+            // Names compare as the database compares them, without regard to case.
+            return LoadByCustomerId(typeof(TOrderGroup), customerId)
+                .Where(g => name == null || string.Equals(g.Name, name, StringComparison.OrdinalIgnoreCase))
+                .OfType<TOrderGroup>()
+                .ToList();
+        }
+
+        /// <inheritdoc />
+        public virtual TOrderGroup Create<TOrderGroup>(Guid customerId, string name) where TOrderGroup : class, IOrderGroup
+        {
+            var orderGroup = (OrderGroup)GetClassInfo(typeof(TOrderGroup)).CreateInstance();
+            orderGroup.CustomerId = customerId;
+            orderGroup.Name = name;
+            return orderGroup as TOrderGroup;
+        }
+
+        /// <inheritdoc />
+        public virtual OrderReference Save(IOrderGroup order)
+        {
+            AsOrderGroup(order).AcceptChanges();
+            return order.OrderLink;
+        }
+
+        /// <inheritdoc />
+        /// <remarks>The order group itself is left as it is; a cart is not deleted.</remarks>
+        public virtual OrderReference SaveAsPurchaseOrder(IOrderGroup cart)
+        {
+            var source = AsOrderGroup(cart);
+            PurchaseOrder purchaseOrder;
+            if (source is Cart storedCart)
+            {
+                purchaseOrder = PurchaseOrderManager.GetNewPurchaseOrderFromCart(storedCart);
+            }
+            else
+            {
+                // A purchase order made from a payment plan (or another order) points back to it.
+                purchaseOrder = CreateCopy<PurchaseOrder>(source, OrderContext.Current.PurchaseOrderClassInfo);
+                purchaseOrder.TrackingNumber = (source.OrderNumberMethod ?? source.GenerateOrderNumber)(source);
+                purchaseOrder.ParentOrderGroupId = source.OrderGroupId;
+            }
+
+            purchaseOrder.AcceptChanges();
+            return ((IOrderGroup)purchaseOrder).OrderLink;
+        }
+
+        /// <inheritdoc />
+        public virtual OrderReference SaveAsPaymentPlan(IOrderGroup cart)
+        {
+            var source = AsOrderGroup(cart);
+            var paymentPlan = source is Cart storedCart
+                ? PurchaseOrderManager.GetNewPaymentPlanFromCart(storedCart)
+                : CreateCopy<PaymentPlan>(source, OrderContext.Current.PaymentPlanClassInfo);
+
+            paymentPlan.AcceptChanges();
+            return ((IOrderGroup)paymentPlan).OrderLink;
+        }
+
+        /// <inheritdoc />
+        /// <remarks>Nothing happens when there is no order group of the reference's type with its id.</remarks>
+        public virtual void Delete(OrderReference orderLink)
+        {
+            if (orderLink == null)
+            {
+                throw new ArgumentNullException(nameof(orderLink));
+            }
+
+            var orderGroup = Load(orderLink.OrderType, orderLink.OrderGroupId);
+            if (orderGroup == null)
+            {
+                return;
+            }
+
+            orderGroup.Delete();
+            orderGroup.AcceptChanges();
+        }
+
+        /// <summary>
+        /// Makes an unsaved copy of the order group, with its forms and addresses, in the class given, as
+        /// <see cref="PurchaseOrderManager"/> does for carts.
+        /// </summary>
+        private T CreateCopy<T>(OrderGroup source, ClassInfo classInfo) where T : OrderGroup
+        {
+            var clone = (OrderGroup)source.Clone();
+            clone.SetParent(clone);
+
+            var copy = (T)classInfo.CreateInstance();
+            copy.Initialize(clone);
+            copy.Status = _orderOptions.NewOrderStatus;
+            return copy;
+        }
+
+        private static OrderGroup Load(Type orderType, int orderGroupId)
+        {
+            if (IsOfType<ICart>(orderType))
+            {
+                return OrderContext.Current.Get<Cart>(orderGroupId);
+            }
+            if (IsOfType<IPurchaseOrder>(orderType))
+            {
+                return OrderContext.Current.Get<PurchaseOrder>(orderGroupId);
+            }
+            if (IsOfType<IPaymentPlan>(orderType))
+            {
+                return OrderContext.Current.Get<PaymentPlan>(orderGroupId);
+            }
+            throw NotStored(orderType);
+        }
+
+        private static IEnumerable<OrderGroup> LoadByCustomerId(Type orderType, Guid customerId)
+        {
+            if (IsOfType<ICart>(orderType))
+            {
+                return OrderContext.Current.LoadByCustomerId<Cart>(customerId);
+            }
+            if (IsOfType<IPurchaseOrder>(orderType))
+            {
+                return OrderContext.Current.LoadByCustomerId<PurchaseOrder>(customerId);
+            }
+            if (IsOfType<IPaymentPlan>(orderType))
+            {
+                return OrderContext.Current.LoadByCustomerId<PaymentPlan>(customerId);
+            }
+            throw NotStored(orderType);
+        }
+
+        private static ClassInfo GetClassInfo(Type orderType)
+        {
+            if (IsOfType<ICart>(orderType))
+            {
+                return OrderContext.Current.ShoppingCartClassInfo;
+            }
+            if (IsOfType<IPurchaseOrder>(orderType))
+            {
+                return OrderContext.Current.PurchaseOrderClassInfo;
+            }
+            if (IsOfType<IPaymentPlan>(orderType))
+            {
+                return OrderContext.Current.PaymentPlanClassInfo;
+            }
+            throw NotStored(orderType);
+        }
+
+        private static bool IsOfType<T>(Type orderType)
+        {
+            return orderType != null && typeof(T).IsAssignableFrom(orderType);
+        }
+
+        private static NotSupportedException NotStored(Type orderType)
+        {
+            return new NotSupportedException($"Order groups of type {orderType} are not stored; use ICart, IPurchaseOrder or IPaymentPlan.");
+        }
+
+        private static OrderGroup AsOrderGroup(IOrderGroup order)
+        {
+            if (order == null)
+            {
+                throw new ArgumentNullException(nameof(order));
+            }
+            if (!(order is OrderGroup orderGroup))
+            {
+                throw new NotSupportedException("Only order groups loaded or created by the order repository can be saved.");
+            }
+            return orderGroup;
+        }
+    }
+}
