@@ -56,6 +56,7 @@ namespace Commerce.Tests.Part010
                 Assert.IsType<DefaultCatalogMetaObjectUpdateNotifier>(locator.GetInstance<ICatalogMetaObjectUpdateNotifier>());
                 Assert.NotNull(locator.GetInstance<IChangeNotificationManager>());
                 Assert.IsType<CustomerSecurityProvider>(locator.GetInstance<ISecurityProvider>());
+                Assert.IsType<CatalogContextImpl>(locator.GetInstance<Mediachase.Commerce.Catalog.Internal.ReducedCacheCatalogSystemAccessor>()());
                 Assert.IsType<DefaultReturnOrderService>(locator.GetInstance<IReturnOrderService>());
             }
             finally
