@@ -1,72 +1,28 @@
+using System;
+
 namespace Mediachase.Commerce.InventoryService.BusinessLogic
 {
     /// <summary>
     /// Takes preorder stock for one item of a record already chosen: moves the quantity from
-    /// preorder-available to preorder-requested. Validation refuses when preorder-available would
-    /// drop below zero.
+    /// preorder-available to preorder-requested.
     /// </summary>
-    public class PreorderProcessor : RequestItemProcessor
+    public class PreorderProcessor : AvailableToRequestedProcessor
     {
-        private readonly InventoryRequest _request;
-        private readonly InventoryRequestItem _requestItem;
-        private readonly OperationKeySerializer _operationKeySerializer;
-        private readonly RecordState _recordState;
-
-        private InventoryResponseType _responseType;
-        private string _operationKey;
-
         public PreorderProcessor(InventoryRequest request, InventoryRequestItem requestItem, OperationKeySerializer operationKeySerializer, RecordState recordState)
+            : base(request, requestItem, operationKeySerializer, recordState)
         {
-            _request = request;
-            _requestItem = requestItem;
-            _operationKeySerializer = operationKeySerializer;
-            _recordState = recordState;
-            _responseType = requestItem.Quantity < 0 ? InventoryResponseType.InvalidRequest : InventoryResponseType.Success;
         }
 
-        public override void Apply()
+        protected override InventoryRequestType RequestType => InventoryRequestType.Preorder;
+
+        protected override DateTime GetAvailableUtc(InventoryRecord record) => record.PreorderAvailableUtc;
+
+        protected override decimal GetAvailableQuantity(InventoryRecord record) => record.PreorderAvailableQuantity;
+
+        protected override void SetChange(InventoryChange change, decimal quantity)
         {
-            if (_responseType != InventoryResponseType.Success)
-            {
-                return;
-            }
-
-            var changedRecord = _recordState.ChangedRecord;
-            if (_request.RequestDateUtc < changedRecord.PreorderAvailableUtc)
-            {
-                _responseType = InventoryResponseType.NotAvailableOnDate;
-                return;
-            }
-
-            var change = new InventoryChange
-            {
-                CatalogEntryCode = changedRecord.CatalogEntryCode,
-                WarehouseCode = changedRecord.WarehouseCode,
-                PreorderAvailableChange = -_requestItem.Quantity,
-                PreorderRequestedChange = _requestItem.Quantity
-            };
-
-            // An untracked record has no stock to count, so it is left as it is.
-            if (changedRecord.IsTracked)
-            {
-                _recordState.AddChange(change);
-            }
-            _operationKey = _operationKeySerializer.Serialize(InventoryRequestType.Preorder, change);
-        }
-
-        public override bool Validate()
-        {
-            if (_responseType == InventoryResponseType.Success && _recordState.ChangedRecord.IsTracked && _recordState.ChangedRecord.PreorderAvailableQuantity < 0)
-            {
-                _responseType = InventoryResponseType.NotEnough;
-            }
-
-            return _responseType == InventoryResponseType.Success;
-        }
-
-        public override InventoryResponseItem[] GetResponseItems(bool isOverallSuccess)
-        {
-            return CreateDefaultResponseItem(_requestItem, isOverallSuccess, _recordState, _operationKey, _responseType, InventoryResponseTypeInfo.None);
+            change.PreorderAvailableChange = -quantity;
+            change.PreorderRequestedChange = quantity;
         }
     }
 }
