@@ -124,63 +124,52 @@ namespace EPiServer.Commerce.Order.Internal
 
         private static OrderGroup Load(Type orderType, int orderGroupId)
         {
-            if (IsOfType<ICart>(orderType))
-            {
-                return OrderContext.Current.Get<Cart>(orderGroupId);
-            }
-            if (IsOfType<IPurchaseOrder>(orderType))
-            {
-                return OrderContext.Current.Get<PurchaseOrder>(orderGroupId);
-            }
-            if (IsOfType<IPaymentPlan>(orderType))
-            {
-                return OrderContext.Current.Get<PaymentPlan>(orderGroupId);
-            }
-            throw NotStored(orderType);
+            return ForOrderType<OrderGroup>(orderType,
+                () => OrderContext.Current.Get<Cart>(orderGroupId),
+                () => OrderContext.Current.Get<PurchaseOrder>(orderGroupId),
+                () => OrderContext.Current.Get<PaymentPlan>(orderGroupId));
         }
 
         private static IEnumerable<OrderGroup> LoadByCustomerId(Type orderType, Guid customerId)
         {
-            if (IsOfType<ICart>(orderType))
-            {
-                return OrderContext.Current.LoadByCustomerId<Cart>(customerId);
-            }
-            if (IsOfType<IPurchaseOrder>(orderType))
-            {
-                return OrderContext.Current.LoadByCustomerId<PurchaseOrder>(customerId);
-            }
-            if (IsOfType<IPaymentPlan>(orderType))
-            {
-                return OrderContext.Current.LoadByCustomerId<PaymentPlan>(customerId);
-            }
-            throw NotStored(orderType);
+            return ForOrderType<IEnumerable<OrderGroup>>(orderType,
+                () => OrderContext.Current.LoadByCustomerId<Cart>(customerId),
+                () => OrderContext.Current.LoadByCustomerId<PurchaseOrder>(customerId),
+                () => OrderContext.Current.LoadByCustomerId<PaymentPlan>(customerId));
         }
 
         private static ClassInfo GetClassInfo(Type orderType)
         {
+            return ForOrderType(orderType,
+                () => OrderContext.Current.ShoppingCartClassInfo,
+                () => OrderContext.Current.PurchaseOrderClassInfo,
+                () => OrderContext.Current.PaymentPlanClassInfo);
+        }
+
+        /// <summary>
+        /// Runs the function for the stored class of the order type: <see cref="ICart"/>, <see cref="IPurchaseOrder"/> or
+        /// <see cref="IPaymentPlan"/>.
+        /// </summary>
+        private static T ForOrderType<T>(Type orderType, Func<T> cart, Func<T> purchaseOrder, Func<T> paymentPlan)
+        {
             if (IsOfType<ICart>(orderType))
             {
-                return OrderContext.Current.ShoppingCartClassInfo;
+                return cart();
             }
             if (IsOfType<IPurchaseOrder>(orderType))
             {
-                return OrderContext.Current.PurchaseOrderClassInfo;
+                return purchaseOrder();
             }
             if (IsOfType<IPaymentPlan>(orderType))
             {
-                return OrderContext.Current.PaymentPlanClassInfo;
+                return paymentPlan();
             }
-            throw NotStored(orderType);
+            throw new NotSupportedException($"Order groups of type {orderType} are not stored; use ICart, IPurchaseOrder or IPaymentPlan.");
         }
 
         private static bool IsOfType<T>(Type orderType)
         {
             return orderType != null && typeof(T).IsAssignableFrom(orderType);
-        }
-
-        private static NotSupportedException NotStored(Type orderType)
-        {
-            return new NotSupportedException($"Order groups of type {orderType} are not stored; use ICart, IPurchaseOrder or IPaymentPlan.");
         }
 
         private static OrderGroup AsOrderGroup(IOrderGroup order)
