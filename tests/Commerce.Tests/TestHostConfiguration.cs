@@ -19,7 +19,21 @@ namespace Commerce.Tests
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Read()
         {
+            PointConnectionStringsAtPort(System.Environment.GetEnvironmentVariable("SQLSERVER_PORT"));
             _ = Mediachase.Commerce.Security.Configuration.SecurityConfigurationSection.Instance;
+        }
+
+        /// <summary>
+        /// Points the config file's connection strings at the database stand-in's port, SQLSERVER_PORT or 1433,
+        /// so that more than one stand-in can serve tests on one machine.
+        /// </summary>
+        private static void PointConnectionStringsAtPort(string port)
+        {
+            if (string.IsNullOrEmpty(port))
+                port = "1433";
+            string file = System.AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+            System.IO.File.WriteAllText(file, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(file), @"127\.0\.0\.1,\d+", "127.0.0.1," + port));
+            System.Configuration.ConfigurationManager.RefreshSection("connectionStrings");
         }
     }
 }
