@@ -2,7 +2,8 @@
 // at a statement keyword that starts a line; IF/ELSE, WHILE and BEGIN...END group them; DECLARE, SET @v and
 // SELECT @v = ... keep variables between statements; EXEC, RETURN, RAISERROR/THROW and BEGIN/COMMIT/ROLLBACK TRAN
 // are run here; everything else is rewritten into SQLite's dialect only as far as needed (see Rewrite) and run there.
-// Stored procedures are kept as their text and run on their parameters. Not covered: TRY/CATCH, cursors, temp
+// Stored procedures are kept as their text and run on their parameters; a table-valued parameter becomes a temporary
+// table made from its CREATE TYPE ... AS TABLE, and EXEC (@sql) runs dynamic SQL. Not covered: TRY/CATCH, cursors, temp
 // tables, table variables and table-valued parameters, MERGE.
 using System;
 using System.Collections.Concurrent;
@@ -34,7 +35,7 @@ namespace SqlServer
     public sealed class Procedure
     {
         public string Name;
-        public List<(string Name, string Default, bool Output)> Params = new List<(string, string, bool)>();
+        public List<(string Name, string Default, bool Output, string Type)> Params = new List<(string, string, bool, string)>();
         public string Body;
     }
 
@@ -43,6 +44,9 @@ namespace SqlServer
     {
         public readonly string ConnectionString;
         public readonly ConcurrentDictionary<string, Procedure> Procedures = new ConcurrentDictionary<string, Procedure>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The column definitions of each table type (CREATE TYPE ... AS TABLE), by name.</summary>
+        public readonly ConcurrentDictionary<string, string> TableTypes = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         public Database(string path)
         {
@@ -92,6 +96,7 @@ namespace SqlServer
                 cmd.ExecuteNonQuery();
             }
             c.CreateFunction("newid", () => Guid.NewGuid().ToString().ToUpperInvariant(), false);
+            c.CreateFunction<string, string>("quotename", name => name == null ? null : "[" + name.Replace("]", "]]") + "]", true);
             c.CreateFunction<string, object, object, string>("dateadd", (part, n, d) =>
                 d == null || n == null ? null : Values.ToText(DateAdd(part, Values.ToDateTime(d), Values.ToDouble(n))), true);
             c.CreateFunction<string, object, object, long?>("datediff", (part, a, b) =>
@@ -148,6 +153,8 @@ namespace SqlServer
         private long _rowCount;
         private long _transaction;
         private int _tranCount;
+        private static long _lastTable;
+        private readonly List<string> _tempTables = new List<string>();
 
         /// <summary>SQLSERVER_TRACE=1 prints each statement as SQLite gets it.</summary>
         private static readonly bool Trace = Environment.GetEnvironmentVariable("SQLSERVER_TRACE") == "1";
@@ -185,6 +192,8 @@ namespace SqlServer
             finally
             {
                 _doneToken = 0xFD;
+                foreach (var table in _tempTables) NonQuery("DROP TABLE IF EXISTS temp." + table);
+                _tempTables.Clear();
             }
         }
 
@@ -242,7 +251,7 @@ namespace SqlServer
                 var p = proc.Params[i];
                 int k = args.FindIndex(a => Same(a.Name, p.Name));
                 if (k < 0 && i < args.Count && string.IsNullOrEmpty(args[i].Name)) k = i;
-                if (k >= 0) vars[p.Name] = args[k].Value;
+                if (k >= 0) vars[p.Name] = args[k].Value is TableValue tv ? FillTable(p.Type, tv) : args[k].Value;
                 else if (p.Default != null) vars[p.Name] = Scalar("SELECT " + p.Default, vars);
                 else throw new SqlError(201, "Procedure or function '" + proc.Name + "' expects parameter '" + p.Name + "', which was not supplied.");
             }
@@ -266,6 +275,34 @@ namespace SqlServer
         }
 
         #endregion
+
+        /// <summary>A table-valued parameter: a temporary table made from its table type and filled with its rows.</summary>
+        private TableRef FillTable(string typeName, TableValue value)
+        {
+            if (!_db.TableTypes.TryGetValue(NameKey(Regex.Replace(typeName, @"\s+READONLY\b", "", RegexOptions.IgnoreCase)), out var columns))
+            {
+                throw new SqlError(2715, "Column, parameter, or variable: cannot find data type " + typeName + ".");
+            }
+            var table = new TableRef { Name = "tvp_" + System.Threading.Interlocked.Increment(ref _lastTable) };
+            NonQuery(Rewrite("CREATE TEMP TABLE " + table.Name + " (" + columns + ")"));
+            var names = SplitTop(columns, ',').Where(d => !Regex.IsMatch(d, @"^(CONSTRAINT|PRIMARY|UNIQUE|INDEX)\b", RegexOptions.IgnoreCase))
+                .Select(d => Regex.Match(d, @"^(\[[^\]]+\]|\w+)").Value).ToList();
+            using var cmd = _conn.CreateCommand();
+            cmd.CommandText = "INSERT INTO " + table.Name + " (" + string.Join(", ", names) + ") VALUES (" + string.Join(", ", names.Select((n, i) => "$p" + i)) + ")";
+            foreach (var row in value.Rows)
+            {
+                cmd.Parameters.Clear();
+                for (int i = 0; i < names.Count; i++) cmd.Parameters.AddWithValue("$p" + i, Values.ToSqlite(i < row.Length ? row[i] : null));
+                cmd.ExecuteNonQuery();
+            }
+            _tempTables.Add(table.Name);
+            return table;
+        }
+
+        private sealed class TableRef
+        {
+            public string Name;
+        }
 
         #region Transactions
 
@@ -434,7 +471,7 @@ namespace SqlServer
                 else if (StartWords.Contains(w) && first != "")
                 {
                     split = w == "BEGIN" || w == "END" || w == "ELSE" || anywhere || AtLineStart(mask, pos);
-                    if (prev == "UNION" || prev == "ALL" || prev == "EXCEPT" || prev == "INTERSECT" || prev == "ON" && (w == "DELETE" || w == "UPDATE")) split = false;
+                    if (prev == "UNION" || prev == "ALL" || prev == "EXCEPT" || prev == "INTERSECT" || prev == "ON" && first != "SET" && (w == "DELETE" || w == "UPDATE")) split = false;
                     if (first == "INSERT" && w == "SELECT" && !seenSource) split = false;
                     if (first == "UPDATE" && w == "SET" && !seenSet) split = false;
                     if (first == "WITH" && (w == "SELECT" || w == "INSERT" || w == "UPDATE" || w == "DELETE") && !seenMain) split = false;
@@ -594,6 +631,12 @@ namespace SqlServer
                         CreateProcedure(t);
                         return;
                     }
+                    var type = Regex.Match(t, @"^\s*CREATE\s+TYPE\s+([\w.\[\]]+)\s+AS\s+TABLE\s*\((.*)\)\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                    if (type.Success)
+                    {
+                        _db.TableTypes[NameKey(type.Groups[1].Value)] = type.Groups[2].Value;
+                        return;
+                    }
                     break;
                 case "DROP":
                     if (w2 == "PROC" || w2 == "PROCEDURE")
@@ -669,6 +712,11 @@ namespace SqlServer
         /// <summary>EXEC [@rc =] name [@p =] value [OUTPUT], ...</summary>
         private void ExecProcedure(string rest, Dictionary<string, object> vars)
         {
+            if (rest.StartsWith("(", StringComparison.Ordinal))
+            {
+                RunBatch(Values.ToText(Scalar("SELECT " + rest, vars)), NewVars());
+                return;
+            }
             var m = Regex.Match(rest, @"^(?:(@\w+)\s*=\s*)?([\w.\[\]#]+)\s*(.*)$", RegexOptions.Singleline);
             string name = m.Groups[2].Value;
             var args = new List<(string Name, object Value)>();
@@ -712,7 +760,7 @@ namespace SqlServer
             foreach (var d in SplitTop(Unwrap(head), ','))
             {
                 var m = Regex.Match(d, @"^\s*(@\w+)(.*?)(?:=\s*(.*?))?(\s+(OUT|OUTPUT)\b)?(\s+READONLY)?\s*$", RegexOptions.Singleline | RegexOptions.IgnoreCase);
-                if (m.Success) proc.Params.Add((m.Groups[1].Value, m.Groups[3].Success ? m.Groups[3].Value : null, m.Groups[4].Success));
+                if (m.Success) proc.Params.Add((m.Groups[1].Value, m.Groups[3].Success ? m.Groups[3].Value : null, m.Groups[4].Success, m.Groups[2].Value.Trim()));
             }
             _db.Procedures[NameKey(proc.Name)] = proc;
         }
@@ -778,6 +826,7 @@ namespace SqlServer
         private SqliteCommand Command(string tsql, Dictionary<string, object> vars)
         {
             string sql = Rewrite(tsql);
+            sql = Regex.Replace(sql, @"(?<![\w@])@\w+", m => vars.TryGetValue(m.Value, out var v) && v is TableRef t ? t.Name : m.Value);
             if (Trace) Console.Error.WriteLine("sqlite> " + sql);
             var cmd = _conn.CreateCommand();
             cmd.CommandText = sql;

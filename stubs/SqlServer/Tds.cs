@@ -41,6 +41,13 @@ namespace SqlServer
         public object Value;
     }
 
+    /// <summary>The rows of a table-valued parameter; its columns have no names (they come from the table type).</summary>
+    public sealed class TableValue
+    {
+        public List<TypeInfo> Columns = new List<TypeInfo>();
+        public List<object[]> Rows = new List<object[]>();
+    }
+
     /// <summary>Reads the fields of one TDS message.</summary>
     public sealed class TdsReader
     {
@@ -168,6 +175,32 @@ namespace SqlServer
             }
         }
 
+        /// <summary>A table-valued parameter: type name, column types, optional tokens, then the rows.</summary>
+        private TableValue ReadTable()
+        {
+            BVarChar(); BVarChar(); BVarChar();
+            var t = new TableValue();
+            int count = U16();
+            for (int i = 0; count != 0xFFFF && i < count; i++)
+            {
+                I32(); U16();
+                t.Columns.Add(ReadTypeInfo());
+                BVarChar();
+            }
+            for (byte token = U8(); token != 0; token = U8())
+            {
+                int n = U16();
+                Pos += token == 0x10 ? n * 3 : n * 2;
+            }
+            while (U8() == 0x01)
+            {
+                var row = new object[t.Columns.Count];
+                for (int i = 0; i < row.Length; i++) row[i] = ReadValue(t.Columns[i]);
+                t.Rows.Add(row);
+            }
+            return t;
+        }
+
         /// <summary>Reads the parameters that follow a procedure name and option flags.</summary>
         public List<RpcParam> ReadParams()
         {
@@ -176,6 +209,14 @@ namespace SqlServer
             {
                 var p = new RpcParam { Name = BVarChar() };
                 p.Output = (U8() & 0x01) != 0;
+                if (_b[Pos] == 0xF3)
+                {
+                    Pos++;
+                    p.Type = new TypeInfo { Type = 0xF3 };
+                    p.Value = ReadTable();
+                    list.Add(p);
+                    continue;
+                }
                 p.Type = ReadTypeInfo();
                 p.Value = ReadValue(p.Type);
                 list.Add(p);
