@@ -96,6 +96,7 @@ namespace SqlServer
                 cmd.ExecuteNonQuery();
             }
             c.CreateFunction("newid", () => Guid.NewGuid().ToString().ToUpperInvariant(), false);
+            c.CreateFunction<object, long?>("datalength", v => v switch { null => null, byte[] b => b.Length, string t => 2L * t.Length, _ => 8 }, true);
             c.CreateFunction<string, string>("quotename", name => name == null ? null : "[" + name.Replace("]", "]]") + "]", true);
             c.CreateFunction<string, object, object, string>("dateadd", (part, n, d) =>
                 d == null || n == null ? null : Values.ToText(DateAdd(part, Values.ToDateTime(d), Values.ToDouble(n))), true);
@@ -135,7 +136,7 @@ namespace SqlServer
     }
 
     /// <summary>One session's work: its SQLite connection, transaction and the tokens of the current answer.</summary>
-    public sealed class Engine : IDisposable
+    public sealed partial class Engine : IDisposable
     {
         private const int DoneMore = 0x01, DoneCount = 0x10;
         private static long _lastTransaction;
@@ -237,6 +238,7 @@ namespace SqlServer
         {
             if (!_db.Procedures.TryGetValue(NameKey(name), out var proc))
             {
+                if (SystemProcedure(NameKey(name), args)) return 0;
                 throw new SqlError(2812, "Could not find stored procedure '" + name + "'.");
             }
             foreach (var a in args)

@@ -1,0 +1,163 @@
+// Stands in for SQL Server: the catalog procedures that report tables, columns and keys (sp_tables, sp_columns,
+// sp_pkeys, sp_fkeys, sp_helpindex), answered from SQLite's own schema in the columns and types SQL Server gives.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+
+namespace SqlServer
+{
+    public sealed partial class Engine
+    {
+        /// <summary>Runs a system procedure; false when there is none of the name.</summary>
+        private bool SystemProcedure(string name, List<(string Name, object Value)> args)
+        {
+            string Arg(string param, int position)
+            {
+                int k = args.FindIndex(a => Same(a.Name, param));
+                if (k < 0 && position < args.Count && string.IsNullOrEmpty(args[position].Name)) k = position;
+                return k < 0 ? null : Values.ToText(args[k].Value);
+            }
+            switch (name)
+            {
+                case "sp_tables": SpTables(Arg("table_name", 0)); return true;
+                case "sp_columns": SpColumns(Arg("table_name", 0)); return true;
+                case "sp_pkeys": SpPKeys(Arg("table_name", 0)); return true;
+                case "sp_fkeys": SpFKeys(Arg("pktable_name", 0), Arg("fktable_name", 3)); return true;
+                case "sp_helpindex": SpHelpIndex(Arg("objname", 0)); return true;
+                default: return false;
+            }
+        }
+
+        private List<object[]> Query(string sql, params object[] values)
+        {
+            using var cmd = _conn.CreateCommand();
+            cmd.CommandText = sql;
+            for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("$" + i, values[i] ?? DBNull.Value);
+            using var r = cmd.ExecuteReader();
+            var rows = new List<object[]>();
+            while (r.Read())
+            {
+                var row = new object[r.FieldCount];
+                r.GetValues(row);
+                rows.Add(row.Select(v => v is DBNull ? null : v).ToArray());
+            }
+            return rows;
+        }
+
+        /// <summary>The user tables and views (not SQLite's own or temporary ones), optionally one by name.</summary>
+        private List<(string Name, string Type, string Sql)> Tables(string name) =>
+            Query("SELECT name, type, sql FROM sqlite_master WHERE type IN ('table', 'view') AND name NOT LIKE 'sqlite%' AND ($0 IS NULL OR name = $0 COLLATE NOCASE) ORDER BY name", name)
+                .Select(r => ((string)r[0], (string)r[1], (string)r[2])).ToList();
+
+        private void Result(string[] names, TypeInfo[] types, List<object[]> rows)
+        {
+            Out.ColMetadata(names, types);
+            foreach (var row in rows) Out.Row(types, row);
+            Out.Done(0xFF, 0x01 | 0x10, rows.Count);
+        }
+
+        private static TypeInfo Text => TypeInfo.NVarChar(false);
+        private static TypeInfo Short => TypeInfo.Int(2);
+
+        private void SpTables(string name)
+        {
+            var rows = Tables(name).Select(t => new object[] { DatabaseName, "dbo", t.Name, t.Type == "view" ? "VIEW" : "TABLE", null }).ToList();
+            Result(new[] { "TABLE_QUALIFIER", "TABLE_OWNER", "TABLE_NAME", "TABLE_TYPE", "REMARKS" }, new[] { Text, Text, Text, Text, Text }, rows);
+        }
+
+        private void SpColumns(string table)
+        {
+            var rows = new List<object[]>();
+            foreach (var t in Tables(table))
+            {
+                bool autoIncrement = t.Sql != null && Regex.IsMatch(t.Sql, @"\bAUTOINCREMENT\b", RegexOptions.IgnoreCase);
+                foreach (var c in Query("SELECT name, type, [notnull], dflt_value, pk FROM pragma_table_info($0)", t.Name))
+                {
+                    string decl = ((string)c[1] ?? "").ToLowerInvariant();
+                    bool identity = autoIncrement && Values.ToLong(c[4]) > 0 && decl.StartsWith("integer");
+                    var (code, typeName, precision, length, scale) = OdbcType(decl);
+                    rows.Add(new object[] { DatabaseName, "dbo", t.Name, c[0], (long)code, identity ? typeName + " identity" : typeName, precision, length, scale,
+                        null, Values.ToLong(c[2]) == 0 ? 1L : 0L, null, c[3] == null ? null : "(" + c[3] + ")", (long)code });
+                }
+            }
+            Result(new[] { "TABLE_QUALIFIER", "TABLE_OWNER", "TABLE_NAME", "COLUMN_NAME", "DATA_TYPE", "TYPE_NAME", "PRECISION", "LENGTH", "SCALE", "RADIX",
+                "NULLABLE", "REMARKS", "COLUMN_DEF", "SQL_DATA_TYPE" },
+                new[] { Text, Text, Text, Text, Short, Text, TypeInfo.Int(4), TypeInfo.Int(4), Short, Short, Short, Text, Text, Short }, rows);
+        }
+
+        /// <summary>The ODBC type code, type name, precision, length in bytes and scale that sp_columns reports for a declared type.</summary>
+        private static (int Code, string Name, long Precision, long Length, long? Scale) OdbcType(string decl)
+        {
+            string name = Regex.Match(decl, @"^\s*(\w+)").Groups[1].Value;
+            var sizes = Regex.Matches(decl, @"\d+").Select(m => long.Parse(m.Value)).ToList();
+            long size = sizes.Count > 0 ? sizes[0] : 0;
+            bool max = size >= 2147483647 || size == 0 && (name == "nvarchar" || name == "varchar" || name == "varbinary");
+            switch (name)
+            {
+                case "int": case "integer": return (4, "int", 10, 4, 0);
+                case "bigint": return (-5, "bigint", 19, 8, 0);
+                case "smallint": return (5, "smallint", 5, 2, 0);
+                case "tinyint": return (-6, "tinyint", 3, 1, 0);
+                case "bit": return (-7, "bit", 1, 1, null);
+                case "float": return (6, "float", 53, 8, null);
+                case "real": return (7, "real", 24, 4, null);
+                case "money": return (3, "money", 19, 21, 4);
+                case "decimal": case "numeric": return (3, name, sizes.Count > 0 ? sizes[0] : 18, (sizes.Count > 0 ? sizes[0] : 18) + 2, sizes.Count > 1 ? sizes[1] : 0);
+                case "datetime": case "smalldatetime": case "date": case "datetime2": return (9, name, 23, 16, 3);
+                case "uniqueidentifier": return (-11, "uniqueidentifier", 36, 16, null);
+                case "nvarchar": return max ? (-10, "nvarchar", 1073741823, 2147483646, null) : (-9, "nvarchar", size, size * 2, null);
+                case "nchar": return (-8, "nchar", size, size * 2, null);
+                case "varchar": return max ? (-1, "varchar", 2147483647, 2147483647, null) : (12, "varchar", size, size, null);
+                case "char": return (1, "char", size, size, null);
+                case "ntext": case "xml": return (-10, name, 1073741823, 2147483646, null);
+                case "text": return (-1, "text", 2147483647, 2147483647, null);
+                case "varbinary": return max ? (-4, "varbinary", 2147483647, 2147483647, null) : (-3, "varbinary", size, size, null);
+                case "binary": return (-2, "binary", size, size, null);
+                case "image": case "timestamp": case "rowversion": return (-4, name, 2147483647, 2147483647, null);
+                default: return (-9, "nvarchar", 4000, 8000, null);
+            }
+        }
+
+        private void SpPKeys(string table)
+        {
+            var rows = new List<object[]>();
+            foreach (var t in Tables(table))
+            {
+                foreach (var c in Query("SELECT name, pk FROM pragma_table_info($0) WHERE pk > 0 ORDER BY pk", t.Name))
+                    rows.Add(new object[] { DatabaseName, "dbo", t.Name, c[0], c[1], "PK_" + t.Name });
+            }
+            Result(new[] { "TABLE_QUALIFIER", "TABLE_OWNER", "TABLE_NAME", "COLUMN_NAME", "KEY_SEQ", "PK_NAME" }, new[] { Text, Text, Text, Text, Short, Text }, rows);
+        }
+
+        /// <summary>The foreign keys from the tables that reference <paramref name="pkTable"/> and those of <paramref name="fkTable"/>.</summary>
+        private void SpFKeys(string pkTable, string fkTable)
+        {
+            var rows = new List<object[]>();
+            foreach (var t in Tables(fkTable).Where(x => x.Type == "table"))
+            {
+                foreach (var k in Query("SELECT id, seq, [table], [from], [to], on_update, on_delete FROM pragma_foreign_key_list($0) ORDER BY id, seq", t.Name))
+                {
+                    string primary = (string)k[2];
+                    if (pkTable != null && !string.Equals(primary, pkTable, StringComparison.OrdinalIgnoreCase)) continue;
+                    string to = (string)k[4] ?? Query("SELECT name FROM pragma_table_info($0) WHERE pk > 0 ORDER BY pk", primary).Select(r => (string)r[0]).FirstOrDefault();
+                    long Rule(object rule) => string.Equals((string)rule, "CASCADE", StringComparison.OrdinalIgnoreCase) ? 0 : 1;
+                    rows.Add(new object[] { DatabaseName, "dbo", primary, to, DatabaseName, "dbo", t.Name, k[3], Values.ToLong(k[1]) + 1, Rule(k[5]), Rule(k[6]),
+                        "FK_" + t.Name + "_" + primary + "_" + k[3], "PK_" + primary, 7L });
+                }
+            }
+            Result(new[] { "PKTABLE_QUALIFIER", "PKTABLE_OWNER", "PKTABLE_NAME", "PKCOLUMN_NAME", "FKTABLE_QUALIFIER", "FKTABLE_OWNER", "FKTABLE_NAME", "FKCOLUMN_NAME",
+                "KEY_SEQ", "UPDATE_RULE", "DELETE_RULE", "FK_NAME", "PK_NAME", "DEFERRABILITY" },
+                new[] { Text, Text, Text, Text, Text, Text, Text, Text, Short, Short, Short, Text, Text, Short }, rows);
+        }
+
+        private void SpHelpIndex(string table)
+        {
+            var rows = Query("SELECT l.name, l.[unique], (SELECT group_concat(name, ', ') FROM (SELECT name FROM pragma_index_info(l.name) ORDER BY seqno)) " +
+                             "FROM pragma_index_list($0) l ORDER BY l.seq", table)
+                .Select(r => new object[] { r[0], (Values.ToLong(r[1]) == 1 ? "nonclustered, unique" : "nonclustered") + " located on PRIMARY", ((string)r[2] ?? "").Replace(" ", "") })
+                .ToList();
+            Result(new[] { "index_name", "index_description", "index_keys" }, new[] { Text, Text, Text }, rows);
+        }
+    }
+}
