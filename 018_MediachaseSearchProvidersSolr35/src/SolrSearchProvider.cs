@@ -205,7 +205,7 @@ namespace Mediachase.Search.Providers.Solr35
                         facetingUsed = true;
                         // The key local param names the facet query in Solr's response so the
                         // parser can map it back.
-                        string facetQueryPrefix = "&facet.query={!ex=tag" + facetQueryKey.Key + " key=\"" + facetQueryKey.Value + "\"}";
+                        string facetQueryPrefix = "&facet.query={!ex=tag" + facetQueryKey.Key?.ToLowerInvariant() + " key=\"" + facetQueryKey.Value + "\"}";
                         queryParams.Append(facetQueryPrefix).Append(HttpUtility.UrlEncode(facetQuery));
                     }
                 }
@@ -460,9 +460,8 @@ namespace Mediachase.Search.Providers.Solr35
                 {
                     if (applicationBatches.Remove(scope))
                     {
-                        // The application entry is dropped only when the outer dictionary is
-                        // empty, which cannot be true while it still holds this entry.
-                        if (this.updateBatches.Count == 0)
+                        // The application entry is dropped once it holds no scope.
+                        if (applicationBatches.Count == 0)
                         {
                             this.updateBatches.Remove(applicationName);
                         }

@@ -113,8 +113,10 @@ namespace Mediachase.Search.Providers.Solr35
                 query.AddParameter("sort", sort.ToString());
             }
 
-            // build the filter query for the active fields
-            BuildActiveFieldQuery(criteria as AbstractSearchCriteria).ForEach(x => query.AddParameter(x.Key, x.Value));
+            // build the filter query for the active fields; the Solr wrapper's selections are those
+            // of the criteria it wraps
+            SolrCatalogEntrySearchCriteria wrapper = criteria as SolrCatalogEntrySearchCriteria;
+            BuildActiveFieldQuery(wrapper != null ? wrapper.BaseCriteria : criteria as AbstractSearchCriteria).ForEach(x => query.AddParameter(x.Key, x.Value));
 
             // paging
             if (criteria.StartingRecord != 0)
@@ -215,6 +217,10 @@ namespace Mediachase.Search.Providers.Solr35
                         // turns into "0,7".
                         foreach (string word in catalogCriteria.SearchPhrase.Split(' ').Where(s => !string.IsNullOrEmpty(s)))
                         {
+                            if (builder.Length > 0)
+                            {
+                                builder.Append(' ');
+                            }
                             builder.AppendFormat("{0}~{1}", EscapeSearchTerm(word), catalogCriteria.FuzzyMinSimilarity.ToString(CultureInfo.InvariantCulture));
                         }
                         if (builder.Length > 0)
@@ -266,12 +272,12 @@ namespace Mediachase.Search.Providers.Solr35
 
         private static List<KeyValuePair<string, string>> BuildActiveFieldQuery(AbstractSearchCriteria criteria)
         {
+            List<KeyValuePair<string, string>> parameters = new List<KeyValuePair<string, string>>();
+
             if (criteria == null)
             {
-                return null;
+                return parameters;
             }
-
-            List<KeyValuePair<string, string>> parameters = new List<KeyValuePair<string, string>>();
 
             // Each filter field gets a single "fq" entry tagged "{!tag=tag<field>}". Faceting can
             // then leave out that field's own selection when it counts values.
@@ -307,9 +313,10 @@ namespace Mediachase.Search.Providers.Solr35
                             PriceRangeValue priceRangeValue;
                             if ((priceRangeValue = filterValue as PriceRangeValue) != null && priceRangeValue.currency.Equals((string)criteria.Currency, StringComparison.OrdinalIgnoreCase))
                             {
-                                // The price field name has the currency code added to the end, for
-                                // example "price" and "USD" give "priceUSD".
-                                parameters.Add(new KeyValuePair<string, string>("fq", tagName + new RangeQuery(fieldName + priceRangeValue.currency, priceRangeValue.lowerbound, priceRangeValue.upperbound, priceRangeValue.lowerboundincluded, priceRangeValue.upperboundincluded)));
+                                // The price field name has the currency code (and the market, when the
+                                // range has one) added in lower case, as the facet queries name it:
+                                // "price", "USD" and "US" give "priceusd_us".
+                                parameters.Add(new KeyValuePair<string, string>("fq", tagName + new RangeQuery(GetPriceFieldName(fieldName, priceRangeValue), priceRangeValue.lowerbound, priceRangeValue.upperbound, priceRangeValue.lowerboundincluded, priceRangeValue.upperboundincluded)));
                             }
                         }
                     }
@@ -336,7 +343,7 @@ namespace Mediachase.Search.Providers.Solr35
                         // returns an empty string and the fq holds only the tag.
                         var filters = filterValues.OfType<PriceRangeValue>()
                                                   .Where(x => x.currency.Equals((string)criteria.Currency, StringComparison.OrdinalIgnoreCase))
-                                                  .Select(val => new RangeQuery(fieldName + val.currency, val.lowerbound, val.upperbound, val.lowerboundincluded, val.upperboundincluded));
+                                                  .Select(val => new RangeQuery(GetPriceFieldName(fieldName, val), val.lowerbound, val.upperbound, val.lowerboundincluded, val.upperboundincluded));
 
                         parameters.Add(new KeyValuePair<string, string>("fq", tagName + string.Join(" OR ", filters)));
 
@@ -345,6 +352,12 @@ namespace Mediachase.Search.Providers.Solr35
             }
 
             return parameters;
+        }
+
+        private static string GetPriceFieldName(string fieldName, PriceRangeValue value)
+        {
+            string name = fieldName + value.currency.ToLowerInvariant();
+            return string.IsNullOrEmpty(value.market) ? name : name + "_" + value.market.ToLowerInvariant();
         }
 
         private static string EscapeSearchTerm(string term)

@@ -76,9 +76,9 @@ namespace Mediachase.Search.Providers.Solr35.Config
 			TypeMapping.Add(MetaDataType.LongString, typeString);
 			TypeMapping.Add(MetaDataType.LongHtmlString, typeHtml);
 			TypeMapping.Add(MetaDataType.DictionarySingleValue, typeString);
-			TypeMapping.Add(MetaDataType.DictionaryMultivalue, typeTarget);
+			TypeMapping.Add(MetaDataType.DictionaryMultiValue, typeTarget);
 			TypeMapping.Add(MetaDataType.EnumSingleValue, typeString);
-			TypeMapping.Add(MetaDataType.EnumMultivalue, typeTarget);
+			TypeMapping.Add(MetaDataType.EnumMultiValue, typeTarget);
 			TypeMapping.Add(MetaDataType.StringDictionary, typeTarget);
 		}
 

@@ -332,7 +332,7 @@ namespace Mediachase.Search.Providers.Solr35.Select
                     {
                         // Values not configured on the filter are kept with a null key and Solr's
                         // raw value as description, unless only specified values are wanted.
-                        var result = new Facet(request.ResultGroup, null, response.Value, response.Count, fieldIsActive && selectedFilterValues.Any(x => x.key.Equals(match.key)));
+                        var result = new Facet(request.ResultGroup, null, response.Value, response.Count, fieldIsActive && selectedFilterValues.Any(x => x.key.Equals(response.Value)));
                         request.ResultGroup.Facets.Add(result);
                     }
                 }

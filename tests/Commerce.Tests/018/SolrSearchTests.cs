@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using EPiServer.Framework.Initialization;
+using Mediachase.Search;
+using Mediachase.Search.Extensions;
+using Microsoft.Extensions.Configuration;
+using Xunit;
+
+namespace Commerce.Tests.Part018
+{
+    /// <summary>
+    /// Indexes catalog entry documents and searches them through <see cref="SearchManager"/> and the
+    /// Solr 3.5 provider the search options name, against the Solr stand-in (stubs/Solr) on port
+    /// 8983, or SOLR_PORT.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class SolrSearchTests
+    {
+        internal const string Scope = "catalogentry";
+
+        internal static string SolrUrl
+        {
+            get { return "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("SOLR_PORT") ?? "8983") + "/solr/"; }
+        }
+
+        /// <summary>
+        /// Starts the host with search options that name the Solr 3.5 provider, as a site's settings do.
+        /// </summary>
+        internal static InitializationEngine StartWithSolr35()
+        {
+            var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
+            {
+                { "Commerce:SearchOptions:DefaultSearchProvider", "SolrSearchProvider" },
+                { "Commerce:SearchOptions:SearchProviders:SolrSearchProvider:type", "Mediachase.Search.Providers.Solr35.SolrSearchProvider, Mediachase.Search.Providers.Solr35" },
+                { "Commerce:SearchOptions:SearchProviders:SolrSearchProvider:url", SolrUrl },
+                { "Commerce:SearchOptions:SearchProviders:SolrSearchProvider:queryBuilderType", "Mediachase.Search.Providers.Solr35.SolrSearchQueryBuilder, Mediachase.Search.Providers.Solr35" },
+                { "Commerce:SearchOptions:SearchProviders:SolrSearchProvider:shareCores", "false" },
+            }).Build();
+            var engine = new InitializationEngine(new[] { typeof(SearchManager).Assembly }, HostType.Service, configuration);
+            engine.Initialize();
+            return engine;
+        }
+
+        internal static SearchDocument Entry(int id, string name, string color, double price)
+        {
+            var document = new SearchDocument();
+            document.Add(new SearchField("id", id.ToString()));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.Id, id));
+            document.Add(new SearchField("name", name));
+            document.Add(new SearchField("code", "CODE-" + id));
+            document.Add(new SearchField("color", color));
+            document.Add(new SearchField("priceusd_us", price));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.Language, "en-us"));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.Catalog, "Fashion"));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.Outline, new object[] { "Fashion/Men", "Fashion/Men/Shirts" }));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.IsActive, true));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.AllowPreorder, false));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.StartDate, new DateTime(2020, 1, 1)));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.EndDate, new DateTime(2099, 1, 1)));
+            return document;
+        }
+
+        internal static void IndexThreeEntries(SearchManager manager)
+        {
+            manager.RemoveAll(Scope);
+            manager.Index(Scope, Entry(1, "Red Oxford Shirt", "Red", 15));
+            manager.Index(Scope, Entry(2, "Blue Linen Shirt", "Blue", 35));
+            manager.Index(Scope, Entry(3, "Red Wool Hat", "Red", 25));
+            manager.Commit();
+        }
+
+        internal static CatalogEntrySearchCriteria Criteria(string phrase)
+        {
+            var criteria = new CatalogEntrySearchCriteria { Locale = "en-US", Currency = "USD", MarketId = "US", SearchPhrase = phrase };
+            criteria.CatalogNames.Add("Fashion");
+            criteria.Add(new SearchFilter
+            {
+                field = "color",
+                Descriptions = new Descriptions { defaultLocale = "en", Description = new[] { new Description { locale = "en", Value = "Colour" } } },
+                Values = new SearchFilterValues
+                {
+                    SimpleValue = new[] { new SimpleValue { key = "red", value = "Red", Descriptions = new Descriptions { Description = new Description[0] } },
+                                          new SimpleValue { key = "blue", value = "Blue", Descriptions = new Descriptions { Description = new Description[0] } } }
+                }
+            });
+            return criteria;
+        }
+
+        internal static PriceRangeValue UpTo(decimal upper)
+        {
+            return new PriceRangeValue { key = "upto" + upper, currency = "USD", market = "US", upperbound = upper.ToString(), upperboundincluded = true, Descriptions = new Descriptions { Description = new Description[0] } };
+        }
+
+        [Fact]
+        public void Entries_are_indexed_searched_filtered_sorted_paged_counted_and_removed()
+        {
+            var engine = StartWithSolr35();
+            try
+            {
+                var manager = new SearchManager("shop");
+                IndexThreeEntries(manager);
+
+                ISearchResults shirts = manager.Search(Criteria("shirt"));
+                Assert.Equal(new[] { 1, 2 }, shirts.GetKeyFieldValues<int>().OrderBy(i => i));
+
+                var cheapRed = Criteria(null);
+                cheapRed.Add("color", new SimpleValue { key = "red", value = "Red" });
+                cheapRed.Add("price", UpTo(20));
+                Assert.Equal(new[] { 1 }, manager.Search(cheapRed).GetKeyFieldValues<int>());
+
+                var secondDearest = Criteria(null);
+                secondDearest.Sort = new SearchSort("priceusd_us", true);
+                secondDearest.StartingRecord = 1;
+                secondDearest.RecordsToRetrieve = 1;
+                ISearchResults page = manager.Search(secondDearest);
+                Assert.Equal(3, page.TotalCount);
+                Assert.Equal(new[] { 3 }, page.GetKeyFieldValues<int>());
+
+                ISearchFacetGroup colours = manager.Search(Criteria(null)).FacetGroups.Single(g => g.FieldName == "color");
+                Assert.Equal("Colour", colours.Name);
+                Assert.Equal(2, colours.Facets.Single(f => f.Key == "red").Count);
+                Assert.Equal(1, colours.Facets.Single(f => f.Key == "blue").Count);
+
+                manager.Remove(Scope, BaseCatalogIndexBuilder.FieldConstants.Id, "1");
+                manager.Commit();
+                Assert.Equal(new[] { 2 }, manager.Search(Criteria("shirt")).GetKeyFieldValues<int>());
+            }
+            finally
+            {
+                engine.Uninitialize();
+            }
+        }
+
+        [Fact]
+        public void A_keyword_that_matches_nothing_finds_nothing()
+        {
+            var engine = StartWithSolr35();
+            try
+            {
+                var manager = new SearchManager("shop");
+                IndexThreeEntries(manager);
+
+                ISearchResults results = manager.Search(Criteria("umbrella"));
+
+                Assert.Equal(0, results.TotalCount);
+                Assert.Empty(results.GetKeyFieldValues<int>());
+            }
+            finally
+            {
+                engine.Uninitialize();
+            }
+        }
+    }
+}
