@@ -24,7 +24,7 @@ namespace Mediachase.Search.Providers.Solr
 		{
 			var field = (SearchField)obj;
 			var name = field.Name;
-			var nodes = this.valueSerializer.Serialize(field.Value);
+			var nodes = this.valueSerializer.Serialize(field.Values);
 			foreach (var node in nodes)
 			{
 				yield return new PropertyNode

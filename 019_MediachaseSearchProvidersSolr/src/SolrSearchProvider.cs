@@ -362,6 +362,10 @@ namespace Mediachase.Search.Providers.Solr
 
 		public override void Close(string applicationName, string scope)
 		{
+			// Sends what is pending for the scope, as the other providers do on close.
+			Core core = GetCore(applicationName, scope, false);
+			if (core != null)
+				core.Commit();
 		}
 
 		private Core GetCore(string applicationName, string scope, bool create)

@@ -68,7 +68,7 @@ namespace Mediachase.Search.Providers.Solr
 
 						foreach (string token in tokens)
 						{
-							fuzzyToken += string.Format(" {0}~{1}", token, catalogCriteria.FuzzyMinSimilarity);
+							fuzzyToken += string.Format(System.Globalization.CultureInfo.InvariantCulture, " {0}~{1}", token, catalogCriteria.FuzzyMinSimilarity);
 						}
 
 						AndQuery(ref query, new SolrQuery(fuzzyToken));

@@ -29,12 +29,18 @@ namespace Commerce.Tests.Part018
         /// </summary>
         internal static InitializationEngine StartWithSolr35()
         {
+            return StartWith("Mediachase.Search.Providers.Solr35.SolrSearchProvider, Mediachase.Search.Providers.Solr35",
+                "Mediachase.Search.Providers.Solr35.SolrSearchQueryBuilder, Mediachase.Search.Providers.Solr35");
+        }
+
+        internal static InitializationEngine StartWith(string providerType, string queryBuilderType)
+        {
             var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
             {
                 { "Commerce:SearchOptions:DefaultSearchProvider", "SolrSearchProvider" },
-                { "Commerce:SearchOptions:SearchProviders:SolrSearchProvider:type", "Mediachase.Search.Providers.Solr35.SolrSearchProvider, Mediachase.Search.Providers.Solr35" },
+                { "Commerce:SearchOptions:SearchProviders:SolrSearchProvider:type", providerType },
                 { "Commerce:SearchOptions:SearchProviders:SolrSearchProvider:url", SolrUrl },
-                { "Commerce:SearchOptions:SearchProviders:SolrSearchProvider:queryBuilderType", "Mediachase.Search.Providers.Solr35.SolrSearchQueryBuilder, Mediachase.Search.Providers.Solr35" },
+                { "Commerce:SearchOptions:SearchProviders:SolrSearchProvider:queryBuilderType", queryBuilderType },
                 { "Commerce:SearchOptions:SearchProviders:SolrSearchProvider:shareCores", "false" },
             }).Build();
             var engine = new InitializationEngine(new[] { typeof(SearchManager).Assembly }, HostType.Service, configuration);
@@ -80,8 +86,8 @@ namespace Commerce.Tests.Part018
                 Descriptions = new Descriptions { defaultLocale = "en", Description = new[] { new Description { locale = "en", Value = "Colour" } } },
                 Values = new SearchFilterValues
                 {
-                    SimpleValue = new[] { new SimpleValue { key = "red", value = "Red", Descriptions = new Descriptions { Description = new Description[0] } },
-                                          new SimpleValue { key = "blue", value = "Blue", Descriptions = new Descriptions { Description = new Description[0] } } }
+                    SimpleValue = new[] { new SimpleValue { key = "Red", value = "Red", Descriptions = new Descriptions { Description = new Description[0] } },
+                                          new SimpleValue { key = "Blue", value = "Blue", Descriptions = new Descriptions { Description = new Description[0] } } }
                 }
             });
             return criteria;
@@ -98,6 +104,20 @@ namespace Commerce.Tests.Part018
             var engine = StartWithSolr35();
             try
             {
+                IndexSearchFilterSortPageCountAndRemove();
+            }
+            finally
+            {
+                engine.Uninitialize();
+            }
+        }
+
+        /// <summary>
+        /// The search jobs, through the configured provider.
+        /// </summary>
+        internal static void IndexSearchFilterSortPageCountAndRemove()
+        {
+            {
                 var manager = new SearchManager("shop");
                 IndexThreeEntries(manager);
 
@@ -105,7 +125,7 @@ namespace Commerce.Tests.Part018
                 Assert.Equal(new[] { 1, 2 }, shirts.GetKeyFieldValues<int>().OrderBy(i => i));
 
                 var cheapRed = Criteria(null);
-                cheapRed.Add("color", new SimpleValue { key = "red", value = "Red" });
+                cheapRed.Add("color", new SimpleValue { key = "Red", value = "Red" });
                 cheapRed.Add("price", UpTo(20));
                 Assert.Equal(new[] { 1 }, manager.Search(cheapRed).GetKeyFieldValues<int>());
 
@@ -119,16 +139,12 @@ namespace Commerce.Tests.Part018
 
                 ISearchFacetGroup colours = manager.Search(Criteria(null)).FacetGroups.Single(g => g.FieldName == "color");
                 Assert.Equal("Colour", colours.Name);
-                Assert.Equal(2, colours.Facets.Single(f => f.Key == "red").Count);
-                Assert.Equal(1, colours.Facets.Single(f => f.Key == "blue").Count);
+                Assert.Equal(2, colours.Facets.Single(f => f.Key == "Red").Count);
+                Assert.Equal(1, colours.Facets.Single(f => f.Key == "Blue").Count);
 
                 manager.Remove(Scope, BaseCatalogIndexBuilder.FieldConstants.Id, "1");
                 manager.Commit();
                 Assert.Equal(new[] { 2 }, manager.Search(Criteria("shirt")).GetKeyFieldValues<int>());
-            }
-            finally
-            {
-                engine.Uninitialize();
             }
         }
 
