@@ -7,9 +7,9 @@ namespace Mediachase.BusinessFoundation
 	/// Registers client script through the page's script manager when it has one (so partial
 	/// updates get it too), else through the page.
 	/// </summary>
-	internal static class ClientScript
+	public static class ClientScript
 	{
-		internal static void RegisterStartupScript(Page page, Type type, string key, string script, bool addScriptTags)
+		public static void RegisterStartupScript(Page page, Type type, string key, string script, bool addScriptTags)
 		{
 			if (ScriptManager.GetCurrent(page) != null)
 				ScriptManager.RegisterStartupScript(page, type, key, script, addScriptTags);

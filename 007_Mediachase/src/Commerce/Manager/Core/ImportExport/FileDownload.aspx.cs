@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Web;
-using Mediachase.Commerce.Util;
 using Mediachase.Web.Console.Common;
 
 namespace Mediachase.Commerce.Manager.Core.ImportExport

@@ -3,7 +3,6 @@ using System.Web;
 using System.IO;
 
 using Mediachase.Web.Console.Common;
-using Mediachase.Web.Console.InternalUpload;
 
 using CatalogUI = Resources.CatalogStrings;
 

@@ -5,7 +5,6 @@ using Mediachase.BusinessFoundation;
 using Mediachase.MetaDataPlus.Configurator;
 using Mediachase.Web.Console.Common;
 using Mediachase.Web.Console.Controls;
-using Mediachase.Web.Console.PropertyControls;
 
 namespace Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common
 {

@@ -1,0 +1,39 @@
+using System;
+using System.Web.UI;
+using Mediachase.MetaDataPlus;
+
+namespace Mediachase.Web.Console.BaseClasses
+{
+	/// <summary>
+	/// Base class of the back office's user controls: the modules, tabs and primitives that the
+	/// console loads into its views.
+	/// </summary>
+	public class BaseUserControl : UserControl
+	{
+		/// <summary>
+		/// Gets or sets the meta-data context the control reads and writes meta objects with.
+		/// </summary>
+		public MetaDataContext MDContext { get; set; }
+	}
+
+	/// <summary>
+	/// Base class of the console's core controls (metadata editors, dictionaries, search).
+	/// </summary>
+	public class CoreBaseUserControl : BaseUserControl
+	{
+	}
+
+	/// <summary>
+	/// Base class of the order app's controls.
+	/// </summary>
+	public class OrderBaseUserControl : BaseUserControl
+	{
+	}
+
+	/// <summary>
+	/// Base class of the catalog app's controls.
+	/// </summary>
+	public class CatalogBaseUserControl : BaseUserControl
+	{
+	}
+}

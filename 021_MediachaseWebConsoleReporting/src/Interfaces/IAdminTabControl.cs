@@ -1,0 +1,26 @@
+using System.Collections;
+
+namespace Mediachase.Web.Console.Interfaces
+{
+	/// <summary>
+	/// A tab of an edit view: saves its part of the edited object into the shared context.
+	/// </summary>
+	public interface IAdminTabControl
+	{
+		/// <summary>
+		/// Saves the tab's changes into the context that the edit view shares between its tabs.
+		/// </summary>
+		void SaveChanges(IDictionary context);
+	}
+
+	/// <summary>
+	/// A control that takes the edit view's shared context before it binds.
+	/// </summary>
+	public interface IAdminContextControl
+	{
+		/// <summary>
+		/// Loads the context that the edit view shares between its tabs.
+		/// </summary>
+		void LoadContext(IDictionary context);
+	}
+}
