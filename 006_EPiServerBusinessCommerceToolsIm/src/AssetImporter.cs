@@ -7,6 +7,7 @@ using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Dto;
 using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Core;
+using AppContext = Mediachase.Commerce.Core.AppContext;
 
 namespace EPiServer.Business.Commerce.Tools.ImportAsset
 {
@@ -320,9 +321,9 @@ namespace EPiServer.Business.Commerce.Tools.ImportAsset
                 // parent folder where create product package that contained all images for a product
                 var targetProductFolder = packageFolder.GetOrCreateFolderEntity(mapping.ProductCode);
 
-                // original images directory
-                var sourceImavePathSmall = string.Format(@"{0}\{1}\{2}", sourceImageDirectory, Constants.SMALL, mapping.ImageName);
-                var sourceImavePathMedium = string.Format(@"{0}\{1}\{2}", sourceImageDirectory, Constants.MEDIUM, mapping.ImageName);
+                // original images directory, joined with this platform's separator
+                var sourceImavePathSmall = Path.Combine(sourceImageDirectory, Constants.SMALL, mapping.ImageName);
+                var sourceImavePathMedium = Path.Combine(sourceImageDirectory, Constants.MEDIUM, mapping.ImageName);
 
                 // parent asset folder
                 var productFolderSmall = targetProductFolder.GetOrCreateFolderEntity(Constants.SMALL);
