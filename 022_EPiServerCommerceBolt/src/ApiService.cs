@@ -33,6 +33,9 @@ namespace EPiServer.Commerce.Bolt
             _httpClient = httpClientFactory.CreateClient("Bolt");
             // Any EnvironmentType other than Production falls through to the sandbox host.
             var url = boltOptions.EnvironmentType == EnvironmentType.Production ? "https://api.bolt.com" : "https://api-sandbox.bolt.com";
+            // A configured base address (a stand-in on this machine) takes the place of both hosts.
+            if (!string.IsNullOrEmpty(boltOptions.BaseUrl))
+                url = boltOptions.BaseUrl;
             _httpClient.BaseAddress = new Uri(url);
             // These default headers go on every call, including the OAuth token exchange and the
             // merchant transaction calls that add no bearer token.
@@ -420,7 +423,7 @@ namespace EPiServer.Commerce.Bolt
             }
         }
 
-        public async Task<Transaction> VoidAsync(Void voidRequest)
+        public async Task<Transaction> VoidAsync(Models.Void voidRequest)
         {
             if (voidRequest is null)
                 return new Transaction { ErrorMessage = "Void request is null" };

@@ -15,6 +15,10 @@ namespace Microsoft.Extensions.DependencyInjection
             services.TryAddEnumerable(
                 ServiceDescriptor.Singleton<IPaymentMethod, BoltPaymentMethod>());
             services.AddSingleton<IApiService, ApiService>();
+            // ApiService takes the options and the named "Bolt" client, so both are registered here.
+            services.AddOptions<BoltOptions>();
+            services.TryAddSingleton(provider => provider.GetRequiredService<Options.IOptions<BoltOptions>>().Value);
+            services.AddHttpClient("Bolt");
 
             return services;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Orders.Dto;
 using Mediachase.Commerce.Storage;
@@ -96,6 +97,27 @@ namespace Mediachase.Commerce.Orders.Managers
                 scope.Complete();
             }
             OrderCache.Clear();
+        }
+
+        /// <summary>
+        /// Gets the active payment methods of the language that carry the system keyword, with their markets.
+        /// </summary>
+        /// <param name="systemName">The system keyword of the payment method.</param>
+        /// <param name="languageId">The language id.</param>
+        public static PaymentMethodDto GetPaymentMethodBySystemName(string systemName, string languageId)
+        {
+            // A copy, so that the cached methods of the language keep their other rows.
+            var dto = (PaymentMethodDto)GetPaymentMethods(languageId).Copy();
+            foreach (var row in dto.PaymentMethod.Where(x => !string.Equals(x.SystemKeyword, systemName, StringComparison.OrdinalIgnoreCase)).ToList())
+            {
+                foreach (var market in row.GetMarketPaymentMethodsRows())
+                {
+                    market.Delete();
+                }
+                row.Delete();
+            }
+            dto.AcceptChanges();
+            return dto;
         }
 
         private static PaymentMethodDto Load(string cacheKey, string procedure, params DataParameter[] parameters)
