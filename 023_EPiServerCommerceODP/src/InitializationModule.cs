@@ -2,6 +2,7 @@ using EPiServer.Commerce.ODP.Internal;
 using EPiServer.Framework;
 using EPiServer.Framework.Initialization;
 using EPiServer.ServiceLocation;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace EPiServer.Commerce.ODP
 {
@@ -30,6 +31,8 @@ namespace EPiServer.Commerce.ODP
             context.Services.AddSingleton<IProductExporter, ProductExporter>();
             context.Services.AddSingleton<IOrderExporter, OrderExporter>();
             context.Services.AddSingleton<ICustomerExporter, CustomerExporter>();
+            // The exporters and the job take the HTTP client factory, which nothing else registers.
+            context.Services.AddHttpClient();
         }
     }
 }

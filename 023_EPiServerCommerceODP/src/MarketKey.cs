@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace EPiServer.Commerce.ODP
 {
@@ -9,6 +10,15 @@ namespace EPiServer.Commerce.ODP
     public class MarketKey
     {
         public List<string> MarketIds { get; set; }
+
+        /// <summary>
+        /// The one market of a key read from appSettings, which name a single market per key.
+        /// </summary>
+        public string MarketId
+        {
+            get => MarketIds?.FirstOrDefault();
+            set => MarketIds = new List<string> { value };
+        }
 
         public string AccessKey { get; set; }
 

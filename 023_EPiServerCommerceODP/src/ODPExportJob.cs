@@ -9,6 +9,7 @@ using EPiServer.Framework.Localization;
 using EPiServer.Scheduler;
 using EPiServer.ServiceLocation;
 using EPiServer.Web;
+using Mediachase.Commerce;
 using Mediachase.Commerce.Markets;
 using Microsoft.Extensions.Logging;
 using EPiServer.PlugIn;
@@ -151,9 +152,8 @@ namespace EPiServer.Commerce.ODP
             foreach (var marketKey in _options.MarketKeys ?? Enumerable.Empty<MarketKey>())
             {
                 var http = _httpClientFactory.CreateClient();
-                // new Uri throws on a null or relative EndpointUrl before the empty-endpoint check
-                // below is reached.
-                http.BaseAddress = new Uri(marketKey.EndpointUrl);
+                // A missing EndpointUrl is reported by the check below and not probed.
+                http.BaseAddress = string.IsNullOrEmpty(marketKey.EndpointUrl) ? null : new Uri(marketKey.EndpointUrl);
                 // SiteId is optional; it only has to match a site's Id when it is set.
                 if (!string.IsNullOrWhiteSpace(marketKey.SiteId) &&
                     !sites.Any(x => x.Id.ToString() == marketKey.SiteId))
@@ -238,7 +238,8 @@ namespace EPiServer.Commerce.ODP
                     // connection failure counts; any HTTP status code, including errors, passes.
                     try
                     {
-                        http.GetAsync("").GetAwaiter().GetResult();
+                        if (http.BaseAddress != null)
+                            http.GetAsync("").GetAwaiter().GetResult();
                     }
                     catch (HttpRequestException)
                     {

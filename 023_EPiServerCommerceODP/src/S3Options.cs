@@ -15,5 +15,11 @@ namespace EPiServer.Commerce.ODP
         /// Optional; a blank value falls back to us-east-1.
         /// </summary>
         public string Region { get; set; }
+
+        /// <summary>
+        /// Optional; the address of an S3-compatible server to use instead of the region's S3
+        /// host, reached with path-style addressing.
+        /// </summary>
+        public string ServiceUrl { get; set; }
     }
 }

@@ -14,6 +14,7 @@ namespace EPiServer.Commerce.ODP
             services.AddSingleton<IProductExporter, ProductExporter>();
             services.AddSingleton<IOrderExporter, OrderExporter>();
             services.AddSingleton<ICustomerExporter, CustomerExporter>();
+            services.AddHttpClient();
 
             return services;
         }

@@ -38,13 +38,17 @@ namespace EPiServer.Commerce.ODP.Internal
 
             int numberOfRetry = 3;
 
-            using var client = new AmazonS3Client(
-                accessKeyId,
-                secretAccessKey,
-                new AmazonS3Config
+            // A service URL takes the place of the region's host; the region then only signs the requests.
+            var config = string.IsNullOrWhiteSpace(marketKey.S3Options.ServiceUrl)
+                ? new AmazonS3Config
                 {
                     RegionEndpoint = RegionEndpoint.GetBySystemName(region)
                 }
+                : new AmazonS3Config { ServiceURL = marketKey.S3Options.ServiceUrl, AuthenticationRegion = region, ForcePathStyle = true };
+            using var client = new AmazonS3Client(
+                accessKeyId,
+                secretAccessKey,
+                config
                 );
             using TransferUtility utility = new(client);
             TransferUtilityUploadRequest request = new()

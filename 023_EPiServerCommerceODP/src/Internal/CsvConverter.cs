@@ -8,7 +8,7 @@ namespace EPiServer.Commerce.ODP.Internal
         /// Quotes every field and doubles embedded quotes, so a"b becomes "a""b". Null becomes "".
         /// Every field, the last one included, is followed by a comma.
         /// </summary>
-        public static string FromStrings(params string[] list)
+        public static string FromStrings(this string[] list)
         {
             var sb = new StringBuilder();
 

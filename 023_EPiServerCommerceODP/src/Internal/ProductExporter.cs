@@ -214,7 +214,7 @@ namespace EPiServer.Commerce.ODP.Internal
             streamWriter.Flush();
             uiNotifier?.Invoke(_localizationService.GetString("/Commerce/scheduledjobs/odpexportjob/sendingfile",
                         "Sending file..."));
-            var result = AWSS3Helper.SendFile(ms, fileName, marketKey, uiNotifier, _localizationService, _logger);
+            var result = AWSS3Helper.SendFile(ms, fileName, marketKey, uiNotifier, _localizationService, _logger, default);
             if (!result)
             {
                 uiNotifier?.Invoke(_localizationService.GetString("/Commerce/scheduledjobs/odpexportjob/sendfilefailed", "Send file failed."));

@@ -71,6 +71,7 @@ namespace EPiServer.Framework.Initialization
             services.AddSingleton<ISynchronizedObjectInstanceCache>(provider => provider.GetRequiredService<MemoryObjectInstanceCache>());
             services.AddSingleton<IObjectInstanceCache>(provider => provider.GetRequiredService<MemoryObjectInstanceCache>());
             services.AddOptions();
+            services.AddLogging();
             services.AddSingleton<Microsoft.AspNetCore.Http.IHttpContextAccessor, Microsoft.AspNetCore.Http.HttpContextAccessor>();
             services.AddSingleton<Microsoft.AspNetCore.Hosting.IWebHostEnvironment>(new WebHostEnvironment { WebRootPath = HostingEnvironment.ApplicationPhysicalPath ?? AppDomain.CurrentDomain.BaseDirectory });
             foreach (var type in types.OrderBy(t => t.FullName, StringComparer.Ordinal))

@@ -21,6 +21,11 @@ namespace Mediachase.Commerce.Catalog
         /// </summary>
         public virtual void NotifyChanges(IEnumerable<int> catalogEntryIds)
         {
+            // The change handlers (such as a connector's record of changes) are told of the same ids.
+            foreach (var handler in ServiceLocator.Current.GetAllInstances<CatalogItemChangeHandlerBase>())
+            {
+                handler.InsertChanges(catalogEntryIds);
+            }
             var codes = CatalogEntryAdmin.GetCodesByEntryIds(catalogEntryIds.Distinct());
             NotifyChanges(codes.Select(pair => BulkChangeItem.ForChange(new CatalogEntryChange(pair.Key, pair.Value))));
         }
