@@ -1,3 +1,6 @@
+// The tests start the host's engine, its service locator and System.Web's runtime, which are process-wide: one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace System.Runtime.CompilerServices
 {
     /// <summary>Lets the compiler emit a module initializer for net48, which lacks this attribute.</summary>
