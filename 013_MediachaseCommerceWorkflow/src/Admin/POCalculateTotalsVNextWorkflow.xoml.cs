@@ -69,7 +69,7 @@ namespace Mediachase.Commerce.Workflow.Admin
         #region Variables
         private OrderGroup _OrderGroup = null;
         private StringDictionary _Warnings = new StringDictionary();
-        private PromotionUsageStatus _usageStatus = null;
+        private PromotionUsageStatus _usageStatus;
         private Dictionary<int, Inventory.IWarehouse> _PickupWarehouseInShipment;
         private UpdateTotalsVNextActivity updateTotalsVNextActivity1;
         private CalculateDiscountsVNextActivity CalculateDiscountsVNextActivity1;

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using Mediachase.Commerce.Engine;
 
 namespace Mediachase.Commerce.Orders.Managers
 {
@@ -64,5 +66,26 @@ namespace Mediachase.Commerce.Orders.Managers
                 shipment.Status = OrderShipmentStatus.Cancelled.ToString();
             }
         }
+
+        /// <summary>
+        /// Recalculates a purchase order's discounts and totals through its workflow; a failure throws. The order is
+        /// not saved.
+        /// </summary>
+        /// <param name="orderGroup">The purchase order (or payment plan).</param>
+#pragma warning disable 618 // WorkflowResults is marked obsolete
+        public static WorkflowResults RecalculatePurchaseOrder(OrderGroup orderGroup)
+        {
+            return RecalculatePurchaseOrder(orderGroup, true, new Dictionary<string, object>());
+        }
+
+        /// <summary>
+        /// Recalculates a purchase order's discounts and totals through its workflow, with parameters for it; with
+        /// <paramref name="throwException"/> false a failure is reported in the results. The order is not saved.
+        /// </summary>
+        public static WorkflowResults RecalculatePurchaseOrder(OrderGroup orderGroup, bool throwException, Dictionary<string, object> parameters)
+        {
+            return OrderGroupWorkflowManager.RunWorkflow(orderGroup, "RecalculatePurchaseOrderWorkflow", throwException, parameters);
+        }
+#pragma warning restore 618
     }
 }
