@@ -42,12 +42,12 @@ namespace Mediachase.Commerce.Workflow.Activities
                 if (available <= 0m)
                 {
                     RemoveLineItem(form, lineItem);
-                    activity.AddWarning("LineItemRemoved-" + lineItem.LineItemId, string.Format("Item \"{0}\" has been removed from the cart because it is not available.", lineItem.DisplayName ?? lineItem.Code));
+                    activity.AddWarning("LineItemRemoved-" + lineItem.Code, string.Format("Item \"{0}\" has been removed from the cart because it is not available.", lineItem.DisplayName ?? lineItem.Code));
                 }
                 else if (lineItem.Quantity > available)
                 {
                     lineItem.Quantity = available;
-                    activity.AddWarning("LineItemQtyChanged-" + lineItem.LineItemId, string.Format("Item \"{0}\" quantity has been changed to {1:0.##}, the quantity available.", lineItem.DisplayName ?? lineItem.Code, available));
+                    activity.AddWarning("LineItemQtyChanged-" + lineItem.Code, string.Format("Item \"{0}\" quantity has been changed to {1:0.##}, the quantity available.", lineItem.DisplayName ?? lineItem.Code, available));
                 }
             }
         }

@@ -21,7 +21,7 @@ namespace Mediachase.Commerce.Workflow.Activities
                 if (lineItem.Quantity <= 0m)
                 {
                     RemoveLineItem(formAndLine.Key, lineItem);
-                    AddWarning("LineItemRemoved-" + lineItem.LineItemId, string.Format("Item \"{0}\" has been removed from the cart because its quantity is zero.", lineItem.DisplayName ?? lineItem.Code));
+                    AddWarning("LineItemRemoved-" + lineItem.Code, string.Format("Item \"{0}\" has been removed from the cart because its quantity is zero.", lineItem.DisplayName ?? lineItem.Code));
                     continue;
                 }
 
@@ -29,7 +29,7 @@ namespace Mediachase.Commerce.Workflow.Activities
                 if (entry == null || !entry.IsActive || entry.StartDate.ToUniversalTime() > now || entry.EndDate.ToUniversalTime() < now)
                 {
                     RemoveLineItem(formAndLine.Key, lineItem);
-                    AddWarning("LineItemCodeRemoved-" + lineItem.LineItemId, string.Format("The catalog entry \"{0}\" of the line item is no longer for sale. The line item has been removed.", lineItem.Code));
+                    AddWarning("LineItemCodeRemoved-" + lineItem.Code, string.Format("The catalog entry \"{0}\" of the line item is no longer for sale. The line item has been removed.", lineItem.Code));
                 }
             }
 

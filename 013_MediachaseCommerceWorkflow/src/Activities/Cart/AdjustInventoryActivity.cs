@@ -43,7 +43,7 @@ namespace Mediachase.Commerce.Workflow.Activities.Cart
                 foreach (InventoryResponseItem item in response.Items.Where(i => i.ResponseType != InventoryResponseType.Success))
                 {
                     LineItem lineItem = lineItems[item.RequestItem.ItemIndex];
-                    AddWarning("InventoryNotAdjusted-" + lineItem.LineItemId, string.Format("The inventory of \"{0}\" could not be adjusted: {1}.", lineItem.DisplayName ?? lineItem.Code, item.ResponseType));
+                    AddWarning("InventoryNotAdjusted-" + lineItem.Code, string.Format("The inventory of \"{0}\" could not be adjusted: {1}.", lineItem.DisplayName ?? lineItem.Code, item.ResponseType));
                 }
             }
 
