@@ -17,14 +17,14 @@ namespace Mediachase.Commerce.Orders.Managers
         /// <summary>Validates a cart: removes lines that can no longer be sold, checks inventory, recalculates discounts and totals.</summary>
         public const string CartValidateWorkflowName = "CartValidate";
 
-        /// <summary>Prepares a cart for checkout: the cart validation steps, with the fulfillment warehouse picked.</summary>
+        /// <summary>Prepares a cart for checkout: validates its lines, picks the fulfillment warehouses, checks inventory, recalculates discounts and totals.</summary>
         public const string CartPrepareWorkflowName = "CartPrepare";
 
         /// <summary>Checks a cart out: processes its payments, totals it, adjusts inventory and records promotion usage.</summary>
         public const string CartCheckOutWorkflowName = "CartCheckout";
 
         /// <summary>Recalculates the discounts and totals of a purchase order.</summary>
-        private const string RecalculatePurchaseOrderWorkflowName = "RecalculatePurchaseOrderWorkflow";
+        internal const string RecalculatePurchaseOrderWorkflowName = "RecalculatePurchaseOrderWorkflow";
 
         /// <summary>
         /// The workflow class each name runs. The workflows are in the workflow assembly, which builds on this one,

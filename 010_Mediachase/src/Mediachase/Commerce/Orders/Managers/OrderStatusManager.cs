@@ -84,7 +84,7 @@ namespace Mediachase.Commerce.Orders.Managers
         /// </summary>
         public static WorkflowResults RecalculatePurchaseOrder(OrderGroup orderGroup, bool throwException, Dictionary<string, object> parameters)
         {
-            return OrderGroupWorkflowManager.RunWorkflow(orderGroup, "RecalculatePurchaseOrderWorkflow", throwException, parameters);
+            return OrderGroupWorkflowManager.RunWorkflow(orderGroup, OrderGroupWorkflowManager.RecalculatePurchaseOrderWorkflowName, throwException, parameters);
         }
 #pragma warning restore 618
     }
