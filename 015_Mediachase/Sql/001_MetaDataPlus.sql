@@ -395,12 +395,12 @@ BEGIN
 END
 GO
 
--- The publish status a new object starts with: the values its own stored publish fields hold, if any.
+-- The publish status a new object starts with: the values its own stored publish fields hold, if it has them.
 CREATE PROCEDURE [dbo].[CatalogContent_GetDefaultIndividualPublishStatus] @ObjectId int, @ObjectTypeId int
 AS
     SELECT
         (SELECT [Boolean] FROM [dbo].[CatalogContentProperty] WHERE [ObjectId] = @ObjectId AND [ObjectTypeId] = @ObjectTypeId AND [MetaFieldName] = 'Epi_IsPublished') AS [Epi_IsPublished],
         (SELECT [Date] FROM [dbo].[CatalogContentProperty] WHERE [ObjectId] = @ObjectId AND [ObjectTypeId] = @ObjectTypeId AND [MetaFieldName] = 'Epi_StartPublish') AS [Epi_StartPublish],
         (SELECT [Date] FROM [dbo].[CatalogContentProperty] WHERE [ObjectId] = @ObjectId AND [ObjectTypeId] = @ObjectTypeId AND [MetaFieldName] = 'Epi_StopPublish') AS [Epi_StopPublish]
-    WHERE EXISTS (SELECT 1 FROM [dbo].[CatalogContentEx] WHERE [ObjectId] = @ObjectId AND [ObjectTypeId] = @ObjectTypeId)
+    WHERE EXISTS (SELECT 1 FROM [dbo].[CatalogContentProperty] WHERE [ObjectId] = @ObjectId AND [ObjectTypeId] = @ObjectTypeId AND [MetaFieldName] = 'Epi_IsPublished' AND [Boolean] IS NOT NULL)
 GO

@@ -9,6 +9,7 @@ using Xunit;
 
 namespace Commerce.Tests.Part014
 {
+    [Collection("ServiceLocator")]
     public class MultipartParserTests
     {
         internal class MemoryTempFileStorage : TempFileStorageProvider

@@ -42,6 +42,7 @@ namespace Commerce.Tests.Part015
                 var context = host.Get<MetaDataContext>();
                 var repository = host.Get<CatalogMetaObjectRepository>();
                 string s = Guid.NewGuid().ToString("N").Substring(0, 8);
+                int id = new Random().Next(1000, int.MaxValue - 1);
                 var metaClass = MetaClass.Load(context, Install(context, s));
                 Assert.Equal(8, metaClass.MetaFields.Count());
 
@@ -53,7 +54,7 @@ namespace Commerce.Tests.Part015
                 tags.Add("Sale");
                 var due = new DateTime(2026, 12, 24, 18, 0, 0, DateTimeKind.Utc);
 
-                var first = new MetaObject(metaClass, 1001);
+                var first = new MetaObject(metaClass, id);
                 first["Title" + s] = "First";
                 first["Count" + s] = 3;
                 first["Price" + s] = 12.5m;
@@ -63,11 +64,11 @@ namespace Commerce.Tests.Part015
                 first["Tags" + s] = new[] { tags[0], tags[1] };
                 first["Name" + s] = "English name";
                 repository.Update(first, "en");
-                var second = new MetaObject(metaClass, 1002);
+                var second = new MetaObject(metaClass, id + 1);
                 second["Title" + s] = "Second";
                 repository.Update(second, "en");
 
-                var loaded = repository.Load(1001, metaClass.Id, "en", ReadMode.FromPrimary);
+                var loaded = repository.Load(id, metaClass.Id, "en", ReadMode.FromPrimary);
                 Assert.Equal("First", loaded["Title" + s]);
                 Assert.Equal(3, loaded["Count" + s]);
                 Assert.Equal(12.5m, loaded["Price" + s]);
@@ -77,30 +78,30 @@ namespace Commerce.Tests.Part015
                 Assert.Equal(new[] { "New", "Sale" }, ((MetaDictionaryItem[])loaded["Tags" + s]).Select(i => i.Value));
                 Assert.Equal("English name", loaded["Name" + s]);
 
-                var swedish = repository.Load(1001, metaClass.Id, "sv", ReadMode.FromPrimary);
+                var swedish = repository.Load(id, metaClass.Id, "sv", ReadMode.FromPrimary);
                 Assert.Null(swedish["Name" + s]);
                 swedish["Name" + s] = "Svenskt namn";
                 repository.Update(swedish, "sv");
                 loaded["Count" + s] = 5;
                 repository.Update(loaded, "en");
 
-                loaded = repository.Load(1001, metaClass.Id, "en", ReadMode.FromPrimary);
+                loaded = repository.Load(id, metaClass.Id, "en", ReadMode.FromPrimary);
                 Assert.Equal(5, loaded["Count" + s]);
                 Assert.Equal("First", loaded["Title" + s]);
                 Assert.Equal("English name", loaded["Name" + s]);
-                Assert.Equal("Svenskt namn", repository.Load(1001, metaClass.Id, "sv", ReadMode.FromPrimary)["Name" + s]);
+                Assert.Equal("Svenskt namn", repository.Load(id, metaClass.Id, "sv", ReadMode.FromPrimary)["Name" + s]);
 
-                repository.Delete(repository.Load(1002, metaClass.Id, "en", ReadMode.FromPrimary));
-                Assert.Null(repository.Load(1002, metaClass.Id, "en", ReadMode.FromPrimary));
+                repository.Delete(repository.Load(id + 1, metaClass.Id, "en", ReadMode.FromPrimary));
+                Assert.Null(repository.Load(id + 1, metaClass.Id, "en", ReadMode.FromPrimary));
 
                 new MetaInstaller().Restore(context, Field("Test", "Added" + s, MetaDataType.ShortString, metaClass.Name));
                 metaClass = MetaClass.Load(context, metaClass.Id);
-                loaded = repository.Load(1001, metaClass.Id, "en", ReadMode.FromPrimary);
+                loaded = repository.Load(id, metaClass.Id, "en", ReadMode.FromPrimary);
                 Assert.Null(loaded["Added" + s]);
                 loaded["Added" + s] = "Later";
                 repository.Update(loaded, "en");
-                Assert.Equal("Later", repository.Load(1001, metaClass.Id, "en", ReadMode.FromPrimary)["Added" + s]);
-                Assert.Equal(5, repository.Load(1001, metaClass.Id, "en", ReadMode.FromPrimary)["Count" + s]);
+                Assert.Equal("Later", repository.Load(id, metaClass.Id, "en", ReadMode.FromPrimary)["Added" + s]);
+                Assert.Equal(5, repository.Load(id, metaClass.Id, "en", ReadMode.FromPrimary)["Count" + s]);
             }
         }
 
@@ -112,12 +113,13 @@ namespace Commerce.Tests.Part015
                 var context = host.Get<MetaDataContext>();
                 var repository = host.Get<CatalogMetaObjectRepository>();
                 string s = Guid.NewGuid().ToString("N").Substring(0, 8);
+                int id = new Random().Next(1000, int.MaxValue);
                 var metaClass = MetaClass.Load(context, Install(context, s));
 
-                var metaObject = new MetaObject(metaClass, 2001);
+                var metaObject = new MetaObject(metaClass, id);
                 metaObject["Tags" + s] = new[] { new MetaDictionaryItem("Missing") };
                 Assert.Equal(547, Assert.Throws<Microsoft.Data.SqlClient.SqlException>(() => repository.Update(metaObject, "en")).Number);
-                Assert.Null(repository.Load(2001, metaClass.Id, "en", ReadMode.FromPrimary));
+                Assert.Null(repository.Load(id, metaClass.Id, "en", ReadMode.FromPrimary));
 
                 var duplicate = Assert.Throws<Microsoft.Data.SqlClient.SqlException>(() => MetaField.Create(context, "Test", "Title" + s, "Title", "", MetaDataType.ShortString, 256, true, false, false, false));
                 Assert.Equal(2627, duplicate.Number);

@@ -1,0 +1,48 @@
+using System;
+using System.Linq;
+using Commerce.Tests.Part015;
+using Mediachase.BusinessFoundation.Core;
+using Mediachase.BusinessFoundation.Data;
+using Mediachase.BusinessFoundation.MetaForm;
+using Xunit;
+
+namespace Commerce.Tests.Part008
+{
+    /// <summary>Form documents, saved filter sets and list-view profiles stored in the database and loaded back.</summary>
+    [Collection("ServiceLocator")]
+    public class UserInterfaceDataTests
+    {
+        [Fact]
+        public void A_form_document_a_filter_set_and_a_list_view_profile_are_saved_and_loaded_back()
+        {
+            using (new DatabaseHost())
+            {
+                DataContext.Current = new DataContext(DatabaseHost.ConnectionString);
+                string className = "Asset" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+                var document = new FormDocument { Owner = className, Name = "[MC_BaseForm]", DocumentType = "Edit", FormTable = new FormTable("100%", "50%;*", 5) };
+                SqlFormDocumentManager.Save(document);
+                document.DocumentType = "View";
+                SqlFormDocumentManager.Save(document);
+                var loaded = SqlFormDocumentManager.Load(className, "[MC_BaseForm]");
+                Assert.Equal("View", loaded.DocumentType);
+                Assert.Equal("50%;*", loaded.FormTable.Columns);
+                Assert.Single(SqlFormDocumentManager.GetFormDocuments(className));
+
+                var filters = new FilterElementCollection { FilterElement.EqualElement("Name", "Chair") };
+                string id = FilterSet.Save(className, 7, "Chairs", filters);
+                Assert.Equal("Chairs", FilterSet.GetInfoList(className, 7).Single(i => i.Id == id).Name);
+                Assert.Equal("Chair", FilterSet.GetFilters(className, id, 7).Cast<FilterElement>().Single().Value);
+                Assert.Empty(FilterSet.GetInfoList(className, 8));
+
+                var profile = new ListViewProfile { Id = "chairs", Name = "Chairs", Filters = filters, IsPublic = false };
+                ListViewProfile.SaveCustomProfile(className, "List", 7, profile);
+                var loadedProfile = ListViewProfile.Load(className, "chairs", "List");
+                Assert.Equal("Chairs", loadedProfile.Name);
+                Assert.Equal("Chair", loadedProfile.Filters.Cast<FilterElement>().Single().Value);
+                Assert.Single(ListViewProfile.GetProfiles(className, "List", 7));
+                Assert.Empty(ListViewProfile.GetProfiles(className, "List", 8));
+            }
+        }
+    }
+}
