@@ -378,8 +378,9 @@ namespace Solr
 
         private Query Parse(string text)
         {
+            // Solr 3's syntax has no regular expressions: a slash is a plain character there.
             var parser = new SolrQueryParser(_analyzer);
-            return WithPureNegativesMatchingAll(parser.Parse(text));
+            return WithPureNegativesMatchingAll(parser.Parse(System.Text.RegularExpressions.Regex.Replace(text, @"(?<!\\)/", @"\/")));
         }
 
         /// <summary>

@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Commerce.Tests.Part018;
+using Mediachase.Commerce;
+using Mediachase.Commerce.Catalog.Objects;
+using Mediachase.Commerce.Pricing;
+using Mediachase.Search;
+using Mediachase.Search.Extensions;
+using Mediachase.Search.Extensions.Indexers;
+using Xunit;
+
+namespace Commerce.Tests.Part016
+{
+    /// <summary>
+    /// Catalog entries made here are indexed by the catalog indexer and found through
+    /// <see cref="SearchManager"/> and the configured Solr provider, on the Solr stand-in.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class CatalogIndexBuilderTests
+    {
+        private static readonly CatalogNode Men = new CatalogNode { CatalogNodeId = 1, ID = "Men" };
+        private static readonly CatalogNode Shirts = new CatalogNode { CatalogNodeId = 2, ID = "Shirts", ParentNodeId = 1 };
+        private static readonly CatalogNode Hats = new CatalogNode { CatalogNodeId = 3, ID = "Hats", ParentNodeId = 1 };
+
+        private static Entry Entry(int id, string name, CatalogNode node, string colour, params PriceValue[] prices)
+        {
+            return new Entry
+            {
+                CatalogEntryId = id,
+                ID = "E-" + id,
+                Name = name,
+                EntryType = "Variation",
+                IsActive = true,
+                StartDate = new DateTime(2020, 1, 1),
+                EndDate = new DateTime(2099, 1, 1),
+                Nodes = new CatalogNodes { CatalogNode = new[] { node } },
+                PriceValues = new PriceValues { PriceValue = prices },
+                ItemAttributes = new ItemAttributes { Attribute = new[] { new ItemAttribute { Name = "Colour", Value = new[] { colour } } } }
+            };
+        }
+
+        private static PriceValue Price(string market, decimal amount)
+        {
+            return new PriceValue { MarketId = market, UnitPrice = new Money(amount, "USD") };
+        }
+
+        private static int[] Find(SearchManager manager, Action<CatalogEntrySearchCriteria> set)
+        {
+            var criteria = new CatalogEntrySearchCriteria { Locale = "en", Currency = "USD", MarketId = "US" };
+            criteria.CatalogNames.Add("Fashion");
+            set(criteria);
+            return manager.Search(criteria).GetKeyFieldValues<int>().OrderBy(i => i).ToArray();
+        }
+
+        [Fact]
+        public void Indexed_entries_are_found_by_keyword_outline_meta_field_and_market_price()
+        {
+            var engine = SolrSearchTests.StartWithSolr35();
+            try
+            {
+                var manager = new SearchManager("catalogshop");
+                manager.RemoveAll(new CatalogEntrySearchCriteria().Scope);
+                var nodes = new[] { Men, Shirts, Hats }.ToDictionary(n => n.CatalogNodeId);
+                int indexed = new CatalogIndexBuilder(manager).IndexEntries("Fashion", "en", new[]
+                {
+                    Entry(1, "Oxford Shirt", Shirts, "Red", Price("US", 15), Price("UK", 9)),
+                    Entry(2, "Linen Shirt", Shirts, "Blue", Price("US", 35)),
+                    Entry(3, "Wool Hat", Hats, "Red", Price("US", 25), Price("US", 22))
+                }, nodes);
+
+                Assert.Equal(3, indexed);
+                Assert.Equal(new[] { 1 }, Find(manager, c => c.SearchPhrase = "oxford"));
+                Assert.Equal(new[] { 1, 2 }, Find(manager, c => c.Outlines.Add("Fashion/Men/Shirts")));
+                Assert.Equal(new[] { 1, 2, 3 }, Find(manager, c => c.Outlines.Add("Fashion/Men")));
+                Assert.Equal(new[] { 1, 3 }, Find(manager, c => c.Add("colour", new SimpleValue { key = "red", value = "Red" })));
+                // Entry 1 costs 9 in the UK but 15 in the US; entry 3's lowest US price is 22.
+                Assert.Equal(new[] { 1, 3 }, Find(manager, c => c.Add("price", SolrSearchTests.UpTo(22))));
+            }
+            finally
+            {
+                engine.Uninitialize();
+            }
+        }
+    }
+}
