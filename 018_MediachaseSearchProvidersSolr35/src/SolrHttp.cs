@@ -72,20 +72,15 @@ namespace Mediachase.Search.Providers.Solr35
             {
                 HttpWebResponse httpWebResponse = wex.Response as HttpWebResponse;
 
-                // A WebException with no HTTP response, such as a connection failure, falls
-                // through and Get returns null rather than throwing.
-                if (httpWebResponse != null)
+                // A 304 is only usable when there is a cached body to return; any other failure,
+                // a connection failure with no HTTP response too, is rethrown.
+                if (httpWebResponse != null && httpWebResponse.StatusCode == HttpStatusCode.NotModified && cachedResponse != null)
                 {
-                    // A 304 is only usable when there is a cached body to return; otherwise the
-                    // error is rethrown.
-                    if (httpWebResponse.StatusCode == HttpStatusCode.NotModified && cachedResponse != null)
-                    {
-                        response = cachedResponse;
-                    }
-                    else
-                    {
-                        throw;
-                    }
+                    response = cachedResponse;
+                }
+                else
+                {
+                    throw;
                 }
             }
 

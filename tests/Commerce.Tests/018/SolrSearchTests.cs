@@ -33,22 +33,28 @@ namespace Commerce.Tests.Part018
                 "Mediachase.Search.Providers.Solr35.SolrSearchQueryBuilder, Mediachase.Search.Providers.Solr35");
         }
 
-        internal static InitializationEngine StartWith(string providerType, string queryBuilderType)
+        internal static InitializationEngine StartWith(string providerType, string queryBuilderType, string url = null, params string[] settings)
         {
-            var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
+            var values = new Dictionary<string, string>
             {
                 { "Commerce:SearchOptions:DefaultSearchProvider", "SolrSearchProvider" },
                 { "Commerce:SearchOptions:SearchProviders:SolrSearchProvider:type", providerType },
-                { "Commerce:SearchOptions:SearchProviders:SolrSearchProvider:url", SolrUrl },
+                { "Commerce:SearchOptions:SearchProviders:SolrSearchProvider:url", url ?? SolrUrl },
                 { "Commerce:SearchOptions:SearchProviders:SolrSearchProvider:queryBuilderType", queryBuilderType },
                 { "Commerce:SearchOptions:SearchProviders:SolrSearchProvider:shareCores", "false" },
-            }).Build();
+            };
+            for (int i = 0; i < settings.Length; i += 2)
+            {
+                values["Commerce:SearchOptions:SearchProviders:SolrSearchProvider:" + settings[i]] = settings[i + 1];
+            }
+
+            var configuration = new ConfigurationBuilder().AddInMemoryCollection(values).Build();
             var engine = new InitializationEngine(new[] { typeof(SearchManager).Assembly }, HostType.Service, configuration);
             engine.Initialize();
             return engine;
         }
 
-        internal static SearchDocument Entry(int id, string name, string color, double price)
+        internal static SearchDocument Entry(int id, string name, string color, double price, int startYear = 2020)
         {
             var document = new SearchDocument();
             document.Add(new SearchField("id", id.ToString()));
@@ -62,7 +68,7 @@ namespace Commerce.Tests.Part018
             document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.Outline, new object[] { "Fashion/Men", "Fashion/Men/Shirts" }));
             document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.IsActive, true));
             document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.AllowPreorder, false));
-            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.StartDate, new DateTime(2020, 1, 1)));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.StartDate, new DateTime(startYear, 1, 1)));
             document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.EndDate, new DateTime(2099, 1, 1)));
             return document;
         }
@@ -145,6 +151,29 @@ namespace Commerce.Tests.Part018
                 manager.Remove(Scope, BaseCatalogIndexBuilder.FieldConstants.Id, "1");
                 manager.Commit();
                 Assert.Equal(new[] { 2 }, manager.Search(Criteria("shirt")).GetKeyFieldValues<int>());
+            }
+        }
+
+        [Fact]
+        public void With_the_date_filter_off_entries_not_yet_started_are_found_and_selected_filters_still_apply()
+        {
+            var engine = StartWith("Mediachase.Search.Providers.Solr35.SolrSearchProvider, Mediachase.Search.Providers.Solr35",
+                "Mediachase.Search.Providers.Solr35.SolrSearchQueryBuilder, Mediachase.Search.Providers.Solr35", null, "disableDateFilter", "true");
+            try
+            {
+                var manager = new SearchManager("shop");
+                IndexThreeEntries(manager);
+                manager.Index(Scope, Entry(4, "Red Silk Shirt", "Red", 45, 2098));
+                manager.Commit();
+
+                var reds = Criteria("shirt");
+                reds.Add("color", new SimpleValue { key = "Red", value = "Red" });
+
+                Assert.Equal(new[] { 1, 4 }, manager.Search(reds).GetKeyFieldValues<int>().OrderBy(i => i));
+            }
+            finally
+            {
+                engine.Uninitialize();
             }
         }
 

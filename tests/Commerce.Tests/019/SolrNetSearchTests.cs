@@ -35,6 +35,21 @@ namespace Commerce.Tests.Part019
         }
 
         [Fact]
+        public void A_search_the_server_cannot_answer_raises_a_search_exception()
+        {
+            var engine = SolrSearchTests.StartWith("Mediachase.Search.Providers.Solr.SolrSearchProvider, Mediachase.Search.Providers.Solr",
+                "Mediachase.Search.Providers.Solr.SolrSearchQueryBuilder, Mediachase.Search.Providers.Solr", "http://127.0.0.1:9/solr/");
+            try
+            {
+                Assert.ThrowsAny<SearchException>(() => new SearchManager("shop").Search(SolrSearchTests.Criteria("shirt")));
+            }
+            finally
+            {
+                engine.Uninitialize();
+            }
+        }
+
+        [Fact]
         public void Both_Solr_providers_find_the_same_entries_in_the_same_order()
         {
             var engine = SolrSearchTests.StartWithSolr35();
