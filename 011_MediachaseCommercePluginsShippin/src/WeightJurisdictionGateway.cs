@@ -89,9 +89,9 @@ namespace Mediachase.Commerce.Plugins.Shipping
 				);
 
 				double? highestTotalCharge = null;
-				// Starting at 0 means a case whose total is 0 or negative never sets a charge and
-				// never takes part in a tie.
-				double highestConvertedTotalValue = 0;
+				// No case is taken yet, so the first case with a total is taken whatever its total,
+				// a case from 0 up included.
+				double? highestConvertedTotalValue = null;
 
 				foreach (System.Data.DataRow dr in shippingCases.Rows)
 				{
@@ -101,12 +101,11 @@ namespace Mediachase.Commerce.Plugins.Shipping
 						continue;
 					}
 
-					// The cast needs the Total column to hold a double; any other type throws
-					// here.
-					var convertedTotalValue = (double)totalObject;
+					// The Total column holds the database's money or decimal value.
+					var convertedTotalValue = Convert.ToDouble(totalObject);
 
 					// find the case with the highest total this order falls into
-					if (highestConvertedTotalValue < convertedTotalValue)
+					if (!highestConvertedTotalValue.HasValue || highestConvertedTotalValue < convertedTotalValue)
 					{
 						// new highest case
 						highestConvertedTotalValue = convertedTotalValue;
