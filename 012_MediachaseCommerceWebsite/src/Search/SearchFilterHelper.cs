@@ -7,7 +7,7 @@ using EPiServer.ServiceLocation;
 
 namespace Mediachase.Commerce.Website.Search
 {
-	public class SearchFilterHelper
+	public partial class SearchFilterHelper
 	{
         private static Injected<NodeIdentityResolver> _nodeIdentityResolver;
 
