@@ -1,5 +1,6 @@
 using System;
 using AuthorizeNet;
+using AuthorizeNet.Api.Contracts.V1;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Plugins.Payment.Authorize;
 using Mediachase.MetaDataPlus.Configurator;
@@ -50,9 +51,16 @@ namespace Commerce.Tests.Part005
             Assert.Throws<NullReferenceException>(() => gateway.ProcessPayment(new TestPayment(), ref message));
         }
 
-        private static AuthorizeNetService Service(out string profileId)
+        private readonly merchantAuthenticationType _login = new merchantAuthenticationType
         {
-            var service = new AuthorizeNetService(new TransactionRequest("merchant-" + Guid.NewGuid().ToString("N"), "key", true));
+            name = "merchant-" + Guid.NewGuid().ToString("N"),
+            ItemElementName = ItemChoiceType.transactionKey,
+            Item = "key"
+        };
+
+        private AuthorizeNetService Service(out string profileId)
+        {
+            var service = new AuthorizeNetService(new TransactionRequest(_login.name, _login.Item, true));
             var data = new TransactionData { invoiceNum = "PO-1" };
             data.card.customerEMail = "ann@example.com";
             data.card.customerFirstName = "Ann";
@@ -79,6 +87,17 @@ namespace Commerce.Tests.Part005
             Assert.True(service.ProcessPriorCaptureRequest(authorization.TransactionID, 30m).Approved);
             Assert.True(service.ProcessVoidRequest(profileId, cardId, authorization.TransactionID).Approved);
             Assert.Equal("USD", service.GetMerchantCurrency().CurrencyCode);
+
+            // A profile transaction sent as a request answers with the same direct response, and its details can
+            // be read back once the merchant details have set the environment.
+            var sale = service.SendRequest(new createCustomerProfileTransactionRequest
+            {
+                transaction = new profileTransactionType { Item = new profileTransAuthCaptureType { customerProfileId = profileId, customerPaymentProfileId = cardId, amount = 12.5m } }
+            });
+            Assert.True(sale.Approved, sale.Message);
+            var details = service.GetTransactionDetails(new getTransactionDetailsRequest { merchantAuthentication = _login, transId = sale.TransactionID });
+            Assert.Equal("capturedPendingSettlement", details.transactionStatus);
+            Assert.Equal(12.5m, details.settleAmount);
         }
 
         [Fact]
