@@ -38,13 +38,15 @@ namespace EPiServer.Commerce.ODP.Internal
 
             int numberOfRetry = 3;
 
-            // A service URL takes the place of the region's host; the region then only signs the requests.
+            // A service URL takes the place of the region's host; the region then only signs the requests,
+            // and the file goes whole rather than in signed chunks (see UnchunkedServiceUrlUploads).
+            UnchunkedServiceUrlUploads.Register();
             var config = string.IsNullOrWhiteSpace(marketKey.S3Options.ServiceUrl)
                 ? new AmazonS3Config
                 {
                     RegionEndpoint = RegionEndpoint.GetBySystemName(region)
                 }
-                : new AmazonS3Config { ServiceURL = marketKey.S3Options.ServiceUrl, AuthenticationRegion = region, ForcePathStyle = true };
+                : new AmazonS3Config { ServiceURL = marketKey.S3Options.ServiceUrl, AuthenticationRegion = region, ForcePathStyle = true, RequestChecksumCalculation = Amazon.Runtime.RequestChecksumCalculation.WHEN_REQUIRED };
             using var client = new AmazonS3Client(
                 accessKeyId,
                 secretAccessKey,
