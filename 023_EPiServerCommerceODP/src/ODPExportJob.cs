@@ -175,34 +175,33 @@ namespace EPiServer.Commerce.ODP
                                 "Market " + marketId + " does not exists."), marketId));
                     }
 
-                    // MarketIds is a list, so the fallback text shows the list's type name, not
-                    // the ids it holds.
+                    // The messages name the market id being checked.
                     if (string.IsNullOrEmpty(marketKey.EndpointUrl))
                     {
                         errorMessages.Add(string.Format(
                             _localizationService.GetString("/Commerce/scheduledjobs/odpexportjob/noendpoint",
-                                $"Market {marketKey.MarketIds} endpoint url is null"), marketKey.MarketIds));
+                                $"Market {marketId} endpoint url is null"), marketId));
                     }
 
                     if (string.IsNullOrEmpty(marketKey.AccessKey))
                     {
                         errorMessages.Add(string.Format(
                             _localizationService.GetString("/Commerce/scheduledjobs/odpexportjob/nokey",
-                                $"Market {marketKey.MarketIds} access key is null"), marketKey.MarketIds));
+                                $"Market {marketId} access key is null"), marketId));
                     }
 
                     if (string.IsNullOrEmpty(marketKey.TrackingId))
                     {
                         errorMessages.Add(string.Format(
                             _localizationService.GetString("/Commerce/scheduledjobs/odpexportjob/notrackingid",
-                                $"Market {marketKey.MarketIds} tracking id is null"), marketKey.MarketIds));
+                                $"Market {marketId} tracking id is null"), marketId));
                     }
 
                     if (marketKey.S3Options == null)
                     {
                         errorMessages.Add(string.Format(
                             _localizationService.GetString("/Commerce/scheduledjobs/odpexportjob/nos3options",
-                                $"Market {marketKey.MarketIds} S3 options is null"), marketKey.MarketIds));
+                                $"Market {marketId} S3 options is null"), marketId));
                     }
                     else
                     {
@@ -211,8 +210,8 @@ namespace EPiServer.Commerce.ODP
                             errorMessages.Add(string.Format(
                                 _localizationService.GetString(
                                     "/Commerce/scheduledjobs/odpexportjob/nos3bucketname",
-                                    $"Market {marketKey.MarketIds} S3 options bucket name is null"),
-                                marketKey.MarketIds));
+                                    $"Market {marketId} S3 options bucket name is null"),
+                                marketId));
                         }
 
                         if (string.IsNullOrEmpty(marketKey.S3Options.AccessKeyId))
@@ -220,8 +219,8 @@ namespace EPiServer.Commerce.ODP
                             errorMessages.Add(string.Format(
                                 _localizationService.GetString(
                                     "/Commerce/scheduledjobs/odpexportjob/nos3accesskeyid",
-                                    $"Market {marketKey.MarketIds} S3 options access key id is null"),
-                                marketKey.MarketIds));
+                                    $"Market {marketId} S3 options access key id is null"),
+                                marketId));
                         }
 
                         if (string.IsNullOrEmpty(marketKey.S3Options.SecretAccessKey))
@@ -229,8 +228,8 @@ namespace EPiServer.Commerce.ODP
                             errorMessages.Add(string.Format(
                                 _localizationService.GetString(
                                     "/Commerce/scheduledjobs/odpexportjob/nos3secretaccesskey",
-                                    $"Market {marketKey.MarketIds} S3 options secret access key is null"),
-                                marketKey.MarketIds));
+                                    $"Market {marketId} S3 options secret access key is null"),
+                                marketId));
                         }
                     }
 

@@ -20,40 +20,12 @@ namespace Commerce.Tests.Part023
     /// </summary>
     public class CustomerExportTests
     {
-        private sealed class InMemoryCustomerExporter : CustomerExporter
-        {
-            public InMemoryCustomerExporter(ODPJobOptions options, IServiceProvider serviceProvider, ILogger<CustomerExporter> logger, LocalizationService localizationService, IHttpClientFactory httpClientFactory)
-                : base(options, serviceProvider, logger, localizationService, httpClientFactory)
-            {
-            }
-
-            public List<CustomerContact> Contacts { get; } = new List<CustomerContact>();
-
-            public List<CustomerAddress> Addresses { get; } = new List<CustomerAddress>();
-
-            protected override IEnumerable<CustomerContact> GetCustomers(int index, int pageSize) => Contacts.Skip(index).Take(pageSize).ToList();
-
-            protected override IEnumerable<CustomerAddress> GetCustomerAddresses(IEnumerable<CustomerContact> customers) =>
-                Addresses.Where(a => customers.Any(c => c.PrimaryKeyId == a.ContactId)).ToList();
-        }
-
         private sealed class LoyaltyFields : ICustomerCustomFieldsHandler
         {
             public IEnumerable<SchemaObjectCreateField> CreateFields() => new[] { new SchemaObjectCreateField { Name = "loyalty_tier", DisplayName = "Loyalty tier", Type = "string" } };
         }
 
-        private static CustomerContact Contact(string first, string last, string email)
-        {
-            var contact = CustomerContact.CreateInstance();
-            contact.PrimaryKeyId = new PrimaryKeyId(Guid.NewGuid());
-            contact.FirstName = first;
-            contact.LastName = last;
-            contact.FullName = first + " " + last;
-            contact.Email = email;
-            return contact;
-        }
-
-        private static IServiceProvider Services(ODPJobOptions options)
+        internal static IServiceProvider Services(ODPJobOptions options)
         {
             var services = new ServiceCollection();
             services.AddLogging();
@@ -71,9 +43,9 @@ namespace Commerce.Tests.Part023
             var options = new ODPJobOptions { MarketKeys = { marketKey }, CustomerBatchSize = 2 };
             var provider = Services(options);
             var exporter = ActivatorUtilities.CreateInstance<InMemoryCustomerExporter>(provider);
-            var ann = Contact("Ann", "Lee, \"Jr\"", "ann@example.com");
-            var bob = Contact("Bob", "Ray", null);
-            exporter.Contacts.AddRange(new[] { ann, Contact("Eve", "Bad", "not an e-mail"), bob });
+            var ann = InMemoryCustomerExporter.Contact("Ann", "Lee, \"Jr\"", "ann@example.com");
+            var bob = InMemoryCustomerExporter.Contact("Bob", "Ray", null);
+            exporter.Contacts.AddRange(new[] { ann, InMemoryCustomerExporter.Contact("Eve", "Bad", "not an e-mail"), bob });
             var home = CustomerAddress.CreateInstance();
             home.PrimaryKeyId = new PrimaryKeyId(Guid.NewGuid());
             home.ContactId = ann.PrimaryKeyId;
@@ -117,7 +89,7 @@ namespace Commerce.Tests.Part023
             var marketKey = OdpServers.NewMarketKey();
             marketKey.EndpointUrl = "http://127.0.0.1:9/";
             var exporter = ActivatorUtilities.CreateInstance<InMemoryCustomerExporter>(Services(new ODPJobOptions { MarketKeys = { marketKey } }));
-            exporter.Contacts.Add(Contact("Ann", "Lee", "ann@example.com"));
+            exporter.Contacts.Add(InMemoryCustomerExporter.Contact("Ann", "Lee", "ann@example.com"));
 
             // The fields read, the identifier and the custom field each count once.
             Assert.Equal(3, exporter.Export(null).ErrorCount);
