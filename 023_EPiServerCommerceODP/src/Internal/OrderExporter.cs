@@ -23,11 +23,13 @@ namespace EPiServer.Commerce.ODP.Internal
         private readonly ILogger _logger;
         private readonly LocalizationService _localizationService;
         private readonly IHttpClientFactory _httpClientFactory;
+        private readonly IOrderGroupCalculator _orderGroupCalculator;
         private Injected<IOrderSearchService> _orderSearchService;
         private ExportResult _exportResult;
 
-        public OrderExporter(ODPJobOptions options, ILogger<OrderExporter> logger, LocalizationService localizationService, IHttpClientFactory httpClientFactory)
+        public OrderExporter(ODPJobOptions options, ILogger<OrderExporter> logger, LocalizationService localizationService, IHttpClientFactory httpClientFactory, IOrderGroupCalculator orderGroupCalculator)
         {
+            _orderGroupCalculator = orderGroupCalculator;
             _options = options;
             _logger = logger;
             _localizationService = localizationService;
@@ -103,7 +105,7 @@ namespace EPiServer.Commerce.ODP.Internal
                     Order = new OrderEventDataOrder
                     {
                         OrderId = order.OrderNumber,
-                        Total = order.GetTotal().Amount,
+                        Total = order.GetTotal(_orderGroupCalculator).Amount,
                         Currency = order.Currency.CurrencyCode,
                         Items = order.Forms.SelectMany(f => f.GetAllLineItems()).Select(l => new OrderEventDataOrderItem
                         {

@@ -18,7 +18,7 @@ namespace Commerce.Tests.Part023
     public class ExportJobTests
     {
         /// <summary>Stands in for the markets kept in the database: the market US.</summary>
-        private class OneMarket : IMarketService
+        internal class OneMarket : IMarketService
         {
             public IEnumerable<IMarket> GetAllMarkets() => new[] { new MarketImpl(new MarketId("US")) };
             public IMarket GetMarket(MarketId marketId) => GetAllMarkets().FirstOrDefault(m => m.MarketId == marketId);
@@ -27,22 +27,24 @@ namespace Commerce.Tests.Part023
             public void DeleteMarket(MarketId marketId) { }
         }
 
-        private static ODPExportJob Job(ODPJobOptions options, out InMemoryCustomerExporter customers)
+        private static ODPExportJob Job(ODPJobOptions options, out InMemoryCustomerExporter customers, out InMemoryOrderExporter orders)
         {
             var provider = CustomerExportTests.Services(options);
             customers = ActivatorUtilities.CreateInstance<InMemoryCustomerExporter>(provider);
             return new ODPExportJob(new SiteDefinitionRepository(), options, LocalizationService.Current, null, new OneMarket(),
-                provider.GetRequiredService<ILogger<ODPExportJob>>(), null, customers, provider.GetRequiredService<IHttpClientFactory>(), new DynamicDataStoreFactory());
+                provider.GetRequiredService<ILogger<ODPExportJob>>(), orders = new InMemoryOrderExporter(options, new OneMarket(), provider), customers, provider.GetRequiredService<IHttpClientFactory>(), new DynamicDataStoreFactory());
         }
 
         [Fact]
         public void TheFirstRunExportsAllCustomersAndTheNextOnlyThoseChangedSince()
         {
             var marketKey = OdpServers.NewMarketKey();
-            var job = Job(new ODPJobOptions { MarketKeys = { marketKey }, ExportCatalog = false, ExportOrders = false }, out var customers);
+            var job = Job(new ODPJobOptions { MarketKeys = { marketKey }, ExportCatalog = false }, out var customers, out var orders);
             var ann = InMemoryCustomerExporter.Contact("Ann", "Lee", "ann@example.com");
             customers.Contacts.Add(ann);
             customers.Modified[ann] = DateTime.Now.AddDays(-1);
+            // The orders follow the customers, whose export creates the identifier the order events carry.
+            orders.Orders.Add(InMemoryOrderExporter.Order("PO-1", ann.PrimaryKeyId.Value, ("SKU-1", 1m, 10m)));
 
             job.Execute();
             var bob = InMemoryCustomerExporter.Contact("Bob", "Ray", "bob@example.com");
@@ -67,7 +69,7 @@ namespace Commerce.Tests.Part023
             var unknownMarket = OdpServers.NewMarketKey();
             unknownMarket.MarketIds = new List<string> { "XX" };
             unknownMarket.TrackingId = "";
-            var job = Job(new ODPJobOptions { MarketKeys = { noEndpoint, unknownMarket } }, out _);
+            var job = Job(new ODPJobOptions { MarketKeys = { noEndpoint, unknownMarket } }, out _, out _);
 
             var error = Assert.Throws<ConfigurationErrorsException>(() => job.Execute());
 
