@@ -115,7 +115,7 @@ namespace EPiServer.Commerce.ODP
                     throw new ConfigurationErrorsException(message);
                 }
 
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 // Any other exception counts as one error, so the summary below still throws,
                 // while results gathered before the failure are kept in the totals.
                 results.Add(new ExportResult() { ErrorCount = 1 });
