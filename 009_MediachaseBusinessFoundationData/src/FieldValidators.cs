@@ -25,7 +25,7 @@ namespace Mediachase.BusinessFoundation.Data
         protected override bool EvaluateIsValid()
         {
             object value = GetValue();
-            if (value == null && !AllowNull)
+            if (value == null && !AllowNull && !IsIdentityKey())
             {
                 ErrorMessage = String.Format(CultureInfo.InvariantCulture, "The '{0}' field doesn't allow null.", FieldName);
                 return false;
@@ -40,6 +40,16 @@ namespace Mediachase.BusinessFoundation.Data
             }
 
             return EvaluateValue((T)value);
+        }
+
+        /// <summary>
+        /// Whether the field is the primary key of a class whose keys the database gives (identity): a new object has
+        /// no value in it until it is saved.
+        /// </summary>
+        private bool IsIdentityKey()
+        {
+            MetaField field = GetObjectProperty().GetMetaType();
+            return field.DataSource.InPrimaryKey && field.MetaClass.PrimaryKeyType == PrimaryKeyIdValueType.Identity;
         }
 
         /// <summary>

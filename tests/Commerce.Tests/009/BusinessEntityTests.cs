@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using Commerce.Tests.Part015;
+using Mediachase.BusinessFoundation.Data;
+using Mediachase.BusinessFoundation.Data.Business;
+using Mediachase.BusinessFoundation.Data.Meta.Management;
+using Xunit;
+
+namespace Commerce.Tests.Part009
+{
+    /// <summary>
+    /// A business class installed through the meta model, as the customer and asset classes are, and its entity
+    /// objects created, loaded, listed, updated and deleted through BusinessManager.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class BusinessEntityTests
+    {
+        private static string InstallClass(string suffix)
+        {
+            string name = "Asset" + suffix;
+            using (MetaClassManagerEditScope scope = DataContext.Current.MetaModel.BeginEdit())
+            {
+                MetaClass metaClass = DataContext.Current.MetaModel.CreateMetaClass(name, "Asset", "Assets", "cls_" + name, PrimaryKeyIdValueType.Identity);
+                using (MetaFieldBuilder builder = new MetaFieldBuilder(metaClass))
+                {
+                    metaClass.TitleFieldName = "Title";
+                    builder.CreateText("Title", "Title", false, 100, false);
+                    builder.CreateInteger("Quantity", "Quantity", true, null);
+                    builder.CreateDateTime("Bought", "Bought", true, false);
+                    builder.SaveChanges();
+                }
+                scope.SaveChanges();
+            }
+            return name;
+        }
+
+        [Fact]
+        public void Entities_of_an_installed_class_are_created_loaded_listed_updated_and_deleted()
+        {
+            using (new DatabaseHost(typeof(DataContext)))
+            {
+                DataContext.Current = new DataContext(DatabaseHost.ConnectionString);
+                string name = InstallClass(Guid.NewGuid().ToString("N").Substring(0, 8));
+
+                var chair = BusinessManager.InitializeEntity(name);
+                chair["Title"] = "Chair";
+                chair["Quantity"] = 4;
+                var chairId = BusinessManager.Create(chair);
+                var table = BusinessManager.InitializeEntity(name);
+                table["Title"] = "Table";
+                table["Quantity"] = 1;
+                BusinessManager.Create(table);
+
+                Assert.Equal("Chair", BusinessManager.Load(name, chairId)["Title"]);
+                var listed = BusinessManager.List(name, new[] { FilterElement.EqualElement("Quantity", 4) }, new[] { SortingElement.Ascending("Title") });
+                Assert.Equal(new[] { "Chair" }, listed.Select(e => (string)e["Title"]));
+                Assert.Equal(new[] { "Table", "Chair" }, BusinessManager.List(name, new[] { SortingElement.Descending("Title") }).Select(e => (string)e["Title"]));
+
+                var loaded = BusinessManager.Load(name, chairId);
+                loaded["Quantity"] = 6;
+                BusinessManager.Update(loaded);
+                Assert.Equal(6, BusinessManager.Load(name, chairId)["Quantity"]);
+
+                BusinessManager.Delete(loaded);
+                Assert.Single(BusinessManager.List(name, new FilterElement[0]));
+            }
+        }
+    }
+}
