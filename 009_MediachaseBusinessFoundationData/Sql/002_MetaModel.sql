@@ -306,12 +306,21 @@ AS
 GO
 
 -- The built-in meta-field types that MetaFieldBuilder and the meta classes name (McDataType: Integer 0, DateTime 1,
--- Guid 2, Double 3, Currency 4, Boolean 5, String 6, File 7).
+-- Guid 2, Double 3, Currency 4, Boolean 5, String 6, File 7, Reference 9, ReferencedField 10, BackReference 11, Card 12,
+-- Link 14, Aggregation 15).
 INSERT INTO [dbo].[mcmd_MetaFieldType] ([Name], [FriendlyName], [McDataType], [Owner], [AccessLevel]) VALUES
     ('Integer', 'Integer', 0, 'System', 1), ('DateTime', 'Date and time', 1, 'System', 1), ('Date', 'Date', 1, 'System', 1),
     ('Guid', 'Guid', 2, 'System', 1), ('Float', 'Float', 3, 'System', 1), ('Currency', 'Currency', 4, 'System', 1),
     ('CheckboxBoolean', 'Check box', 5, 'System', 1), ('DropDownBoolean', 'Drop-down list', 5, 'System', 1),
     ('Text', 'Text', 6, 'System', 1), ('EMail', 'E-mail', 6, 'System', 1), ('Url', 'URL', 6, 'System', 1),
     ('LongText', 'Long text', 6, 'System', 1), ('Html', 'HTML', 6, 'System', 1), ('File', 'File', 7, 'System', 1),
-    ('Image', 'Image', 7, 'System', 1)
+    ('Image', 'Image', 7, 'System', 1), ('Reference', 'Reference', 9, 'System', 1),
+    ('ReferencedField', 'Referenced field', 10, 'System', 1), ('BackReference', 'Back reference', 11, 'System', 1),
+    ('Card', 'Card', 12, 'System', 1), ('Link', 'Link', 14, 'System', 1), ('Aggregation', 'Aggregation', 15, 'System', 1)
+GO
+
+-- The largest item id of an enum type, or NULL when it has none (MetaEnum.AddItem takes the next one).
+CREATE PROCEDURE [dbo].[mc_mcmd_MetaEnumSelectMaxId] @TypeName nvarchar(255)
+AS
+    SELECT MAX([Id]) FROM [dbo].[mcmd_MetaEnum] WHERE [TypeName] = @TypeName
 GO

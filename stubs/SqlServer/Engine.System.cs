@@ -161,3 +161,29 @@ namespace SqlServer
         }
     }
 }
+
+namespace SqlServer
+{
+    public sealed partial class Engine
+    {
+        /// <summary>
+        /// ALTER TABLE ... ADD a foreign key, primary key or unique constraint, which SQLite cannot add to a table: the
+        /// table is made anew with the constraint, its rows and indexes copied over.
+        /// </summary>
+        private void AddConstraint(string table, string constraint)
+        {
+            var create = Query("SELECT name, sql FROM sqlite_master WHERE type = 'table' AND name = $0 COLLATE NOCASE", table).FirstOrDefault();
+            if (create == null) throw new SqlError(4902, "Cannot find the object \"" + table + "\" because it does not exist or you do not have permissions.");
+            string name = (string)create[0], sql = (string)create[1];
+            var indexes = Query("SELECT sql FROM sqlite_master WHERE type = 'index' AND tbl_name = $0 AND sql IS NOT NULL", name).Select(r => (string)r[0]).ToList();
+            string copy = "rebuilt_" + System.Threading.Interlocked.Increment(ref _lastTable);
+            int open = sql.IndexOf('('), close = sql.LastIndexOf(')');
+            string definition = Regex.Replace(Rewrite(constraint), @"\b(NON)?CLUSTERED\b", "", RegexOptions.IgnoreCase);
+            NonQuery("CREATE TABLE [" + copy + "] " + sql.Substring(open, close - open) + ", " + definition + ")");
+            NonQuery("INSERT INTO [" + copy + "] SELECT * FROM [" + name + "]");
+            NonQuery("DROP TABLE [" + name + "]");
+            NonQuery("ALTER TABLE [" + copy + "] RENAME TO [" + name + "]");
+            foreach (var index in indexes) NonQuery(index);
+        }
+    }
+}

@@ -633,6 +633,12 @@ namespace SqlServer
                         CreateProcedure(t);
                         return;
                     }
+                    var constraint = Regex.Match(t, @"^\s*ALTER\s+TABLE\s+([\w.\[\]]+)\s+(?:WITH\s+(?:NO)?CHECK\s+)?ADD\s+((?:CONSTRAINT\s+\S+\s+)?(?:FOREIGN\s+KEY|PRIMARY\s+KEY|UNIQUE)\b.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                    if (constraint.Success)
+                    {
+                        AddConstraint(NameKey(constraint.Groups[1].Value), constraint.Groups[2].Value);
+                        return;
+                    }
                     var type = Regex.Match(t, @"^\s*CREATE\s+TYPE\s+([\w.\[\]]+)\s+AS\s+TABLE\s*\((.*)\)\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                     if (type.Success)
                     {

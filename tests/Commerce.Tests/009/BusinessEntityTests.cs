@@ -18,8 +18,18 @@ namespace Commerce.Tests.Part009
         private static string InstallClass(string suffix)
         {
             string name = "Asset" + suffix;
+            MetaFieldType condition = MetaEnum.Create("Condition" + suffix, "Condition", false);
+            MetaEnum.AddItem(condition, "New", 1);
+            MetaEnum.AddItem(condition, "Used", 2);
             using (MetaClassManagerEditScope scope = DataContext.Current.MetaModel.BeginEdit())
             {
+                MetaClass room = DataContext.Current.MetaModel.CreateMetaClass("Room" + suffix, "Room", "Rooms", "cls_Room" + suffix, PrimaryKeyIdValueType.Identity);
+                using (MetaFieldBuilder builder = new MetaFieldBuilder(room))
+                {
+                    room.TitleFieldName = "Title";
+                    builder.CreateText("Title", "Title", false, 100, false);
+                    builder.SaveChanges();
+                }
                 MetaClass metaClass = DataContext.Current.MetaModel.CreateMetaClass(name, "Asset", "Assets", "cls_" + name, PrimaryKeyIdValueType.Identity);
                 using (MetaFieldBuilder builder = new MetaFieldBuilder(metaClass))
                 {
@@ -27,6 +37,9 @@ namespace Commerce.Tests.Part009
                     builder.CreateText("Title", "Title", false, 100, false);
                     builder.CreateInteger("Quantity", "Quantity", true, null);
                     builder.CreateDateTime("Bought", "Bought", true, false);
+                    builder.CreateEnumField("Condition", "Condition", "Condition" + suffix, true, string.Empty, true);
+                    builder.CreateReference("Room", "Room", true, "Room" + suffix, false);
+                    builder.CreateReferencedField("RoomTitle", "Room", "RoomId", "Title");
                     builder.SaveChanges();
                 }
                 scope.SaveChanges();
@@ -40,18 +53,28 @@ namespace Commerce.Tests.Part009
             using (new DatabaseHost(typeof(DataContext)))
             {
                 DataContext.Current = new DataContext(DatabaseHost.ConnectionString);
-                string name = InstallClass(Guid.NewGuid().ToString("N").Substring(0, 8));
+                string suffix = Guid.NewGuid().ToString("N").Substring(0, 8);
+                string name = InstallClass(suffix);
+                var kitchen = BusinessManager.InitializeEntity("Room" + suffix);
+                kitchen["Title"] = "Kitchen";
+                var kitchenId = BusinessManager.Create(kitchen);
 
                 var chair = BusinessManager.InitializeEntity(name);
                 chair["Title"] = "Chair";
                 chair["Quantity"] = 4;
+                chair["Condition"] = 2;
+                chair["RoomId"] = kitchenId;
                 var chairId = BusinessManager.Create(chair);
                 var table = BusinessManager.InitializeEntity(name);
                 table["Title"] = "Table";
                 table["Quantity"] = 1;
                 BusinessManager.Create(table);
 
-                Assert.Equal("Chair", BusinessManager.Load(name, chairId)["Title"]);
+                var stored = BusinessManager.Load(name, chairId);
+                Assert.Equal("Chair", stored["Title"]);
+                Assert.Equal(2, stored["Condition"]);
+                Assert.Equal(kitchenId, stored["RoomId"]);
+                Assert.Equal("Kitchen", stored["RoomTitle"]);
                 var listed = BusinessManager.List(name, new[] { FilterElement.EqualElement("Quantity", 4) }, new[] { SortingElement.Ascending("Title") });
                 Assert.Equal(new[] { "Chair" }, listed.Select(e => (string)e["Title"]));
                 Assert.Equal(new[] { "Table", "Chair" }, BusinessManager.List(name, new[] { SortingElement.Descending("Title") }).Select(e => (string)e["Title"]));
@@ -61,6 +84,8 @@ namespace Commerce.Tests.Part009
                 BusinessManager.Update(loaded);
                 Assert.Equal(6, BusinessManager.Load(name, chairId)["Quantity"]);
 
+                var inUse = Assert.Throws<Microsoft.Data.SqlClient.SqlException>(() => BusinessManager.Delete("Room" + suffix, kitchenId));
+                Assert.Equal(547, inUse.Number);
                 BusinessManager.Delete(loaded);
                 Assert.Single(BusinessManager.List(name, new FilterElement[0]));
             }
