@@ -3,6 +3,7 @@ using System.Linq;
 using Commerce.Tests.Part015;
 using Mediachase.BusinessFoundation.Core;
 using Mediachase.BusinessFoundation.Data;
+using Mediachase.BusinessFoundation.Data.Meta.Management;
 using Mediachase.BusinessFoundation.MetaForm;
 using Xunit;
 
@@ -42,6 +43,35 @@ namespace Commerce.Tests.Part008
                 Assert.Equal("Chair", loadedProfile.Filters.Cast<FilterElement>().Single().Value);
                 Assert.Single(ListViewProfile.GetProfiles(className, "List", 7));
                 Assert.Empty(ListViewProfile.GetProfiles(className, "List", 8));
+            }
+        }
+
+        [Fact]
+        public void A_users_meta_view_preference_is_saved_and_loaded_back()
+        {
+            using (new DatabaseHost(typeof(DataContext)))
+            {
+                DataContext.Current = new DataContext(DatabaseHost.ConnectionString);
+                string className = "Note" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                using (MetaClassManagerEditScope scope = DataContext.Current.MetaModel.BeginEdit())
+                {
+                    MetaClass metaClass = DataContext.Current.MetaModel.CreateMetaClass(className, "Note", "Notes", "cls_" + className, PrimaryKeyIdValueType.Identity);
+                    using (MetaFieldBuilder builder = new MetaFieldBuilder(metaClass))
+                    {
+                        builder.CreateText("Title", "Title", true, 100, false);
+                        builder.SaveChanges();
+                    }
+                    DataContext.Current.MetaModel.CreateMetaView(className, className + "List", "Notes", new[] { "Title" });
+                    scope.SaveChanges();
+                }
+                MetaView view = DataContext.Current.MetaModel.MetaViews[className + "List"];
+
+                var preference = new McMetaViewPreference { MetaView = view };
+                preference.SetAttribute("Title", McMetaViewPreference.AttrWidth, 120);
+                UserMetaViewPreference.Save(7, preference);
+
+                Assert.Equal(120, UserMetaViewPreference.Load(view, 7, false).GetAttribute<int>("Title", McMetaViewPreference.AttrWidth));
+                Assert.Null(UserMetaViewPreference.Load(view, 8, false));
             }
         }
     }
