@@ -59,13 +59,17 @@ namespace SqlServer
             cmd.ExecuteNonQuery();
         }
 
-        /// <summary>Runs the scripts of every NNN_Folder/Sql/ folder under root, in folder and file name order.</summary>
+        /// <summary>
+        /// Runs the scripts of every NNN_Folder/Sql/ folder under root, in file name order and, for equal names, folder
+        /// order, so that a part's script named to come later (010_Orders.sql) runs after the schema it stands on (001_...).
+        /// </summary>
         public void LoadScripts(string root)
         {
             var files = Directory.GetDirectories(root)
                 .Where(d => Regex.IsMatch(Path.GetFileName(d), @"^\d{3}_") && Directory.Exists(Path.Combine(d, "Sql")))
                 .OrderBy(d => d, StringComparer.Ordinal)
-                .SelectMany(d => Directory.GetFiles(Path.Combine(d, "Sql"), "*.sql").OrderBy(f => f, StringComparer.Ordinal));
+                .SelectMany(d => Directory.GetFiles(Path.Combine(d, "Sql"), "*.sql"))
+                .OrderBy(f => Path.GetFileName(f), StringComparer.Ordinal).ThenBy(f => f, StringComparer.Ordinal);
             using var engine = new Engine(this);
             foreach (var file in files)
             {
@@ -940,6 +944,7 @@ namespace SqlServer
             s = Regex.Replace(s, @"(\u0001\d+\u0001)\s*\+(?!=)", "$1 ||");
             s = Regex.Replace(s, @"(?<![+\-*/=<>])\+\s*(\u0001\d+\u0001)", "|| $1");
             s = RewriteTop(s);
+            s = Regex.Replace(s, @"\bOFFSET\s+(.+?)\s+ROWS?\s+FETCH\s+(NEXT|FIRST)\s+(.+?)\s+ROWS?\s+ONLY\b", "LIMIT $3 OFFSET $1", I);
             if (Regex.IsMatch(s, @"^\s*CREATE\s+TABLE\b", I)) s = RewriteCreateTable(s);
             if (Regex.IsMatch(s, @"^\s*CREATE\s+(UNIQUE\s+)?((NON)?CLUSTERED\s+)?INDEX\b", I))
             {

@@ -24,6 +24,7 @@ namespace Commerce.Tests
         {
             PointConnectionStringsAtPort(System.Environment.GetEnvironmentVariable("SQLSERVER_PORT"));
             _ = Mediachase.Commerce.Security.Configuration.SecurityConfigurationSection.Instance;
+            _ = Mediachase.Commerce.Customers.Configuration.CustomerConfiguration.Instance;
         }
 
         /// <summary>

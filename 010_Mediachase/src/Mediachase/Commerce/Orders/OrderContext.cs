@@ -121,10 +121,11 @@ namespace Mediachase.Commerce.Orders
                 "select * from OrderGroupAddress where OrderGroupId = @OrderGroupId; " +
                 "select * from LineItem where OrderGroupId = @OrderGroupId; " +
                 "select * from Shipment where OrderGroupId = @OrderGroupId; " +
-                "select * from OrderFormPayment where OrderGroupId = @OrderGroupId;",
+                "select * from OrderFormPayment where OrderGroupId = @OrderGroupId; " +
+                "select * from OrderGroupNote where OrderGroupId = @OrderGroupId order by OrderNoteId;",
                 instance.MetaClass.TableName);
             command.DataSet = new DataSet();
-            command.TableMapping = Storage.DataHelper.MapTables("OrderGroup", "OrderForm", "OrderGroupAddress", "LineItem", "Shipment", "OrderFormPayment");
+            command.TableMapping = Storage.DataHelper.MapTables("OrderGroup", "OrderForm", "OrderGroupAddress", "LineItem", "Shipment", "OrderFormPayment", "OrderGroupNote");
 
             var tables = DataService.LoadDataSet(command).DataSet.Tables;
             if (tables["OrderGroup"].Rows.Count == 0)
@@ -135,7 +136,31 @@ namespace Mediachase.Commerce.Orders
             instance.Load(tables["OrderGroup"].Rows[0]);
             instance.PopulateCollectionsInternal(tables, "OrderGroupId = " + orderGroupId.ToString(CultureInfo.InvariantCulture));
             instance.SetParent(instance);
+            LoadNotes(instance, tables["OrderGroupNote"]);
             return instance;
+        }
+
+        /// <summary>
+        /// Loads the stored notes of an order group (those that <see cref="Managers.OrderGroupNoteDatabase"/> saves) into its note collection.
+        /// </summary>
+        private static void LoadNotes(OrderGroup orderGroup, DataTable table)
+        {
+            foreach (DataRow row in table.Rows)
+            {
+                orderGroup.OrderNotes.Add(new OrderNote
+                {
+                    OrderNoteId = (int)row["OrderNoteId"],
+                    OrderGroupId = orderGroup.OrderGroupId,
+                    CustomerId = (Guid)row["CustomerId"],
+                    Title = row["Title"] as string,
+                    Type = row["Type"] as string,
+                    Detail = row["Detail"] as string,
+                    Created = (DateTime)row["Created"],
+                    LineItemId = row["LineItemId"] as int?,
+                    IsModified = false
+                });
+            }
+            orderGroup.OrderNotes.SetOriginalOrderNotes();
         }
 
         /// <summary>

@@ -1,0 +1,67 @@
+using System;
+using System.Linq;
+using EPiServer.Commerce.Order;
+using Mediachase.Commerce.Orders;
+using Xunit;
+
+namespace Commerce.Tests.Part010
+{
+    /// <summary>Carts, purchase orders and payment plans stored through the order repository on the database stand-in.</summary>
+    [Collection("ServiceLocator")]
+    public class OrderRepositoryTests
+    {
+        [Fact]
+        public void A_cart_is_saved_changed_copied_to_a_payment_plan_and_deleted()
+        {
+            using (var host = new CommerceDatabaseHost())
+            {
+                var repository = host.Get<IOrderRepository>();
+                var factory = host.Get<IOrderGroupFactory>();
+                var customerId = Guid.NewGuid();
+
+                var cart = repository.Create<ICart>(customerId, Cart.DefaultName);
+                var form = cart.GetFirstForm() ?? factory.CreateOrderForm(cart);
+                if (!cart.Forms.Contains(form))
+                    cart.Forms.Add(form);
+                var shipment = factory.CreateShipment(cart);
+                cart.AddShipment(form, shipment);
+                var shirt = factory.CreateLineItem("shirt", cart);
+                shirt.Quantity = 2;
+                shirt.PlacedPrice = 10m;
+                cart.AddLineItem(shipment, shirt);
+                var socks = factory.CreateLineItem("socks", cart);
+                socks.Quantity = 3;
+                socks.PlacedPrice = 4m;
+                cart.AddLineItem(shipment, socks);
+                var address = factory.CreateOrderAddress(cart);
+                address.Id = "Home";
+                address.City = "Stockholm";
+                shipment.ShippingAddress = address;
+                var payment = factory.CreatePayment(cart);
+                payment.Amount = 32m;
+                payment.PaymentMethodName = "Cash";
+                cart.AddPayment(form, payment);
+
+                int cartId = repository.Save(cart).OrderGroupId;
+                var loaded = repository.Load<ICart>(cartId);
+                Assert.Equal(new[] { "shirt", "socks" }, loaded.GetFirstShipment().LineItems.Select(l => l.Code).OrderBy(c => c));
+                Assert.Equal("Stockholm", loaded.GetFirstShipment().ShippingAddress.City);
+                Assert.Equal(32m, loaded.GetFirstForm().Payments.Single().Amount);
+                Assert.Equal(cartId, repository.Load<ICart>(customerId, Cart.DefaultName).Single().OrderLink.OrderGroupId);
+
+                loaded.GetFirstShipment().LineItems.Single(l => l.Code == "socks").Quantity = 5;
+                repository.Save(loaded);
+                loaded = repository.Load<ICart>(cartId);
+                Assert.Equal(5m, loaded.GetFirstShipment().LineItems.Single(l => l.Code == "socks").Quantity);
+
+                int planId = repository.SaveAsPaymentPlan(loaded).OrderGroupId;
+                Assert.Equal(2, repository.Load<IPaymentPlan>(planId).GetFirstShipment().LineItems.Count);
+
+                repository.Delete(loaded.OrderLink);
+                Assert.Null(repository.Load<ICart>(cartId));
+                Assert.Empty(repository.Load<ICart>(customerId, Cart.DefaultName));
+                Assert.Equal(planId, repository.Load<IPaymentPlan>(customerId, null).Single().OrderLink.OrderGroupId);
+            }
+        }
+    }
+}
