@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.Json;
 using System.Web;
 using System.Web.UI.HtmlControls;
 using EPiServer.ServiceLocation;

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Web;
 using System.Web.UI;
 using EPiServer.Commerce.Storage;
+using Mediachase.Commerce.Manager.Core.Controls;
 using Mediachase.Commerce.Manager.Core.MetaData.Controls;
 using Mediachase.Commerce.Manager.Core.MetaData.MetaControls;
 using Mediachase.MetaDataPlus.Configurator;
@@ -81,6 +82,23 @@ namespace Commerce.Tests.Part007
 			Assert.Equal("a@b.example", RoundTrip<EmailControl>("a@b.example"));
 			Assert.Equal("http://shop.example/", RoundTrip<URLControl>("http://shop.example/"));
 			Assert.Equal("line one\nline two", RoundTrip<LongStringControl>("line one\nline two"));
+			Assert.Equal("<p>long <b>html</b></p>", RoundTrip<LongHtmlStringControl>("<p>long <b>html</b></p>"));
+		}
+
+		[Fact]
+		public void BooleanEditorSelectsAndReadsTheValue()
+		{
+			BooleanEditControl editor = new BooleanEditControl();
+			System.Web.UI.WebControls.RadioButtonList list = new System.Web.UI.WebControls.RadioButtonList();
+			list.Items.Add("True");
+			list.Items.Add("False");
+			typeof(BooleanEditControl).GetField("MySelectList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(editor, list);
+
+			Assert.Throws<FormatException>(() => editor.IsSelected);
+			editor.IsSelected = false;
+			Assert.False(editor.IsSelected);
+			editor.IsSelected = true;
+			Assert.True(editor.IsSelected);
 		}
 
 		[Fact]
