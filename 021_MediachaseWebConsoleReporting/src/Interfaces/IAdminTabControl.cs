@@ -23,4 +23,16 @@ namespace Mediachase.Web.Console.Interfaces
 		/// </summary>
 		void LoadContext(IDictionary context);
 	}
+
+	/// <summary>
+	/// A control whose parameters come from the edit view's shared context (the dynamic
+	/// parameters of a tab), loaded before it binds.
+	/// </summary>
+	public interface IDynamicParamControl
+	{
+		/// <summary>
+		/// Loads the context that the edit view shares between its tabs.
+		/// </summary>
+		void LoadContext(IDictionary context);
+	}
 }
