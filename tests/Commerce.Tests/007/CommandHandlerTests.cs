@@ -15,12 +15,16 @@ namespace Commerce.Tests.Part007
 	/// command configuration and invoked (or asked whether they are enabled) with the command's
 	/// parameters.
 	/// </summary>
+	[Collection("ServiceLocator")]
 	public class CommandHandlerTests
 	{
 		private const string Assembly = ", Mediachase.Commerce.Manager";
 
 		private static void Request(string query)
 		{
+			// Under Mono a config section first read after System.Web has started comes back null, so
+			// the commerce security section is read before a request is made up.
+			_ = Mediachase.Commerce.Security.Configuration.SecurityConfigurationSection.Instance;
 			HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/Apps/Shell/Pages/ContentFrame.aspx", query), new HttpResponse(new StringWriter()));
 		}
 

@@ -49,7 +49,14 @@ namespace Mediachase.UI.Web.Apps.MetaUIEntity.Primitives
 
 			string[] arrValue = (string[])this.Value;
 
-			if (arrValue.Length >= 1)
+			// A cleared text area gives an empty array: the label and the text area go back to
+			// the default, as in the text filter.
+			if (arrValue.Length == 0)
+			{
+				lblText.Text = "http://www.site.com/";
+				this.taText.Value = string.Empty;
+			}
+			else if (arrValue.Length >= 1)
 			{
 				string first = arrValue.GetValue(0).ToString();
 				lblText.Text = Server.HtmlEncode(first);
