@@ -14,6 +14,15 @@ namespace Mediachase.Web.Console.BaseClasses
 		/// Gets or sets the meta-data context the control reads and writes meta objects with.
 		/// </summary>
 		public MetaDataContext MDContext { get; set; }
+
+		/// <summary>
+		/// Shows the error message to the user: the page alerts it when it loads.
+		/// </summary>
+		protected void DisplayErrorMessage(string message)
+		{
+			string text = (message ?? String.Empty).Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", String.Empty).Replace("\n", "\\n");
+			Page.ClientScript.RegisterStartupScript(GetType(), ClientID + "_error", String.Format("alert('{0}');", text), true);
+		}
 	}
 
 	/// <summary>

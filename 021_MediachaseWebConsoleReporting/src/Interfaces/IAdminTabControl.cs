@@ -35,4 +35,16 @@ namespace Mediachase.Web.Console.Interfaces
 		/// </summary>
 		void LoadContext(IDictionary context);
 	}
+
+	/// <summary>
+	/// A tab that writes its part into the edited object once every tab has saved into the
+	/// context, just before the object is committed.
+	/// </summary>
+	public interface IPreCommit
+	{
+		/// <summary>
+		/// Writes the tab's changes before the edited object is committed.
+		/// </summary>
+		void PreCommitChanges(IDictionary context);
+	}
 }

@@ -5,7 +5,6 @@ using Mediachase.BusinessFoundation.Data.Meta.Management;
 using Mediachase.BusinessFoundation.Data;
 using Mediachase.Commerce.Manager.Core;
 using Mediachase.Web.Console.BaseClasses;
-using Mediachase.Cms;
 using Mediachase.BusinessFoundation.Data.Business;
 
 namespace Mediachase.Commerce.Manager.Content.Dictionaries

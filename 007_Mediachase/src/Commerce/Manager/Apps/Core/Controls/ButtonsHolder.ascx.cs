@@ -8,6 +8,7 @@ using System.Web.UI.WebControls;
 using System.Xml.XPath;
 using Mediachase.BusinessFoundation;
 using Mediachase.BusinessFoundation.XmlObjectModel;
+using XmlBuilder = Mediachase.BusinessFoundation.XmlBuilder;
 using Mediachase.Ibn.Web.UI;
 
 namespace Mediachase.Commerce.Manager.Apps.Core.Controls
