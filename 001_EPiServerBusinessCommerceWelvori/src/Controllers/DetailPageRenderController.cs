@@ -10,6 +10,7 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using System.Web.UI;
+using AppContext = Mediachase.Commerce.Core.AppContext;
 
 namespace EPiServer.Business.Commerce.Welvoria.Controllers
 {

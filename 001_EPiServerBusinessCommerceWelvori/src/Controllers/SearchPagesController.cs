@@ -164,9 +164,9 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         private static string GetFirstTenWords(string str)
         {
             // Matches up to nine word-plus-whitespace pairs and then a final word. A keyword made
-            // only of whitespace gives no match, and mc[0] throws.
+            // only of whitespace gives no match and leaves no words to search for.
             MatchCollection mc = Regex.Matches(str, @"^\s*([\S]+[\s]+){0,9}[\S]+");
-            return mc[0].ToString();
+            return mc.Count > 0 ? mc[0].ToString() : string.Empty;
         }
     }
 }

@@ -39,10 +39,11 @@ namespace EPiServer.Business.Commerce.Welvoria.GiftCard
                 return false;
             }
 
-            GiftCardPayment giftCardPayment = (GiftCardPayment)payment;
+            GiftCardPayment giftCardPayment = payment as GiftCardPayment;
             if (giftCardPayment == null)
             {
-                _log.Debug(String.Format("Payment information is not specified"));
+                message = String.Format("Payment information is not specified");
+                _log.Debug(message);
                 throw new PaymentException(PaymentException.ErrorType.ConfigurationError, String.Empty, message);
             }
 
@@ -76,8 +77,10 @@ namespace EPiServer.Business.Commerce.Welvoria.GiftCard
                 return false;
             }
 
-            Money cardAmount = new Money((decimal)card.Properties["Amount"].Value, SiteContext.Current.Currency);
-            Currency currentCurrency = GetDefaultCurrency();
+            // The card balance is kept in the default currency; the payment, made in the site's
+            // currency, is converted to it before it is taken off the balance.
+            Currency currentCurrency = GetDefaultCurrency() ?? SiteContext.Current.Currency;
+            Money cardAmount = new Money((decimal)card.Properties["Amount"].Value, currentCurrency);
             Money amount = CurrencyFormatter.ConvertCurrency(new Money(giftCardPayment.Amount, SiteContext.Current.Currency), currentCurrency);
 
             Money balance = cardAmount - amount;
@@ -93,7 +96,7 @@ namespace EPiServer.Business.Commerce.Welvoria.GiftCard
             return true;
         }
 
-        private static Currency GetDefaultCurrency()
+        private static Currency? GetDefaultCurrency()
         {
             var dto = CommonSettingsManager.GetSettingsDto();
             SettingsDto.CommonSettingsRow[] rows = (SettingsDto.CommonSettingsRow[])dto.CommonSettings.Select(string.Format(CultureInfo.InvariantCulture, "Name='{0}'", CommonSettingsManager.SettingsNames.DefaultCurrencyCode));

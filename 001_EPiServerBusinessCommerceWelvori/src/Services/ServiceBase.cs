@@ -28,8 +28,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Services
         }
 
         /// <summary>
-        /// Without a current request or a tokenKey cookie, this returns an empty string and
-        /// serviceMethod is not run.
+        /// Without a current request or the "AntiForgery" cookie that the pages write, this returns an
+        /// empty string and serviceMethod is not run.
         /// </summary>
         protected virtual string ExecuteWithAntiForgery(Action serviceMethod, bool generateNewTokenKey)
         {
@@ -38,7 +38,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Services
                 return String.Empty;
             }
 
-            HttpCookie tokenKeyert = HttpContext.Current.Request.Cookies["tokenKey"];
+            HttpCookie tokenKeyert = HttpContext.Current.Request.Cookies["AntiForgery"];
 
             if (tokenKeyert == null)
             {

@@ -22,9 +22,9 @@ namespace EPiServer.Business.Commerce.Welvoria.Admin.Plugins
         {
             var deletedCommentCount = 0;
             var allComments = CommentHandler.Instance.GetQueryResult(CreateGetAllCommentsQuery());
-            // Comments for which IsAvailable() returns false are the ones removed; the query is
-            // enumerated lazily inside the loop, so removal happens while iterating.
-            var invalidComments = allComments.Where(comment => !comment.IsAvailable());
+            // Comments for which IsAvailable() returns false are the ones removed; they are listed
+            // before the first removal, so the query is not enumerated while comments are removed.
+            var invalidComments = allComments.Where(comment => !comment.IsAvailable()).ToList();
             foreach (var comment in invalidComments)
             {
                 // A failed removal is logged with the comment ID and skipped, so one bad comment

@@ -140,6 +140,15 @@ namespace Mediachase.Commerce.Customers
         }
 
         /// <summary>
+        /// Creates an address; addresses no longer belong to an application, so the id is not stored.
+        /// </summary>
+        /// <param name="applicationId">The application id.</param>
+        public static CustomerAddress CreateForApplication(Guid applicationId)
+        {
+            return CreateForApplication();
+        }
+
+        /// <summary>
         /// Deletes this address
         /// </summary>
         public static void Delete(PrimaryKeyId addressId)

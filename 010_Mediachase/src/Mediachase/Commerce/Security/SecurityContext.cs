@@ -419,6 +419,26 @@ namespace Mediachase.Commerce.Security
             return null;
         }
         #endregion
+
+        /// <summary>
+        /// Gets the membership user of the current request, or null when nobody is signed in.
+        /// </summary>
+        public MembershipUser CurrentUser
+        {
+            get { return _env.Membership_GetUser(); }
+        }
+
+        /// <summary>
+        /// Gets the provider key of the current user, or <see cref="Guid.Empty"/> when nobody is signed in.
+        /// </summary>
+        public Guid CurrentUserId
+        {
+            get
+            {
+                MembershipUser user = CurrentUser;
+                return user != null && user.ProviderUserKey is Guid ? (Guid)user.ProviderUserKey : Guid.Empty;
+            }
+        }
     }
 
     /// <summary>

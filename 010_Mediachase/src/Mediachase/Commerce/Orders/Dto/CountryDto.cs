@@ -65,6 +65,7 @@ namespace Mediachase.Commerce.Orders.Dto
 
             public int CountryId => (int)this["CountryId"];
             public string Code => this["Code"] as string;
+            public string Name => this["Name"] as string;
         }
 
         public class StateProvinceRow : DataRow
