@@ -28,5 +28,20 @@ namespace EPiServer.Common.Reporting
             }
             return report;
         }
+
+        /// <summary>
+        /// Whether anyone has reported the entity.
+        /// </summary>
+        public virtual bool IsReported(IReportableEntity entity)
+        {
+            if (entity == null)
+            {
+                return false;
+            }
+            lock (_reports)
+            {
+                return _reports.Exists(report => report.ReportedEntity.GetEntity() == entity);
+            }
+        }
     }
 }
