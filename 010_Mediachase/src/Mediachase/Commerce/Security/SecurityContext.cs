@@ -439,6 +439,34 @@ namespace Mediachase.Commerce.Security
                 return user != null && user.ProviderUserKey is Guid ? (Guid)user.ProviderUserKey : Guid.Empty;
             }
         }
+
+        /// <summary>
+        /// Lists every role registered in the security provider.
+        /// </summary>
+        public IEnumerable<SecurityRole> GetAllRegisteredRoles()
+        {
+            return SecurityManagerInstance.GetAllRegisteredRoles();
+        }
+
+        /// <summary>
+        /// Lists the role assignments of the user.
+        /// </summary>
+        public IEnumerable<SecurityRoleAssignment> ListAllUserRoleAssignments(MembershipUser user)
+        {
+            if (user == null)
+            {
+                throw new ArgumentNullException(nameof(user));
+            }
+            return SecurityManagerInstance.ListUserRoleAssigments(user);
+        }
+
+        /// <summary>
+        /// Gives the user the role in every scope.
+        /// </summary>
+        public void AssignUserToGlobalRole(MembershipUser user, string roleName)
+        {
+            SecurityManagerInstance.CreateUserRoleAssignments(new GlobalRoleAssignment(GetPrincipalByUser(user), roleName));
+        }
     }
 
     /// <summary>
