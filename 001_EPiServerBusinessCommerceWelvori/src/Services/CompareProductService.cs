@@ -27,7 +27,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Services
 		/// constructor accepts substitutes for them.
 		/// </summary>
 		public CompareProductService()
-			: this(new Controllers.DefaultLanguageManager(), new PrivateCommonHelper(), new PrivateCatalogContext(), new PrivateMetaHelper())
+			: this(new DefaultLanguageManager(), new PrivateCommonHelper(), new PrivateCatalogContext(), new PrivateMetaHelper())
 		{
 		}
 
