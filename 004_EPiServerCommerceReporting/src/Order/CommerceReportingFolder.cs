@@ -1,6 +1,8 @@
 using System.Globalization;
 using EPiServer.Core;
+using EPiServer.DataAccess;
 using EPiServer.DataAnnotations;
+using EPiServer.Security;
 using EPiServer.ServiceLocation;
 using EPiServer.Web;
 
@@ -23,24 +25,22 @@ namespace EPiServer.Commerce.Reporting.Order
         private static ContentReference _subscriptionReportingRoot;
         internal const string ReportingRootName = "CommerceReportings";
         internal const string SubscriptionReportingName = "SubscriptionReportings";
-        // Resolved lazily and cached in a static field. A null lookup result is not cached, so a
-        // missing folder is searched for again on the next access.
+        // Resolved lazily and cached in a static field; a missing folder is made.
         public static ContentReference ReportingRoot => _reportingRoot ??= GetReportingRoot();
 
-        // Depends on ReportingRoot. If the reporting root is missing, the lookup runs under a null
-        // parent.
+        // Depends on ReportingRoot, and is made under it when missing.
         public static ContentReference SubscriptionReportingRoot =>
             _subscriptionReportingRoot ??= GetSubscriptionReportingRoot(ReportingRoot);
 
         private static ContentReference GetReportingRoot()
         {
             var reportingSegment = _urlSegmentGenerator.Service.Create(ReportingRootName);
-            // Any content at this segment that is not a ContentFolder is treated as absent and
-            // yields null.
+            // Any content at this segment that is not a ContentFolder is treated as absent, and
+            // the folder is made.
             return _contentRepository.Service.GetBySegment(ContentReference.RootPage, reportingSegment, CultureInfo.InvariantCulture) is ContentFolder
                 folder
                 ? folder.ContentLink
-                : null;
+                : CreateFolder(ContentReference.RootPage, ReportingRootName);
         }
 
         private static ContentReference GetSubscriptionReportingRoot(ContentReference parentReference)
@@ -49,7 +49,17 @@ namespace EPiServer.Commerce.Reporting.Order
             return _contentRepository.Service.GetBySegment(parentReference, subscriptionSegment, CultureInfo.InvariantCulture) is ContentFolder
                 folder
                 ? folder.ContentLink
-                : null;
+                : CreateFolder(parentReference, SubscriptionReportingName);
+        }
+
+        /// <summary>
+        /// Nothing else makes the reporting folders, so a missing one is made on first use.
+        /// </summary>
+        private static ContentReference CreateFolder(ContentReference parentLink, string name)
+        {
+            var folder = _contentRepository.Service.GetDefault<CommerceReportingFolder>(parentLink);
+            folder.Name = name;
+            return _contentRepository.Service.Save(folder, SaveAction.Publish, AccessLevel.NoAccess);
         }
     }
 }

@@ -90,7 +90,7 @@ namespace EPiServer.Commerce.Reporting.Order.Internal
                     DisplayName = lineItem.DisplayName,
                     PlacedPrice = lineItem.PlacedPrice,
                     Quantity = lineItem.Quantity,
-                    ExtendedPrice = lineItem.GetExtendedPrice(order.Currency),
+                    ExtendedPrice = lineItem.GetExtendedPrice(order.Currency).Amount,
                     EntryDiscountAmount = lineItem.GetEntryDiscountValue(),
                     OrderDiscountAmount = lineItem.GetOrderDiscountValue(),
                     SalesTax = GetSalesTax(lineItem),
@@ -182,15 +182,17 @@ namespace EPiServer.Commerce.Reporting.Order.Internal
             {
                 orderFilter.StartingIndex = totalCount;
                 var searchResults = Commerce.Order.IOrderSearchServiceExtensions.FindPurchaseOrders(_orderSearchService, orderFilter);
+                var pageCount = 0;
                 foreach (var order in searchResults.Orders)
                 {
                     yield return order;
                     totalCount++;
+                    pageCount++;
                 }
 
-                // If a page comes back empty while the total still exceeds the count, the loop
-                // repeats the same request and does not end.
-                totalOrdersCountCount = searchResults.TotalRecords;
+                // An empty page ends the search even when the reported total is higher, so the
+                // same request is not repeated for ever.
+                totalOrdersCountCount = pageCount == 0 ? totalCount : searchResults.TotalRecords;
             }
         }
 

@@ -2,6 +2,7 @@ using EPiServer.Commerce.Reporting.Order.StoreModels;
 using EPiServer.DataAbstraction;
 using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Orders;
+using Mediachase.Data.Provider;
 using Mediachase.MetaDataPlus.Common;
 using Microsoft.Data.SqlClient;
 using System;
@@ -59,10 +60,10 @@ namespace EPiServer.Commerce.Reporting.Order.Internal
                   INNER JOIN (SELECT OrderGroupId, SUM(DiscountAmount) AS TotalDiscountAmount FROM [dbo].[OrderForm] F GROUP BY OrderGroupId) F on F.OrderGroupId = O.OrderGroupId
                   WHERE PO.Created BETWEEN @FromDate AND @ToDate";
 
-            // Parameters are bound as SqlParameter values, and the dates are compared against
-            // PO.Created as given.
+            // Parameters are bound as the DataParameter values DBHelper takes, and the dates are
+            // compared against PO.Created as given.
             var reader = DBHelper.ExecuteReader(OrderContext.MetaDataContext, CommandType.Text, selectSqlStatementFromOrderGroup,
-                new SqlParameter("@FromDate", fromDate), new SqlParameter("@ToDate", toDate)).DataReader;
+                new DataParameter("FromDate", fromDate), new DataParameter("ToDate", toDate)).DataReader;
             while (reader.Read())
             {
                 var orderStoreModel = new OrderStoreModel()
@@ -116,7 +117,7 @@ namespace EPiServer.Commerce.Reporting.Order.Internal
                   WHERE PO.Created BETWEEN @FromDate AND @ToDate";
 
             var reader = DBHelper.ExecuteReader(OrderContext.MetaDataContext, CommandType.Text, selectSqlStatementFromLineItem,
-                new SqlParameter("@FromDate", fromDate), new SqlParameter("@ToDate", toDate)).DataReader;
+                new DataParameter("FromDate", fromDate), new DataParameter("ToDate", toDate)).DataReader;
             while (reader.Read())
             {
                 var lineItemStoreModel = new LineItemStoreModel()

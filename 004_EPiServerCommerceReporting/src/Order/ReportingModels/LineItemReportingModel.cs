@@ -31,6 +31,7 @@ namespace EPiServer.Commerce.Reporting.Order.ReportingModels
             // Field order must match GetOrderCSVHeader. Values are joined unescaped, so a comma in
             // DisplayName or CustomerName shifts the columns. The trailing comma is always
             // written, even when there are no additional values.
+            // Null AdditionalValues are treated as empty.
             return string.Join(",",
                         LineItemId,
                         LineItemCode,
@@ -47,7 +48,7 @@ namespace EPiServer.Commerce.Reporting.Order.ReportingModels
                         CustomerName,
                         MarketId,
                         OrderCreated.ToString(CultureInfo.InvariantCulture),
-                        Site) + "," + string.Join(",", AdditionalValues);
+                        Site) + "," + string.Join(",", AdditionalValues ?? Enumerable.Empty<string>());
         }
 
         /// <summary>

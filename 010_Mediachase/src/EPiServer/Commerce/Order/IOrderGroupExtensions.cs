@@ -93,6 +93,14 @@ namespace EPiServer.Commerce.Order
         }
 
         /// <summary>
+        /// Gets the order-level discount total of the order group in its own currency.
+        /// </summary>
+        public static Money GetOrderDiscountTotal(this IOrderGroup orderGroup)
+        {
+            return orderGroup.GetOrderDiscountTotal(orderGroup.Currency);
+        }
+
+        /// <summary>
         /// Gets the order discount total for the order.
         /// </summary>
         /// <param name="orderGroup">The order group.</param>
@@ -389,6 +397,16 @@ namespace EPiServer.Commerce.Order
             {
                 throw new InvalidOperationException(_invalidForm);
             }
+        }
+
+        /// <summary>
+        /// Gets the id of the site the order was placed on: the order's SiteId property where its type has one, else
+        /// its "SiteId" property value; null when it has neither.
+        /// </summary>
+        public static string GetSiteId(this IOrderGroup orderGroup)
+        {
+            var property = orderGroup.GetType().GetProperty("SiteId", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+            return property != null ? property.GetValue(orderGroup)?.ToString() : orderGroup.Properties?["SiteId"]?.ToString();
         }
     }
 }
