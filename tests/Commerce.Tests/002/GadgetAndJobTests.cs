@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Web.Mvc;
+using EPiServer.Business.Commerce.UI.Admin.Plugins;
+using EPiServer.Business.Commerce.UI.Controllers;
+using EPiServer.Data.Dynamic;
+using EPiServer.Framework.Initialization;
+using Mediachase.BusinessFoundation.Data.Initialization;
+using Mediachase.Commerce.Catalog;
+using Mediachase.Commerce.Initialization;
+using Microsoft.Extensions.Configuration;
+using Xunit;
+using OverviewSettings = EPiServer.Business.Commerce.UI.Models.Overview.Settings;
+using OrderGadgetSettings = EPiServer.Business.Commerce.UI.Models.OrderGadget.Settings;
+
+namespace Commerce.Tests.Part002
+{
+    /// <summary>
+    /// The cache-clearing job and the gadgets' settings kept in the dynamic data store, with the host started as
+    /// the program starts it.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class GadgetAndJobTests : IDisposable
+    {
+        private readonly InitializationEngine _engine;
+
+        public GadgetAndJobTests()
+        {
+            var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
+            {
+                { "DatabaseMode", "ReadOnly" },
+                { "Commerce:CatalogOptions:AutoConfigure", "false" }
+            }).Build();
+            _engine = new InitializationEngine(new[] { typeof(CommerceInitialization).Assembly, typeof(TriggerInitialization).Assembly, typeof(OverviewController).Assembly },
+                HostType.WebApplication, configuration);
+            _engine.Initialize();
+        }
+
+        public void Dispose()
+        {
+            _engine.Uninitialize();
+        }
+
+        [Fact]
+        public void The_cache_job_drops_the_cached_catalog_data_and_reports_success()
+        {
+            var key = CatalogCache.CreateCacheKey("catalog", "test");
+            var loads = 0;
+            CatalogCache.ReadThrough(key, null, TimeSpan.FromMinutes(5), () => { loads++; return new object(); });
+            CatalogCache.ReadThrough(key, null, TimeSpan.FromMinutes(5), () => { loads++; return new object(); });
+            Assert.Equal(1, loads);
+
+            Assert.Equal("/Commerce/admin/plugins/removecachejob/successmessage", ClearCommerceCacheJob.Execute());
+
+            CatalogCache.ReadThrough(key, null, TimeSpan.FromMinutes(5), () => { loads++; return new object(); });
+            Assert.Equal(2, loads);
+        }
+
+        [Fact]
+        public void The_order_gadget_keeps_its_update_interval_per_gadget_until_the_gadget_is_deleted()
+        {
+            var storeFactory = _engine.Locate.Advanced.GetInstance<DynamicDataStoreFactory>();
+            var controller = new OrderGadgetController(storeFactory);
+            var gadgetId = Guid.NewGuid();
+
+            Assert.Equal(30, ((OrderGadgetSettings)((ViewResult)controller.Configure(gadgetId)).Model).UpdateInterval);
+            Assert.Equal("Index", ((ViewResult)controller.StoreConfiguration(gadgetId, new OrderGadgetSettings { UpdateInterval = 10 })).ViewName);
+            Assert.Equal(10, ((OrderGadgetSettings)((ViewResult)controller.Configure(gadgetId)).Model).UpdateInterval);
+            Assert.Equal(30, ((OrderGadgetSettings)((ViewResult)controller.Configure(Guid.NewGuid())).Model).UpdateInterval);
+
+            var refusing = new OrderGadgetController(storeFactory);
+            Assert.Equal("Configure", ((ViewResult)refusing.StoreConfiguration(gadgetId, new OrderGadgetSettings { UpdateInterval = 0 })).ViewName);
+            Assert.False(refusing.ModelState.IsValid);
+            Assert.Equal(10, ((OrderGadgetSettings)((ViewResult)controller.Configure(gadgetId)).Model).UpdateInterval);
+
+            controller.OnDeleted(gadgetId);
+            Assert.Equal(30, ((OrderGadgetSettings)((ViewResult)controller.Configure(gadgetId)).Model).UpdateInterval);
+        }
+
+        [Fact]
+        public void The_overview_gadget_refuses_a_refresh_interval_below_one()
+        {
+            var controller = new OverviewController(_engine.Locate.Advanced.GetInstance<DynamicDataStoreFactory>());
+            var gadgetId = Guid.NewGuid();
+
+            var refused = (ViewResult)controller.StoreConfiguration(gadgetId, new OverviewSettings { RefreshInterval = 0 });
+            Assert.Equal("Configure", refused.ViewName);
+            Assert.Equal(30, ((OverviewSettings)((ViewResult)controller.Configure(gadgetId)).Model).RefreshInterval);
+        }
+
+        [Fact]
+        public void The_criterion_editors_restore_their_values_under_the_naming_container()
+        {
+            var frequency = (ViewResult)new OrdersFrequencyController().Edit("c1", 3, null);
+            Assert.Equal("c1", frequency.ViewData["NamingContainer"]);
+            Assert.Equal(3, frequency.ViewData["c1OrderTimes"]);
+            Assert.Equal(0, frequency.ViewData["c1NumberOfDays"]);
+        }
+    }
+}
