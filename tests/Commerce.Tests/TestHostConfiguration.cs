@@ -21,6 +21,9 @@ namespace Commerce.Tests
         {
             PointConnectionStringsAtPort(System.Environment.GetEnvironmentVariable("SQLSERVER_PORT"));
             _ = Mediachase.Commerce.Security.Configuration.SecurityConfigurationSection.Instance;
+            // log4net (part 002) reads the config file when it first starts; started later, under System.Web, it
+            // leaves the security section unread for the start-up that follows.
+            _ = log4net.LogManager.GetLogger(typeof(TestHostConfiguration));
         }
 
         /// <summary>

@@ -6,7 +6,8 @@ using EPiServer.Business.Commerce.UI.Controllers;
 using EPiServer.Data.Dynamic;
 using EPiServer.Framework.Initialization;
 using Mediachase.BusinessFoundation.Data.Initialization;
-using Mediachase.Commerce.Catalog;
+using EPiServer.Framework.Cache;
+using Mediachase.Data.Provider;
 using Mediachase.Commerce.Initialization;
 using Microsoft.Extensions.Configuration;
 using Xunit;
@@ -44,16 +45,11 @@ namespace Commerce.Tests.Part002
         [Fact]
         public void The_cache_job_drops_the_cached_catalog_data_and_reports_success()
         {
-            var key = CatalogCache.CreateCacheKey("catalog", "test");
-            var loads = 0;
-            CatalogCache.ReadThrough(key, null, TimeSpan.FromMinutes(5), () => { loads++; return new object(); });
-            CatalogCache.ReadThrough(key, null, TimeSpan.FromMinutes(5), () => { loads++; return new object(); });
-            Assert.Equal(1, loads);
+            var cache = _engine.Locate.Advanced.GetInstance<ISynchronizedObjectInstanceCache>();
+            cache.Insert("catalog-test", new object(), new CacheEvictionPolicy(TimeSpan.FromMinutes(5), CacheTimeoutType.Absolute, null, new[] { MasterCacheKeys.RootKey }));
 
             Assert.Equal("/Commerce/admin/plugins/removecachejob/successmessage", ClearCommerceCacheJob.Execute());
-
-            CatalogCache.ReadThrough(key, null, TimeSpan.FromMinutes(5), () => { loads++; return new object(); });
-            Assert.Equal(2, loads);
+            Assert.Null(cache.Get("catalog-test"));
         }
 
         [Fact]
