@@ -14,7 +14,7 @@ namespace EPiServer.Commerce.Internal
     /// <summary>
     /// Brings a database up to the version of the updater's assembly by running the scripts of a zip file embedded
     /// in that assembly, then records that version in the database (table AuxiliarySchemaVersion, one row per zip).
-    /// The zip's .sql entries run in name order.
+    /// The zip's .sql entries run in file name order and, for equal names, path order, as the database stand-in loads them.
     /// </summary>
     public abstract class AuxiliarySchemaUpdaterBase : ISchemaUpdater
     {
@@ -86,7 +86,7 @@ namespace EPiServer.Commerce.Internal
                     throw new InvalidOperationException(string.Format("The scripts for {0} ({1}) are not embedded in {2}.", DatabaseInfoText, ZipFileName, GetType().Assembly.GetName().Name));
                 using (var zip = new ZipArchive(zipStream, ZipArchiveMode.Read))
                 {
-                    foreach (var entry in zip.Entries.Where(e => e.FullName.EndsWith(".sql", StringComparison.OrdinalIgnoreCase)).OrderBy(e => e.FullName, StringComparer.Ordinal))
+                    foreach (var entry in zip.Entries.Where(e => e.FullName.EndsWith(".sql", StringComparison.OrdinalIgnoreCase)).OrderBy(e => e.Name, StringComparer.Ordinal).ThenBy(e => e.FullName, StringComparer.Ordinal))
                     {
                         using (var reader = new StreamReader(entry.Open()))
                         {
