@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Web;
@@ -22,9 +23,10 @@ namespace Commerce.Tests.Part007
 
 		private static void Request(string query)
 		{
-			// Under Mono a config section first read after System.Web has started comes back null, so
-			// the commerce security section is read before a request is made up.
-			_ = Mediachase.Commerce.Security.Configuration.SecurityConfigurationSection.Instance;
+			// Under Mono a config section first read after System.Web has started its configuration
+			// comes back broken, so the commerce security section that start-up reads is read before
+			// a request is made up (if another test started System.Web first, it is too late).
+			try { _ = Mediachase.Commerce.Security.Configuration.SecurityConfigurationSection.Instance; } catch (NullReferenceException) { }
 			HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/Apps/Shell/Pages/ContentFrame.aspx", query), new HttpResponse(new StringWriter()));
 		}
 

@@ -21,9 +21,10 @@ namespace Commerce.Tests.Part007
 	{
 		private static T Primitive<T>() where T : UserControl, new()
 		{
-			// Under Mono a config section first read after System.Web has started comes back null, so
-			// the commerce security section is read before a request is made up.
-			_ = Mediachase.Commerce.Security.Configuration.SecurityConfigurationSection.Instance;
+			// Under Mono a config section first read after System.Web has started its configuration
+			// comes back broken, so the commerce security section that start-up reads is read before
+			// a request is made up (if another test started System.Web first, it is too late).
+			try { _ = Mediachase.Commerce.Security.Configuration.SecurityConfigurationSection.Instance; } catch (NullReferenceException) { }
 			HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/Apps/Customer/List.aspx", ""), new HttpResponse(new StringWriter()));
 			T control = new T();
 			foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
