@@ -1,0 +1,100 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace Commerce.Tests.Part001
+{
+    /// <summary>
+    /// Starts the storefront's web root in xsp4 (the patched copy that stubs/Xsp writes) on a free port, with the
+    /// database stand-in on SQLSERVER_PORT or 1433, and requests its pages and services as a visitor would.
+    /// </summary>
+    public class SiteTests : IDisposable
+    {
+        private readonly string _work = Path.Combine(Path.GetTempPath(), "site" + Guid.NewGuid().ToString("N"));
+        private readonly Process _server;
+        private readonly HttpClient _client;
+
+        public SiteTests()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Commerce.sln")))
+                root = Path.GetDirectoryName(root);
+            string site = Path.Combine(root, "001_EPiServerBusinessCommerceWelvori", "src");
+
+            // The web root in a folder of its own: the site's files, and web.config pointed at the stand-in's port.
+            string webRoot = Path.Combine(_work, "root");
+            string xsp = Path.Combine(_work, "xsp");
+            Directory.CreateDirectory(webRoot);
+            foreach (string name in new[] { "bin", "Templates", "Services", "Global.asax" })
+                Process.Start("ln", $"-s \"{Path.Combine(site, name)}\" \"{Path.Combine(webRoot, name)}\"").WaitForExit();
+            string port = Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "1433";
+            File.WriteAllText(Path.Combine(webRoot, "web.config"),
+                Regex.Replace(File.ReadAllText(Path.Combine(site, "web.config")), @"127\.0\.0\.1,\d+", "127.0.0.1," + port));
+            Assert.Equal(0, Xsp.Program.Main(new[] { xsp }));
+
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int sitePort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var start = new ProcessStartInfo("mono",
+                $"\"{Path.Combine(xsp, "xsp4.exe")}\" --applications /:{webRoot} --port {sitePort} --address 127.0.0.1 --nonstop")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                WorkingDirectory = webRoot
+            };
+            start.EnvironmentVariables["MONO_PATH"] = xsp;
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            _server = Process.Start(start);
+            _server.OutputDataReceived += (sender, e) => { };
+            _server.BeginOutputReadLine();
+            _client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() })
+            {
+                BaseAddress = new Uri($"http://127.0.0.1:{sitePort}/"),
+                Timeout = TimeSpan.FromMinutes(2)
+            };
+            for (int i = 0; i < 60; i++)
+            {
+                try
+                {
+                    using (new TcpClient("127.0.0.1", sitePort))
+                        return;
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(500);
+                }
+            }
+            throw new TimeoutException("xsp4 did not listen on " + sitePort);
+        }
+
+        [Fact]
+        public void SiteStartsAndServesTheCaptchaPageAndTheNewsletterService()
+        {
+            // The first request starts the site: the host's engine initializes the parts, then the page draws its image.
+            var captcha = _client.GetAsync("Templates/Welvoria/Pages/Captcha.aspx").Result;
+            byte[] image = captcha.Content.ReadAsByteArrayAsync().Result;
+            Assert.True(captcha.IsSuccessStatusCode, System.Text.Encoding.UTF8.GetString(image));
+            Assert.Equal("GIF", System.Text.Encoding.ASCII.GetString(image, 0, 3));
+
+            var service = _client.GetAsync("Services/NewsletterService.svc").Result;
+            Assert.True(service.IsSuccessStatusCode);
+            Assert.Contains("Service NewsletterService", service.Content.ReadAsStringAsync().Result);
+        }
+
+        public void Dispose()
+        {
+            _client.Dispose();
+            if (!_server.HasExited)
+                _server.Kill();
+            _server.WaitForExit();
+            Directory.Delete(_work, true);
+        }
+    }
+}
