@@ -19,8 +19,8 @@ namespace Commerce.Tests
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Read()
         {
-            PointConnectionStringsAtPort(System.Environment.GetEnvironmentVariable("SQLSERVER_PORT"));
             _ = Mediachase.Commerce.Security.Configuration.SecurityConfigurationSection.Instance;
+            PointConnectionStringsAtPort(System.Environment.GetEnvironmentVariable("SQLSERVER_PORT"));
         }
 
         /// <summary>

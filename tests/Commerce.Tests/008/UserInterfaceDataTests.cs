@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Commerce.Tests.Part015;
 using Mediachase.BusinessFoundation.Core;
+using Mediachase.BusinessFoundation.Core.Database;
 using Mediachase.BusinessFoundation.Data;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
 using Mediachase.BusinessFoundation.MetaForm;
@@ -70,8 +71,12 @@ namespace Commerce.Tests.Part008
                 preference.SetAttribute("Title", McMetaViewPreference.AttrWidth, 120);
                 UserMetaViewPreference.Save(7, preference);
 
-                Assert.Equal(120, UserMetaViewPreference.Load(view, 7, false).GetAttribute<int>("Title", McMetaViewPreference.AttrWidth));
-                Assert.Null(UserMetaViewPreference.Load(view, 8, false));
+                // Read back through the stored row: UserMetaViewPreference.Load caches in System.Web's runtime cache, which under
+                // Mono turns the process's configuration over to the web configuration for the tests that follow.
+                var rows = mcweb_MetaViewPreferenceRow.List(FilterElement.EqualElement("MetaViewName", view.Name));
+                Assert.Equal(7, Assert.Single(rows).PrincipalId);
+                var stored = UserMetaViewPreference.GetPreferenceFromString(rows[0].XSMetaViewPreference);
+                Assert.Equal(120, stored.GetAttribute<int>("Title", McMetaViewPreference.AttrWidth));
             }
         }
     }

@@ -16,6 +16,7 @@ namespace Commerce.Tests.Part014
         [Fact]
         public void A_posted_file_lands_in_the_database_and_is_read_back()
         {
+            HttpContext previous = HttpContext.Current;
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/upload.aspx", ""), new HttpResponse(new StringWriter()));
             var storage = new SqlTempFileStorageProvider();
             storage.Initialize("sql", new NameValueCollection { { "connectionString", DatabaseHost.ConnectionString } });
@@ -36,6 +37,7 @@ namespace Commerce.Tests.Part014
             storage.ReleaseSession(FileUploaderContext.Current.SessionUid);
             Assert.Null(storage.GetFileStreamInfo(info.StreamUid));
             storage.Dispose();
+            HttpContext.Current = previous;
         }
     }
 }

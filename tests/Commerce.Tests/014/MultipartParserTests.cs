@@ -9,7 +9,6 @@ using Xunit;
 
 namespace Commerce.Tests.Part014
 {
-    [Collection("ServiceLocator")]
     public class MultipartParserTests
     {
         internal class MemoryTempFileStorage : TempFileStorageProvider

@@ -19,9 +19,6 @@ namespace Commerce.Tests.Part015
 
         public DatabaseHost(params Type[] partTypes)
         {
-            // Under Mono a MemoryCache (the business-foundation data context's cache) cannot be made while a
-            // request's HttpContext is current; tests that need one set it after the host starts.
-            System.Web.HttpContext.Current = null;
             var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
             {
                 { "DatabaseMode", "ReadWrite" },
