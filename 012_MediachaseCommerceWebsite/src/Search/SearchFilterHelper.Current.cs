@@ -189,7 +189,7 @@ namespace Mediachase.Commerce.Website.Search
 		/// <param name="criteria">The criteria.</param>
 		public ISearchResults SearchEntries(CatalogEntrySearchCriteria criteria)
 		{
-			Results = new SearchManager(AppContext.Current.ApplicationName).Search(criteria);
+			Results = new SearchManager(Mediachase.Commerce.Core.AppContext.Current.ApplicationName).Search(criteria);
 			return Results;
 		}
 

@@ -21,12 +21,21 @@ namespace Commerce.Tests.Part012
 
         static WebsiteTests()
         {
-            // System.Web's cookies read the web configuration, which Mono finds through the application's virtual
-            // and physical paths, as a web server sets them.
+            SetApplicationPaths();
+        }
+
+        /// <summary>
+        /// Gives System.Web the application's virtual and physical paths, as a web server sets them: its cookies read
+        /// the web configuration, which Mono finds through them, and a request maps application paths into the folder.
+        /// </summary>
+        internal static void SetApplicationPaths()
+        {
             if (AppDomain.CurrentDomain.GetData(".appVPath") == null)
             {
+                string root = Path.Combine(Path.GetTempPath(), "Commerce.Tests.web." + System.Diagnostics.Process.GetCurrentProcess().Id);
+                Directory.CreateDirectory(root);
                 AppDomain.CurrentDomain.SetData(".appVPath", "/");
-                AppDomain.CurrentDomain.SetData(".appPath", Path.GetTempPath());
+                AppDomain.CurrentDomain.SetData(".appPath", root + Path.DirectorySeparatorChar);
             }
         }
 
