@@ -23,4 +23,28 @@ namespace Mediachase.Web.Console.Interfaces
 		/// </summary>
 		void LoadContext(IDictionary context);
 	}
+
+	/// <summary>
+	/// A control whose parameters come from the edit view's shared context (the dynamic
+	/// parameters of a tab), loaded before it binds.
+	/// </summary>
+	public interface IDynamicParamControl
+	{
+		/// <summary>
+		/// Loads the context that the edit view shares between its tabs.
+		/// </summary>
+		void LoadContext(IDictionary context);
+	}
+
+	/// <summary>
+	/// A tab that writes its part into the edited object once every tab has saved into the
+	/// context, just before the object is committed.
+	/// </summary>
+	public interface IPreCommit
+	{
+		/// <summary>
+		/// Writes the tab's changes before the edited object is committed.
+		/// </summary>
+		void PreCommitChanges(IDictionary context);
+	}
 }

@@ -9,6 +9,8 @@ using Xunit;
 
 namespace Commerce.Tests.Part001
 {
+    // The request set up here must not be seen by tests that start the host's services meanwhile.
+    [Collection("ServiceLocator")]
     public class NewsletterServiceTests : IDisposable
     {
         public NewsletterServiceTests()
