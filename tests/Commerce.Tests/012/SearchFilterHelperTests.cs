@@ -26,29 +26,11 @@ namespace Commerce.Tests.Part012
     [Collection("ServiceLocator")]
     public class SearchFilterHelperTests : IDisposable
     {
-        /// <summary>The engine's services, and the current market, which the market service would read from the database.</summary>
-        private class UsMarketLocator : IServiceLocator, ICurrentMarket
+        /// <summary>The current visitor's market, which the market service would read from the database.</summary>
+        private class UsMarket : ICurrentMarket
         {
-            private readonly IServiceLocator _engine;
-
-            public UsMarketLocator(IServiceLocator engine) => _engine = engine;
-
             public IMarket GetCurrentMarket() => new MarketImpl(new MarketId("US"));
             public void SetCurrentMarket(MarketId marketId) => throw new NotSupportedException();
-            public object GetService(Type serviceType) => serviceType == typeof(ICurrentMarket) ? this : _engine.GetService(serviceType);
-            public object GetInstance(Type serviceType) => GetService(serviceType) ?? _engine.GetInstance(serviceType);
-            public TService GetInstance<TService>() => (TService)GetInstance(typeof(TService));
-            public IEnumerable<object> GetAllInstances(Type serviceType) => _engine.GetAllInstances(serviceType);
-            public IEnumerable<TService> GetAllInstances<TService>() => _engine.GetAllInstances<TService>();
-            public bool TryGetExistingInstance(Type serviceType, out object instance) => (instance = GetService(serviceType)) != null;
-
-            public bool TryGetExistingInstance<TService>(out TService instance)
-            {
-                object value;
-                bool found = TryGetExistingInstance(typeof(TService), out value);
-                instance = found ? (TService)value : default(TService);
-                return found;
-            }
         }
 
         private readonly System.Web.HttpContext _previousContext = System.Web.HttpContext.Current;
@@ -60,7 +42,7 @@ namespace Commerce.Tests.Part012
             WebsiteTests.SetApplicationPaths();
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             _engine = SolrSearchTests.StartWithSolr35();
-            ServiceLocator.SetLocator(new UsMarketLocator(ServiceLocator.Current));
+            ServiceLocator.SetLocator(new OverridingLocator(ServiceLocator.Current, new Dictionary<Type, object> { { typeof(ICurrentMarket), new UsMarket() } }));
             AppContext.Current.ApplicationName = "shop";
         }
 

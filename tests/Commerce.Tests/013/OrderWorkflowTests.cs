@@ -94,7 +94,7 @@ namespace Commerce.Tests.Part013
         }
 
         /// <summary>The catalog's entries by code, for the catalog system's entry look-up; its other calls are not made here.</summary>
-        private class MemoryCatalog : System.Runtime.Remoting.Proxies.RealProxy
+        internal class MemoryCatalog : System.Runtime.Remoting.Proxies.RealProxy
         {
             public readonly Dictionary<string, Entry> Entries = new Dictionary<string, Entry>();
 

@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Commerce.Tests.Part010;
+using Commerce.Tests.Part013;
+using EPiServer.ServiceLocation;
+using Mediachase.Commerce;
+using Mediachase.Commerce.Catalog;
+using Mediachase.Commerce.Catalog.Objects;
+using Mediachase.Commerce.Markets;
+using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Website.Helpers;
+using Xunit;
+
+namespace Commerce.Tests.Part012
+{
+    /// <summary>
+    /// The storefront's cart helper on a customer's cart stored in the database stand-in, validated through the
+    /// cart-validate workflow against a catalog held in memory.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class CartHelperTests
+    {
+        [Fact]
+        public void EntriesAddedUpAreValidatedThroughTheCartValidateWorkflowAndTheCartIsSavedLoadedAndDeleted()
+        {
+            using (var host = new CommerceDatabaseHost())
+            {
+                var markets = host.Get<IMarketService>();
+                var marketId = new MarketId("C" + Guid.NewGuid().ToString("N").Substring(0, 6));
+                var created = new MarketImpl(marketId) { MarketName = "Cart", MarketDescription = "Cart", DefaultCurrency = new Currency("USD"), DefaultLanguage = new CultureInfo("en"), IsEnabled = true };
+                created.CurrenciesCollection.Add(new Currency("USD"));
+                markets.CreateMarket(created);
+                IMarket market = markets.GetMarket(marketId);
+
+                var catalog = new OrderWorkflowTests.MemoryCatalog();
+                Func<string, bool, Entry> sell = (code, isActive) =>
+                    catalog.Entries[code] = new Entry { ID = code, Name = code, IsActive = isActive, StartDate = DateTime.UtcNow.AddDays(-1), EndDate = DateTime.UtcNow.AddDays(1) };
+                IServiceLocator hostLocator = ServiceLocator.Current;
+                CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                // The storefront's requests run in the visitor's culture, whose region gives the site's currency.
+                System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                ServiceLocator.SetLocator(new OverridingLocator(hostLocator, new Dictionary<Type, object>
+                {
+                    { typeof(ICatalogSystem), catalog.GetTransparentProxy() }
+                }));
+                try
+                {
+                    var customerId = Guid.NewGuid();
+                    var helper = new CartHelper(Cart.DefaultName, customerId, market);
+                    Assert.True(helper.IsEmpty);
+
+                    Entry wine = sell("wine", true);
+                    helper.AddEntry(wine, 2m, false);
+                    helper.AddEntry(sell("glass", true), 2m, false);
+                    helper.AddEntry(sell("retired", false), 1m, false);
+                    helper.AddEntry(wine, 1m, false);
+                    Assert.Equal(6m, helper.GetTotalItemCount());
+                    Assert.Equal(3, helper.LineItems.Length);
+
+                    // The retired entry, no longer for sale, is taken out. (Stock is checked by shipment, which the cart
+                    // gets at checkout.)
+                    helper.Validate();
+                    helper.Cart.AcceptChanges();
+
+                    var loaded = new CartHelper(Cart.DefaultName, customerId, market);
+                    Assert.Equal(new[] { "glass:2", "wine:3" }, loaded.LineItems.Select(l => l.Code + ":" + l.Quantity.ToString("0")).OrderBy(l => l));
+                    Assert.Equal(marketId, loaded.Cart.MarketId);
+
+                    loaded.Delete();
+                    loaded.Cart.AcceptChanges();
+                    Assert.True(new CartHelper(Cart.DefaultName, customerId, market).IsEmpty);
+                }
+                finally
+                {
+                    ServiceLocator.SetLocator(hostLocator);
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                }
+            }
+        }
+    }
+}
