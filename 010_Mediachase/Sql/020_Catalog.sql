@@ -52,3 +52,29 @@ BEGIN
     INSERT INTO [dbo].[ChangeNotificationQueue] ([QueueName], [Item]) SELECT DISTINCT @QueueName, [Item] FROM @Items
 END
 GO
+-- Tax categories of catalog entries (CatalogTaxManager, CatalogTaxDto's TaxCategory table, saved by DataHelper's own SQL).
+CREATE TABLE [dbo].[TaxCategory] (
+    [TaxCategoryId] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Name] nvarchar(50) NOT NULL UNIQUE
+)
+GO
+CREATE PROCEDURE [dbo].[calretec_TaxCategory_List]
+AS
+BEGIN
+    SELECT [TaxCategoryId], [Name] FROM [dbo].[TaxCategory] ORDER BY [Name]
+END
+GO
+CREATE PROCEDURE [dbo].[calretec_TaxCategory_GetByName]
+    @Name nvarchar(50)
+AS
+BEGIN
+    SELECT [TaxCategoryId], [Name] FROM [dbo].[TaxCategory] WHERE [Name] = @Name
+END
+GO
+CREATE PROCEDURE [dbo].[calretec_TaxCategory_GetById]
+    @TaxCategoryId int
+AS
+BEGIN
+    SELECT [TaxCategoryId], [Name] FROM [dbo].[TaxCategory] WHERE [TaxCategoryId] = @TaxCategoryId
+END
+GO
