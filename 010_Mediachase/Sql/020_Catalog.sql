@@ -78,3 +78,82 @@ BEGIN
     SELECT [TaxCategoryId], [Name] FROM [dbo].[TaxCategory] WHERE [TaxCategoryId] = @TaxCategoryId
 END
 GO
+-- Currencies and their exchange rates (CurrencyAdmin, CurrencyDto's Currency and CurrencyRate tables). A currency's
+-- rates are those from it to other currencies.
+CREATE TABLE [dbo].[Currency] (
+    [CurrencyId] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [CurrencyCode] nchar(3) NOT NULL UNIQUE,
+    [Name] nvarchar(50) NOT NULL,
+    [ModifiedDate] datetime NOT NULL
+)
+GO
+CREATE TABLE [dbo].[CurrencyRate] (
+    [CurrencyRateId] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [FromCurrencyId] int NOT NULL REFERENCES [Currency]([CurrencyId]),
+    [ToCurrencyId] int NOT NULL REFERENCES [Currency]([CurrencyId]),
+    [AverageRate] float NOT NULL,
+    [EndOfDayRate] float NOT NULL,
+    [CurrencyRateDate] datetime NOT NULL,
+    [ModifiedDate] datetime NOT NULL
+)
+GO
+-- The rows to change, each with its operation: I(nsert), U(pdate) or D(elete); in the column order CurrencyAdmin sends.
+CREATE TYPE [dbo].[udttCurrency] AS TABLE (
+    [Operation] nchar(1) NOT NULL, [CurrencyId] int NULL, [CurrencyCode] nchar(3) NULL, [Name] nvarchar(50) NULL, [ModifiedDate] datetime NULL
+)
+GO
+CREATE TYPE [dbo].[udttCurrencyRate] AS TABLE (
+    [Operation] nchar(1) NOT NULL, [CurrencyRateId] int NULL, [AverageRate] float NULL, [EndOfDayRate] float NULL, [ModifiedDate] datetime NULL,
+    [FromCurrencyId] int NULL, [ToCurrencyId] int NULL, [CurrencyRateDate] datetime NULL
+)
+GO
+CREATE PROCEDURE [dbo].[calretec_Currency]
+AS
+BEGIN
+    SELECT [CurrencyId], [CurrencyCode], [Name], [ModifiedDate] FROM [dbo].[Currency] ORDER BY [CurrencyCode]
+    SELECT [CurrencyRateId], [FromCurrencyId], [ToCurrencyId], [AverageRate], [EndOfDayRate], [CurrencyRateDate], [ModifiedDate] FROM [dbo].[CurrencyRate]
+END
+GO
+CREATE PROCEDURE [dbo].[calretec_Currency_CurrencyId]
+    @CurrencyId int
+AS
+BEGIN
+    SELECT [CurrencyId], [CurrencyCode], [Name], [ModifiedDate] FROM [dbo].[Currency] WHERE [CurrencyId] = @CurrencyId
+    SELECT [CurrencyRateId], [FromCurrencyId], [ToCurrencyId], [AverageRate], [EndOfDayRate], [CurrencyRateDate], [ModifiedDate]
+    FROM [dbo].[CurrencyRate] WHERE [FromCurrencyId] = @CurrencyId
+END
+GO
+CREATE PROCEDURE [dbo].[calretec_Currency_Code]
+    @CurrencyCode nchar(3)
+AS
+BEGIN
+    SELECT [CurrencyId], [CurrencyCode], [Name], [ModifiedDate] FROM [dbo].[Currency] WHERE [CurrencyCode] = @CurrencyCode
+    SELECT r.[CurrencyRateId], r.[FromCurrencyId], r.[ToCurrencyId], r.[AverageRate], r.[EndOfDayRate], r.[CurrencyRateDate], r.[ModifiedDate]
+    FROM [dbo].[CurrencyRate] r INNER JOIN [dbo].[Currency] c ON c.[CurrencyId] = r.[FromCurrencyId]
+    WHERE c.[CurrencyCode] = @CurrencyCode
+END
+GO
+-- Deletes, updates and adds the currencies and rates sent; a currency code in use is refused by the unique key.
+CREATE PROCEDURE [dbo].[calretec_Currency_Modify]
+    @Currency [dbo].[udttCurrency] READONLY,
+    @CurrencyRate [dbo].[udttCurrencyRate] READONLY
+AS
+BEGIN
+    DELETE FROM [dbo].[CurrencyRate] WHERE [CurrencyRateId] IN (SELECT [CurrencyRateId] FROM @CurrencyRate WHERE [Operation] = 'D')
+    DELETE FROM [dbo].[CurrencyRate] WHERE [FromCurrencyId] IN (SELECT [CurrencyId] FROM @Currency WHERE [Operation] = 'D')
+        OR [ToCurrencyId] IN (SELECT [CurrencyId] FROM @Currency WHERE [Operation] = 'D')
+    DELETE FROM [dbo].[Currency] WHERE [CurrencyId] IN (SELECT [CurrencyId] FROM @Currency WHERE [Operation] = 'D')
+
+    UPDATE [dbo].[Currency] SET [CurrencyCode] = c.[CurrencyCode], [Name] = c.[Name], [ModifiedDate] = c.[ModifiedDate]
+    FROM @Currency c WHERE c.[Operation] = 'U' AND [Currency].[CurrencyId] = c.[CurrencyId]
+    INSERT INTO [dbo].[Currency] ([CurrencyCode], [Name], [ModifiedDate])
+    SELECT [CurrencyCode], [Name], COALESCE([ModifiedDate], GETUTCDATE()) FROM @Currency WHERE [Operation] = 'I'
+
+    UPDATE [dbo].[CurrencyRate] SET [AverageRate] = r.[AverageRate], [EndOfDayRate] = r.[EndOfDayRate], [ModifiedDate] = r.[ModifiedDate],
+        [FromCurrencyId] = r.[FromCurrencyId], [ToCurrencyId] = r.[ToCurrencyId], [CurrencyRateDate] = r.[CurrencyRateDate]
+    FROM @CurrencyRate r WHERE r.[Operation] = 'U' AND [CurrencyRate].[CurrencyRateId] = r.[CurrencyRateId]
+    INSERT INTO [dbo].[CurrencyRate] ([FromCurrencyId], [ToCurrencyId], [AverageRate], [EndOfDayRate], [CurrencyRateDate], [ModifiedDate])
+    SELECT [FromCurrencyId], [ToCurrencyId], [AverageRate], [EndOfDayRate], [CurrencyRateDate], COALESCE([ModifiedDate], GETUTCDATE())
+    FROM @CurrencyRate WHERE [Operation] = 'I'
+END
+GO
