@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
-using EPiServer.Framework;
+using Commerce.Tests.Part015;
 using EPiServer.Framework.Initialization;
+using Mediachase.BusinessFoundation.Data.Initialization;
 using Mediachase.Commerce.Initialization;
 using Microsoft.Extensions.Configuration;
-using Commerce.Tests.Part015;
 
 namespace Commerce.Tests.Part010
 {
     /// <summary>
-    /// Starts the commerce modules on the database stand-in, in read-only mode and with the catalog options'
-    /// auto-configure off: the start-up's own writes (the catalog's default meta data, the customers' meta classes)
-    /// need the orders' and customers' schema too ("Database (3 of 3)"). The services write all the same.
+    /// Starts the commerce assemblies as the host does, on the database stand-in. The start-up itself stays in
+    /// read-only mode (its price types and catalog configuration are the catalog issue's); the order, payment,
+    /// shipping and marketing code the tests call reads and writes the stand-in's database.
     /// </summary>
     public sealed class CommerceDatabaseHost : IDisposable
     {
@@ -28,7 +28,8 @@ namespace Commerce.Tests.Part010
                 { "ConnectionStrings:CalretecSqlConnection", DatabaseHost.ConnectionString }
             }).Build();
             _engine = new InitializationEngine(new[] { typeof(Mediachase.Data.Provider.DataService).Assembly, typeof(Mediachase.MetaDataPlus.MetaDataContext).Assembly,
-                typeof(CommerceInitialization).Assembly, typeof(CommerceDatabaseHost).Assembly }, HostType.Service, configuration);
+                typeof(CommerceInitialization).Assembly, typeof(TriggerInitialization).Assembly, typeof(CommerceDatabaseHost).Assembly },
+                HostType.WebApplication, configuration);
             _engine.Initialize();
         }
 
