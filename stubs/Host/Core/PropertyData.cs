@@ -28,5 +28,8 @@ namespace EPiServer.Core
         public virtual PropertyData CreateWritableClone() => (PropertyData)MemberwiseClone();
 
         public override string ToString() => Value?.ToString() ?? string.Empty;
+
+        /// <summary>The value as text fit to show on a web page, HTML-encoded.</summary>
+        public virtual string ToWebString() => System.Web.HttpUtility.HtmlEncode(ToString());
     }
 }

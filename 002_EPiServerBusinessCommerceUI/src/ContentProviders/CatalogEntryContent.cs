@@ -1,0 +1,9 @@
+namespace EPiServer.Business.Commerce.ContentProviders
+{
+    /// <summary>
+    /// Commerce content for a catalog entry (product, variation, package or bundle).
+    /// </summary>
+    public class CatalogEntryContent : CommerceContent
+    {
+    }
+}

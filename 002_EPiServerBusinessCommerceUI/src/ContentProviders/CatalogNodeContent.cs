@@ -1,0 +1,9 @@
+namespace EPiServer.Business.Commerce.ContentProviders
+{
+    /// <summary>
+    /// Commerce content for a catalog node.
+    /// </summary>
+    public class CatalogNodeContent : CommerceContent
+    {
+    }
+}
