@@ -4,7 +4,7 @@ using System.Linq;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using EPiServer.Business.Commerce.Exception;
+// TagNotFoundException stands in the Tags namespace: a namespace named Exception here would hide System.Exception from the other files of this folder and of the storefront.
 using EPiServer.Business.Commerce.Tags;
 using EPiServer.PlugIn;
 using EPiServer.UI;
