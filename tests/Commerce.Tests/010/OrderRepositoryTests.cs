@@ -1,7 +1,9 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using EPiServer.Commerce.Order;
 using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Orders.Search;
 using Xunit;
 
 namespace Commerce.Tests.Part010
@@ -61,6 +63,32 @@ namespace Commerce.Tests.Part010
                 Assert.Null(repository.Load<ICart>(cartId));
                 Assert.Empty(repository.Load<ICart>(customerId, Cart.DefaultName));
                 Assert.Equal(planId, repository.Load<IPaymentPlan>(customerId, null).Single().OrderLink.OrderGroupId);
+            }
+        }
+
+        [Fact]
+        public void Orders_are_found_by_status_and_date_a_page_at_a_time()
+        {
+            using (var host = new CommerceDatabaseHost())
+            {
+                var repository = host.Get<IOrderRepository>();
+                var customerId = Guid.NewGuid();
+                foreach (var status in new[] { "Open", "Open", "Closed" })
+                {
+                    var cart = (Cart)repository.Create<ICart>(customerId, status + Guid.NewGuid());
+                    cart.Status = status;
+                    repository.Save(cart);
+                }
+
+                var parameters = new OrderSearchParameters
+                {
+                    SqlWhereClause = "CustomerId = '" + customerId + "' and Status = 'Open' and Modified >= '" + DateTime.UtcNow.AddHours(-1).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'"
+                };
+                int total;
+                Assert.Single(OrderContext.Current.Search<Cart>(parameters, new OrderSearchOptions { StartingRecord = 1, RecordsToRetrieve = 10 }, out total));
+                Assert.Equal(2, total);
+                parameters.SqlWhereClause = "CustomerId = '" + customerId + "' and Modified < '" + DateTime.UtcNow.AddHours(-1).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                Assert.Empty(OrderContext.Current.Search<Cart>(parameters, new OrderSearchOptions { RecordsToRetrieve = 10 }));
             }
         }
     }

@@ -72,7 +72,8 @@ namespace EPiServer.Commerce.Internal
         }
 
         /// <summary>
-        /// Runs the zip's scripts when the database is older than <see cref="ScriptVersion"/>, and records the new version.
+        /// Runs the zip's scripts, in file name order as the database stand-in loads them, when the database is older than
+        /// <see cref="ScriptVersion"/>, and records the new version.
         /// </summary>
         public virtual void Update()
         {
@@ -86,7 +87,7 @@ namespace EPiServer.Commerce.Internal
                     throw new InvalidOperationException(string.Format("The scripts for {0} ({1}) are not embedded in {2}.", DatabaseInfoText, ZipFileName, GetType().Assembly.GetName().Name));
                 using (var zip = new ZipArchive(zipStream, ZipArchiveMode.Read))
                 {
-                    foreach (var entry in zip.Entries.Where(e => e.FullName.EndsWith(".sql", StringComparison.OrdinalIgnoreCase)).OrderBy(e => e.FullName, StringComparer.Ordinal))
+                    foreach (var entry in zip.Entries.Where(e => e.FullName.EndsWith(".sql", StringComparison.OrdinalIgnoreCase)).OrderBy(e => e.Name, StringComparer.Ordinal).ThenBy(e => e.FullName, StringComparer.Ordinal))
                     {
                         using (var reader = new StreamReader(entry.Open()))
                         {

@@ -52,6 +52,7 @@ namespace Mediachase.Commerce.Orders.Dto
                 Columns.Add("Ordering", typeof(int));
                 Columns.Add("Created", typeof(DateTime));
                 Columns.Add("Modified", typeof(DateTime));
+                PrimaryKey = new[] { Columns["PaymentMethodId"] };
             }
 
             public int Count => Rows.Count;
@@ -87,6 +88,7 @@ namespace Mediachase.Commerce.Orders.Dto
                 Columns.Add("PaymentMethodId", typeof(Guid));
                 Columns.Add("Parameter", typeof(string));
                 Columns.Add("Value", typeof(string));
+                PrimaryKey = new[] { Columns["PaymentMethodId"], Columns["Parameter"] };
             }
 
             public DataColumn PaymentMethodIdColumn => Columns["PaymentMethodId"];
@@ -106,6 +108,7 @@ namespace Mediachase.Commerce.Orders.Dto
                 Columns.Add("PaymentMethodId", typeof(Guid));
                 Columns.Add("ShippingMethodId", typeof(Guid));
                 Columns.Add("RestrictShippingMethods", typeof(bool));
+                PrimaryKey = new[] { Columns["PaymentMethodId"], Columns["ShippingMethodId"] };
             }
 
             public DataColumn PaymentMethodIdColumn => Columns["PaymentMethodId"];
@@ -124,6 +127,7 @@ namespace Mediachase.Commerce.Orders.Dto
                 TableName = "MarketPaymentMethods";
                 Columns.Add("MarketId", typeof(string));
                 Columns.Add("PaymentMethodId", typeof(Guid));
+                PrimaryKey = new[] { Columns["MarketId"], Columns["PaymentMethodId"] };
             }
 
             public DataColumn PaymentMethodIdColumn => Columns["PaymentMethodId"];

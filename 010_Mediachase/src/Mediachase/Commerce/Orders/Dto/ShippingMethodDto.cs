@@ -56,6 +56,7 @@ namespace Mediachase.Commerce.Orders.Dto
                 Columns.Add("ShippingOptionId", typeof(Guid));
                 Columns.Add("Name", typeof(string));
                 Columns.Add("ClassName", typeof(string));
+                PrimaryKey = new[] { Columns["ShippingOptionId"] };
             }
 
             public int Count => Rows.Count;
@@ -101,6 +102,7 @@ namespace Mediachase.Commerce.Orders.Dto
                 TableName = "ShippingCountry";
                 Columns.Add("ShippingMethodId", typeof(Guid));
                 Columns.Add("CountryId", typeof(int));
+                PrimaryKey = new[] { Columns["ShippingMethodId"], Columns["CountryId"] };
             }
 
             public ShippingCountryRow NewShippingCountryRow() => (ShippingCountryRow)NewRow();
@@ -117,6 +119,7 @@ namespace Mediachase.Commerce.Orders.Dto
                 TableName = "ShippingRegion";
                 Columns.Add("ShippingMethodId", typeof(Guid));
                 Columns.Add("StateProvinceId", typeof(int));
+                PrimaryKey = new[] { Columns["ShippingMethodId"], Columns["StateProvinceId"] };
             }
 
             public ShippingRegionRow NewShippingRegionRow() => (ShippingRegionRow)NewRow();
@@ -134,6 +137,7 @@ namespace Mediachase.Commerce.Orders.Dto
                 Columns.Add("ShippingMethodId", typeof(Guid));
                 Columns.Add("PaymentMethodId", typeof(Guid));
                 Columns.Add("RestrictShippingMethods", typeof(bool));
+                PrimaryKey = new[] { Columns["ShippingMethodId"], Columns["PaymentMethodId"] };
             }
 
             public ShippingPaymentRestrictionRow NewShippingPaymentRestrictionRow() => (ShippingPaymentRestrictionRow)NewRow();
@@ -150,6 +154,7 @@ namespace Mediachase.Commerce.Orders.Dto
                 TableName = "MarketShippingMethods";
                 Columns.Add("MarketId", typeof(string));
                 Columns.Add("ShippingMethodId", typeof(Guid));
+                PrimaryKey = new[] { Columns["MarketId"], Columns["ShippingMethodId"] };
             }
 
             public MarketShippingMethodsRow NewMarketShippingMethodsRow() => (MarketShippingMethodsRow)NewRow();
