@@ -28,7 +28,7 @@ namespace Commerce.Tests.Part010
                 { "ConnectionStrings:CalretecSqlConnection", DatabaseHost.ConnectionString }
             }).Build();
             _engine = new InitializationEngine(new[] { typeof(Mediachase.Data.Provider.DataService).Assembly, typeof(Mediachase.MetaDataPlus.MetaDataContext).Assembly,
-                typeof(CommerceInitialization).Assembly, typeof(TriggerInitialization).Assembly },
+                typeof(CommerceInitialization).Assembly, typeof(TriggerInitialization).Assembly, typeof(CommerceDatabaseHost).Assembly },
                 HostType.WebApplication, configuration);
             _engine.Initialize();
         }
