@@ -72,7 +72,8 @@ namespace EPiServer.Commerce.Internal
         }
 
         /// <summary>
-        /// Runs the zip's scripts when the database is older than <see cref="ScriptVersion"/>, and records the new version.
+        /// Runs the zip's scripts, in file name order as the database stand-in loads them, when the database is older than
+        /// <see cref="ScriptVersion"/>, and records the new version.
         /// </summary>
         public virtual void Update()
         {
