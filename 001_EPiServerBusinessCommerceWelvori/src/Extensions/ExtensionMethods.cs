@@ -7,7 +7,7 @@ using System.Threading;
 using EPiServer.Business.Commerce.DynamicEntities;
 using EPiServer.Business.Commerce.Welvoria.Controllers;
 using EPiServer.Business.Commerce.Welvoria.Extensions;
-using EPiServer.Business.Commerce.Welvoria.Models.Comments;
+// (using EPiServer.Business.Commerce.Welvoria.Models.Comments: no such namespace in the tree and nothing here used it)
 using EPiServer.Business.Commerce.Welvoria.Services;
 using EPiServer.Business.Commerce.Extensions;
 using EPiServer.Common;

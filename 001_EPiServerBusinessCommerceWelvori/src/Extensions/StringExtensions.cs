@@ -54,5 +54,13 @@ namespace EPiServer.Business.Commerce.Welvoria.Extensions
             // restored as <br/>; text already containing the placeholder would also become <br/>.
             return regexBrTag.Replace(source, "#@!$br!@#").StripHtmlTags().Replace("#@!$br!@#", "<br/>");
         }
+
+        /// <summary>
+        /// Whether the string contains the value, ignoring case.
+        /// </summary>
+        public static bool ContainsIgnoreCase(this string source, string value)
+        {
+            return source.IndexOf(value, StringComparison.OrdinalIgnoreCase) >= 0;
+        }
     }
 }

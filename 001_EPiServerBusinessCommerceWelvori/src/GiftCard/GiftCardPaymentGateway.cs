@@ -3,6 +3,7 @@ using EPiServer.ServiceLocation;
 using log4net;
 using Mediachase.BusinessFoundation.Data;
 using Mediachase.BusinessFoundation.Data.Business;
+using Mediachase.Commerce;
 using Mediachase.Commerce.Core.Dto;
 using Mediachase.Commerce.Core.Managers;
 using Mediachase.Commerce.Orders;

@@ -1,4 +1,4 @@
-using Mediachase.Commerce.WorkflowCompatibility;
+using Mediachase.Commerce.Orders.Managers;
 
 namespace Mediachase.Commerce.Website.Helpers
 {

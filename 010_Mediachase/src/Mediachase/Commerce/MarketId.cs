@@ -149,5 +149,14 @@ namespace Mediachase.Commerce
         {
             return !left.Equals(right);
         }
+
+        /// <summary>
+        /// Returns the value of the market id as a string.
+        /// </summary>
+        /// <param name="value">The market id.</param>
+        public static explicit operator string(MarketId value)
+        {
+            return value.Value;
+        }
     }
 }

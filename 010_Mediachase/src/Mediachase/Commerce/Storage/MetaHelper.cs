@@ -1,5 +1,6 @@
 using System;
 using Mediachase.MetaDataPlus;
+using Mediachase.MetaDataPlus.Configurator;
 
 namespace Mediachase.Commerce.Storage
 {
@@ -26,6 +27,16 @@ namespace Mediachase.Commerce.Storage
 				metaObject[fieldName] = values[0];
 			else
 				metaObject[fieldName] = values;
+		}
+
+		/// <summary>
+		/// Loads the meta class with the id, or null when there is none.
+		/// </summary>
+		/// <param name="context">The meta-data context.</param>
+		/// <param name="metaClassId">The meta class id.</param>
+		public static MetaClass LoadMetaClassCached(MetaDataContext context, int metaClassId)
+		{
+			return MetaClass.Load(context, metaClassId);
 		}
 	}
 }
