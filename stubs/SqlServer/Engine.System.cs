@@ -1,9 +1,12 @@
 // Stands in for SQL Server: the catalog procedures that report tables, columns and keys (sp_tables, sp_columns,
-// sp_pkeys, sp_fkeys, sp_helpindex), answered from SQLite's own schema in the columns and types SQL Server gives.
+// sp_pkeys, sp_fkeys, sp_helpindex), answered from SQLite's own schema in the columns and types SQL Server gives; the
+// full-text administration (sp_fulltext_catalog, sp_fulltext_table, sp_fulltext_column and the property functions),
+// kept in SQLite tables.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Microsoft.Data.Sqlite;
 
 namespace SqlServer
 {
@@ -25,6 +28,9 @@ namespace SqlServer
                 case "sp_pkeys": SpPKeys(Arg("table_name", 0)); return true;
                 case "sp_fkeys": SpFKeys(Arg("pktable_name", 0), Arg("fktable_name", 3)); return true;
                 case "sp_helpindex": SpHelpIndex(Arg("objname", 0)); return true;
+                case "sp_fulltext_catalog": SpFullTextCatalog(Arg("ftcat", 0), Arg("action", 1)); return true;
+                case "sp_fulltext_table": SpFullTextTable(Arg("tabname", 0), Arg("action", 1), Arg("ftcat", 2), Arg("keyname", 3)); return true;
+                case "sp_fulltext_column": SpFullTextColumn(Arg("tabname", 0), Arg("colname", 1), Arg("action", 2), Arg("type_colname", 4)); return true;
                 default: return false;
             }
         }
@@ -184,6 +190,155 @@ namespace SqlServer
             NonQuery("DROP TABLE [" + name + "]");
             NonQuery("ALTER TABLE [" + copy + "] RENAME TO [" + name + "]");
             foreach (var index in indexes) NonQuery(index);
+        }
+    }
+}
+
+namespace SqlServer
+{
+    public sealed partial class Engine
+    {
+        /// <summary>The full-text catalogs, the tables indexed in them and their indexed columns.</summary>
+        public const string FullTextTables =
+            "CREATE TABLE sysfulltextcatalogs (ftcatid INTEGER PRIMARY KEY AUTOINCREMENT, name nvarchar(128) NOT NULL UNIQUE COLLATE NOCASE);" +
+            "CREATE TABLE sysfulltextindexes (table_name nvarchar(128) NOT NULL PRIMARY KEY COLLATE NOCASE, ftcatid int NOT NULL, keyname nvarchar(128), is_active int NOT NULL DEFAULT 0, change_tracking int NOT NULL DEFAULT 0);" +
+            "CREATE TABLE sysfulltextcolumns (table_name nvarchar(128) NOT NULL COLLATE NOCASE, column_name nvarchar(128) NOT NULL COLLATE NOCASE, type_column nvarchar(128), PRIMARY KEY (table_name, column_name));";
+
+        private void SpFullTextCatalog(string catalog, string action)
+        {
+            long id = Values.ToLong(Query("SELECT COUNT(*) FROM sysfulltextcatalogs WHERE name = $0", catalog)[0][0]);
+            switch ((action ?? "").ToLowerInvariant())
+            {
+                case "create":
+                    if (id > 0) throw new SqlError(7642, "A full-text catalog named '" + catalog + "' already exists in this database.");
+                    Query("INSERT INTO sysfulltextcatalogs (name) VALUES ($0)", catalog);
+                    return;
+                case "drop":
+                    if (id == 0) throw new SqlError(7641, "Full-text catalog '" + catalog + "' does not exist.");
+                    Query("DELETE FROM sysfulltextcolumns WHERE table_name IN (SELECT i.table_name FROM sysfulltextindexes i JOIN sysfulltextcatalogs c ON c.ftcatid = i.ftcatid WHERE c.name = $0)", catalog);
+                    Query("DELETE FROM sysfulltextindexes WHERE ftcatid IN (SELECT ftcatid FROM sysfulltextcatalogs WHERE name = $0)", catalog);
+                    Query("DELETE FROM sysfulltextcatalogs WHERE name = $0", catalog);
+                    return;
+                default:
+                    throw new SqlError(15600, "An invalid parameter or option was specified for procedure 'sp_fulltext_catalog'.");
+            }
+        }
+
+        private void SpFullTextTable(string table, string action, string catalog, string keyName)
+        {
+            if (Tables(table).Count == 0) throw new SqlError(15009, "The object '" + table + "' does not exist in database '" + DatabaseName + "' or is invalid for this operation.");
+            bool indexed = Query("SELECT 1 FROM sysfulltextindexes WHERE table_name = $0", table).Count > 0;
+            string a = (action ?? "").ToLowerInvariant();
+            if (a != "create" && !indexed) throw new SqlError(7653, "Table or indexed view '" + table + "' does not have a full-text index.");
+            switch (a)
+            {
+                case "create":
+                    var id = Query("SELECT ftcatid FROM sysfulltextcatalogs WHERE name = $0", catalog);
+                    if (id.Count == 0) throw new SqlError(7641, "Full-text catalog '" + catalog + "' does not exist.");
+                    if (indexed) throw new SqlError(7652, "A full-text index for table or indexed view '" + table + "' has already been created.");
+                    Query("INSERT INTO sysfulltextindexes (table_name, ftcatid, keyname) VALUES ($0, $1, $2)", table, id[0][0], keyName);
+                    return;
+                case "drop":
+                    Query("DELETE FROM sysfulltextcolumns WHERE table_name = $0", table);
+                    Query("DELETE FROM sysfulltextindexes WHERE table_name = $0", table);
+                    return;
+                case "activate": Query("UPDATE sysfulltextindexes SET is_active = 1 WHERE table_name = $0", table); return;
+                case "deactivate": Query("UPDATE sysfulltextindexes SET is_active = 0 WHERE table_name = $0", table); return;
+                case "start_change_tracking": Query("UPDATE sysfulltextindexes SET change_tracking = 1 WHERE table_name = $0", table); return;
+                case "stop_change_tracking": Query("UPDATE sysfulltextindexes SET change_tracking = 0 WHERE table_name = $0", table); return;
+                case "start_background_updateindex": return;
+                default:
+                    throw new SqlError(15600, "An invalid parameter or option was specified for procedure 'sp_fulltext_table'.");
+            }
+        }
+
+        private void SpFullTextColumn(string table, string column, string action, string typeColumn)
+        {
+            if (Query("SELECT 1 FROM sysfulltextindexes WHERE table_name = $0", table).Count == 0)
+                throw new SqlError(7653, "Table or indexed view '" + table + "' does not have a full-text index.");
+            if (Query("SELECT 1 FROM pragma_table_info($0) WHERE name = $1 COLLATE NOCASE", table, column).Count == 0)
+                throw new SqlError(15600, "Column '" + column + "' does not exist in table '" + table + "'.");
+            if ((action ?? "").ToLowerInvariant() == "drop") Query("DELETE FROM sysfulltextcolumns WHERE table_name = $0 AND column_name = $1", table, column);
+            else Query("INSERT OR REPLACE INTO sysfulltextcolumns (table_name, column_name, type_column) VALUES ($0, $1, $2)", table, column, typeColumn);
+        }
+
+        /// <summary>
+        /// OBJECT_ID, DB_ID, DB_NAME, DATABASEPROPERTY, FULLTEXTSERVICEPROPERTY, OBJECTPROPERTYEX, COLUMNPROPERTY and
+        /// FULLTEXTCATALOGPROPERTY as far as the full-text administration asks them, answered from SQLite's schema and
+        /// the full-text tables.
+        /// </summary>
+        public static void FullTextFunctions(SqliteConnection c)
+        {
+            object One(string sql, params object[] values)
+            {
+                using var cmd = c.CreateCommand();
+                cmd.CommandText = sql;
+                for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("$" + i, values[i] ?? DBNull.Value);
+                object v = cmd.ExecuteScalar();
+                return v is DBNull ? null : v;
+            }
+            string TableOf(object id) => id == null ? null : One("SELECT name FROM sqlite_master WHERE rowid = $0 AND type IN ('table', 'view')", id) as string;
+            c.CreateFunction<string, long?>("object_id", name => name == null ? null :
+                One("SELECT rowid FROM sqlite_master WHERE type IN ('table', 'view') AND name = $0 COLLATE NOCASE", NameKey(name)) as long?, false);
+            c.CreateFunction("db_id", () => 1L, true);
+            c.CreateFunction<object, string>("db_name", id => "master", true);
+            c.CreateFunction<string, string, long?>("databaseproperty", (db, property) =>
+                string.Equals(property, "IsFulltextEnabled", StringComparison.OrdinalIgnoreCase) ? 1 : null, true);
+            c.CreateFunction<string, long?>("fulltextserviceproperty", property => (property ?? "").ToLowerInvariant() switch
+            {
+                "isfulltextinstalled" => 1, "resourceusage" => 3, "loadossresources" => 0, "verifysignature" => 1, _ => null
+            }, true);
+            c.CreateFunction<object, string, long?>("objectpropertyex", (id, property) =>
+            {
+                string table = TableOf(id);
+                if (table == null || !string.Equals(property, "TableFulltextCatalogId", StringComparison.OrdinalIgnoreCase)) return null;
+                return One("SELECT ftcatid FROM sysfulltextindexes WHERE table_name = $0", table) as long? ?? 0;
+            }, false);
+            c.CreateFunction<object, string, string, long?>("columnproperty", (id, column, property) =>
+            {
+                string table = TableOf(id);
+                if (table == null || One("SELECT 1 FROM pragma_table_info($0) WHERE name = $1 COLLATE NOCASE", table, column) == null) return null;
+                if (!string.Equals(property, "IsFulltextIndexed", StringComparison.OrdinalIgnoreCase)) return null;
+                return One("SELECT 1 FROM sysfulltextcolumns WHERE table_name = $0 AND column_name = $1", table, column) == null ? 0 : 1;
+            }, false);
+            c.CreateFunction<string, string, long?>("fulltextcatalogproperty", (catalog, property) =>
+            {
+                var id = One("SELECT ftcatid FROM sysfulltextcatalogs WHERE name = $0", catalog);
+                if (id == null) return null;
+                var columns = new List<(string Table, string Column)>();
+                using (var cmd = c.CreateCommand())
+                {
+                    cmd.CommandText = "SELECT i.table_name, f.column_name FROM sysfulltextindexes i JOIN sysfulltextcolumns f ON f.table_name = i.table_name WHERE i.ftcatid = $0 AND i.is_active = 1";
+                    cmd.Parameters.AddWithValue("$0", id);
+                    using var r = cmd.ExecuteReader();
+                    while (r.Read()) columns.Add((r.GetString(0), r.GetString(1)));
+                }
+                switch ((property ?? "").ToLowerInvariant())
+                {
+                    case "populatestatus": return 0;
+                    case "itemcount":
+                        return columns.Select(x => x.Table).Distinct(StringComparer.OrdinalIgnoreCase).Sum(t => (long)One("SELECT COUNT(*) FROM [" + t + "]"));
+                    case "uniquekeycount":
+                    case "indexsize":
+                        var words = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+                        long bytes = 0;
+                        foreach (var (table, column) in columns)
+                        {
+                            using var cmd = c.CreateCommand();
+                            cmd.CommandText = "SELECT [" + column + "] FROM [" + table + "] WHERE [" + column + "] IS NOT NULL";
+                            using var r = cmd.ExecuteReader();
+                            while (r.Read())
+                            {
+                                object v = r.GetValue(0);
+                                string text = v is byte[] b ? System.Text.Encoding.UTF8.GetString(b) : Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
+                                bytes += text.Length;
+                                foreach (Match m in Regex.Matches(text, @"[\p{L}\p{Nd}]+")) words.Add(m.Value);
+                            }
+                        }
+                        return property.ToLowerInvariant() == "indexsize" ? bytes / (1024 * 1024) : words.Count;
+                    default: return null;
+                }
+            }, false);
         }
     }
 }

@@ -57,6 +57,8 @@ namespace SqlServer
             using var cmd = c.CreateCommand();
             cmd.CommandText = "PRAGMA journal_mode=WAL";
             cmd.ExecuteNonQuery();
+            cmd.CommandText = Engine.FullTextTables;
+            cmd.ExecuteNonQuery();
         }
 
         /// <summary>
@@ -106,6 +108,7 @@ namespace SqlServer
                 d == null || n == null ? null : Values.ToText(DateAdd(part, Values.ToDateTime(d), Values.ToDouble(n))), true);
             c.CreateFunction<string, object, object, long?>("datediff", (part, a, b) =>
                 a == null || b == null ? null : DateDiff(part, Values.ToDateTime(a), Values.ToDateTime(b)), true);
+            Engine.FullTextFunctions(c);
             return c;
         }
 
@@ -809,11 +812,24 @@ namespace SqlServer
             }
             r.Close();
             var types = new List<TypeInfo>();
-            for (int i = 0; i < names.Count; i++) types.Add(Values.ColumnType(DeclaredType(sources[i].Table, sources[i].Column), rows.Select(x => x[i])));
+            for (int i = 0; i < names.Count; i++) types.Add(Values.ColumnType(sources[i].Table == null ? BitCast(tsql, i) : DeclaredType(sources[i].Table, sources[i].Column), rows.Select(x => x[i])));
             Out.ColMetadata(names, types);
             foreach (var row in rows) Out.Row(types, row);
             _rowCount = rows.Count;
             Out.Done(_doneToken, DoneMore | (_noCount ? 0 : DoneCount), rows.Count);
+        }
+
+        /// <summary>"bit" for a computed column whose results are all CAST(... AS BIT), as SQL Server types it; else "".</summary>
+        private static string BitCast(string tsql, int index)
+        {
+            var head = Regex.Match(tsql, @"^\s*SELECT\s+(TOP\s*(\(\s*[^)]*\)|\d+)\s+)?", RegexOptions.IgnoreCase);
+            if (!head.Success) return "";
+            string list = tsql.Substring(head.Length);
+            var end = TopWords(Mask(list)).FirstOrDefault(x => x.Word == "FROM" || x.Word == "WHERE" || x.Word == "ORDER" || x.Word == "GROUP");
+            var items = SplitTop(end.Word == null ? list : list.Substring(0, end.Pos), ',');
+            if (index >= items.Count) return "";
+            var casts = Regex.Matches(items[index], @"\bAS\s+(\w+)\s*\)", RegexOptions.IgnoreCase).Select(m => m.Groups[1].Value.ToLowerInvariant()).ToList();
+            return casts.Count > 0 && casts.All(c => c == "bit") ? "bit" : "";
         }
 
         /// <summary>The T-SQL type a table column was created with ("" for computed columns).</summary>

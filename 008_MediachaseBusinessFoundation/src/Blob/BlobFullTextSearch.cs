@@ -70,6 +70,8 @@ namespace Mediachase.BusinessFoundation.Blob
 		public static string GetAssociatedCatalog(string tableName)
 		{
 			SqlParameter returnValueParam = SqlHelper.CreateRetvalSqlParameter();
+			// Text commands send no return-value parameter, so the SELECT assigns it as an output one.
+			returnValueParam.Direction = ParameterDirection.Output;
 			int ftCatalogId = 0;
 
 			// OBJECTPROPERTYEX yields 0 when the table has no full-text catalog and NULL when
@@ -148,7 +150,7 @@ namespace Mediachase.BusinessFoundation.Blob
 													SqlHelper.SqlParameter("@action", SqlDbType.NVarChar, "create")) == 1)
 						return false;
 				}
-				catch (System.Data.SqlClient.SqlException ex)
+				catch (SqlException ex)
 				{
 					// 7642-> Full-text Catalog already defined.
 					// It's ok, just re-mapping the tables
@@ -222,6 +224,8 @@ namespace Mediachase.BusinessFoundation.Blob
 		public static bool IsEnabled()
 		{
 			SqlParameter returnValueParam = SqlHelper.CreateRetvalSqlParameter();
+			// Text commands send no return-value parameter, so the SELECT assigns it as an output one.
+			returnValueParam.Direction = ParameterDirection.Output;
 			string sql = String.Format("SELECT {0} = DATABASEPROPERTY(DB_NAME(DB_ID()), 'IsFulltextEnabled')", returnValueParam.ParameterName);
 
 			SqlHelper.ExecuteNonQuery(SqlContext.Current, CommandType.Text, sql, returnValueParam);
@@ -242,6 +246,8 @@ namespace Mediachase.BusinessFoundation.Blob
 		public static bool IsColumnIndexed(string tableName, string column)
 		{
 			SqlParameter returnValueParam = SqlHelper.CreateRetvalSqlParameter();
+			// Text commands send no return-value parameter, so the SELECT assigns it as an output one.
+			returnValueParam.Direction = ParameterDirection.Output;
 
 			string sql = String.Format("SELECT {0} = COLUMNPROPERTY( OBJECT_ID('{1}'),'{2}', 'IsFulltextIndexed')", returnValueParam.ParameterName, EscapeSqlLiteral(tableName), EscapeSqlLiteral(column));
 
