@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using Commerce.Tests.Part010;
 using Commerce.Tests.Part013;
+using EPiServer.Commerce.Order;
 using EPiServer.ServiceLocation;
 using Mediachase.Commerce;
 using Mediachase.Commerce.Catalog;
@@ -77,6 +78,59 @@ namespace Commerce.Tests.Part012
                     ServiceLocator.SetLocator(hostLocator);
                     System.Threading.Thread.CurrentThread.CurrentCulture = culture;
                 }
+            }
+        }
+    
+
+        [Fact]
+        public void AnAddressIsFoundByItsExactNameAndResetClearsTheCheckoutChoicesButKeepsTheItemsAndAddresses()
+        {
+            using (var host = new CommerceDatabaseHost())
+            {
+                var factory = host.Get<IOrderGroupFactory>();
+                var customerId = Guid.NewGuid();
+                var helper = new CartHelper(Cart.DefaultName, customerId, null);
+                ICart cart = helper.Cart;
+                var form = cart.GetFirstForm() ?? factory.CreateOrderForm(cart);
+                if (!cart.Forms.Contains(form))
+                    cart.Forms.Add(form);
+                var shipment = factory.CreateShipment(cart);
+                cart.AddShipment(form, shipment);
+                var wine = factory.CreateLineItem("wine", cart);
+                wine.Quantity = 2;
+                cart.AddLineItem(shipment, wine);
+                var address = factory.CreateOrderAddress(cart);
+                address.Id = "Home";
+                address.City = "Stockholm";
+                shipment.ShippingAddress = address;
+                shipment.ShippingMethodId = Guid.NewGuid();
+                ((OrderForm)form).BillingAddressId = address.Id;
+                var payment = factory.CreatePayment(cart);
+                payment.Amount = 20m;
+                payment.PaymentMethodName = "Cash";
+                cart.AddPayment(form, payment);
+                helper.Cart.AcceptChanges();
+
+                var loaded = new CartHelper(Cart.DefaultName, customerId, null);
+                Assert.Equal("Stockholm", loaded.FindAddressByName("Home").City);
+                Assert.Null(loaded.FindAddressByName("home"));
+                Assert.Null(loaded.FindAddressByName("Work"));
+
+                Assert.Single(loaded.OrderForm.Payments.Cast<Payment>());
+                Assert.Equal("Home", loaded.OrderForm.Shipments[0].ShippingAddressId);
+                loaded.Reset();
+                loaded.Cart.AcceptChanges();
+
+                var reset = new CartHelper(Cart.DefaultName, customerId, null);
+                Shipment resetShipment = reset.OrderForm.Shipments[0];
+                Assert.Null(resetShipment.ShippingAddressId);
+                Assert.Equal(Guid.Empty, resetShipment.ShippingMethodId);
+                Assert.Null(reset.OrderForm.BillingAddressId);
+                Assert.Empty(reset.OrderForm.Payments.Cast<Payment>());
+                Assert.Equal(2m, reset.GetTotalItemCount());
+                Assert.Equal("Stockholm", reset.FindAddressByName("Home").City);
+                reset.Delete();
+                reset.Cart.AcceptChanges();
             }
         }
     }
