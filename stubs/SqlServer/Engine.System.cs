@@ -185,5 +185,26 @@ namespace SqlServer
             NonQuery("ALTER TABLE [" + copy + "] RENAME TO [" + name + "]");
             foreach (var index in indexes) NonQuery(index);
         }
+
+        /// <summary>
+        /// ALTER TABLE ... ADD a column whose default is a function call (NEWID()), which SQLite's ADD COLUMN refuses: the
+        /// table is made anew with the column, its rows copied over with the default worked out for each.
+        /// </summary>
+        private void AddColumnWithCalledDefault(string table, string column, string call)
+        {
+            var create = Query("SELECT name, sql FROM sqlite_master WHERE type = 'table' AND name = $0 COLLATE NOCASE", table).FirstOrDefault();
+            if (create == null) throw new SqlError(4902, "Cannot find the object \"" + table + "\" because it does not exist or you do not have permissions.");
+            string name = (string)create[0], sql = (string)create[1];
+            var indexes = Query("SELECT sql FROM sqlite_master WHERE type = 'index' AND tbl_name = $0 AND sql IS NOT NULL", name).Select(r => (string)r[0]).ToList();
+            string copy = "rebuilt_" + System.Threading.Interlocked.Increment(ref _lastTable);
+            int open = sql.IndexOf('('), close = sql.LastIndexOf(')');
+            string def = Rewrite("CREATE TABLE t (" + column + " DEFAULT (" + call + "))");
+            def = def.Substring(def.IndexOf('(') + 1, def.LastIndexOf(')') - def.IndexOf('(') - 1);
+            NonQuery("CREATE TABLE [" + copy + "] " + sql.Substring(open, close - open) + ", " + def + ")");
+            NonQuery("INSERT INTO [" + copy + "] SELECT *, " + Rewrite(call) + " FROM [" + name + "]");
+            NonQuery("DROP TABLE [" + name + "]");
+            NonQuery("ALTER TABLE [" + copy + "] RENAME TO [" + name + "]");
+            foreach (var index in indexes) NonQuery(index);
+        }
     }
 }

@@ -643,6 +643,12 @@ namespace SqlServer
                         AddConstraint(NameKey(constraint.Groups[1].Value), constraint.Groups[2].Value);
                         return;
                     }
+                    var called = Regex.Match(t, @"^\s*ALTER\s+TABLE\s+([\w.\[\]]+)\s+ADD\s+((?:\[[^\]]+\]|\w+)\s+.*?)\s+DEFAULT\s+\(?\s*(\w+\s*\(\s*\))\s*\)?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                    if (called.Success)
+                    {
+                        AddColumnWithCalledDefault(NameKey(called.Groups[1].Value), called.Groups[2].Value, called.Groups[3].Value);
+                        return;
+                    }
                     var type = Regex.Match(t, @"^\s*CREATE\s+TYPE\s+([\w.\[\]]+)\s+AS\s+TABLE\s*\((.*)\)\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                     if (type.Success)
                     {

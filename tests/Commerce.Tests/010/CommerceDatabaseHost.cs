@@ -17,12 +17,17 @@ namespace Commerce.Tests.Part010
     {
         private readonly InitializationEngine _engine;
 
-        public CommerceDatabaseHost()
+        public CommerceDatabaseHost() : this("ReadOnly")
+        {
+        }
+
+        /// <summary>Starts in the given database mode; "ReadWrite" runs the start-up's installs (the customer classes).</summary>
+        public CommerceDatabaseHost(string databaseMode)
         {
             System.Web.HttpContext.Current = null;
             var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
             {
-                { "DatabaseMode", "ReadOnly" },
+                { "DatabaseMode", databaseMode },
                 { "Commerce:CatalogOptions:AutoConfigure", "false" },
                 { "ConnectionStrings:EcfSqlConnection", DatabaseHost.ConnectionString },
                 { "ConnectionStrings:CalretecSqlConnection", DatabaseHost.ConnectionString }

@@ -63,6 +63,12 @@ namespace Mediachase.Commerce.Initialization
 				serviceProvider.GetInstance<PriceServiceDatabase>()
 					.EnsurePriceTypes(PriceTypeConfiguration.Instance.PriceTypeDefinitions);
 
+				// The plugins (the customer classes' install) work on the business-foundation model of
+				// DataContext.Current; outside a web request nothing has set it yet (AssetHttpModule sets it
+				// per request), so it is taken from the container's registration on the Commerce database.
+				if (DataContext.Current == null)
+					DataContext.Current = serviceProvider.GetInstance<DataContext>();
+
 				// Plugins run in ascending SortOrder. Plugins with equal SortOrder keep the order
 				// in which the container returns them, because OrderBy is stable.
 				foreach (var plugin in serviceProvider.GetAllInstances<IInitializationPlugin>().OrderBy(x => x.SortOrder))
