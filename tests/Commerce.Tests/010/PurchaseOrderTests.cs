@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using EPiServer.Commerce.Order;
 using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Orders.Search;
 using Xunit;
 
 namespace Commerce.Tests.Part010
@@ -14,7 +15,7 @@ namespace Commerce.Tests.Part010
     public class PurchaseOrderTests
     {
         [Fact]
-        public void A_cart_copied_to_a_purchase_order_is_loaded_by_number_and_by_customer()
+        public void A_cart_copied_to_a_purchase_order_is_loaded_by_customer_and_found_by_number()
         {
             using (var host = new CommerceDatabaseHost("ReadWrite"))
             {
@@ -40,6 +41,12 @@ namespace Commerce.Tests.Part010
                 Assert.False(string.IsNullOrEmpty(order.OrderNumber));
 
                 Assert.Equal(orderLink.OrderGroupId, repository.Load<IPurchaseOrder>(customerId, null).Single().OrderLink.OrderGroupId);
+                Assert.Equal(orderLink.OrderGroupId, OrderContext.Current.GetPurchaseOrders(customerId).Single().OrderGroupId);
+
+                var parameters = new OrderSearchParameters { SqlWhereClause = "CustomerId = '" + customerId + "'", SqlMetaWhereClause = "TrackingNumber = '" + order.OrderNumber + "'" };
+                Assert.Equal(orderLink.OrderGroupId, OrderContext.Current.FindPurchaseOrders(parameters, new OrderSearchOptions { RecordsToRetrieve = 10 }).Single().OrderGroupId);
+                parameters.SqlMetaWhereClause = "TrackingNumber = 'no such number'";
+                Assert.Empty(OrderContext.Current.FindPurchaseOrders(parameters, new OrderSearchOptions { RecordsToRetrieve = 10 }));
             }
         }
     }
