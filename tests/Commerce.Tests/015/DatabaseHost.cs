@@ -50,6 +50,7 @@ namespace Commerce.Tests.Part015
         public void ConfigureContainer(ServiceConfigurationContext context)
         {
             context.Services.AddSingleton(new MetaDataContext(DatabaseHost.ConnectionString)).AddServiceAccessor<MetaDataContext>();
+            context.Services.AddTransient<Mediachase.Data.Provider.IConnectionStringHandler, Mediachase.Commerce.Storage.DefaultConnectionStringHandler>();
         }
 
         public void Initialize(InitializationEngine context)
