@@ -5,6 +5,8 @@ using System.Web;
 using Commerce.Tests.Part015;
 using EPiServer.Business.Commerce.Welvoria.GiftCard;
 using Mediachase.BusinessFoundation.Data;
+using Mediachase.BusinessFoundation.Data.Business;
+using Mediachase.BusinessFoundation.Data.Meta.Management;
 using Mediachase.Commerce.Core.Dto;
 using Mediachase.Commerce.Core.Managers;
 using Mediachase.Commerce.Orders;
@@ -19,6 +21,79 @@ namespace Commerce.Tests.Part001
     [Collection("ServiceLocator")]
     public class GiftCardPaymentAndCommonSettingsTests
     {
+        private static void InstallGiftCardClass()
+        {
+            if (DataContext.Current.MetaModel.MetaClasses["GiftCard"] != null)
+                return;
+            using (MetaClassManagerEditScope scope = DataContext.Current.MetaModel.BeginEdit())
+            {
+                MetaClass metaClass = DataContext.Current.MetaModel.CreateMetaClass("GiftCard", "Gift card", "Gift cards", "cls_GiftCard", PrimaryKeyIdValueType.Identity);
+                using (MetaFieldBuilder builder = new MetaFieldBuilder(metaClass))
+                {
+                    metaClass.TitleFieldName = "GiftCardNumber";
+                    builder.CreateText("GiftCardNumber", "Number", false, 100, false);
+                    builder.CreateText("GiftCardSecurityCode", "Security code", false, 100, false);
+                    builder.CreateDateTime("ExpirationDate", "Expires", true, false);
+                    builder.CreateCurrency("Amount", "Amount", true, null, true);
+                    builder.SaveChanges();
+                }
+                scope.SaveChanges();
+            }
+        }
+
+        private static PrimaryKeyId AddCard(string number, string code, DateTime expires, decimal amount)
+        {
+            var card = BusinessManager.InitializeEntity("GiftCard");
+            card["GiftCardNumber"] = number;
+            card["GiftCardSecurityCode"] = code;
+            card["ExpirationDate"] = expires;
+            card["Amount"] = amount;
+            return BusinessManager.Create(card);
+        }
+
+        private static bool Pay(string number, string code, decimal amount, out string message)
+        {
+            IPaymentGateway gateway = new GiftCardPaymentGateway();
+            var payment = new GiftCardPayment { GiftCardNumber = number, GiftCardSecurityCode = code, Amount = amount };
+            message = null;
+            return gateway.ProcessPayment(payment, ref message);
+        }
+
+        [Fact]
+        public void PaymentsAreTakenOffTheBalanceOfAKnownUnexpiredCardOnly()
+        {
+            using (new DatabaseHost(typeof(DataContext)))
+            {
+                DataContext.Current = new DataContext(DatabaseHost.ConnectionString);
+                InstallGiftCardClass();
+                string suffix = Guid.NewGuid().ToString("N").Substring(0, 8);
+                var cardId = AddCard("GC1" + suffix, "111", DateTime.Today.AddMonths(1), 50m);
+                AddCard("GC2" + suffix, "222", DateTime.Today.AddDays(-2), 50m);
+                HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
+                // With no currency cookie the site context takes the currency of the shopper's culture.
+                var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                try
+                {
+                    Assert.True(Pay("GC1" + suffix, "111", 20m, out _));
+                    Assert.True(Pay("GC1" + suffix, "111", 25m, out _));
+                    Assert.Equal(5m, (decimal)BusinessManager.Load("GiftCard", cardId)["Amount"]);
+                    // More than the balance left.
+                    Assert.False(Pay("GC1" + suffix, "111", 6m, out _));
+                    Assert.Equal(5m, (decimal)BusinessManager.Load("GiftCard", cardId)["Amount"]);
+                    // A wrong security code, and an expired card.
+                    Assert.False(Pay("GC1" + suffix, "999", 1m, out string wrongCode));
+                    Assert.False(Pay("GC2" + suffix, "222", 1m, out string expired));
+                    Assert.NotEqual(wrongCode, expired);
+                }
+                finally
+                {
+                    HttpContext.Current = null;
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                }
+            }
+        }
+
         [Fact]
         public void TheDefaultCurrencyAndLanguageComeFromTheCommonSettings()
         {
