@@ -17,7 +17,30 @@ GO
 CREATE TABLE [dbo].[Promotion] (
     [PromotionId] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [Name] nvarchar(50) NOT NULL,
-    [CampaignId] int NULL REFERENCES [Campaign]([CampaignId]) ON DELETE SET NULL
+    [CampaignId] int NULL REFERENCES [Campaign]([CampaignId]) ON DELETE SET NULL,
+    -- What the promotion engine (MarketingContext.EvaluatePromotions) reads: the status (PromotionStatus) and dates
+    -- that make it active, the group it belongs to, the coupon code that must be entered for it, its offer (OfferType
+    -- 1 a percentage, 2 an amount off each item) and its condition: the catalog, node and entry code an entry must
+    -- have, each where given.
+    [Status] nvarchar(10) NOT NULL DEFAULT 'active',
+    [StartDate] datetime NULL,
+    [EndDate] datetime NULL,
+    [PromotionGroup] nvarchar(20) NOT NULL DEFAULT 'Entry',
+    [CouponCode] nvarchar(50) NULL,
+    [OfferType] int NOT NULL DEFAULT 1,
+    [OfferAmount] decimal(18, 4) NOT NULL DEFAULT 0,
+    [CatalogName] nvarchar(100) NULL,
+    [CatalogNodeCode] nvarchar(100) NULL,
+    [CatalogEntryCode] nvarchar(100) NULL
+)
+GO
+
+-- The promotion's display name in each language.
+CREATE TABLE [dbo].[PromotionLanguage] (
+    [PromotionId] int NOT NULL REFERENCES [Promotion]([PromotionId]) ON DELETE CASCADE,
+    [LanguageCode] nvarchar(50) NOT NULL,
+    [DisplayName] nvarchar(50) NULL,
+    PRIMARY KEY ([PromotionId], [LanguageCode])
 )
 GO
 
@@ -60,7 +83,12 @@ GO
 
 CREATE PROCEDURE [dbo].[calretec_Promotion]
 AS
-    SELECT [PromotionId], [Name] FROM [dbo].[Promotion] ORDER BY [PromotionId]
+BEGIN
+    SELECT [PromotionId], [Name], [CampaignId], [Status], [StartDate], [EndDate], [PromotionGroup], [CouponCode], [OfferType],
+        [OfferAmount], [CatalogName], [CatalogNodeCode], [CatalogEntryCode]
+    FROM [dbo].[Promotion] ORDER BY [PromotionId]
+    SELECT [PromotionId], [LanguageCode], [DisplayName] FROM [dbo].[PromotionLanguage] ORDER BY [PromotionId], [LanguageCode]
+END
 GO
 
 -- The uses of each promotion: all recorded and by distinct customers.

@@ -5,6 +5,8 @@ using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Catalog.Objects;
+using Mediachase.Commerce.Marketing;
+using Mediachase.Commerce.Marketing.Objects;
 using Mediachase.Commerce.Pricing;
 
 namespace Mediachase.Commerce.Website.Helpers
@@ -122,6 +124,37 @@ namespace Mediachase.Commerce.Website.Helpers
 				.FirstOrDefault();
 
 			return price == null ? null : new Price(price.UnitPrice);
+		}
+
+		/// <summary>
+		/// Gets the entry's price for one item in the market less the discounts of the active promotions on entries
+		/// that apply to it (not below zero), coupon promotions left out; its sale price when none applies, null
+		/// when it has none.
+		/// </summary>
+		/// <param name="entry">The entry.</param>
+		/// <param name="catalogName">The names of the catalogs the entry is in, separated by semicolons.</param>
+		/// <param name="catalogNodeCode">The codes of the nodes the entry is in, separated by semicolons.</param>
+		/// <param name="market">The market.</param>
+		public static Price GetDiscountPrice(Entry entry, string catalogName, string catalogNodeCode, IMarket market)
+		{
+			Price salePrice = GetSalePrice(entry, 1, market);
+			if (salePrice == null)
+				return null;
+
+#pragma warning disable 618 // the legacy promotion system the storefront still runs on
+			PromotionEntriesSet entries = new PromotionEntriesSet();
+			entries.Entries.Add(new PromotionEntry(catalogName, catalogNodeCode, entry.ID, salePrice.Money.Amount) { Quantity = 1 });
+			PromotionContext context = new PromotionContext(market.MarketId)
+			{
+				TargetGroup = PromotionGroup.GetPromotionGroup(PromotionGroup.PromotionGroupKey.Entry).Key,
+				SourceEntriesSet = entries,
+				TargetEntriesSet = entries
+			};
+			MarketingContext.Current.EvaluatePromotions(context, new PromotionFilter());
+			decimal discount = context.PromotionResult.PromotionRecords.Sum(record => record.Amount);
+#pragma warning restore 618
+
+			return new Price(new Money(Math.Max(0m, salePrice.Money.Amount - discount), salePrice.Money.Currency));
 		}
 
 		/// <summary>

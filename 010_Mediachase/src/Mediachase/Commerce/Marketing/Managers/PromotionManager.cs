@@ -14,7 +14,7 @@ namespace Mediachase.Commerce.Marketing.Managers
     public static class PromotionManager
     {
         /// <summary>
-        /// Gets every promotion.
+        /// Gets every promotion, with its display names by language.
         /// </summary>
         public static PromotionDto GetPromotionDto()
         {
@@ -22,7 +22,7 @@ namespace Mediachase.Commerce.Marketing.Managers
             var command = CoreDataHelper.CreateDataCommand();
             command.CommandText = "calretec_Promotion";
             command.DataSet = dto;
-            command.TableMapping = new[] { new DataTableMapping("Table", "Promotion") };
+            command.TableMapping = new[] { new DataTableMapping("Table", "Promotion"), new DataTableMapping("Table1", "PromotionLanguage") };
             DataService.LoadDataSet(command);
             return dto;
         }
