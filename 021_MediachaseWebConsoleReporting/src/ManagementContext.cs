@@ -5,6 +5,8 @@ using System.IO;
 using System.Threading;
 using System.Web;
 using System.Web.Hosting;
+using System.Xml.XPath;
+using Mediachase.BusinessFoundation.XmlObjectModel;
 using Mediachase.Web.Console.Config;
 
 namespace Mediachase.Web.Console
@@ -52,6 +54,54 @@ namespace Mediachase.Web.Console
 			if (folder == null || !Directory.Exists(folder))
 				return null;
 			return new ModuleConfig(name, AppsFolder + name + "/");
+		}
+
+		/// <summary>
+		/// Finds a system view of an app by its id and place: its attributes and grid columns from
+		/// the view configuration (views are found by id among the views of every app), or null
+		/// when the configuration has no such view.
+		/// </summary>
+		public AdminView FindView(string appId, string viewId, string placeName)
+		{
+			if (String.IsNullOrEmpty(viewId))
+				return null;
+			XPathNavigator nav = String.IsNullOrEmpty(placeName) ? XmlModelHelper.GetXmlByViewId(viewId) : XmlModelHelper.GetXmlBySelector(viewId, placeName);
+			return CreateView(nav, () => XmlModelHelper.GetGrid(viewId, placeName));
+		}
+
+		/// <summary>
+		/// Finds a Business Foundation view of a meta class by its id and place, or null when the
+		/// configuration has no such view.
+		/// </summary>
+		public AdminView FindBusinessFoundationView(string className, string viewId, string placeName)
+		{
+			if (String.IsNullOrEmpty(viewId))
+				return null;
+			XPathNavigator nav = XmlModelHelper.GetXmlByViewIdClassName(viewId, className);
+			return CreateView(nav, () => XmlModelHelper.GetGrid(viewId, placeName, className));
+		}
+
+		private static AdminView CreateView(XPathNavigator nav, Func<Grid> getGrid)
+		{
+			XPathNavigator viewNode = nav.SelectSingleNode("*[local-name()='View']");
+			if (viewNode == null)
+				return null;
+			AdminView view = new AdminView();
+			if (viewNode.MoveToFirstAttribute())
+			{
+				do
+				{
+					view.Attributes[viewNode.Name] = viewNode.Value;
+				}
+				while (viewNode.MoveToNextAttribute());
+			}
+			Grid grid = getGrid();
+			if (grid != null && grid.Columns != null && grid.Columns.Length > 0 && grid.Columns[0].Column != null)
+			{
+				foreach (Column column in grid.Columns[0].Column)
+					view.Columns.Add(new ViewColumn(column));
+			}
+			return view;
 		}
 	}
 }

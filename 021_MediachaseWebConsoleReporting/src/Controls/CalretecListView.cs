@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Web.UI.WebControls;
+using Mediachase.Web.Console.Config;
 
 namespace Mediachase.Web.Console.Controls
 {
@@ -37,6 +38,63 @@ namespace Mediachase.Web.Console.Controls
 		{
 			get { return ViewState["PrimaryKeyId"] as string ?? String.Empty; }
 			set { ViewState["PrimaryKeyId"] = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the app whose view the list shows.
+		/// </summary>
+		public string AppId
+		{
+			get { return ViewState["AppId"] as string ?? String.Empty; }
+			set { ViewState["AppId"] = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the id of the view the list shows.
+		/// </summary>
+		public string ViewId
+		{
+			get { return ViewState["ViewId"] as string ?? String.Empty; }
+			set { ViewState["ViewId"] = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the place of the view the list shows.
+		/// </summary>
+		public string PlaceName
+		{
+			get { return ViewState["PlaceName"] as string ?? String.Empty; }
+			set { ViewState["PlaceName"] = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the Business Foundation class of the view, empty for a system view.
+		/// </summary>
+		public string ClassName
+		{
+			get { return ViewState["ClassName"] as string ?? String.Empty; }
+			set { ViewState["ClassName"] = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the number of rows a page of the list shows.
+		/// </summary>
+		public int CurrentPageSize
+		{
+			get { return ViewState["CurrentPageSize"] == null ? 20 : (int)ViewState["CurrentPageSize"]; }
+			set { ViewState["CurrentPageSize"] = value; }
+		}
+
+		/// <summary>
+		/// Gets the view the list shows, as its configuration declares it (an empty view when the
+		/// configuration has none), so that sorting can be checked against its columns.
+		/// </summary>
+		public AdminView GetAdminView()
+		{
+			AdminView view = String.IsNullOrEmpty(ClassName)
+				? ManagementContext.Current.FindView(AppId, ViewId, PlaceName)
+				: ManagementContext.Current.FindBusinessFoundationView(ClassName, ViewId, PlaceName);
+			return view ?? new AdminView();
 		}
 
 		/// <summary>

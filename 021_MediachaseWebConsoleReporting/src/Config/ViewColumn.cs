@@ -1,0 +1,47 @@
+using System;
+using Mediachase.BusinessFoundation.XmlObjectModel;
+
+namespace Mediachase.Web.Console.Config
+{
+	/// <summary>
+	/// A column of a console view's grid, read from the view configuration.
+	/// </summary>
+	public class ViewColumn
+	{
+		private readonly Column _column;
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="ViewColumn"/> class over a grid column of
+		/// the view configuration.
+		/// </summary>
+		public ViewColumn(Column column)
+		{
+			if (column == null)
+				throw new ArgumentNullException("column");
+			_column = column;
+		}
+
+		/// <summary>
+		/// Gets whether the list may be sorted by the column: when the configuration says so, or,
+		/// when it says nothing, for a column bound to a data field.
+		/// </summary>
+		public bool AllowSorting
+		{
+			get
+			{
+				if (_column.allowSortingSpecified)
+					return _column.allowSorting;
+				return !String.IsNullOrEmpty(GetSortExpression());
+			}
+		}
+
+		/// <summary>
+		/// Gets the expression the list is sorted by for the column: its sort expression, else its
+		/// data field.
+		/// </summary>
+		public string GetSortExpression()
+		{
+			return String.IsNullOrEmpty(_column.sortExpression) ? _column.dataField : _column.sortExpression;
+		}
+	}
+}
