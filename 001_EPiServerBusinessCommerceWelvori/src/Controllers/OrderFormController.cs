@@ -182,8 +182,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         /// </summary>
         private void UpdateShipment(Shipment shipment, ShippingPackage shippingPackage)
         {
-            ((Mediachase.MetaDataPlus.MetaObject)shipment).CreatorId = SecurityContext.Current.CurrentUserId.ToString();
-            ((Mediachase.MetaDataPlus.MetaObject)shipment).Created = DateTime.UtcNow;
+            shipment["CreatorId"] = SecurityContext.Current.CurrentUserId.ToString();
+            shipment["Created"] = DateTime.UtcNow;
             shipment.ShippingMethodId = shippingPackage.ShippingMethodId;
             // Assumes the shipping method lookup returns at least one row.
             shipment.ShippingMethodName = ShippingManager.GetShippingMethod(shippingPackage.ShippingMethodId).ShippingMethod[0].DisplayName;
@@ -197,7 +197,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                 {
                     // The shipment takes the warehouse of the last matching line item.
                     shipment.WarehouseCode = lineItem.WarehouseCode;
-                    MoveLineItemToShipment(lineItem.Id, _orderForm.Shipments[0], shipment, item.Quantity);
+                    MoveLineItemToShipment(lineItem.LineItemId, _orderForm.Shipments[0], shipment, item.Quantity);
                 }
             }
         }
@@ -315,7 +315,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                 shippingAddressId = _orderForm.Shipments[0].ShippingAddressId;
             }
 
-            foreach (Mediachase.MetaDataPlus.MetaObject m in _orderForm.Shipments)
+            foreach (Mediachase.Commerce.Storage.MetaStorageBase m in _orderForm.Shipments)
                 m.Delete();
 
             // Delete only marks the shipments, so the count can stay above zero and index 0 is

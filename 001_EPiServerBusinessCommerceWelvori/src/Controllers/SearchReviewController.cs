@@ -30,7 +30,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         /// Turns a community comment into the service comment that a ProductReview is built from;
         /// it is injected so tests can replace it.
         /// </summary>
-        private Func<IComment, Services.Comment> _toSerializable;
+        private Func<IComment, global::EPiServer.Business.Commerce.Services.Comment> _toSerializable;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="SearchReviewController"/> class.
@@ -55,7 +55,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         /// <param name="commentHandler">The comment handler.</param>
         /// <param name="reviewHelper">The review helper.</param>
         /// <param name="toSerializable">Converts a comment to its serializable form.</param>
-        public SearchReviewController(QueryHandler queryHandler, CommentHandler commentHandler, ReviewHelper reviewHelper, Func<IComment, Services.Comment> toSerializable)
+        public SearchReviewController(QueryHandler queryHandler, CommentHandler commentHandler, ReviewHelper reviewHelper, Func<IComment, global::EPiServer.Business.Commerce.Services.Comment> toSerializable)
         {
             _queryHandler = queryHandler;
             _commentHandler = commentHandler;            

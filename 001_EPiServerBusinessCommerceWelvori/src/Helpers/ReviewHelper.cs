@@ -29,6 +29,19 @@ namespace EPiServer.Business.Commerce.Welvoria.Helpers
         private Func<string, string> _resolveUrlBySettings;
         private Func<IComment, IEntity> _getEntity;
 
+        /// <summary>
+        /// The storefront's own sources: the product entity store, the catalog, the store's entry
+        /// links and the site's URL settings.
+        /// </summary>
+        public ReviewHelper()
+        {
+            _getProductEntity = ProductEntityHandler.Instance.GetEntity;
+            _getCatalogEntry = Mediachase.Commerce.Catalog.CatalogContext.Current.GetCatalogEntry;
+            _getEntryUrl = Mediachase.Commerce.Website.Helpers.StoreHelper.GetEntryUrl;
+            _resolveUrlBySettings = UriSupport.ResolveUrlBySettings;
+            _getEntity = GetEntity;
+        }
+
         public ReviewHelper(Func<Guid, int, ProductEntity> getProductEntity, Func<int, CatalogEntryResponseGroup, Entry> getCatalogEntry,
             Func<Entry, string> getEntryUrl, Func<string, string> resolveUrlBySettings, Func<IComment, IEntity> getEntity)
         {

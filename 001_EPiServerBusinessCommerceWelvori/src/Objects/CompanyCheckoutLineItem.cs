@@ -25,7 +25,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Objects
             DisplayName = item.GetDisplayNameOfCurrentLanguage(100);
 
             // This is the quantity in this shipment, which can be less than the line item total.
-            Quantity = Shipment.GetLineItemQuantity(shipment, item.Id);
+            Quantity = Shipment.GetLineItemQuantity(shipment, item.LineItemId);
             Price = new Money(item.ListPrice, SiteContext.Current.Currency).ToString();
             Discount = new Money(item.OrderLevelDiscountAmount + item.LineItemDiscountAmount, SiteContext.Current.Currency).ToString();
             ProductLink = item.GetEntryLink();
