@@ -38,6 +38,11 @@ namespace Mediachase.Commerce.Catalog
         private static Injected<CatalogOptions> _catalogOptions;
 
         /// <summary>
+        /// The keys stored through this class, so that <see cref="RemoveByPattern"/> can find them.
+        /// </summary>
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, bool> StoredKeys = new System.Collections.Concurrent.ConcurrentDictionary<string, bool>();
+
+        /// <summary>
         /// Creates the cache key.
         /// </summary>
         /// <param name="keys">The keys.</param>
@@ -153,6 +158,20 @@ namespace Mediachase.Commerce.Catalog
         }
 
         /// <summary>
+        /// Removes from the cache every key stored through this class that matches the regular expression.
+        /// </summary>
+        /// <param name="pattern">The regular expression.</param>
+        public static void RemoveByPattern(string pattern)
+        {
+            var regex = new System.Text.RegularExpressions.Regex(pattern);
+            foreach (var key in StoredKeys.Keys.Where(k => regex.IsMatch(k)).ToList())
+            {
+                Remove(key);
+                StoredKeys.TryRemove(key, out _);
+            }
+        }
+
+        /// <summary>
         /// Gets data of type T from cache.
         /// </summary>
         /// <typeparam name="T">Type of data in the cache</typeparam>
@@ -169,6 +188,7 @@ namespace Mediachase.Commerce.Catalog
             {
                 return load();
             }
+            StoredKeys[key] = true;
             return Cache.Service.ReadThrough(key, PrependRootKey(masterKeys), timeout, load);
         }
 
@@ -189,6 +209,7 @@ namespace Mediachase.Commerce.Catalog
         {
             // This overload does not check UseCache, so it reads and writes the cache even when
             // caching is turned off.
+            StoredKeys[key] = true;
             return Cache.Service.ReadThrough(readMode, key, load, PrependRootKey(masterKeys), timeout);
         }
 
@@ -216,6 +237,7 @@ namespace Mediachase.Commerce.Catalog
             {
                 // Sliding expiry: each read pushes the eviction time back by the full timeout.
                 var policy = new CacheEvictionPolicy(timeout, CacheTimeoutType.Sliding, null, PrependRootKey(masterKeys));
+                StoredKeys[key] = true;
                 Cache.Service.Insert(key, value, policy);
             }
         }

@@ -753,7 +753,10 @@ namespace Mediachase.Commerce.Catalog.Impl
                     CatalogNodeId = row.CatalogNodeId,
                     CatalogId = row.CatalogId,
                     ParentNodeId = row.ParentNodeId,
-                    Name = row.Name
+                    Name = row.Name,
+                    IsActive = row.IsActive,
+                    StartDate = row.StartDate,
+                    EndDate = row.EndDate
                 }).ToArray()
             };
         }

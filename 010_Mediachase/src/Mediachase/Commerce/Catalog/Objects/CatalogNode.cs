@@ -33,5 +33,20 @@ namespace Mediachase.Commerce.Catalog.Objects
 		/// Gets or sets the name.
 		/// </summary>
 		public string Name { get; set; }
+
+		/// <summary>
+		/// Gets or sets whether the node is active.
+		/// </summary>
+		public bool IsActive { get; set; }
+
+		/// <summary>
+		/// Gets or sets the date from which the node is shown.
+		/// </summary>
+		public DateTime StartDate { get; set; }
+
+		/// <summary>
+		/// Gets or sets the date until which the node is shown.
+		/// </summary>
+		public DateTime EndDate { get; set; }
 	}
 }
