@@ -1,14 +1,13 @@
-using System;
 using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Marketing;
 
+#pragma warning disable 618 // the legacy promotion system the storefront still runs on
 namespace Mediachase.Commerce.Website.Helpers
 {
 	/// <summary>
 	/// Evaluates the promotions of the legacy marketing system for the store web site, in the visitor's current
 	/// market and marketing context.
 	/// </summary>
-	[Obsolete("Use promotion system in EPiServer.Commerce.Marketing instead. Will be removed in a future major release, but not earlier than August 2018.")]
 	public class PromotionHelper
 	{
 		/// <summary>
