@@ -6,6 +6,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using EPiServer;
 using EPiServer.Core;
+using EPiServer.ServiceLocation;
 using EPiServer.Web;
 using Mediachase.Commerce.BackgroundTasks;
 using Mediachase.Commerce.Catalog;
@@ -21,6 +22,7 @@ namespace Mediachase.Commerce.Assets.ImportExport
     /// file by folder path and name under the global assets root, then adds or updates the matching
     /// asset rows.
     /// </summary>
+    [ServiceConfiguration(Lifecycle = ServiceInstanceScope.Transient)]
     public class CatalogItemAssetImportExport
     {
         private readonly ICatalogSystem _catalogSystem;

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Mediachase.Commerce;
+using Mediachase.Commerce.BackgroundTasks;
+using Mediachase.Commerce.Catalog.ImportExport;
+using Mediachase.Commerce.Catalog.Managers;
+using Mediachase.Commerce.Inventory;
+using Mediachase.Commerce.Markets;
+using Xunit;
+
+namespace Commerce.Tests.Part010
+{
+    /// <summary>
+    /// The catalog import job on the database stand-in, with a file of the dictionaries that are stored through
+    /// services outside the catalog context (markets, warehouses, tax categories).
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class CatalogImportTests
+    {
+        [Fact]
+        public void The_import_job_stores_the_markets_warehouses_and_tax_categories_of_a_catalog_file_and_merges_a_second_run()
+        {
+            using (var host = new CommerceDatabaseHost())
+            {
+                string s = Guid.NewGuid().ToString("N").Substring(0, 6);
+                string folder = Path.Combine(Path.GetTempPath(), "import-" + s);
+                Directory.CreateDirectory(folder);
+                string file = Path.Combine(folder, ImportJob.DefaultXmlFileInZip);
+                try
+                {
+                    File.WriteAllText(file, $@"<?xml version=""1.0"" encoding=""utf-8""?>
+<Catalogs Version=""1.0"">
+  <Dictionaries>
+    <Markets>
+      <Market>
+        <MarketId>IM{s}</MarketId><IsEnabled>true</IsEnabled><MarketName>Import market</MarketName>
+        <DefaultCurrency>EUR</DefaultCurrency><DefaultLanguage>de</DefaultLanguage>
+        <Currencies><Currency>EUR</Currency><Currency>CHF</Currency></Currencies>
+        <Languages><Language>de</Language></Languages>
+        <Countries><Country>DEU</Country><Country>CHE</Country></Countries>
+      </Market>
+    </Markets>
+    <Warehouses>
+      <Warehouse><Code>WH{s}</Code><Name>Berlin</Name><IsActive>true</IsActive><City>Berlin</City><CountryCode>DEU</CountryCode></Warehouse>
+      <Warehouse><Code>WZ{s}</Code><Name>Zurich</Name><IsActive>true</IsActive><IsPickupLocation>true</IsPickupLocation></Warehouse>
+    </Warehouses>
+    <TaxCategories>
+      <TaxCategory><Name>Books {s}</Name></TaxCategory>
+    </TaxCategories>
+  </Dictionaries>
+</Catalogs>");
+                    var messages = new List<IBackgroundTaskMessage>();
+                    Assert.True(new ImportJob(file, false).Execute(messages.Add, CancellationToken.None));
+                    Assert.NotEmpty(messages);
+
+                    var market = host.Get<IMarketService>().GetMarket(new MarketId("IM" + s));
+                    Assert.Equal("Import market", market.MarketName);
+                    Assert.Equal(new[] { "CHF", "EUR" }, market.Currencies.Select(c => c.CurrencyCode).OrderBy(c => c));
+                    Assert.Equal(new[] { "CHE", "DEU" }, market.Countries.OrderBy(c => c));
+                    var warehouses = host.Get<IWarehouseRepository>();
+                    var berlin = warehouses.Get("WH" + s);
+                    Assert.Equal("Berlin", berlin.ContactInformation.City);
+                    Assert.True(berlin.IsFulfillmentCenter);
+                    Assert.True(warehouses.Get("WZ" + s).IsPickupLocation);
+                    Assert.Equal(1, CatalogTaxManager.GetTaxCategoryByName("Books " + s).TaxCategory.Count);
+
+                    // A second run adds to the market what the file names anew and keeps what it had.
+                    File.WriteAllText(file, $@"<?xml version=""1.0"" encoding=""utf-8""?>
+<Catalogs Version=""1.0"">
+  <Dictionaries>
+    <Markets>
+      <Market><MarketId>IM{s}</MarketId><IsEnabled>false</IsEnabled><MarketName>Renamed</MarketName><DefaultCurrency>EUR</DefaultCurrency><DefaultLanguage>de</DefaultLanguage><Countries><Country>AUT</Country></Countries></Market>
+    </Markets>
+    <Warehouses>
+      <Warehouse><Code>WH{s}</Code><Name>Berlin Mitte</Name><IsActive>true</IsActive></Warehouse>
+    </Warehouses>
+  </Dictionaries>
+</Catalogs>");
+                    Assert.True(new ImportJob(file, false).Execute(messages.Add, CancellationToken.None));
+                    market = host.Get<IMarketService>().GetMarket(new MarketId("IM" + s));
+                    Assert.Equal("Renamed", market.MarketName);
+                    Assert.True(market.IsEnabled);
+                    Assert.Equal(new[] { "AUT", "CHE", "DEU" }, market.Countries.OrderBy(c => c));
+                    Assert.Equal("Berlin Mitte", warehouses.Get("WH" + s).Name);
+                    Assert.Equal(berlin.WarehouseId, warehouses.Get("WH" + s).WarehouseId);
+                    Assert.True(File.Exists(file));
+                }
+                finally
+                {
+                    Directory.Delete(folder, true);
+                }
+            }
+        }
+    }
+}
