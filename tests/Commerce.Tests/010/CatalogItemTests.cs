@@ -7,6 +7,11 @@ using Mediachase.Commerce.Catalog.Dto;
 using Mediachase.Commerce.Catalog.Internal;
 using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Storage;
+using Mediachase.MetaDataPlus;
+using Mediachase.MetaDataPlus.Configurator;
+using Mediachase.Data.Provider;
+using Mediachase.MetaDataPlus.Internal;
+using Microsoft.Extensions.Options;
 using CatalogDataHelper = Mediachase.Commerce.Catalog.Internal.CatalogDataHelper;
 using ContentGuidAdmin = Mediachase.Commerce.Catalog.Internal.ContentGuidAdmin;
 using Xunit;
@@ -16,12 +21,21 @@ namespace Commerce.Tests.Part010
     /// <summary>
     /// The catalog's items on the database stand-in, from the first code past the catalog context's licence check: rows
     /// written as the context's saves write them (DataHelper.SaveDataSetSimple on the catalog's command) and read back
-    /// through the catalog's data classes that do not go through the context.
+    /// through the catalog's data classes that do not go through the context. As the context's saves do, the catalog's
+    /// meta classes are made sure of first.
     /// </summary>
     [Collection("ServiceLocator")]
     public class CatalogItemTests
     {
-        private static void Save(DataSet dto, params string[] tables) => DataHelper.SaveDataSetSimple(CatalogDataHelper.CreateDataCommand(), dto, tables);
+        private static readonly DefaultCatalogMetaDataModule MetaData = new DefaultCatalogMetaDataModule(Options.Create(new CatalogOptions()));
+
+        private static void Save(DataSet dto, params string[] tables)
+        {
+            MetaData.EnsureDefaultMetaData();
+            DataHelper.SaveDataSetSimple(CatalogDataHelper.CreateDataCommand(), dto, tables);
+        }
+
+        private static int MetaClassId(string name) => MetaClass.Load(CatalogContext.MetaDataContext, name).Id;
 
         private static CatalogNodeDto.CatalogNodeRow AddNode(CatalogNodeDto dto, int catalogId, int parentNodeId, string code, string segment)
         {
@@ -32,7 +46,7 @@ namespace Commerce.Tests.Part010
             node.Name = code;
             node.StartDate = DateTime.UtcNow;
             node.EndDate = DateTime.UtcNow.AddYears(1);
-            node.MetaClassId = 0;
+            node.MetaClassId = MetaClassId("CatalogNodeEx");
             node.IsActive = true;
             node.SortOrder = 0;
             node.ContentGuid = Guid.NewGuid();
@@ -50,7 +64,7 @@ namespace Commerce.Tests.Part010
         {
             var entry = dto.CatalogEntry.NewCatalogEntryRow();
             entry.CatalogId = catalogId;
-            entry.MetaClassId = 0;
+            entry.MetaClassId = MetaClassId("CatalogEntryEx");
             entry.Name = code;
             entry.Code = code;
             entry.ClassTypeId = classType;
@@ -90,7 +104,7 @@ namespace Commerce.Tests.Part010
         [Fact]
         public void A_catalog_with_two_nodes_and_entries_of_each_kind_is_related_associated_found_and_deleted()
         {
-            using (var host = new CommerceDatabaseHost())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
             {
                 string s = Guid.NewGuid().ToString("N").Substring(0, 6);
                 var catalogDto = new CatalogDto();
@@ -153,6 +167,17 @@ namespace Commerce.Tests.Part010
                 associated.SortOrder = 0;
                 associationDto.CatalogEntryAssociation.AddCatalogEntryAssociationRow(associated);
                 Save(associationDto, "AssociationType", "CatalogAssociation", "CatalogEntryAssociation");
+
+                // The entry's meta-field values, of its class under the catalog's entry class.
+                var metaClass = MetaClass.Load(CatalogContext.MetaDataContext, variation.MetaClassId);
+                Assert.Equal("CatalogEntry", metaClass.Parent.Name);
+                new MetaInstaller().Restore(CatalogContext.MetaDataContext, "<MetaField><Namespace>Test</Namespace><Name>Size" + s +
+                    "</Name><DataType>Integer</DataType><AllowNulls>true</AllowNulls><Owner>CatalogEntryEx</Owner></MetaField>");
+                var values = new MetaObject(MetaClass.Load(CatalogContext.MetaDataContext, variation.MetaClassId), variation.CatalogEntryId);
+                values["Size" + s] = 42;
+                var metaObjects = host.Get<CatalogMetaObjectRepository>();
+                metaObjects.Update(values, "en");
+                Assert.Equal(42, metaObjects.Load(variation.CatalogEntryId, variation.MetaClassId, "en", ReadMode.FromPrimary)["Size" + s]);
 
                 // Codes, ids and content guids resolve both ways.
                 var converter = host.Get<ReferenceConverter>();
