@@ -12,6 +12,10 @@ namespace Mediachase.BusinessFoundation
 		/// <summary>
 		/// New jQuery UI 
 		/// </summary>
-		JQueryMode = 4
+		JQueryMode = 4,
+		/// <summary>
+		/// The edit form of a dialog: its sections laid out without tabs.
+		/// </summary>
+		Edit = 5
 	}
 }

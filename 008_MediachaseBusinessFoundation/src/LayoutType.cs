@@ -15,6 +15,10 @@ namespace Mediachase.BusinessFoundation
 		QuickTracking = 7,
 		Custom = 8,
 		EntityView = 9,
-		EntityEdit = 10
+		EntityEdit = 10,
+		/// <summary>
+		/// The whole form of a dialog, found by the name "Full".
+		/// </summary>
+		Full = 11
 	}
 }

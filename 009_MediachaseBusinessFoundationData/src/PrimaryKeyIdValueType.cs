@@ -11,6 +11,10 @@ namespace Mediachase.BusinessFoundation.Data
 		/// <summary>
 		/// An integer key the database assigns; the same as Integer.
 		/// </summary>
-		Identity = Integer
+		Identity = Integer,
+		/// <summary>
+		/// A 32-bit integer key; the same as <see cref="Integer"/>.
+		/// </summary>
+		Int32 = Integer
 	}
 }

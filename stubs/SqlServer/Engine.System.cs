@@ -28,6 +28,7 @@ namespace SqlServer
                 case "sp_pkeys": SpPKeys(Arg("table_name", 0)); return true;
                 case "sp_fkeys": SpFKeys(Arg("pktable_name", 0), Arg("fktable_name", 3)); return true;
                 case "sp_helpindex": SpHelpIndex(Arg("objname", 0)); return true;
+                case "sp_helpconstraint": SpHelpConstraint(Arg("objname", 0)); return true;
                 case "sp_fulltext_catalog": SpFullTextCatalog(Arg("ftcat", 0), Arg("action", 1)); return true;
                 case "sp_fulltext_table": SpFullTextTable(Arg("tabname", 0), Arg("action", 1), Arg("ftcat", 2), Arg("keyname", 3)); return true;
                 case "sp_fulltext_column": SpFullTextColumn(Arg("tabname", 0), Arg("colname", 1), Arg("action", 2), Arg("type_colname", 4)); return true;
@@ -164,6 +165,18 @@ namespace SqlServer
                 .Select(r => new object[] { r[0], (Values.ToLong(r[1]) == 1 ? "nonclustered, unique" : "nonclustered") + " located on PRIMARY", ((string)r[2] ?? "").Replace(" ", "") })
                 .ToList();
             Result(new[] { "index_name", "index_description", "index_keys" }, new[] { Text, Text, Text }, rows);
+        }
+
+        /// <summary>
+        /// The table's name, then its named constraints: none, as SQLite keeps defaults, keys and uniqueness as column
+        /// and index properties that go with the column (an index is reported by sp_helpindex).
+        /// </summary>
+        private void SpHelpConstraint(string table)
+        {
+            if (Tables(table).Count == 0) throw new SqlError(15009, "The object '" + table + "' does not exist in database 'Commerce' or is invalid for this operation.");
+            Result(new[] { "Object Name" }, new[] { Text }, new List<object[]> { new object[] { table } });
+            Result(new[] { "constraint_type", "constraint_name", "delete_action", "update_action", "status_enabled", "status_for_replication", "constraint_keys" },
+                new[] { Text, Text, Text, Text, Text, Text, Text }, new List<object[]>());
         }
     }
 }

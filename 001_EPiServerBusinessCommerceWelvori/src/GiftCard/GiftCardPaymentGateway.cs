@@ -14,6 +14,7 @@ using Mediachase.Commerce.Website;
 using System;
 using System.Globalization;
 using System.Linq;
+using LogManager = log4net.LogManager;
 
 namespace EPiServer.Business.Commerce.Welvoria.GiftCard
 {

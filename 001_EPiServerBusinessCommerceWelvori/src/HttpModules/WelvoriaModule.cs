@@ -3,6 +3,7 @@ using System.Web;
 using Mediachase.Commerce.Core.Managers;
 using Mediachase.Commerce.Website;
 using log4net;
+using LogManager = log4net.LogManager;
 
 namespace EPiServer.Business.Commerce.Welvoria.HttpModules
 {

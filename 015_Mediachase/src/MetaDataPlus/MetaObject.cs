@@ -207,5 +207,21 @@ namespace Mediachase.MetaDataPlus
 		{
 			return string.Format(CultureInfo.InvariantCulture, "{0}{1}_{2}_{3}", CachePrefix, metaClassId, objectId, language);
 		}
+
+		/// <summary>
+		/// Gets the value of a string-dictionary field, or null when it has none.
+		/// </summary>
+		public MetaStringDictionary GetStringDictionary(MetaField field)
+		{
+			return this[field.Name] as MetaStringDictionary;
+		}
+
+		/// <summary>
+		/// Gets the value of a file or image-file field, or null when it has none.
+		/// </summary>
+		public MetaFile GetFile(MetaField field)
+		{
+			return this[field.Name] as MetaFile;
+		}
 	}
 }

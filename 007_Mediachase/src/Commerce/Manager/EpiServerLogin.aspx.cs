@@ -8,6 +8,7 @@ using Mediachase.Commerce.Core.Managers;
 using Mediachase.Ibn;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using AppContext = Mediachase.Commerce.Core.AppContext;
 
 namespace Mediachase.Commerce.Manager
 {

@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using Mediachase.BusinessFoundation;
 using Mediachase.BusinessFoundation.Data;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
+using XmlBuilder = Mediachase.BusinessFoundation.XmlBuilder;
 
 /// <summary>
 /// Static helpers over the BusinessFoundation meta model. Each schema change runs inside its own

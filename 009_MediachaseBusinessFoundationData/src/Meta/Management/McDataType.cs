@@ -40,6 +40,14 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 		BitMask,
 		ManyObject,
 		Object,
-		LongString
+		LongString,
+		/// <summary>
+		/// A 64-bit integer; no type the meta model registers has it.
+		/// </summary>
+		LongInteger,
+		/// <summary>
+		/// The identifier types; the same as <see cref="Identifier"/>.
+		/// </summary>
+		Identity = Identifier
 	}
 }

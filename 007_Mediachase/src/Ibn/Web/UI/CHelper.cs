@@ -134,6 +134,15 @@ namespace Mediachase.Ibn.Web.UI
 			cookie.Value = FormsAuthentication.Encrypt(newTicket);
 			HttpContext.Current.Response.Cookies.Set(cookie);
 		}
+
+		/// <summary>
+		/// Gets the link of the list view of a meta class ("{class}-List") in the console app the
+		/// request shows.
+		/// </summary>
+		public static string GetLinkEntityList(string className)
+		{
+			return String.Format("~/Apps/Shell/Pages/ContentFrame.aspx?_a={0}&_v={1}-List", HttpUtility.UrlEncode(Mediachase.Web.Console.Common.ManagementHelper.GetAppIdFromQueryString() ?? String.Empty), HttpUtility.UrlEncode(className));
+		}
 		#endregion
 	}
 }
