@@ -13,6 +13,16 @@ namespace Mediachase.Commerce.Customization
 
         Update = 2,
 
-        Remove = 3
+        Remove = 3,
+
+        /// <summary>
+        /// An item added to the navigation that runs a client script or opens a URL.
+        /// </summary>
+        ClientAction = 4,
+
+        /// <summary>
+        /// A change of an item of the navigation XML (its text, order, permissions or icon).
+        /// </summary>
+        Xml = 5
     }
 }

@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Web;
+using Commerce.Tests.Part010;
+using Mediachase.BusinessFoundation;
+using Mediachase.BusinessFoundation.Data;
+using Mediachase.BusinessFoundation.Data.Business;
+using Mediachase.Commerce.Customization;
+using Mediachase.Ibn.Web.UI;
+using Xunit;
+
+namespace Commerce.Tests.Part007
+{
+	/// <summary>
+	/// Left-menu and page customization as the back office's command handlers do it, created by
+	/// their type names, on the customization classes the commerce start-up installs.
+	/// </summary>
+	[Collection("ServiceLocator")]
+	public class CustomizationTests
+	{
+		private const string Assembly = ", Mediachase.Commerce.Manager";
+
+		private static void Request(string query)
+		{
+			try { _ = Mediachase.Commerce.Security.Configuration.SecurityConfigurationSection.Instance; } catch (NullReferenceException) { }
+			HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/Apps/Shell/Pages/ContentFrame.aspx", query), new HttpResponse(new StringWriter()));
+		}
+
+		private static void Invoke(string handler, params string[] pairs)
+		{
+			Dictionary<string, string> args = new Dictionary<string, string>();
+			for (int i = 0; i < pairs.Length; i += 2)
+				args.Add(pairs[i], pairs[i + 1]);
+			((ICommand)AssemblyUtil.LoadObject("Mediachase.Commerce.Manager.Apps.Customization.CommandHandlers." + handler + Assembly)).Invoke(null, new CommandParameters("cmd", args));
+		}
+
+		[Fact]
+		public void MenuItemsAreHiddenShownChangedUndoneAddedAndDeleted()
+		{
+			using (new CommerceDatabaseHost("ReadWrite"))
+			{
+				string tab = "Tab" + Guid.NewGuid().ToString("N").Substring(0, 8);
+				string link = tab + "/Entries";
+				Request("");
+
+				Invoke("HideItemHandler", "primaryKeyId", link);
+				Assert.NotNull(NavigationManager.GetCustomizationItem(link, ItemCommandType.Remove));
+				Assert.True(CHelper.NeedToBindGrid());
+				Invoke("ShowItemHandler", "primaryKeyId", link);
+				Assert.Null(NavigationManager.GetCustomizationItem(link, ItemCommandType.Remove));
+
+				NavigationManager.ModifyNavigationItem(link, 30, "Products", "catalog:mng:view", null);
+				var changed = NavigationManager.GetCustomizationItemArguments(link, ItemCommandType.Xml);
+				Assert.Equal("Products", changed["text"].Value);
+				Assert.Equal("30", changed["order"].Value);
+				Invoke("UndoLeftMenuItemHandler", "primaryKeyId", link);
+				Assert.Empty(NavigationManager.GetCustomizationItemArguments(link, ItemCommandType.Xml));
+
+				NavigationManager.AddClientScriptItem(tab, 5, "Report", "openReport()", string.Empty, null);
+				string added = BusinessManager.List(CustomizationItemEntity.ClassName, new[] { FilterElement.EqualElement(CustomizationItemEntity.FieldCommandType, (int)ItemCommandType.ClientAction) })
+					.Cast<CustomizationItemEntity>().Select(i => i.XmlFullId).Single(id => id.StartsWith(tab + "/"));
+				Assert.Equal("openReport()", NavigationManager.GetCustomizationItemArguments(added, ItemCommandType.ClientAction)["clientscript"].Value);
+				NavigationManager.UpdateNavigationItem(added, 5, "Report", "~/report.aspx", string.Empty, null);
+				var updated = NavigationManager.GetCustomizationItemArguments(added, ItemCommandType.ClientAction);
+				Assert.Equal("Navigate", updated["commandtype"].Value);
+				Assert.False(updated.ContainsKey("clientscript"));
+
+				Invoke("LeftMenuItemDeleteHandler", "primaryKeyId", added, "added", "true");
+				Assert.NotNull(NavigationManager.GetCustomizationItem(added, ItemCommandType.ClientAction));
+				Invoke("LeftMenuItemDeleteHandler", "GridCommand", "true", "primaryKeyId", added, "added", "true");
+				Assert.Null(NavigationManager.GetCustomizationItem(added, ItemCommandType.ClientAction));
+			}
+		}
+
+		[Fact]
+		public void PageIsResetAtTheUsersLevelAndDeletedAtEveryLevel()
+		{
+			using (new CommerceDatabaseHost("ReadWrite"))
+			{
+				Guid uid = Guid.NewGuid(), user = Guid.NewGuid();
+				PrimaryKeyId global = CreatePage(uid, null);
+				PrimaryKeyId own = CreatePage(uid, user);
+
+				Request("ClassName=Principal&ObjectId=" + user);
+				Invoke("UndoPageHandler", "primaryKeyId", own.ToString());
+				Assert.Equal(new[] { global }, Pages(uid));
+
+				Invoke("DeletePageHandler");
+				Assert.Single(Pages(uid));
+				CreatePage(uid, user);
+				Invoke("DeletePageHandler", "Uid", uid.ToString());
+				Assert.Empty(Pages(uid));
+			}
+		}
+
+		private static PrimaryKeyId CreatePage(Guid uid, Guid? user)
+		{
+			CustomPageEntity page = (CustomPageEntity)BusinessManager.InitializeEntity(CustomPageEntity.ClassName);
+			page.Title = "Dashboard";
+			page.Uid = uid;
+			page.UserId = user;
+			page.TemplateId = Guid.NewGuid();
+			page.Created = page.Modified = DateTime.UtcNow;
+			page.CreatorId = page.ModifierId = Guid.NewGuid();
+			return BusinessManager.Create(page);
+		}
+
+		private static PrimaryKeyId[] Pages(Guid uid)
+		{
+			return BusinessManager.List(CustomPageEntity.ClassName, new[] { FilterElement.EqualElement(CustomPageEntity.FieldUid, uid) }).Select(p => p.PrimaryKeyId.Value).ToArray();
+		}
+	}
+}
