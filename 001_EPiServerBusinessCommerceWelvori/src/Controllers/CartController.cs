@@ -21,6 +21,16 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         private CatalogEntryResponseGroup _responseGroup;
         private Func<string, CatalogEntryResponseGroup, Entry> _getCatalogEntry;
 
+        /// <summary>
+        /// The current user's cart, the wish list that an entry added to the cart leaves, and the
+        /// catalog.
+        /// </summary>
+        public CartController()
+            : this(new CartHelper(Cart.DefaultName), new CartHelper(CartHelper.WishListName), new ProductHelper(),
+                new CatalogEntryResponseGroup(CatalogEntryResponseGroup.ResponseGroup.CatalogEntryFull), Mediachase.Commerce.Catalog.CatalogContext.Current.GetCatalogEntry)
+        {
+        }
+
         public CartController(CartHelper cartHelper, CartHelper cartHelperToRemove, ProductHelper productHelper, CatalogEntryResponseGroup responseGroup, Func<string, CatalogEntryResponseGroup, Entry> getCatalogEntry)
         {
             _cartHelper = cartHelper;

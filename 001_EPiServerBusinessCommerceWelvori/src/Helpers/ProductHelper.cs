@@ -50,6 +50,20 @@ namespace EPiServer.Business.Commerce.Welvoria.Helpers
 		private IUser _currentUser;
 
 		/// <summary>
+		/// The storefront's own sources: the catalog, the product comments, and the pages that the
+		/// catalog page provider maps the entries to.
+		/// </summary>
+		public ProductHelper()
+		{
+			_getProductGuid = GetProductGuid;
+			_getCatalogEntryDataObject = Mediachase.Commerce.Catalog.CatalogContext.Current.GetCatalogEntryDto;
+			_getCommentList = new ProductComment().GetCommentList;
+			_getProductGuidByProductCode = GetProductGuid;
+			_getProductViewPage = (entryRow, languageCode) => EPiServer.DataFactory.Instance.GetPage(new PageReference(MappedPPDB.Instance.LoadMapping("CatalogPageProvider", entryRow).Id, "CatalogPageProvider"));
+			_getProductParentPageLink = GetProductParentPageLink;
+		}
+
+		/// <summary>
 		/// Each constructor fills only its own delegates or context values, so a method works only
 		/// when the instance was built with the constructor that sets the fields it reads.
 		/// </summary>

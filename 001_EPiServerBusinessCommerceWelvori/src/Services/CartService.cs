@@ -2,9 +2,9 @@ using System.ServiceModel;
 using System.ServiceModel.Activation;
 using System.ServiceModel.Web;
 using EPiServer.Business.Commerce.Welvoria.Controllers;
-using EPiServer.Business.Commerce.Welvoria.Controls;
+// (using EPiServer.Business.Commerce.Welvoria.Controls: no such namespace in the tree and nothing here used it)
 using EPiServer.Business.Commerce.Welvoria.Objects;
-using EPiServer.Business.Commerce.Welvoria.Utils;
+// (using EPiServer.Business.Commerce.Welvoria.Utils: no such namespace in the tree and nothing here used it)
 
 namespace EPiServer.Business.Commerce.Welvoria.Services
 {

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using Mediachase.Commerce.Catalog.Dto;
 
 namespace EPiServer.Business.Commerce.Providers
 {
@@ -11,6 +13,31 @@ namespace EPiServer.Business.Commerce.Providers
     public class MappedPPDB
     {
         private const char LengthSeparator = ':';
+        private static readonly MappedPPDB _instance = new MappedPPDB();
+        private readonly ConcurrentDictionary<string, Mapping> _mappings = new ConcurrentDictionary<string, Mapping>();
+        private int _lastId;
+
+        /// <summary>
+        /// Gets the mapping store.
+        /// </summary>
+        public static MappedPPDB Instance
+        {
+            get { return _instance; }
+        }
+
+        /// <summary>
+        /// Gets the mapping of the provider for the catalog entry: the id of the content that stands for the entry,
+        /// given out the first time the entry is mapped and kept from then on.
+        /// </summary>
+        /// <param name="providerName">The name of the page provider.</param>
+        /// <param name="entryRow">The catalog entry.</param>
+        /// <returns>The mapping.</returns>
+        public Mapping LoadMapping(string providerName, CatalogEntryDto.CatalogEntryRow entryRow)
+        {
+            if (entryRow == null) throw new ArgumentNullException("entryRow");
+            string key = BuildKey(providerName, "CatalogEntry", entryRow.CatalogEntryId.ToString(CultureInfo.InvariantCulture));
+            return _mappings.GetOrAdd(key, k => new Mapping(System.Threading.Interlocked.Increment(ref _lastId), k));
+        }
 
         /// <summary>
         /// Joins the values into one key. Each value is written after its length, so a value may hold any character.
@@ -52,6 +79,22 @@ namespace EPiServer.Business.Commerce.Providers
                 position = separator + 1 + length;
             }
             return values.ToArray();
+        }
+
+        /// <summary>
+        /// The content id that a key of the provider maps to.
+        /// </summary>
+        public class Mapping
+        {
+            public Mapping(int id, string key)
+            {
+                Id = id;
+                Key = key;
+            }
+
+            public int Id { get; private set; }
+
+            public string Key { get; private set; }
         }
     }
 }

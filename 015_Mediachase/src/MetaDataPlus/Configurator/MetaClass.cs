@@ -137,6 +137,11 @@ namespace Mediachase.MetaDataPlus.Configurator
 		public IEnumerable<MetaField> GetUserMetaFields() => MetaFields.Where(field => !field.IsSystem);
 
 		/// <summary>
+		/// Gets the fields that users added to the class, as a collection.
+		/// </summary>
+		public MetaFieldCollection UserMetaFields => new MetaFieldCollection(GetUserMetaFields());
+
+		/// <summary>
 		/// Gets the fields the system keeps in every class.
 		/// </summary>
 		public IEnumerable<MetaField> GetSystemMetaFields() => MetaFields.Where(field => field.IsSystem);
