@@ -108,6 +108,7 @@ namespace SqlServer
                 d == null || n == null ? null : Values.ToText(DateAdd(part, Values.ToDateTime(d), Values.ToDouble(n))), true);
             c.CreateFunction<string, object, object, long?>("datediff", (part, a, b) =>
                 a == null || b == null ? null : DateDiff(part, Values.ToDateTime(a), Values.ToDateTime(b)), true);
+            c.CreateFunction<object, long?>("month", d => d == null ? null : Values.ToDateTime(d).Month, true);
             Engine.FullTextFunctions(c);
             return c;
         }
