@@ -31,6 +31,16 @@ namespace EPiServer.Commerce.Marketing
         /// <summary>
         /// The amount in the <see cref="RewardDescription.SavedAmount"/> is represented as number of products given for free. 
         /// </summary>
-        Gift = 5
+        Gift = 5,
+
+        /// <summary>
+        /// The back office's name for <see cref="Gift"/>.
+        /// </summary>
+        FreeGift = Gift,
+
+        /// <summary>
+        /// The back office's name for <see cref="Gift"/> on a gift line item.
+        /// </summary>
+        FreeGiftItem = Gift
     }
 }

@@ -163,5 +163,13 @@ namespace EPiServer.Commerce.Order
             };
             orderForm.Promotions.Add(promotionInfo);
         }
+
+        /// <summary>
+        /// Gets the return line items of every shipment of the return form.
+        /// </summary>
+        public static IEnumerable<IReturnLineItem> GetAllReturnLineItems(this IReturnOrderForm returnOrderForm)
+        {
+            return returnOrderForm.GetAllLineItems().OfType<IReturnLineItem>();
+        }
     }
 }

@@ -408,5 +408,70 @@ namespace EPiServer.Commerce.Order
             var property = orderGroup.GetType().GetProperty("SiteId", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
             return property != null ? property.GetValue(orderGroup)?.ToString() : orderGroup.Properties?["SiteId"]?.ToString();
         }
+
+        /// <summary>
+        /// Validates every line item of the order group in its market and removes those the validator refuses.
+        /// </summary>
+        public static void ValidateOrRemoveLineItems(this IOrderGroup orderGroup, Action<ILineItem, ValidationIssue> onValidationError, ILineItemValidator lineItemValidator)
+        {
+            foreach (var shipment in orderGroup.Forms.SelectMany(f => f.Shipments))
+            {
+                foreach (var lineItem in shipment.LineItems.Where(l => !lineItemValidator.Validate(l, orderGroup.MarketId, onValidationError)).ToList())
+                {
+                    shipment.LineItems.Remove(lineItem);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Fits the line items of every shipment to its warehouse's stock, removing those out of stock.
+        /// </summary>
+        public static void UpdateInventoryOrRemoveLineItems(this IOrderGroup orderGroup, Action<ILineItem, ValidationIssue> onValidationError, IInventoryProcessor inventoryProcessor)
+        {
+            foreach (var shipment in orderGroup.Forms.SelectMany(f => f.Shipments).ToList())
+            {
+                inventoryProcessor.UpdateInventoryOrRemoveLineItem(shipment, onValidationError);
+            }
+        }
+
+        /// <summary>
+        /// Applies the order group's promotions through the promotion engine.
+        /// </summary>
+        public static void ApplyDiscounts(this IOrderGroup orderGroup, EPiServer.Commerce.Marketing.IPromotionEngine promotionEngine, EPiServer.Commerce.Marketing.PromotionEngineSettings settings)
+        {
+            promotionEngine.Run(orderGroup, settings);
+        }
+
+        /// <summary>
+        /// Gets the line items of every form of the order group.
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<ILineItem> GetAllLineItems(this IOrderGroup orderGroup)
+        {
+            return orderGroup.Forms.SelectMany(f => f.GetAllLineItems());
+        }
+
+        /// <summary>
+        /// Creates a note for the order group through the order group factory; it is not added to the group.
+        /// </summary>
+        public static IOrderNote CreateOrderNote(this IOrderGroup orderGroup)
+        {
+            return ServiceLocator.Current.GetInstance<IOrderGroupFactory>().CreateOrderNote(orderGroup);
+        }
+
+        /// <summary>
+        /// Creates a line item of the code for the order group; it is not added to the group.
+        /// </summary>
+        public static ILineItem CreateLineItem(this IOrderGroup orderGroup, string code)
+        {
+            return ServiceLocator.Current.GetInstance<IOrderGroupFactory>().CreateLineItem(code, orderGroup);
+        }
+
+        /// <summary>
+        /// Creates a shipment for the order group; it is not added to the group.
+        /// </summary>
+        public static IShipment CreateShipment(this IOrderGroup orderGroup)
+        {
+            return ServiceLocator.Current.GetInstance<IOrderGroupFactory>().CreateShipment(orderGroup);
+        }
     }
 }

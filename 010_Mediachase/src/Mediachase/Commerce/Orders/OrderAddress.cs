@@ -29,6 +29,14 @@ namespace Mediachase.Commerce.Orders
         }
 
         /// <summary>
+        /// Initializes a new order address with the values of a customer address.
+        /// </summary>
+        public OrderAddress(Mediachase.Commerce.Customers.CustomerAddress address) : this()
+        {
+            Mediachase.Commerce.Customers.CustomerAddress.CopyCustomerAddressToOrderAddress(address, this);
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="OrderAddress"/> class of the given meta class.
         /// </summary>
         /// <param name="metaClass">The meta class.</param>
@@ -148,7 +156,7 @@ namespace Mediachase.Commerce.Orders
         /// <summary>
         /// Points the address at its order group.
         /// </summary>
-        internal void SetParent(OrderGroup orderGroup)
+        public void SetParent(OrderGroup orderGroup)
         {
             _parent = orderGroup;
         }

@@ -37,5 +37,22 @@ namespace Mediachase.Commerce.Security
 			if (!principalInfo.IsPermitted(new[] { permissionName }))
 				throw new AccessDeniedException(string.Format("The permission '{0}' is required.", permissionName));
 		}
-	}
+
+		/// <summary>
+		/// Tells whether the principal holds the permission the selector picks from <see cref="Permissions"/>.
+		/// </summary>
+		public static bool IsPermitted(this PrincipalInfo principalInfo, System.Func<Permissions, PermissionType> permission)
+		{
+			return ServiceLocator.Current.GetInstance<PermissionService>().IsPermitted(principalInfo.Principal, permission(ServiceLocator.Current.GetInstance<Permissions>()));
+		}
+
+		/// <summary>
+		/// Tells whether the principal holds any of the permissions the selector picks from <see cref="Permissions"/>.
+		/// </summary>
+		public static bool IsAnyPermitted(this PrincipalInfo principalInfo, System.Func<Permissions, PermissionType[]> permissions)
+		{
+			PermissionService service = ServiceLocator.Current.GetInstance<PermissionService>();
+			return permissions(ServiceLocator.Current.GetInstance<Permissions>()).Any(p => service.IsPermitted(principalInfo.Principal, p));
+		}
+    }
 }

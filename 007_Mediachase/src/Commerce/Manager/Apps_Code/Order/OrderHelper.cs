@@ -5,7 +5,7 @@ using Mediachase.Commerce.Catalog.Objects;
 using Mediachase.Commerce.Customers;
 using Mediachase.Commerce.Extensions;
 using Mediachase.Commerce.Inventory;
-using Mediachase.Commerce.Manager.Resources;
+using Resources;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.Managers;
 using Mediachase.Commerce.Orders.Search;

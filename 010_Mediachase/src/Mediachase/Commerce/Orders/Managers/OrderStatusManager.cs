@@ -87,5 +87,19 @@ namespace Mediachase.Commerce.Orders.Managers
             return OrderGroupWorkflowManager.RunWorkflow(orderGroup, OrderGroupWorkflowManager.RecalculatePurchaseOrderWorkflowName, throwException, parameters);
         }
 #pragma warning restore 618
+
+        /// <summary>
+        /// Gets the status of an order group of the order API.
+        /// </summary>
+        /// <param name="orderGroup">The order group.</param>
+        public static OrderStatus GetOrderGroupStatus(EPiServer.Commerce.Order.IOrderGroup orderGroup)
+        {
+            if (orderGroup == null)
+            {
+                throw new ArgumentNullException(nameof(orderGroup));
+            }
+
+            return orderGroup.OrderStatus;
+        }
     }
 }

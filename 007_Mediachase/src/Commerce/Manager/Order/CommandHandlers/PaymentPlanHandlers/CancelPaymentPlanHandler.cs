@@ -1,19 +1,13 @@
 namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
 {
-    using Mediachase.BusinessFoundation.Data.Management;
     using EPiServer.Commerce.Order;
     using EPiServer.Framework.Localization;
     using Mediachase.Commerce.Core;
     using Mediachase.Commerce.Manager.Apps.Order.CommandHandlers.OrderGroupHandlers;
-    using Mediachase.Commerce.Manager.Base.ChartHelpers;
     using Mediachase.Commerce.Orders;
     using Mediachase.Commerce.Orders.Managers;
     using Mediachase.Commerce.Orders.Search;
-    using Mediachase.Ibn.Core;
     using Mediachase.Ibn.Web.UI;
-    using Mediachase.Web.Console.Widgets.Tasks;
-    using Mediachase.Web.Console.Widgets.Tasks.Elements;
-    using CoreWeb = Mediachase.Commerce.Manager.UserControls.Core;
 
     /// <summary>
     /// Cancels a plan that reports it can be cancelled, then records the status change as a note

@@ -8,11 +8,8 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
     using Mediachase.Commerce.Catalog.Managers;
     using Mediachase.Commerce.Catalog.Objects;
     using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
-    using Mediachase.Commerce.Manager.Apps_Code.Common;
-    using Mediachase.Commerce.Managers.Attributes;
     using Mediachase.Commerce.Orders;
     using Mediachase.Commerce.Orders.Managers;
-    using Mediachase.Ibn.Data.Meta.Management;
     using Mediachase.Ibn.Web.UI;
     using Mediachase.Web.Console.Common;
     using Mediachase.Web.Console.Controls;

@@ -5,12 +5,10 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
     using Mediachase.BusinessFoundation.Data;
     using EPiServer.Commerce.Order;
     using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
-    using Mediachase.Commerce.Manager.Apps_Code.Common;
     using Mediachase.Commerce.Manager.Apps_Code.Order;
     using Mediachase.Commerce.Orders;
     using Mediachase.Commerce.Orders.Dto;
     using Mediachase.Commerce.Orders.Managers;
-    using Mediachase.Commerce.Managers.Attributes;
     using Mediachase.Ibn.Web.UI;
     using Mediachase.Web.Console.Common;
     using Mediachase.Web.Console.Controls;

@@ -4,7 +4,6 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
     using EPiServer.Commerce.Order;
     using Mediachase.Commerce.Orders;
     using Mediachase.Commerce.Orders.Managers;
-    using Mediachase.BusinessFoundation.Data.Business.Query;
     using Mediachase.BusinessFoundation.Data.Business;
 
     /// <summary>

@@ -10,11 +10,9 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
     using Mediachase.Commerce.Catalog.Objects;
     using EPiServer.ServiceLocation;
     using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
-    using Mediachase.Commerce.Manager.Apps_Code.Common;
     using Mediachase.Commerce.Orders;
     using Mediachase.Commerce.Orders.Dto;
     using Mediachase.Commerce.Orders.Managers;
-    using Mediachase.Commerce.Managers.Attributes;
     using Mediachase.Commerce.Orders.Search;
     using Mediachase.Ibn.Web.UI;
     using Mediachase.Web.Console;

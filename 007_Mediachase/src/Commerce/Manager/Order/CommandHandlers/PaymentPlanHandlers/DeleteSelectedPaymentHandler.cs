@@ -12,7 +12,6 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
     using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
     using Mediachase.Commerce.Orders;
     using Mediachase.Commerce.Orders.Managers;
-    using Mediachase.Commerce.Managers.Attributes;
     using Mediachase.Ibn.Web.UI;
     using Mediachase.Web.Console;
     using Mediachase.Web.Console.Common;

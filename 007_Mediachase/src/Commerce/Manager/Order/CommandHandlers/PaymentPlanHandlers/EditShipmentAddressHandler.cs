@@ -3,17 +3,14 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
     using System;
     using EPiServer.Commerce.Marketing;
     using EPiServer.Commerce.Order;
-    using Mediachase.BusinessFoundation.Data.Management;
     using Mediachase.Commerce.Catalog.Managers;
     using Mediachase.Commerce.Catalog.Objects;
     using Mediachase.Commerce.Core;
     using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
     using Mediachase.Commerce.Manager.Apps.Order.CommandHandlers.OrderGroupHandlers;
-    using Mediachase.Commerce.Managers.Attributes;
     using Mediachase.Commerce.Orders;
     using Mediachase.Commerce.Orders.Dto;
     using Mediachase.Commerce.Orders.Managers;
-    using Mediachase.Ibn.Core;
     using Mediachase.Ibn.Web.UI;
 
     /// <summary>

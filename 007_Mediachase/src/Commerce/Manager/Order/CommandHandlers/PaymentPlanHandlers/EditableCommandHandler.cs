@@ -4,7 +4,6 @@ using Mediachase.BusinessFoundation;
 using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Dto;
 using Mediachase.Web.Console.Common;
-using Mediachase.Web.Console.Properties;
 using Mediachase.Commerce.Security;
 using Mediachase.Commerce.Manager.Apps_Code.Order;
 using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;

@@ -6,7 +6,6 @@ using EPiServer.Core;
 using Mediachase.Commerce.Customers;
 using Mediachase.Commerce.Engine.Template;
 using Mediachase.Ibn.Web.UI;
-using Mediachase.Commerce.Licensing;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
 using Mediachase.Commerce.Manager.Apps.Order.CommandHandlers.OrderGroupHandlers;

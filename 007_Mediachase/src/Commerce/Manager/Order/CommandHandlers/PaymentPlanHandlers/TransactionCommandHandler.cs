@@ -10,9 +10,7 @@ using Mediachase.Commerce.Manager.Apps_Code.Order;
 using Mediachase.Commerce.Manager.Apps.Core;
 using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
 using Mediachase.Commerce.Orders;
-using Mediachase.Web.Console.Commands;
 using Mediachase.Web.Console.Common;
-using Mediachase.Web.Console.Properties;
 
 namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
 {

@@ -1,20 +1,15 @@
 using System.Diagnostics.CodeAnalysis;
-using Mediachase.IBN.Business;
 using Mediachase.BusinessFoundation;
 using Mediachase.Ibn;
 using Mediachase.MetaDataPlus;
 using Mediachase.MetaDataPlus.Configurator;
 using Mediachase.Ibn.Web.UI;
-using Mediachase.MetaDataPlus.Security;
-using Mediachase.Ibn.Data.Meta.Management;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Orders.Managers;
 using EPiServer.Commerce.Catalog.ContentTypes;
 using Mediachase.Data.Provider;
-using Mediachase.Ibn.Data;
 using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
-using Mediachase.Commerce.Manager.Apps.CommonControlHelper;
 using Mediachase.Commerce.Manager.Core;
 using EPiServer.Commerce.Marketing;
 using EPiServer.Commerce.Order;
@@ -22,7 +17,6 @@ using Mediachase.Commerce.Manager.Apps_Code.Order;
 using EPiServer;
 using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Customers;
-using Mediachase.Commerce.Manager.Resources.Orders;
 
 namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandlers
 {

@@ -2,7 +2,6 @@ using System;
 using Mediachase.Commerce.Core;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.Managers;
-using Mediachase.Commerce.Profile;
 using Mediachase.BusinessFoundation;
 using Mediachase.Ibn.Web.UI;
 using Mediachase.Commerce.Manager.Apps_Code.Order;

@@ -1,6 +1,7 @@
 using EPiServer.Commerce.Order;
 using Mediachase.BusinessFoundation;
 using Mediachase.Commerce.Orders.Dto;
+using Mediachase.Commerce.Orders;
 
 namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandlers
 {

@@ -13,8 +13,6 @@ using Mediachase.Commerce.Security;
 using Mediachase.Commerce.Shared;
 using Mediachase.Commerce.Orders.Search;
 using Mediachase.Ibn.Web.UI;
-using Mediachase.Ibn.Data.Services;
-using Mediachase.Ibn.Data;
 using Mediachase.Commerce.InventoryService;
 
 namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandlers

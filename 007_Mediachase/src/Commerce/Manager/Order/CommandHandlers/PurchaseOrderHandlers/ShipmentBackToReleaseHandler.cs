@@ -6,7 +6,6 @@ using EPiServer.Core;
 using EPiServer.Security;
 using Mediachase.BusinessFoundation;
 using Mediachase.BusinessFoundation.Data;
-using Mediachase.BusinessFoundation.Data.Management;
 using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
 using Mediachase.Commerce.Manager.Apps.Order.CommandHandlers;
 using Mediachase.Commerce.Manager.Apps.Order.CommandHandlers.OrderGroupHandlers;
@@ -17,11 +16,8 @@ using Mediachase.Commerce.Orders.Managers;
 using Mediachase.Commerce.Security;
 using Mediachase.Commerce.Shared;
 using Mediachase.Commerce.Orders.Search;
-using Mediachase.Ibn.Anm;
 using Mediachase.Ibn.Web.UI;
-using Mediachase.Ibn.Web.UI.WebControls;
 using Mediachase.Web.Console.Controls;
-using Mediachase.Commerce.Orders.ReleaseManagement;
 
 namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandlers
 {

@@ -12,7 +12,6 @@ using Mediachase.Commerce.Orders.Dto;
 using Mediachase.Commerce.Orders.Managers;
 using Mediachase.Commerce.Security;
 using Mediachase.Commerce.Shared;
-using Mediachase.Commerce.Orders.ReleaseManagement;
 using Mediachase.Web.Console.Controls;
 using Mediachase.Ibn.Web.UI;
 

@@ -25,7 +25,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.ReturnFormHandlers
 
 		protected void RemoveLineItemFromReturnForm(IReturnOrderForm returnForm, CommandParameters cp)
 		{
-			var lineItemIds = cp.GetCalretecListViewSelectedItems(CommandManager).ToArray();
+			var lineItemIds = CommandHandlerHelper.GetCalretecListViewSelectedItems(cp, CommandManager).ToArray();
 			// All removals go to the first shipment; a return form with no shipments makes First()
 			// throw.
 			var firstShipment = returnForm.Shipments.First();

@@ -13,5 +13,12 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.ReturnFormHandlers
 		{
 			return ReturnExchangeManager.GetExchangeOrderForReturnForm(returnForm) != null;
 		}
+
+		/// <summary>
+		/// Nothing runs on the server: the command's client action opens the exchange order's view.
+		/// </summary>
+		protected override void DoReturnCommand(OrderForm returnForm, CommandParameters cp)
+		{
+		}
 	}
 }

@@ -6,7 +6,6 @@ using Mediachase.Commerce.Security;
 using Mediachase.Commerce.Core;
 using System;
 using Mediachase.Commerce.Markets;
-using Mediachase.Metadata.Utilities;
 using Mediachase.Commerce.Customers;
 using Mediachase.Ibn.Web.UI;
 using EPiServer.Security;

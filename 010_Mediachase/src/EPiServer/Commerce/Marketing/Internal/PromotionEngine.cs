@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.Linq;
+using EPiServer.Commerce.Order;
+using EPiServer.Commerce.Order.Internal;
+using EPiServer.ServiceLocation;
+
+namespace EPiServer.Commerce.Marketing.Internal
+{
+    /// <summary>
+    /// Applies the promotions each order form records: clears the line and shipment discounts, then adds each
+    /// line-item saving to its entry's line, spreads an order saving over the lines by their discounted totals
+    /// (the last line takes the rounding rest) and adds each shipping saving to the shipments of its method.
+    /// </summary>
+    [ServiceConfiguration(typeof(IPromotionEngine), Lifecycle = ServiceInstanceScope.Singleton)]
+    public class PromotionEngine : IPromotionEngine
+    {
+        /// <inheritdoc />
+        public void Run(IOrderGroup orderGroup, PromotionEngineSettings settings)
+        {
+            foreach (var orderForm in orderGroup.Forms)
+            {
+                var lineItems = orderForm.Shipments.SelectMany(s => s.LineItems).ToList();
+                lineItems.ForEach(l => { l.SetEntryDiscountValue(0m); l.SetOrderDiscountValue(0m); });
+                foreach (var shipment in orderForm.Shipments)
+                {
+                    shipment.SetShipmentDiscount(0m);
+                }
+
+                foreach (var promotion in orderForm.Promotions)
+                {
+                    switch (promotion.DiscountType)
+                    {
+                        case DiscountType.LineItem:
+                            foreach (var entry in promotion.Entries ?? new List<PromotionInformationEntry>())
+                            {
+                                var lineItem = lineItems.FirstOrDefault(l => l.Code == entry.EntryCode);
+                                lineItem?.SetEntryDiscountValue(lineItem.GetEntryDiscountValue() + entry.SavedAmount);
+                            }
+                            break;
+                        case DiscountType.Order:
+                            SpreadOrderDiscount(lineItems, promotion.OrderForm != null ? promotion.OrderForm.SavedAmount : promotion.SavedAmount);
+                            break;
+                        case DiscountType.Shipping:
+                            foreach (var saving in promotion.Shipments ?? new List<PromotionInformationShipment>())
+                            {
+                                foreach (var shipment in orderForm.Shipments.Where(s => s.ShippingMethodId == saving.ShippingMethodId))
+                                {
+                                    shipment.SetShipmentDiscount(shipment.GetShipmentDiscount() + saving.SavedAmount);
+                                }
+                            }
+                            break;
+                    }
+                }
+            }
+        }
+
+        private static void SpreadOrderDiscount(List<ILineItem> lineItems, decimal savedAmount)
+        {
+            var total = lineItems.Sum(l => l.PlacedPrice * l.Quantity - l.GetEntryDiscountValue());
+            if (total <= 0m || savedAmount == 0m)
+            {
+                return;
+            }
+
+            var rest = savedAmount;
+            for (var i = 0; i < lineItems.Count; i++)
+            {
+                var lineItem = lineItems[i];
+                var share = i == lineItems.Count - 1
+                    ? rest
+                    : decimal.Round(savedAmount * (lineItem.PlacedPrice * lineItem.Quantity - lineItem.GetEntryDiscountValue()) / total, 2);
+                rest -= share;
+                lineItem.SetOrderDiscountValue(lineItem.GetOrderDiscountValue() + share);
+            }
+        }
+    }
+}
