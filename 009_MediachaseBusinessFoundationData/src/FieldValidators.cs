@@ -33,6 +33,10 @@ namespace Mediachase.BusinessFoundation.Data
             else if (value == null)
                 return true;
 
+            // A key is held as a PrimaryKeyId; the field's type is checked against its inner Guid or int.
+            if (value is PrimaryKeyId key)
+                value = key.InnerType == PrimaryKeyIdValueType.Guid ? (object)(Guid)key : (int)key;
+
             if (!(value is T))
             {
                 ErrorMessage = String.Format(CultureInfo.InvariantCulture, "Wrong type '{1}'. '{0}' field expects {2}.", FieldName, value.GetType(), typeof(T).Name);
@@ -43,8 +47,8 @@ namespace Mediachase.BusinessFoundation.Data
         }
 
         /// <summary>
-        /// Whether the field is the primary key of a class whose keys the database gives (identity): a new object has
-        /// no value in it until it is saved.
+        /// Whether the field is the primary key of a class whose keys are given when it is saved (identity): a new
+        /// object has no value in it until then.
         /// </summary>
         private bool IsIdentityKey()
         {

@@ -9,8 +9,9 @@ namespace Mediachase.BusinessFoundation.Data
 		Integer,
 		Guid,
 		/// <summary>
-		/// An integer key the database assigns; the same as Integer.
+		/// A Guid key, given to a new object when it is saved; the customer classes, whose keys their code reads as
+		/// Guids (contact ids are the orders' customer ids), are made with it. The same as Guid.
 		/// </summary>
-		Identity = Integer
+		Identity = Guid
 	}
 }

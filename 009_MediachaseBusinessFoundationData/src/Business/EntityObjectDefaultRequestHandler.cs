@@ -189,7 +189,9 @@ namespace Mediachase.BusinessFoundation.Data.Business
 			foreach (EntityObjectProperty property in entity.Properties)
 			{
 				MetaObjectProperty target = metaObject.Properties[property.Name];
-				if (target != null && !target.IsReadOnly)
+				// An entity carries every field of its class; a field it left unset (null) that may
+				// not be null keeps the meta object's own value, its default or the stored one.
+				if (target != null && !target.IsReadOnly && (property.Value != null || target.GetMetaType().IsNullable))
 					target.Value = property.Value;
 			}
 		}

@@ -80,6 +80,8 @@ namespace Mediachase.BusinessFoundation.Data.Sql
 					return new PrimaryKeyId((int)value);
 				if (value is Guid)
 					return new PrimaryKeyId((Guid)value);
+				if (value is PrimaryKeyId)
+					return (PrimaryKeyId)value;
 				return null;
 			}
 		}

@@ -39,6 +39,12 @@ namespace Mediachase.BusinessFoundation.Data.Business.Configuration
 			},
 			new RequestHandler
 			{
+				MetaClass = "CreditCard",
+				Method = "*",
+				TypeName = "Mediachase.Commerce.Customers.Handlers.CreditCardRequestHandler, Mediachase.Commerce"
+			},
+			new RequestHandler
+			{
 				MetaClass = "CustomizationItem",
 				Method = "*",
 				TypeName = "Mediachase.Commerce.Customization.CustomizationItemRequestHandler, Mediachase.Commerce"

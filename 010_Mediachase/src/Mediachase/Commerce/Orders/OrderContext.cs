@@ -133,8 +133,9 @@ namespace Mediachase.Commerce.Orders
                 return null;
             }
 
-            instance.Load(tables["OrderGroup"].Rows[0]);
+            // The collections first: loading the row resets the group's views of them (a purchase order's return forms).
             instance.PopulateCollectionsInternal(tables, "OrderGroupId = " + orderGroupId.ToString(CultureInfo.InvariantCulture));
+            instance.Load(tables["OrderGroup"].Rows[0]);
             instance.SetParent(instance);
             LoadNotes(instance, tables["OrderGroupNote"]);
             return instance;
