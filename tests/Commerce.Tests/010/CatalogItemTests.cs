@@ -189,6 +189,9 @@ namespace Commerce.Tests.Part010
                 Assert.Equal(bundle.CatalogEntryId, guids.GetEntityIdsByContentGuids(new[] { bundle.ContentGuid, Guid.NewGuid() }).Single(pair => pair.Key == bundle.ContentGuid).Value);
                 Assert.Equal(men.CatalogNodeId, guids.GetEntityIdByContentGuid(men.ContentGuid));
                 Assert.Equal(-1, guids.GetEntityIdByContentGuid(Guid.NewGuid()));
+                Assert.Equal(catalog.ContentGuid, guids.ResolveContentGuid(converter.GetContentLink(catalogId, CatalogContentType.Catalog, 0)));
+                Assert.Equal(men.ContentGuid, guids.ResolveContentGuid(converter.GetContentLink(men.Code)));
+                Assert.Equal(converter.GetContentLink(package.Code), guids.ResolveContentLink(package.ContentGuid));
 
                 // The association with the entry it names.
                 var read = CatalogAssociationManager.GetCatalogAssociationDtoByEntryIdsNonCached(new[] { product.CatalogEntryId });
