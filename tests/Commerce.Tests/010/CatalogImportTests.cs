@@ -5,25 +5,27 @@ using System.Linq;
 using System.Threading;
 using Mediachase.Commerce;
 using Mediachase.Commerce.BackgroundTasks;
+using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.ImportExport;
 using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Inventory;
 using Mediachase.Commerce.Markets;
+using Mediachase.MetaDataPlus.Configurator;
 using Xunit;
 
 namespace Commerce.Tests.Part010
 {
     /// <summary>
-    /// The catalog import job on the database stand-in, with a file of the dictionaries that are stored through
-    /// services outside the catalog context (markets, warehouses, tax categories).
+    /// The catalog import job on the database stand-in, with a file of the meta data scheme and the dictionaries that
+    /// are stored outside the catalog context (meta classes, markets, warehouses, tax categories).
     /// </summary>
     [Collection("ServiceLocator")]
     public class CatalogImportTests
     {
         [Fact]
-        public void The_import_job_stores_the_markets_warehouses_and_tax_categories_of_a_catalog_file_and_merges_a_second_run()
+        public void The_import_job_stores_the_meta_classes_markets_warehouses_and_tax_categories_of_a_catalog_file_and_merges_a_second_run()
         {
-            using (var host = new CommerceDatabaseHost())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
             {
                 string s = Guid.NewGuid().ToString("N").Substring(0, 6);
                 string folder = Path.Combine(Path.GetTempPath(), "import-" + s);
@@ -33,6 +35,12 @@ namespace Commerce.Tests.Part010
                 {
                     File.WriteAllText(file, $@"<?xml version=""1.0"" encoding=""utf-8""?>
 <Catalogs Version=""1.0"">
+  <MetaDataScheme>
+    <MetaDataPlusBackup>
+      <MetaClass><Namespace>Mediachase.Commerce.Catalog.User</Namespace><Name>Wine{s}</Name><TableName>Wine{s}</TableName></MetaClass>
+      <MetaField><Namespace>Mediachase.Commerce.Catalog</Namespace><Name>Vintage{s}</Name><DataType>Integer</DataType><AllowNulls>true</AllowNulls><Owner>Wine{s}</Owner></MetaField>
+    </MetaDataPlusBackup>
+  </MetaDataScheme>
   <Dictionaries>
     <Markets>
       <Market>
@@ -56,6 +64,7 @@ namespace Commerce.Tests.Part010
                     Assert.True(new ImportJob(file, false).Execute(messages.Add, CancellationToken.None));
                     Assert.NotEmpty(messages);
 
+                    Assert.Equal(new[] { "Vintage" + s }, MetaClass.Load(CatalogContext.MetaDataContext, "Wine" + s).MetaFields.Select(f => f.Name));
                     var market = host.Get<IMarketService>().GetMarket(new MarketId("IM" + s));
                     Assert.Equal("Import market", market.MarketName);
                     Assert.Equal(new[] { "CHF", "EUR" }, market.Currencies.Select(c => c.CurrencyCode).OrderBy(c => c));
