@@ -1,5 +1,5 @@
 // Stands in for SQL Server: the catalog procedures that report tables, columns and keys (sp_tables, sp_columns,
-// sp_pkeys, sp_fkeys, sp_helpindex), answered from SQLite's own schema in the columns and types SQL Server gives; the
+// sp_pkeys, sp_fkeys, sp_helpindex, sp_helpconstraint), answered from SQLite's own schema in the columns and types SQL Server gives; the
 // full-text administration (sp_fulltext_catalog, sp_fulltext_table, sp_fulltext_column and the property functions),
 // kept in SQLite tables.
 using System;

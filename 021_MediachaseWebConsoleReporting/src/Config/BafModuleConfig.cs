@@ -1,24 +1,22 @@
 using System;
+using Mediachase.Commerce.Core;
 
 namespace Mediachase.Web.Console.Config
 {
 	/// <summary>
 	/// Names the permissions that guard the Business Foundation classes' views and commands in the
-	/// console, in the "module:object:mng:action" form of the console's other permissions.
+	/// console. The classes are made and changed at run time, so no permission of their own is
+	/// registered for each: all of them are guarded by the permission to manage Business
+	/// Foundation (<see cref="CorePermissions.CoreBusinessFoundation"/>).
 	/// </summary>
 	public static class BafModuleConfig
 	{
-		/// <summary>
-		/// The permission module of the Business Foundation classes.
-		/// </summary>
-		public const string PermissionModule = "businessfoundation";
-
 		/// <summary>
 		/// Gets the name of the permission to delete entities of the class.
 		/// </summary>
 		public static string GetDeletePermissionName(string className)
 		{
-			return GetPermissionName(className, "delete");
+			return GetPermissionName(className);
 		}
 
 		/// <summary>
@@ -28,14 +26,14 @@ namespace Mediachase.Web.Console.Config
 		{
 			if (String.IsNullOrEmpty(viewName))
 				throw new ArgumentNullException("viewName");
-			return GetPermissionName(className + ":" + viewName, "view");
+			return GetPermissionName(className);
 		}
 
-		private static string GetPermissionName(string objectName, string action)
+		private static string GetPermissionName(string className)
 		{
-			if (String.IsNullOrEmpty(objectName))
+			if (String.IsNullOrEmpty(className))
 				throw new ArgumentNullException("className");
-			return String.Format("{0}:{1}:mng:{2}", PermissionModule, objectName.ToLowerInvariant(), action);
+			return CorePermissions.CoreBusinessFoundation.Name;
 		}
 	}
 }

@@ -1,8 +1,7 @@
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
-using Mediachase.Ibn.Web.UI.Controls.Util;
-using Mediachase.Ibn.Data.Services;
+using Mediachase.BusinessFoundation.Data.Modules;
 
 namespace Mediachase.Ibn.Web.UI.MetaUI
 {

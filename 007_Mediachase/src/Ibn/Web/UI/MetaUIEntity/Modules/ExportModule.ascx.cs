@@ -1,8 +1,7 @@
 using System.Web.UI;
 using Mediachase.BusinessFoundation.Data.Business;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
-using Mediachase.Ibn.Data.Services;
-using Mediachase.Ibn.Data.Meta.Management;
+using Mediachase.BusinessFoundation.Data.Modules;
 using Mediachase.Web.Console.BaseClasses;
 using Mediachase.Commerce.Manager;
 

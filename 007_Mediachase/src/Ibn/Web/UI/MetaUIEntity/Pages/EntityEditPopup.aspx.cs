@@ -3,7 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Mediachase.UI.Web.Modules;
-using McDataContext = Mediachase.Data.Provider.DataContext;
+using McDataContext = Mediachase.BusinessFoundation.Data.DataContext;
 
 namespace Mediachase.Ibn.Web.UI.MetaUIEntity.Pages
 {

@@ -6,7 +6,7 @@ using Mediachase.BusinessFoundation;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
 using Mediachase.Data.Provider;
 using Mediachase.UI.Web.Modules;
-using McDataContext = Mediachase.Data.Provider.DataContext;
+using McDataContext = Mediachase.BusinessFoundation.Data.DataContext;
 
 namespace Mediachase.Ibn.Web.UI.MetaUIEntity.Pages
 {

@@ -4,7 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Mediachase.Commerce.Customers.Profile;
 using Mediachase.UI.Web.Modules;
-using McDataContext = Mediachase.Data.Provider.DataContext;
+using McDataContext = Mediachase.BusinessFoundation.Data.DataContext;
 using MMC = Mediachase.BusinessFoundation.Data.Meta.Management;
 
 namespace Mediachase.Ibn.Web.UI.MetaUIEntity.Pages
