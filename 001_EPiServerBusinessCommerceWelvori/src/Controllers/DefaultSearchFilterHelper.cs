@@ -74,7 +74,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                 int totalRows;
                 return SearchFilterHelper.Current.SearchEntries(criteria, out totalRows, responseGroup, cacheResults, cacheTimeout, new MarketStorage().GetCurrentMarket());
             }
-            catch (BooleanQuery.TooManyClauses ex)
+            catch (BooleanQuery.TooManyClausesException ex)
             {
                 // A null criteria is guarded here, but a null SearchPhrase would still throw.
                 _log.Error(String.Format(CultureInfo.CurrentUICulture, "Error when searching products, keyword was '{0}'", criteria == null ? string.Empty : criteria.SearchPhrase.ToString()), ex);

@@ -19,10 +19,9 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof (SearchProductController));
         /// <summary>
-        /// Every failure path returns null rather than an empty Entries object, so callers must
-        /// check for null.
+        /// Every failure path returns an empty Entries, with no entries and no total.
         /// </summary>
-        private static readonly Entries _emptyEntries = null;
+        private static readonly Entries _emptyEntries = default(Entries);
 
         private ICatalogSystem _catalogContext;
         private ISearchFilterHelper _searchFilterHelper;

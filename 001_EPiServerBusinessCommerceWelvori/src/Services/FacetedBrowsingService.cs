@@ -12,7 +12,7 @@ using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Website.Helpers;
 using Mediachase.Search;
 using Mediachase.Search.Extensions;
-using Mediachase.Search.Extensions.Facets;
+// (using Mediachase.Search.Extensions.Facets: no such namespace in the tree and nothing here used it)
 
 namespace EPiServer.Business.Commerce.Welvoria.Services
 {
