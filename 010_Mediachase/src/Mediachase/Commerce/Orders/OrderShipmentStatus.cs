@@ -117,8 +117,8 @@ namespace Mediachase.Commerce.Orders
         /// <returns>Bool value indicates if parse succeeds.</returns>
         public static bool TryParse(string status, out OrderShipmentStatus orderStatus)
         {
-            // A null name makes ContainsKey throw rather than return false.
-            if (_statusesByName.ContainsKey(status))
+            // A null name is not a status.
+            if (status != null && _statusesByName.ContainsKey(status))
             {
                 orderStatus = _statusesByName[status];
                 return true;

@@ -91,9 +91,9 @@ namespace Mediachase.Commerce.Orders
         /// </summary>
         public static bool TryParse(string status, out OrderStatus orderStatus)
         {
-            // Name lookup is case-sensitive, so "onhold" does not match OnHold; a null name makes
-            // the dictionary throw instead of returning false.
-            if (_statusesByName.ContainsKey(status))
+            // Name lookup is case-sensitive, so "onhold" does not match OnHold; a null name is not a
+            // status.
+            if (status != null && _statusesByName.ContainsKey(status))
             {
                 orderStatus = _statusesByName[status];
                 return true;
