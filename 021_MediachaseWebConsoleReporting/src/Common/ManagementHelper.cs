@@ -257,5 +257,14 @@ namespace Mediachase.Web.Console.Common
 			return value.ToLocalTime().ToString("g", ManagementContext.Current.ConsoleUICulture);
 		}
 		#endregion
+
+		/// <summary>
+		/// Returns the console link to the edit view of a catalog entry, in the catalog app of the current
+		/// page: the view is named by the entry's class type ("Product-Edit", "Variation-Edit", ...).
+		/// </summary>
+		public static string GetEntryUrl(int catalogEntryId, string classTypeId)
+		{
+			return String.Format("?{0}=Catalog&{1}={2}-Edit&catalogentryid={3}", AppIdKey, ViewIdKey, HttpUtility.UrlEncode(classTypeId), catalogEntryId);
+		}
 	}
 }

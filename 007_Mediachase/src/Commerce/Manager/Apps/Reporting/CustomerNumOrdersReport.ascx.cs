@@ -34,7 +34,7 @@ public partial class CustomerNumOrdersReport : System.Web.UI.UserControl
         command.Parameters = new DataParameters();
         command.Parameters.Add(new DataParameter("interval", GroupBy.SelectedValue, DataParameterType.VarChar));
         command.Parameters.Add(new DataParameter("startdate", StartDate.Value.ToUniversalTime(), DataParameterType.DateTime));
-        command.Parameters.Add(new DataParameter("enddate", EndDate.Value.ToUniversalTime(), DataParameterType.DateTime));
+        command.Parameters.Add(new DataParameter("enddate", EndDate.Value.Date.AddDays(1).AddSeconds(-1).ToUniversalTime(), DataParameterType.DateTime));
         command.TableMapping = DataHelper.MapTables(new[] { "CustomerNumOrdersReport" });
         command.DataSet = new CustomersDataSet();
         DataResult ds = DataService.LoadDataSet(command);

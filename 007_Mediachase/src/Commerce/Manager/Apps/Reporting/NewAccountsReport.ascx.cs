@@ -34,7 +34,7 @@ public partial class NewAccountsReport : System.Web.UI.UserControl
         command.Parameters = new DataParameters();
         command.Parameters.Add(new DataParameter("interval", this.GroupBy.SelectedValue, DataParameterType.VarChar));
         command.Parameters.Add(new DataParameter("startdate", this.StartDate.Value.ToUniversalTime(), DataParameterType.DateTime));
-        command.Parameters.Add(new DataParameter("enddate", this.EndDate.Value.ToUniversalTime(), DataParameterType.DateTime));
+        command.Parameters.Add(new DataParameter("enddate", this.EndDate.Value.Date.AddDays(1).AddSeconds(-1).ToUniversalTime(), DataParameterType.DateTime));
         command.TableMapping = DataHelper.MapTables(new[] { "NewAccountsReport" });
         command.DataSet = new CustomersDataSet();
         DataResult ds = DataService.LoadDataSet(command);

@@ -3,7 +3,6 @@ using System.Data;
 using System.Web.UI.WebControls;
 using Mediachase.Data.Provider;
 using Mediachase.Web.Console.Common;
-using Mediachase.Web.Console.Base;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Catalog.Dto;
 using EPiServer.Commerce.Catalog.ContentTypes;

@@ -139,6 +139,14 @@ namespace Mediachase.Commerce.Catalog.Objects
 				InventoryRecords = inventoryService.QueryByEntry(new[] { row.Code }).Where(r => activeWarehouses.Contains(r.WarehouseCode)).ToList();
 				InventoryStatus = InventoryRecords.Any(r => r.IsTracked) ? InventoryTrackingStatus.Enabled : InventoryTrackingStatus.Disabled;
 			}
+
+			// The entry's named associations, in their sort order; the associated entries are filled in
+			// by whoever loads them.
+			if (group.ContainsGroup(CatalogEntryResponseGroup.ResponseGroup.Associations))
+			{
+				Associations = row.GetCatalogAssociationRows().OrderBy(a => a.SortOrder)
+					.Select(a => new Association { Name = a.AssociationName, Description = a.AssociationDescription, SortOrder = a.SortOrder }).ToArray();
+			}
 		}
 	}
 }
