@@ -43,5 +43,21 @@ namespace Mediachase.Web.Console.Config
 		{
 			return String.IsNullOrEmpty(_column.sortExpression) ? _column.dataField : _column.sortExpression;
 		}
+
+		/// <summary>
+		/// Gets the field of the row that the column shows.
+		/// </summary>
+		public string DataField
+		{
+			get { return _column.dataField; }
+		}
+
+		/// <summary>
+		/// Gets the column's heading.
+		/// </summary>
+		public string HeadingText
+		{
+			get { return _column.headingText; }
+		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Web.UI.WebControls;
 using Mediachase.Web.Console.Config;
@@ -136,6 +137,35 @@ namespace Mediachase.Web.Console.Controls
 		public void UncheckCheckedCollection()
 		{
 			_uncheckedOverride = new List<string>();
+		}
+
+		/// <summary>
+		/// Creates the list's layout, given no templates from the columns of its view (see
+		/// <see cref="ViewColumnsTemplate"/>).
+		/// </summary>
+		protected override void CreateChildControls()
+		{
+			EnsureViewTemplates();
+			base.CreateChildControls();
+		}
+
+		/// <summary>
+		/// Creates the rows, given no templates from the columns of its view.
+		/// </summary>
+		protected override int CreateChildControls(IEnumerable dataSource, bool dataBinding)
+		{
+			EnsureViewTemplates();
+			return base.CreateChildControls(dataSource, dataBinding);
+		}
+
+		private void EnsureViewTemplates()
+		{
+			if (ItemTemplate == null && !String.IsNullOrEmpty(ViewId))
+			{
+				List<ViewColumn> columns = GetAdminView().Columns;
+				LayoutTemplate = new ViewColumnsTemplate(columns, true);
+				ItemTemplate = new ViewColumnsTemplate(columns, false);
+			}
 		}
 	}
 }

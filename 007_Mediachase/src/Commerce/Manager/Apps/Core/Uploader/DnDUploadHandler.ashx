@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="Mediachase.Commerce.Manager.Apps.Core.Uploader.DnDUploadHandler" %>

@@ -1,0 +1,72 @@
+<%@ Page Language="C#" AutoEventWireup="true" %>
+<%@ Import Namespace="System.Xml" %>
+<%@ Import Namespace="Mediachase.BusinessFoundation" %>
+<%@ Import Namespace="Mediachase.BusinessFoundation.XmlObjectModel" %>
+<%@ Import Namespace="Mediachase.Web.Console" %>
+<%@ Import Namespace="Mediachase.Web.Console.Common" %>
+<%@ Import Namespace="Mediachase.Web.Console.Config" %>
+<%@ Register TagPrefix="mc" Namespace="Mediachase.BusinessFoundation" Assembly="Mediachase.BusinessFoundation" %>
+<script runat="server">
+	// The back office's shell: the left menu from the navigation view "LeftMenu", and the control of the view that
+	// the query string names (app "_a", view "_v"), from the view's "ControlUrl" attribute.
+	protected void Page_Init(object sender, EventArgs e)
+	{
+		Navigation navigation = XmlModelHelper.GetNavigation("LeftMenu", String.Empty, true);
+		if (navigation != null && navigation.Tabs != null && navigation.Tabs.Tab != null)
+		{
+			foreach (Tab tab in navigation.Tabs.Tab)
+			{
+				LeftMenu.Controls.Add(new LiteralControl("<h3>" + HttpUtility.HtmlEncode(tab.text) + "</h3>"));
+				if (tab.Items != null)
+					AddLinks(tab.Items);
+			}
+		}
+
+		string appId = ManagementHelper.GetAppIdFromQueryString();
+		string viewId = ManagementHelper.GetViewIdFromQueryString();
+		AdminView view = ManagementContext.Current.FindView(appId, viewId, null);
+		if (view == null || view.Attributes["ControlUrl"] == null)
+		{
+			Response.StatusCode = 404;
+			Response.Write(HttpUtility.HtmlEncode("No view " + viewId + " in app " + appId + "."));
+			Response.End();
+		}
+		ViewTitle.Text = HttpUtility.HtmlEncode(view.Attributes["Name"] ?? viewId);
+		Control control = LoadControl((string)view.Attributes["ControlUrl"]);
+		control.ID = "View";
+		ViewPlace.Controls.Add(control);
+	}
+
+	private void AddLinks(Link[] links)
+	{
+		foreach (Link link in links)
+		{
+			string url = null;
+			if (link.allElements != null)
+				foreach (XmlAttribute attribute in link.allElements)
+					if (attribute.LocalName == "url")
+						url = attribute.Value;
+			HyperLink item = new HyperLink();
+			item.Text = HttpUtility.HtmlEncode(link.text);
+			item.NavigateUrl = url;
+			LeftMenu.Controls.Add(item);
+			LeftMenu.Controls.Add(new LiteralControl("<br />"));
+			if (link.Items != null)
+				AddLinks(link.Items);
+		}
+	}
+</script>
+<html>
+<head runat="server"><title>Commerce Manager</title></head>
+<body>
+	<form id="form1" runat="server">
+		<asp:ScriptManager ID="ScriptManager1" runat="server" />
+		<mc:CommandManager ID="CM" runat="server" ContainerId="CommandContainer" />
+		<asp:PlaceHolder ID="CommandContainer" runat="server" />
+		<asp:PlaceHolder ID="LeftMenu" runat="server" />
+		<h2><asp:Literal ID="ViewTitle" runat="server" /></h2>
+		<asp:PlaceHolder ID="ViewPlace" runat="server" />
+		<a href="../../../LogOut.aspx">Log out</a>
+	</form>
+</body>
+</html>

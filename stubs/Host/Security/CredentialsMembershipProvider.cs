@@ -1,0 +1,101 @@
+// Stands in for the site's membership provider (ASP.NET's SQL membership over tables that the database stand-in does
+// not have): its users are the forms-authentication credentials of web.config (system.web/authentication/forms/
+// credentials), whose passwords FormsAuthentication checks; users are not created, changed or locked here.
+using System;
+using System.Collections.Specialized;
+using System.Web.Configuration;
+using System.Web.Security;
+
+namespace EPiServer.Security
+{
+    public class CredentialsMembershipProvider : MembershipProvider
+    {
+        public override string ApplicationName { get; set; }
+
+        public override bool EnablePasswordReset => false;
+        public override bool EnablePasswordRetrieval => false;
+        public override int MaxInvalidPasswordAttempts => 5;
+        public override int MinRequiredNonAlphanumericCharacters => 0;
+        public override int MinRequiredPasswordLength => 1;
+        public override int PasswordAttemptWindow => 10;
+        public override MembershipPasswordFormat PasswordFormat => MembershipPasswordFormat.Hashed;
+        public override string PasswordStrengthRegularExpression => String.Empty;
+        public override bool RequiresQuestionAndAnswer => false;
+        public override bool RequiresUniqueEmail => false;
+
+        public override void Initialize(string name, NameValueCollection config)
+        {
+            ApplicationName = config?["applicationName"] ?? "/";
+            config?.Remove("applicationName");
+            base.Initialize(name, config);
+        }
+
+        public override bool ValidateUser(string username, string password)
+        {
+            return Find(username) != null && FormsAuthentication.Authenticate(username, password);
+        }
+
+        public override MembershipUser GetUser(string username, bool userIsOnline)
+        {
+            FormsAuthenticationUser user = Find(username);
+            return user == null ? null : CreateUser(user.Name);
+        }
+
+        public override MembershipUser GetUser(object providerUserKey, bool userIsOnline)
+        {
+            return GetUser(providerUserKey as string, userIsOnline);
+        }
+
+        public override MembershipUserCollection GetAllUsers(int pageIndex, int pageSize, out int totalRecords)
+        {
+            var users = new MembershipUserCollection();
+            foreach (FormsAuthenticationUser user in Credentials().Users)
+                users.Add(CreateUser(user.Name));
+            totalRecords = users.Count;
+            return users;
+        }
+
+        public override MembershipUserCollection FindUsersByName(string usernameToMatch, int pageIndex, int pageSize, out int totalRecords)
+        {
+            var users = new MembershipUserCollection();
+            MembershipUser user = GetUser(usernameToMatch, false);
+            if (user != null)
+                users.Add(user);
+            totalRecords = users.Count;
+            return users;
+        }
+
+        public override MembershipUserCollection FindUsersByEmail(string emailToMatch, int pageIndex, int pageSize, out int totalRecords)
+        {
+            totalRecords = 0;
+            return new MembershipUserCollection();
+        }
+
+        public override string GetUserNameByEmail(string email) => null;
+        public override int GetNumberOfUsersOnline() => 0;
+        public override bool ChangePassword(string username, string oldPassword, string newPassword) => throw new NotSupportedException();
+        public override bool ChangePasswordQuestionAndAnswer(string username, string password, string newPasswordQuestion, string newPasswordAnswer) => throw new NotSupportedException();
+        public override MembershipUser CreateUser(string username, string password, string email, string passwordQuestion, string passwordAnswer, bool isApproved, object providerUserKey, out MembershipCreateStatus status) => throw new NotSupportedException();
+        public override bool DeleteUser(string username, bool deleteAllRelatedData) => throw new NotSupportedException();
+        public override string GetPassword(string username, string answer) => throw new NotSupportedException();
+        public override string ResetPassword(string username, string answer) => throw new NotSupportedException();
+        public override bool UnlockUser(string userName) => Find(userName) != null;
+        public override void UpdateUser(MembershipUser user) => throw new NotSupportedException();
+
+        private static FormsAuthenticationCredentials Credentials()
+        {
+            return ((AuthenticationSection)WebConfigurationManager.GetSection("system.web/authentication")).Forms.Credentials;
+        }
+
+        private static FormsAuthenticationUser Find(string username)
+        {
+            return String.IsNullOrEmpty(username) ? null : Credentials().Users[username];
+        }
+
+        private MembershipUser CreateUser(string name)
+        {
+            DateTime now = DateTime.Now;
+            return new MembershipUser(Name, name, name, null, null, null, true, false, now, now, now, now, DateTime.MinValue);
+        }
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace Commerce.Tests.Part007
+{
+    /// <summary>
+    /// Starts the back office's web root in xsp4 (the patched copy that stubs/Xsp writes) on a free port, with the
+    /// database stand-in on SQLSERVER_PORT or 1433, and opens its shell as an administrator would.
+    /// </summary>
+    public class BackOfficeSiteTests : IDisposable
+    {
+        private readonly string _work = Path.Combine(Path.GetTempPath(), "backoffice" + Guid.NewGuid().ToString("N"));
+        private readonly Process _server;
+        private readonly HttpClient _client;
+
+        public BackOfficeSiteTests()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Commerce.sln")))
+                root = Path.GetDirectoryName(root);
+            string site = Path.Combine(root, "007_Mediachase", "src", "Commerce", "Manager");
+
+            // The web root in a folder of its own: the site's files, and web.config pointed at the stand-in's port. The
+            // log-in page's code does not compile yet, so the shell's pages are opened to anonymous users here.
+            string webRoot = Path.Combine(_work, "root");
+            string xsp = Path.Combine(_work, "xsp");
+            Directory.CreateDirectory(webRoot);
+            foreach (string name in new[] { "bin", "Apps", "Markets", "Global.asax", "EntrySearchService.asmx" })
+                Process.Start("ln", $"-s \"{Path.Combine(site, name)}\" \"{Path.Combine(webRoot, name)}\"").WaitForExit();
+            string port = Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "1433";
+            string config = Regex.Replace(File.ReadAllText(Path.Combine(site, "web.config")), @"127\.0\.0\.1,\d+", "127.0.0.1," + port);
+            config = config.Replace("</configuration>",
+                "<location path=\"Apps/Shell/Pages\"><system.web><authorization><allow users=\"*\" /></authorization></system.web></location></configuration>");
+            File.WriteAllText(Path.Combine(webRoot, "web.config"), config);
+            Assert.Equal(0, Xsp.Program.Main(new[] { xsp }));
+
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int sitePort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var start = new ProcessStartInfo("mono",
+                $"\"{Path.Combine(xsp, "xsp4.exe")}\" --applications /:{webRoot} --port {sitePort} --address 127.0.0.1 --nonstop")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                WorkingDirectory = webRoot
+            };
+            start.EnvironmentVariables["MONO_PATH"] = xsp;
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            _server = Process.Start(start);
+            _server.OutputDataReceived += (sender, e) => { };
+            _server.BeginOutputReadLine();
+            _client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false })
+            {
+                BaseAddress = new Uri($"http://127.0.0.1:{sitePort}/"),
+                Timeout = TimeSpan.FromMinutes(2)
+            };
+            for (int i = 0; i < 60; i++)
+            {
+                try
+                {
+                    using (new TcpClient("127.0.0.1", sitePort))
+                        return;
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(500);
+                }
+            }
+            throw new TimeoutException("xsp4 did not listen on " + sitePort);
+        }
+
+        [Fact]
+        public void BackOfficeStartsSendsAnonymousUsersToLogInAndOpensTheMarketListView()
+        {
+            // The first request starts the site; an anonymous user is sent to the log-in page.
+            var service = _client.GetAsync("EntrySearchService.asmx").Result;
+            Assert.Equal(HttpStatusCode.Found, service.StatusCode);
+            Assert.Contains("EpiServerLogin.aspx?ReturnUrl=", service.Headers.Location.ToString());
+
+            // The shell finds the view of the query string in its app's configuration, loads its control (which reads
+            // the markets from the database) and shows the left menu.
+            var view = _client.GetAsync("Apps/Shell/Pages/episerverdefault.aspx?_a=Markets&_v=MarketList").Result;
+            string html = view.Content.ReadAsStringAsync().Result;
+            Assert.True(view.IsSuccessStatusCode, html);
+            Assert.Contains("<h2>Markets</h2>", html);
+            Assert.Contains("href=\"episerverdefault.aspx?_a=Markets&amp;_v=MarketList\"", html);
+            Assert.Contains("MarketsListView", html);
+
+            // A view that no app configures is not found.
+            Assert.Equal(HttpStatusCode.NotFound, _client.GetAsync("Apps/Shell/Pages/episerverdefault.aspx?_a=Markets&_v=NoSuchView").Result.StatusCode);
+        }
+
+        public void Dispose()
+        {
+            _client.Dispose();
+            if (!_server.HasExited)
+                _server.Kill();
+            _server.WaitForExit();
+            Directory.Delete(_work, true);
+        }
+    }
+}
