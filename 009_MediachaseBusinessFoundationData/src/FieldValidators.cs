@@ -47,13 +47,13 @@ namespace Mediachase.BusinessFoundation.Data
         }
 
         /// <summary>
-        /// Whether the field is the primary key of a class whose keys are given when it is saved (identity): a new
-        /// object has no value in it until then.
+        /// Whether the field is the primary key of its class, whose keys are given when an object is saved (an integer
+        /// by the database, a Guid by the insert): a new object has no value in it until then.
         /// </summary>
         private bool IsIdentityKey()
         {
             MetaField field = GetObjectProperty().GetMetaType();
-            return field.DataSource.InPrimaryKey && field.MetaClass.PrimaryKeyType == PrimaryKeyIdValueType.Identity;
+            return field.DataSource.InPrimaryKey;
         }
 
         /// <summary>
