@@ -27,7 +27,7 @@ namespace Mediachase.Commerce.Catalog
         /// </summary>
         public void CheckLicense()
         {
-            if (_isEnabled) return;
+            if (!_isEnabled) return;
             _licenseChecker.Value.Test();
         }
     }
