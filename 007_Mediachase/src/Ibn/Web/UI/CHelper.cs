@@ -136,6 +136,14 @@ namespace Mediachase.Ibn.Web.UI
 		}
 
 		/// <summary>
+		/// Gets the client script that shows the list view of a meta class in the console.
+		/// </summary>
+		public static string GetClientScriptEntityList(string className)
+		{
+			return String.Format("CSManagementClient.ChangeBafView('{0}', 'List', '');", HttpUtility.JavaScriptStringEncode(className));
+		}
+
+		/// <summary>
 		/// Gets the link of the list view of a meta class ("{class}-List") in the console app the
 		/// request shows.
 		/// </summary>

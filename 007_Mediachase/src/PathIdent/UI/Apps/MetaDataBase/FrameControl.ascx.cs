@@ -1,7 +1,5 @@
 namespace PathIdent.UI.Apps.MetaDataBase
 {
-	using Mediachase.Ibn.Web.UI.WebControls;
-	using Mediachase.Web.Console.WebParts;
 	using System;
 	using System.Web;
 	using System.Web.Security;

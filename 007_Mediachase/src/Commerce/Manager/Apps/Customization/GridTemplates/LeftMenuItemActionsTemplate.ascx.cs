@@ -12,7 +12,6 @@ using Mediachase.BusinessFoundation.Data.Meta;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
 using Mediachase.Commerce.Core;
 using Mediachase.Commerce.Customization;
-using Mediachase.Commerce.Manager.Customization;
 using Mediachase.Commerce.Shared;
 using Mediachase.Ibn.Web.UI;
 using Mediachase.Web.Console.Interfaces;

@@ -14,6 +14,7 @@ using System.Globalization;
 using System.Xml.XPath;
 using Mediachase.BusinessFoundation;
 
+using XmlBuilder = Mediachase.BusinessFoundation.XmlBuilder;
 namespace Mediachase.Commerce.Manager.Apps.Customization.Modules
 {
 	/// <summary>

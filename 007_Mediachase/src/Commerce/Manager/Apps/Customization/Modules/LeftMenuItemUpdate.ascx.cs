@@ -9,6 +9,7 @@ using Mediachase.BusinessFoundation.Data.Meta;
 using Mediachase.Commerce.Customization;
 using Mediachase.Web.Console.BaseClasses;
 
+using XmlBuilder = Mediachase.BusinessFoundation.XmlBuilder;
 namespace Mediachase.Commerce.Manager.Apps.Customization.Modules
 {
 	/// <summary>

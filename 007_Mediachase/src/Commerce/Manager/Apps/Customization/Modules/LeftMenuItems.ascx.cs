@@ -6,7 +6,6 @@ using System.Xml.XPath;
 using Mediachase.BusinessFoundation;
 using Mediachase.Commerce.Customers.Profile;
 using Mediachase.Commerce.Customization;
-using Mediachase.Commerce.Manager.Core.Modules;
 using Mediachase.Commerce.Security;
 using Mediachase.Ibn.Web.UI;
 using Mediachase.Web.Console.BaseClasses;

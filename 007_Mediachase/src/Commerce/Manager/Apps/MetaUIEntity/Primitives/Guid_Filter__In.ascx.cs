@@ -9,8 +9,7 @@ namespace Mediachase.Commerce.Manager.Apps.MetaUIEntity.Primitives
     using System.Web.UI.WebControls;
 
     using Mediachase.Ibn;
-    using Mediachase.Ibn.Data;
-    using Mediachase.Ibn.Web.UI.WebControls;
+    using Mediachase.BusinessFoundation.Data;
 
     using Mediachase.BusinessFoundation;
     using Mediachase.MetaDataPlus;
