@@ -45,6 +45,26 @@ namespace Commerce.Tests.Part007
 		}
 
 		[Fact]
+		public void MetaFieldListShowsTheFieldsOfTheNamespaceAndItsSubNamespaces()
+		{
+			using (DatabaseHost host = new DatabaseHost())
+			{
+				Mediachase.MetaDataPlus.MetaDataContext context = host.Get<Mediachase.MetaDataPlus.MetaDataContext>();
+				string ns = "Mediachase.Test" + Guid.NewGuid().ToString("N").Substring(0, 8);
+				Mediachase.MetaDataPlus.Configurator.MetaField color = Mediachase.MetaDataPlus.Configurator.MetaField.Create(context, ns, "Color" + ns.GetHashCode(), "Colour", "", Mediachase.MetaDataPlus.Configurator.MetaDataType.ShortString, 50, true, true, true, false);
+				color.Attributes.Add("UseInComparing", "true");
+				Mediachase.MetaDataPlus.Configurator.MetaField.Create(context, ns + ".Sizes", "Size" + ns.GetHashCode(), "Size", "", Mediachase.MetaDataPlus.Configurator.MetaDataType.Integer, 4, true, false, false, false);
+				Mediachase.MetaDataPlus.Configurator.MetaField.Create(context, ns + "Other", "Weight" + ns.GetHashCode(), "Weight", "", Mediachase.MetaDataPlus.Configurator.MetaDataType.Integer, 4, true, false, false, false);
+
+				System.Data.DataTable list = MetaDataPlusHelper.GetMetaFieldsDataSource(context, ns);
+				Assert.Equal(new[] { "Colour", "Size" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<System.Data.DataRow>(list.Rows), r => (string)r["FriendlyName"])));
+				Assert.True((bool)list.Rows[0]["Compare"]);
+				Assert.True((bool)list.Rows[0]["MultiLanguage"]);
+				Assert.False((bool)list.Rows[1]["Compare"]);
+			}
+		}
+
+		[Fact]
 		public void LogInAndLogOutAreWrittenToTheApplicationLog()
 		{
 			using (new DatabaseHost())

@@ -1,7 +1,6 @@
 using System.Data;
 using Mediachase.MetaDataPlus;
 using Mediachase.MetaDataPlus.Configurator;
-using Mediachase.Commerce.DataAccess;
 using System;
 
 namespace Mediachase.Commerce.Manager

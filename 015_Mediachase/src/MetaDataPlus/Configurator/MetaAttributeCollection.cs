@@ -58,6 +58,14 @@ namespace Mediachase.MetaDataPlus.Configurator
 			_attributes[key] = value;
 		}
 
+		/// <summary>
+		/// Tells whether the owner has the attribute.
+		/// </summary>
+		public bool ContainsKey(string key)
+		{
+			return _attributes.ContainsKey(key);
+		}
+
 		public string this[string key]
 		{
 			get

@@ -146,6 +146,19 @@ namespace Mediachase.MetaDataPlus.Configurator
 		}
 
 		/// <summary>
+		/// Loads the fields of the namespaces and their sub-namespaces, namespace by namespace.
+		/// </summary>
+		/// <param name="context">The context.</param>
+		/// <param name="namespaces">The namespaces.</param>
+		public static MetaField[] GetList(MetaDataContext context, params string[] namespaces)
+		{
+			var fields = new List<MetaField>();
+			foreach (string metaNamespace in namespaces)
+				fields.AddRange(Create(context, MetaDataPlusDatabase.LoadMetaFieldListByNamespace(context, metaNamespace, true)));
+			return fields.ToArray();
+		}
+
+		/// <summary>
 		/// Loads the field with the name, or null when there is none.
 		/// </summary>
 		/// <param name="context">The context.</param>
