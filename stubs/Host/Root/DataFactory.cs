@@ -266,5 +266,8 @@ namespace EPiServer
             }
             cache?.Remove(DataFactoryCache.PageCommonCacheKey(contentLink));
         }
+
+        /// <summary>The page in each language it is kept in: content is kept in one language, so the page itself.</summary>
+        public PageDataCollection GetLanguageBranches(PageReference pageLink) => new PageDataCollection(new[] { GetPage(pageLink) });
     }
 }

@@ -35,7 +35,16 @@ namespace EPiServer
         public string Path
         {
             get => _path;
-            set => _path = value ?? string.Empty;
+            set
+            {
+                value = value ?? string.Empty;
+                // A path set on an absolute URL replaces only its path: the scheme and authority stay.
+                if (value.StartsWith("/", StringComparison.Ordinal) && Uri.TryCreate(_path, UriKind.Absolute, out var absolute) && !absolute.IsFile)
+                {
+                    value = absolute.GetLeftPart(UriPartial.Authority) + value;
+                }
+                _path = value;
+            }
         }
 
         public NameValueCollection QueryCollection { get; }

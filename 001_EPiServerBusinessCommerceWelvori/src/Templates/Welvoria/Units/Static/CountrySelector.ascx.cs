@@ -16,7 +16,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Static
         /// </summary>
         protected System.Web.UI.WebControls.DropDownList MarketList;
 
-        private LanguagePickerController _languageController = new LanguagePickerController();
+        private LanguagePickerController _languageController = new LanguagePickerController(UriSupport.AbsoluteUrlBySettings, EPiServer.Global.UrlRewriteProvider.ConvertToExternal, DataFactory.Instance.GetLanguageBranches);
 
         /// <summary>
         /// Handles the Load event of the Page control.

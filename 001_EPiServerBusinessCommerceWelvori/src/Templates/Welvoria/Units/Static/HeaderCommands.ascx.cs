@@ -13,7 +13,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Static
 
         protected MarketPicker marketPicker;
 
-        private LanguagePickerController _languageController = new LanguagePickerController();
+        private LanguagePickerController _languageController = new LanguagePickerController(UriSupport.AbsoluteUrlBySettings, EPiServer.Global.UrlRewriteProvider.ConvertToExternal, DataFactory.Instance.GetLanguageBranches);
 
         protected string CreateAccountPath
         {

@@ -10,7 +10,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Static
 {
     public partial class LanguagePicker : ControlBase
     {
-        private readonly LanguagePickerController _languageController = new LanguagePickerController();
+        private readonly LanguagePickerController _languageController = new LanguagePickerController(UriSupport.AbsoluteUrlBySettings, EPiServer.Global.UrlRewriteProvider.ConvertToExternal, DataFactory.Instance.GetLanguageBranches);
 
         protected DropDownList LanguageList;
         protected HtmlInputHidden hashTag;
