@@ -16,6 +16,29 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         private Func<TagCollection> _listAllSearchPhrases;
         private Action<TagCollection> _increaseSearchPhrasesHit;
 
+        /// <summary>
+        /// The popular search phrases are the tags that the tag factory keeps, each counting the
+        /// searches made for it; the list starts with the localized default item.
+        /// </summary>
+        public QuickSearchController()
+            : this(LocalizationService.GetString("/Welvoria/QuickSearch/DefaultItem"), TagFactory.Instance.ListTags, IncreaseSearchPhrasesHit)
+        {
+        }
+
+        /// <summary>
+        /// Counts one more search for each phrase, storing a phrase not searched for before.
+        /// </summary>
+        private static void IncreaseSearchPhrasesHit(TagCollection phrases)
+        {
+            TagCollection stored = TagFactory.Instance.ListTags();
+            foreach (Tag phrase in phrases)
+            {
+                Tag tag = stored.FirstOrDefault(t => string.Equals(t.Name, phrase.Name, StringComparison.OrdinalIgnoreCase)) ?? new Tag(phrase.Name);
+                tag.TagItemsCount++;
+                TagFactory.Instance.Update(tag);
+            }
+        }
+
         public QuickSearchController(string defaultItemText, Func<TagCollection> listPopularSearchPhrases, Action<TagCollection> increaseSearchPhrasesHit)
         {
             _defaultItemText = defaultItemText;
