@@ -86,6 +86,14 @@ namespace Commerce.Tests.Part001
             var service = _client.GetAsync("Services/NewsletterService.svc").Result;
             Assert.True(service.IsSuccessStatusCode);
             Assert.Contains("Service NewsletterService", service.Content.ReadAsStringAsync().Result);
+
+            // The compare service answers a wrapped JSON request (its host from stubs/WcfWebHosting); an empty product
+            // code is no product.
+            var compare = _client.PostAsync("Services/CompareProductService.svc/IsInCompareList",
+                new StringContent("{\"productCode\":\"\"}", System.Text.Encoding.UTF8, "application/json")).Result;
+            string compared = compare.Content.ReadAsStringAsync().Result;
+            Assert.True(compare.IsSuccessStatusCode, compared);
+            Assert.Contains("\"IsSuccess\":false", compared);
         }
 
         public void Dispose()
