@@ -5,6 +5,9 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Web.Mvc;
 using Commerce.Tests.Part012;
+using EPiServer;
+using EPiServer.Business.Commerce.Extensions;
+using EPiServer.Business.Commerce.HttpModules;
 using EPiServer.Business.Commerce.UI.Controllers;
 using EPiServer.Business.Commerce.UI.Rest;
 using EPiServer.Business.Commerce.UI.Rest.Models;
@@ -57,6 +60,13 @@ namespace Commerce.Tests.Part002
                     case "GetCatalogNode/1":
                         result = Nodes.Single(n => n.CatalogNodeId == (int)call.InArgs[0]);
                         break;
+                    case "GetCatalogEntryByUriDto/2":
+                        result = EntryDto(row => row.GetCatalogItemSeoRows().Any(seo => seo.Uri == (string)call.InArgs[0]));
+                        break;
+                    case "GetCatalogEntryDto/1":
+                    case "GetCatalogEntryDto/2":
+                        result = EntryDto(row => row.Code == (string)call.InArgs[0]);
+                        break;
                     case "GetCatalogEntriesDto/2":
                         var dto = new CatalogEntryDto();
                         foreach (var row in Entries.CatalogEntry.Cast<CatalogEntryDto.CatalogEntryRow>().Where(r => EntryNodes[r.CatalogEntryId] == (int)call.InArgs[1]))
@@ -69,6 +79,29 @@ namespace Commerce.Tests.Part002
                         throw new NotSupportedException(call.MethodName);
                 }
                 return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+
+            private CatalogEntryDto EntryDto(Func<CatalogEntryDto.CatalogEntryRow, bool> match)
+            {
+                var dto = new CatalogEntryDto();
+                foreach (var row in Entries.CatalogEntry.Cast<CatalogEntryDto.CatalogEntryRow>().Where(match))
+                {
+                    dto.CatalogEntry.ImportRow(row);
+                    foreach (var seo in row.GetCatalogItemSeoRows())
+                    {
+                        dto.CatalogItemSeo.ImportRow(seo);
+                    }
+                }
+                return dto;
+            }
+
+            public void AddSeo(int entryId, string language, string uri)
+            {
+                var seo = Entries.CatalogItemSeo.NewCatalogItemSeoRow();
+                seo.CatalogEntryId = entryId;
+                seo.LanguageCode = language;
+                seo.Uri = uri;
+                Entries.CatalogItemSeo.Rows.Add(seo);
             }
 
             public void AddCatalog(int id, string name, bool active)
@@ -181,6 +214,25 @@ namespace Commerce.Tests.Part002
             Assert.Equal(new[] { "pauillac", "graves" }, Models(page).Select(e => e.Properties["Code"]));
             Assert.Equal(converter.GetContentLink(101, CatalogContentType.CatalogEntry, 0), Models(page)[0].ContentLink);
             Assert.Throws<ArgumentException>(() => store.Get(null, null, null, "unknown", null, null, null));
+        }
+
+        [Fact]
+        public void A_product_link_maps_to_its_entry_and_the_entry_to_its_page_in_a_language()
+        {
+            _catalog.AddEntry(12, 100, "margaux");
+            _catalog.AddSeo(100, "en", "wines/margaux.aspx");
+            _catalog.AddSeo(100, "sv", "viner/margaux.aspx");
+            _catalog.AddEntry(12, 101, "pauillac");
+
+            Assert.Equal("margaux", ProductUrlRewriteModule.GetProductByLink(new UrlBuilder("/viner/margaux.aspx?epslanguage=sv")).Keys.Single());
+            var byCode = ProductUrlRewriteModule.GetProductByLink(new UrlBuilder("/?ec=pauillac"));
+            Assert.Equal("PAUILLAC", byCode["pauillac"].CatalogEntry[0].Name);
+            Assert.Null(ProductUrlRewriteModule.GetProductByLink(new UrlBuilder("/wines/unknown.aspx")));
+
+            var margaux = ProductUrlRewriteModule.GetProductByLink(new UrlBuilder("~/wines/margaux.aspx"))["margaux"].CatalogEntry[0];
+            Assert.Equal("~/viner/margaux.aspx", margaux.GetProductViewPage("sv").LinkURL);
+            Assert.Equal("~/wines/margaux.aspx", margaux.GetProductViewPage("en").LinkURL);
+            Assert.Equal("~/?ec=pauillac", byCode["pauillac"].CatalogEntry[0].GetProductViewPage("en").LinkURL);
         }
 
         private static List<CommerceStoreModel> Models(RestResult result)
