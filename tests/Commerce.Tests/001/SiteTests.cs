@@ -31,7 +31,7 @@ namespace Commerce.Tests.Part001
             string webRoot = Path.Combine(_work, "root");
             string xsp = Path.Combine(_work, "xsp");
             Directory.CreateDirectory(webRoot);
-            foreach (string name in new[] { "bin", "Templates", "Services", "Global.asax" })
+            foreach (string name in new[] { "bin", "Templates", "Services", "App_Data", "Global.asax" })
                 Process.Start("ln", $"-s \"{Path.Combine(site, name)}\" \"{Path.Combine(webRoot, name)}\"").WaitForExit();
             string port = Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "1433";
             File.WriteAllText(Path.Combine(webRoot, "web.config"),
@@ -82,6 +82,13 @@ namespace Commerce.Tests.Part001
             byte[] image = captcha.Content.ReadAsByteArrayAsync().Result;
             Assert.True(captcha.IsSuccessStatusCode, System.Text.Encoding.UTF8.GetString(image));
             Assert.Equal("GIF", System.Text.Encoding.ASCII.GetString(image, 0, 3));
+
+            // The content file's pages, routed by URL to the template of their page type.
+            string start = _client.GetStringAsync("").Result;
+            Assert.Contains("<h1>Welcome to Welvoria</h1>", start);
+            string about = _client.GetStringAsync("about-us/").Result;
+            Assert.Contains("<h1>About Welvoria</h1>", about);
+            Assert.Contains("<p>A wine shop since 1999.</p>", about);
 
             var service = _client.GetAsync("Services/NewsletterService.svc").Result;
             Assert.True(service.IsSuccessStatusCode);

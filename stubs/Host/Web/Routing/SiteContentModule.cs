@@ -1,0 +1,113 @@
+// Stands in for the CMS host framework: the site's content, loaded from a content file, and the routing that sends a
+// page's URL to the template of its page type.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Web;
+using System.Xml.Linq;
+using EPiServer.Core;
+using EPiServer.Security;
+
+namespace EPiServer.Web.Routing
+{
+    /// <summary>
+    /// At the first request, loads ~/App_Data/Content.xml into the content tree: its page types (a name, the class
+    /// and the template that shows it, as the host's page type settings hold them) and its pages, nested as in the
+    /// tree, with their properties; the page marked start="true" becomes the site's start page. A request for a
+    /// page's URL (its URL segments below the start page, "/" for the start page) is then served by the template of
+    /// its page type, with the page's id in the query.
+    /// </summary>
+    public class SiteContentModule : IHttpModule
+    {
+        private static readonly object Sync = new object();
+        private static Dictionary<Type, string> _templates;
+
+        public void Init(HttpApplication application)
+        {
+            application.BeginRequest += (sender, e) => Route(((HttpApplication)sender).Context);
+        }
+
+        public void Dispose()
+        {
+        }
+
+        private static void Route(HttpContext context)
+        {
+            EnsureLoaded(context.Server.MapPath("~/App_Data/Content.xml"));
+            var path = context.Request.AppRelativeCurrentExecutionFilePath.Substring(1).Trim('/');
+            if (Path.HasExtension(path) || ContentReference.IsNullOrEmpty(ContentReference.StartPage))
+            {
+                return;
+            }
+
+            IContent page = DataFactory.Instance.GetPage(ContentReference.StartPage);
+            foreach (var segment in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                page = page == null ? null : DataFactory.Instance.GetBySegment(page.ContentLink, segment, null);
+            }
+
+            string template;
+            if (page != null && _templates.TryGetValue(page.GetType(), out template))
+            {
+                var query = context.Request.QueryString.Count == 0 ? string.Empty : "&" + context.Request.QueryString;
+                context.RewritePath(template, string.Empty, "id=" + page.ContentLink.ID + query);
+            }
+        }
+
+        private static void EnsureLoaded(string file)
+        {
+            lock (Sync)
+            {
+                if (_templates != null)
+                {
+                    return;
+                }
+                var templates = new Dictionary<Type, string>();
+                if (!File.Exists(file))
+                {
+                    _templates = templates;
+                    return;
+                }
+
+                var document = XDocument.Load(file);
+                var types = new Dictionary<string, Type>();
+                foreach (var pageType in document.Root.Elements("pageType"))
+                {
+                    var type = Type.GetType((string)pageType.Attribute("type"), true);
+                    types[(string)pageType.Attribute("name")] = type;
+                    templates[type] = (string)pageType.Attribute("template");
+                }
+                foreach (var page in document.Root.Elements("page"))
+                {
+                    Save(page, ContentReference.RootPage, types);
+                }
+                _templates = templates;
+            }
+        }
+
+        private static void Save(XElement element, ContentReference parent, Dictionary<string, Type> types)
+        {
+            var page = (PageData)Activator.CreateInstance(types[(string)element.Attribute("type")]);
+            page.Name = (string)element.Attribute("name");
+            page.URLSegment = (string)element.Attribute("segment");
+            page.ParentLink = new PageReference(parent);
+            foreach (var property in element.Elements("property"))
+            {
+                // A property of another type than text (an XHTML string) is made from its text.
+                var name = (string)property.Attribute("name");
+                var typed = page.GetType().GetProperty(name);
+                page[name] = typed == null || typed.PropertyType == typeof(string) ? property.Value : Activator.CreateInstance(typed.PropertyType, property.Value);
+            }
+            var link = DataFactory.Instance.Save(page, DataAccess.SaveAction.Publish, AccessLevel.NoAccess);
+            if ((bool?)element.Attribute("start") == true)
+            {
+                SiteDefinition.Current = new SiteDefinition { Name = page.Name, StartPage = link, SiteUrl = new Uri("http://localhost/") };
+            }
+            foreach (var child in element.Elements("page"))
+            {
+                Save(child, link, types);
+            }
+        }
+    }
+}
