@@ -23,6 +23,16 @@ namespace Mediachase.Web.Console.BaseClasses
 			string text = (message ?? String.Empty).Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", String.Empty).Replace("\n", "\\n");
 			Page.ClientScript.RegisterStartupScript(GetType(), ClientID + "_error", String.Format("alert('{0}');", text), true);
 		}
+
+		/// <summary>
+		/// Throws <see cref="Mediachase.Commerce.Security.AccessDeniedException"/> unless the current principal holds the
+		/// permission the selector picks from <see cref="Mediachase.Commerce.Permissions"/>.
+		/// </summary>
+		protected void ValidatePermission(Func<Mediachase.Commerce.Permissions, EPiServer.Security.PermissionType> permission)
+		{
+			if (!Mediachase.Commerce.Security.PrincipalInfoExtensions.IsPermitted(EPiServer.Security.PrincipalInfo.Current, permission))
+				throw new Mediachase.Commerce.Security.AccessDeniedException("The permission is required.");
+		}
 	}
 
 	/// <summary>

@@ -9,7 +9,6 @@ namespace Mediachase.Commerce.Manager.Order.Tabs
 
 	using Mediachase.Commerce.Orders.Dto;
 	using Mediachase.Commerce.Orders.Managers;
-	using Mediachase.UI.Web.Util;
 	using Mediachase.Web.Console.BaseClasses;
 	using Mediachase.Web.Console.Common;
 	using Mediachase.Web.Console.Interfaces;
