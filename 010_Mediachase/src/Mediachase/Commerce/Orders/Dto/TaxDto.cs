@@ -28,6 +28,7 @@ namespace Mediachase.Commerce.Orders.Dto
             {
                 TableName = "Tax";
                 Columns.Add("TaxId", typeof(int));
+                PrimaryKey = new[] { Columns["TaxId"] };
             }
 
             public int Count => Rows.Count;
@@ -45,6 +46,7 @@ namespace Mediachase.Commerce.Orders.Dto
             {
                 TableName = "TaxLanguage";
                 Columns.Add("TaxLanguageId", typeof(int));
+                PrimaryKey = new[] { Columns["TaxLanguageId"] };
             }
 
             public int Count => Rows.Count;
@@ -62,6 +64,7 @@ namespace Mediachase.Commerce.Orders.Dto
             {
                 TableName = "TaxValue";
                 Columns.Add("TaxValueId", typeof(int));
+                PrimaryKey = new[] { Columns["TaxValueId"] };
             }
 
             public int Count => Rows.Count;
