@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Web;
 using System.Web.UI;
 using Mediachase.MetaDataPlus;
 
@@ -22,6 +24,30 @@ namespace Mediachase.Web.Console.BaseClasses
 		{
 			string text = (message ?? String.Empty).Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", String.Empty).Replace("\n", "\\n");
 			Page.ClientScript.RegisterStartupScript(GetType(), ClientID + "_error", String.Format("alert('{0}');", text), true);
+		}
+
+		private IDictionary _parameters;
+
+		/// <summary>
+		/// Gets or sets the parameters the console hands the control when it loads it (such as "cmd");
+		/// until they are set, the values of the request's query string.
+		/// </summary>
+		public IDictionary Parameters
+		{
+			get
+			{
+				if (_parameters == null)
+				{
+					_parameters = new Hashtable(StringComparer.OrdinalIgnoreCase);
+					HttpContext context = HttpContext.Current;
+					if (context != null)
+						foreach (string key in context.Request.QueryString.AllKeys)
+							if (key != null)
+								_parameters[key] = context.Request.QueryString[key];
+				}
+				return _parameters;
+			}
+			set { _parameters = value; }
 		}
 	}
 

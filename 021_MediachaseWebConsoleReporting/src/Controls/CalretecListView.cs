@@ -79,5 +79,15 @@ namespace Mediachase.Web.Console.Controls
 		{
 			_uncheckedOverride = new List<string>();
 		}
+
+		/// <summary>
+		/// Gets the keys of the rows checked in the page's list view of the given id; null when the page
+		/// has no such list view.
+		/// </summary>
+		public static string[] GetCheckedCollection(System.Web.UI.Page page, string listViewId)
+		{
+			CalretecListView listView = page == null ? null : Common.ManagementHelper.GetControlFromCollection<CalretecListView>(page.Controls, listViewId);
+			return listView != null ? listView.GetCheckedCollection() : null;
+		}
 	}
 }

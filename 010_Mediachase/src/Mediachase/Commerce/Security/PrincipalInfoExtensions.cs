@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using EPiServer.DataAbstraction;
@@ -36,6 +37,35 @@ namespace Mediachase.Commerce.Security
 		{
 			if (!principalInfo.IsPermitted(new[] { permissionName }))
 				throw new AccessDeniedException(string.Format("The permission '{0}' is required.", permissionName));
+		}
+
+		/// <summary>
+		/// Tells whether the principal holds the commerce permission that the selector picks
+		/// (such as <c>x => x.Markets.View</c>).
+		/// </summary>
+		public static bool IsPermitted(this PrincipalInfo principalInfo, Func<Permissions, PermissionType> permission)
+		{
+			return ServiceLocator.Current.GetInstance<PermissionService>().IsPermitted(principalInfo.Principal, permission(ServiceLocator.Current.GetInstance<Permissions>()));
+		}
+
+		/// <summary>
+		/// Tells whether the principal holds at least one of the commerce permissions that the selector picks.
+		/// </summary>
+		public static bool IsAnyPermitted(this PrincipalInfo principalInfo, Func<Permissions, IEnumerable<PermissionType>> permissions)
+		{
+			PermissionService service = ServiceLocator.Current.GetInstance<PermissionService>();
+			return permissions(ServiceLocator.Current.GetInstance<Permissions>()).Any(p => service.IsPermitted(principalInfo.Principal, p));
+		}
+
+		/// <summary>
+		/// Throws <see cref="AccessDeniedException"/> unless the principal holds the commerce permission that
+		/// the selector picks.
+		/// </summary>
+		public static void ValidatePermission(this PrincipalInfo principalInfo, Func<Permissions, PermissionType> permission)
+		{
+			PermissionType type = permission(ServiceLocator.Current.GetInstance<Permissions>());
+			if (!ServiceLocator.Current.GetInstance<PermissionService>().IsPermitted(principalInfo.Principal, type))
+				throw new AccessDeniedException(string.Format("The permission '{0}' is required.", type.Name));
 		}
 	}
 }
