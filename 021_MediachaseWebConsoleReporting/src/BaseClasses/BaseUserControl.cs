@@ -1,5 +1,5 @@
 using System;
-using System.Collections;
+using System.Collections.Specialized;
 using System.Web;
 using System.Web.UI;
 using Mediachase.MetaDataPlus;
@@ -26,25 +26,18 @@ namespace Mediachase.Web.Console.BaseClasses
 			Page.ClientScript.RegisterStartupScript(GetType(), ClientID + "_error", String.Format("alert('{0}');", text), true);
 		}
 
-		private IDictionary _parameters;
+		private NameValueCollection _parameters;
 
 		/// <summary>
 		/// Gets or sets the parameters the console hands the control when it loads it (such as "cmd");
 		/// until they are set, the values of the request's query string.
 		/// </summary>
-		public IDictionary Parameters
+		public NameValueCollection Parameters
 		{
 			get
 			{
 				if (_parameters == null)
-				{
-					_parameters = new Hashtable(StringComparer.OrdinalIgnoreCase);
-					HttpContext context = HttpContext.Current;
-					if (context != null)
-						foreach (string key in context.Request.QueryString.AllKeys)
-							if (key != null)
-								_parameters[key] = context.Request.QueryString[key];
-				}
+					_parameters = HttpContext.Current != null ? new NameValueCollection(HttpContext.Current.Request.QueryString) : new NameValueCollection();
 				return _parameters;
 			}
 			set { _parameters = value; }
