@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Specialized;
+using System.Web;
 using System.Web.UI;
 using Mediachase.MetaDataPlus;
 
@@ -32,6 +34,23 @@ namespace Mediachase.Web.Console.BaseClasses
 		{
 			if (!Mediachase.Commerce.Security.PrincipalInfoExtensions.IsPermitted(EPiServer.Security.PrincipalInfo.Current, permission))
 				throw new Mediachase.Commerce.Security.AccessDeniedException("The permission is required.");
+		}
+
+		private NameValueCollection _parameters;
+
+		/// <summary>
+		/// Gets or sets the parameters the console hands the control when it loads it (such as "cmd");
+		/// until they are set, the values of the request's query string.
+		/// </summary>
+		public NameValueCollection Parameters
+		{
+			get
+			{
+				if (_parameters == null)
+					_parameters = HttpContext.Current != null ? new NameValueCollection(HttpContext.Current.Request.QueryString) : new NameValueCollection();
+				return _parameters;
+			}
+			set { _parameters = value; }
 		}
 	}
 
