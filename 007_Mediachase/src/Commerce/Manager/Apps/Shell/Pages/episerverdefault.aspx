@@ -8,7 +8,7 @@
 <%@ Register TagPrefix="mc" Namespace="Mediachase.BusinessFoundation" Assembly="Mediachase.BusinessFoundation" %>
 <script runat="server">
 	// The back office's shell: the left menu from the navigation view "LeftMenu", and the control of the view that
-	// the query string names (app "_a", view "_v"), from the view's "ControlUrl" attribute.
+	// the query string names (app "_a", view "_v"), from the view's "ControlUrl" attribute; the menu alone without a view.
 	protected void Page_Init(object sender, EventArgs e)
 	{
 		Navigation navigation = XmlModelHelper.GetNavigation("LeftMenu", String.Empty, true);
@@ -24,6 +24,8 @@
 
 		string appId = ManagementHelper.GetAppIdFromQueryString();
 		string viewId = ManagementHelper.GetViewIdFromQueryString();
+		if (String.IsNullOrEmpty(viewId))
+			return;
 		AdminView view = ManagementContext.Current.FindView(appId, viewId, null);
 		if (view == null || view.Attributes["ControlUrl"] == null)
 		{
