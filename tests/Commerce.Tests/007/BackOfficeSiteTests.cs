@@ -32,8 +32,9 @@ namespace Commerce.Tests.Part007
             string webRoot = Path.Combine(_work, "root");
             string xsp = Path.Combine(_work, "xsp");
             Directory.CreateDirectory(webRoot);
-            foreach (string name in new[] { "bin", "Apps", "Markets", "Global.asax", "EntrySearchService.asmx" })
-                Process.Start("ln", $"-s \"{Path.Combine(site, name)}\" \"{Path.Combine(webRoot, name)}\"").WaitForExit();
+            foreach (string path in Directory.GetFileSystemEntries(site))
+                if (Path.GetFileName(path) != "web.config")
+                    Process.Start("ln", $"-s \"{path}\" \"{Path.Combine(webRoot, Path.GetFileName(path))}\"").WaitForExit();
             string port = Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "1433";
             string config = Regex.Replace(File.ReadAllText(Path.Combine(site, "web.config")), @"127\.0\.0\.1,\d+", "127.0.0.1," + port);
             config = config.Replace("</configuration>",
