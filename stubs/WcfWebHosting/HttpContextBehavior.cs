@@ -15,6 +15,23 @@ namespace WcfWebHosting
     /// </summary>
     public class HttpContextBehavior : WebHttpBehavior
     {
+        /// <summary>
+        /// A JSON request of two or more wrapped body parameters is read once and each parameter taken from it by
+        /// name, as Mono's formatter reads the body once per parameter and so gives the operation none.
+        /// </summary>
+        protected override IDispatchMessageFormatter GetRequestDispatchFormatter(OperationDescription operationDescription, ServiceEndpoint endpoint)
+        {
+            var formatter = base.GetRequestDispatchFormatter(operationDescription, endpoint);
+            var invoke = operationDescription.Behaviors.Find<System.ServiceModel.Web.WebInvokeAttribute>();
+            var style = invoke == null ? DefaultBodyStyle : invoke.BodyStyle;
+            if (operationDescription.Messages[0].Body.Parts.Count < 2
+                || (style != System.ServiceModel.Web.WebMessageBodyStyle.Wrapped && style != System.ServiceModel.Web.WebMessageBodyStyle.WrappedRequest))
+            {
+                return formatter;
+            }
+            return new WrappedJsonRequestFormatter(operationDescription, formatter);
+        }
+
         public override void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher)
         {
             base.ApplyDispatchBehavior(endpoint, endpointDispatcher);
@@ -22,6 +39,37 @@ namespace WcfWebHosting
             {
                 operation.CallContextInitializers.Add(new HttpContextInitializer());
             }
+        }
+    }
+
+    /// <summary>
+    /// Reads the parameters of a wrapped JSON request body by name.
+    /// </summary>
+    public class WrappedJsonRequestFormatter : IDispatchMessageFormatter
+    {
+        private readonly OperationDescription _operation;
+        private readonly IDispatchMessageFormatter _inner;
+
+        public WrappedJsonRequestFormatter(OperationDescription operation, IDispatchMessageFormatter inner)
+        {
+            _operation = operation;
+            _inner = inner;
+        }
+
+        public void DeserializeRequest(Message message, object[] parameters)
+        {
+            var body = System.Xml.Linq.XElement.Load(message.GetReaderAtBodyContents());
+            foreach (var part in _operation.Messages[0].Body.Parts)
+            {
+                var element = System.Linq.Enumerable.FirstOrDefault(body.Elements(), e => e.Name.LocalName == part.Name);
+                parameters[part.Index] = element == null ? null
+                    : new System.Runtime.Serialization.Json.DataContractJsonSerializer(part.Type, part.Name).ReadObject(element.CreateReader());
+            }
+        }
+
+        public Message SerializeReply(MessageVersion messageVersion, object[] parameters, object result)
+        {
+            return _inner.SerializeReply(messageVersion, parameters, result);
         }
     }
 
@@ -84,6 +132,51 @@ namespace WcfWebHosting
                 }
             }
             return host;
+        }
+    }
+}
+
+namespace WcfWebHosting
+{
+    using System.Web.SessionState;
+
+    /// <summary>
+    /// The handler factory of .svc requests (web.config's httpHandlers): Mono's own, whose handlers are wrapped so
+    /// that the request has its session state, as the services' operations read it.
+    /// </summary>
+    public class SessionSvcHandlerFactory : IHttpHandlerFactory
+    {
+        private readonly IHttpHandlerFactory _inner = (IHttpHandlerFactory)Activator.CreateInstance(
+            typeof(ServiceHost).Assembly.GetType("System.ServiceModel.Channels.SvcHttpHandlerFactory", true), true);
+
+        public IHttpHandler GetHandler(HttpContext context, string requestType, string url, string pathTranslated)
+        {
+            return new SessionHandler(_inner.GetHandler(context, requestType, url, pathTranslated));
+        }
+
+        public void ReleaseHandler(IHttpHandler handler)
+        {
+            _inner.ReleaseHandler(((SessionHandler)handler).Inner);
+        }
+
+        private class SessionHandler : IHttpHandler, IRequiresSessionState
+        {
+            public SessionHandler(IHttpHandler inner)
+            {
+                Inner = inner;
+            }
+
+            public IHttpHandler Inner { get; }
+
+            public bool IsReusable
+            {
+                get { return false; }
+            }
+
+            public void ProcessRequest(HttpContext context)
+            {
+                Inner.ProcessRequest(context);
+            }
         }
     }
 }

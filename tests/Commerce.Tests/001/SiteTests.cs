@@ -94,6 +94,14 @@ namespace Commerce.Tests.Part001
             Assert.True(service.IsSuccessStatusCode);
             Assert.Contains("Service NewsletterService", service.Content.ReadAsStringAsync().Result);
 
+            // The newsletter sign-up reads its two wrapped parameters and refuses a captcha text that is not the one the
+            // captcha page kept in the visitor's session.
+            var signUp = _client.PostAsync("Services/NewsletterService.svc/RegisterEmail",
+                new StringContent("{\"email\":\"visitor@example.com\",\"secureText\":\"wrong\"}", System.Text.Encoding.UTF8, "application/json")).Result;
+            string refused = signUp.Content.ReadAsStringAsync().Result;
+            Assert.True(signUp.IsSuccessStatusCode, refused);
+            Assert.Contains("\"Message\":\"NewsletterInvalidSecureCode\"", refused);
+
             // The compare service answers a wrapped JSON request (its host from stubs/WcfWebHosting); an empty product
             // code is no product.
             var compare = _client.PostAsync("Services/CompareProductService.svc/IsInCompareList",
