@@ -84,6 +84,22 @@ namespace EPiServer.Commerce.Order
             return shipment.OrderShipmentStatus == OrderShipmentStatus.Released;
         }
 
+        /// <summary>
+        /// Tells whether a return of the order waits for its items to come back.
+        /// </summary>
+        public static bool HasAwaitingStockReturns(this IPurchaseOrder purchaseOrder)
+        {
+            return purchaseOrder.ReturnForms.Any(f => f.Status == ReturnFormStatus.AwaitingStockReturn);
+        }
+
+        /// <summary>
+        /// Tells whether a return of the order has its items back and waits to be completed.
+        /// </summary>
+        public static bool HasAwaitingReturnCompletable(this IPurchaseOrder purchaseOrder)
+        {
+            return purchaseOrder.ReturnForms.Any(f => f.Status == ReturnFormStatus.AwaitingCompletion);
+        }
+
         private static bool IsOpen(IOrderGroup orderGroup)
         {
             return orderGroup.OrderStatus != OrderStatus.Completed && orderGroup.OrderStatus != OrderStatus.Cancelled;

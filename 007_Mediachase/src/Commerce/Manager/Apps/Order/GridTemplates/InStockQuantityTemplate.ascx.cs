@@ -44,7 +44,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.GridTemplates
 			
 			// Cleared first, so an entry with no inventory record renders blank.
 			InStockQuantityLiteral.Text = String.Empty;
-			var selectedWarehouse = Session["SelectedWarehouse"];
+			var selectedWarehouse = Session["SelectedWarehouseForAddedEntry"];
 
 			// With a warehouse chosen in the session, only that warehouse counts. Otherwise every
 			// warehouse holding the entry is summed, e.g. (5+2) and (3+0) give 10.

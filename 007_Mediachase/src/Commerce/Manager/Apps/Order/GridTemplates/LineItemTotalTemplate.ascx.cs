@@ -40,11 +40,11 @@ namespace Mediachase.Commerce.Manager.Apps.Order.GridTemplates
 				// ReturnQuantity uses the regular one.
 				if (lineItem.ReturnQuantity == decimal.Zero)
 				{
-					discountedPrice = _lineItemCalculator.Service.GetDiscountedPrice(lineItem, currency);
+					discountedPrice = _lineItemCalculator.Service.GetDiscountedPrice(lineItem, currency).Amount;
 				}
 				else
 				{
-					discountedPrice = _returnLineItemCalculator.Service.GetDiscountedPrice(lineItem, currency);
+					discountedPrice = _returnLineItemCalculator.Service.GetDiscountedPrice(lineItem, currency).Amount;
 				}
 			}
 			else

@@ -82,8 +82,9 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
 
         private void SendEmails(Mediachase.Commerce.Orders.PaymentPlan paymentPlan, string email)
         {
-            string from = String.Empty;
-            string fromName = String.Empty;
+            // The store's address and title, from the appSettings the purchase-order notification reads.
+            string from = System.Configuration.ConfigurationManager.AppSettings["StoreEmail"];
+            string fromName = System.Configuration.ConfigurationManager.AppSettings["StoreTitle"] ?? String.Empty;
            
             System.Collections.Generic.Dictionary<string, object> parameters = new System.Collections.Generic.Dictionary<string, object>();
             parameters.Add("OrderGroup", paymentPlan);
