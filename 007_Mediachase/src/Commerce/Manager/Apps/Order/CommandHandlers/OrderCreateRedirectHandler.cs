@@ -1,15 +1,10 @@
 using System;
 using Mediachase.BusinessFoundation;
-using Mediachase.Ibn.Data.Meta;
-using Mediachase.Ibn.Data.Meta.Management;
-using Mediachase.Ibn.FileUploader;
 using Mediachase.Ibn.Web.UI;
 using System.Web.UI;
 using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
 using Mediachase.Commerce.Orders;
-using Mediachase.Commerce.Manager.Apps.Order.Dialogs;
-using Mediachase.Commerce.Manager.Dialogs;
 using Mediachase.Commerce.Orders.Managers;
 using EPiServer.Commerce.Order;
 using EPiServer.ServiceLocation;

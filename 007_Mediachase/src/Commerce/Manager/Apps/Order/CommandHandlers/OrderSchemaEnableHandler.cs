@@ -1,6 +1,4 @@
 using Mediachase.BusinessFoundation;
-using Mediachase.Ibn.Data.Meta;
-using Mediachase.Ibn.Data.Meta.Management;
 using Mediachase.Ibn.Web.UI;
 using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
 using Mediachase.Commerce.Orders;

@@ -1,8 +1,6 @@
 using Mediachase.BusinessFoundation;
 using Mediachase.BusinessFoundation.Data;
 using Mediachase.BusinessFoundation.Data.Meta;
-using Mediachase.Ibn.Data.Meta;
-using Mediachase.Ibn.Data.Meta.Management;
 using Mediachase.Ibn.Web.UI;
 using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
 using Mediachase.Commerce.Orders;

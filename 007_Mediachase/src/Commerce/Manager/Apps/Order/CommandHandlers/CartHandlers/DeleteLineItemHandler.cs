@@ -8,7 +8,6 @@ namespace Mediachase.Commerce.Manager.Apps.Order.CommandHandlers.CartHandlers
     using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
     using Mediachase.Commerce.Orders;
     using Mediachase.Commerce.Orders.Managers;
-    using Mediachase.Ibn.Data;
     using Mediachase.Ibn.Web.UI;
     using Mediachase.Web.Console.Controls;
     using System.Linq;

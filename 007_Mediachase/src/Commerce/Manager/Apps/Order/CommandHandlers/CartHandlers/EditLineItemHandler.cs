@@ -6,7 +6,6 @@ namespace Mediachase.Commerce.Manager.Apps.Order.CommandHandlers.CartHandlers
     using Mediachase.Commerce.Manager.Apps_Code.Order;
     using Mediachase.Commerce.Orders;
     using Mediachase.Commerce.Orders.Managers;
-    using Mediachase.Ibn.Data;
     using Mediachase.Ibn.Web.UI;
     using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
     using System.Collections.Generic;
