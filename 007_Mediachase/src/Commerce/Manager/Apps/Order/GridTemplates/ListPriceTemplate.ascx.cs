@@ -43,7 +43,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.GridTemplates
 				var selectedMarket = !String.IsNullOrEmpty(selectedMarketSessionKey) ? new MarketId(selectedMarketSessionKey) : MarketId.Default;
 				var selectedCurrency = !String.IsNullOrEmpty(selectedCurrencySessionKey) ? new Currency(selectedCurrencySessionKey) : Money.DefaultCurrencyFunction();
 
-				var market = ServiceLocator.Current.GetInstance<Markets.IMarketService>().GetMarket(selectedMarket);
+				var market = ServiceLocator.Current.GetInstance<IMarketService>().GetMarket(selectedMarket);
 
 				var defaultPrice = ServiceLocator.Current.GetInstance<Pricing.IPriceService>().GetDefaultPrice(market.MarketId, DateTime.UtcNow, new CatalogKey(item.Code), selectedCurrency);
 				// With no default price, the literal keeps whatever the markup set.
