@@ -24,6 +24,7 @@ namespace Commerce.Tests
         {
             _ = Mediachase.Commerce.Security.Configuration.SecurityConfigurationSection.Instance;
             _ = Mediachase.Commerce.Customers.Configuration.CustomerConfiguration.Instance;
+            _ = Mediachase.BusinessFoundation.Configuration.BusinessFoundationConfigurationSection.Instance;
             // log4net (part 002) reads the config file when it first starts; started later, under System.Web, it
             // leaves the security section unread for the start-up that follows.
             _ = log4net.LogManager.GetLogger(typeof(TestHostConfiguration));
