@@ -22,9 +22,9 @@ using Xunit;
 namespace Commerce.Tests.Part010
 {
     /// <summary>
-    /// Starts the commerce assemblies through the host's initialization engine. The database
-    /// mode is read-only and catalog auto-configuration is off, because both would otherwise
-    /// write to the commerce database, which is a later issue's job.
+    /// Starts the commerce assemblies through the host's initialization engine in read-write mode on the
+    /// database stand-in, with catalog auto-configuration on: the start-up's installs (price types, the
+    /// catalog's and the customers' meta classes) write to the commerce database.
     /// </summary>
     [Collection("ServiceLocator")]
     public class StartupTests
@@ -34,10 +34,12 @@ namespace Commerce.Tests.Part010
         {
             var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
             {
-                { "DatabaseMode", "ReadOnly" },
-                { "Commerce:CatalogOptions:AutoConfigure", "false" }
+                { "DatabaseMode", "ReadWrite" },
+                { "ConnectionStrings:EcfSqlConnection", Part015.DatabaseHost.ConnectionString },
+                { "ConnectionStrings:CalretecSqlConnection", Part015.DatabaseHost.ConnectionString }
             }).Build();
-            var engine = new InitializationEngine(new[] { typeof(CommerceInitialization).Assembly, typeof(TriggerInitialization).Assembly },
+            var engine = new InitializationEngine(new[] { typeof(Mediachase.Data.Provider.DataService).Assembly, typeof(Mediachase.MetaDataPlus.MetaDataContext).Assembly,
+                typeof(CommerceInitialization).Assembly, typeof(TriggerInitialization).Assembly },
                 HostType.WebApplication, configuration);
             engine.Initialize();
             try
