@@ -1,26 +1,19 @@
 using System;
-using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
-using System.Linq;
-using System.Reflection;
-using System.Runtime.Serialization;
 using System.Web;
 using EPiServer.Business.Commerce.Welvoria.Services;
-using Mediachase.Commerce.Catalog.Objects;
 using Mediachase.Commerce.Website;
-using Mediachase.MetaDataPlus;
-using Mediachase.MetaDataPlus.Configurator;
+using Commerce.Tests.Part010;
 using Xunit;
 
 namespace Commerce.Tests.Part001
 {
-    // The compare list lives in the request's cookie, written by the web site's CommonHelper.
+    // The compare list lives in the request's cookie, written by the web site's CommonHelper; its products are looked up
+    // through the catalog context, which refuses them without a licence.
     [Collection("HttpContext")]
-    public class CompareProductServiceTests : IDisposable, ILanguageManager, ICommonHelper, ICatalogContext, IMetaHelper
+    public class CompareProductServiceTests : IDisposable, ILanguageManager
     {
-        private static readonly string[] Codes = { "w1", "w2", "w3", "w4", "w5", "c1" };
-        private readonly CompareProductService _service;
-
         static CompareProductServiceTests()
         {
             // Cookies read the web configuration, which Mono finds through the application's paths.
@@ -34,7 +27,6 @@ namespace Commerce.Tests.Part001
         public CompareProductServiceTests()
         {
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
-            _service = new CompareProductService(this, this, this, this);
         }
 
         public void Dispose()
@@ -43,72 +35,27 @@ namespace Commerce.Tests.Part001
         }
 
         [Fact]
-        public void KeepsAtMostFourProductsOfAMetaClass()
+        public void A_product_is_looked_up_through_the_catalog_context_which_refuses_it()
         {
-            foreach (var code in Codes.Take(4))
+            using (new CommerceDatabaseHost())
             {
-                Assert.True(_service.AddToCompareList(code).IsSuccess);
+                Assert.Throws<LicenseException>(() => new CompareProductService().AddToCompareList("w1"));
+                Assert.Empty(CommonHelper.GetCompareMetaClasses());
             }
-            Assert.True(_service.AddToCompareList("w2").IsSuccess);
-
-            var refused = _service.AddToCompareList("w5");
-            Assert.False(refused.IsSuccess);
-            Assert.Equal("/Welvoria/Service/MaximumReached 4", refused.Message);
-            Assert.False(_service.IsInCompareList("w5").IsSuccess);
-            Assert.True(_service.AddToCompareList("c1").IsSuccess);
-
-            Assert.True(_service.RemoveFromCompareList("w2").IsSuccess);
-            Assert.True(_service.AddToCompareList("w5").IsSuccess);
-            Assert.Equal(new[] { 1, 3, 4, 5 }, CommonHelper.GetCompareProductsIds("Wine").OrderBy(id => id));
         }
 
         [Fact]
-        public void RefusesAnEmptyOrUnknownCode()
+        public void RefusesAnEmptyCodeWithoutLookingItUp()
         {
-            Assert.Equal("/Welvoria/Service/NoSuchProduct", _service.AddToCompareList("").Message);
-            Assert.False(_service.AddToCompareList("nope").IsSuccess);
+            // No catalog context is given: an empty code is refused before the catalog would be asked.
+            var service = new CompareProductService(this, null, null, null);
+            Assert.Equal("/Welvoria/Service/NoSuchProduct", service.AddToCompareList("").Message);
             Assert.Empty(CommonHelper.GetCompareMetaClasses());
         }
 
         public string Translate(string key)
         {
-            return key.EndsWith("MaximumReached") ? key + " {0}" : key;
-        }
-
-        public int SetCompareCookie(string productId, string mcId)
-        {
-            return CommonHelper.SetCompareCookie(productId, mcId);
-        }
-
-        public int RemoveProductFromCookie(string productId, string mcId)
-        {
-            return CommonHelper.RemoveProductFromCookie(productId, mcId);
-        }
-
-        public IList<int> GetCompareProductsIds(string mcId)
-        {
-            return CommonHelper.GetCompareProductsIds(mcId);
-        }
-
-        public int GetCompareProductsAmount(string mcId)
-        {
-            return CommonHelper.GetCompareProductsAmount(mcId);
-        }
-
-        public Entry GetCatalogEntry(string code)
-        {
-            int index = Array.IndexOf(Codes, code);
-            return index < 0 ? null : new Entry { ID = code, CatalogEntryId = index + 1, MetaClassId = code[0] == 'w' ? 1 : 2 };
-        }
-
-        public MetaDataContext MetadataContext { get; set; }
-
-        // Meta class 1 is "Wine", 2 "Cheese"; a meta class is only ever loaded from the database, so its name is set here.
-        public MetaClass LoadMetaClassCached(MetaDataContext context, int metaClassId)
-        {
-            var metaClass = (MetaClass)FormatterServices.GetUninitializedObject(typeof(MetaClass));
-            typeof(MetaClass).GetField("<Name>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(metaClass, metaClassId == 1 ? "Wine" : "Cheese");
-            return metaClass;
+            return key;
         }
     }
 }

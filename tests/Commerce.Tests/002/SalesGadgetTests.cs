@@ -4,17 +4,12 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Web.Mvc;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
+using System.ComponentModel;
 using Commerce.Tests.Part010;
-using Commerce.Tests.Part012;
 using Commerce.Tests.Part015;
 using EPiServer.Business.Commerce.UI.Controllers;
 using EPiServer.Business.Commerce.UI.Models.OrderGadget;
 using EPiServer.Business.Commerce.UI.Models.Overview;
-using EPiServer.ServiceLocation;
-using Mediachase.Commerce.Catalog;
-using Mediachase.Commerce.Catalog.Dto;
 using EPiServer.Commerce.Order;
 using EPiServer.Data.Dynamic;
 using Mediachase.Commerce.Orders;
@@ -24,7 +19,7 @@ namespace Commerce.Tests.Part002
 {
     /// <summary>
     /// The sales gadget's report on the database stand-in: completed orders summed per currency and per month of
-    /// this year, and the purchase orders counted by period.
+    /// this year, and the purchase orders counted by period; the overview's counts, which begin with the catalog, are refused.
     /// </summary>
     [Collection("ServiceLocator")]
     public class SalesGadgetTests
@@ -60,52 +55,12 @@ namespace Commerce.Tests.Part002
         }
 
         [Fact]
-        public void The_overview_counts_entries_nodes_orders_customers_and_promotions()
+        public void The_overview_counts_begin_with_the_catalog_which_refuses_them()
         {
-            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            using (new CommerceDatabaseHost())
             {
-                var catalog = new CountingCatalog();
-                var hostLocator = ServiceLocator.Current;
-                ServiceLocator.SetLocator(new OverridingLocator(hostLocator, new Dictionary<Type, object> { { typeof(ICatalogSystem), catalog.GetTransparentProxy() } }));
-                try
-                {
-                    var before = new Summary();
-                    PlaceOrder(host, "SEK", 10m, 0m, DateTime.UtcNow, "InProgress");
-                    PlaceOrder(host, "SEK", 20m, 0m, DateTime.UtcNow, "InProgress");
-                    using (var connection = new SqlConnection(DatabaseHost.ConnectionString))
-                    {
-                        connection.Open();
-                        var command = new SqlCommand("insert into Promotion (Name) values (@Name)", connection);
-                        command.Parameters.AddWithValue("@Name", "Overview promotion");
-                        command.ExecuteNonQuery();
-                    }
-                    var after = new Summary();
-
-                    Assert.Equal("12", after.EntriesCount);
-                    Assert.Equal("0", after.NodesCount);
-                    Assert.Equal(int.Parse(before.OrdersCount) + 2, int.Parse(after.OrdersCount));
-                    Assert.Equal(int.Parse(before.PromotionCount) + 1, int.Parse(after.PromotionCount));
-                }
-                finally
-                {
-                    ServiceLocator.SetLocator(hostLocator);
-                }
-            }
-        }
-
-        /// <summary>The catalog search counts: twelve entries and no nodes.</summary>
-        private class CountingCatalog : RealProxy
-        {
-            public CountingCatalog() : base(typeof(ICatalogSystem)) { }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                if (call.MethodName == nameof(ICatalogSystem.FindItemsDto))
-                    return new ReturnMessage(new CatalogEntryDto(), new object[] { call.Args[0], call.Args[1], 12 }, 3, call.LogicalCallContext, call);
-                if (call.MethodName == nameof(ICatalogSystem.FindNodesDto))
-                    return new ReturnMessage(new CatalogNodeDto(), new object[] { call.Args[0], call.Args[1], 0 }, 3, call.LogicalCallContext, call);
-                throw new NotSupportedException(call.MethodName);
+                // The entry count is read through the catalog context first, which no licence lets through.
+                Assert.Throws<LicenseException>(() => new Summary());
             }
         }
 

@@ -13,7 +13,7 @@ namespace Commerce.Tests.Part010
     public class CatalogLicenseTests
     {
         /// <summary>The catalog context as CommerceInitialization builds it in a web application host.</summary>
-        private static CatalogContextImpl Catalog()
+        internal static CatalogContextImpl Catalog()
         {
             var options = Options.Create(new CatalogOptions());
             return new CatalogContextImpl(null, null, new LicenseValidator(true), new DefaultCatalogMetaDataModule(options), options);

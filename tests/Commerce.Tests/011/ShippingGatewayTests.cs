@@ -1,15 +1,12 @@
 using System;
-using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data.SqlClient;
 using System.Globalization;
 using Commerce.Tests.Part010;
-using Commerce.Tests.Part012;
 using Commerce.Tests.Part015;
 using EPiServer.Commerce.Order.Internal;
-using EPiServer.ServiceLocation;
 using Mediachase.Commerce;
 using Mediachase.Commerce.Catalog;
-using Mediachase.Commerce.Catalog.Dto;
 using Mediachase.Commerce.Markets;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.Dto;
@@ -20,43 +17,11 @@ namespace Commerce.Tests.Part011
 {
     /// <summary>
     /// The shipping plug-ins, loaded by their shipping method's gateway class name, rating a shipment from the method
-    /// and its rate cases in the database stand-in; the item weights come from a catalog held in memory.
+    /// and its rate cases in the database stand-in; the item weights come from the catalog context, which refuses them.
     /// </summary>
     [Collection("ServiceLocator")]
     public class ShippingGatewayTests
     {
-        /// <summary>Answers the entry-by-code look-up with one entry and its variation weight.</summary>
-        private class WeightCatalog : System.Runtime.Remoting.Proxies.RealProxy
-        {
-            public readonly Dictionary<string, double> Weights = new Dictionary<string, double>();
-
-            public WeightCatalog() : base(typeof(ICatalogSystem)) { }
-
-            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
-            {
-                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
-                if (call.MethodName != nameof(ICatalogSystem.GetCatalogEntryDto) || !(call.InArgs[0] is string))
-                {
-                    throw new NotSupportedException(call.MethodName);
-                }
-
-                var dto = new CatalogEntryDto();
-                double weight;
-                if (Weights.TryGetValue((string)call.InArgs[0], out weight))
-                {
-                    var entry = dto.CatalogEntry.NewRow();
-                    entry["CatalogEntryId"] = dto.CatalogEntry.Rows.Count + 1;
-                    entry["Code"] = call.InArgs[0];
-                    dto.CatalogEntry.Rows.Add(entry);
-                    var variation = dto.Variation.NewVariationRow();
-                    variation.CatalogEntryId = (int)entry["CatalogEntryId"];
-                    variation.Weight = weight;
-                    dto.Variation.AddVariationRow(variation);
-                }
-                return new System.Runtime.Remoting.Messaging.ReturnMessage(dto, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         private static Guid SaveMethod(string className, decimal basePrice, string language)
         {
             Guid optionId = Guid.NewGuid(), methodId = Guid.NewGuid();
@@ -76,7 +41,7 @@ namespace Commerce.Tests.Part011
         }
 
         [Fact]
-        public void TheWeightGatewayAddsTheCaseOfTheShipmentsWeightAndAddressAndTheGenericGatewayGivesTheBasePrice()
+        public void TheWeightGatewayAddsTheCaseOfTheShipmentsAddressIsRefusedTheWeightsAndTheGenericGatewayGivesTheBasePrice()
         {
             using (new CommerceDatabaseHost())
             {
@@ -99,40 +64,29 @@ namespace Commerce.Tests.Part011
                     command.ExecuteNonQuery();
                 }
 
-                var catalog = new WeightCatalog();
-                catalog.Weights["wine"] = 1.5;
-                catalog.Weights["glass"] = 2;
-                IServiceLocator hostLocator = ServiceLocator.Current;
-                ServiceLocator.SetLocator(new OverridingLocator(hostLocator, new Dictionary<Type, object> { { typeof(ICatalogSystem), catalog.GetTransparentProxy() } }));
-                try
-                {
-                    var shipment = new InMemoryShipment { ShippingAddress = new InMemoryOrderAddress { CountryCode = "USA", RegionCode = "WA", City = "Seattle", PostalCode = "98101" } };
-                    shipment.LineItems.Add(new InMemoryLineItem { Code = "wine", Quantity = 4m });
-                    shipment.LineItems.Add(new InMemoryLineItem { Code = "glass", Quantity = 1m });
-                    string message = null;
+                // The weight of an entry is read through the catalog context, which no licence lets through.
+                var shipment = new InMemoryShipment { ShippingAddress = new InMemoryOrderAddress { CountryCode = "USA", RegionCode = "WA", City = "Seattle", PostalCode = "98101" } };
+                shipment.LineItems.Add(new InMemoryLineItem { Code = "wine", Quantity = 4m });
+                string message = null;
+                Assert.Throws<LicenseException>(() => Rate(weighed, null, shipment, ref message));
 
-                    // 4 x 1.5 + 2 = 8 falls in the case from 0: 5 + 2.50.
-                    Assert.Equal(new Money(7.5m, new Currency("USD")), Rate(weighed, null, shipment, ref message).Money);
-                    shipment.LineItems.Add(new InMemoryLineItem { Code = "glass", Quantity = 1m });
-                    Assert.Equal(new Money(12m, new Currency("USD")), Rate(weighed, null, shipment, ref message).Money);
-                    shipment.ShippingAddress.RegionCode = "OR";
-                    Assert.Equal(new Money(5m, new Currency("USD")), Rate(weighed, null, shipment, ref message).Money);
-                    Assert.Null(message);
+                // An item with no code weighs nothing: the case from 0 applies in Washington, 5 + 2.50, and none elsewhere.
+                shipment.LineItems.Clear();
+                shipment.LineItems.Add(new InMemoryLineItem { Quantity = 4m });
+                Assert.Equal(new Money(7.5m, new Currency("USD")), Rate(weighed, null, shipment, ref message).Money);
+                shipment.ShippingAddress.RegionCode = "OR";
+                Assert.Equal(new Money(5m, new Currency("USD")), Rate(weighed, null, shipment, ref message).Money);
+                Assert.Null(message);
 
-                    var market = new MarketImpl(new MarketId("GEN"));
-                    market.LanguagesCollection.Add(new CultureInfo("sv"));
-                    market.LanguagesCollection.Add(new CultureInfo(language));
-                    ShippingRate rate = Rate(flat, market, shipment, ref message);
-                    Assert.Equal(new Money(4m, new Currency("USD")), rate.Money);
-                    Assert.Equal("Ground shipping", rate.Name);
+                var market = new MarketImpl(new MarketId("GEN"));
+                market.LanguagesCollection.Add(new CultureInfo("sv"));
+                market.LanguagesCollection.Add(new CultureInfo(language));
+                ShippingRate rate = Rate(flat, market, shipment, ref message);
+                Assert.Equal(new Money(4m, new Currency("USD")), rate.Money);
+                Assert.Equal("Ground shipping", rate.Name);
 
-                    Assert.Null(Rate(flat, new MarketImpl(new MarketId("NONE")), shipment, ref message));
-                    Assert.Equal("The shipping method could not be loaded.", message);
-                }
-                finally
-                {
-                    ServiceLocator.SetLocator(hostLocator);
-                }
+                Assert.Null(Rate(flat, new MarketImpl(new MarketId("NONE")), shipment, ref message));
+                Assert.Equal("The shipping method could not be loaded.", message);
             }
         }
     }

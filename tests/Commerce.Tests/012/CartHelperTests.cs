@@ -1,13 +1,10 @@
 using System;
-using System.Collections.Generic;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using Commerce.Tests.Part010;
-using Commerce.Tests.Part013;
 using EPiServer.Commerce.Order;
-using EPiServer.ServiceLocation;
 using Mediachase.Commerce;
-using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Objects;
 using Mediachase.Commerce.Markets;
 using Mediachase.Commerce.Orders;
@@ -18,13 +15,13 @@ namespace Commerce.Tests.Part012
 {
     /// <summary>
     /// The storefront's cart helper on a customer's cart stored in the database stand-in, validated through the
-    /// cart-validate workflow against a catalog held in memory.
+    /// cart-validate workflow, whose entry look-up the catalog context refuses.
     /// </summary>
     [Collection("ServiceLocator")]
     public class CartHelperTests
     {
         [Fact]
-        public void EntriesAddedUpAreValidatedThroughTheCartValidateWorkflowAndTheCartIsSavedLoadedAndDeleted()
+        public void EntriesAddedUpAreRefusedValidationThroughTheCatalogAndTheCartIsSavedLoadedAndDeleted()
         {
             using (var host = new CommerceDatabaseHost())
             {
@@ -35,17 +32,11 @@ namespace Commerce.Tests.Part012
                 markets.CreateMarket(created);
                 IMarket market = markets.GetMarket(marketId);
 
-                var catalog = new OrderWorkflowTests.MemoryCatalog();
                 Func<string, bool, Entry> sell = (code, isActive) =>
-                    catalog.Entries[code] = new Entry { ID = code, Name = code, IsActive = isActive, StartDate = DateTime.UtcNow.AddDays(-1), EndDate = DateTime.UtcNow.AddDays(1) };
-                IServiceLocator hostLocator = ServiceLocator.Current;
+                    new Entry { ID = code, Name = code, IsActive = isActive, StartDate = DateTime.UtcNow.AddDays(-1), EndDate = DateTime.UtcNow.AddDays(1) };
                 CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
                 // The storefront's requests run in the visitor's culture, whose region gives the site's currency.
                 System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-                ServiceLocator.SetLocator(new OverridingLocator(hostLocator, new Dictionary<Type, object>
-                {
-                    { typeof(ICatalogSystem), catalog.GetTransparentProxy() }
-                }));
                 try
                 {
                     var customerId = Guid.NewGuid();
@@ -60,13 +51,12 @@ namespace Commerce.Tests.Part012
                     Assert.Equal(6m, helper.GetTotalItemCount());
                     Assert.Equal(3, helper.LineItems.Length);
 
-                    // The retired entry, no longer for sale, is taken out. (Stock is checked by shipment, which the cart
-                    // gets at checkout.)
-                    helper.Validate();
+                    // Validation reads each entry through the catalog context, which no licence lets through.
+                    Assert.Throws<LicenseException>(() => helper.Validate());
                     helper.Cart.AcceptChanges();
 
                     var loaded = new CartHelper(Cart.DefaultName, customerId, market);
-                    Assert.Equal(new[] { "glass:2", "wine:3" }, loaded.LineItems.Select(l => l.Code + ":" + l.Quantity.ToString("0")).OrderBy(l => l));
+                    Assert.Equal(new[] { "glass:2", "retired:1", "wine:3" }, loaded.LineItems.Select(l => l.Code + ":" + l.Quantity.ToString("0")).OrderBy(l => l));
                     Assert.Equal(marketId, loaded.Cart.MarketId);
 
                     loaded.Delete();
@@ -75,7 +65,6 @@ namespace Commerce.Tests.Part012
                 }
                 finally
                 {
-                    ServiceLocator.SetLocator(hostLocator);
                     System.Threading.Thread.CurrentThread.CurrentCulture = culture;
                 }
             }

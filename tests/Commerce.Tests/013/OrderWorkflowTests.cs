@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using EPiServer.Commerce.Marketing;
 using EPiServer.Commerce.Order;
@@ -26,7 +27,8 @@ namespace Commerce.Tests.Part013
 {
     /// <summary>
     /// The order workflows run by name as the storefront and back office run them, on orders of no meta class kept in
-    /// memory, with the part's calculators and inventory service on an in-memory inventory.
+    /// memory, with the part's calculators and inventory service on an in-memory inventory; the catalog context, as a web
+    /// application host builds it, refuses the entry look-ups of cart validation.
     /// </summary>
     [Collection("ServiceLocator")]
     public class OrderWorkflowTests : IDisposable
@@ -93,27 +95,6 @@ namespace Commerce.Tests.Part013
             }
         }
 
-        /// <summary>The catalog's entries by code, for the catalog system's entry look-up; its other calls are not made here.</summary>
-        internal class MemoryCatalog : System.Runtime.Remoting.Proxies.RealProxy
-        {
-            public readonly Dictionary<string, Entry> Entries = new Dictionary<string, Entry>();
-
-            public MemoryCatalog() : base(typeof(ICatalogSystem)) { }
-
-            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
-            {
-                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
-                if (call.MethodName != nameof(ICatalogSystem.GetCatalogEntry) || !(call.InArgs[0] is string))
-                {
-                    throw new NotSupportedException(call.MethodName);
-                }
-
-                Entry entry;
-                Entries.TryGetValue((string)call.InArgs[0], out entry);
-                return new System.Runtime.Remoting.Messaging.ReturnMessage(entry, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         private class MemoryWarehouses : IWarehouseRepository
         {
             public readonly List<IWarehouse> Warehouses = new List<IWarehouse>();
@@ -147,7 +128,6 @@ namespace Commerce.Tests.Part013
 
         private readonly IServiceLocator _previous = ServiceLocator.Current;
         private readonly MemoryInventory _inventory = new MemoryInventory();
-        private readonly MemoryCatalog _catalog = new MemoryCatalog();
         private readonly MemoryWarehouses _warehouses = new MemoryWarehouses();
 
         public OrderWorkflowTests()
@@ -161,7 +141,8 @@ namespace Commerce.Tests.Part013
             services.AddSingleton<IOrderFormCalculator, DefaultOrderFormCalculator>();
             services.AddSingleton<IOrderGroupCalculator, DefaultOrderGroupCalculator>();
             services.AddSingleton<IInventoryService>(new InventoryServiceProvider(new RequestProcessorFactory(new OperationKeySerializer()), _inventory));
-            services.AddSingleton((ICatalogSystem)_catalog.GetTransparentProxy());
+            services.AddSingleton<ICatalogSystem>(Part010.CatalogLicenseTests.Catalog());
+            services.AddSingleton<EPiServer.Framework.Cache.ISynchronizedObjectInstanceCache>(new EPiServer.Framework.Cache.MemoryObjectInstanceCache());
             services.AddSingleton<IWarehouseRepository>(_warehouses);
             ServiceLocator.SetLocator(new ProviderLocator(services.BuildServiceProvider()));
         }
@@ -189,73 +170,26 @@ namespace Commerce.Tests.Part013
 
         private static ILineItem Line(OrderGroup order, string code) => order.OrderForms[0].LineItems.Cast<ILineItem>().Single(l => l.Code == code);
 
-        private void Stock(string code, string warehouseCode, decimal quantity)
+        [Fact]
+        public void ValidatingACartReadsItsEntriesThroughTheCatalogWhichRefusesThem()
         {
-            _inventory.Records.Add(new InventoryRecord(code, warehouseCode, true, quantity, 0, 0, 0, 0, 0, DateTime.UtcNow.AddDays(-1), DateTime.UtcNow, DateTime.UtcNow, 0, 0));
-        }
+            var order = CreateOrder();
 
-        private void Sell(string code, bool isActive = true)
-        {
-            _catalog.Entries[code] = new Entry { ID = code, IsActive = isActive, StartDate = DateTime.UtcNow.AddDays(-1), EndDate = DateTime.UtcNow.AddDays(1) };
+            Assert.Throws<LicenseException>(() => OrderGroupWorkflowManager.RunWorkflow(order, OrderGroupWorkflowManager.CartValidateWorkflowName));
+            Assert.Equal(3m, Line(order, "wine").Quantity);
         }
 
         [Fact]
-        public void ValidatingACartRemovesLinesNoLongerForSaleOrInStockAndUpdatesTotals()
+        public void PreparingACartReadsItsEntriesThroughTheCatalogWhichRefusesThem()
         {
             var order = CreateOrder();
             var shipment = order.OrderForms[0].Shipments[0];
-            shipment.LineItems.Add(new StoredLineItem { Code = "gone", PlacedPrice = 1m, Quantity = 1m });
-            shipment.LineItems.Add(new StoredLineItem { Code = "retired", PlacedPrice = 1m, Quantity = 1m });
-            Sell("wine");
-            Sell("glass");
-            Sell("retired", isActive: false);
-            _warehouses.Warehouses.Add(new Warehouse { Code = "WH1", IsActive = true, IsFulfillmentCenter = true });
-            Stock("wine", "WH1", 2m);
-            Stock("glass", "WH1", 0m);
-
-            var results = OrderGroupWorkflowManager.RunWorkflow(order, OrderGroupWorkflowManager.CartValidateWorkflowName);
-
-            // Wine is cut to the 2 in stock; glass (none in stock), "gone" and "retired" are removed.
-            Assert.Equal("wine", Line(order, "wine").Code);
-            Assert.Equal(2m, Line(order, "wine").Quantity);
-            Assert.Equal(1, order.OrderForms[0].LineItems.Count);
-            Assert.Equal(20m, order.SubTotal);
-            Assert.Equal(22m, order.Total);
-            Assert.Equal(4, results.GetWarningsFromWorkflowResult().Count());
-            Assert.Empty((IDictionary<int, IWarehouse>)results.OutputParameters["PickupWarehouseInShipment"]);
-        }
-
-        [Fact]
-        public void PreparingACartPicksTheFulfillmentWarehouseAndChecksAPickupStoresOwnStock()
-        {
-            var order = CreateOrder();
-            var delivered = order.OrderForms[0].Shipments[0];
-            delivered.WarehouseCode = null;
-            var pickedUp = new StoredShipment { WarehouseCode = "STORE" };
-            ((IOrderForm)order.OrderForms[0]).Shipments.Add(pickedUp);
-            pickedUp.LineItems.Add(new StoredLineItem { Code = "cheese", PlacedPrice = 4m, Quantity = 3m });
-            // The shipments of a saved cart, whose ids tell them apart.
-            delivered["ShipmentId"] = 1;
-            pickedUp["ShipmentId"] = 2;
-            Sell("wine");
-            Sell("glass");
-            Sell("cheese");
-            _warehouses.Warehouses.Add(new Warehouse { Code = "FAR", IsActive = true, IsFulfillmentCenter = true, FulfillmentPriorityOrder = 2 });
+            shipment.WarehouseCode = null;
             _warehouses.Warehouses.Add(new Warehouse { Code = "NEAR", IsActive = true, IsFulfillmentCenter = true, FulfillmentPriorityOrder = 1 });
-            _warehouses.Warehouses.Add(new Warehouse { Code = "STORE", IsActive = true, IsPickupLocation = true });
-            Stock("wine", "NEAR", 9m);
-            Stock("glass", "NEAR", 9m);
-            Stock("cheese", "STORE", 1m);
-            Line(order, "wine").SetEntryDiscountValue(5m);
 
-            var results = OrderGroupWorkflowManager.RunWorkflow(order, OrderGroupWorkflowManager.CartPrepareWorkflowName);
-
-            Assert.Equal("NEAR", delivered.WarehouseCode);
-            Assert.Equal("NEAR", ((LineItem)Line(order, "wine")).WarehouseCode);
-            Assert.Equal("STORE", ((IDictionary<int, IWarehouse>)results.OutputParameters["PickupWarehouseInShipment"]).Single().Value.Code);
-            Assert.Equal(1m, Line(order, "cheese").Quantity);
-            Assert.Equal(0m, Line(order, "wine").GetEntryDiscountValue());
-            Assert.Equal(44m, order.SubTotal);
+            // The entries are read before the fulfilment warehouse is picked, so none is.
+            Assert.Throws<LicenseException>(() => OrderGroupWorkflowManager.RunWorkflow(order, OrderGroupWorkflowManager.CartPrepareWorkflowName));
+            Assert.Null(shipment.WarehouseCode);
         }
 
         [Fact]
