@@ -7,7 +7,7 @@ namespace Commerce.Tests.Part012
 {
     /// <summary>
     /// The services of a started host, with some of them answered by the test's own: those that the host would read
-    /// from data no test here has (the current visitor's market, a catalog, stock).
+    /// from data no test here has (the current visitor's market, stock).
     /// </summary>
     internal class OverridingLocator : IServiceLocator
     {
