@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -12,7 +13,7 @@ namespace Commerce.Tests.Part007
 {
     /// <summary>
     /// Starts the back office's web root in xsp4 (the patched copy that stubs/Xsp writes) on a free port, with the
-    /// database stand-in on SQLSERVER_PORT or 1433, and opens its shell as an administrator would.
+    /// database stand-in on SQLSERVER_PORT or 1433, and logs in, opens a view and logs out as an administrator would.
     /// </summary>
     public class BackOfficeSiteTests : IDisposable
     {
@@ -27,8 +28,7 @@ namespace Commerce.Tests.Part007
                 root = Path.GetDirectoryName(root);
             string site = Path.Combine(root, "007_Mediachase", "src", "Commerce", "Manager");
 
-            // The web root in a folder of its own: the site's files, and web.config pointed at the stand-in's port. The
-            // log-in page's code does not compile yet, so the shell's pages are opened to anonymous users here.
+            // The web root in a folder of its own: the site's files, and web.config pointed at the stand-in's port.
             string webRoot = Path.Combine(_work, "root");
             string xsp = Path.Combine(_work, "xsp");
             Directory.CreateDirectory(webRoot);
@@ -37,8 +37,6 @@ namespace Commerce.Tests.Part007
                     Process.Start("ln", $"-s \"{path}\" \"{Path.Combine(webRoot, Path.GetFileName(path))}\"").WaitForExit();
             string port = Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "1433";
             string config = Regex.Replace(File.ReadAllText(Path.Combine(site, "web.config")), @"127\.0\.0\.1,\d+", "127.0.0.1," + port);
-            config = config.Replace("</configuration>",
-                "<location path=\"Apps/Shell/Pages\"><system.web><authorization><allow users=\"*\" /></authorization></system.web></location></configuration>");
             File.WriteAllText(Path.Combine(webRoot, "web.config"), config);
             Assert.Equal(0, Xsp.Program.Main(new[] { xsp }));
 
@@ -79,16 +77,23 @@ namespace Commerce.Tests.Part007
         }
 
         [Fact]
-        public void BackOfficeStartsSendsAnonymousUsersToLogInAndOpensTheMarketListView()
+        public void AdministratorLogsInOpensTheMarketListViewAndLogsOut()
         {
             // The first request starts the site; an anonymous user is sent to the log-in page.
-            var service = _client.GetAsync("EntrySearchService.asmx").Result;
-            Assert.Equal(HttpStatusCode.Found, service.StatusCode);
-            Assert.Contains("EpiServerLogin.aspx?ReturnUrl=", service.Headers.Location.ToString());
+            const string marketList = "Apps/Shell/Pages/episerverdefault.aspx?_a=Markets&_v=MarketList";
+            var anonymous = _client.GetAsync(marketList).Result;
+            Assert.Equal(HttpStatusCode.Found, anonymous.StatusCode);
+            Assert.Contains("EpiServerLogin.aspx?ReturnUrl=", anonymous.Headers.Location.ToString());
+
+            // A wrong password is refused on the page; the administrator's own is let in and sent back to the view.
+            Assert.Contains("Login failed. Please try again.", LogIn("store!", marketList).Content.ReadAsStringAsync().Result);
+            var logIn = LogIn("store", marketList);
+            Assert.Equal(HttpStatusCode.Found, logIn.StatusCode);
+            Assert.Contains("_a=Markets", logIn.Headers.Location.ToString());
 
             // The shell finds the view of the query string in its app's configuration, loads its control (which reads
             // the markets from the database) and shows the left menu.
-            var view = _client.GetAsync("Apps/Shell/Pages/episerverdefault.aspx?_a=Markets&_v=MarketList").Result;
+            var view = _client.GetAsync(marketList).Result;
             string html = view.Content.ReadAsStringAsync().Result;
             Assert.True(view.IsSuccessStatusCode, html);
             Assert.Contains("<h2>Markets</h2>", html);
@@ -97,6 +102,26 @@ namespace Commerce.Tests.Part007
 
             // A view that no app configures is not found.
             Assert.Equal(HttpStatusCode.NotFound, _client.GetAsync("Apps/Shell/Pages/episerverdefault.aspx?_a=Markets&_v=NoSuchView").Result.StatusCode);
+
+            // Logging out ends the session's ticket: the shell sends to the log-in page again.
+            var logOut = _client.GetAsync("LogOut.aspx").Result;
+            Assert.Contains("You are logged out.", logOut.Content.ReadAsStringAsync().Result);
+            Assert.Equal(HttpStatusCode.Found, _client.GetAsync(marketList).Result.StatusCode);
+        }
+
+        /// <summary>Posts the log-in form, as a browser would, as admin with the password given.</summary>
+        private HttpResponseMessage LogIn(string password, string returnUrl)
+        {
+            string url = "EpiServerLogin.aspx?ReturnUrl=" + Uri.EscapeDataString("/" + returnUrl);
+            string form = _client.GetAsync(url).Result.Content.ReadAsStringAsync().Result;
+            var fields = new List<KeyValuePair<string, string>>();
+            foreach (Match hidden in Regex.Matches(form, "<input[^>]*type=\"hidden\"[^>]*name=\"([^\"]+)\"[^>]*value=\"([^\"]*)\""))
+                fields.Add(new KeyValuePair<string, string>(hidden.Groups[1].Value, WebUtility.HtmlDecode(hidden.Groups[2].Value)));
+            string login = Regex.Match(form, "name=\"([^\"]*)UserName\"").Groups[1].Value;
+            fields.Add(new KeyValuePair<string, string>(login + "UserName", "admin"));
+            fields.Add(new KeyValuePair<string, string>(login + "Password", password));
+            fields.Add(new KeyValuePair<string, string>(login + "LoginButton", "Log in"));
+            return _client.PostAsync(url, new FormUrlEncodedContent(fields)).Result;
         }
 
         public void Dispose()
