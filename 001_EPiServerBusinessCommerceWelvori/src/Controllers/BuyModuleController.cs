@@ -5,6 +5,7 @@ using log4net;
 using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Catalog.Objects;
 using Mediachase.Commerce.Website.Helpers;
+using PromotionHelper = EPiServer.Business.Commerce.Welvoria.Helpers.PromotionHelper;
 using System;
 using System.Globalization;
 

@@ -28,6 +28,7 @@ using Mediachase.Commerce.Security;
 using Mediachase.Commerce.Shared;
 using Mediachase.Commerce.Website;
 using Mediachase.Commerce.Website.Helpers;
+using PromotionHelper = EPiServer.Business.Commerce.Welvoria.Helpers.PromotionHelper;
 using Mediachase.Commerce.Engine.Template;
 using Mediachase.Commerce.Website.BaseControls;
 using Mediachase.Data.Provider;

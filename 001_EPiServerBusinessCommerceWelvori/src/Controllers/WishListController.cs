@@ -11,6 +11,7 @@ using Mediachase.Commerce.Catalog.Objects;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Security;
 using Mediachase.Commerce.Website.Helpers;
+using PromotionHelper = EPiServer.Business.Commerce.Welvoria.Helpers.PromotionHelper;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

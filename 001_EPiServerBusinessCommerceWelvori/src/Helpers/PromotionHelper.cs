@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Mediachase.Commerce;
+using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Dto;
 using Mediachase.Commerce.Catalog.Objects;
 using Mediachase.Commerce.Marketing;
 using Mediachase.Commerce.Marketing.Dto;
 using Mediachase.Commerce.Marketing.Objects;
 using Mediachase.Commerce.Security;
+using Mediachase.Commerce.Website;
 using EPiServer.Business.Commerce.Welvoria.Services;
 using EPiServer.Common.Security;
 
@@ -45,6 +47,18 @@ namespace EPiServer.Business.Commerce.Welvoria.Helpers
             _getPromotionDisplayName = getPromotionDisplayName;
             _currentCurrency = currentCurrency;
             _currentMarketId = currentMarketId;
+        }
+
+        /// <summary>
+        /// The storefront's helper: the static promotion groups and the website promotion helper, the
+        /// store helper, catalogs from the catalog context, display names in the page's language,
+        /// and the site currency and visitor's market. The configured default entry populate
+        /// (Mediachase.Commerce.Marketing.Validators.PromotionEntryPopulate) is not in the tree.
+        /// </summary>
+        public PromotionHelper()
+            : this(new PrivatePromotionGroup(), new PrivatePromotionHelper(), new DefaultStoreHelper(), catalogId => CatalogContext.Current.GetCatalogDto(catalogId), null, null, SiteContext.Current.Currency, new MarketStorage().GetCurrentMarket().MarketId)
+        {
+            _getPromotionDisplayName = GetPromotionDisplayName;
         }
 
         public virtual IEnumerable<string> GetPromotionsName(Entry entry, string languageCode)

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Mediachase.Commerce.Marketing.PromotionGroup;
+using static Mediachase.Commerce.Marketing.PromotionGroup;
 
 namespace EPiServer.Business.Commerce.Welvoria.Services
 {

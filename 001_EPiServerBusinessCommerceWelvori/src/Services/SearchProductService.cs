@@ -7,12 +7,12 @@ using EPiServer.Business.Commerce.Welvoria.Objects;
 using Mediachase.Commerce.Catalog.Objects;
 using Mediachase.Commerce.Catalog;
 using System.ServiceModel.Activation;
-using EPiServer.Business.Commerce.Welvoria.Model.Contracts;
 using EPiServer.Business.Commerce.Welvoria.Extensions;
 using EPiServer.Framework.Localization;
 using System.Globalization;
 using EPiServer.Business.Commerce.Welvoria.Helpers;
 using Mediachase.Commerce.Website.Helpers;
+using PromotionHelper = EPiServer.Business.Commerce.Welvoria.Helpers.PromotionHelper;
 
 namespace EPiServer.Business.Commerce.Welvoria.Services
 {

@@ -467,6 +467,15 @@ namespace Mediachase.Commerce.Security
         {
             SecurityManagerInstance.CreateUserRoleAssignments(new GlobalRoleAssignment(GetPrincipalByUser(user), roleName));
         }
+
+        /// <summary>
+        /// Gets the key made unique to the current user, for values such as cookies kept per user.
+        /// </summary>
+        /// <param name="key">The key.</param>
+        public string GetCurrentUserComplexKey(string key)
+        {
+            return key + "_" + CurrentUserId.ToString("N");
+        }
     }
 
     /// <summary>
