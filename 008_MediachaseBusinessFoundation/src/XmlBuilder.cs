@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Xml;
 using System.Xml.XPath;
 using Mediachase.BusinessFoundation.Configuration;
+using Mediachase.BusinessFoundation.Data;
+using Mediachase.BusinessFoundation.Data.Business;
 
 namespace Mediachase.BusinessFoundation
 {
@@ -16,6 +19,8 @@ namespace Mediachase.BusinessFoundation
 	/// </summary>
 	public static class XmlBuilder
 	{
+		private const string ViewNamespaceUri = "http://schemas.mediachase.com/calretec/view";
+
 		private static Dictionary<string, XmlDocument> _cache = new Dictionary<string, XmlDocument>();
 
 		/// <summary>
@@ -64,21 +69,34 @@ namespace Mediachase.BusinessFoundation
 		}
 
 		/// <summary>
-		/// Gets the XML of the structure with the customizations applied; no customization layer
-		/// exists besides the module files, so this is the XML of <see cref="GetXml2"/>.
+		/// Gets the XML of the structure (cached as <see cref="GetXml2"/>) with the stored navigation
+		/// customizations applied to a copy of its View/Navigation/Tabs: configured items that were
+		/// changed take the new attributes and changed="true", hidden ones hidden="true", and items
+		/// added under a configured item are appended with added="true".
 		/// </summary>
 		public static IXPathNavigable GetCustomizableXml2(StructureType structureType, bool useCache, params Selector[] selectors)
 		{
-			return GetXml2(structureType, useCache, selectors);
+			XmlDocument doc = (XmlDocument)((XmlDocument)GetXml2(structureType, useCache, selectors)).CloneNode(true);
+			XmlNamespaceManager nsmgr = new XmlNamespaceManager(doc.NameTable);
+			nsmgr.AddNamespace("ns", ViewNamespaceUri);
+			XmlElement tabs = doc.SelectSingleNode("ns:View/ns:Navigation/ns:Tabs", nsmgr) as XmlElement;
+			if (tabs != null)
+				ApplyNavigationCustomizations(tabs, false);
+			return doc;
 		}
 
 		/// <summary>
-		/// Gets the customizations of the structure kept by a customization provider (all
-		/// providers when the name is null); an empty document when there are none.
+		/// Gets the stored navigation customizations (the back office keeps one layer, whatever the
+		/// provider name) as Navigation/Tabs/Tab/Link elements by their full ids, each with its
+		/// arguments as attributes and its hidden, added or changed flag.
 		/// </summary>
 		public static IXPathNavigable GetCustomizationXml(string providerName, StructureType structureType, params Selector[] selectors)
 		{
-			return new XmlDocument();
+			XmlDocument doc = new XmlDocument();
+			XmlElement tabs = (XmlElement)doc.AppendChild(doc.CreateElement("Navigation")).AppendChild(doc.CreateElement("Tabs"));
+			if (structureType == StructureType.Navigation)
+				ApplyNavigationCustomizations(tabs, true);
+			return doc;
 		}
 
 		/// <summary>
@@ -89,6 +107,44 @@ namespace Mediachase.BusinessFoundation
 			lock (_cache)
 			{
 				_cache.Clear();
+			}
+		}
+
+		/// <summary>
+		/// Applies the customization items (class CustomizationItem with its CustomizationItemArgument
+		/// rows, installed by the commerce start-up) to the Tabs element, parents before children. An
+		/// item whose configured element is missing is skipped unless <paramref name="createPath"/>.
+		/// </summary>
+		private static void ApplyNavigationCustomizations(XmlElement tabs, bool createPath)
+		{
+			if (DataContext.Current == null || DataContext.Current.MetaModel.MetaClasses["CustomizationItem"] == null)
+				return;
+			foreach (EntityObject item in BusinessManager.List("CustomizationItem", new FilterElement[0]).OrderBy(i => ((string)i["XmlFullId"]).Split('/').Length))
+			{
+				string[] path = ((string)item["XmlFullId"]).Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+				int commandType = (int)item["CommandType"];
+				XmlElement node = tabs;
+				for (int i = 0; i < path.Length && node != null; i++)
+				{
+					XmlElement child = null;
+					foreach (XmlNode n in node.ChildNodes)
+						if (n is XmlElement && ((XmlElement)n).GetAttribute("id") == path[i])
+							child = (XmlElement)n;
+					// An added item (ClientAction = 4) is new under its parent.
+					if (child == null && (createPath || (commandType == 4 && i == path.Length - 1)))
+					{
+						child = (XmlElement)node.AppendChild(tabs.OwnerDocument.CreateElement(node == tabs ? "Tab" : "Link", tabs.NamespaceURI));
+						child.SetAttribute("id", path[i]);
+					}
+					node = child;
+				}
+				if (node == null || node == tabs)
+					continue;
+				// Remove = 3 hides a configured item, Xml = 5 changes it.
+				node.SetAttribute(commandType == 3 ? "hidden" : (commandType == 4 ? "added" : "changed"), "true");
+				foreach (EntityObject argument in BusinessManager.List("CustomizationItemArgument", new FilterElement[] { FilterElement.EqualElement("CustomizationItemId", item.PrimaryKeyId.Value) }))
+					if (!String.IsNullOrEmpty((string)argument["Value"]))
+						node.SetAttribute((string)argument["Name"], (string)argument["Value"]);
 			}
 		}
 

@@ -75,6 +75,41 @@ namespace Commerce.Tests.Part007
 		}
 
 		[Fact]
+		public void NavigationXmlShowsHiddenChangedAndPublishedItems()
+		{
+			using (new CommerceDatabaseHost("ReadWrite"))
+			{
+				Request("");
+				Invoke("HideItemHandler", "primaryKeyId", "Catalog/CurrenciesList");
+				NavigationManager.ModifyNavigationItem("Markets/MarketList", 30, "Markets and sites", string.Empty, null);
+				NavigationManager.AddClientScriptItem("Markets", 5, "Report", "openReport()", string.Empty, null);
+				try
+				{
+					System.Xml.XPath.XPathNavigator view = Mediachase.BusinessFoundation.XmlObjectModel.XmlModelHelper.GetXmlByViewId("LeftMenu", true);
+					System.Xml.XmlNamespaceManager ns = new System.Xml.XmlNamespaceManager(view.NameTable);
+					ns.AddNamespace("ns", "http://schemas.mediachase.com/calretec/view");
+					Assert.Equal("true", view.SelectSingleNode("ns:View/ns:Navigation/ns:Tabs/ns:Tab[@id='Catalog']/ns:Link[@id='CurrenciesList']/@hidden", ns).Value);
+					System.Xml.XPath.XPathNavigator changed = view.SelectSingleNode("ns:View/ns:Navigation/ns:Tabs/ns:Tab[@id='Markets']/ns:Link[@id='MarketList']", ns);
+					Assert.Equal(new[] { "Markets and sites", "30", "true" }, new[] { changed.GetAttribute("text", ""), changed.GetAttribute("order", ""), changed.GetAttribute("changed", "") });
+					System.Xml.XPath.XPathNavigator added = view.SelectSingleNode("ns:View/ns:Navigation/ns:Tabs/ns:Tab[@id='Markets']/ns:Link[@added='true']", ns);
+					Assert.Equal(new[] { "Report", "5", "openReport()" }, new[] { added.GetAttribute("text", ""), added.GetAttribute("order", ""), added.GetAttribute("clientscript", "") });
+					Assert.NotNull(XmlBuilder.GetCustomizationXml(null, StructureType.Navigation, new Selector(string.Empty, string.Empty, string.Empty)).CreateNavigator().SelectSingleNode("Navigation/Tabs/Tab[@id='Markets']/Link[@id='MarketList'][@text='Markets and sites']"));
+
+					Invoke("ShowItemHandler", "primaryKeyId", "Catalog/CurrenciesList");
+					Assert.Null(Mediachase.BusinessFoundation.XmlObjectModel.XmlModelHelper.GetXmlByViewId("LeftMenu", true).SelectSingleNode("//*[@hidden]"));
+				}
+				finally
+				{
+					NavigationManager.ShowCustomizationItem("Catalog/CurrenciesList");
+					NavigationManager.UndoModifyNavigationItem("Markets/MarketList");
+					foreach (CustomizationItemEntity item in BusinessManager.List(CustomizationItemEntity.ClassName, new[] { FilterElement.EqualElement(CustomizationItemEntity.FieldCommandType, (int)ItemCommandType.ClientAction) }))
+						if (item.XmlFullId.StartsWith("Markets/"))
+							NavigationManager.DeleteNavigationItem(item.XmlFullId);
+				}
+			}
+		}
+
+		[Fact]
 		public void PageIsResetAtTheUsersLevelAndDeletedAtEveryLevel()
 		{
 			using (new CommerceDatabaseHost("ReadWrite"))
