@@ -28,7 +28,7 @@ namespace Commerce.Tests.Part007
             string site = Path.Combine(root, "007_Mediachase", "src", "Commerce", "Manager");
 
             // The web root in a folder of its own: the site's files, and web.config pointed at the stand-in's port. The
-            // log-in page's code does not compile yet, so the shell's pages are opened to anonymous users here.
+            // log-in page's code does not compile yet, so the shell's pages and the uploader are opened to anonymous users here.
             string webRoot = Path.Combine(_work, "root");
             string xsp = Path.Combine(_work, "xsp");
             Directory.CreateDirectory(webRoot);
@@ -38,7 +38,8 @@ namespace Commerce.Tests.Part007
             string port = Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "1433";
             string config = Regex.Replace(File.ReadAllText(Path.Combine(site, "web.config")), @"127\.0\.0\.1,\d+", "127.0.0.1," + port);
             config = config.Replace("</configuration>",
-                "<location path=\"Apps/Shell/Pages\"><system.web><authorization><allow users=\"*\" /></authorization></system.web></location></configuration>");
+                "<location path=\"Apps/Shell/Pages\"><system.web><authorization><allow users=\"*\" /></authorization></system.web></location>"
+                + "<location path=\"Apps/Core/Uploader\"><system.web><authorization><allow users=\"*\" /></authorization></system.web></location></configuration>");
             File.WriteAllText(Path.Combine(webRoot, "web.config"), config);
             Assert.Equal(0, Xsp.Program.Main(new[] { xsp }));
 
@@ -97,6 +98,16 @@ namespace Commerce.Tests.Part007
 
             // A view that no app configures is not found.
             Assert.Equal(HttpStatusCode.NotFound, _client.GetAsync("Apps/Shell/Pages/episerverdefault.aspx?_a=Markets&_v=NoSuchView").Result.StatusCode);
+        }
+
+        [Fact]
+        public void AnUploadIsSavedToTheImportFolder()
+        {
+            var form = new MultipartFormDataContent();
+            form.Add(new ByteArrayContent(System.Text.Encoding.UTF8.GetBytes("US,WA,0.065")), "file", "rates.csv");
+            var upload = _client.PostAsync("Apps/Core/Uploader/DnDUploadHandler.ashx?datatype=tax", form).Result;
+            Assert.True(upload.IsSuccessStatusCode, upload.Content.ReadAsStringAsync().Result);
+            Assert.Equal("US,WA,0.065", File.ReadAllText(Path.Combine(_work, "root", "App_Data", "Import", "tax", "rates.csv")));
         }
 
         public void Dispose()
