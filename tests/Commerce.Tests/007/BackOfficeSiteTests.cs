@@ -124,6 +124,17 @@ namespace Commerce.Tests.Part007
             return _client.PostAsync(url, new FormUrlEncodedContent(fields)).Result;
         }
 
+        [Fact]
+        public void AnUploadIsSavedToTheImportFolder()
+        {
+            Assert.Equal(HttpStatusCode.Found, LogIn("store", "Apps/Core/Uploader/DnDUploadHandler.ashx").StatusCode);
+            var form = new MultipartFormDataContent();
+            form.Add(new ByteArrayContent(System.Text.Encoding.UTF8.GetBytes("US,WA,0.065")), "file", "rates.csv");
+            var upload = _client.PostAsync("Apps/Core/Uploader/DnDUploadHandler.ashx?datatype=tax", form).Result;
+            Assert.True(upload.IsSuccessStatusCode, upload.Content.ReadAsStringAsync().Result);
+            Assert.Equal("US,WA,0.065", File.ReadAllText(Path.Combine(_work, "root", "App_Data", "Import", "tax", "rates.csv")));
+        }
+
         public void Dispose()
         {
             _client.Dispose();
