@@ -22,7 +22,7 @@ namespace Commerce.Tests.Part007
 	[Collection("ServiceLocator")]
 	public class ReportTests : IDisposable
 	{
-		private readonly CommerceDatabaseHost _host = new CommerceDatabaseHost();
+		private readonly CommerceDatabaseHost _host = new CommerceDatabaseHost("ReadWrite");
 		private readonly string _market = "R" + Guid.NewGuid().ToString("N").Substring(0, 6);
 		private readonly Guid _anna = Guid.NewGuid();
 		private readonly Guid _bob = Guid.NewGuid();
@@ -149,6 +149,29 @@ namespace Commerce.Tests.Part007
 			var table = Bind(new CustomerNumOrdersReport(), "Month");
 			var rows = table.Rows.Cast<DataRow>().Where(r => new[] { _anna, _bob }.Contains(new Guid(Convert.ToString(r["CustomerId"]))));
 			Assert.Equal(new[] { "Anna|2", "Bob|2" }, rows.Select(r => r["CustomerName"] + "|" + r["NumberOfOrders"]).OrderBy(s => s));
+		}
+
+		[Fact]
+		public void New_accounts_are_counted_by_the_day_their_contact_was_created()
+		{
+			// Contacts made by other tests in the range count too, so the report is read before and after.
+			var before = Rows(Bind(new NewAccountsReport(), "Day"), "Period", "NewAccounts").ToDictionary(r => r.Split('|')[0], r => int.Parse(r.Split('|')[1]));
+			foreach (var created in new[] { new DateTime(2001, 3, 10, 9, 0, 0), new DateTime(2001, 3, 12, 23, 0, 0), new DateTime(2001, 3, 12, 8, 0, 0) })
+			{
+				var contact = Mediachase.Commerce.Customers.CustomerContact.CreateInstance();
+				contact.LastName = "N" + Guid.NewGuid().ToString("N");
+				contact.SaveChanges();
+				using (var connection = new SqlConnection(DatabaseHost.ConnectionString))
+				{
+					connection.Open();
+					var command = new SqlCommand("UPDATE [cls_Contact] SET [Created] = @created WHERE [LastName] = @name", connection);
+					command.Parameters.AddWithValue("@created", created.ToUniversalTime());
+					command.Parameters.AddWithValue("@name", contact.LastName);
+					Assert.Equal(1, command.ExecuteNonQuery());
+				}
+			}
+			var after = Rows(Bind(new NewAccountsReport(), "Day"), "Period", "NewAccounts").Select(r => r.Split('|'));
+			Assert.Equal(new[] { "2001-03-10|1", "2001-03-12|2" }, after.Select(r => r[0] + "|" + (int.Parse(r[1]) - (before.ContainsKey(r[0]) ? before[r[0]] : 0))).Where(r => !r.EndsWith("|0")));
 		}
 	}
 }

@@ -10,5 +10,30 @@ namespace Mediachase.Commerce.Customers
     [ServiceConfiguration(Lifecycle = ServiceInstanceScope.Transient)]
     public class CustomersPermissions
     {
+        /// <summary>
+        /// Contact edit permission
+        /// </summary>
+        public static readonly PermissionType CustomersContactsEdit = new PermissionType("EPiCommerce", "customers:contacts:mng:edit");
+
+        /// <summary>
+        /// Organization edit permission
+        /// </summary>
+        public static readonly PermissionType CustomersOrganizationsEdit = new PermissionType("EPiCommerce", "customers:organizations:mng:edit");
+
+        /// <summary>
+        /// Contact edit permission
+        /// </summary>
+        public PermissionType ContactsEdit
+        {
+            get { return CustomersContactsEdit; }
+        }
+
+        /// <summary>
+        /// Organization edit permission
+        /// </summary>
+        public PermissionType OrganizationsEdit
+        {
+            get { return CustomersOrganizationsEdit; }
+        }
     }
 }

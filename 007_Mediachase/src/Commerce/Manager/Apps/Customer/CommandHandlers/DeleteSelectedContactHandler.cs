@@ -8,7 +8,6 @@ using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
 using Mediachase.Commerce.Security;
 using Mediachase.Web.Console.Config;
 using Mediachase.Ibn.Web.UI;
-using Mediachase.Commerce.Manager.Resources;
 using Mediachase.Web.Console.Controls;
 using EPiServer.Security;
 

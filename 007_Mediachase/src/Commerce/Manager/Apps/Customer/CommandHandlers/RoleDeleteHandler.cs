@@ -1,16 +1,13 @@
 using System;
 using Mediachase.BusinessFoundation;
 using Mediachase.BusinessFoundation.Data.Business;
-using Mediachase.BusinessFoundation.Data.Merges;
 using Mediachase.Commerce.Core;
 using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
 using Mediachase.Commerce.Security;
 using Mediachase.Ibn.Web.UI;
-using Mediachase.Ibn.Web.UI.Apps.MetaUIEntity.CommandHandlers;
 using Mediachase.Web.Console.BaseClasses;
 using Mediachase.Web.Console.Config;
 using Mediachase.Web.Console.Controls;
-using Mediachase.Web.Console.Managers;
 
 namespace Mediachase.Commerce.Manager.Apps.Customer.CommandHandlers
 {
