@@ -10,7 +10,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			// Only the legacy-role-system warning is shown; no roles are bound here.
-			this.Literal1.Text = Mediachase.Commerce.Manager.Resources.Customer.NotUseLegacySecurityRoleSystem_Warning;
+			this.Literal1.Text = Resources.Customer.NotUseLegacySecurityRoleSystem_Warning;
 			this.Literal1.Visible = true;
 		}
 	}
