@@ -113,3 +113,14 @@ AS
         AND (@ExcludeOrderFormId IS NULL OR p.[OrderFormId] <> @ExcludeOrderFormId)
     GROUP BY p.[PromotionGuid]
 GO
+
+-- The orders the given promotions were redeemed on (StatisticRepository counts the distinct orders per promotion and
+-- for their campaign), returns left out.
+CREATE PROCEDURE [dbo].[PromotionInformationGetOrders]
+    @ContentGuidList [dbo].[udttPromotionGuid] READONLY
+AS
+    SELECT p.[PromotionGuid], f.[OrderGroupId]
+    FROM [dbo].[PromotionInformation] p
+    INNER JOIN [dbo].[OrderForm] f ON f.[OrderFormId] = p.[OrderFormId]
+    WHERE p.[PromotionGuid] IN (SELECT [PromotionGuid] FROM @ContentGuidList) AND p.[IsRedeemed] = 1 AND p.[IsReturnOrderForm] = 0
+GO

@@ -21,7 +21,8 @@ namespace Commerce.Tests.Part004
 {
     /// <summary>
     /// The orders-per-promotion job on the database stand-in: promotions of a running campaign, applied to the forms
-    /// of two orders, are counted per promotion into the report table; a disabled promotion is left out.
+    /// of two orders, are counted per promotion into the report table; a disabled promotion is left out. The marketing
+    /// statistics of the campaign and a promotion count the same orders.
     /// </summary>
     [Collection("ServiceLocator")]
     public class OrderPerPromotionReportTests
@@ -79,6 +80,11 @@ namespace Commerce.Tests.Part004
                 Assert.Equal(2, counts.Count);
                 Assert.Equal(2, counts[shirts.ContentGuid]);
                 Assert.Equal(1, counts[hats.ContentGuid]);
+
+                // The marketing statistics read the same redemptions back: distinct orders of the campaign and of each promotion.
+                var statistics = host.Get<MarketingStatisticRepository>();
+                Assert.Equal(2, statistics.GetStatistic(campaignLink).OrderCount);
+                Assert.Equal(1, statistics.GetStatistic(hats.ContentLink).OrderCount);
             }
         }
     }
