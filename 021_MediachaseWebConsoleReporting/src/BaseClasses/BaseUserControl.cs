@@ -32,8 +32,7 @@ namespace Mediachase.Web.Console.BaseClasses
 		/// </summary>
 		protected void ValidatePermission(Func<Mediachase.Commerce.Permissions, EPiServer.Security.PermissionType> permission)
 		{
-			if (!Mediachase.Commerce.Security.PrincipalInfoExtensions.IsPermitted(EPiServer.Security.PrincipalInfo.Current, permission))
-				throw new Mediachase.Commerce.Security.AccessDeniedException("The permission is required.");
+			Mediachase.Commerce.Security.PrincipalInfoExtensions.ValidatePermission(EPiServer.Security.PrincipalInfo.Current, permission);
 		}
 
 		private NameValueCollection _parameters;
