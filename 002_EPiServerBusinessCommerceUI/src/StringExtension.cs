@@ -47,5 +47,13 @@ namespace EPiServer.Business.Commerce
             cut = lastSpace > 0 ? cut.Substring(0, lastSpace) : cut.Substring(0, cut.Length - 1);
             return cut.TrimEnd() + Ellipsis;
         }
+
+        /// <summary>
+        /// Encodes the text for use inside a JavaScript string literal.
+        /// </summary>
+        public static string ToJavaScriptEncoded(this string value)
+        {
+            return HttpUtility.JavaScriptStringEncode(value);
+        }
     }
 }

@@ -2,6 +2,7 @@ using EPiServer.Business.Commerce.Welvoria.Helpers;
 using EPiServer.Business.Commerce.Welvoria.Objects;
 using EPiServer.Business.Commerce.Welvoria.Services;
 using log4net;
+using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Catalog.Objects;
 using Mediachase.Commerce.Website.Helpers;
@@ -24,6 +25,18 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         private ProductHelper _productHelper;
         private IStoreHelper _storeHelper;
         private static readonly ILog _log = LogManager.GetLogger(typeof(BuyModuleController));
+
+        /// <summary>
+        /// The controller as the buy-module service uses it: entries from the catalog context, the
+        /// current visitor's cart in the current market and the compare list's cookies.
+        /// </summary>
+        public BuyModuleController()
+            : this((code, responseGroup) => CatalogContext.Current.GetCatalogEntry(code, responseGroup), new PromotionHelper(),
+            new CompareProductService().IsInCompareList,
+            new CartHelper(Mediachase.Commerce.Orders.Cart.DefaultName, Mediachase.Commerce.Security.SecurityContext.Current.CurrentUserId, new MarketStorage().GetCurrentMarket()),
+            new ProductHelper(), new DefaultStoreHelper())
+        {
+        }
 
         public BuyModuleController(Func<string, CatalogEntryResponseGroup, Entry> getCatalogContext, PromotionHelper promotionHelper, Func<string, ResultMessage> isInCompareList, CartHelper cartHelper, ProductHelper productHelper, IStoreHelper storeHelper)
         {

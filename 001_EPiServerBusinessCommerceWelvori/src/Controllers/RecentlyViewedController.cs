@@ -22,6 +22,17 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         private readonly Action<string, string> _setCookie;
         private readonly Func<IMarket> _getCurrentMarket;
 
+        /// <summary>
+        /// The controller as the pages use it: the site's cookies, entries from the catalog context
+        /// and the visitor's market.
+        /// </summary>
+        public RecentlyViewedController()
+            : this(Mediachase.Commerce.Website.Helpers.CookieHelper.Get,
+            (code, responseGroup, market) => Mediachase.Commerce.Catalog.CatalogContext.Current.GetCatalogEntry(code, responseGroup),
+            Mediachase.Commerce.Website.Helpers.CookieHelper.Set, new EPiServer.Business.Commerce.Welvoria.Helpers.MarketStorage().GetCurrentMarket)
+        {
+        }
+
         public RecentlyViewedController(Func<string, string> getCookie, Func<string, CatalogEntryResponseGroup, IMarket, Entry> getCatalogEntry, Action<string, string> setCookie, Func<IMarket> getCurrentMarket)
         {
             _getCookie = getCookie;

@@ -5,7 +5,6 @@ using EPiServer.Business.Commerce.Welvoria.Helpers;
 using EPiServer.Business.Commerce.Welvoria.Objects;
 using EPiServer.Business.Commerce.Welvoria.Services;
 using EPiServer.Business.Commerce.Extensions;
-using EPiServer.Business.Commerce.Helpers;
 using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Catalog.Objects;
 

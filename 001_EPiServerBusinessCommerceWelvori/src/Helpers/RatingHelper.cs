@@ -11,6 +11,8 @@ using Mediachase.Commerce.Security;
 using EPiServer.Business.Commerce.Welvoria.Extensions;
 using EPiServer.Business.Commerce.Objects;
 using EPiServer.Business.Commerce.Services;
+using EPiServer.Business.Commerce.DynamicEntities;
+using EPiServer.Common.Rating;
 using CatalogContext = Mediachase.Commerce.Catalog.CatalogContext;
 
 namespace EPiServer.Business.Commerce.Welvoria.Helpers
@@ -51,6 +53,21 @@ namespace EPiServer.Business.Commerce.Welvoria.Helpers
         {
             _getCatalogEntryDataObject = getCatalogEntryDataObject;
             _getRatingValue = getRatingValue;
+        }
+
+        /// <summary>
+        /// Reads the entry from the catalog and the average of the ratings given to its product
+        /// entity from the community's rating store.
+        /// </summary>
+        public RatingHelper()
+        {
+            _getCatalogEntryDataObject = code => CatalogContext.Current.GetCatalogEntryDto(code);
+            _getProductGuid = code => new ProductHelper().GetProductGuid(code);
+            _getRatingValue = (pageId, catalogEntryId) => new RatingMessage
+                {
+                    AverageValue = RatingHandler.Instance.GetRatingAverage(ProductEntityHandler.Instance.GetEntity(new Guid(pageId), catalogEntryId))
+                };
+            _getAverageRated = GetAverageRated;
         }
 
         public virtual double GetAverageRated(string productCode)

@@ -73,9 +73,21 @@ namespace EPiServer.Business.Commerce.Welvoria.Services
         }
 
         /// <summary>
+        /// The service as the site hosts it: the product search over the catalog context, in the
+        /// site's language resources.
+        /// </summary>
+        public SearchProductService()
+            : this(new SearchProductController(), CatalogContext.Current, new DefaultLanguageManager())
+        {
+        }
+
+        /// <summary>
         /// Constructor
         /// </summary>
         public SearchProductService(SearchProductController searchProductHandler, ICatalogSystem catalogContext, ILanguageManager languageManager)
+            : this(searchProductHandler, catalogContext, languageManager, new PrivateUriSupport(), new DefaultStoreHelper(), new CompareProductService().IsInCompareList,
+            new PromotionHelper(), new CartHelper(Mediachase.Commerce.Orders.Cart.DefaultName, Mediachase.Commerce.Security.SecurityContext.Current.CurrentUserId, new MarketStorage().GetCurrentMarket()),
+            new RatingHelper(), new ProductHelper())
         {
             _searchProductControllerHandler = searchProductHandler;
             _catalogContext = catalogContext;

@@ -36,5 +36,22 @@ namespace EPiServer.Common.Rating
                     && r.Rater.EntityID == rater.EntityID);
             }
         }
+
+        /// <summary>
+        /// The average of the ratings given to the entity, 0 when it has none.
+        /// </summary>
+        public virtual double GetRatingAverage(ICommunityEntity ratedEntity)
+        {
+            if (ratedEntity == null)
+            {
+                throw new ArgumentNullException("ratedEntity");
+            }
+            lock (_ratings)
+            {
+                var values = _ratings.Where(r => r.RatedEntity.ID == ratedEntity.ID
+                    && r.RatedEntity.GetEntity().UniqueID == ratedEntity.UniqueID).Select(r => r.RatingValue).ToList();
+                return values.Count == 0 ? 0d : values.Average();
+            }
+        }
     }
 }

@@ -7,6 +7,7 @@ using Mediachase.Commerce.Marketing;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Security;
 using Mediachase.Commerce.Website;
+using Mediachase.Commerce.Website.Helpers;
 
 namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable
 {
