@@ -1,2 +1,2 @@
-<%@ Control Language="C#" AutoEventWireup="false" CodeBehind="EntryQuantityControl.ascx.cs" Inherits="EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.EntryQuantityControl" %>
-<asp:TextBox ID="QuantityText" runat="server" CssClass="enoQuantity" />
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.EntryQuantityControl" %>
+<asp:TextBox ID="QuantityText" runat="server" />
