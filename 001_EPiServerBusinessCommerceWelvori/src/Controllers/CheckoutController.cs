@@ -664,7 +664,9 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
 
                 string msg = String.Empty;
                 //Calculate shipping rate.
-                var shipping = (IShippingGateway)Activator.CreateInstance(shippingType, (new MarketStorage()).GetCurrentMarket());
+                // The gateways take the market in GetRate and are built with their parameterless constructor.
+                var market = (new MarketStorage()).GetCurrentMarket();
+                var shipping = (IShippingGateway)Activator.CreateInstance(shippingType);
                 foreach (var form in _cartHelper.Cart.OrderForms)
                 {
                     foreach (var shipment in form.Shipments)
@@ -673,7 +675,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                         {
                             // One rate is added per matching shipment, so a method can appear more
                             // than once when several shipments share the address.
-                            result.Add(shipping.GetRate(shippingMethod.ShippingMethodId, shipment, ref msg));
+                            result.Add(shipping.GetRate(market, shippingMethod.ShippingMethodId, shipment, ref msg));
 
                         }
                     }
@@ -890,7 +892,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
             // so its type needs one.
             var shipping = (IShippingGateway)Activator.CreateInstance(shippingType);
 
-            var shippingCost = shipping.GetRate(shipment.ShippingMethodId, shipment, ref errorMessage).Money;
+            // As written this passed no market; with none the gateway reads the method in the site language.
+            var shippingCost = shipping.GetRate(null, shipment.ShippingMethodId, shipment, ref errorMessage).Money;
 
             if (!shippingCost.Currency.Equals(SiteContext.Current.Currency))
             {

@@ -85,7 +85,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
             }
             purchaseOrder.AcceptChanges();
 
-            OrderHelper.ExitPurchaseOrderFromEditMode(purchaseOrder.Id);
+            OrderHelper.ExitPurchaseOrderFromEditMode(purchaseOrder.OrderGroupId);
         }
 
         public void MergeShipment()
@@ -112,7 +112,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                     // Each item is moved out of the first shipment; the shipment ends up with the
                     // warehouse of the last item matched.
                     shipment.WarehouseCode = lineItem.WarehouseCode;
-                    PurchaseOrderManager.MoveLineItemToShipment(orderForm.Parent as PurchaseOrder, lineItem.Id, orderForm.Shipments[0], shipment, shippingItem.Quantity);
+                    PurchaseOrderManager.MoveLineItemToShipment(orderForm.Parent as PurchaseOrder, lineItem.LineItemId, orderForm.Shipments[0], shipment, shippingItem.Quantity);
                 }
             }
         }

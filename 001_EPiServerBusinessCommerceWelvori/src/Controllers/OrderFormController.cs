@@ -315,11 +315,11 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                 shippingAddressId = _orderForm.Shipments[0].ShippingAddressId;
             }
 
-            foreach (Mediachase.Commerce.Storage.MetaStorageBase m in _orderForm.Shipments)
-                m.Delete();
+            // Delete would only mark the shipments, which stay in the collection at index 0; taken
+            // out of it, they are deleted when the form is saved and a new shipment holds the items.
+            foreach (Shipment m in _orderForm.Shipments.ToArray())
+                _orderForm.Shipments.Remove(m);
 
-            // Delete only marks the shipments, so the count can stay above zero and index 0 is
-            // reused.
             if (_orderForm.Shipments.Count == 0)
             {
                 _orderForm.Shipments.AddNew();

@@ -11,6 +11,8 @@ using Mediachase.Commerce.Website.BaseControls;
 using System;
 using System.Globalization;
 using System.Linq;
+using Currency = Mediachase.Commerce.Currency;
+using Money = Mediachase.Commerce.Money;
 
 namespace EPiServer.Business.Commerce.Welvoria.CreditOnAccount
 {

@@ -168,5 +168,18 @@ namespace EPiServer.Business.Commerce.Welvoria.Objects
         public bool IsValid { get { return ValidationResults.Where(v => !v.IsValid).Count() == 0; } }
 
         private static LocalizationService LocalizationService { get { return ServiceLocator.Current.GetInstance<LocalizationService>(); } }
+
+        /// <summary>
+        /// The address as JSON, its settable fields only, for the page scripts that fill the address form.
+        /// </summary>
+        public string ToSerializableString()
+        {
+            var serializer = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(Address));
+            using (var stream = new System.IO.MemoryStream())
+            {
+                serializer.WriteObject(stream, this);
+                return System.Text.Encoding.UTF8.GetString(stream.ToArray());
+            }
+        }
     }
 }

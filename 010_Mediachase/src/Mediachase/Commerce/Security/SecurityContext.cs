@@ -476,6 +476,18 @@ namespace Mediachase.Commerce.Security
         {
             return key + "_" + CurrentUserId.ToString("N");
         }
+
+        /// <summary>
+        /// Gets the user name of the current user, or <see cref="Anonymous"/> when nobody is signed in.
+        /// </summary>
+        public string CurrentUserName
+        {
+            get
+            {
+                MembershipUser user = CurrentUser;
+                return user != null ? user.UserName : Anonymous;
+            }
+        }
     }
 
     /// <summary>

@@ -12,8 +12,6 @@ using Mediachase.Commerce.Markets;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.Dto;
 using Mediachase.Commerce.Orders.Managers;
-using PromotionToolUI = EPiServer.Business.Commerce.UI.PromotionTool.WebControls;
-using EPiServer.Business.Commerce.Welvoria.Infrastructure;
 using Mediachase.Commerce.Website;
 
 namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable

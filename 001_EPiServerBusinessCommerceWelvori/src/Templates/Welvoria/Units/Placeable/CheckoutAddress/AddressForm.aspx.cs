@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 using Mediachase.Commerce.Customers;
 using EPiServer.Business.Commerce.Welvoria.Objects;
 using EPiServer.Business.Commerce.Welvoria.Helpers;
-using EPiServer.Business.Commerce.Welvoria.Validators;
 using EPiServer.Business.Commerce.Welvoria.Extensions;
 
 namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.CheckoutAddress

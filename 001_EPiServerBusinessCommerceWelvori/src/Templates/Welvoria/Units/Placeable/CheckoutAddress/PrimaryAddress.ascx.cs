@@ -1,9 +1,7 @@
 using System;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using EPiServer.Business.Commerce.Welvoria.Artifacts;
 using EPiServer.Business.Commerce.Welvoria.Extensions;
-using EPiServer.Business.Commerce.Welvoria.Infrastructure;
 using EPiServer.Business.Commerce.Welvoria.Objects;
 
 namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.CheckoutAddress
