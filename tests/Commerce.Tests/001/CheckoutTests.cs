@@ -297,5 +297,39 @@ namespace Commerce.Tests.Part001
                 Assert.Equal("/Welvoria/CheckOut/AddressStep/CartIsEmpty", empty.Message);
             }
         }
+
+        [Fact]
+        public void TheCreditOnAccountOptionPaysTheTotalAndTheOrderWaitsForItsPaymentMethod()
+        {
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                string country = StartCheckout(host, "pt-PT");
+                Guid ground = AddShippingMethod(_language, "Ground", 5m, false, country);
+                var controller = Controller();
+                Assert.True(controller.GetShippingOptionsForNewAddress(NewAddress(country)).IsSuccess);
+                Assert.True(controller.SubmitAddressForm(true, ground, null, Guid.Empty).IsSuccess);
+
+                var option = new EPiServer.Business.Commerce.Welvoria.CreditOnAccount.PaymentMethod();
+                Assert.Throws<ArgumentNullException>(() => option.PreProcess(null));
+                _cart.OrderForm.Total = 40m;
+                var payment = option.PreProcess(_cart.OrderForm);
+                Assert.Equal(40m, payment.Amount);
+                Assert.Equal("Billing Address", payment.BillingAddressId);
+
+                var methods = new PaymentMethodDto();
+                var method = methods.PaymentMethod.NewPaymentMethodRow();
+                method.PaymentMethodId = Guid.NewGuid();
+                method.Name = "Credit on account";
+                method.SystemKeyword = "CreditOnAccount" + _suffix;
+                methods.PaymentMethod.Rows.Add(method);
+                // The option pays the whole total; the checkout workflow processes the payment through its method's
+                // gateway, and a method that is not saved has none.
+                var placed = controller.PlaceOrder(new IPaymentOption[] { option }, new[] { method });
+                Assert.False(placed.IsSuccess);
+                Assert.Equal("The payment method Credit on account is not set up.", placed.Message);
+                Assert.Equal(40m, _cart.OrderForm.Payments.Cast<Payment>().Single().Amount);
+                Assert.Null(placed.OrderContent.OrderNumber);
+            }
+        }
     }
 }
