@@ -1,4 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" %>
+<%@ Import Namespace="System.Collections.Generic" %>
 <%@ Import Namespace="System.Xml" %>
 <%@ Import Namespace="Mediachase.BusinessFoundation" %>
 <%@ Import Namespace="Mediachase.BusinessFoundation.XmlObjectModel" %>
@@ -7,8 +8,9 @@
 <%@ Import Namespace="Mediachase.Web.Console.Config" %>
 <%@ Register TagPrefix="mc" Namespace="Mediachase.BusinessFoundation" Assembly="Mediachase.BusinessFoundation" %>
 <script runat="server">
-	// The back office's shell: the left menu from the navigation view "LeftMenu", and the control of the view that
-	// the query string names (app "_a", view "_v"), from the view's "ControlUrl" attribute; the menu alone without a view.
+	// The back office's shell: the left menu from the navigation view "LeftMenu" (less the items the left-menu
+	// customization hid), and the control of the view that the query string names (app "_a", view "_v"), from the view's
+	// "ControlUrl" attribute, with the buttons of its toolbar; the menu alone without a view.
 	protected void Page_Init(object sender, EventArgs e)
 	{
 		Navigation navigation = XmlModelHelper.GetNavigation("LeftMenu", String.Empty, true);
@@ -16,6 +18,8 @@
 		{
 			foreach (Tab tab in navigation.Tabs.Tab)
 			{
+				if (IsHidden(tab.allElements))
+					continue;
 				LeftMenu.Controls.Add(new LiteralControl("<h3>" + HttpUtility.HtmlEncode(tab.text) + "</h3>"));
 				if (tab.Items != null)
 					AddLinks(tab.Items);
@@ -39,10 +43,52 @@
 		ViewPlace.Controls.Add(control);
 	}
 
+	private static bool IsHidden(XmlAttribute[] attributes)
+	{
+		if (attributes != null)
+			foreach (XmlAttribute attribute in attributes)
+				if (attribute.LocalName == "hidden" && attribute.Value == "true")
+					return true;
+		return false;
+	}
+
+	// The view's commands go to the command manager (the list's row buttons post theirs with the row's arguments); each
+	// button of the view's toolbar runs its command.
+	protected void Page_PreRender(object sender, EventArgs e)
+	{
+		string appId = ManagementHelper.GetAppIdFromQueryString();
+		string viewId = ManagementHelper.GetViewIdFromQueryString();
+		if (String.IsNullOrEmpty(viewId))
+			return;
+		ListViewUI list = XmlModelHelper.GetListViewUI(viewId, String.Empty);
+		if (list != null && list.Commands != null && list.Commands.Command != null)
+			foreach (Command command in list.Commands.Command)
+				CM.AddCommand(String.Empty, appId, viewId, command.id);
+		if (list == null || list.Toolbar == null || list.Toolbar.Items == null)
+			return;
+		foreach (ToolBarItem item in list.Toolbar.Items)
+		{
+			if (String.IsNullOrEmpty(item.commandName))
+				continue;
+			bool enabled;
+			string script = CM.AddCommand(String.Empty, appId, viewId, item.commandName, new Dictionary<string, string>(), out enabled);
+			if (!enabled)
+				continue;
+			HyperLink button = new HyperLink();
+			button.ID = item.id;
+			button.Text = HttpUtility.HtmlEncode(item.text);
+			button.NavigateUrl = "javascript:" + script;
+			Toolbar.Controls.Add(button);
+			Toolbar.Controls.Add(new LiteralControl(" "));
+		}
+	}
+
 	private void AddLinks(Link[] links)
 	{
 		foreach (Link link in links)
 		{
+			if (IsHidden(link.allElements))
+				continue;
 			string url = null;
 			if (link.allElements != null)
 				foreach (XmlAttribute attribute in link.allElements)
@@ -67,6 +113,7 @@
 		<asp:PlaceHolder ID="CommandContainer" runat="server" />
 		<asp:PlaceHolder ID="LeftMenu" runat="server" />
 		<h2><asp:Literal ID="ViewTitle" runat="server" /></h2>
+		<asp:PlaceHolder ID="Toolbar" runat="server" />
 		<asp:PlaceHolder ID="ViewPlace" runat="server" />
 		<a href="../../../LogOut.aspx">Log out</a>
 	</form>

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="Mediachase.Commerce.Catalog.WebServices.CatalogWebService" %>
