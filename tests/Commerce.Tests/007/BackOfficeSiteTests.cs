@@ -13,7 +13,8 @@ namespace Commerce.Tests.Part007
 {
     /// <summary>
     /// Starts the back office's web root in xsp4 (the patched copy that stubs/Xsp writes) on a free port, with the
-    /// database stand-in on SQLSERVER_PORT or 1433, and logs in, opens a view and logs out as an administrator would.
+    /// database stand-in on SQLSERVER_PORT or 1433, and logs in, opens a view, saves a market and logs out as an
+    /// administrator would.
     /// </summary>
     public class BackOfficeSiteTests : IDisposable
     {
@@ -77,7 +78,7 @@ namespace Commerce.Tests.Part007
         }
 
         [Fact]
-        public void AdministratorLogsInOpensTheMarketListViewAndLogsOut()
+        public void AdministratorLogsInOpensTheMarketListViewSavesAMarketAndLogsOut()
         {
             // The first request starts the site; an anonymous user is sent to the log-in page.
             const string marketList = "Apps/Shell/Pages/episerverdefault.aspx?_a=Markets&_v=MarketList";
@@ -100,6 +101,12 @@ namespace Commerce.Tests.Part007
             Assert.Contains("href=\"episerverdefault.aspx?_a=Markets&amp;_v=MarketList\"", html);
             Assert.Contains("MarketsListView", html);
 
+            // A market saved through the market edit view (its tab's fields, then its save button) is in the list.
+            var save = PostBack("Apps/Shell/Pages/episerverdefault.aspx?_a=Markets&_v=Market-Edit", "View$ViewControl$MarketEditTab$MarketID", "SITE",
+                "View$ViewControl$MarketEditTab$MarketName", "Site market", "View$EditSaveControl$SaveButton", "OK");
+            Assert.True(save.IsSuccessStatusCode, save.Content.ReadAsStringAsync().Result);
+            Assert.Contains("<td>SITE</td><td>Site market</td>", _client.GetAsync(marketList).Result.Content.ReadAsStringAsync().Result);
+
             // A view that no app configures is not found.
             Assert.Equal(HttpStatusCode.NotFound, _client.GetAsync("Apps/Shell/Pages/episerverdefault.aspx?_a=Markets&_v=NoSuchView").Result.StatusCode);
 
@@ -114,13 +121,28 @@ namespace Commerce.Tests.Part007
         {
             string url = "EpiServerLogin.aspx?ReturnUrl=" + Uri.EscapeDataString("/" + returnUrl);
             string form = _client.GetAsync(url).Result.Content.ReadAsStringAsync().Result;
-            var fields = new List<KeyValuePair<string, string>>();
-            foreach (Match hidden in Regex.Matches(form, "<input[^>]*type=\"hidden\"[^>]*name=\"([^\"]+)\"[^>]*value=\"([^\"]*)\""))
-                fields.Add(new KeyValuePair<string, string>(hidden.Groups[1].Value, WebUtility.HtmlDecode(hidden.Groups[2].Value)));
+            var fields = HiddenFields(form);
             string login = Regex.Match(form, "name=\"([^\"]*)UserName\"").Groups[1].Value;
             fields.Add(new KeyValuePair<string, string>(login + "UserName", "admin"));
             fields.Add(new KeyValuePair<string, string>(login + "Password", password));
             fields.Add(new KeyValuePair<string, string>(login + "LoginButton", "Log in"));
+            return _client.PostAsync(url, new FormUrlEncodedContent(fields)).Result;
+        }
+
+        private static List<KeyValuePair<string, string>> HiddenFields(string form)
+        {
+            var fields = new List<KeyValuePair<string, string>>();
+            foreach (Match hidden in Regex.Matches(form, "<input[^>]*type=\"hidden\"[^>]*name=\"([^\"]+)\"[^>]*value=\"([^\"]*)\""))
+                fields.Add(new KeyValuePair<string, string>(hidden.Groups[1].Value, WebUtility.HtmlDecode(hidden.Groups[2].Value)));
+            return fields;
+        }
+
+        /// <summary>Gets the page and posts its form back with its hidden fields and the given names and values.</summary>
+        private HttpResponseMessage PostBack(string url, params string[] values)
+        {
+            var fields = HiddenFields(_client.GetAsync(url).Result.Content.ReadAsStringAsync().Result);
+            for (int i = 0; i < values.Length; i += 2)
+                fields.Add(new KeyValuePair<string, string>(values[i], values[i + 1]));
             return _client.PostAsync(url, new FormUrlEncodedContent(fields)).Result;
         }
 
