@@ -101,11 +101,12 @@ namespace Commerce.Tests.Part007
             Assert.Contains("href=\"episerverdefault.aspx?_a=Markets&amp;_v=MarketList\"", html);
             Assert.Contains("MarketsListView", html);
 
-            // A market saved through the market edit view (its tab's fields, then its save button) is in the list.
-            var save = PostBack("Apps/Shell/Pages/episerverdefault.aspx?_a=Markets&_v=Market-Edit", "View$ViewControl$MarketEditTab$MarketID", "SITE",
+            // A market saved through the market edit view (its tab's fields, then its save button) opens in it again.
+            const string marketEdit = "Apps/Shell/Pages/episerverdefault.aspx?_a=Markets&_v=Market-Edit";
+            var save = PostBack(marketEdit, "View$ViewControl$MarketEditTab$MarketID", "SITE",
                 "View$ViewControl$MarketEditTab$MarketName", "Site market", "View$EditSaveControl$SaveButton", "OK");
             Assert.True(save.IsSuccessStatusCode, save.Content.ReadAsStringAsync().Result);
-            Assert.Contains("<td>SITE</td><td>Site market</td>", _client.GetAsync(marketList).Result.Content.ReadAsStringAsync().Result);
+            Assert.Contains("value=\"Site market\"", _client.GetAsync(marketEdit + "&MarketId=SITE").Result.Content.ReadAsStringAsync().Result);
 
             // A view that no app configures is not found.
             Assert.Equal(HttpStatusCode.NotFound, _client.GetAsync("Apps/Shell/Pages/episerverdefault.aspx?_a=Markets&_v=NoSuchView").Result.StatusCode);
