@@ -92,8 +92,8 @@
 			string url = null;
 			if (link.allElements != null)
 				foreach (XmlAttribute attribute in link.allElements)
-					if (attribute.LocalName == "url")
-						url = attribute.Value;
+					if (attribute.LocalName == "url" || (attribute.LocalName == "clientscript" && url == null))
+						url = attribute.LocalName == "url" ? attribute.Value : "javascript:" + attribute.Value;
 			HyperLink item = new HyperLink();
 			item.Text = HttpUtility.HtmlEncode(link.text);
 			item.NavigateUrl = url;
