@@ -93,6 +93,18 @@ namespace Commerce.Tests.Part007
 					Assert.Equal(new[] { "Markets and sites", "30", "true" }, new[] { changed.GetAttribute("text", ""), changed.GetAttribute("order", ""), changed.GetAttribute("changed", "") });
 					System.Xml.XPath.XPathNavigator added = view.SelectSingleNode("ns:View/ns:Navigation/ns:Tabs/ns:Tab[@id='Markets']/ns:Link[@added='true']", ns);
 					Assert.Equal(new[] { "Report", "5", "openReport()" }, new[] { added.GetAttribute("text", ""), added.GetAttribute("order", ""), added.GetAttribute("clientscript", "") });
+					// The customization's menu list marks the hidden link (and not the tab).
+					// (made without its constructor, whose user profile needs a hosted request)
+					var list = (Mediachase.Commerce.Manager.Apps.Customization.Modules.LeftMenuItems)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Mediachase.Commerce.Manager.Apps.Customization.Modules.LeftMenuItems));
+					var listView = new Mediachase.Commerce.Manager.Core.Controls.CalretecListViewControl();
+					typeof(Mediachase.Commerce.Manager.Apps.Customization.Modules.LeftMenuItems).GetField("MyListView", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(list, listView);
+					HttpContext context = HttpContext.Current;
+					HttpContext.Current = null; // the navigation's serializer reads App.config, not a web configuration
+					try { typeof(Mediachase.Commerce.Manager.Apps.Customization.Modules.LeftMenuItems).GetMethod("LoadDataAndDataBind", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(list, new object[] { "" }); }
+					catch (System.Reflection.TargetInvocationException) { } // binding needs the markup's templates; the rows are set before it
+					HttpContext.Current = context;
+					var rows = ((System.Data.DataView)listView.DataSource).Table.Rows.Cast<System.Data.DataRow>();
+					Assert.Equal(new[] { "Catalog/CurrenciesList" }, rows.Where(r => (bool)r["Hidden"]).Select(r => (string)r["FullId"]).ToArray());
 					Assert.NotNull(XmlBuilder.GetCustomizationXml(null, StructureType.Navigation, new Selector(string.Empty, string.Empty, string.Empty)).CreateNavigator().SelectSingleNode("Navigation/Tabs/Tab[@id='Markets']/Link[@id='MarketList'][@text='Markets and sites']"));
 
 					Invoke("ShowItemHandler", "primaryKeyId", "Catalog/CurrenciesList");

@@ -53,13 +53,13 @@ namespace Mediachase.Commerce.Manager.Apps.Core.Uploader
                                 newFileName = string.Format("{0}({1})" + fileExtension, fileBaseName, count++);
                                 newPath = Path.Combine(savePath, newFileName);
                             }
-                            hpf.SaveAs(savePath + "\\" + newFileName);
+                            hpf.SaveAs(Path.Combine(savePath, newFileName));
                             context.Response.Write(savePath + "/" + newFileName);
                             context.Response.StatusCode = 200;
                         }
                         else
                         {
-                            hpf.SaveAs(savePath + "\\" + imageFileName);
+                            hpf.SaveAs(Path.Combine(savePath, imageFileName));
                             context.Response.Write(savePath + "/" + imageFileName);
                             context.Response.StatusCode = 200;
                         }

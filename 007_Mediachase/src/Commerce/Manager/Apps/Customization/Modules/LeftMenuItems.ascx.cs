@@ -106,7 +106,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customization.Modules
 
 			foreach (Mediachase.BusinessFoundation.XmlObjectModel.Link link in tab)
 			{
-				bool linkHidden = false;
+				bool linkHidden = GetAttributeValueFromLink(link, "hidden");
 				string linkId = String.IsNullOrEmpty(link.id) ? string.Empty : link.id;
 				string linkPath = path + "/" + linkId;
 
