@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Security.Principal;
 using System.Web;
 using Commerce.Tests.Part015;
@@ -93,6 +94,85 @@ namespace Commerce.Tests.Part007
 					engine.Uninitialize();
 				}
 			}
+		}
+
+		[Fact]
+		public void CheckedEntitiesAreUnboundFromTheEntityWithoutBeingDeleted()
+		{
+			using (new DatabaseHost(typeof(DataContext)))
+			{
+				DataContext.Current = new DataContext(DatabaseHost.ConnectionString);
+				string suffix = Guid.NewGuid().ToString("N").Substring(0, 8);
+				MetaDataWrapper.CreateMetaClass("Project" + suffix, "Project", "Projects", false, "Title", "Title", 100);
+				MetaDataWrapper.CreateMetaClass("Tool" + suffix, "Tool", "Tools", false, "Title", "Title", 100);
+				string bridge = "ProjectTool" + suffix;
+				MetaDataWrapper.CreateBridgeClass(bridge, "Project tool", "Project tools", "Project" + suffix, "Field1", "Project", "Tool" + suffix, "Field2", "Tool");
+				PrimaryKeyId project = BusinessManager.Create(Entity("Project" + suffix, "Bridge"));
+				PrimaryKeyId hammer = BusinessManager.Create(Entity("Tool" + suffix, "Hammer"));
+				PrimaryKeyId saw = BusinessManager.Create(Entity("Tool" + suffix, "Saw"));
+				foreach (PrimaryKeyId tool in new[] { hammer, saw })
+				{
+					// Binding: a bridge row between the project and the tool.
+					EntityObject link = BusinessManager.InitializeEntity(bridge);
+					link["Field1Id"] = project;
+					link["Field2Id"] = tool;
+					BusinessManager.Create(link);
+				}
+
+				Request(hammer + "::Tool" + suffix);
+				CHelper.AddToContext("BridgeClassName", bridge);
+				CHelper.AddToContext("Field1Name", "Field1Id");
+				CHelper.AddToContext("Field2Name", "Field2Id");
+				CHelper.AddToContext("Field1Value", project.ToString());
+				Handler("DeleteSelectedBridgeEntityHandler").Invoke(new CommandManager(), new CommandParameters("Unbind", new System.Collections.Generic.Dictionary<string, string> { { "GridId", "grid" } }));
+
+				Assert.Equal(new object[] { saw }, Array.ConvertAll(BusinessManager.List(bridge, new FilterElement[0]), e => e["Field2Id"]));
+				Assert.Equal(2, BusinessManager.List("Tool" + suffix, new FilterElement[0]).Length);
+				Assert.True(CHelper.NeedToDataBind());
+			}
+		}
+
+		[Fact]
+		public void EntitiesOfTheClassAreExportedAsATableXmlAndVCards()
+		{
+			using (new DatabaseHost(typeof(DataContext)))
+			{
+				DataContext.Current = new DataContext(DatabaseHost.ConnectionString);
+				string name = "Partner" + Guid.NewGuid().ToString("N").Substring(0, 8);
+				MetaDataWrapper.CreateMetaClass(name, "Partner", "Partners", false, "Title", "Name", 100);
+				var attributes = new Mediachase.BusinessFoundation.Data.Meta.Management.AttributeCollection();
+				attributes.Add("MaxLength", 100);
+				MetaDataWrapper.CreateMetaField(DataContext.Current.GetMetaClass(name), attributes, "Mail", "E-mail", "EMail", true, String.Empty);
+				EntityObject partner = Entity(name, "Smith & Sons");
+				partner["Mail"] = "info@smith.example";
+				BusinessManager.Create(partner);
+				BusinessManager.Create(Entity(name, "Jones"));
+
+				StringWriter excel = new StringWriter();
+				Mediachase.Ibn.Web.UI.MetaUIEntity.Modules.ExportModule.Export(name, Mediachase.Ibn.Web.UI.MetaUIEntity.Modules.ExportMode.Excel, excel);
+				Assert.Contains("<th>Name</th>", excel.ToString());
+				Assert.Contains("<th>E-mail</th>", excel.ToString());
+				Assert.Contains("<td>Smith &amp; Sons</td>", excel.ToString());
+				Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(excel.ToString(), "<tr>").Count);
+
+				StringWriter xml = new StringWriter();
+				Mediachase.Ibn.Web.UI.MetaUIEntity.Modules.ExportModule.Export(name, Mediachase.Ibn.Web.UI.MetaUIEntity.Modules.ExportMode.Xml, xml);
+				System.Data.DataSet read = new System.Data.DataSet();
+				read.ReadXml(new StringReader(xml.ToString()));
+				Assert.Equal(new[] { "Smith & Sons", "Jones" }, read.Tables[name].Rows.Cast<System.Data.DataRow>().Select(r => (string)r["Title"]).OrderByDescending(t => t.Length).ToArray());
+
+				StringWriter vcf = new StringWriter();
+				Mediachase.Ibn.Web.UI.MetaUIEntity.Modules.ExportModule.Export(name, Mediachase.Ibn.Web.UI.MetaUIEntity.Modules.ExportMode.Vcf, vcf);
+				Assert.Contains("FN:Smith & Sons" + Environment.NewLine + "EMAIL;TYPE=INTERNET:info@smith.example" + Environment.NewLine + "END:VCARD", vcf.ToString());
+				Assert.Contains("FN:Jones" + Environment.NewLine + "END:VCARD", vcf.ToString());
+			}
+		}
+
+		private static EntityObject Entity(string className, string title)
+		{
+			EntityObject entity = BusinessManager.InitializeEntity(className);
+			entity["Title"] = title;
+			return entity;
 		}
 	}
 }

@@ -125,5 +125,30 @@ namespace Commerce.Tests.Part007
 			Assert.Throws<FormatException>(() => editor.UpdateExtendedItem());
 			Assert.Equal(1, editor.ExtendedItem.Properties["F"]);
 		}
+
+		[Fact]
+		public void DateEditorShowsTheStoredDateLocallyStoresItAsUtcAndRejectsTextThatIsNoDate()
+		{
+			DateTimePickerMetaControl editor = new DateTimePickerMetaControl();
+			foreach (FieldInfo f in typeof(DateTimePickerMetaControl).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (typeof(Control).IsAssignableFrom(f.FieldType))
+					f.SetValue(editor, Activator.CreateInstance(f.FieldType));
+			Mediachase.Ibn.Web.UI.PickerControl picker = (Mediachase.Ibn.Web.UI.PickerControl)typeof(DateTimePickerMetaControl).GetField("DTClientControl1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor);
+			DateTime utc = new DateTime(2026, 12, 14, 5, 30, 0, DateTimeKind.Utc);
+			editor.MetaField = Field("Start", false);
+			editor.MetaObject = new Mediachase.MetaDataPlus.MetaObject(null, 1);
+			editor.MetaObject["Start"] = utc;
+
+			editor.DataBind();
+			Assert.Equal(utc.ToLocalTime(), picker.SelectedDate);
+			Assert.True(picker.DateIsRequired);
+			editor.MetaObject["Start"] = null;
+			editor.Update();
+			Assert.Equal(utc, editor.MetaObject["Start"]);
+
+			picker.Text = "someday";
+			Assert.Throws<FormatException>(() => editor.Update());
+			Assert.Equal(utc, editor.MetaObject["Start"]);
+		}
 	}
 }
