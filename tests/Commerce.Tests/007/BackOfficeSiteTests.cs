@@ -52,7 +52,6 @@ namespace Commerce.Tests.Part007
                 WorkingDirectory = webRoot
             };
             start.EnvironmentVariables["MONO_PATH"] = xsp;
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
             _server = Process.Start(start);
             _server.OutputDataReceived += (sender, e) => { };
             _server.BeginOutputReadLine();
