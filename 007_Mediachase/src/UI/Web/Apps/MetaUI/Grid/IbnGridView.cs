@@ -18,6 +18,15 @@ namespace Mediachase.UI.Web.Apps.MetaUI.Grid
 		public const string primaryKeyIdAttr = "primaryKeyId";
 
 		/// <summary>
+		/// Initializes a new instance of the <see cref="IbnGridView"/> class; its columns are the
+		/// ones its owner adds from the view configuration, none are generated from the data.
+		/// </summary>
+		public IbnGridView()
+		{
+			AutoGenerateColumns = false;
+		}
+
+		/// <summary>
 		/// Gets or sets whether the rows begin with a check box.
 		/// </summary>
 		public bool ShowCheckboxes
