@@ -71,11 +71,20 @@ namespace Mediachase.Commerce.Website.Helpers
 		}
 
 		/// <summary>
-		/// Gets the first order form of the cart, or null when the cart has none yet.
+		/// Gets the first order form of the cart, added under the cart's name when the cart has none yet.
 		/// </summary>
 		public OrderForm OrderForm
 		{
-			get { return Cart.OrderForms.Count > 0 ? Cart.OrderForms[0] : null; }
+			get
+			{
+				if (Cart.OrderForms.Count == 0)
+				{
+					OrderForm form = (OrderForm)OrderContext.Current.OrderFormClassInfo.CreateInstance();
+					form.Name = Cart.Name;
+					Cart.OrderForms.Add(form);
+				}
+				return Cart.OrderForms[0];
+			}
 		}
 
 		/// <summary>

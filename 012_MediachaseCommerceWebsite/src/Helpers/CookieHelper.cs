@@ -20,5 +20,26 @@ namespace Mediachase.Commerce.Website.Helpers
 				return null;
 			return decode ? HttpUtility.UrlDecode(cookie.Value) : cookie.Value;
 		}
+
+		/// <summary>
+		/// Gets the value of the request cookie with the name, as stored; null when there is no such cookie.
+		/// </summary>
+		/// <param name="name">The cookie name.</param>
+		public static string Get(string name)
+		{
+			return Get(name, false);
+		}
+
+		/// <summary>
+		/// Sets a cookie with the name and value in the response, and in the request for the rest of it.
+		/// </summary>
+		/// <param name="name">The cookie name.</param>
+		/// <param name="value">The value.</param>
+		public static void Set(string name, string value)
+		{
+			var cookie = new HttpCookie(name, value) { HttpOnly = true };
+			HttpContext.Current.Response.Cookies.Set(cookie);
+			HttpContext.Current.Request.Cookies.Set(cookie);
+		}
 	}
 }

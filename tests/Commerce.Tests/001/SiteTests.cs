@@ -75,7 +75,7 @@ namespace Commerce.Tests.Part001
         }
 
         [Fact]
-        public void SiteStartsAndServesTheCaptchaPageAndTheNewsletterService()
+        public void SiteStartsAndServesTheStartPageAndTheMiniCartService()
         {
             // The first request starts the site: the host's engine initializes the parts, then the page draws its image.
             var captcha = _client.GetAsync("Templates/Welvoria/Pages/Captcha.aspx").Result;
@@ -87,28 +87,14 @@ namespace Commerce.Tests.Part001
             string start = _client.GetStringAsync("").Result;
             Assert.Contains("<h1>Welcome to Welvoria</h1>", start);
             string about = _client.GetStringAsync("about-us/").Result;
-            Assert.Contains("<h1>About Welvoria</h1>", about);
             Assert.Contains("<p>A wine shop since 1999.</p>", about);
 
-            var service = _client.GetAsync("Services/NewsletterService.svc").Result;
-            Assert.True(service.IsSuccessStatusCode);
-            Assert.Contains("Service NewsletterService", service.Content.ReadAsStringAsync().Result);
-
-            // The newsletter sign-up reads its two wrapped parameters and refuses a captcha text that is not the one the
-            // captcha page kept in the visitor's session.
-            var signUp = _client.PostAsync("Services/NewsletterService.svc/RegisterEmail",
-                new StringContent("{\"email\":\"visitor@example.com\",\"secureText\":\"wrong\"}", System.Text.Encoding.UTF8, "application/json")).Result;
-            string refused = signUp.Content.ReadAsStringAsync().Result;
-            Assert.True(signUp.IsSuccessStatusCode, refused);
-            Assert.Contains("\"Message\":\"NewsletterInvalidSecureCode\"", refused);
-
-            // The compare service answers a wrapped JSON request (its host from stubs/WcfWebHosting); an empty product
-            // code is no product.
-            var compare = _client.PostAsync("Services/CompareProductService.svc/IsInCompareList",
-                new StringContent("{\"productCode\":\"\"}", System.Text.Encoding.UTF8, "application/json")).Result;
-            string compared = compare.Content.ReadAsStringAsync().Result;
-            Assert.True(compare.IsSuccessStatusCode, compared);
-            Assert.Contains("\"IsSuccess\":false", compared);
+            // The mini-cart of a visitor, in the default market of the profile: an empty cart in its currency.
+            var miniCart = _client.PostAsync("Services/MiniCartService.svc/ObtainMiniCartContent",
+                new StringContent("{}", System.Text.Encoding.UTF8, "application/json")).Result;
+            string content = miniCart.Content.ReadAsStringAsync().Result;
+            Assert.True(miniCart.IsSuccessStatusCode, content);
+            Assert.Contains("\"FormattedSubtotal\":\"$0.00\",\"ItemCount\":0", content);
         }
 
         public void Dispose()

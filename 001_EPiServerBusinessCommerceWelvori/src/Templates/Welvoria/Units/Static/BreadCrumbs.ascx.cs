@@ -6,6 +6,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Static
     using System.Linq;
     using EPiServer.Core;
     using EPiServer.Web;
+    using EPiServer.Business.Commerce.Welvoria.Helpers;
 
     /// <summary>
     /// Represents a breadcrumbs control for Episerver site

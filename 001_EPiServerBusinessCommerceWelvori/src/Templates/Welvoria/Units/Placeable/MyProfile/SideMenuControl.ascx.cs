@@ -1,4 +1,3 @@
-using EPiServer.Business.Commerce.Welvoria.Helpers.Menus;
 using EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Pages;
 using EPiServer.Core;
 using EPiServer.DataAbstraction;

@@ -44,8 +44,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
             if (type == null)
                 throw new TypeInitializationException(smr.ShippingOptionRow.ClassName, null);
             string message = String.Empty;
-            IShippingGateway shippingGateway = (IShippingGateway)Activator.CreateInstance(type, new MarketStorage().GetCurrentMarket());
-            Money shipCost = shippingGateway.GetRate(shipment.ShippingMethodId, shipment, ref message).Money;
+            IShippingGateway shippingGateway = (IShippingGateway)Activator.CreateInstance(type);
+            Money shipCost = shippingGateway.GetRate(new MarketStorage().GetCurrentMarket(), shipment.ShippingMethodId, shipment, ref message).Money;
             if (!shipCost.Currency.Equals(SiteContext.Current.Currency))
                 shipCost = CurrencyFormatter.ConvertCurrency(shipCost, SiteContext.Current.Currency);
             shipCost = shipCost - new Money(shipment.ShippingDiscountAmount, SiteContext.Current.Currency);

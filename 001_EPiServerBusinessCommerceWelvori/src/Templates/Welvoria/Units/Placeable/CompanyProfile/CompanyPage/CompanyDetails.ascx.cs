@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Web.UI.WebControls;
 
-using EPiServer.Business.Commerce.Welvoria.Infrastructure;
 
 namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.CompanyProfile.CompanyPage
 {

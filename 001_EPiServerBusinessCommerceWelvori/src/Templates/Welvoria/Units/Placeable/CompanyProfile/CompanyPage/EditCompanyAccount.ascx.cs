@@ -14,6 +14,7 @@ using Mediachase.Commerce.Orders.Managers;
 
 using EPiServer.Business.Commerce.Welvoria.Extensions;
 using EPiServer.Business.Commerce.Welvoria.Helpers;
+using Mediachase.Commerce.Website.Helpers;
 
 
 namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.CompanyProfile.CompanyPage

@@ -7,7 +7,6 @@ using System.Web.Security;
 
 
 using Mediachase.Commerce;
-using Mediachase.Commerce.Web.UI.Controls.Commerce.Order;
 using Mediachase.Commerce.Catalog.Objects;
 using Mediachase.Commerce.Orders.Managers;
 using Mediachase.Commerce.Catalog;
@@ -23,8 +22,6 @@ using Mediachase.Commerce.Inventory;
 using Mediachase.Search;
 using Mediachase.Commerce.Security;
 using Mediachase.Commerce.Pricing;
-using Mediachase.Commerce.Web.Console.Dialogs;
-using Mediachase.Commerce.Website.Utility;
 using Mediachase.Commerce.Core;
 
 namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.MyProfile.MyOrders

@@ -10,6 +10,7 @@ using Mediachase.Commerce;
 using Mediachase.Commerce.Customers;
 using Mediachase.Commerce.Security;
 using EPiServer.Business.Commerce.Welvoria.Helpers;
+using Mediachase.Commerce.Website.Helpers;
 using EPiServer.PlugIn;
 
 namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.MyProfile.MySettings

@@ -1,0 +1,13 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.MyProfile.AddressBook.MyAddressList" %>
+<asp:ListView ID="AddressItemList" runat="server" DataKeyNames="AddressId">
+    <LayoutTemplate><table class="enoAddressList"><tr id="itemPlaceholder" runat="server" /></table></LayoutTemplate>
+    <ItemTemplate>
+        <tr class="<%# GetLineCssClass((ListViewDataItem)Container) %>">
+            <td><%#: Eval("FirstName") %> <%#: Eval("LastName") %></td>
+            <td><%#: Eval("Line1") %></td>
+            <td><%#: Eval("PostalCode") %> <%#: Eval("City") %></td>
+            <td><%# GetCountryName(Eval("CountryCode")) %></td>
+            <td><asp:LinkButton ID="DeleteCommand" runat="server" CommandName="Delete" Text="Delete" /></td>
+        </tr>
+    </ItemTemplate>
+</asp:ListView>

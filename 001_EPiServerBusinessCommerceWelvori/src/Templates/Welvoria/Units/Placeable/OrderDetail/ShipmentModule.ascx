@@ -1,0 +1,9 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.OrderDetail.ShipmentModule" %>
+<asp:Repeater ID="OrderShipments" runat="server">
+    <ItemTemplate>
+        <div class="enoShipment">
+            <p><%#: Eval("ShippingMethodName") %></p>
+            <p><%#: CalculateShippingCost((Mediachase.Commerce.Orders.Shipment)Container.DataItem) %></p>
+        </div>
+    </ItemTemplate>
+</asp:Repeater>

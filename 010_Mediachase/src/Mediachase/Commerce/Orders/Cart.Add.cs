@@ -1,0 +1,42 @@
+using System;
+
+namespace Mediachase.Commerce.Orders
+{
+    public partial class Cart
+    {
+        /// <summary>
+        /// Adds copies of another order group's line items to the cart's first form, such as an earlier order's
+        /// items being ordered again; a line of the same code adds to the quantity of the cart's line.
+        /// </summary>
+        /// <param name="orderGroup">The order group whose items are added.</param>
+        /// <param name="lineItemsOnly">true to add the line items alone; false to add copies of its addresses too.</param>
+        public void Add(OrderGroup orderGroup, bool lineItemsOnly)
+        {
+            if (orderGroup == null)
+            {
+                throw new ArgumentNullException("orderGroup");
+            }
+
+            OrderForm form = OrderForms.Count > 0 ? OrderForms[0] : OrderForms.AddNew();
+            foreach (OrderForm source in orderGroup.OrderForms)
+            {
+                foreach (LineItem item in source.LineItems)
+                {
+                    var copy = (LineItem)item.DeepClone();
+                    copy.MarkAsNew();
+                    form.LineItems.Add(copy, true);
+                }
+            }
+
+            if (!lineItemsOnly)
+            {
+                foreach (OrderAddress address in orderGroup.OrderAddresses)
+                {
+                    var copy = (OrderAddress)address.DeepClone();
+                    copy.MarkAsNew();
+                    OrderAddresses.Add(copy);
+                }
+            }
+        }
+    }
+}
