@@ -1,5 +1,6 @@
 // Stands in for the ASP.NET compatibility mode of WCF web HTTP services, which Mono's WCF hosting ignores: each
-// operation of an endpoint with this behaviour runs with HttpContext.Current set to the request it answers.
+// operation of an endpoint with this behaviour, and the creation of its service instance, runs with HttpContext.Current
+// set to the request it answers.
 using System;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
@@ -39,6 +40,8 @@ namespace WcfWebHosting
             {
                 operation.CallContextInitializers.Add(new HttpContextInitializer());
             }
+            endpointDispatcher.DispatchRuntime.InstanceProvider = new HttpContextInstanceProvider(endpointDispatcher.DispatchRuntime.Type,
+                endpointDispatcher.DispatchRuntime.InstanceProvider);
         }
     }
 
@@ -96,6 +99,50 @@ namespace WcfWebHosting
         public void AfterInvoke(object correlationState)
         {
             HttpContext.Current = correlationState as HttpContext;
+        }
+    }
+
+    /// <summary>
+    /// Creates the service instance with HttpContext.Current set to the request, as a service's constructor runs in
+    /// ASP.NET compatibility mode.
+    /// </summary>
+    public class HttpContextInstanceProvider : IInstanceProvider
+    {
+        private readonly Type _serviceType;
+        private readonly IInstanceProvider _inner;
+
+        public HttpContextInstanceProvider(Type serviceType, IInstanceProvider inner)
+        {
+            _serviceType = serviceType;
+            _inner = inner;
+        }
+
+        public object GetInstance(InstanceContext instanceContext)
+        {
+            return GetInstance(instanceContext, null);
+        }
+
+        public object GetInstance(InstanceContext instanceContext, Message message)
+        {
+            var initializer = new HttpContextInitializer();
+            var previous = initializer.BeforeInvoke(instanceContext, null, message);
+            try
+            {
+                return _inner != null ? _inner.GetInstance(instanceContext, message)
+                    : Activator.CreateInstance(_serviceType ?? instanceContext.Host.Description.ServiceType);
+            }
+            finally
+            {
+                initializer.AfterInvoke(previous);
+            }
+        }
+
+        public void ReleaseInstance(InstanceContext instanceContext, object instance)
+        {
+            if (_inner != null)
+            {
+                _inner.ReleaseInstance(instanceContext, instance);
+            }
         }
     }
 }

@@ -242,5 +242,17 @@ namespace EPiServer.Business.Commerce.Welvoria.Services
             }
             return string.Format(CultureInfo.InvariantCulture, _languageManager.Translate("/Welvoria/Service/NoCatalogNode"), catalogNodeCode);
         }
+
+        /// <summary>
+        /// The service as the web server creates it for a request: the catalog, the current visitor's cart in the
+        /// current market, and the site's helpers.
+        /// </summary>
+        public SearchProductService()
+            : this(new SearchProductController(), CatalogContext.Current, new DefaultLanguageManager(), new PrivateUriSupport(), new DefaultStoreHelper(),
+                code => new CompareProductService().IsInCompareList(code), new PromotionHelper(),
+                new CartHelper(Mediachase.Commerce.Orders.Cart.DefaultName, Mediachase.Commerce.Security.SecurityContext.Current.CurrentUserId, new MarketStorage().GetCurrentMarket()),
+                null, new ProductHelper())
+        {
+        }
     }
 }

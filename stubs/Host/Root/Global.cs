@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Web;
+using System.Web.Routing;
 using EPiServer.Framework.Initialization;
 using EPiServer.Web;
 
@@ -23,6 +24,12 @@ namespace EPiServer
                 .Select(file => Assembly.Load(AssemblyName.GetAssemblyName(file)));
             InitializationEngine = new InitializationEngine(assemblies, HostType.WebApplication);
             InitializationEngine.Initialize();
+            RegisterRoutes(RouteTable.Routes);
+        }
+
+        /// <summary>Adds the site's own routes once the modules have started; the site's global class overrides it.</summary>
+        protected virtual void RegisterRoutes(RouteCollection routes)
+        {
         }
     }
 }

@@ -27,7 +27,8 @@ namespace EPiServer
         }
 
         public UrlBuilder(Uri uri)
-            : this(uri.IsAbsoluteUri ? uri.AbsoluteUri : uri.OriginalString)
+            // Mono reads a rooted path such as "/login.aspx" as an absolute file URI; it stays the path it was given.
+            : this(uri.IsAbsoluteUri && !(uri.IsFile && uri.OriginalString.StartsWith("/")) ? uri.AbsoluteUri : uri.OriginalString)
         {
         }
 

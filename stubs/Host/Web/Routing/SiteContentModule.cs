@@ -80,17 +80,20 @@ namespace EPiServer.Web.Routing
                 }
                 foreach (var page in document.Root.Elements("page"))
                 {
-                    Save(page, ContentReference.RootPage, types);
+                    Save(page, ContentReference.RootPage, types, "/");
                 }
                 _templates = templates;
             }
         }
 
-        private static void Save(XElement element, ContentReference parent, Dictionary<string, Type> types)
+        private static void Save(XElement element, ContentReference parent, Dictionary<string, Type> types, string parentUrl)
         {
             var page = (PageData)Activator.CreateInstance(types[(string)element.Attribute("type")]);
             page.Name = (string)element.Attribute("name");
             page.URLSegment = (string)element.Attribute("segment");
+            // A page's URL: "/" for the start page, its URL segments below the start page for the pages under it.
+            var start = (bool?)element.Attribute("start") == true;
+            page.LinkURL = start ? "/" : parentUrl + page.URLSegment + "/";
             page.ParentLink = new PageReference(parent);
             foreach (var property in element.Elements("property"))
             {
@@ -100,13 +103,13 @@ namespace EPiServer.Web.Routing
                 page[name] = typed == null || typed.PropertyType == typeof(string) ? property.Value : Activator.CreateInstance(typed.PropertyType, property.Value);
             }
             var link = DataFactory.Instance.Save(page, DataAccess.SaveAction.Publish, AccessLevel.NoAccess);
-            if ((bool?)element.Attribute("start") == true)
+            if (start)
             {
                 SiteDefinition.Current = new SiteDefinition { Name = page.Name, StartPage = link, SiteUrl = new Uri("http://localhost/") };
             }
             foreach (var child in element.Elements("page"))
             {
-                Save(child, link, types);
+                Save(child, link, types, page.LinkURL);
             }
         }
     }

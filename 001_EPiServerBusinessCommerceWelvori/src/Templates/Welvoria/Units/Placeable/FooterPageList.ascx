@@ -3,7 +3,7 @@
     <h4><asp:Literal ID="Heading" runat="server" /></h4>
     <asp:Repeater ID="PageList" runat="server">
         <HeaderTemplate><ul></HeaderTemplate>
-        <ItemTemplate><li><a href="<%#: Eval("LinkURL") %>"><%#: Eval("PageName") %></a></li></ItemTemplate>
+        <ItemTemplate><li><a href="<%# HttpUtility.HtmlEncode(Eval("LinkURL")) %>"><%# HttpUtility.HtmlEncode(Eval("PageName")) %></a></li></ItemTemplate>
         <FooterTemplate></ul></FooterTemplate>
     </asp:Repeater>
 </div>

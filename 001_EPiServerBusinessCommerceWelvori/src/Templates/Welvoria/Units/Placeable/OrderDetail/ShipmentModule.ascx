@@ -2,8 +2,8 @@
 <asp:Repeater ID="OrderShipments" runat="server">
     <ItemTemplate>
         <div class="enoShipment">
-            <p><%#: Eval("ShippingMethodName") %></p>
-            <p><%#: CalculateShippingCost((Mediachase.Commerce.Orders.Shipment)Container.DataItem) %></p>
+            <p><%# HttpUtility.HtmlEncode(Eval("ShippingMethodName")) %></p>
+            <p><%# HttpUtility.HtmlEncode(CalculateShippingCost((Mediachase.Commerce.Orders.Shipment)Container.DataItem)) %></p>
         </div>
     </ItemTemplate>
 </asp:Repeater>

@@ -3,9 +3,9 @@
     <LayoutTemplate><table class="enoAddressList"><tr id="itemPlaceholder" runat="server" /></table></LayoutTemplate>
     <ItemTemplate>
         <tr class="<%# GetLineCssClass((ListViewDataItem)Container) %>">
-            <td><%#: Eval("FirstName") %> <%#: Eval("LastName") %></td>
-            <td><%#: Eval("Line1") %></td>
-            <td><%#: Eval("PostalCode") %> <%#: Eval("City") %></td>
+            <td><%# HttpUtility.HtmlEncode(Eval("FirstName")) %> <%# HttpUtility.HtmlEncode(Eval("LastName")) %></td>
+            <td><%# HttpUtility.HtmlEncode(Eval("Line1")) %></td>
+            <td><%# HttpUtility.HtmlEncode(Eval("PostalCode")) %> <%# HttpUtility.HtmlEncode(Eval("City")) %></td>
             <td><%# GetCountryName(Eval("CountryCode")) %></td>
             <td><asp:LinkButton ID="DeleteCommand" runat="server" CommandName="Delete" Text="Delete" /></td>
         </tr>

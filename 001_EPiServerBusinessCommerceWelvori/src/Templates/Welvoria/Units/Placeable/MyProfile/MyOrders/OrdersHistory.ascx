@@ -3,11 +3,11 @@
     <LayoutTemplate><table class="enoOrderHistory"><tr id="itemPlaceholder" runat="server" /></table></LayoutTemplate>
     <ItemTemplate>
         <tr>
-            <td><%#: Eval("TrackingNumber") %></td>
-            <td><%#: Eval("Created") %></td>
+            <td><%# HttpUtility.HtmlEncode(Eval("TrackingNumber")) %></td>
+            <td><%# HttpUtility.HtmlEncode(Eval("Created")) %></td>
             <td><%# GetBillingAddressFullNameHtmlEncoded((Mediachase.Commerce.Orders.PurchaseOrder)Container.DataItem) %></td>
-            <td><%#: Eval("Total") %> <%#: Eval("BillingCurrency") %></td>
-            <td><%#: Eval("Status") %></td>
+            <td><%# HttpUtility.HtmlEncode(Eval("Total")) %> <%# HttpUtility.HtmlEncode(Eval("BillingCurrency")) %></td>
+            <td><%# HttpUtility.HtmlEncode(Eval("Status")) %></td>
             <td><asp:LinkButton ID="ReoderLink" runat="server" OnCommand="ReoderLink_Command" CommandArgument='<%# Eval("OrderGroupId") %>' Text="Reorder" /></td>
         </tr>
     </ItemTemplate>

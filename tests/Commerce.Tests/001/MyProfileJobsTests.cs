@@ -1,0 +1,144 @@
+using System;
+using System.Linq;
+using System.Security.Principal;
+using Commerce.Tests.Part010;
+using EPiServer.Business.Commerce.Welvoria.Controllers;
+using EPiServer.Business.Commerce.Welvoria.Objects;
+using EPiServer.Commerce.Order;
+using EPiServer.Security;
+using Mediachase.Commerce;
+using Mediachase.Commerce.Customers;
+using Mediachase.Commerce.Orders;
+using Xunit;
+
+namespace Commerce.Tests.Part001
+{
+    // The jobs behind the My-profile and company pages, on the database stand-in: the address book of the signed-in
+    // customer, the orders of the customer's company, and an earlier order put in the cart again.
+    [Collection("ServiceLocator")]
+    public class MyProfileJobsTests : IDisposable
+    {
+        private readonly CommerceDatabaseHost _host;
+        private readonly IPrincipal _previous = PrincipalInfo.CurrentPrincipal;
+
+        public MyProfileJobsTests()
+        {
+            try { _ = Mediachase.Commerce.Security.Configuration.SecurityConfigurationSection.Instance; } catch (NullReferenceException) { }
+            Part012.WebsiteTests.SetApplicationPaths();
+            _host = new CommerceDatabaseHost("ReadWrite");
+        }
+
+        public void Dispose()
+        {
+            PrincipalInfo.CurrentPrincipal = _previous;
+            _host.Dispose();
+        }
+
+        private static CustomerContact SignIn()
+        {
+            PrincipalInfo.CurrentPrincipal = new GenericPrincipal(new GenericIdentity("shopper" + Guid.NewGuid().ToString("N")), new string[0]);
+            return CustomerContext.Current.CurrentContact;
+        }
+
+        private int PlaceOrder(Guid customerId, string code, decimal quantity)
+        {
+            var repository = _host.Get<IOrderRepository>();
+            var factory = _host.Get<IOrderGroupFactory>();
+            var cart = repository.Create<ICart>(customerId, "Order" + Guid.NewGuid().ToString("N"));
+            var form = cart.GetFirstForm() ?? factory.CreateOrderForm(cart);
+            if (!cart.Forms.Contains(form))
+                cart.Forms.Add(form);
+            var shipment = factory.CreateShipment(cart);
+            cart.AddShipment(form, shipment);
+            var item = factory.CreateLineItem(code, cart);
+            item.Quantity = quantity;
+            item.PlacedPrice = 10m;
+            cart.AddLineItem(shipment, item);
+            ((Cart)cart).BillingCurrency = "USD";
+            repository.Save(cart);
+            return repository.SaveAsPurchaseOrder(cart).OrderGroupId;
+        }
+
+        [Fact]
+        public void TheAddressBookAddsEditsAndReadsTheCustomersAddresses()
+        {
+            var contact = SignIn();
+            var controller = new AddressController();
+
+            var added = controller.AddAddress(new Address { Title = "Home", FirstName = "Anna", LastName = "Berg", Line1 = "Storgata 1", Town = "Oslo", CountryCode = "NOR", CountryName = "Norway" }, true, false);
+            Assert.Equal("Oslo", added.Town);
+            var read = AddressController.GetMemberAccountAddress(CustomerContext.Current.GetContactById((Guid)contact.PrimaryKeyId.Value), added.AddressId);
+            Assert.Equal("Storgata 1", read.Line1);
+            Assert.True(read.IsDefaultBillingAddress);
+            Assert.False(read.IsDefaultShippingAddress);
+
+            // Editing moves the default from billing to shipping; an id that is none of the customer's changes nothing.
+            read.Town = "Bergen";
+            new AddressController().EditAddress(read, false, true);
+            new AddressController().EditAddress(new Address { AddressId = Guid.NewGuid(), Town = "Nowhere" }, true, true);
+            var edited = new AddressController().GetAddress(added.AddressId);
+            Assert.Equal("Bergen", edited.Town);
+            Assert.False(edited.IsDefaultBillingAddress);
+            Assert.True(edited.IsDefaultShippingAddress);
+
+            PrincipalInfo.CurrentPrincipal = null;
+            Assert.Null(new AddressController().AddAddress(new Address { Town = "Oslo" }, false, false));
+        }
+
+        [Fact]
+        public void TheCompanyOrdersAreThoseOfTheContactsOfTheCustomersOrganization()
+        {
+            var organization = Organization.CreateInstance();
+            organization.Name = "Vineyard";
+            organization = organization.SaveChanges();
+            var colleague = CustomerContact.CreateInstance();
+            colleague.FirstName = "Colleague";
+            colleague.OwnerId = organization.PrimaryKeyId;
+            colleague = colleague.SaveChanges();
+            var contact = SignIn();
+            contact.OwnerId = organization.PrimaryKeyId;
+            contact.SaveChanges();
+
+            int mine = PlaceOrder((Guid)contact.PrimaryKeyId.Value, "red", 1);
+            int theirs = PlaceOrder((Guid)colleague.PrimaryKeyId.Value, "white", 2);
+            PlaceOrder(Guid.NewGuid(), "rose", 3);
+
+            var result = new CompanyOrderController().GetCompanyOrders(0, 10);
+            Assert.True(result.IsSuccess);
+            Assert.Equal(2, result.TotalCount);
+            Assert.Equal(new[] { theirs, mine }, result.Items.Select(i => i.OrderGroupId).ToArray());
+            var page = new CompanyOrderController().GetCompanyOrders(1, 1);
+            Assert.Equal(mine, page.Items.Single().OrderGroupId);
+            Assert.Throws<ArgumentOutOfRangeException>(() => new CompanyOrderController().GetCompanyOrders(0, 0));
+
+            // A customer without a company has none.
+            SignIn();
+            var alone = new CompanyOrderController().GetCompanyOrders(0, 10);
+            Assert.False(alone.IsSuccess);
+            Assert.Null(alone.Items);
+        }
+
+        [Fact]
+        public void AnEarlierOrderIsPutInTheCartAgainAddingToTheSameLines()
+        {
+            var customerId = Guid.NewGuid();
+            PlaceOrder(customerId, "red", 2);
+            PurchaseOrder order = OrderContext.Current.GetPurchaseOrders(customerId).Single();
+
+            for (int i = 0; i < 2; i++)
+            {
+                var cart = OrderContext.Current.GetCart(Cart.DefaultName, customerId);
+                cart.BillingCurrency = order.BillingCurrency;
+                cart.Add(order, true);
+                cart.AcceptChanges();
+            }
+
+            var saved = OrderContext.Current.GetCart(Cart.DefaultName, customerId);
+            var line = saved.OrderForms.Cast<OrderForm>().SelectMany(f => f.LineItems.Cast<LineItem>()).Single();
+            Assert.Equal("red", line.Code);
+            Assert.Equal(4m, line.Quantity);
+            Assert.Equal("USD", saved.BillingCurrency);
+            Assert.Empty(saved.OrderAddresses.Cast<OrderAddress>());
+        }
+    }
+}
