@@ -16,6 +16,10 @@ namespace Mediachase.BusinessFoundation
 		/// <summary>
 		/// The edit form of a dialog: its sections laid out without tabs.
 		/// </summary>
-		Edit = 5
+		Edit = 5,
+		/// <summary>
+		/// One item of a repeated list of objects.
+		/// </summary>
+		AlternatingItem = 6
 	}
 }

@@ -19,6 +19,10 @@ namespace Mediachase.BusinessFoundation
 		/// <summary>
 		/// The whole form of a dialog, found by the name "Full".
 		/// </summary>
-		Full = 11
+		Full = 11,
+		/// <summary>
+		/// The plain form of an object shown in a list of objects.
+		/// </summary>
+		Normal = 12
 	}
 }

@@ -202,5 +202,13 @@ namespace Mediachase.Commerce
         {
             return left.CompareTo(right) > 0;
         }
+
+        /// <summary>
+        /// The amount with its sign changed, in the same currency.
+        /// </summary>
+        public Money Negate()
+        {
+            return new Money(-Amount, Currency);
+        }
     }
 }

@@ -100,6 +100,14 @@ namespace EPiServer.Commerce.Order
             return purchaseOrder.ReturnForms.Any(f => f.Status == ReturnFormStatus.AwaitingCompletion);
         }
 
+        /// <summary>
+        /// The return forms of the order that are not canceled.
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<IReturnOrderForm> GetActiveReturnForms(this IPurchaseOrder purchaseOrder)
+        {
+            return purchaseOrder.ReturnForms.Where(f => f.Status != ReturnFormStatus.Canceled);
+        }
+
         private static bool IsOpen(IOrderGroup orderGroup)
         {
             return orderGroup.OrderStatus != OrderStatus.Completed && orderGroup.OrderStatus != OrderStatus.Cancelled;

@@ -689,5 +689,16 @@ namespace Mediachase.Commerce.Orders
 
             System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
         }
+
+        /// <summary>
+        /// Tells whether the user may edit the order group: no one holds its edit lock, or the user does.
+        /// </summary>
+        /// <param name="orderGroupId">The order group id.</param>
+        /// <param name="userId">The contact id of the user.</param>
+        public static bool CanEdit(int orderGroupId, Guid userId)
+        {
+            Guid? lockUserId;
+            return !Managers.OrderGroupLockManager.IsOrderGroupLocked(orderGroupId, out lockUserId) || lockUserId == userId;
+        }
     }
 }

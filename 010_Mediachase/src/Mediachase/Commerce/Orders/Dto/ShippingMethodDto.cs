@@ -227,6 +227,8 @@ namespace Mediachase.Commerce.Orders.Dto
             public ShippingPaymentRestrictionRow[] GetShippingPaymentRestrictionRows() => (ShippingPaymentRestrictionRow[])GetChildRows(RestrictionRelation);
 
             public MarketShippingMethodsRow[] GetMarketShippingMethodsRows() => (MarketShippingMethodsRow[])GetChildRows(MarketRelation);
+
+            public string Name { get => this["Name"] as string; set => this["Name"] = value; }
         }
 
         public class ShippingCountryRow : DataRow

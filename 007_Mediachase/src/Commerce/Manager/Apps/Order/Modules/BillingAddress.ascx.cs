@@ -1,17 +1,14 @@
 using Mediachase.Commerce;
 using Mediachase.Commerce.Extensions;
-using Mediachase.Commerce.Manager.Base;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.Dto;
 using Mediachase.Commerce.Orders.Managers;
 using Mediachase.Commerce.Shared;
 using Mediachase.BusinessFoundation.Data;
 using Mediachase.BusinessFoundation;
-using ML = Mediachase.Localization;
 using Mediachase.MetaDataPlus.Configurator;
 using System.Web.UI.WebControls;
 using Mediachase.Commerce.Security;
-using Mediachase.Commerce.Manager.Apps.Common;
 using Mediachase.Commerce.Manager;
 
 namespace Mediachase.Commerce.Manager.Apps.Order.Modules

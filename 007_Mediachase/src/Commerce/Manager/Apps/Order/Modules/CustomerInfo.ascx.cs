@@ -11,7 +11,6 @@ using Mediachase.Commerce.Extensions;
 using Mediachase.Commerce.Manager.Apps.Common.Design;
 using Mediachase.Commerce.Manager.Apps.Core.Code;
 using Mediachase.Commerce.Orders;
-using Mediachase.Commerce.Web.Controls;
 using Mediachase.Web.Console.Common;
 
 namespace Mediachase.Commerce.Manager.Apps.Order.Modules

@@ -5,7 +5,6 @@ using Mediachase.Commerce.Manager.Apps_Code.Order;
 using Mediachase.Commerce.Manager.Apps.Core.Controls;
 using Mediachase.Commerce.Security;
 using Mediachase.Web.Console.Common;
-using Mediachase.Web.UI.WebControls;
 using EPiServer.Security;
 
 namespace Mediachase.Commerce.Manager.Apps.Order.Modules

@@ -14,7 +14,6 @@ using Mediachase.Commerce;
 using Mediachase.Commerce.Engine;
 using Mediachase.Commerce.Engine.Events;
 using Mediachase.Commerce.Manager.Apps_Code.Order;
-using Mediachase.Commerce.Manager.Apps_Code.Order.Events;
 using Mediachase.Commerce.Markets;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.Managers;

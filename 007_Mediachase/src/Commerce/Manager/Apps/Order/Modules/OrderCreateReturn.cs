@@ -13,8 +13,6 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 	using Mediachase.Commerce.Orders;
 	using Mediachase.Commerce.Shared;
 	using Mediachase.Ibn.Web.UI;
-	using Mediachase.Ibn.Web.UI.WebControls;
-	using Mediachase.ManagerWeb.Common.Cart;
 	using Mediachase.Web.Console.Common;
 	using Mediachase.Web.Console.Controls;
 	using Mediachase.Web.Console.Interfaces;

@@ -8,17 +8,12 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 	using System.Web.UI.WebControls.WebParts;
 	using Mediachase.BusinessFoundation;
 	using Mediachase.Commerce.Manager.Apps_Code.Order;
-	using Mediachase.Commerce.Manager.Controls;
 	using Mediachase.Commerce.Manager.Core;
 	using Mediachase.Commerce.Markets;
 	using Mediachase.Commerce.Orders;
 	using Mediachase.Commerce.Shared;
-	using Mediachase.Ibn.Web.UI.WebControls;
-	using Mediachase.ManagerWeb.Common;
-	using Mediachase.ManagerWeb.Common.Cart;
 	using Mediachase.Web.Console.Common;
 	using Mediachase.Web.Console.Interfaces;
-	using Mediachase.Web.Console.Managers;
 	using EPiServer.Security;
 	using Mediachase.Commerce.Security;
 	using EPiServer.ServiceLocation;

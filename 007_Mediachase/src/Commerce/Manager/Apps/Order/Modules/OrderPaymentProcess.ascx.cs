@@ -4,7 +4,6 @@ using System.Web.UI.WebControls;
 using EPiServer.ServiceLocation;
 using EPiServer.Security;
 using Mediachase.Commerce.Orders;
-using Mediachase.Commerce.Orders.Payment;
 using Mediachase.Commerce.Security;
 using Mediachase.Commerce.Manager.Apps_Code.Order;
 using Mediachase.Commerce.Plugins.Payment;

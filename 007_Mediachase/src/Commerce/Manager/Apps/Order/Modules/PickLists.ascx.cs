@@ -17,7 +17,6 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 	using Mediachase.Commerce.Orders.Managers;
 	using Mediachase.Commerce.Security;
 	using Mediachase.Ibn.Web.UI;
-	using Mediachase.Web.Console.Common.UI;
 	using Mediachase.Web.Console.Controls;
 
 	/// <summary>

@@ -159,7 +159,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 				{
 					foreach (Shipment shipment in form.Shipments)
 					{
-						if (((MetaObject)shipment).Id == ShipmentId)
+						if (shipment.ShipmentId == ShipmentId)
 						{
 							// A shipment with a matching id is used only if it can still be
 							// released, packed or completed; otherwise the address stays empty and

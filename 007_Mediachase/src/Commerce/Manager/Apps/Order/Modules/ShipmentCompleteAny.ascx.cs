@@ -115,7 +115,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
                     {
                         foreach (Mediachase.Commerce.Orders.Shipment shipment in f.Shipments)
                         {
-                            var shipId = shipment.Id;
+                            var shipId = shipment.ShipmentId;
                             // Only shipments still in Packing status are listed, so ones already
                             // completed do not appear.
                             if (shipId.ToString() == shipmentId &&
@@ -204,7 +204,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
                 {
                     foreach (Orders.Shipment shipment in f.Shipments)
                     {
-                        int shpmtId = shipment.Id;
+                        int shpmtId = shipment.ShipmentId;
                         if (shpmtId.ToString() == shipmentId)
                         {
                             shipment.ShipmentTrackingNumber = trackingNumber;

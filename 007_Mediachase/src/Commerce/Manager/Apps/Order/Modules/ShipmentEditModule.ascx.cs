@@ -3,13 +3,9 @@ using System.Web.UI.WebControls;
 using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Core;
 using Mediachase.Commerce.Inventory;
-using Mediachase.Commerce.Managers;
 using Mediachase.Commerce.Manager.Apps.Catalog;
-using Mediachase.Commerce.Manager.Commerce.Core;
-using Mediachase.Commerce.Manager.Order.Dialogs;
 using Mediachase.Commerce.Orders;
 using Mediachase.Web.Console.BaseClasses;
-using Resources = Mediachase.Commerce.Manager.Resources;
 
 namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 {

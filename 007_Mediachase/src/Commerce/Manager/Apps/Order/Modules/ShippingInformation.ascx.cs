@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Web.UI.WebControls;
-using EPiServer.Commerce.Extensions;
+using EPiServer.Business.Commerce;
 using Mediachase.BusinessFoundation;
 using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Customers;
@@ -145,11 +145,11 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
             Shipment ship = null;
 
             // Get shipment
-            Mediachase.Web.Console.BaseClasses.ObjectRepeaterDataItem oraDataItem = DataItem as Mediachase.Web.Console.BaseClasses.ObjectRepeaterDataItem;
+            ObjectRepeaterDataItem oraDataItem = DataItem as ObjectRepeaterDataItem;
             if ((oraDataItem != null) && (oraDataItem.DataItem != null))
             {
                 ship = (Shipment)oraDataItem.DataItem;
-                _shipmentId = ship.Id;
+                _shipmentId = ship.ShipmentId;
             }
 
             if (ship != null)

@@ -5,6 +5,7 @@ using System.Web.UI.WebControls;
 using Mediachase.Commerce.Extensions;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.Search;
+using Mediachase.BusinessFoundation;
 using Mediachase.Web.Console.BaseClasses;
 using Mediachase.Web.Console.Common;
 
@@ -53,7 +54,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
                 {
                     // Payment plans show their Id as the order number. Purchase orders show their
                     // tracking number.
-                    this.lblOrderNo.Text = pp.Id.ToString();
+                    this.lblOrderNo.Text = pp.OrderGroupId.ToString();
                     this.lblTotal.Text = new Money(pp.Total, new Currency(pp.BillingCurrency)).ToString();
                     // The resource key is "OrderStatus_" followed by the status text, looked up in
                     // OrderStrings.
@@ -101,7 +102,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
                             {
                                 this.cellParentOrder.Visible = true;
                                 this.linkParentOrder.NavigateUrl = String.Format("javascript:CSOrderClient.ViewOrder2(\"PaymentPlan\", {0},\"{1}\");", order.OrderGroupId, order.CustomerId);
-                                this.linkParentOrder.Text = "Payment plan " + ((PaymentPlan)order).Id.ToString();
+                                this.linkParentOrder.Text = "Payment plan " + ((PaymentPlan)order).OrderGroupId.ToString();
                             }
                         }
                     }
