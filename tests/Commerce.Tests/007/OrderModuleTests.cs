@@ -77,8 +77,8 @@ namespace Commerce.Tests.Part007
 			}
 			var page = (Page)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Page));
 			foreach (var field in typeof(Page).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-				if (field.FieldType == typeof(HttpContext) || field.FieldType == typeof(HttpRequest))
-					field.SetValue(page, field.FieldType == typeof(HttpContext) ? (object)HttpContext.Current : HttpContext.Current.Request);
+				if (field.FieldType == typeof(HttpContext) || field.FieldType == typeof(HttpRequest) || field.FieldType == typeof(HtmlForm))
+					field.SetValue(page, field.FieldType == typeof(HttpContext) ? HttpContext.Current : field.FieldType == typeof(HtmlForm) ? new HtmlForm() : (object)HttpContext.Current.Request);
 			module.Page = page;
 			return module;
 		}
@@ -177,6 +177,55 @@ namespace Commerce.Tests.Part007
 				Assert.Equal(morning.Value, values["TargetPickListId"]);
 				Assert.Equal(north, values["WarehouseCode"]);
 				Assert.Equal(items, values["Items"]);
+			}
+		}
+
+		/// <summary>
+		/// The complete-shipment dialog shows the packed shipment's customer, method and address and hands the
+		/// tracking number on to the complete command; a shipment that is not being packed is not found.
+		/// </summary>
+		[Fact]
+		public void The_complete_shipment_dialog_shows_the_packed_shipment_and_hands_on_its_tracking_number()
+		{
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			{
+				var repository = host.Get<IOrderRepository>();
+				var order = CreatePurchaseOrder(host, "default");
+				var shipment = order.GetFirstShipment();
+				var address = host.Get<IOrderGroupFactory>().CreateOrderAddress(order);
+				address.Id = "Home";
+				address.Line1 = "1 Harbour Street";
+				address.City = "Leith";
+				shipment.ShippingAddress = address;
+				((Shipment)shipment).ShippingMethodName = "Ground";
+				shipment.OrderShipmentStatus = OrderShipmentStatus.Packing;
+				repository.Save(order);
+
+				Func<OrderShipmentStatus, (ShipmentComplete Dialog, Label Info, Label Method, Literal Address, TextBox Tracking)> open = status =>
+				{
+					var saved = repository.Load<IPurchaseOrder>(order.OrderLink.OrderGroupId);
+					saved.GetFirstShipment().OrderShipmentStatus = status;
+					repository.Save(saved);
+					Request("OrderGroupId=" + order.OrderLink.OrderGroupId + "&ShipmentId=" + shipment.ShipmentId);
+					var controls = (Info: new Label(), Method: new Label(), Address: new Literal(), Tracking: new TextBox { ClientIDMode = ClientIDMode.Static });
+					var dialog = Module<ShipmentComplete>(("InfoLabel", controls.Info), ("InfoTable", new HtmlTable()), ("ShipmentIdLabel", new Label()),
+						("CustomerLabel", new Label()), ("AddressLabel", controls.Address), ("MethodLabel", controls.Method),
+						("TrackingNumber", controls.Tracking), ("TrackingNumberValidator", new RequiredFieldValidator()));
+					typeof(ShipmentComplete).GetMethod("Page_Load", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
+					return (dialog, controls.Info, controls.Method, controls.Address, controls.Tracking);
+				};
+
+				var packed = open(OrderShipmentStatus.Packing);
+				Assert.False(packed.Info.Visible);
+				Assert.Equal("Ground", packed.Method.Text);
+				Assert.StartsWith("1 Harbour Street, Leith", packed.Address.Text);
+				packed.Tracking.Text = " TRK-1001 ";
+				var values = packed.Dialog.SaveControlValues(null);
+				Assert.Equal(("TRK-1001", shipment.ShipmentId.ToString()), (values["TrackingNumber"], values["ShipmentId"]));
+
+				var released = open(OrderShipmentStatus.Released);
+				Assert.True(released.Info.Visible);
+				Assert.Equal("Shipment is not found", released.Info.Text);
 			}
 		}
 
