@@ -266,5 +266,13 @@ namespace Mediachase.Web.Console.Common
 		{
 			return String.Format("?{0}=Catalog&{1}={2}-Edit&catalogentryid={3}", AppIdKey, ViewIdKey, HttpUtility.UrlEncode(classTypeId), catalogEntryId);
 		}
+
+		/// <summary>
+		/// Returns the query-string value as an integer, or the default value when it is missing or not a number.
+		/// </summary>
+		public static int GetIntFromQueryString(string key, int defaultValue)
+		{
+			return GetIntegerValue(GetValueFromQueryString(key, null), defaultValue);
+		}
 	}
 }

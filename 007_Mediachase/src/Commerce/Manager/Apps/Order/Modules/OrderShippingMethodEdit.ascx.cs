@@ -74,7 +74,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 						// This dialog reads CommandPlaceName, unlike the payment dialog, to tell a
 						// payment plan from a purchase order.
 						if (!String.IsNullOrEmpty(Request.QueryString["CommandPlaceName"]) && Request.QueryString["CommandPlaceName"].Equals("PaymentPlan-ObjectView"))
-							_orderGroup = OrderHelper.GetPaymentPlanById(OrderGroupId);
+							_orderGroup = OrderHelper.GetPaymentPlanById(OrderGroupId) as OrderGroup;
 						else
 							_orderGroup = OrderHelper.GetPurchaseOrderById(OrderGroupId);
 					}
