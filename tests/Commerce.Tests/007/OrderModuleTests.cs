@@ -19,6 +19,7 @@ using Mediachase.Commerce.Manager.Apps_Code.Order;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.Dto;
 using Mediachase.Commerce.Orders.Managers;
+using Mediachase.Commerce.Security;
 using Mediachase.Web.Console.Controls;
 using Xunit;
 
@@ -226,6 +227,37 @@ namespace Commerce.Tests.Part007
 				var released = open(OrderShipmentStatus.Released);
 				Assert.True(released.Info.Visible);
 				Assert.Equal("Shipment is not found", released.Info.Text);
+			}
+		}
+
+		/// <summary>
+		/// The order view's save button is on while no one holds the order's edit lock or the user holds it, and off
+		/// while another user edits the order.
+		/// </summary>
+		[Fact]
+		public void The_order_view_may_be_saved_only_by_the_user_holding_its_edit_lock()
+		{
+			var previous = PrincipalInfo.CurrentPrincipal;
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			try
+			{
+				PrincipalInfo.CurrentPrincipal = new GenericPrincipal(new GenericIdentity("anna"), new[] { "Admins" });
+				var orderId = CreatePurchaseOrder(host, "default").OrderLink.OrderGroupId;
+				Request("id=" + orderId);
+				var post = new Button();
+				var view = Module<GeneralView>(("post", post));
+				Func<bool> enabled = () => { typeof(GeneralView).GetMethod("OnPreRender", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { EventArgs.Empty }); return post.Enabled; };
+
+				Assert.True(enabled());
+				OrderGroupLockManager.LockOrderGroup(orderId, Guid.NewGuid());
+				Assert.False(enabled());
+				OrderGroupLockManager.UnlockOrderGroup(orderId);
+				OrderGroupLockManager.LockOrderGroup(orderId, PrincipalInfo.CurrentPrincipal.GetContactId());
+				Assert.True(enabled());
+			}
+			finally
+			{
+				PrincipalInfo.CurrentPrincipal = previous;
 			}
 		}
 
