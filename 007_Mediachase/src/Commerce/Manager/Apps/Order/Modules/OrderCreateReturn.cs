@@ -13,8 +13,6 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 	using Mediachase.Commerce.Orders;
 	using Mediachase.Commerce.Shared;
 	using Mediachase.Ibn.Web.UI;
-	using Mediachase.Ibn.Web.UI.WebControls;
-	using Mediachase.ManagerWeb.Common.Cart;
 	using Mediachase.Web.Console.Common;
 	using Mediachase.Web.Console.Controls;
 	using Mediachase.Web.Console.Interfaces;
@@ -38,16 +36,16 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 		protected System.Web.UI.WebControls.Label lblErrorInfo;
 		protected System.Web.UI.UpdatePanel DialogContentPanel;
 		protected Mediachase.Commerce.Manager.Apps.Customer.Modules.CalretecListViewControlWithoutDockTop MyListView;
-		protected Mediachase.BusinessFoundation.BlockHeaderLight BlockHeaderLight1;
+		protected Mediachase.Commerce.Manager.Apps.Common.Design.BlockHeaderLight BlockHeaderLight1;
 		protected System.Web.UI.WebControls.Label ItemsTotal;
 		protected System.Web.UI.WebControls.Label Label13;
 		protected System.Web.UI.WebControls.Label InvalidDiscountsTotal;
 		protected System.Web.UI.WebControls.Label Label12;
 		protected System.Web.UI.WebControls.Label OrderTotal;
-		protected Mediachase.BusinessFoundation.BlockHeaderLight bhl;
+		protected Mediachase.Commerce.Manager.Apps.Common.Design.BlockHeaderLight bhl;
 		protected System.Web.UI.WebControls.Label Label7;
 		protected System.Web.UI.WebControls.TextBox tbComments;
-		protected Mediachase.BusinessFoundation.BlockHeaderLight InvalidDiscountsBlockHeader;
+		protected Mediachase.Commerce.Manager.Apps.Common.Design.BlockHeaderLight InvalidDiscountsBlockHeader;
 		protected System.Web.UI.WebControls.PlaceHolder NoInvalidatedDiscounts;
 		protected System.Web.UI.WebControls.Repeater rptInvalidDiscounts;
 		protected Mediachase.BusinessFoundation.IMButton btnSave;
