@@ -34,6 +34,15 @@ namespace ComponentArt.Web.UI
 
 		/// <summary>Gets or sets the value posted.</summary>
 		public string Value { get; set; }
+
+		private readonly Dictionary<string, string> _properties = new Dictionary<string, string>();
+
+		/// <summary>Gets or sets a custom property of the item (such as its icon), null when unset.</summary>
+		public string this[string name]
+		{
+			get { string value; return _properties.TryGetValue(name, out value) ? value : null; }
+			set { _properties[name] = value; }
+		}
 	}
 
 	/// <summary>

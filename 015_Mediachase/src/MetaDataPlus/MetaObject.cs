@@ -223,5 +223,15 @@ namespace Mediachase.MetaDataPlus
 		{
 			return this[field.Name] as MetaFile;
 		}
+
+		/// <summary>
+		/// Saves the object's values in the context's language; the object then counts as unchanged.
+		/// </summary>
+		public void AcceptChanges(MetaDataContext context)
+		{
+			MetaObjectDB.UpdateMetaObject(context, this);
+			MetaFieldChanges.Clear();
+			ObjectState = MetaObjectState.Unchanged;
+		}
 	}
 }

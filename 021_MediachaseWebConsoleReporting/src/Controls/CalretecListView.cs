@@ -177,5 +177,37 @@ namespace Mediachase.Web.Console.Controls
 			CalretecListView listView = page == null ? null : Common.ManagementHelper.GetControlFromCollection<CalretecListView>(page.Controls, listViewId);
 			return listView != null ? listView.GetCheckedCollection() : null;
 		}
+
+		/// <summary>
+		/// Gets the page size set on the page's list view of the given view, or the default when the
+		/// page has none or its size was never set.
+		/// </summary>
+		public static int GetSavedPageSize(System.Web.UI.Page page, string viewId, int defaultPageSize)
+		{
+			CalretecListView listView = page == null ? null : FindByViewId(page.Controls, viewId);
+			return listView != null && listView.ViewState["CurrentPageSize"] != null ? listView.CurrentPageSize : defaultPageSize;
+		}
+
+		private static CalretecListView FindByViewId(System.Web.UI.ControlCollection controls, string viewId)
+		{
+			foreach (System.Web.UI.Control control in controls)
+			{
+				CalretecListView listView = control as CalretecListView;
+				if (listView != null && listView.ViewId == viewId)
+					return listView;
+				listView = FindByViewId(control.Controls, viewId);
+				if (listView != null)
+					return listView;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Gets the text a cell shows for a data value: empty for null or a database null.
+		/// </summary>
+		public static string GetDataCellValue(object value)
+		{
+			return value == null || value == DBNull.Value ? String.Empty : value.ToString();
+		}
 	}
 }

@@ -4,19 +4,14 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using Mediachase.Ibn.Data.Meta.Management;
-using Mediachase.Ibn.Data.Meta;
-using Mediachase.Commerce.Manager.Admin;
 using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Dto;
 using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Web.Console.BaseClasses;
 
 using Mediachase.Web.Console.Controls;
-using Mediachase.Commerce.Manager.Catalog.UserControls;
 using Mediachase.BusinessFoundation;
 using Mediachase.Web.Console.Common;
-using Mediachase.UI.Web.Util;
 
 namespace Mediachase.Commerce.Manager.Catalog
 {

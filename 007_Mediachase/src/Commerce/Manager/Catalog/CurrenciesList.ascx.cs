@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Mediachase.BusinessFoundation;
 using Mediachase.Commerce.Catalog.Managers;
-using Mediachase.UI.Web.Util;
 using Mediachase.Web.Console.BaseClasses;
 using EPiServer.Security;
 

@@ -6,7 +6,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Mediachase.Commerce.Manager.Core;
 using Mediachase.Commerce.Manager.Core.Controls;
-using Mediachase.Ibn.Data.Meta.Management;
 using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.BusinessFoundation;

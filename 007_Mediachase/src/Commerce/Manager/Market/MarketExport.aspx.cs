@@ -3,7 +3,6 @@ using System.Web.UI;
 
 using Mediachase.BusinessFoundation.Data;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
-using Mediachase.Commerce.Manager.Managers;
 using Mediachase.Commerce.Manager.Core;
 
 namespace Mediachase.Commerce.Manager.Market

@@ -103,7 +103,7 @@ namespace Mediachase.Commerce.Manager.Apps.Reporting
                 var billingAddress = purchaseOrder.OrderAddresses.ToArray().FirstOrDefault(x => x.Name == parentOrderForm.BillingAddressId);
                 if (shipment != null)
                 {
-                    LineItem[] lineItems = Shipment.GetClonedLineItemsForShipment(shipment);
+                    LineItem[] lineItems = Shipment.GetClonedLineItemsForShipment(shipment).ToArray();
                     foreach (LineItem item in lineItems)
                     {
                         // Find shipping address

@@ -149,6 +149,16 @@ namespace Mediachase.Commerce.Manager.Catalog.Modules
         }
 
         /// <summary>
+        /// Takes the SEO row the tab edits from the context ("CatalogItemSeoRow") when its host
+        /// has not set one.
+        /// </summary>
+        public void LoadContext(IDictionary context)
+        {
+            if (Row == null)
+                Row = context["CatalogItemSeoRow"] as DataRow;
+        }
+
+        /// <summary>
         /// The context must hold "CatalogItemSeoRow".
         /// </summary>
         public void SaveChanges(IDictionary context)

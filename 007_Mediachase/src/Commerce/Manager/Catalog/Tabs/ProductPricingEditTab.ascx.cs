@@ -98,8 +98,8 @@ namespace Mediachase.Commerce.Manager.Catalog.Tabs
 
         void SalePricesGrid_DeleteCommand(object sender, GridItemEventArgs e)
         {
-            // The unboxing cast throws unless the PriceValueId cell holds a boxed int.
-            var deletedPriceValueId = (int)e.Item["PriceValueId"];
+            // The cell holds the price's id as the model gives it (a long).
+            var deletedPriceValueId = Convert.ToInt64(e.Item["PriceValueId"]);
             var prices = CatalogEntryModel.GetModel(Session).PriceValues;
 
             // If no price has this id, null is passed to Remove.

@@ -182,5 +182,15 @@ namespace Mediachase.Commerce.Catalog.Dto
 
             public CatalogEntryAssociationRow[] GetCatalogEntryAssociationRows() => Array.ConvertAll(GetChildRows("AssociationType_CatalogEntryAssociation"), r => (CatalogEntryAssociationRow)r);
         }
+
+        /// <summary>
+        /// Copies the structure and the rows, row states included.
+        /// </summary>
+        public new CatalogAssociationDto Copy()
+        {
+            var copy = new CatalogAssociationDto();
+            copy.Merge(this);
+            return copy;
+        }
     }
 }

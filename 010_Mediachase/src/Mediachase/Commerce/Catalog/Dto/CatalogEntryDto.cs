@@ -489,5 +489,15 @@ namespace Mediachase.Commerce.Catalog.Dto
             public Guid MerchantId { get => (Guid)this["MerchantId"]; set => this["MerchantId"] = value; }
             public string Name { get => this["Name"] as string; set => this["Name"] = value; }
         }
+
+        /// <summary>
+        /// Copies the structure and the rows, row states included.
+        /// </summary>
+        public new CatalogEntryDto Copy()
+        {
+            var copy = new CatalogEntryDto();
+            copy.Merge(this);
+            return copy;
+        }
     }
 }

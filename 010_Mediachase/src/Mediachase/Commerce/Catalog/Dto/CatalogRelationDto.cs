@@ -194,5 +194,15 @@ namespace Mediachase.Commerce.Catalog.Dto
                 public static readonly Expression<Func<NodeEntryRelationRow, bool>> IsPrimary = row => row.IsPrimary;
             }
         }
+
+        /// <summary>
+        /// Copies the structure and the rows, row states included.
+        /// </summary>
+        public new CatalogRelationDto Copy()
+        {
+            var copy = new CatalogRelationDto();
+            copy.Merge(this);
+            return copy;
+        }
     }
 }

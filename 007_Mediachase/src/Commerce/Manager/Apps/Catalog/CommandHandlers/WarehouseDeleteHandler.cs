@@ -40,7 +40,7 @@ namespace Mediachase.Commerce.Manager.Apps.Catalog.CommandHandlers
             {
                 // All selected warehouses are checked before any deletion, so one warehouse in use
                 // blocks the whole batch.
-                throw new Exception(Mediachase.Commerce.Manager.Resources.CatalogStrings.Warehouse_Delete_Error_ExistsProcessingShipment);
+                throw new Exception(global::Resources.CatalogStrings.Warehouse_Delete_Error_ExistsProcessingShipment);
             } 
             
             for (int i = 0; i < items.Length; i++)

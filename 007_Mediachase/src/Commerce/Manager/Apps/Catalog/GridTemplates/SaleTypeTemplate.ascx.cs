@@ -1,6 +1,5 @@
 using System;
 using ComponentArt.Web.UI;
-using Mediachase.Commerce.Pricing.CustomerPricing;
 using Mediachase.Commerce.Pricing;
 using Mediachase.Web.Console.BaseClasses;
 

@@ -8,7 +8,6 @@ using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Markets;
 using Mediachase.MetaDataPlus;
 using Mediachase.MetaDataPlus.Configurator;
-using Mediachase.Web.Console.AdminContext;
 using Mediachase.Web.Console.BaseClasses;
 using Mediachase.Web.Console.Interfaces;
 

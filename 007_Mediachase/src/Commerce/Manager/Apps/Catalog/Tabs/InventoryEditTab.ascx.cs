@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Inventory;
 using Mediachase.Commerce.InventoryService;
-using Mediachase.Web.Console.AdminContext;
 using Mediachase.Web.Console.BaseClasses;
 using Mediachase.Web.Console.Common;
 using Mediachase.Web.Console.Interfaces;

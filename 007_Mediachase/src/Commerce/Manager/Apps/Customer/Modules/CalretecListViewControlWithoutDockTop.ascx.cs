@@ -8,7 +8,6 @@ using Mediachase.Web.Console.Controls;
 using Mediachase.Web.Console.Common;
 using Mediachase.Web.Console.BaseClasses;
 using Mediachase.Web.Console.Config;
-using Mediachase.Web.Console.Controls.Common;
 using Mediachase.BusinessFoundation;
 using Mediachase.BusinessFoundation.XmlObjectModel;
 using Mediachase.Commerce.Manager.Core.Controls;

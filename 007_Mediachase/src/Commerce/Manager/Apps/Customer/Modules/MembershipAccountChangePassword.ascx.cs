@@ -239,7 +239,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 			// from the control's CurrentPassword box.
 			if (!AllowChangePasswordWithoutCurrentOne)
 				password = (aspChangePassword.ChangePasswordTemplateContainer.FindControl("CurrentPassword") as TextBox).Text.Trim();
-			if (SecurityContext.ValidateMembershipUserPassword(password) != UserPasswordValidationResult.ValidPassword)
+			if (SecurityContext.ValidateMembershipUserPassword(password) != UserPasswordValidationResult.PasswordOk)
 			{
 				// The message mentions a non-alphanumeric count only when the policy requires at
 				// least one such character.

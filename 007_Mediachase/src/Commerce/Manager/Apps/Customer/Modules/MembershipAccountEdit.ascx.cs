@@ -203,7 +203,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 		{
 			args.IsValid = false;
 
-			if (SecurityContext.ValidateMembershipUserPassword(TbPassword.Text) != UserPasswordValidationResult.ValidPassword)
+			if (SecurityContext.ValidateMembershipUserPassword(TbPassword.Text) != UserPasswordValidationResult.PasswordOk)
 			{
 				if (Membership.MinRequiredNonAlphanumericCharacters > 0)
 					PasswordCustomValidator.ErrorMessage = String.Format(SharedStrings.Pasword_NonAlphabetChars_Num_ValidationError, Membership.MinRequiredPasswordLength, Membership.MinRequiredNonAlphanumericCharacters);

@@ -111,6 +111,28 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 		}
 		#endregion
 
+		/// <summary>
+		/// Shows the contact's membership account: its name, lock state, e-mail and dates, or the
+		/// no-account row when the contact has none.
+		/// </summary>
+		private void BindData()
+		{
+			MembershipUser user = CustomerContext.Current.GetUserForContactId(EntityId);
+			bool hasAccount = user != null;
+			trUsername.Visible = trDescription.Visible = trEmail.Visible = trPasswordChanged.Visible = hasAccount;
+			trNoAccount.Visible = !hasAccount;
+			btnDeleteAccount.Visible = hasAccount && !CustomerContext.Current.IsAdminContact(EntityId);
+			if (!hasAccount)
+				return;
+			lblUserName.Text = user.UserName;
+			IsLockedOut.Text = user.IsLockedOut.ToString();
+			lblDecr.Text = user.Comment;
+			lblEmail.Text = user.Email;
+			LastActivityDate.Text = user.LastActivityDate.ToString();
+			LastLoginDate.Text = user.LastLoginDate.ToString();
+			LastPasswordChangedDate.Text = user.LastPasswordChangedDate.ToString();
+		}
+
 		private void btnDeleteAccount_Click(object sender, EventArgs e)
 		{
 			// An admin contact's login is never deleted here.

@@ -355,7 +355,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 			MembershipUser mu = CustomerContext.Current.GetUserForContactId(roleAssignInfo.ContactId);
 			if (mu != null)
 			{
-				SecurityRoleAssignment roleAss = roleAssignInfo;
+				SecurityRoleAssignment roleAss = (SecurityRoleAssignment)roleAssignInfo;
 				Roles.DeleteRole(roleAssignInfo.RoleName);
 			}
 		}
@@ -410,7 +410,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 		{
 			this.ddlCheckMode.Enabled = false;
 			// Disabled, but still showing the same default that SelectOrganization selects.
-			CHelper.SafeSelect(this.ddlCheckMode, ((int)SecurityCheckMode.LocalScopePlusAllSubScopesIncludingInherited).ToString());
+			CHelper.SafeSelect(this.ddlCheckMode, ((int)SecurityCheckMode.AllowInheritRole).ToString());
 		}
 
 		private void SelectOrganization(Mediachase.BusinessFoundation.Data.PrimaryKeyId orgId)
@@ -422,7 +422,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 			this.ddlCheckMode.Enabled = true;
 			// Same default as ResetCheckModeSelection, so switching between the two keeps the
 			// shown value.
-			CHelper.SafeSelect(this.ddlCheckMode, ((int)SecurityCheckMode.LocalScopePlusAllSubScopesIncludingInherited).ToString());
+			CHelper.SafeSelect(this.ddlCheckMode, ((int)SecurityCheckMode.AllowInheritRole).ToString());
 
 			this.refObjects.ObjectType = "Organization";
 			this.refObjects.ObjectId = orgId;
