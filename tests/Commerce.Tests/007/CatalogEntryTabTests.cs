@@ -210,6 +210,28 @@ namespace Commerce.Tests.Part007
 		}
 
 		[Fact]
+		public void An_entry_related_to_another_gets_the_entry_as_parent_and_the_catalog_refuses_the_save_which_keeps_the_session_model()
+		{
+			var model = Model(NewCode("E"), new List<InventoryRecord>());
+			model.SaveCopyToSession(HttpContext.Current.Session);
+			model.SaveToSession(HttpContext.Current.Session);
+			var relation = model.CatalogRelationDto.CatalogEntryRelation.NewCatalogEntryRelationRow();
+			relation.ParentEntryId = 0;
+			relation.ChildEntryId = 8;
+			relation.RelationTypeId = "ProductVariation";
+			relation.Quantity = 1m;
+			relation.GroupName = String.Empty;
+			relation.SortOrder = 0;
+			model.CatalogRelationDto.CatalogEntryRelation.AddCatalogEntryRelationRow(relation);
+
+			var view = new Mediachase.Commerce.Manager.Core.Controls.EditViewControl { Page = new Page() };
+			Assert.Throws<LicenseException>(() => new CatalogEntryController().SaveChanges(model, view));
+
+			Assert.Equal(7, relation.ParentEntryId);
+			Assert.Same(model, CatalogEntryModel.GetModel(HttpContext.Current.Session));
+		}
+
+		[Fact]
 		public void Seo_fields_are_saved_into_the_row_and_a_url_is_checked_against_the_catalog_which_refuses_it()
 		{
 			var dto = Model(NewCode("E"), new List<InventoryRecord>()).CatalogEntryDto;

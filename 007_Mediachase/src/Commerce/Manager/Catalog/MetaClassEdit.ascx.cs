@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 using Mediachase.Web.Console.BaseClasses;
-using Mediachase.Commerce.Manager.Apps.Core.MetaData.Admin;
+using Mediachase.Commerce.Manager.Core.MetaData.Admin;
 
 namespace Mediachase.Commerce.Manager.Catalog
 {

@@ -1,6 +1,6 @@
 using System;
 using Mediachase.Commerce.Manager.Catalog;
-using Mediachase.Commerce.Manager.Apps.Core.MetaData.Admin;
+using Mediachase.Commerce.Manager.Core.MetaData.Admin;
 using Mediachase.Web.Console.BaseClasses;
 using EPiServer.Security;
 

@@ -7,7 +7,7 @@ using System.Web.UI.HtmlControls;
 using Mediachase.Commerce.Catalog;
 
 using Mediachase.Web.Console.BaseClasses;
-using Mediachase.Commerce.Manager.Apps.Core.MetaData.Admin;
+using Mediachase.Commerce.Manager.Core.MetaData.Admin;
 using Mediachase.Web.Console.Common;
 using Mediachase.Commerce.Manager.Catalog;
 using EPiServer;
