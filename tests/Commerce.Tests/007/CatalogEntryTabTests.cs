@@ -42,12 +42,8 @@ namespace Commerce.Tests.Part007
 
 		public CatalogEntryTabTests()
 		{
-			// Web configuration (read by pages and the JSON serializer under a request) needs an application path.
-			if (AppDomain.CurrentDomain.GetData(".appVPath") == null)
-			{
-				AppDomain.CurrentDomain.SetData(".appVPath", "/");
-				AppDomain.CurrentDomain.SetData(".appPath", Path.GetTempPath());
-			}
+			// Web configuration (read by pages and the JSON serializer under a request) needs the application paths.
+			Part012.WebsiteTests.SetApplicationPaths();
 			HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/Apps/Shell/Pages/ContentFrame.aspx", "_a=Catalog&_v=Product-Edit"), new HttpResponse(new StringWriter()));
 			SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current,
 				new HttpSessionStateContainer("catalog", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));

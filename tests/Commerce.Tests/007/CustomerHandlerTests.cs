@@ -186,5 +186,82 @@ namespace Commerce.Tests.Part007
 			Handler("Mediachase.Commerce.Manager.Apps.Customer.CommandHandlers.RoleDeleteHandler").Invoke(new CommandManager(), Parameters("GridId", "lv", "GridSelectedItems", AppRoles.AdminRole + ";" + viewers + ";"));
 			Assert.NotNull(roles.GetRoleByName(viewers));
 		}
+
+		/// <summary>The address dialog of a request with the given query, with the controls of its markup, saved as its button saves it.</summary>
+		private static void SaveAddress(string query, string name, string city)
+		{
+			HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/Apps/Customer/Modules/AddressEdit.ascx", query), new HttpResponse(new StringWriter()));
+			var page = new System.Web.UI.Page();
+			typeof(System.Web.UI.Page).GetField("_context", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(page, HttpContext.Current);
+			typeof(System.Web.UI.Page).GetField("_request", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(page, HttpContext.Current.Request);
+			var dialog = new Mediachase.Commerce.Manager.Apps.Customer.Modules.AddressEdit { Page = page };
+			foreach (var f in dialog.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				if (typeof(System.Web.UI.Control).IsAssignableFrom(f.FieldType))
+					f.SetValue(dialog, Activator.CreateInstance(f.FieldType));
+			// The address-type grid as the markup declares it: the type's id, and a check box.
+			var types = (System.Web.UI.WebControls.DataGrid)dialog.GetType().GetField("grdMain", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dialog);
+			types.AutoGenerateColumns = false;
+			types.Columns.Add(new System.Web.UI.WebControls.BoundColumn { DataField = "Id" });
+			types.Columns.Add(new System.Web.UI.WebControls.TemplateColumn { ItemTemplate = new CheckBoxTemplate() });
+			// The country list is left out while the dictionaries bind (the stand-in has no country procedures yet).
+			var countryField = dialog.GetType().GetField("CountryList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			var countries = (System.Web.UI.WebControls.DropDownList)countryField.GetValue(dialog);
+			countryField.SetValue(dialog, null);
+			dialog.GetType().GetMethod("BindDictionaries", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(dialog, null);
+			countryField.SetValue(dialog, countries);
+			countries.Items.Add("NOR");
+			countries.SelectedValue = "NOR";
+			((System.Web.UI.WebControls.CheckBox)types.Items[0].Cells[1].Controls[0]).Checked = true;
+			void Text(string field, string value) => ((System.Web.UI.WebControls.TextBox)dialog.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dialog)).Text = value;
+			Text("NameText", name);
+			Text("CityText", city);
+			Text("Line1Text", "Storgata 1");
+			Text("StateText", String.Empty);
+			dialog.GetType().GetMethod("SaveButton_ServerClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+		}
+
+		[Fact]
+		public void Addresses_are_created_and_edited_in_the_address_dialog_and_checked_addresses_and_credit_cards_are_deleted()
+		{
+			var contact = Contact("Dahl " + Guid.NewGuid().ToString("N"), null);
+			SaveAddress("ContactId=" + contact.PrimaryKeyId, "Work", "Bergen");
+			var work = CustomerContext.Current.GetContactAddresses(contact).Single(a => a.Name == "Work");
+			Assert.Equal("Bergen", work.City);
+			Assert.Equal("NOR", work.CountryCode);
+
+			// Opened on an existing address the dialog changes it, and keeps its contact.
+			SaveAddress("ObjectId=" + work.PrimaryKeyId, "Work", "Tromsø");
+			Assert.Equal(new[] { "Oslo", "Tromsø" }, CustomerContext.Current.GetContactAddresses(contact).Select(a => a.City).OrderBy(c => c).ToArray());
+
+			foreach (var number in new[] { "4111111111111111", "5555555555554444" })
+			{
+				var card = CreditCard.CreateInstance();
+				card.CreditCardNumber = number;
+				card.LastFourDigits = number.Substring(12);
+				card.CardType = (int)CreditCard.eCreditCardType.Visa;
+				card.ExpirationMonth = 12;
+				card.ExpirationYear = 2030;
+				contact.AddCreditCard(card);
+			}
+			contact = contact.SaveChanges();
+			var cards = CustomerContext.Current.GetContactCreditCards(contact).ToArray();
+			Assert.Equal(2, cards.Length);
+
+			Request(null);
+			Handler("Mediachase.Commerce.Manager.Apps.Customer.CommandHandlers.DeleteSelectedCreditCardHandler").Invoke(null, Parameters("GridId", "grid", "GridSelectedItems", cards[0].PrimaryKeyId + ";"));
+			Assert.Equal(cards[1].PrimaryKeyId, CustomerContext.Current.GetContactCreditCards(contact).Single().PrimaryKeyId);
+
+			var addresses = CustomerContext.Current.GetContactAddresses(contact).ToArray();
+			Handler("Mediachase.Commerce.Manager.Apps.Customer.CommandHandlers.DeleteSelectedAddressHandler").Invoke(null, Parameters("GridId", "grid", "GridSelectedItems", String.Join(";", addresses.Select(a => a.PrimaryKeyId.ToString())) + ";"));
+			Assert.Empty(CustomerContext.Current.GetContactAddresses(contact));
+		}
+
+		private sealed class CheckBoxTemplate : System.Web.UI.ITemplate
+		{
+			public void InstantiateIn(System.Web.UI.Control container)
+			{
+				container.Controls.Add(new System.Web.UI.WebControls.CheckBox());
+			}
+		}
 	}
 }
