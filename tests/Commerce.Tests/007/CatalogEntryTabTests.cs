@@ -268,7 +268,7 @@ namespace Commerce.Tests.Part007
 		}
 
 		[Fact]
-		public void Checked_warehouses_are_deleted_and_an_unknown_one_is_passed_over()
+		public void Checked_warehouses_are_deleted_an_unknown_one_passed_over_and_none_while_an_active_order_ships_from_one()
 		{
 			string first = NewCode("D"), second = NewCode("D"), kept = NewCode("K");
 			Warehouse(first);
@@ -277,12 +277,38 @@ namespace Commerce.Tests.Part007
 			var repository = _host.Get<IWarehouseRepository>();
 			int[] ids = { repository.Get(first).WarehouseId.Value, int.MaxValue, repository.Get(second).WarehouseId.Value };
 
-			var args = new Dictionary<string, string> { { "GridId", "MyListView" }, { "GridSelectedItems", String.Join(";", ids.Select(id => CalretecListView.MakePrimaryKeyIdString(id.ToString(CultureInfo.InvariantCulture)))) + ";" } };
-			((ICommand)Mediachase.BusinessFoundation.Data.AssemblyUtil.LoadObject("Mediachase.Commerce.Manager.Apps.Catalog.CommandHandlers.WarehouseDeleteHandler, Mediachase.Commerce.Manager")).Invoke(null, new CommandParameters("Delete", args));
+			Action<int[]> delete = checkedIds =>
+			{
+				var args = new Dictionary<string, string> { { "GridId", "MyListView" }, { "GridSelectedItems", String.Join(";", checkedIds.Select(id => CalretecListView.MakePrimaryKeyIdString(id.ToString(CultureInfo.InvariantCulture)))) + ";" } };
+				((ICommand)Mediachase.BusinessFoundation.Data.AssemblyUtil.LoadObject("Mediachase.Commerce.Manager.Apps.Catalog.CommandHandlers.WarehouseDeleteHandler, Mediachase.Commerce.Manager")).Invoke(null, new CommandParameters("Delete", args));
+			};
+			delete(ids);
 
 			Assert.Null(repository.Get(first));
 			Assert.Null(repository.Get(second));
 			Assert.NotNull(repository.Get(kept));
+
+			// A warehouse an active order ships from stops the whole batch (the refusal is shown as the status message).
+			string shipping = NewCode("O");
+			Warehouse(shipping);
+			var orders = _host.Get<EPiServer.Commerce.Order.IOrderRepository>();
+			var factory = _host.Get<EPiServer.Commerce.Order.IOrderGroupFactory>();
+			var cart = orders.Create<EPiServer.Commerce.Order.ICart>(Guid.NewGuid(), "Default");
+			var form = EPiServer.Commerce.Order.IOrderGroupExtensions.GetFirstForm(cart) ?? factory.CreateOrderForm(cart);
+			if (!cart.Forms.Contains(form))
+				cart.Forms.Add(form);
+			var shipment = factory.CreateShipment(cart);
+			shipment.WarehouseCode = shipping;
+			EPiServer.Commerce.Order.IOrderGroupExtensions.AddShipment(cart, form, shipment);
+			var lineItem = factory.CreateLineItem("shirt", cart);
+			lineItem.Quantity = 1;
+			lineItem.PlacedPrice = 10m;
+			EPiServer.Commerce.Order.IOrderGroupExtensions.AddLineItem(cart, shipment, lineItem);
+			orders.Save(cart);
+			orders.SaveAsPurchaseOrder(cart);
+			delete(new[] { repository.Get(kept).WarehouseId.Value, repository.Get(shipping).WarehouseId.Value });
+			Assert.NotNull(repository.Get(kept));
+			Assert.NotNull(repository.Get(shipping));
 		}
 
 		[Fact]
