@@ -7,35 +7,36 @@ using Mediachase.BusinessFoundation.XmlObjectModel;
 namespace Mediachase.Commerce.Manager.Core.Controls
 {
 	/// <summary>
-	/// The toolbar of a view's place, from the view configuration: on data binding it shows the
-	/// toolbar's items, each button running its command through the page's command manager with
-	/// the grid's client id and the container id as arguments; a button whose command the command
-	/// manager does not enable is left out.
+	/// The toolbar of a list view, built from the toolbar that the view configuration gives for the
+	/// view, class and place: its buttons run their commands through the page's command manager,
+	/// with the grid and container ids as parameters.
 	/// </summary>
-	public class MetaToolbar : UserControl
+	public class MetaToolbar : Control
 	{
-		/// <summary>Gets or sets the view whose toolbar is shown.</summary>
 		public string ViewName
 		{
 			get { return ViewState["ViewName"] as string ?? String.Empty; }
 			set { ViewState["ViewName"] = value; }
 		}
 
-		/// <summary>Gets or sets the place of the view.</summary>
+		public string ClassName
+		{
+			get { return ViewState["ClassName"] as string ?? String.Empty; }
+			set { ViewState["ClassName"] = value; }
+		}
+
 		public string PlaceName
 		{
 			get { return ViewState["PlaceName"] as string ?? String.Empty; }
 			set { ViewState["PlaceName"] = value; }
 		}
 
-		/// <summary>Gets or sets the client id of the grid the commands act on.</summary>
 		public string GridClientId
 		{
 			get { return ViewState["GridClientId"] as string ?? String.Empty; }
 			set { ViewState["GridClientId"] = value; }
 		}
 
-		/// <summary>Gets or sets the id of the item the view is shown for, inside another view.</summary>
 		public string ContainerId
 		{
 			get { return ViewState["ContainerId"] as string ?? String.Empty; }
@@ -43,44 +44,56 @@ namespace Mediachase.Commerce.Manager.Core.Controls
 		}
 
 		/// <summary>
-		/// Builds the toolbar of <see cref="ViewName"/> and <see cref="PlaceName"/>.
+		/// Gets or sets whether the toolbar is built in PreRender instead of when it is bound.
 		/// </summary>
-		protected override void OnDataBinding(EventArgs e)
+		public bool BindInPreRender
 		{
-			base.OnDataBinding(e);
-			Controls.Clear();
+			get { return ViewState["BindInPreRender"] != null && (bool)ViewState["BindInPreRender"]; }
+			set { ViewState["BindInPreRender"] = value; }
+		}
 
-			Toolbar toolbar = XmlModelHelper.GetToolbar(ViewName, PlaceName, null);
+		private bool _bound;
+
+		public override void DataBind()
+		{
+			base.DataBind();
+			_bound = true;
+			if (!BindInPreRender)
+				BindToolbar();
+		}
+
+		protected override void OnPreRender(EventArgs e)
+		{
+			if (BindInPreRender && _bound)
+				BindToolbar();
+			base.OnPreRender(e);
+		}
+
+		private void BindToolbar()
+		{
+			Controls.Clear();
+			Toolbar toolbar = XmlModelHelper.GetToolbar(ViewName, PlaceName, ClassName);
 			if (toolbar == null || toolbar.Items == null)
 				return;
 
 			JsToolbar jsToolbar = new JsToolbar();
 			foreach (ToolBarItem item in toolbar.Items)
 			{
-				McToolbarItem toolbarItem = new McToolbarItem();
-				toolbarItem.Id = item.id ?? String.Empty;
-				toolbarItem.Text = item.text ?? String.Empty;
-				toolbarItem.ImageUrl = item.imageUrl ?? String.Empty;
-				toolbarItem.CssClass = item.cssClass ?? String.Empty;
-				toolbarItem.Tooltip = item.tooltip ?? String.Empty;
 				if (item is Splitter)
 				{
-					toolbarItem.ItemType = McToolbarItemType.Splitter;
+					jsToolbar.McToolbarItems.Add(new McToolbarItem(McToolbarItemType.Splitter));
+					continue;
 				}
-				else if (String.IsNullOrEmpty(item.commandName))
+				McToolbarItem toolbarItem = new McToolbarItem(item.text, item is Text ? McToolbarItemType.Text : McToolbarItemType.Button, item.imageUrl ?? String.Empty);
+				toolbarItem.Id = item.id ?? String.Empty;
+				toolbarItem.CssClass = item.cssClass ?? String.Empty;
+				toolbarItem.Tooltip = item.tooltip ?? String.Empty;
+				if (!String.IsNullOrEmpty(item.commandName) && Page != null)
 				{
-					toolbarItem.ItemType = McToolbarItemType.Text;
-				}
-				else
-				{
-					Dictionary<string, string> args = new Dictionary<string, string>();
-					args.Add("GridClientId", GridClientId);
-					args.Add("ContainerId", ContainerId);
-					bool isEnabled;
-					toolbarItem.ItemType = McToolbarItemType.Button;
-					toolbarItem.Handler = CommandManager.GetCurrent(Page).AddCommand(String.Empty, ViewName, PlaceName, new CommandParameters(item.commandName, args), out isEnabled);
-					if (!isEnabled)
-						continue;
+					Dictionary<string, string> parameters = new Dictionary<string, string>();
+					parameters.Add("GridId", GridClientId);
+					parameters.Add("ContainerId", ContainerId);
+					toolbarItem.Handler = String.Format("function(){{{0}}}", CommandManager.GetCurrent(Page).AddCommand(ClassName, ViewName, PlaceName, item.commandName, parameters));
 				}
 				jsToolbar.McToolbarItems.Add(toolbarItem);
 			}
