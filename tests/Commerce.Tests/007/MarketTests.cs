@@ -143,11 +143,16 @@ namespace Commerce.Tests.Part007
 				.Invoke(new MarketDeleteHandler(), new object[] { null, keys.Select(k => CalretecListView.MakePrimaryKeyIdString(k)).ToArray() });
 		}
 
-		[Fact]
-		public void Deleting_checked_markets_removes_those_no_cart_or_order_is_in_but_never_with_the_default_market_among_them()
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void Deleting_checked_markets_removes_those_no_cart_or_order_is_in_but_never_with_the_default_market_among_them(bool serializedCarts)
 		{
-			// Carts are searched as order groups (the serialized-cart search has no implementation yet).
-			_host.Get<IFeatureSwitch>().DisableFeature("SerializedCarts");
+			// On, as the back office starts, carts are found through the cart search service; off, through the order search.
+			if (serializedCarts)
+				Assert.Equal(FeatureState.Enabled, _host.Get<IFeatureSwitch>().GetFeatureState("SerializedCarts"));
+			else
+				_host.Get<IFeatureSwitch>().DisableFeature("SerializedCarts");
 			string first = NewId(), second = NewId();
 			Tab(first, "First " + first, true, new[] { "SWE" }, new[] { "SEK" }, "SEK").SaveChanges(Context(null));
 			Tab(second, "Second " + second, true, new[] { "SWE" }, new[] { "SEK" }, "SEK").SaveChanges(Context(null));

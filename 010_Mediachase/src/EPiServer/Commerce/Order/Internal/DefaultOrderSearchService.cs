@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using EPiServer.Commerce.Orders;
 using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Orders;
@@ -12,12 +14,45 @@ namespace EPiServer.Commerce.Order.Internal
 {
     /// <summary>
     /// Finds carts, purchase orders and payment plans in the order tables, a page at a time in order group id
-    /// order, and loads each through <see cref="OrderContext"/>.
+    /// order, and loads each through <see cref="OrderContext"/>. Carts are kept in the order tables whether or not the
+    /// serialized carts feature is on, so the cart search of <see cref="ICartSearchService"/> is this search too.
     /// </summary>
     [ServiceConfiguration(typeof(IOrderSearchService))]
-    public class DefaultOrderSearchService : IOrderSearchService
+    [ServiceConfiguration(typeof(ICartSearchService))]
+    public class DefaultOrderSearchService : IOrderSearchService, ICartSearchService
     {
         public OrderSearchResults<TOrderGroup> Find<TOrderGroup>(OrderSearchFilter filter) where TOrderGroup : class, IOrderGroup
+        {
+            return Find<TOrderGroup>(filter, filter.MarketIds);
+        }
+
+        /// <summary>
+        /// Finds the carts of the filter; a filter that names its one market by the older
+        /// <see cref="OrderSearchFilter.MarketId"/> alone (as the back office's market delete does) finds that market's carts.
+        /// </summary>
+        public IEnumerable<ICart> FindCarts(OrderSearchFilter filter, out int totalRecords)
+        {
+#pragma warning disable CS0618
+            var marketIds = filter.MarketIds ?? (string.IsNullOrEmpty(filter.MarketId) ? null : new[] { filter.MarketId });
+#pragma warning restore CS0618
+            var results = Find<ICart>(filter, marketIds);
+            totalRecords = results.TotalRecords;
+            return results.Orders;
+        }
+
+        /// <remarks>Nothing in the program calls this search.</remarks>
+        IEnumerable<ICart> ICartSearchService.FindCarts(OrderSearchField searchField, string searchValue, IEnumerable<string> excludedCartNames, int startIndex, int recordsToRetrieve, bool returnTotalCount, out int totalRecords)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <remarks>Nothing in the program calls this search.</remarks>
+        Task<OrderSearchResults<ICart>> ICartSearchService.FindCartsAsync(string searchValue, OrderSearchFilter filter, IEnumerable<string> excludedCartNames, CancellationToken cancellationToken)
+        {
+            throw new NotSupportedException();
+        }
+
+        private static OrderSearchResults<TOrderGroup> Find<TOrderGroup>(OrderSearchFilter filter, IEnumerable<string> marketIds) where TOrderGroup : class, IOrderGroup
         {
             var conditions = new List<string>();
             var parameters = new DataParameters();
@@ -33,7 +68,7 @@ namespace EPiServer.Commerce.Order.Internal
                 conditions.Add("SiteId = @SiteId");
                 parameters.Add(new DataParameter("SiteId", filter.SiteId, DataParameterType.NVarChar, 255));
             }
-            AddIn(conditions, parameters, "MarketId", filter.MarketIds);
+            AddIn(conditions, parameters, "MarketId", marketIds);
             AddIn(conditions, parameters, "Status", filter.Statuses == null ? null : filter.Statuses.Select(status => status.ToString()));
             AddIn(conditions, parameters, "Name", filter.WishListCartNames);
             return Find<TOrderGroup>(conditions, parameters, filter.StartingIndex, filter.RecordsToRetrieve);
