@@ -152,5 +152,17 @@ namespace Mediachase.Ibn.Web.UI
 			return String.Format("~/Apps/Shell/Pages/ContentFrame.aspx?_a={0}&_v={1}-List", HttpUtility.UrlEncode(Mediachase.Web.Console.Common.ManagementHelper.GetAppIdFromQueryString() ?? String.Empty), HttpUtility.UrlEncode(className));
 		}
 		#endregion
+
+		/// <summary>
+		/// The title of a business-foundation entity: the value of its class's title field, or the key when the class
+		/// names none.
+		/// </summary>
+		public static string GetEntityTitle(string className, Mediachase.BusinessFoundation.Data.PrimaryKeyId primaryKeyId)
+		{
+			Mediachase.BusinessFoundation.Data.Meta.Management.MetaClass metaClass = Mediachase.BusinessFoundation.Data.DataContext.Current.GetMetaClass(className);
+			Mediachase.BusinessFoundation.Data.Business.EntityObject entity = Mediachase.BusinessFoundation.Data.Business.BusinessManager.Load(className, primaryKeyId);
+			object title = metaClass != null && !String.IsNullOrEmpty(metaClass.TitleFieldName) ? entity[metaClass.TitleFieldName] : null;
+			return title == null ? primaryKeyId.ToString() : title.ToString();
+		}
 	}
 }

@@ -118,5 +118,15 @@ namespace Mediachase.Commerce.Orders
             get { return GetBool(IsActiveField); }
             set { this[IsActiveField] = value; }
         }
+
+        /// <summary>
+        /// Makes a purchase order of the plan through the order repository and saves it; the plan stays as it is.
+        /// </summary>
+        /// <returns>The saved purchase order, which points back to the plan.</returns>
+        public PurchaseOrder SaveAsPurchaseOrder()
+        {
+            var orderLink = EPiServer.ServiceLocation.ServiceLocator.Current.GetInstance<IOrderRepository>().SaveAsPurchaseOrder(this);
+            return OrderContext.Current.Get<PurchaseOrder>(orderLink.OrderGroupId);
+        }
     }
 }

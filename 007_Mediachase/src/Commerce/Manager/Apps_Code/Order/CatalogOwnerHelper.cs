@@ -82,7 +82,7 @@ namespace Mediachase.Commerce.Manager.Apps_Code.Order
         private static PrimaryKeyId GetCatalogOwner(int catalogId)
         {
             PrimaryKeyId ownerId = PrimaryKeyId.Empty;
-            CatalogDto catalogDto = CatalogManager.GetCatalogDto(Convert.ToInt32(catalogId), new CatalogResponseGroup(CatalogResponseGroup.ResponseGroup.CatalogFull));
+            CatalogDto catalogDto = Mediachase.Commerce.Catalog.CatalogContext.Current.GetCatalogDto(Convert.ToInt32(catalogId), new CatalogResponseGroup(CatalogResponseGroup.ResponseGroup.CatalogFull));
             // A catalog that is missing or has no owner returns the empty id.
             if (catalogDto.Catalog.Count > 0 && !catalogDto.Catalog.First().IsOwnerNull())
             {

@@ -72,20 +72,20 @@ namespace Mediachase.Commerce.Manager.Apps.Order.CommandHandlers
 							else
 							{
 								Guid cid = new Guid(customerId);
-								Orders.Cart cart = OrderContext.Current.GetCart(Cart.DefaultName, cid);
+								Cart cart = OrderContext.Current.GetCart(Cart.DefaultName, cid);
 								// A cart with no id yet gets a form named like the cart and the
 								// contact's name, then is saved so it has an id.
-								if (cart.Id <= 0)
+								if (cart.OrderGroupId <= 0)
 								{
 									//Create form
 									OrderForm form = new OrderForm();
 									form.Name = cart.Name;
 									cart.OrderForms.Add(form);
 
-									cart.CustomerName = CHelper.GetEntityTitle("Contact", cid);
+									cart.CustomerName = CHelper.GetEntityTitle("Contact", (Mediachase.BusinessFoundation.Data.PrimaryKeyId)cid);
 									cart.AcceptChanges();
 								}
-								orderGroupId = cart.Id;
+								orderGroupId = cart.OrderGroupId;
 							}
 							ScriptManager.RegisterStartupScript(cm.Page, cm.Page.GetType(), Guid.NewGuid().ToString(),
 							String.Format("CSOrderClient.ViewOrder2('{0}', '{1}', '{2}')", orderClass, orderGroupId.ToString(), customerId), true);

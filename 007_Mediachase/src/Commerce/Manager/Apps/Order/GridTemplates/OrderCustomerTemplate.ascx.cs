@@ -12,7 +12,6 @@ using Mediachase.Commerce.Extensions;
 using Mediachase.Commerce.Orders;
 using Mediachase.Web.Console.BaseClasses;
 using Mediachase.Web.Console.Interfaces;
-using Resources = Mediachase.Commerce.Manager.Resources;
 
 namespace Mediachase.Commerce.Manager.Apps.Order.GridTemplates
 {
@@ -57,12 +56,12 @@ namespace Mediachase.Commerce.Manager.Apps.Order.GridTemplates
                 else
                 {
                     // An order group whose customer id has no contact is shown as anonymous.
-                    NameLabel.Text = Mediachase.Commerce.Manager.Resources.CommerceManager.DEFAULT_ANONYMOUS;
+                    NameLabel.Text = Resources.CommerceManager.DEFAULT_ANONYMOUS;
                 }
             }
             else
             {
-                NameLabel.Text = Mediachase.Commerce.Manager.Resources.CommerceManager.DEFAULT_ANONYMOUS;
+                NameLabel.Text = Resources.CommerceManager.DEFAULT_ANONYMOUS;
             }
         }
     }

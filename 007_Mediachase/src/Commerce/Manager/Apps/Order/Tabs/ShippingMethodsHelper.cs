@@ -207,5 +207,13 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Tabs
                 }
             }
         }
+
+        /// <summary>
+        /// Whether a stored id is the value of a list item, compared as invariant text (ids, market ids).
+        /// </summary>
+        private static bool Compare<TProperty>(TProperty itemValue, string listItemValue)
+        {
+            return string.Equals(Convert.ToString(itemValue, System.Globalization.CultureInfo.InvariantCulture), listItemValue, StringComparison.OrdinalIgnoreCase);
+        }
     }
 }

@@ -42,7 +42,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
                 // Only payments with a positive Id are counted as processed; unsaved payments are
                 // ignored.
                 foreach (Payment payment in orderGroup.OrderForms[0].Payments)
-                    if (payment.Id > 0)
+                    if (payment.PaymentId > 0)
                     {
                         approvedAmount += payment.Amount;
                         atLeastOneProcessedPayment = true;
@@ -63,7 +63,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
                 // not affect the result.
                 searchOption.RecordsToRetrieve = 500; 
                 // The clause is built from the numeric plan id only.
-                parameters.SqlMetaWhereClause = string.Format("{0} = {1}", "ParentOrderGroupId", orderGroup.Id);
+                parameters.SqlMetaWhereClause = string.Format("{0} = {1}", "ParentOrderGroupId", orderGroup.OrderGroupId);
 
                 searchOption.StartingRecord = 0;
                 IPurchaseOrder[] poc = OrderContext.Current.Search<PurchaseOrder>(parameters, searchOption);
@@ -93,7 +93,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
             OrderGroupWorkflowManager.RunWorkflow(orderGroup, "CartValidate");
 
             OrderGroupCommandHandlerBase.AddNoteToOrder(newPurchaseOrder, "OrderNote_NewPOPattern_ViaPP",
-                new string[] { ManagementHelper.GetUserName(PrincipalInfo.CurrentPrincipal.GetContactId()), "ConsoleManager", orderGroup.Id.ToString() });
+                new string[] { ManagementHelper.GetUserName(PrincipalInfo.CurrentPrincipal.GetContactId()), "ConsoleManager", orderGroup.OrderGroupId.ToString() });
 
             OrderRepository.Service.Save(newPurchaseOrder);
 

@@ -109,7 +109,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
             message = new MailMessage();
             message.From = new MailAddress(from, fromName);
             message.IsBodyHtml = true;
-            message.Subject = String.Format("{0}: Order Notification {1}", fromName, paymentPlan.Id);
+            message.Subject = String.Format("{0}: Order Notification {1}", fromName, paymentPlan.OrderGroupId);
             message.To.Add(new MailAddress(from, fromName));
             message.Body = TemplateService.Process("order-purchaseorder-notify", System.Threading.Thread.CurrentThread.CurrentCulture, parameters);
             smtp.Send(message);

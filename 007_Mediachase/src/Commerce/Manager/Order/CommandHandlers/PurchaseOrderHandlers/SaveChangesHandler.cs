@@ -9,6 +9,7 @@ using Mediachase.BusinessFoundation.Data;
 using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
 using Mediachase.Commerce.Manager.Apps_Code.Order;
 using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Orders.Managers;
 using Mediachase.Commerce.Security;
 using Mediachase.Commerce.Shared;
 using Mediachase.Commerce.Orders.Search;
@@ -39,7 +40,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandler
             foreach (var form in purchaseOrder.ReturnForms.Where(f => f.OrderFormId <= 0 && f.ReturnComment == "#UnsavedReturnForm#"))
             {
                 form.ReturnComment = string.Empty;
-                form.Modified = DateTime.UtcNow;
+                ((OrderForm)form).Modified = DateTime.UtcNow;
                 if (!emptyFormResetResult)
                 {
                     emptyFormResetResult = true;
@@ -49,7 +50,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandler
             {
                 // The save and the note cache refresh happen only when at least one placeholder
                 // form was cleared.
-                OrderContext.Current.SavePurchaseOrderChanges(purchaseOrder);
+                OrderContext.Current.SavePurchaseOrderChanges((PurchaseOrder)purchaseOrder);
                 OrderNotesManager.InitializeOrFixCache(OrderNoteTypes.System, OrderContext.Current);
                 OrderNotesManager.InitializeOrFixCache(OrderNoteTypes.Custom, OrderContext.Current);
             }

@@ -37,9 +37,9 @@ namespace Mediachase.Commerce.Manager.Apps.Order.CommandHandlers.CartHandlers
                 string statusMessage = "Successfully created purchase order";
                 try
                 {
-                    using (TransactionScope ts = new TransactionScope())
+                    using (Mediachase.Data.Provider.TransactionScope ts = new Mediachase.Data.Provider.TransactionScope())
                     {
-                        if (FeatureSwitch.IsSerializedCartsEnabled(FeatureSwitch.Service))
+                        if (FeatureSwitch.Service.IsSerializedCartsEnabled())
                         {
                             //Check Line-Item Catalog Entry Validity
                             var lineItemIssues = OrderHelper.ValidateLineItems(order);

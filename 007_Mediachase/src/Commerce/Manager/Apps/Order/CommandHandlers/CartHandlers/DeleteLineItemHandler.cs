@@ -61,7 +61,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.CommandHandlers.CartHandlers
             // Starts empty so that no message is shown when validation reports nothing.
             IEnumerable<string> warnings = Enumerable.Empty<string>();
 
-            if (FeatureSwitch.IsSerializedCartsEnabled(FeatureSwitch.Service))
+            if (FeatureSwitch.Service.IsSerializedCartsEnabled())
             {
                 //Check Line-Item Catalog Entry Validity
                 var lineItemIssues = OrderHelper.ValidateLineItems(order);

@@ -24,7 +24,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.CommandHandlers.ReturnFormHandl
                 // With no shipment found, the base result stands.
                 if (shipment != null)
                 {
-                    var availableLineItemsForReturn = ((IPurchaseOrder)returnForm.Parent).GetAvailableForReturnLineItems(shipment);
+                    var availableLineItemsForReturn = ReturnExchangeManager.GetAvailableForReturnLineItems((Shipment)shipment);
                     var returnLineItemsOriginalIds = returnForm.LineItems.Select(x => x.OrigLineItemId);
 
                     // Enabled only if a returnable item remains whose id no line on this return
