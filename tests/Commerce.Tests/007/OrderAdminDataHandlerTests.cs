@@ -2,11 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
 using System.Web;
 using Commerce.Tests.Part010;
 using Commerce.Tests.Part015;
 using Mediachase.BusinessFoundation;
 using Mediachase.BusinessFoundation.Data;
+using Mediachase.Commerce.Orders.ImportExport;
 using Mediachase.Commerce.Orders.Managers;
 using Xunit;
 
@@ -48,6 +50,53 @@ namespace Commerce.Tests.Part007
 
 				Assert.Equal(0, TaxManager.GetTax(deleted).Tax.Count);
 				Assert.Equal("GST" + suffix, TaxManager.GetTax(kept).Tables["Tax"].Rows[0]["Name"]);
+			}
+		}
+
+		/// <summary>
+		/// Taxes of a CSV file (a tax of one jurisdiction group with two jurisdictions) are imported, exported to the
+		/// same rows, and imported back from the export once deleted.
+		/// </summary>
+		[Fact]
+		public void Taxes_are_exported_to_csv_and_imported_back()
+		{
+			using (new CommerceDatabaseHost())
+			{
+				var suffix = Guid.NewGuid().ToString("N").Substring(0, 8);
+				var rows = new[]
+				{
+					"Seattle,WA,USA,98101,98199,Seattle,null,King,null,SEA" + suffix + ",Washington,WA" + suffix + ",\"Sales tax, WA\",WA" + suffix + ",1,en,General,6.5,2026-01-01 00:00:00,SalesTax",
+					"Tacoma,WA,USA,98401,98499,Tacoma,null,Pierce,null,TAC" + suffix + ",Washington,WA" + suffix + ",\"Sales tax, WA\",WA" + suffix + ",1,en,General,6.5,2026-01-01 00:00:00,SalesTax"
+				};
+				var header = "JurisdictionName,StateProvinceCode,CountryCode,ZipPostalCodeStart,ZipPostalCodeEnd,City,District,County,GeoCode,JurisdictionCode," +
+					"JurisdictionGroupName,JurisdictionGroupCode,TaxNativeName,TaxName,SortOrder,LanguageCode,TaxCategory,Percentage,EffectiveDate,TaxType";
+				var file = Path.GetTempFileName();
+				File.WriteAllLines(file, new[] { header }.Concat(rows));
+				new TaxImportExport().Import(file);
+
+				var exported = Path.GetTempFileName();
+				new TaxImportExport().Export(exported);
+				var lines = File.ReadAllLines(exported);
+				Assert.Equal(header, lines[0]);
+				Assert.Equal(rows, lines.Where(line => line.Contains(suffix)).ToArray());
+
+				Assert.Equal(1, Scalar("delete from Tax where Name = @Name", "WA" + suffix, false));
+				Assert.Equal(0, Scalar("select count(*) from TaxValue v join Tax t on t.TaxId = v.TaxId where t.Name = @Name", "WA" + suffix));
+				new TaxImportExport().Import(exported);
+				Assert.Equal(1, Scalar("select count(*) from TaxValue v join Tax t on t.TaxId = v.TaxId where t.Name = @Name and v.Percentage = 6.5", "WA" + suffix));
+				Assert.Equal(2, Scalar("select count(*) from JurisdictionRelation r join JurisdictionGroup g on g.JurisdictionGroupId = r.JurisdictionGroupId where g.Code = @Name", "WA" + suffix));
+				Assert.Equal(rows, File.ReadAllLines(file).Skip(1).ToArray());
+			}
+		}
+
+		private static int Scalar(string sql, string name, bool query = true)
+		{
+			using (var connection = new SqlConnection(DatabaseHost.ConnectionString))
+			{
+				connection.Open();
+				var command = new SqlCommand(sql, connection);
+				command.Parameters.AddWithValue("@Name", name);
+				return query ? Convert.ToInt32(command.ExecuteScalar()) : command.ExecuteNonQuery();
 			}
 		}
 	}

@@ -14,6 +14,7 @@ using EPiServer.Commerce.Order;
 using Mediachase.BusinessFoundation;
 using Mediachase.BusinessFoundation.Data;
 using Mediachase.Commerce.Customers;
+using Mediachase.Commerce.Inventory;
 using Mediachase.Commerce.Orders;
 using Xunit;
 
@@ -194,6 +195,62 @@ namespace Commerce.Tests.Part007
 				Assert.Equal(OrderStatus.Cancelled, order.OrderStatus);
 				Assert.Equal(new[] { "Change order status: Cancelled", "Change order status: InProgress", "Change order status: OnHold",
 					"Change shipment status: " + shipmentId + ", Cancelled" }, Notes(host, orderId));
+			}
+		}
+
+		/// <summary>
+		/// A paid shipment is released, packed on a new pick list, sent back to release, packed again and completed
+		/// with its tracking number, each step noted; then, and not before, a return may be created for it.
+		/// </summary>
+		[Fact]
+		public void Purchase_order_shipment_is_released_packed_completed_and_returnable()
+		{
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			{
+				var repository = host.Get<IOrderRepository>();
+				var customerId = Guid.NewGuid();
+				var orderId = repository.SaveAsPurchaseOrder(Cart(host, customerId)).OrderGroupId;
+				// The security context that the completion's permission check asks, started as the application starts it.
+				_ = WithApplicationConfiguration(() => Mediachase.Commerce.Security.SecurityContext.Current.SecurityManagerInstance);
+				var order = repository.Load<IPurchaseOrder>(orderId);
+				var shipment = order.GetFirstShipment();
+				((Shipment)shipment).ShippingMethodName = "Ground";
+				// As the checkout leaves a shipment whose stock is still to be assigned.
+				shipment.OrderShipmentStatus = OrderShipmentStatus.AwaitingInventory;
+				shipment.WarehouseCode = "default";
+				foreach (var lineItem in shipment.LineItems)
+					lineItem.InventoryTrackingStatus = InventoryTrackingStatus.NotTracked;
+				order.GetFirstForm().Payments.Single().Status = PaymentStatus.Processed.ToString();
+				repository.Save(order);
+				var shipmentId = shipment.ShipmentId.ToString();
+				var items = Mediachase.Web.Console.Controls.CalretecListView.MakePrimaryKeyIdString(orderId.ToString(), shipmentId, customerId.ToString()) + ";";
+				Func<OrderShipmentStatus> status = () => repository.Load<IPurchaseOrder>(orderId).GetFirstShipment().OrderShipmentStatus;
+
+				Request("id=" + orderId);
+				Assert.False(Run(Handlers + "PurchaseOrderHandlers.CreateReturnShipmentHandler", "ShipmentId", shipmentId));
+				Assert.False(Run(Handlers + "PurchaseOrderHandlers.CompleteShipmentHandler", "ShipmentId", shipmentId));
+				Assert.True(Run(Handlers + "PurchaseOrderHandlers.ReleaseShipmentHandler", "ShipmentId", shipmentId), Messages());
+				Assert.True(OrderShipmentStatus.Released == status(), Messages());
+
+				Request("");
+				Run(Handlers + "PurchaseOrderHandlers.ShipmentPickPackHandler", "WarehouseCode", "default", "NewPickListName", "Morning", "Items", items);
+				Assert.Equal(OrderShipmentStatus.Packing, status());
+				Assert.NotNull(repository.Load<IPurchaseOrder>(orderId).GetFirstShipment().PickListId);
+				Request("");
+				Run(Handlers + "PurchaseOrderHandlers.ShipmentBackToReleaseHandler", "GridId", "lv", "GridSelectedItems", items);
+				Assert.Equal(OrderShipmentStatus.Released, status());
+				Request("");
+				Run(Handlers + "PurchaseOrderHandlers.ShipmentPickPackHandler", "WarehouseCode", "default", "NewPickListName", "Noon", "Items", items);
+
+				Request("id=" + orderId);
+				Assert.True(Run(Handlers + "PurchaseOrderHandlers.CompleteShipmentHandler", "ShipmentId", shipmentId, "TrackingNumber", "TN-1"));
+				Assert.Equal(OrderShipmentStatus.Shipped, status());
+				Assert.Equal("TN-1", repository.Load<IPurchaseOrder>(orderId).GetFirstShipment().ShipmentTrackingNumber);
+				Assert.Equal(new[] { "Released", "Packing", "Released", "Packing", "Shipped" }.Select(s => "Change shipment status: " + shipmentId + ", " + s).OrderBy(s => s),
+					Notes(host, orderId));
+
+				Request("id=" + orderId);
+				Assert.True(Run(Handlers + "PurchaseOrderHandlers.CreateReturnShipmentHandler", "ShipmentId", shipmentId));
 			}
 		}
 
