@@ -8,6 +8,7 @@ using Commerce.Tests.Part010;
 using Commerce.Tests.Part015;
 using Mediachase.BusinessFoundation;
 using Mediachase.BusinessFoundation.Data;
+using Mediachase.Commerce.Orders.Dto;
 using Mediachase.Commerce.Orders.ImportExport;
 using Mediachase.Commerce.Orders.Managers;
 using Xunit;
@@ -87,6 +88,60 @@ namespace Commerce.Tests.Part007
 				Assert.Equal(2, Scalar("select count(*) from JurisdictionRelation r join JurisdictionGroup g on g.JurisdictionGroupId = r.JurisdictionGroupId where g.Code = @Name", "WA" + suffix));
 				Assert.Equal(rows, File.ReadAllLines(file).Skip(1).ToArray());
 			}
+		}
+
+		/// <summary>
+		/// A return reason is added and then changed through its edit tab, saved as the edit page saves the tab's
+		/// data, and deleted by the list's delete command.
+		/// </summary>
+		[Fact]
+		public void Return_reason_is_added_edited_and_deleted()
+		{
+			using (new CommerceDatabaseHost())
+			{
+				var text = "Damaged" + Guid.NewGuid().ToString("N").Substring(0, 8);
+				var tab = new Mediachase.Commerce.Manager.Order.Tabs.ReturnReasonEditTab();
+				var name = new System.Web.UI.WebControls.TextBox { Text = text };
+				var sortOrder = new System.Web.UI.WebControls.TextBox { Text = "3" };
+				var choice = new System.Web.UI.WebControls.RadioButtonList();
+				choice.Items.Add("True");
+				choice.Items.Add("False");
+				choice.SelectedValue = "False";
+				var visible = new Mediachase.Commerce.Manager.Core.Controls.BooleanEditControl();
+				Field(visible, "MySelectList", choice);
+				Field(tab, "tbReturnReason", name);
+				Field(tab, "SortOrder", sortOrder);
+				Field(tab, "IsVisible", visible);
+
+				var dto = new ReturnReasonsDto { EnforceConstraints = false };
+				tab.SaveChanges(new System.Collections.Hashtable { { "ReturnReasonsDto", dto } });
+				dto.EnforceConstraints = true;
+				ReturnReasonsManager.SaveReturnReason(dto);
+				var added = ReturnReasonsManager.GetReturnReasonByName(text).ReturnReasonDictionary.Single();
+				Assert.Equal(3, added.Ordering);
+				Assert.False(added.Visible);
+
+				var id = added.ReturnReasonId;
+				dto = ReturnReasonsManager.GetReturnReasonById(id);
+				name.Text = text + "!";
+				sortOrder.Text = "5";
+				tab.SaveChanges(new System.Collections.Hashtable { { "ReturnReasonsDto", dto } });
+				ReturnReasonsManager.SaveReturnReason(dto);
+				var changed = ReturnReasonsManager.GetReturnReasonById(id).ReturnReasonDictionary.Single();
+				Assert.Equal(text + "!", changed.ReturnReasonText);
+				Assert.Equal(5, changed.Ordering);
+
+				try { _ = Mediachase.Commerce.Security.Configuration.SecurityConfigurationSection.Instance; } catch (NullReferenceException) { }
+				HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/Apps/Shell/Pages/ContentFrame.aspx", "_a=Order&_v=ReturnReasons-List"), new HttpResponse(new StringWriter()));
+				var handler = (ICommand)AssemblyUtil.LoadObject("Mediachase.Commerce.Manager.Order.CommandHandlers.ReturnReasonDeleteHandler, Mediachase.Commerce.Manager");
+				handler.Invoke(null, new CommandParameters("cmd", new Dictionary<string, string> { { "GridId", "lv" }, { "GridSelectedItems", id + ";" } }));
+				Assert.Equal(0, ReturnReasonsManager.GetReturnReasonById(id).ReturnReasonDictionary.Count);
+			}
+		}
+
+		private static void Field(object control, string name, object value)
+		{
+			control.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(control, value);
 		}
 
 		private static int Scalar(string sql, string name, bool query = true)

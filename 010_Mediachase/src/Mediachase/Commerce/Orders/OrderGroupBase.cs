@@ -689,5 +689,16 @@ namespace Mediachase.Commerce.Orders
 
             System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
         }
+
+        /// <summary>
+        /// Whether the contact may edit the order group: it is not locked for editing, or locked by that contact.
+        /// </summary>
+        /// <param name="orderGroupId">The order group id.</param>
+        /// <param name="contactId">The contact id.</param>
+        public static bool CanEdit(int orderGroupId, Guid contactId)
+        {
+            Guid? lockedBy;
+            return !Managers.OrderGroupLockManager.IsOrderGroupLocked(orderGroupId, out lockedBy) || lockedBy == contactId;
+        }
     }
 }

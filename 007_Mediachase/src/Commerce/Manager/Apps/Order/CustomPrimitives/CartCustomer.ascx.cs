@@ -15,7 +15,6 @@ using Mediachase.Commerce.Customers;
 using Mediachase.Web.Console.Interfaces;
 using Mediachase.Web.Console.Common;
 using Mediachase.Commerce.Manager.Apps_Code.Order;
-using Mediachase.BusinessFoundation.Data.Meta.Primitives;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Security;
 using Mediachase.BusinessFoundation.MetaForm;

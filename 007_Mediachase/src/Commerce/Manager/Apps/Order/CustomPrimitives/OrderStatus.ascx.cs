@@ -8,13 +8,7 @@ using Mediachase.MetaDataPlus.Configurator;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.Managers;
 using Mediachase.Commerce.Orders.Search;
-using Mediachase.Commerce.Manager.OrderManagement;
 using Mediachase.Commerce.Manager.Apps_Code.Order;
-using Mediachase.Commerce.Manager.Apps.MetaUI.StringBuilder;
-using Mediachase.Ibn.Data.Meta;
-using Mediachase.Ibn.Data.Services;
-using Mediachase.Ibn.Data.Meta.Management;
-using Mediachase.Ibn.Web.UI.WebControls;
 using Mediachase.Ibn.Web.UI;
 using Mediachase.Web.Console.Common;
 using Mediachase.Commerce.Security;
@@ -133,7 +127,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.CustomPrimitives
 				}
 				else if ((_order as IPaymentPlan) != null)
 				{
-					this.lblNo.Text = _order.Id.ToString();
+					this.lblNo.Text = _order.OrderGroupId.ToString();
 				}
 				Currency currency = new Currency(_order.BillingCurrency);
 				// All totals below read only the first order form, so an order group with no forms

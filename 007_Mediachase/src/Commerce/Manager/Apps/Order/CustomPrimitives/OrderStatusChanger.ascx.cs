@@ -3,17 +3,11 @@ using Mediachase.BusinessFoundation;
 using Mediachase.BusinessFoundation.MetaForm;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Security;
-using Mediachase.Commerce.Manager.OrderManagement;
 using Mediachase.Commerce.Manager.Apps_Code.Order;
-using Mediachase.Commerce.Manager.Apps.MetaUI.StringBuilder;
 using Mediachase.Commerce.Manager.Apps.Core.Controls;
 using Mediachase.Ibn.Web.UI;
-using Mediachase.Ibn.Data;
-using Mediachase.Ibn.Data.Meta.Management;
 using Mediachase.MetaDataPlus.Configurator;
 using Mediachase.Web.Console.Common;
-using Mediachase.Ibn.Web.UI.MetaDataWrappers.Util;
-using Mediachase.Ibn.Web.UI.MetaDataWrappers;
 using EPiServer.Commerce.Order;
 
 namespace Mediachase.Commerce.Manager.Apps.Order.CustomPrimitives

@@ -1,6 +1,5 @@
 using System;
 using Mediachase.BusinessFoundation.MetaForm;
-using Mediachase.Commerce.Manager.Apps.MetaUI.StringBuilder;
 using Mediachase.Commerce.Orders.Managers;
 using EPiServer.Commerce.Order;
 
@@ -31,7 +30,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.CustomPrimitives
 
 			if (order != null)
 			{
-				Orders.OrderStatus status = OrderStatusManager.GetOrderGroupStatus(order);
+				Mediachase.Commerce.Orders.OrderStatus status = OrderStatusManager.GetOrderGroupStatus(order);
 				// The resource key is the status type name, an underscore and the status value, so
 				// every status needs a matching entry in OrderStrings or the label is empty.
 				lblOrderStatus.Text = (string)GetGlobalResourceObject("OrderStrings", typeof(OrderStatus).Name + "_" + status.ToString());

@@ -1,11 +1,7 @@
 using System;
 using Mediachase.BusinessFoundation;
 using Mediachase.BusinessFoundation.MetaForm;
-using Mediachase.Commerce.Manager.Apps.MetaUI.StringBuilder;
-using Mediachase.Commerce.Manager.Helpers.Controls;
 using Mediachase.Commerce.Manager.Apps_Code.Order;
-using Mediachase.Ibn.Data.Meta.Management;
-using Mediachase.Ibn.Data.Meta;
 using Mediachase.Ibn.Web.UI;
 using Mediachase.Web.Console.Common;
 using Mediachase.Commerce.Security;
