@@ -16,6 +16,7 @@ using Mediachase.BusinessFoundation.Data;
 using Mediachase.Commerce.Customers;
 using Mediachase.Commerce.Inventory;
 using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Orders.Managers;
 using Xunit;
 
 namespace Commerce.Tests.Part007
@@ -200,7 +201,8 @@ namespace Commerce.Tests.Part007
 
 		/// <summary>
 		/// A paid shipment is released, packed on a new pick list, sent back to release, packed again and completed
-		/// with its tracking number, each step noted; then, and not before, a return may be created for it.
+		/// with its tracking number, each step noted; its pick list may be deleted only once nothing on it is being
+		/// packed; then, and not before, a return may be created for the shipment.
 		/// </summary>
 		[Fact]
 		public void Purchase_order_shipment_is_released_packed_completed_and_returnable()
@@ -241,11 +243,20 @@ namespace Commerce.Tests.Part007
 				Assert.Equal(OrderShipmentStatus.Released, status());
 				Request("");
 				Run(Handlers + "PurchaseOrderHandlers.ShipmentPickPackHandler", "WarehouseCode", "default", "NewPickListName", "Noon", "Items", items);
+				// A pick list with a shipment being packed is kept by the pick lists' delete command.
+				var pickListId = repository.Load<IPurchaseOrder>(orderId).GetFirstShipment().PickListId.Value;
+				Action deletePickList = () => ((ICommand)AssemblyUtil.LoadObject(Handlers + "DeleteSelectedPickListHandler, Mediachase.Commerce.Manager"))
+					.Invoke(null, new CommandParameters("cmd", new Dictionary<string, string> { { "GridId", "lv" }, { "GridSelectedItems", pickListId + ";" } }));
+				deletePickList();
+				Assert.NotNull(PickListManager.GetPickListById(PickListManager.GetDto(), pickListId));
 
 				Request("id=" + orderId);
 				Assert.True(Run(Handlers + "PurchaseOrderHandlers.CompleteShipmentHandler", "ShipmentId", shipmentId, "TrackingNumber", "TN-1"));
 				Assert.Equal(OrderShipmentStatus.Shipped, status());
 				Assert.Equal("TN-1", repository.Load<IPurchaseOrder>(orderId).GetFirstShipment().ShipmentTrackingNumber);
+				Request("");
+				deletePickList();
+				Assert.Null(PickListManager.GetPickListById(PickListManager.GetDto(), pickListId));
 				Assert.Equal(new[] { "Released", "Packing", "Released", "Packing", "Shipped" }.Select(s => "Change shipment status: " + shipmentId + ", " + s).OrderBy(s => s),
 					Notes(host, orderId));
 

@@ -3,7 +3,6 @@ using System.Data;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using Mediachase.Ibn.Data;
 using Mediachase.Ibn;
 using Mediachase.Web.Console.Common;
 using Mediachase.Web.Console.Controls;
@@ -18,18 +17,13 @@ using CallistoCartTypes = Mediachase.Commerce.Orders.Cart.CartTypes;
 using Mediachase.Commerce.Orders;
 using Mediachase.BusinessFoundation.Data.Business;
 using Mediachase.Commerce.Manager.Core;
-using Mediachase.Commerce.Orders.Objects;
-using Mediachase.Web.Console.Controls.EditPanels;
 using Mediachase.Commerce.Storage;
 using Mediachase.Commerce.Orders.Managers;
 using Mediachase.Commerce.Orders.Search;
 using Mediachase.Commerce.Pricing;
 using Mediachase.BusinessFoundation.Data;
-using Mediachase.Commerce.Orders.Settings;
 using System.Web.UI.WebControls;
-using Mediachase.Commerce.Manager.App_GlobalResources;
 using Mediachase.Commerce.Orders.Dto;
-using Mediachase.Commerce.Orders.Services;
 using Mediachase.Commerce.Manager.Core.Controls;
 
 namespace Mediachase.Commerce.Manager.Apps.Order
