@@ -51,6 +51,14 @@ namespace Mediachase.Web.Console.BaseClasses
 			}
 			set { _parameters = value; }
 		}
+
+		/// <summary>
+		/// Gets the id of the console app ("_a") of the request, or an empty string.
+		/// </summary>
+		public string AppId
+		{
+			get { return Mediachase.Web.Console.Common.ManagementHelper.GetAppIdFromQueryString(); }
+		}
 	}
 
 	/// <summary>

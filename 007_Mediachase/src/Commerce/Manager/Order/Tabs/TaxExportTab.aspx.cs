@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Mediachase.Commerce.Catalog;
-using Mediachase.Ibn.Data;
 using Mediachase.Ibn;
 using Mediachase.Commerce.Manager.Apps.Core.Controls;
 using System.Text;
@@ -14,7 +13,6 @@ using System.Threading;
 using Mediachase.Web.Console.Common;
 using System.IO;
 using Mediachase.Web.Console.Interfaces;
-using Mediachase.Ibn.Web.UI.WebControls;
 using Mediachase.Commerce.Orders.ImportExport;
 
 namespace Mediachase.Commerce.Manager.Order.Tabs
