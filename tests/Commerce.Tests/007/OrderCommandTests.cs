@@ -295,7 +295,7 @@ namespace Commerce.Tests.Part007
 		/// <summary>
 		/// The plan's create command makes a purchase order of its two line items that points back to the plan, which
 		/// then blocks converting the plan; without it the conversion is offered (its saved payments cover its total)
-		/// and runs the checkout workflow.
+		/// and runs the checkout workflow. A cancelled plan is inactive and cannot be cancelled again.
 		/// </summary>
 		[Fact]
 		public void Payment_plan_is_converted_to_a_purchase_order()
@@ -321,6 +321,21 @@ namespace Commerce.Tests.Part007
 				// The conversion's checkout workflow reads the catalog, which refuses without a licence.
 				Request("id=" + planId);
 				Assert.Throws<System.ComponentModel.LicenseException>(() => Run(Handlers + "PaymentPlanHandlers.ConvertToPurchaseOrderPaymentPlanHandler"));
+
+				// The conversion opened the plan for editing; cancelling is offered once the user leaves edit mode.
+				Request("id=" + planId);
+				Assert.False(Run(Handlers + "PaymentPlanHandlers.CancelPaymentPlanHandler"));
+				Assert.True(Run(Handlers + "PaymentPlanHandlers.CancelEditModeHandler"));
+
+				// Cancelling ends the plan after the cycle it is in, noted with its new status.
+				Request("id=" + planId);
+				Assert.True(Run(Handlers + "PaymentPlanHandlers.CancelPaymentPlanHandler"));
+				var plan = repository.Load<IPaymentPlan>(planId);
+				Assert.False(plan.IsActive);
+				Assert.Equal(1, plan.MaxCyclesCount);
+				Assert.Contains(plan.Notes, n => n.Detail == "Change order status: " + ((PaymentPlan)plan).Status);
+				Request("id=" + planId);
+				Assert.False(Run(Handlers + "PaymentPlanHandlers.CancelPaymentPlanHandler"));
 			}
 		}
 	
