@@ -16,6 +16,8 @@ using EPiServer.Commerce.Order;
 
 namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 {
+	// The back office's own Mediachase.Commerce.Manager.Orders namespace would hide the order classes
+	using Orders = Mediachase.Commerce.Orders;
 	/// <summary>
 	///		Summary description for ShipmentCompleteAny.
 	/// </summary>
