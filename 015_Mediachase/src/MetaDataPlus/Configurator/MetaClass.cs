@@ -166,6 +166,16 @@ namespace Mediachase.MetaDataPlus.Configurator
 			return Create(context, MetaDataPlusDatabase.LoadMetaClassByName(context, name)).FirstOrDefault();
 		}
 
+		/// <summary>
+		/// Adds the field to the class, after its other fields.
+		/// </summary>
+		/// <param name="metaField">The field.</param>
+		public void AddField(MetaField metaField)
+		{
+			MetaDataPlusDatabase.AddMetaFieldToMetaClass(Context, Id, metaField.Id, MetaFields.Count);
+			_metaFields = null;
+		}
+
 		private static IEnumerable<MetaClass> Create(MetaDataContext context, DataTable table)
 		{
 			return table.Rows.Cast<DataRow>().Select(row => new MetaClass(context, row)).ToList();
