@@ -95,6 +95,10 @@ namespace Commerce.Tests.Part001
             string content = miniCart.Content.ReadAsStringAsync().Result;
             Assert.True(miniCart.IsSuccessStatusCode, content);
             Assert.Contains("\"FormattedSubtotal\":\"$0.00\",\"ItemCount\":0", content);
+
+            // The checkout's payment cost runs with the visitor's market and member, and stops at the empty cart.
+            string cost = _client.GetStringAsync("Services/CheckoutService.svc/GetPaymentCost").Result;
+            Assert.Contains("\"IsSuccess\":false,\"Message\":\"\\/Welvoria\\/CheckOut\\/AddressStep\\/CartIsEmpty\"", cost);
         }
 
         public void Dispose()

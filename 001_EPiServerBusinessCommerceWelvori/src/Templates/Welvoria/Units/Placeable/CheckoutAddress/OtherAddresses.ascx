@@ -4,8 +4,8 @@
     <asp:Repeater ID="AddressList" runat="server">
         <ItemTemplate>
             <div class="address" data-address-id="<%# Eval("AddressId") %>">
-                <%#: Eval("FirstName") %> <%#: Eval("LastName") %><br /><%#: Eval("Line1") %><br />
-                <%#: Eval("PostalCode") %> <%#: Eval("Town") %><br /><%#: Eval("CountryName") %>
+                <%# HttpUtility.HtmlEncode(Eval("FirstName")) %> <%# HttpUtility.HtmlEncode(Eval("LastName")) %><br /><%# HttpUtility.HtmlEncode(Eval("Line1")) %><br />
+                <%# HttpUtility.HtmlEncode(Eval("PostalCode")) %> <%# HttpUtility.HtmlEncode(Eval("Town")) %><br /><%# HttpUtility.HtmlEncode(Eval("CountryName")) %>
             </div>
         </ItemTemplate>
     </asp:Repeater>
