@@ -10,7 +10,7 @@
 <body>
     <form runat="server">
         <EPiServer:Property ID="mainAdvertise" runat="server" PropertyName="MainAdvertise" />
-        <Welvoria:Carousel ID="CarouselControl" runat="server" />
+        <Welvoria:Carousel ID="CarouselControl" runat="server" ImageRollingInterval="3" />
         <EPiServer:Property ID="DeliveriesPage" runat="server" PropertyName="DeliveriesPage" />
         <EPiServer:Property ID="CorporatePage" runat="server" PropertyName="CorporatePage" />
         <Welvoria:AboutUs ID="AboutUs" runat="server" />
