@@ -2,11 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
+using EPiServer.Commerce.Order;
 using Xunit;
 
 namespace Commerce.Tests.Part007
@@ -16,6 +18,7 @@ namespace Commerce.Tests.Part007
     /// database stand-in on SQLSERVER_PORT or 1433, and logs in, opens a view, saves a market and logs out as an
     /// administrator would.
     /// </summary>
+    [Collection("ServiceLocator")]
     public class BackOfficeSiteTests : IDisposable
     {
         private readonly string _work = Path.Combine(Path.GetTempPath(), "backoffice" + Guid.NewGuid().ToString("N"));
@@ -114,6 +117,64 @@ namespace Commerce.Tests.Part007
             var logOut = _client.GetAsync("LogOut.aspx").Result;
             Assert.Contains("You are logged out.", logOut.Content.ReadAsStringAsync().Result);
             Assert.Equal(HttpStatusCode.Found, _client.GetAsync(marketList).Result.StatusCode);
+        }
+
+        /// <summary>
+        /// A purchase order saved in the database opens in its object view with its short information and shipments; the
+        /// view's hold command puts it on hold (then only release is offered) and its release command takes it back, each
+        /// with the order's system note.
+        /// </summary>
+        [Fact]
+        public void AdministratorPutsAPurchaseOrderOnHoldAndReleasesIt()
+        {
+            using (var host = new Part010.CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                var factory = host.Get<IOrderGroupFactory>();
+                var cart = repository.Create<ICart>(Guid.NewGuid(), "Default");
+                var form = factory.CreateOrderForm(cart);
+                cart.Forms.Add(form);
+                var shipment = factory.CreateShipment(cart);
+                shipment.WarehouseCode = "default";
+                cart.AddShipment(form, shipment);
+                var lineItem = factory.CreateLineItem("shirt", cart);
+                lineItem.Quantity = 2;
+                lineItem.PlacedPrice = 10m;
+                cart.AddLineItem(shipment, lineItem);
+                repository.Save(cart);
+                int orderId = repository.SaveAsPurchaseOrder(cart).OrderGroupId;
+                string order = "Apps/Shell/Pages/episerverdefault.aspx?_a=Order&_v=PurchaseOrder-ObjectView&id=" + orderId;
+                LogIn("store", order);
+                string html = _client.GetAsync(order).Result.Content.ReadAsStringAsync().Result;
+                Assert.Contains("<h2>Purchase order</h2>", html);
+                Assert.Contains("In progress", html);
+                Assert.Contains("Shipment #1", html);
+
+                html = RunCommand(order, html, "HoldOrder");
+                Assert.Contains("On hold", html);
+                Assert.DoesNotContain("id=\"HoldOrder\"", html);
+                html = RunCommand(order, html, "ReleaseHoldOrder");
+                Assert.Contains("In progress", html);
+                Assert.Contains("id=\"HoldOrder\"", html);
+                Assert.Equal(new[] { "Change order status: OnHold", "Change order status: InProgress" },
+                    repository.Load<IPurchaseOrder>(orderId).Notes.Select(n => n.Detail));
+            }
+        }
+
+        /// <summary>Posts the page back as its toolbar button's script does: to the shell's command manager, with the command.</summary>
+        private string RunCommand(string url, string html, string button)
+        {
+            var script = WebUtility.HtmlDecode(Regex.Match(html, "id=\"" + button + "\" href=\"javascript:([^\"]*)\"").Groups[1].Value);
+            var call = Regex.Match(script, @"raiseScriptCommandHandler\('[^']*', '(.*)'\)");
+            Assert.True(call.Success, script);
+            var fields = HiddenFields(html);
+            fields.RemoveAll(f => f.Key == "__EVENTTARGET" || f.Key == "__EVENTARGUMENT");
+            fields.Add(new KeyValuePair<string, string>("__EVENTTARGET", "CM"));
+            fields.Add(new KeyValuePair<string, string>("__EVENTARGUMENT", call.Groups[1].Value));
+            var response = _client.PostAsync(url, new FormUrlEncodedContent(fields)).Result;
+            string result = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, result);
+            return result;
         }
 
         /// <summary>Posts the log-in form, as a browser would, as admin with the password given.</summary>
