@@ -122,7 +122,7 @@ namespace Commerce.Tests.Part007
         /// <summary>
         /// A purchase order saved in the database opens in its object view with its short information and shipments; the
         /// view's hold command puts it on hold (then only release is offered) and its release command takes it back, each
-        /// with the order's system note.
+        /// with the order's system note. A warehouse checked in the warehouse list is deleted.
         /// </summary>
         [Fact]
         public void AdministratorPutsAPurchaseOrderOnHoldAndReleasesIt()
@@ -158,11 +158,23 @@ namespace Commerce.Tests.Part007
                 Assert.Contains("id=\"HoldOrder\"", html);
                 Assert.Equal(new[] { "Change order status: OnHold", "Change order status: InProgress" },
                     repository.Load<IPurchaseOrder>(orderId).Notes.Select(n => n.Detail));
+
+                // The warehouse list's delete command deletes the checked warehouse (no active order ships from it).
+                var warehouses = host.Get<Mediachase.Commerce.Inventory.IWarehouseRepository>();
+                warehouses.Save(new Mediachase.Commerce.Inventory.Warehouse { Code = "SITE", Name = "Site warehouse", IsActive = true,
+                    ContactInformation = new Mediachase.Commerce.Inventory.WarehouseContactInformation() });
+                const string warehouseList = "Apps/Shell/Pages/episerverdefault.aspx?_a=Catalog&_v=WarehouseList";
+                html = _client.GetAsync(warehouseList).Result.Content.ReadAsStringAsync().Result;
+                Assert.Contains("Site warehouse", html);
+                html = RunCommand(warehouseList, html, "DeleteWarehouse",
+                    "View_MyListView_MainListView_checkedItems", warehouses.Get("SITE").WarehouseId + ";");
+                Assert.DoesNotContain("Site warehouse", html);
+                Assert.DoesNotContain("Site warehouse", _client.GetAsync(warehouseList).Result.Content.ReadAsStringAsync().Result);
             }
         }
 
         /// <summary>Posts the page back as its toolbar button's script does: to the shell's command manager, with the command.</summary>
-        private string RunCommand(string url, string html, string button)
+        private string RunCommand(string url, string html, string button, params string[] values)
         {
             var script = WebUtility.HtmlDecode(Regex.Match(html, "id=\"" + button + "\" href=\"javascript:([^\"]*)\"").Groups[1].Value);
             var call = Regex.Match(script, @"raiseScriptCommandHandler\('[^']*', '(.*)'\)");
@@ -171,6 +183,8 @@ namespace Commerce.Tests.Part007
             fields.RemoveAll(f => f.Key == "__EVENTTARGET" || f.Key == "__EVENTARGUMENT");
             fields.Add(new KeyValuePair<string, string>("__EVENTTARGET", "CM"));
             fields.Add(new KeyValuePair<string, string>("__EVENTARGUMENT", call.Groups[1].Value));
+            for (int i = 0; i < values.Length; i += 2)
+                fields.Add(new KeyValuePair<string, string>(values[i], values[i + 1]));
             var response = _client.PostAsync(url, new FormUrlEncodedContent(fields)).Result;
             string result = response.Content.ReadAsStringAsync().Result;
             Assert.True(response.IsSuccessStatusCode, result);

@@ -6,10 +6,13 @@
 <%@ Register TagPrefix="order" TagName="ShortInfo" Src="~/Apps/Order/Modules/ShortInfo.ascx" %>
 <%@ Register TagPrefix="order" TagName="GeneralView" Src="~/Apps/Order/Modules/GeneralView.ascx" %>
 <%@ Register TagPrefix="order" TagName="ShipmentInfo" Src="~/Apps/Order/Modules/ShipmentInfo.ascx" %>
+<%@ Register TagPrefix="order" TagName="CustomerInfo" Src="~/Apps/Order/Modules/CustomerInfo.ascx" %>
+<%@ Register TagPrefix="order" TagName="BillingAddress" Src="~/Apps/Order/Modules/BillingAddress.ascx" %>
 <script runat="server">
-	// The purchase order's object view, the order of the query string's "id" (not found: 404): its short information and
-	// general view bound to the order, and a shipment's information for each shipment of its first form, bound as the
-	// order's object repeater binds it (the shipment with its row). Bound before rendering, after the view's commands ran.
+	// The purchase order's object view, the order of the query string's "id" (not found: 404): its short information,
+	// general view, customer and billing address bound to the order, and a shipment's information for each shipment of its
+	// first form, bound as the order's object repeater binds it (the shipment with its row). Bound before rendering, after
+	// the view's commands ran.
 	protected void Page_PreRender(object sender, EventArgs e)
 	{
 		PurchaseOrder order = OrderContext.Current.Get<PurchaseOrder>(ManagementHelper.GetIntFromQueryString("id"));
@@ -21,6 +24,10 @@
 		Info.DataItem = order;
 		Info.DataBind();
 		General.LoadControlValues(order);
+		Customer.DataItem = order;
+		Customer.DataBind();
+		Billing.DataItem = order;
+		Billing.DataBind();
 		Shipments.DataSource = order.OrderForms.Count > 0 ? order.OrderForms[0].Shipments.ToArray() : new Shipment[0];
 		Shipments.DataBind();
 	}
@@ -34,6 +41,8 @@
 </script>
 <order:ShortInfo ID="Info" runat="server" />
 <order:GeneralView ID="General" runat="server" />
+<order:CustomerInfo ID="Customer" runat="server" />
+<order:BillingAddress ID="Billing" runat="server" />
 <asp:Repeater ID="Shipments" runat="server" OnItemDataBound="Shipments_ItemDataBound">
 	<ItemTemplate><order:ShipmentInfo ID="Shipment" runat="server" /></ItemTemplate>
 </asp:Repeater>

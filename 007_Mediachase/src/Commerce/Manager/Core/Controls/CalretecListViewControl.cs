@@ -167,6 +167,8 @@ namespace Mediachase.Commerce.Manager.Core.Controls
 		{
 			_mainUpdatePanel = new UpdatePanel();
 			_mainUpdatePanel.ID = "panelMainListView";
+			// Its owners refresh it themselves (MainUpdatePanel.Update() after a command), which needs conditional updates.
+			_mainUpdatePanel.UpdateMode = UpdatePanelUpdateMode.Conditional;
 			_mainListView = new CalretecListView();
 			_mainListView.ID = "MainListView";
 			_pager = new DataPager();
