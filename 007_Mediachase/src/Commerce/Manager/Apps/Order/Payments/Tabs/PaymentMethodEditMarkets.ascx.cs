@@ -5,12 +5,10 @@ using System.Linq;
 using System.Web.UI.WebControls;
 using Mediachase.BusinessFoundation;
 using Mediachase.Commerce.InventoryService;
-using Mediachase.Commerce.Manager.Base;
 using Mediachase.Commerce.Markets;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.Dto;
 using Mediachase.Web.Console.BaseClasses;
-using Mediachase.Web.Console.Dashboard;
 using Mediachase.Web.Console.Interfaces;
 using EPiServer.ServiceLocation;
 
