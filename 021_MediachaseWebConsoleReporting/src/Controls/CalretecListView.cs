@@ -209,5 +209,58 @@ namespace Mediachase.Web.Console.Controls
 		{
 			return value == null || value == DBNull.Value ? String.Empty : value.ToString();
 		}
+
+		/// <summary>
+		/// Sets the page size of the page's list view of the given view, where <see cref="GetSavedPageSize"/>
+		/// reads it back; nothing is saved when the page has no such list view.
+		/// </summary>
+		public static void SavePageSize(System.Web.UI.Page page, string viewId, int pageSize)
+		{
+			CalretecListView listView = page == null ? null : FindByViewId(page.Controls, viewId);
+			if (listView != null)
+				listView.CurrentPageSize = pageSize;
+		}
+
+		/// <summary>Gets or sets the CSS class of the grid's header.</summary>
+		public string HeaderCssClass
+		{
+			get { return ViewState["HeaderCssClass"] as string ?? String.Empty; }
+			set { ViewState["HeaderCssClass"] = value; }
+		}
+
+		/// <summary>Gets or sets the CSS class of the grid.</summary>
+		public string GridCssClass
+		{
+			get { return ViewState["GridCssClass"] as string ?? String.Empty; }
+			set { ViewState["GridCssClass"] = value; }
+		}
+
+		/// <summary>Gets or sets the CSS class of the grid's footer.</summary>
+		public string FooterCssClass
+		{
+			get { return ViewState["FooterCssClass"] as string ?? String.Empty; }
+			set { ViewState["FooterCssClass"] = value; }
+		}
+
+		/// <summary>Gets or sets the CSS class of the table inside the grid's header.</summary>
+		public string HeaderInnerCssClass
+		{
+			get { return ViewState["HeaderInnerCssClass"] as string ?? String.Empty; }
+			set { ViewState["HeaderInnerCssClass"] = value; }
+		}
+
+		/// <summary>Gets or sets the CSS class of the table inside the grid.</summary>
+		public string GridInnerCssClass
+		{
+			get { return ViewState["GridInnerCssClass"] as string ?? String.Empty; }
+			set { ViewState["GridInnerCssClass"] = value; }
+		}
+
+		/// <summary>Gets or sets the CSS class of the grid's selected row.</summary>
+		public string GridSelectedRowCssClass
+		{
+			get { return ViewState["GridSelectedRowCssClass"] as string ?? String.Empty; }
+			set { ViewState["GridSelectedRowCssClass"] = value; }
+		}
 	}
 }
