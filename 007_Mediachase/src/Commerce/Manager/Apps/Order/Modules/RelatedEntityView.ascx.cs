@@ -500,7 +500,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 			// At most 500 child purchase orders are fetched. Any beyond that are not shown.
 			searchOptions.RecordsToRetrieve = 500;
 			// Child purchase orders point back to the payment plan through ParentOrderGroupId.
-			searchParameters.SqlMetaWhereClause = String.Format("{0} = {1}", "ParentOrderGroupId", orderGroup.Id);
+			searchParameters.SqlMetaWhereClause = String.Format("{0} = {1}", "ParentOrderGroupId", orderGroup.OrderGroupId);
 			searchOptions.StartingRecord = 0;			
 			int totalRecords;
 			PurchaseOrder[] purchaseOrdersArray;
@@ -510,7 +510,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 				return null;
 			}
 			// return the array of items found.
-			return purchaseOrdersArray.Select((c) => { c.Modified = c.Modified.ToLocalTime(); return c; });
+			return purchaseOrdersArray.Select((c) => { c["Modified"] = c.Modified?.ToLocalTime(); return c; });
 		}
 
 		private static IEnumerable<OrderAddress> GetOrderAddresses(OrderGroup orderGroup, object dataItem, RelatedEntityView relatedEntityView)
@@ -540,7 +540,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 			{
 				// The group name picks a resource key such as "PromotionGroup_Entry". Shipping
 				// promotions ignore the resource and show the enum name.
-				promoGroupName = item.DiscountType == DiscountType.Entry ? "Entry" : Enum.Parse(typeof(DiscountType), item.DiscountType.ToString(), true).ToString();
+				promoGroupName = item.DiscountType == DiscountType.LineItem ? "Entry" : Enum.Parse(typeof(DiscountType), item.DiscountType.ToString(), true).ToString();
 				var promoGroupTitle = (string)relatedEntityView.GetGlobalResourceObject("OrderStrings", "PromotionGroup_" + promoGroupName);
 
 				list.Add(new
