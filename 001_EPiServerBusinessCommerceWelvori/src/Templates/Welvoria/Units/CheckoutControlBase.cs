@@ -11,38 +11,19 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units
     using Mediachase.Commerce.Orders;
     using Mediachase.Commerce.Orders.Dto;
     using Mediachase.Commerce.Orders.Managers;
-    using Mediachase.Commerce.Security;
     using Mediachase.Commerce.Website;
-    using Mediachase.Commerce.Website.Helpers;
 
     /// <summary>
-    /// Base of the checkout steps and their address units: the current user's basket, its line items and
-    /// discounts, and the contact's preferred addresses.
+    /// Base of the checkout steps and their address units: the basket of <see cref="ShoppingBasketControlBase"/>, priced
+    /// in the site currency while it has none and validated as <see cref="RunCartValidateWorkflow"/> does, and the
+    /// contact's preferred addresses.
     /// </summary>
-    public class CheckoutControlBase : ControlBase
+    public class CheckoutControlBase : ShoppingBasketControlBase
     {
-        private CartHelper _cartHelper;
-
-        /// <summary>
-        /// The current user's basket in the visitor's market, loaded on first use.
-        /// </summary>
-        protected CartHelper CartHelper
-        {
-            get
-            {
-                if (_cartHelper == null)
-                {
-                    _cartHelper = new CartHelper(Cart.DefaultName, SecurityContext.Current.CurrentUserId, new MarketStorage().GetCurrentMarket());
-                }
-
-                return _cartHelper;
-            }
-        }
-
         /// <summary>
         /// The basket's billing currency, or the site currency while the basket has none.
         /// </summary>
-        protected Currency BillingCurrency
+        protected override Currency BillingCurrency
         {
             get
             {
@@ -66,7 +47,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units
         /// <summary>
         /// The basket's line items, after the basket is validated as <see cref="RunCartValidateWorkflow"/> does.
         /// </summary>
-        protected IEnumerable<LineItem> GetItemsInShoppingBasket(bool isValidate)
+        protected override IEnumerable<LineItem> GetItemsInShoppingBasket(bool isValidate)
         {
             RunCartValidateWorkflow(isValidate);
             return CartHelper.LineItems;
@@ -86,14 +67,6 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units
                 }
                 CartHelper.Cart.AcceptChanges();
             }
-        }
-
-        /// <summary>
-        /// The line's own discount in the billing currency; zero for no line.
-        /// </summary>
-        protected Money GetItemDiscount(LineItem item)
-        {
-            return new Money(item == null ? 0m : item.LineItemDiscountAmount, BillingCurrency);
         }
 
         /// <summary>

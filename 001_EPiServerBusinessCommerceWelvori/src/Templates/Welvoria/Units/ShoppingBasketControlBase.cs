@@ -31,7 +31,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units
             }
         }
 
-        protected Currency BillingCurrency
+        protected virtual Currency BillingCurrency
         {
             get { return new Currency(CartHelper.Cart.BillingCurrency); }
         }
@@ -75,7 +75,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units
         /// The cart's line items; with isValidate, a cart that is not empty is first run through
         /// the cart-validate workflow and saved.
         /// </summary>
-        protected IEnumerable<LineItem> GetItemsInShoppingBasket(bool isValidate)
+        protected virtual IEnumerable<LineItem> GetItemsInShoppingBasket(bool isValidate)
         {
             if (isValidate && !CartHelper.IsEmpty)
             {
