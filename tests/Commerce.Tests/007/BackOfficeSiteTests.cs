@@ -232,6 +232,25 @@ namespace Commerce.Tests.Part007
             Assert.Equal("US,WA,0.065", File.ReadAllText(Path.Combine(_work, "root", "App_Data", "Import", "tax", "rates.csv")));
         }
 
+        [Fact]
+        public void AFileOfTheImportFolderIsDownloadedByNameAndNoneOutsideIt()
+        {
+            string folder = Path.Combine(_work, "root", "App_Data", "Import", "tax");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "rates.csv"), "US,WA,0.065");
+            File.WriteAllText(Path.Combine(_work, "outside.txt"), "not to be downloaded");
+            const string page = "Core/ImportExport/FileDownload.aspx?file=";
+            LogIn("store", page);
+            var download = _client.GetAsync(page + Uri.EscapeDataString(Path.Combine(folder, "rates.csv"))).Result;
+            Assert.Equal("rates.csv", download.Content.Headers.ContentDisposition.FileName);
+            Assert.Equal("US,WA,0.065", download.Content.ReadAsStringAsync().Result);
+
+            // A path that leaves the import folder gets the page without the file.
+            var outside = _client.GetAsync(page + Uri.EscapeDataString(Path.Combine(folder, "..", "..", "..", "..", "outside.txt"))).Result;
+            Assert.True(outside.IsSuccessStatusCode);
+            Assert.DoesNotContain("not to be downloaded", outside.Content.ReadAsStringAsync().Result);
+        }
+
         public void Dispose()
         {
             _client.Dispose();
@@ -240,5 +259,11 @@ namespace Commerce.Tests.Part007
             _server.WaitForExit();
             Directory.Delete(_work, true);
         }
+
+        /// <summary>The client of the running site, for the tests of the parts it hosts.</summary>
+        internal HttpClient Client => _client;
+
+        /// <summary>Logs in as the administrator, who holds the role CmsEditors.</summary>
+        internal HttpResponseMessage LogInAsAdministrator(string returnUrl) => LogIn("store", returnUrl);
     }
 }

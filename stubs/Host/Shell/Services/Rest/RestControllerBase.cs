@@ -1,11 +1,12 @@
 // Stands in for the CMS host framework: the base of REST store controllers.
 using System.Collections.Generic;
 using System.Linq;
+using System.Web.Mvc;
 using EPiServer.Framework.Serialization;
 
 namespace EPiServer.Shell.Services.Rest
 {
-    public abstract class RestControllerBase
+    public abstract class RestControllerBase : Controller
     {
         protected RestControllerBase(IEnumerable<IRestControllerValueProvider> valueProviders, IObjectSerializerFactory serializerFactory)
         {
