@@ -232,8 +232,12 @@ namespace Commerce.Tests.Part007
             Assert.Equal("US,WA,0.065", File.ReadAllText(Path.Combine(_work, "root", "App_Data", "Import", "tax", "rates.csv")));
         }
 
+        /// <summary>
+        /// A file of the import folder is downloaded by its path, one outside it is not; a business-foundation file is
+        /// downloaded by its id.
+        /// </summary>
         [Fact]
-        public void AFileOfTheImportFolderIsDownloadedByNameAndNoneOutsideIt()
+        public void FilesAreDownloadedFromTheImportFolderAndTheBusinessFoundationFiles()
         {
             string folder = Path.Combine(_work, "root", "App_Data", "Import", "tax");
             Directory.CreateDirectory(folder);
@@ -249,6 +253,17 @@ namespace Commerce.Tests.Part007
             var outside = _client.GetAsync(page + Uri.EscapeDataString(Path.Combine(folder, "..", "..", "..", "..", "outside.txt"))).Result;
             Assert.True(outside.IsSuccessStatusCode);
             Assert.DoesNotContain("not to be downloaded", outside.Content.ReadAsStringAsync().Result);
+
+            Guid uid;
+            using (new Part015.DatabaseHost())
+            {
+                Mediachase.BusinessFoundation.Data.DataContext.Current = new Mediachase.BusinessFoundation.Data.DataContext(Part015.DatabaseHost.ConnectionString);
+                uid = new Mediachase.BusinessFoundation.Data.Meta.FileInfo("logo.txt", new MemoryStream(new byte[] { 76, 79, 71, 79 })).FileUID;
+            }
+            var file = _client.GetAsync("Apps/MetaDataBase/MetaUI/Pages/Public/DownloadFile.aspx?FileUid=" + uid).Result;
+            Assert.Equal("text/plain", file.Content.Headers.ContentType.MediaType);
+            Assert.Equal("\"logo.txt\"", file.Content.Headers.ContentDisposition.FileName);
+            Assert.Equal("LOGO", file.Content.ReadAsStringAsync().Result);
         }
 
         public void Dispose()

@@ -11,16 +11,11 @@ namespace EPiServer.Shell.Services.Rest
         /// <summary>When set, the range of the items in Data.</summary>
         public ItemRange Range { get; set; }
 
-        /// <summary>Writes Data as JSON, and the range of its items as the Content-Range header.</summary>
+        /// <summary>Writes Data as JSON.</summary>
         public override void ExecuteResult(ControllerContext context)
         {
-            var response = context.HttpContext.Response;
-            response.ContentType = "application/json";
-            if (Range != null)
-            {
-                response.AddHeader("Content-Range", "items " + Range.Start + "-" + Range.End + "/" + Range.Total);
-            }
-            response.Write(new JavaScriptSerializer().Serialize(Data));
+            context.HttpContext.Response.ContentType = "application/json";
+            context.HttpContext.Response.Write(new JavaScriptSerializer().Serialize(Data));
         }
     }
 }

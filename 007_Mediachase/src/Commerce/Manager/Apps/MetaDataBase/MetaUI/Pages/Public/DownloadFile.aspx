@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Mediachase.Commerce.Manager.Apps.MetaDataBase.MetaUI.Pages.Public.DownloadFile" %>
