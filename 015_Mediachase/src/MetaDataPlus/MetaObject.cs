@@ -56,12 +56,12 @@ namespace Mediachase.MetaDataPlus
 		/// <summary>
 		/// Gets the meta class.
 		/// </summary>
-		public MetaClass MetaClass { get; }
+		public virtual MetaClass MetaClass { get; }
 
 		/// <summary>
 		/// Gets the state: Added for an object not stored yet, Modified once a value is set, else Unchanged.
 		/// </summary>
-		public MetaObjectState ObjectState { get; private set; }
+		public virtual MetaObjectState ObjectState { get; private set; }
 
 		/// <summary>
 		/// Gets the values set since the object was loaded, by field name.
@@ -97,7 +97,7 @@ namespace Mediachase.MetaDataPlus
 		/// Gets or sets the value of a meta field; null when it has none.
 		/// </summary>
 		/// <param name="fieldName">The field name.</param>
-		public object this[string fieldName]
+		public virtual object this[string fieldName]
 		{
 			get
 			{
@@ -227,7 +227,7 @@ namespace Mediachase.MetaDataPlus
 		/// <summary>
 		/// Saves the object's values in the context's language; the object then counts as unchanged.
 		/// </summary>
-		public void AcceptChanges(MetaDataContext context)
+		public virtual void AcceptChanges(MetaDataContext context)
 		{
 			MetaObjectDB.UpdateMetaObject(context, this);
 			MetaFieldChanges.Clear();

@@ -8,6 +8,10 @@ namespace Mediachase.MetaDataPlus
         Added = 0,
         Deleted = 1,
         Modified = 2,
-        Unchanged = 3
+        Unchanged = 3,
+        /// <summary>
+        /// An object not stored yet: the older name of Added.
+        /// </summary>
+        New = Added
     }
 }

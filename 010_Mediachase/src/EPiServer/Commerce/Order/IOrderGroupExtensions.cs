@@ -473,5 +473,25 @@ namespace EPiServer.Commerce.Order
         {
             return ServiceLocator.Current.GetInstance<IOrderGroupFactory>().CreateShipment(orderGroup);
         }
+
+        /// <summary>
+        /// Sets the quantity of the line item in the shipment. The line item's own quantity changes by as much as its
+        /// quantity in the shipment (as PurchaseOrderManager.UpdateShipmentLineItemQuantity does); a line item of a
+        /// shipment that keeps no quantities of its own takes the quantity.
+        /// </summary>
+        public static void UpdateLineItemQuantity(this IOrderGroup orderGroup, IShipment shipment, ILineItem lineItem, decimal quantity)
+        {
+            var metaShipment = shipment as Mediachase.Commerce.Orders.Shipment;
+            var metaLineItem = lineItem as Mediachase.Commerce.Orders.LineItem;
+            if (metaShipment == null || metaLineItem == null || metaShipment.Parent == null)
+            {
+                lineItem.Quantity = quantity;
+                return;
+            }
+
+            decimal quantityInShipment = Mediachase.Commerce.Orders.Shipment.GetLineItemQuantity(metaShipment, lineItem.LineItemId);
+            metaShipment.SetLineItemQuantity(metaShipment.Parent.LineItems.IndexOf(metaLineItem), quantity);
+            lineItem.Quantity += quantity - quantityInShipment;
+        }
     }
 }

@@ -700,5 +700,24 @@ namespace Mediachase.Commerce.Orders
             Guid? lockUserId;
             return !Managers.OrderGroupLockManager.IsOrderGroupLocked(orderGroupId, out lockUserId) || lockUserId == userId;
         }
+
+        /// <summary>
+        /// Drops the changes not saved: the payments added to the order forms since the order group was loaded or
+        /// saved are taken off them again.
+        /// </summary>
+        /// <param name="context">The meta-data context.</param>
+        public void RejectChanges(MetaDataContext context)
+        {
+            foreach (OrderForm form in OrderForms)
+            {
+                foreach (Payment payment in form.Payments.ToArray())
+                {
+                    if (payment.ObjectState == MetaObjectState.Added)
+                    {
+                        form.Payments.Remove(payment);
+                    }
+                }
+            }
+        }
     }
 }

@@ -46,5 +46,13 @@ namespace Mediachase.Commerce.Orders
         {
             return returnForm.IsCancellable() && ReturnExchangeManager.GetExchangeOrderForReturnForm(returnForm) == null;
         }
+
+        /// <summary>
+        /// The returned items are received and the return waits to be completed.
+        /// </summary>
+        public static bool IsAwaitingCompletion(this EPiServer.Commerce.Order.IReturnOrderForm returnForm)
+        {
+            return returnForm.Status == ReturnFormStatus.AwaitingCompletion;
+        }
     }
 }

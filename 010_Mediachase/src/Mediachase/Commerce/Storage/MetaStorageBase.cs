@@ -21,7 +21,7 @@ namespace Mediachase.Commerce.Storage
     /// are kept by field name, loaded from data rows and saved back through a meta-data context.
     /// </summary>
     [Serializable]
-    public abstract class MetaStorageBase : ISerializable, IXmlSerializable, IExtendedProperties
+    public abstract class MetaStorageBase : MetaObject, ISerializable, IXmlSerializable, IExtendedProperties
     {
         /// <summary>
         /// The element that holds an object's own fields and collections in its XML form.
@@ -44,7 +44,7 @@ namespace Mediachase.Commerce.Storage
         /// Initializes a new instance of the <see cref="MetaStorageBase"/> class for a new object of the meta class.
         /// </summary>
         /// <param name="metaClass">The meta class.</param>
-        protected MetaStorageBase(MetaClass metaClass)
+        protected MetaStorageBase(MetaClass metaClass) : base(metaClass, 0)
         {
             SetMetaClass(metaClass);
         }
@@ -87,7 +87,7 @@ namespace Mediachase.Commerce.Storage
         /// <summary>
         /// Initializes a new instance of the <see cref="MetaStorageBase"/> class from serialized data.
         /// </summary>
-        protected MetaStorageBase(SerializationInfo info, StreamingContext context)
+        protected MetaStorageBase(SerializationInfo info, StreamingContext context) : base(null, 0)
         {
             _metaClassName = info.GetString("MetaClassName");
             _fields = (Hashtable)info.GetValue("Fields", typeof(Hashtable)) ?? new Hashtable(StringComparer.OrdinalIgnoreCase);
@@ -99,7 +99,7 @@ namespace Mediachase.Commerce.Storage
         /// <summary>
         /// Gets the meta class of the object; after deserialization it is loaded again by name.
         /// </summary>
-        public MetaClass MetaClass
+        public override MetaClass MetaClass
         {
             get
             {
@@ -114,7 +114,7 @@ namespace Mediachase.Commerce.Storage
         /// <summary>
         /// Gets the state of the object: Added until it is saved, Modified once a field changes, Deleted once deleted.
         /// </summary>
-        public MetaObjectState ObjectState
+        public override MetaObjectState ObjectState
         {
             get { return _objectState; }
         }
@@ -131,7 +131,7 @@ namespace Mediachase.Commerce.Storage
         /// Gets or sets a field value; a field never set reads as null.
         /// </summary>
         /// <param name="name">The field name.</param>
-        public object this[string name]
+        public override object this[string name]
         {
             get
             {
@@ -316,7 +316,7 @@ namespace Mediachase.Commerce.Storage
         /// Saves all modifications through the meta-data context.
         /// </summary>
         /// <param name="context">The meta-data context.</param>
-        public virtual void AcceptChanges(MetaDataContext context)
+        public override void AcceptChanges(MetaDataContext context)
         {
             AcceptChanges(context, true);
         }

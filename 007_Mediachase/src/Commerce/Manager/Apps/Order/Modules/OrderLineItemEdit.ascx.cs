@@ -193,7 +193,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
             {
                 decimal newQuantity = 0;
                 decimal existingQuantity = CurrentLineItem.Quantity;
-                decimal existingEntryDiscountAmount = CurrentLineItem.GetEntryDiscount();
+                decimal existingEntryDiscountAmount = CurrentLineItem.GetEntryDiscountValue();
                 decimal.TryParse(Quantity.Text, out newQuantity);
 
                 /// Update price.
@@ -258,7 +258,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 
                 if (lineItem != null)
                 {
-                    decimal lineItemEntryDiscountPerQty = lineItem.GetEntryDiscount() / existingQuantity;
+                    decimal lineItemEntryDiscountPerQty = lineItem.GetEntryDiscountValue() / existingQuantity;
                     lineItem.PlacedPrice = placedPrice;
                     lineItem.ListPrice = _currentListPrice;
                     if (totalDiscountAmountToAddedOnEntry != decimal.Zero)

@@ -15,6 +15,8 @@ using Mediachase.BusinessFoundation.Data;
 
 namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 {
+	// The back office's own Mediachase.Commerce.Manager.Orders namespace would hide the order classes
+	using Orders = Mediachase.Commerce.Orders;
 	/// <summary>
 	/// Creates a payment for a purchase order or payment plan.
 	/// </summary>

@@ -19,6 +19,8 @@ using Mediachase.BusinessFoundation.Data;
 
 namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 {
+	// The back office's own Mediachase.Commerce.Manager.Orders namespace would hide the order classes
+	using Orders = Mediachase.Commerce.Orders;
 	/// <summary>
 	/// Creates or edits a payment of a purchase order or payment plan.
 	/// </summary>

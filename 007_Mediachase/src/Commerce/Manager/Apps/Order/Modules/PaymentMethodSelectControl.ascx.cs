@@ -8,8 +8,8 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using Mediachase.BusinessFoundation;
+using Mediachase.BusinessFoundation.Data;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
-using Mediachase.BusinessFoundation.Data.OM;
 using Mediachase.Commerce.Manager.Apps_Code.Order;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.Dto;
@@ -18,6 +18,7 @@ using Mediachase.Commerce.Security;
 using Mediachase.MetaDataPlus;
 using Mediachase.MetaDataPlus.Configurator;
 using Mediachase.Web.Console.Interfaces;
+using MetaField = Mediachase.MetaDataPlus.Configurator.MetaField;
 
 namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 {
@@ -117,7 +118,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
                     {
                         if (!string.IsNullOrEmpty(Request.QueryString["CommandViewName"]) && Request.QueryString["CommandViewName"].Equals("PaymentPlan-ObjectView"))
                         {
-                            _orderGroup = OrderHelper.GetPaymentPlanById(OrderGroupId);
+                            _orderGroup = OrderHelper.GetPaymentPlanById(OrderGroupId) as Commerce.Orders.OrderGroup;
                         }
                         else
                         {

@@ -8,7 +8,6 @@ using Mediachase.MetaDataPlus;
 using Mediachase.MetaDataPlus.Configurator;
 using Mediachase.Web.Console.BaseClasses;
 using Mediachase.Web.Console.Common;
-using Mediachase.Web.Console.Dashboard;
 using Mediachase.Web.Console.Interfaces;
 using EPiServer.ServiceLocation;
 
@@ -32,7 +31,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Payments.MetaData.Authorize
 		protected Label Label9;
 		protected TextBox creditCardNumber;
 		protected RequiredFieldValidator RequiredFieldValidator6;
-		protected Mediachase.Commerce.Shared.CreditCardValidator CCValidator;
+		protected Mediachase.Commerce.Website.Controls.CreditCardValidator CCValidator;
 		protected Label Label10;
 		protected DropDownList creditCardExpireMonth;
 		protected DropDownList creditCardExpireYear;
