@@ -21,8 +21,9 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.ReturnFormHandlers
 			var purchaseOrder = (IPurchaseOrder)returnForm.Parent;
 			var firstShipment = purchaseOrder.GetFirstShipment();
 			var exchangeOrder = ReturnOrderService.Service.CreateExchangeOrder(purchaseOrder, firstShipment);
-			// The exchange order is saved before the purchase order.
-			OrderRepository.Service.Save(exchangeOrder);
+			// The exchange order is saved before the purchase order, so that the return keeps the id it is saved
+			// under.
+			returnForm.ExchangeOrderGroupId = OrderRepository.Service.Save(exchangeOrder).OrderGroupId;
 			OrderRepository.Service.Save(purchaseOrder);
 		}
 	}

@@ -1,0 +1,80 @@
+using System;
+using System.Configuration;
+using System.Linq;
+using System.Net.Configuration;
+using Commerce.Tests.Part010;
+using EPiServer.Commerce.Order;
+using Mediachase.Commerce.Manager.Apps_Code.Order;
+using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Orders.Managers;
+using Xunit;
+using static Commerce.Tests.Part007.OrderCommandTests;
+
+namespace Commerce.Tests.Part007
+{
+	/// <summary>
+	/// The payment plan's commands, run by type name as the command bar runs them (OrderCommandTests), on a plan of
+	/// two line items in the database stand-in.
+	/// </summary>
+	[Collection("ServiceLocator")]
+	public class PaymentPlanHandlerTests
+	{
+		private const string Handlers = "Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers.";
+
+		/// <summary>
+		/// The plan's notification goes to the billing address and to the store, from the store's address in the
+		/// application settings, and is noted on the plan.
+		/// </summary>
+		[Fact]
+		public void Payment_plan_notification_is_mailed_from_the_store_address()
+		{
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			using (var server = netDumbster.smtp.SimpleSmtpServer.Start(WithApplicationConfiguration(() => ((SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp")).Network.Port)))
+			{
+				var planId = host.Get<IOrderRepository>().SaveAsPaymentPlan(Cart(host, Guid.NewGuid())).OrderGroupId;
+
+				Request("id=" + planId);
+				Assert.True(Run(Handlers + "SendNotificationHandler"));
+				Assert.Contains("Successfully sent 2 notifications.", Messages());
+
+				Assert.Equal(new[] { "ann@example.com", "store@example.com" }, server.ReceivedEmail.Select(m => m.ToAddresses[0].Address).OrderBy(a => a));
+				Assert.All(server.ReceivedEmail, m => Assert.Equal("store@example.com", m.FromAddress.Address));
+				Assert.Contains(host.Get<IOrderRepository>().Load<IPaymentPlan>(planId).Notes, n => n.Detail == "Send notification: store@example.com");
+			}
+		}
+
+		/// <summary>
+		/// The plan's shipment method is changed and its pending payment deleted in the plan being edited, which the
+		/// user holds; once another user holds the plan the editing commands are refused and unlock lifts the lock.
+		/// </summary>
+		[Fact]
+		public void Payment_plan_is_edited_and_another_users_lock_lifted()
+		{
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			{
+				var planId = host.Get<IOrderRepository>().SaveAsPaymentPlan(Cart(host, Guid.NewGuid())).OrderGroupId;
+				var plan = host.Get<IOrderRepository>().Load<IPaymentPlan>(planId);
+				var shipmentId = plan.GetFirstShipment().ShipmentId.ToString();
+				var paymentId = plan.GetFirstForm().Payments.Single().PaymentId.ToString();
+				var methodId = Guid.NewGuid();
+
+				Request("id=" + planId);
+				Assert.False(Run(Handlers + "UnlockHandler"));
+				Assert.True(Run(Handlers + "EditShipmentMethodHandler", "ShipmentId", shipmentId, "ShippingMethodId", methodId.ToString()), Messages());
+				Assert.True(Run(Handlers + "DeleteSelectedPaymentHandler", "PaymentId", paymentId, "GridId", "lv", "GridSelectedItems", paymentId + ";"), Messages());
+				var edited = (PaymentPlan)OrderHelper.GetPaymentPlanById(planId);
+				Assert.Equal(methodId, ((IOrderGroup)edited).GetFirstShipment().ShippingMethodId);
+				Assert.Equal(Mediachase.MetaDataPlus.MetaObjectState.Deleted, edited.OrderForms[0].Payments[0].ObjectState);
+				Assert.False(Run(Handlers + "UnlockHandler"));
+
+				OrderGroupLockManager.UnlockOrderGroup(planId);
+				OrderGroupLockManager.LockOrderGroup(planId, Guid.NewGuid());
+				Request("id=" + planId);
+				Assert.False(Run(Handlers + "EditShipmentMethodHandler", "ShipmentId", shipmentId));
+				Assert.True(Run(Handlers + "UnlockHandler"));
+				Guid? editor;
+				Assert.False(OrderHelper.IsPaymentPlanInEditMode(planId, out editor));
+			}
+		}
+	}
+}
