@@ -118,6 +118,7 @@ CREATE TABLE [dbo].[LineItem] (
     [PreorderQuantity] decimal(38, 9) NOT NULL DEFAULT 0,
     [ReturnQuantity] decimal(38, 9) NOT NULL DEFAULT 0,
     [ReturnReason] nvarchar(255) NULL,
+    [Status] nvarchar(64) NULL,
     [OrigLineItemId] int NULL,
     [TaxCategoryId] int NULL,
     [AllowBackordersAndPreorders] bit NOT NULL DEFAULT 0,

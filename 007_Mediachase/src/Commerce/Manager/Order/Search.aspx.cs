@@ -4,6 +4,7 @@ using Mediachase.Commerce.Extensions;
 using Mediachase.Commerce.Manager.Core.Controls;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.DataSources;
+using Mediachase.Commerce.Website;
 using Mediachase.Web.Console.BaseClasses;
 using Mediachase.Web.Console.Common;
 using Mediachase.Web.Console.Interfaces;

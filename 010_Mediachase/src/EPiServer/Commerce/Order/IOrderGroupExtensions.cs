@@ -473,5 +473,47 @@ namespace EPiServer.Commerce.Order
         {
             return ServiceLocator.Current.GetInstance<IOrderGroupFactory>().CreateShipment(orderGroup);
         }
+
+        /// <summary>
+        /// Sets the placed price of every line item to its lowest price now in the order group's market and currency
+        /// at its quantity, for all customers and the customer's price group; reports a changed price, and removes,
+        /// reporting it, a line item that has no such price.
+        /// </summary>
+        public static void UpdatePlacedPriceOrRemoveLineItems(this IOrderGroup orderGroup, Action<ILineItem, ValidationIssue> onValidationError)
+        {
+            var customerPricing = new System.Collections.Generic.List<Mediachase.Commerce.Pricing.CustomerPricing> { Mediachase.Commerce.Pricing.CustomerPricing.AllCustomers };
+            var contact = Mediachase.Commerce.Customers.CustomerContext.Current.GetContactById(orderGroup.CustomerId);
+            if (contact != null && !string.IsNullOrEmpty(contact.EffectiveCustomerGroup))
+            {
+                customerPricing.Add(new Mediachase.Commerce.Pricing.CustomerPricing(Mediachase.Commerce.Pricing.CustomerPricing.PriceType.PriceGroup, contact.EffectiveCustomerGroup));
+            }
+
+            var priceService = ServiceLocator.Current.GetInstance<Mediachase.Commerce.Pricing.IPriceService>();
+            foreach (var shipment in orderGroup.Forms.SelectMany(f => f.Shipments))
+            {
+                foreach (var lineItem in shipment.LineItems.ToList())
+                {
+                    var filter = new Mediachase.Commerce.Pricing.PriceFilter
+                    {
+                        Quantity = lineItem.Quantity,
+                        Currencies = new[] { orderGroup.Currency },
+                        CustomerPricing = customerPricing
+                    };
+                    var price = priceService.GetPrices(orderGroup.MarketId, DateTime.UtcNow, new Mediachase.Commerce.Catalog.CatalogKey(lineItem.Code), filter)
+                        .OrderBy(p => p.UnitPrice.Amount)
+                        .FirstOrDefault();
+                    if (price == null)
+                    {
+                        shipment.LineItems.Remove(lineItem);
+                        onValidationError(lineItem, ValidationIssue.RemovedDueToInvalidPrice);
+                    }
+                    else if (price.UnitPrice.Amount != lineItem.PlacedPrice)
+                    {
+                        lineItem.PlacedPrice = price.UnitPrice.Amount;
+                        onValidationError(lineItem, ValidationIssue.PlacedPricedChanged);
+                    }
+                }
+            }
+        }
     }
 }

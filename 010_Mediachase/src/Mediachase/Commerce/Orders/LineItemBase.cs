@@ -548,5 +548,15 @@ namespace Mediachase.Commerce.Orders
             get { return ParentOrderGroup != null && ParentOrderGroup.PricesIncludeTax; }
         }
         #endregion
+
+        /// <summary>
+        /// Gets or sets the state the back office gives the line item (New, Processed, Ordered, ItemSent, ...); null
+        /// when none is set. It is saved with the line item.
+        /// </summary>
+        public string Status
+        {
+            get { return GetString("Status"); }
+            set { this["Status"] = value; }
+        }
     }
 }

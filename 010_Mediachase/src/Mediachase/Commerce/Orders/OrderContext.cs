@@ -239,6 +239,20 @@ namespace Mediachase.Commerce.Orders
         /// <param name="totalRecords">The number of all matching order groups.</param>
         public T[] Search<T>(OrderSearchParameters parameters, OrderSearchOptions options, out int totalRecords) where T : OrderGroup
         {
+            return Search<T>(parameters, options, null, out totalRecords);
+        }
+
+        /// <summary>
+        /// Finds the order groups of the type that match the parameters, in the page the options give, and counts all
+        /// that match; the clauses may name the parameters that the values give (such as @StartDate).
+        /// </summary>
+        /// <typeparam name="T">The order group type.</typeparam>
+        /// <param name="parameters">The parameters.</param>
+        /// <param name="options">The options.</param>
+        /// <param name="values">The values of the parameters that the clauses name, or null.</param>
+        /// <param name="totalRecords">The number of all matching order groups.</param>
+        public T[] Search<T>(OrderSearchParameters parameters, OrderSearchOptions options, DataParameters values, out int totalRecords) where T : OrderGroup
+        {
             if (parameters == null)
             {
                 throw new ArgumentNullException(nameof(parameters));
@@ -263,6 +277,10 @@ namespace Mediachase.Commerce.Orders
             command.Parameters.Add(new DataParameter("MetaClassId", metaClass.Id, DataParameterType.Int));
             command.Parameters.Add(new DataParameter("StartingRecord", Math.Max(options.StartingRecord, 0), DataParameterType.Int));
             command.Parameters.Add(new DataParameter("RecordsToRetrieve", Math.Max(options.RecordsToRetrieve, 0), DataParameterType.Int));
+            foreach (var value in values ?? new DataParameters())
+            {
+                command.Parameters.Add(value);
+            }
             command.DataSet = new DataSet();
             command.TableMapping = Storage.DataHelper.MapTables("Total", "OrderGroup");
 

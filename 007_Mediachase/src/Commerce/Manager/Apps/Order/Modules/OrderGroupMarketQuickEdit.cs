@@ -1,6 +1,7 @@
 namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 {
 	using System;
+	using System.Linq;
 	using System.Web.Security;
 	using System.Web.UI;
 	using System.Web.UI.HtmlControls;
