@@ -1,0 +1,210 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using Commerce.Tests.Part010;
+using Mediachase.BusinessFoundation;
+using Mediachase.BusinessFoundation.Data;
+using Mediachase.Commerce.Core;
+using Mediachase.Commerce.Customers;
+using Mediachase.Commerce.Manager.Apps.Customer.Modules;
+using Mediachase.Commerce.Security;
+using Xunit;
+
+namespace Commerce.Tests.Part007
+{
+	/// <summary>
+	/// The back office's membership dialogs and commands on a contact's login, through the membership and role
+	/// providers the test configuration names (part 010's customer SQL providers on the database stand-in).
+	/// </summary>
+	[Collection("ServiceLocator")]
+	public class CustomerMembershipTests : IDisposable
+	{
+		private const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+		private readonly CommerceDatabaseHost _host;
+
+		public CustomerMembershipTests()
+		{
+			Part012.WebsiteTests.SetApplicationPaths();
+			_host = new CommerceDatabaseHost("ReadWrite");
+			UseCustomerProviders();
+		}
+
+		/// <summary>
+		/// Makes part 010's customer membership and role providers System.Web's, as a web configuration naming them on the
+		/// commerce connection string makes them (Mono reads no web configuration outside a hosted application).
+		/// </summary>
+		private static void UseCustomerProviders()
+		{
+			if (Membership.Provider is Mediachase.Commerce.Customers.Profile.Providers.CustomerSqlMembershipProvider)
+				return;
+			var connection = OrderCommandTests.WithApplicationConfiguration(() => System.Configuration.ConfigurationManager.ConnectionStrings["EcfSqlConnection"]);
+			var settings = new System.Collections.Specialized.NameValueCollection { { "applicationName", "ECApplication" }, { "connectionStringName", "LocalSqlServer" },
+				{ "enablePasswordReset", "true" }, { "passwordFormat", "Clear" }, { "requiresQuestionAndAnswer", "false" }, { "maxInvalidPasswordAttempts", "3" },
+				{ "minRequiredPasswordLength", "6" }, { "minRequiredNonalphanumericCharacters", "0" } };
+			var members = new Mediachase.Commerce.Customers.Profile.Providers.CustomerSqlMembershipProvider();
+			members.Initialize("CustomerSqlMembershipProvider", settings);
+			typeof(SqlMembershipProvider).GetField("connectionString", Members).SetValue(members, connection);
+			var memberProviders = new MembershipProviderCollection { members };
+			typeof(Membership).GetField("providers", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, memberProviders);
+			typeof(Membership).GetField("provider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, members);
+
+			var roles = new Mediachase.Commerce.Customers.Profile.Providers.CustomerSqlRoleProvider();
+			roles.Initialize("CustomerSqlRoleProvider", new System.Collections.Specialized.NameValueCollection { { "applicationName", "ECApplication" }, { "connectionStringName", "LocalSqlServer" } });
+			typeof(SqlRoleProvider).GetField("connectionString", Members).SetValue(roles, connection);
+			var roleProviders = new RoleProviderCollection { roles };
+			typeof(Roles).GetField("config", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Web.Configuration.RoleManagerSection { Enabled = true, DefaultProvider = roles.Name });
+			typeof(Roles).GetField("providersCollection", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, roleProviders);
+		}
+
+		public void Dispose()
+		{
+			HttpContext.Current = null;
+			_host.Dispose();
+		}
+
+		/// <summary>A page of a request with the given query, as the dialog's frame opens it.</summary>
+		private static Page Page(string query)
+		{
+			HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/Apps/Shell/Pages/ContentFrame.aspx", query), new HttpResponse(new StringWriter()));
+			var page = new Page();
+			typeof(Page).GetField("_context", Members).SetValue(page, HttpContext.Current);
+			typeof(Page).GetField("_request", Members).SetValue(page, HttpContext.Current.Request);
+			return page;
+		}
+
+		/// <summary>The control on the page with the controls its markup declares.</summary>
+		private static T Dialog<T>(Page page) where T : Control, new()
+		{
+			var dialog = new T { Page = page };
+			Fill(dialog);
+			return dialog;
+		}
+
+		private static void Fill(Control control)
+		{
+			foreach (var f in control.GetType().GetFields(Members | BindingFlags.DeclaredOnly))
+				if (typeof(Control).IsAssignableFrom(f.FieldType) && f.GetValue(control) == null && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
+					f.SetValue(control, Activator.CreateInstance(f.FieldType));
+		}
+
+		private static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, Members).GetValue(owner);
+		}
+
+		private static void Click(object dialog, string method)
+		{
+			dialog.GetType().GetMethod(method, Members).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+		}
+
+		private static CustomerContact Contact()
+		{
+			var contact = CustomerContact.CreateInstance();
+			contact.FirstName = "Test";
+			contact.LastName = "Login " + Guid.NewGuid().ToString("N");
+			return contact.SaveChanges();
+		}
+
+		private static string NewName()
+		{
+			return "u" + Guid.NewGuid().ToString("N").Substring(0, 12);
+		}
+
+		private static void EnsureRole(string role)
+		{
+			if (!Roles.RoleExists(role))
+				Roles.CreateRole(role);
+		}
+
+		[Fact]
+		public void A_login_is_made_for_a_contact_in_the_account_dialog_and_its_password_changed_in_the_password_dialog()
+		{
+			EnsureRole(AppRoles.RegisteredRole);
+			EnsureRole(AppRoles.EveryoneRole);
+			var contact = Contact();
+			string name = NewName();
+
+			var edit = Dialog<MembershipAccountEdit>(Page("ContactId=" + contact.PrimaryKeyId));
+			Field<TextBox>(edit, "UserNameTextBox").Text = name;
+			Field<TextBox>(edit, "TbPassword").Text = "first1";
+			Field<TextBox>(edit, "tbEmailText").Text = name + "@example.com";
+			Field<TextBox>(edit, "tbDescription").Text = "Buyer";
+			var approved = Field<Control>(edit, "IsApproved");
+			var list = new RadioButtonList();
+			list.Items.Add("True");
+			list.Items.Add("False");
+			approved.GetType().GetField("MySelectList", Members).SetValue(approved, list);
+			list.SelectedValue = "True";
+			Click(edit, "btnSave_ServerClick");
+			Assert.Equal(String.Empty, Field<Label>(edit, "lblErrorInfo").Text);
+
+			MembershipUser user = CustomerContext.Current.GetUserForContactId(contact.PrimaryKeyId.Value);
+			Assert.Equal(name, user.UserName);
+			Assert.True(user.IsApproved);
+			Assert.Equal("Buyer", user.Comment);
+			Assert.True(Roles.IsUserInRole(name, AppRoles.RegisteredRole));
+			Assert.True(Roles.IsUserInRole(name, AppRoles.EveryoneRole));
+
+			// A second login of that name is refused.
+			var again = Dialog<MembershipAccountEdit>(Page("ContactId=" + Contact().PrimaryKeyId));
+			Field<TextBox>(again, "UserNameTextBox").Text = name;
+			Field<TextBox>(again, "TbPassword").Text = "other1";
+			Field<TextBox>(again, "tbEmailText").Text = "x@example.com";
+			Click(again, "btnSave_ServerClick");
+			Assert.StartsWith("A user already exists", Field<Label>(again, "lblErrorInfo").Text);
+
+			var password = Dialog<MembershipAccountChangePassword>(Page("UserName=" + name));
+			Field<TextBox>(password, "TbNewPassword").Text = "second2";
+			Click(password, "btnSave_ServerClick");
+			Assert.True(Membership.ValidateUser(name, "second2"));
+			Assert.False(Membership.ValidateUser(name, "first1"));
+		}
+
+		[Fact]
+		public void A_user_locked_out_by_wrong_passwords_is_unlocked_by_the_contact_command()
+		{
+			var contact = Contact();
+			string name = NewName();
+			MembershipCreateStatus status;
+			Membership.CreateUser(name, "right1", name + "@example.com", null, null, true, out status);
+			Assert.Equal(MembershipCreateStatus.Success, status);
+			contact.UserId = new MapUserKey().ToTypedString(name);
+			contact.SaveChanges();
+			for (int i = 0; i < 3; i++)
+				Assert.False(Membership.ValidateUser(name, "wrong1"));
+			Assert.True(Membership.GetUser(name).IsLockedOut);
+			Assert.False(Membership.ValidateUser(name, "right1"));
+
+			var sender = new Control { Page = Page("ObjectId=" + contact.PrimaryKeyId) };
+			((ICommand)AssemblyUtil.LoadObject("Mediachase.Commerce.Manager.Apps.Customer.CommandHandlers.UnlockUserHandler, Mediachase.Commerce.Manager")).Invoke(sender, null);
+
+			Assert.False(Membership.GetUser(name).IsLockedOut);
+			Assert.True(Membership.ValidateUser(name, "right1"));
+		}
+
+		[Fact]
+		public void Removing_a_contacts_role_assignment_deletes_its_role()
+		{
+			var organization = Organization.CreateInstance();
+			organization.Name = "Buyers " + Guid.NewGuid().ToString("N");
+			organization = organization.SaveChanges();
+			var contact = Contact();
+			string role = "Buyers" + Guid.NewGuid().ToString("N");
+			// As the role dialog's save makes it (which the database stand-in cannot run inside the dialog's
+			// business-foundation transaction: its transactions hold the write lock the role provider's connection waits for).
+			Roles.CreateRole(role);
+
+			// The assignment's row key as the contact's role list writes it (RoleAssignmentInfo).
+			string assignment = String.Join("|", contact.PrimaryKeyId, role, organization.PrimaryKeyId, false, (int)SecurityCheckMode.AllowInheritRole);
+			Page(null);
+			var args = new System.Collections.Generic.Dictionary<string, string> { { "GridId", "grid" }, { "GridSelectedItems", Mediachase.Web.Console.Controls.CalretecListView.MakePrimaryKeyIdString(assignment) + ";" } };
+			((ICommand)AssemblyUtil.LoadObject("Mediachase.Commerce.Manager.Apps.Customer.CommandHandlers.DeleteSelectedRoleAssignmentHandler, Mediachase.Commerce.Manager")).Invoke(null, new CommandParameters("Delete", args));
+			Assert.False(Roles.RoleExists(role));
+		}
+	}
+}
