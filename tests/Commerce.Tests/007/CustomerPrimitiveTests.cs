@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using Commerce.Tests.Part010;
+using Mediachase.BusinessFoundation.Data;
+using Mediachase.Commerce.Customers;
+using Mediachase.Commerce.Manager.Apps.Customer.Primitives;
+using Xunit;
+
+namespace Commerce.Tests.Part007
+{
+	/// <summary>
+	/// The customer edit forms' own primitives (Apps/Customer/Primitives), as the business-foundation form renderer binds
+	/// them: a contact's preferred address among its addresses, and a credit card's last four digits against its number.
+	/// </summary>
+	[Collection("ServiceLocator")]
+	public class CustomerPrimitiveTests : IDisposable
+	{
+		private const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+		private readonly CommerceDatabaseHost _host;
+
+		public CustomerPrimitiveTests()
+		{
+			Part012.WebsiteTests.SetApplicationPaths();
+			_host = new CommerceDatabaseHost("ReadWrite");
+		}
+
+		public void Dispose()
+		{
+			HttpContext.Current = null;
+			_host.Dispose();
+		}
+
+		private static Page Page(string query)
+		{
+			HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/Apps/MetaUIEntity/Pages/EntityEditPopup.aspx", query), new HttpResponse(new StringWriter()));
+			var page = new Page();
+			typeof(Page).GetField("_context", Members).SetValue(page, HttpContext.Current);
+			typeof(Page).GetField("_request", Members).SetValue(page, HttpContext.Current.Request);
+			return page;
+		}
+
+		/// <summary>The primitive with the controls its markup declares.</summary>
+		private static T Primitive<T>(Page page) where T : Control, new()
+		{
+			var control = new T { Page = page };
+			foreach (var f in typeof(T).GetFields(Members | BindingFlags.DeclaredOnly))
+				if (typeof(Control).IsAssignableFrom(f.FieldType))
+					f.SetValue(control, Activator.CreateInstance(f.FieldType));
+			return control;
+		}
+
+		[Fact]
+		public void A_contacts_preferred_billing_address_is_chosen_among_its_own_addresses()
+		{
+			var contact = CustomerContact.CreateInstance();
+			contact.FirstName = "Test";
+			contact.LastName = "Preferred " + Guid.NewGuid().ToString("N");
+			foreach (var city in new[] { "Oslo", "Bergen" })
+			{
+				var address = CustomerAddress.CreateInstance();
+				address.Name = city;
+				address.City = city;
+				address.CountryCode = "NOR";
+				contact.AddContactAddress(address);
+			}
+			contact = contact.SaveChanges();
+			var bergen = CustomerContext.Current.GetContactAddresses(contact).Single(a => a.City == "Bergen");
+
+			var primitive = Primitive<Reference_Edit_Contact_PreferredBillingAddressId>(Page("ObjectId=" + contact.PrimaryKeyId));
+			// As the form renderer binds it: the field, then the contact's value.
+			primitive.BindData(null);
+			primitive.Value = bergen.PrimaryKeyId;
+
+			var list = (DropDownList)typeof(Reference_Edit_Contact_PreferredBillingAddressId).GetField("ddlAddress", Members).GetValue(primitive);
+			Assert.Equal(3, list.Items.Count);
+			Assert.Equal(String.Empty, list.Items[0].Value);
+			Assert.Equal(bergen.PrimaryKeyId, primitive.Value);
+			Assert.False(primitive.ReadOnly);
+
+			// A new contact (no id yet) has no addresses to choose from.
+			var blank = Primitive<Reference_Edit_Contact_PreferredBillingAddressId>(Page(""));
+			Assert.True(blank.ReadOnly);
+		}
+
+		[Fact]
+		public void A_credit_cards_last_four_digits_must_end_its_number_on_the_card_form()
+		{
+			var page = Page("");
+			var number = Primitive<Text_Edit_CreditCard_CreditCardNumber>(page);
+			number.Value = "4111111111111111";
+			page.Controls.Add(number);
+			var digits = Primitive<Text_Edit_CreditCard_LastFourDigits>(page);
+			var check = typeof(Text_Edit_CreditCard_LastFourDigits).GetMethod("customValidator_ServerValidate", Members);
+
+			digits.Value = "1111";
+			var args = new ServerValidateEventArgs("1111", false);
+			check.Invoke(digits, new object[] { digits, args });
+			Assert.True(args.IsValid);
+
+			digits.Value = "4444";
+			args = new ServerValidateEventArgs("4444", true);
+			check.Invoke(digits, new object[] { digits, args });
+			Assert.False(args.IsValid);
+		}
+	}
+}
