@@ -379,3 +379,30 @@ BEGIN
     RETURN 0
 END
 GO
+
+-- The user's rows of the tables the mask names (1 membership, 2 roles), and the user once no membership row is left.
+CREATE PROCEDURE [dbo].[aspnet_Users_DeleteUser] @ApplicationName nvarchar(256), @UserName nvarchar(256), @TablesToDeleteFrom int,
+    @NumTablesDeletedFrom int OUTPUT
+AS
+BEGIN
+    DECLARE @UserId uniqueidentifier
+    SET @NumTablesDeletedFrom = 0
+    SELECT @UserId = u.[UserId] FROM [dbo].[aspnet_Applications] a JOIN [dbo].[aspnet_Users] u ON u.[ApplicationId] = a.[ApplicationId]
+    WHERE a.[LoweredApplicationName] = LOWER(@ApplicationName) AND u.[LoweredUserName] = LOWER(@UserName)
+    IF @UserId IS NULL
+        RETURN 1
+    IF (@TablesToDeleteFrom & 1) <> 0
+    BEGIN
+        DELETE FROM [dbo].[aspnet_Membership] WHERE [UserId] = @UserId
+        SET @NumTablesDeletedFrom = @NumTablesDeletedFrom + 1
+    END
+    IF (@TablesToDeleteFrom & 2) <> 0
+    BEGIN
+        DELETE FROM [dbo].[aspnet_UsersInRoles] WHERE [UserId] = @UserId
+        SET @NumTablesDeletedFrom = @NumTablesDeletedFrom + 1
+    END
+    IF NOT EXISTS (SELECT * FROM [dbo].[aspnet_Membership] WHERE [UserId] = @UserId)
+        DELETE FROM [dbo].[aspnet_Users] WHERE [UserId] = @UserId
+    RETURN 0
+END
+GO

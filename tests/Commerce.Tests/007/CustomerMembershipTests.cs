@@ -166,7 +166,7 @@ namespace Commerce.Tests.Part007
 		}
 
 		[Fact]
-		public void A_user_locked_out_by_wrong_passwords_is_unlocked_by_the_contact_command()
+		public void A_user_locked_out_by_wrong_passwords_is_unlocked_by_the_contact_command_and_deleted_in_the_account_view()
 		{
 			var contact = Contact();
 			string name = NewName();
@@ -185,6 +185,12 @@ namespace Commerce.Tests.Part007
 
 			Assert.False(Membership.GetUser(name).IsLockedOut);
 			Assert.True(Membership.ValidateUser(name, "right1"));
+
+			// The contact's account view deletes the login, and the contact keeps none.
+			var view = Dialog<MembershipAccountView>(Page("ObjectId=" + contact.PrimaryKeyId));
+			typeof(MembershipAccountView).GetMethod("btnDeleteAccount_Click", Members).Invoke(view, new object[] { view, EventArgs.Empty });
+			Assert.Null(Membership.GetUser(name));
+			Assert.Null(CustomerContext.Current.GetUserForContactId(contact.PrimaryKeyId.Value));
 		}
 
 		[Fact]
