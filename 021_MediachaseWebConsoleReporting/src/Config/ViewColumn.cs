@@ -59,5 +59,21 @@ namespace Mediachase.Web.Console.Config
 		{
 			get { return _column.headingText; }
 		}
+
+		/// <summary>
+		/// Gets the format of the URL that the column's text links to, or null for plain text.
+		/// </summary>
+		public string NavigateUrlFormatString
+		{
+			get { return _column.dataNavigateUrlFormatString; }
+		}
+
+		/// <summary>
+		/// Gets the comma-separated fields of the row that fill the navigate URL's format.
+		/// </summary>
+		public string NavigateUrlFields
+		{
+			get { return _column.dataNavigateUrlFields; }
+		}
 	}
 }

@@ -38,7 +38,15 @@ namespace Mediachase.Web.Console.Controls
 		{
 			if (_layout)
 			{
-				container.Controls.Add(new LiteralControl("<table><tr>"));
+				// The hidden field that posts the checked rows' keys, and the heading of the rows' check boxes.
+				Literal checkedItems = new Literal();
+				checkedItems.PreRender += delegate(object sender, EventArgs e)
+				{
+					CalretecListView listView = FindListView(checkedItems);
+					string name = listView == null ? String.Empty : listView.ClientID + CalretecListView.CheckedItemsFieldSuffix;
+					checkedItems.Text = "<input type=\"hidden\" id=\"" + name + "\" name=\"" + name + "\" value=\"\" /><table><tr><th></th>";
+				};
+				container.Controls.Add(checkedItems);
 				foreach (ViewColumn column in _columns)
 					container.Controls.Add(new LiteralControl("<th>" + HttpUtility.HtmlEncode(column.HeadingText) + "</th>"));
 				container.Controls.Add(new LiteralControl("</tr>"));
@@ -50,19 +58,53 @@ namespace Mediachase.Web.Console.Controls
 			}
 
 			container.Controls.Add(new LiteralControl("<tr>"));
+			// A check box with the row's key (the values of the list's key columns), which the box adds to or takes
+			// from the list's checked-items field.
+			Literal check = new Literal();
+			check.DataBinding += delegate(object sender, EventArgs e)
+			{
+				CalretecListView listView = FindListView(check);
+				object item = DataBinder.GetDataItem(check.NamingContainer);
+				string[] keys = listView == null ? null : CalretecListView.GetPrimaryKeyIdStringItems(listView.PrimaryKeyId);
+				if (keys == null || item == null)
+				{
+					check.Text = "<td></td>";
+					return;
+				}
+				string[] values = Array.ConvertAll(keys, key => Convert.ToString(DataBinder.Eval(item, key)));
+				check.Text = "<td><input type=\"checkbox\" value=\"" + HttpUtility.HtmlAttributeEncode(CalretecListView.MakePrimaryKeyIdString(values))
+					+ "\" onclick=\"var f=document.getElementById('" + listView.ClientID + CalretecListView.CheckedItemsFieldSuffix
+					+ "');f.value=this.checked?f.value+this.value+';':f.value.split(this.value+';').join('');\" /></td>";
+			};
+			container.Controls.Add(check);
 			foreach (ViewColumn column in _columns)
 			{
 				string field = column.DataField;
+				ViewColumn linked = column;
 				Literal cell = new Literal();
 				cell.DataBinding += delegate(object sender, EventArgs e)
 				{
 					object item = DataBinder.GetDataItem(cell.NamingContainer);
 					object value = String.IsNullOrEmpty(field) || item == null ? null : DataBinder.Eval(item, field);
-					cell.Text = "<td>" + HttpUtility.HtmlEncode(Convert.ToString(value)) + "</td>";
+					string text = HttpUtility.HtmlEncode(Convert.ToString(value));
+					// A column with a navigate URL links its text to the URL formatted with the row's fields.
+					if (!String.IsNullOrEmpty(linked.NavigateUrlFormatString) && item != null)
+					{
+						object[] fields = Array.ConvertAll((linked.NavigateUrlFields ?? String.Empty).Split(','), f => DataBinder.Eval(item, f.Trim()));
+						text = "<a href=\"" + HttpUtility.HtmlAttributeEncode(VirtualPathUtility.ToAbsolute(String.Format(linked.NavigateUrlFormatString, fields))) + "\">" + text + "</a>";
+					}
+					cell.Text = "<td>" + text + "</td>";
 				};
 				container.Controls.Add(cell);
 			}
 			container.Controls.Add(new LiteralControl("</tr>"));
+		}
+	
+		private static CalretecListView FindListView(Control control)
+		{
+			while (control != null && !(control is CalretecListView))
+				control = control.Parent;
+			return (CalretecListView)control;
 		}
 	}
 }

@@ -122,7 +122,7 @@ namespace Commerce.Tests.Part007
         /// <summary>
         /// A purchase order saved in the database opens in its object view with its short information and shipments; the
         /// view's hold command puts it on hold (then only release is offered) and its release command takes it back, each
-        /// with the order's system note. A warehouse checked in the warehouse list is deleted.
+        /// with the order's system note. A warehouse saved through its edit view and checked in the warehouse list is deleted.
         /// </summary>
         [Fact]
         public void AdministratorPutsAPurchaseOrderOnHoldAndReleasesIt()
@@ -159,10 +159,16 @@ namespace Commerce.Tests.Part007
                 Assert.Equal(new[] { "Change order status: OnHold", "Change order status: InProgress" },
                     repository.Load<IPurchaseOrder>(orderId).Notes.Select(n => n.Detail));
 
-                // The warehouse list's delete command deletes the checked warehouse (no active order ships from it).
+                // A warehouse saved through its edit view (its fields and its address tab's) is in the warehouse list, whose
+                // delete command deletes the checked warehouse (no active order ships from it).
                 var warehouses = host.Get<Mediachase.Commerce.Inventory.IWarehouseRepository>();
-                warehouses.Save(new Mediachase.Commerce.Inventory.Warehouse { Code = "SITE", Name = "Site warehouse", IsActive = true,
-                    ContactInformation = new Mediachase.Commerce.Inventory.WarehouseContactInformation() });
+                const string tab = "View$ViewControl$WarehouseAddressEditTab$";
+                Assert.Equal(HttpStatusCode.Found, PostBack("Apps/Shell/Pages/episerverdefault.aspx?_a=Catalog&_v=Warehouse-Edit",
+                    "View$Code", "SITE", "View$Name", "Site warehouse", "View$IsActive", "on", tab + "FirstName", "Ann",
+                    tab + "LastName", "Lee", tab + "Line1", "1 Main St", tab + "City", "Springfield", tab + "CountryCode", "USA",
+                    tab + "CountryName", "United States", tab + "PostalCode", "12345", tab + "RegionName", "IL",
+                    tab + "Email", "ann@example.com", "View$EditSaveControl$SaveButton", "OK").StatusCode);
+                Assert.Equal("Springfield", warehouses.Get("SITE").ContactInformation.City);
                 const string warehouseList = "Apps/Shell/Pages/episerverdefault.aspx?_a=Catalog&_v=WarehouseList";
                 html = _client.GetAsync(warehouseList).Result.Content.ReadAsStringAsync().Result;
                 Assert.Contains("Site warehouse", html);
@@ -184,7 +190,10 @@ namespace Commerce.Tests.Part007
             fields.Add(new KeyValuePair<string, string>("__EVENTTARGET", "CM"));
             fields.Add(new KeyValuePair<string, string>("__EVENTARGUMENT", call.Groups[1].Value));
             for (int i = 0; i < values.Length; i += 2)
+            {
+                fields.RemoveAll(f => f.Key == values[i]);
                 fields.Add(new KeyValuePair<string, string>(values[i], values[i + 1]));
+            }
             var response = _client.PostAsync(url, new FormUrlEncodedContent(fields)).Result;
             string result = response.Content.ReadAsStringAsync().Result;
             Assert.True(response.IsSuccessStatusCode, result);
