@@ -1,0 +1,5 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="Mediachase.Commerce.Manager.Apps.Customer.Primitives.Text_Edit_CreditCard_LastFourDigits" %>
+<asp:TextBox ID="txtValue" runat="server" />
+<asp:RequiredFieldValidator ID="vldValue_Required" runat="server" ControlToValidate="txtValue" Display="Dynamic" ErrorMessage="*" />
+<asp:RegularExpressionValidator ID="lastFourDigits_validation" runat="server" ControlToValidate="txtValue" Display="Dynamic" ErrorMessage="*" />
+<asp:CustomValidator ID="customValidator" runat="server" />

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="Mediachase.Commerce.Manager.Apps.Order.GridTemplates.LineItemTotalTemplate" %>
+<asp:Label ID="label1" runat="server" />

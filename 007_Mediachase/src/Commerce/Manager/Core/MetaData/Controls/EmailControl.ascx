@@ -1,0 +1,6 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="Mediachase.Commerce.Manager.Core.MetaData.Controls.EmailControl" %>
+<asp:Label ID="MetaLabelCtrl" runat="server" />
+<asp:TextBox ID="MetaValueCtrl" runat="server" />
+<asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="MetaValueCtrl" Display="Dynamic" ErrorMessage="*" />
+<asp:RegularExpressionValidator ID="RegularExpressionValidator1" runat="server" ControlToValidate="MetaValueCtrl" Display="Dynamic" ErrorMessage="*" />
+<asp:Label ID="MetaDescriptionCtrl" runat="server" />

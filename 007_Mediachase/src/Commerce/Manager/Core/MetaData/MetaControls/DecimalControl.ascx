@@ -1,0 +1,6 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="Mediachase.Commerce.Manager.Core.MetaData.MetaControls.DecimalControl" %>
+<asp:Label ID="MetaLabelCtrl" runat="server" />
+<asp:TextBox ID="MetaValueCtrl" runat="server" />
+<asp:RangeValidator ID="MetaValueRgValidator" runat="server" ControlToValidate="MetaValueCtrl" Display="Dynamic" ErrorMessage="*" Type="Integer" MinimumValue="0" MaximumValue="2147483647" />
+<asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="MetaValueCtrl" Display="Dynamic" ErrorMessage="*" />
+<asp:Label ID="MetaDescriptionCtrl" runat="server" />
