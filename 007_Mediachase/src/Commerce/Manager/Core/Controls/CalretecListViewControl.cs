@@ -173,6 +173,9 @@ namespace Mediachase.Commerce.Manager.Core.Controls
 			_mainListView.ID = "MainListView";
 			_pager = new DataPager();
 			_pager.ID = "mainListViewPager2";
+			// A page of the list's page size (the data pager's own default is 10 rows), with links to the other pages.
+			_pager.PageSize = _mainListView.CurrentPageSize;
+			_pager.Fields.Add(new NumericPagerField());
 			_mainUpdatePanel.ContentTemplateContainer.Controls.Add(_mainListView);
 			_mainUpdatePanel.ContentTemplateContainer.Controls.Add(_pager);
 			Controls.Add(_mainUpdatePanel);
