@@ -31,7 +31,7 @@ namespace Commerce.Tests.Part001
             string webRoot = Path.Combine(_work, "root");
             string xsp = Path.Combine(_work, "xsp");
             Directory.CreateDirectory(webRoot);
-            foreach (string name in new[] { "bin", "Templates", "Services", "App_Data", "Global.asax" })
+            foreach (string name in new[] { "bin", "Templates", "Services", "App_Data", "Util", "Global.asax", "Default.aspx" })
                 Process.Start("ln", $"-s \"{Path.Combine(site, name)}\" \"{Path.Combine(webRoot, name)}\"").WaitForExit();
             string port = Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "1433";
             File.WriteAllText(Path.Combine(webRoot, "web.config"),
@@ -83,7 +83,8 @@ namespace Commerce.Tests.Part001
             Assert.True(captcha.IsSuccessStatusCode, System.Text.Encoding.UTF8.GetString(image));
             Assert.Equal("GIF", System.Text.Encoding.ASCII.GetString(image, 0, 3));
 
-            // The content file's pages, routed by URL to the template of their page type.
+            // The content file's pages, routed by URL to the template of their page type: "/" to the start page's home
+            // page template even where the web server maps it to the root's default document.
             string start = _client.GetStringAsync("").Result;
             Assert.Contains("<h1>Welcome to Welvoria</h1>", start);
             string about = _client.GetStringAsync("about-us/").Result;

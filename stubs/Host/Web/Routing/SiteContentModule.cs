@@ -14,9 +14,9 @@ namespace EPiServer.Web.Routing
     /// <summary>
     /// At the first request, loads ~/App_Data/Content.xml into the content tree: its page types (a name, the class
     /// and the template that shows it, as the host's page type settings hold them) and its pages, nested as in the
-    /// tree, with their properties; the page marked start="true" becomes the site's start page. A request for a
-    /// page's URL (its URL segments below the start page, "/" for the start page) is then served by the template of
-    /// its page type, with the page's id in the query.
+    /// tree, with their properties (a property with a page="URL" attribute links to the page of that URL); the page
+    /// marked start="true" becomes the site's start page. A request for a page's URL (its URL segments below the start
+    /// page, "/" for the start page) is then served by the template of its page type, with the page's id in the query.
     /// </summary>
     public class SiteContentModule : IHttpModule
     {
@@ -35,7 +35,8 @@ namespace EPiServer.Web.Routing
         private static void Route(HttpContext context)
         {
             EnsureLoaded(context.Server.MapPath("~/App_Data/Content.xml"));
-            var path = context.Request.AppRelativeCurrentExecutionFilePath.Substring(1).Trim('/');
+            // The URL as asked for: the web server may already have mapped "/" to a default document of the root.
+            var path = VirtualPathUtility.ToAppRelative(context.Request.RawUrl.Split('?')[0]).Substring(1).Trim('/');
             if (Path.HasExtension(path) || ContentReference.IsNullOrEmpty(ContentReference.StartPage))
             {
                 return;
@@ -78,15 +79,20 @@ namespace EPiServer.Web.Routing
                     types[(string)pageType.Attribute("name")] = type;
                     templates[type] = (string)pageType.Attribute("template");
                 }
+                var links = new List<Action<Dictionary<string, PageReference>>>();
+                var pages = new Dictionary<string, PageReference>();
                 foreach (var page in document.Root.Elements("page"))
                 {
-                    Save(page, ContentReference.RootPage, types, "/");
+                    Save(page, ContentReference.RootPage, types, "/", links, pages);
                 }
+                // A property that links to a page names the page's URL; it is set once every page has its id.
+                links.ForEach(link => link(pages));
                 _templates = templates;
             }
         }
 
-        private static void Save(XElement element, ContentReference parent, Dictionary<string, Type> types, string parentUrl)
+        private static void Save(XElement element, ContentReference parent, Dictionary<string, Type> types, string parentUrl,
+            List<Action<Dictionary<string, PageReference>>> links, Dictionary<string, PageReference> pages)
         {
             var page = (PageData)Activator.CreateInstance(types[(string)element.Attribute("type")]);
             page.Name = (string)element.Attribute("name");
@@ -99,17 +105,28 @@ namespace EPiServer.Web.Routing
             {
                 // A property of another type than text (an XHTML string) is made from its text.
                 var name = (string)property.Attribute("name");
+                var url = (string)property.Attribute("page");
+                if (url != null)
+                {
+                    links.Add(saved =>
+                    {
+                        page[name] = saved[url];
+                        DataFactory.Instance.Save(page, DataAccess.SaveAction.Publish, AccessLevel.NoAccess);
+                    });
+                    continue;
+                }
                 var typed = page.GetType().GetProperty(name);
                 page[name] = typed == null || typed.PropertyType == typeof(string) ? property.Value : Activator.CreateInstance(typed.PropertyType, property.Value);
             }
             var link = DataFactory.Instance.Save(page, DataAccess.SaveAction.Publish, AccessLevel.NoAccess);
+            pages[page.LinkURL] = new PageReference(link);
             if (start)
             {
                 SiteDefinition.Current = new SiteDefinition { Name = page.Name, StartPage = link, SiteUrl = new Uri("http://localhost/") };
             }
             foreach (var child in element.Elements("page"))
             {
-                Save(child, link, types, page.LinkURL);
+                Save(child, link, types, page.LinkURL, links, pages);
             }
         }
     }
