@@ -89,6 +89,9 @@ namespace Commerce.Tests.Part001
             Assert.Contains("<h1>Welcome to Welvoria</h1>", start);
             string about = _client.GetStringAsync("about-us/").Result;
             Assert.Contains("<p>A wine shop since 1999.</p>", about);
+            // The checkout page sends an empty basket to the basket page that the start page's site configuration names.
+            var checkout = _client.GetAsync("checkout/").Result;
+            Assert.Equal("/basket/", checkout.RequestMessage.RequestUri.AbsolutePath);
 
             // The mini-cart of a visitor, in the default market of the profile: an empty cart in its currency.
             var miniCart = _client.PostAsync("Services/MiniCartService.svc/ObtainMiniCartContent",
