@@ -111,7 +111,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customization.Modules
 			{
 				FileInfo file = customItem.Icon;
 				FileUid = file.FileUID;
-				imgPhoto.Src = string.Format(CultureInfo.InvariantCulture, "{0}?FileUID={1}&mode=image", "~/Apps/MetaDatabase/MetaUI/Pages/Public/DownloadFile.aspx", file.FileUID.ToString());
+				imgPhoto.Src = string.Format(CultureInfo.InvariantCulture, "{0}?FileUID={1}&mode=image", "~/Apps/MetaDataBase/MetaUI/Pages/Public/DownloadFile.aspx", file.FileUID.ToString());
 				DeleteButton.Visible = true;
 			}
 			else
