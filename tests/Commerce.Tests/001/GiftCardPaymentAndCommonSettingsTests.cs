@@ -21,7 +21,7 @@ namespace Commerce.Tests.Part001
     [Collection("ServiceLocator")]
     public class GiftCardPaymentAndCommonSettingsTests
     {
-        private static void InstallGiftCardClass()
+        internal static void InstallGiftCardClass()
         {
             if (DataContext.Current.MetaModel.MetaClasses["GiftCard"] != null)
                 return;
@@ -41,7 +41,7 @@ namespace Commerce.Tests.Part001
             }
         }
 
-        private static PrimaryKeyId AddCard(string number, string code, DateTime expires, decimal amount)
+        internal static PrimaryKeyId AddCard(string number, string code, DateTime expires, decimal amount)
         {
             var card = BusinessManager.InitializeEntity("GiftCard");
             card["GiftCardNumber"] = number;
