@@ -475,6 +475,26 @@ namespace EPiServer.Commerce.Order
         }
 
         /// <summary>
+        /// Sets the quantity of the line item in the shipment. The line item's own quantity changes by as much as its
+        /// quantity in the shipment (as PurchaseOrderManager.UpdateShipmentLineItemQuantity does); a line item of a
+        /// shipment that keeps no quantities of its own takes the quantity.
+        /// </summary>
+        public static void UpdateLineItemQuantity(this IOrderGroup orderGroup, IShipment shipment, ILineItem lineItem, decimal quantity)
+        {
+            var metaShipment = shipment as Mediachase.Commerce.Orders.Shipment;
+            var metaLineItem = lineItem as Mediachase.Commerce.Orders.LineItem;
+            if (metaShipment == null || metaLineItem == null || metaShipment.Parent == null)
+            {
+                lineItem.Quantity = quantity;
+                return;
+            }
+
+            decimal quantityInShipment = Mediachase.Commerce.Orders.Shipment.GetLineItemQuantity(metaShipment, lineItem.LineItemId);
+            metaShipment.SetLineItemQuantity(metaShipment.Parent.LineItems.IndexOf(metaLineItem), quantity);
+            lineItem.Quantity += quantity - quantityInShipment;
+        }
+
+        /// <summary>
         /// Sets the placed price of every line item to its lowest price now in the order group's market and currency
         /// at its quantity, for all customers and the customer's price group; reports a changed price, and removes,
         /// reporting it, a line item that has no such price.
@@ -514,6 +534,14 @@ namespace EPiServer.Commerce.Order
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Creates an order form for the order group through the order group factory; it is not added to the group.
+        /// </summary>
+        public static IOrderForm CreateOrderForm(this IOrderGroup orderGroup)
+        {
+            return ServiceLocator.Current.GetInstance<IOrderGroupFactory>().CreateOrderForm(orderGroup);
         }
     }
 }
