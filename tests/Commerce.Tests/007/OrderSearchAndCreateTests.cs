@@ -150,6 +150,20 @@ namespace Commerce.Tests.Part007
 			public void InstantiateIn(Control container) { container.Controls.Add(new PlaceHolder { ID = _id }); }
 		}
 
+		/// <summary>The customer list view of the dialogs, with the layout and rows that its view gives in the application.</summary>
+		private static Mediachase.Commerce.Manager.Apps.Customer.Modules.CalretecListViewControlWithoutDockTop ListView()
+		{
+			var listView = new Mediachase.Commerce.Manager.Apps.Customer.Modules.CalretecListViewControlWithoutDockTop();
+			var rows = new Mediachase.Web.Console.Controls.CalretecListView { LayoutTemplate = new Rows("itemPlaceholder"), ItemTemplate = new Rows(null) };
+			foreach (var (field, control) in new (string, Control)[] { ("MainListView", rows), ("panelMainListView", new UpdatePanel()) })
+			{
+				control.ID = field;
+				listView.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(listView, control);
+				listView.Controls.Add(control);
+			}
+			return listView;
+		}
+
 		private static T WithUser<T>(Func<T> code)
 		{
 			var previous = PrincipalInfo.CurrentPrincipal;
@@ -347,15 +361,7 @@ namespace Commerce.Tests.Part007
 				var order = PurchaseOrder(host, Market(host));
 				var orderId = order.OrderLink.OrderGroupId;
 				OrderCommandTests.Request("id=" + orderId);
-				var listView = new Mediachase.Commerce.Manager.Apps.Customer.Modules.CalretecListViewControlWithoutDockTop();
-				// The list's layout and rows, which the view of the query string's GridViewId gives in the application.
-				var rows = new Mediachase.Web.Console.Controls.CalretecListView { LayoutTemplate = new Rows("itemPlaceholder"), ItemTemplate = new Rows(null) };
-				foreach (var (field, control) in new (string, Control)[] { ("MainListView", rows), ("panelMainListView", new UpdatePanel()) })
-				{
-					control.ID = field;
-					listView.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(listView, control);
-					listView.Controls.Add(control);
-				}
+				var listView = ListView();
 				var comments = new TextBox();
 				var save = new IMButton();
 				var dialog = Module<OrderCreateReturn>(("lblErrorInfo", new Label()), ("DialogContentPanel", new UpdatePanel()), ("MyListView", listView),
@@ -409,6 +415,45 @@ namespace Commerce.Tests.Part007
 				Assert.Equal(OrderHelper.GetShoppingCartById(cartId).OrderForms[0].Shipments[0].ShipmentId,
 					((IShipment)typeof(CatalogEntrySearchDialog).GetProperty("CurrentShipment", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).ShipmentId);
 				Assert.Equal("[all]", catalogs.Items.Cast<ListItem>().Single().Value);
+			});
+		}
+
+		/// <summary>
+		/// The shipment-details dialog shows the shipment's address and method, and "no address" for a shipment without
+		/// one, with the shipment's line items in its list.
+		/// </summary>
+		[Fact]
+		public void The_shipment_details_dialog_shows_the_shipments_address_method_and_line_items()
+		{
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			InApplication(() =>
+			{
+				var order = PurchaseOrder(host, Market(host));
+				var shipment = order.GetFirstShipment();
+				var address = host.Get<IOrderGroupFactory>().CreateOrderAddress(order);
+				address.Id = "Home";
+				address.Line1 = "1 Harbour Street";
+				address.City = "Leith";
+				shipment.ShippingAddress = address;
+				((Shipment)shipment).ShippingMethodName = "Ground";
+				host.Get<IOrderRepository>().Save(order);
+				Func<(Literal, Label, Mediachase.Web.Console.Controls.CalretecListView)> open = () =>
+				{
+					OrderCommandTests.Request("OrderGroupId=" + order.OrderLink.OrderGroupId + "&ShipmentId=" + shipment.ShipmentId);
+					var (shown, method, listView) = (new Literal(), new Label(), ListView());
+					Call(Module<ShipmentDetails>(("lblShipAddress", shown), ("lblShipMethod", method), ("MyListView", listView)), "Page_Load");
+					return (shown, method, listView.CurrentListView);
+				};
+
+				var (addressText, methodText, rows) = open();
+				Assert.StartsWith("1 Harbour Street, Leith", addressText.Text);
+				Assert.Equal("Ground", methodText.Text);
+				Assert.Equal(2, rows.Items.Count);
+
+				var saved = host.Get<IOrderRepository>().Load<IPurchaseOrder>(order.OrderLink.OrderGroupId);
+				((Shipment)saved.GetFirstShipment()).ShippingAddressId = null;
+				host.Get<IOrderRepository>().Save(saved);
+				Assert.Equal("&lt;no address&gt;", open().Item1.Text);
 			});
 		}
 	}
