@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -8,6 +9,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using Commerce.Tests.Part010;
+using Commerce.Tests.Part015;
 using EPiServer.Commerce.Order;
 using EPiServer.Security;
 using Mediachase.BusinessFoundation;
@@ -21,7 +23,6 @@ using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.DataSources;
 using Mediachase.Commerce.Pricing;
 using Mediachase.Commerce.Security;
-using System.ComponentModel;
 using Xunit;
 
 namespace Commerce.Tests.Part007
@@ -140,6 +141,27 @@ namespace Commerce.Tests.Part007
 		{
 			var repository = host.Get<IOrderRepository>();
 			return repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(Cart(host, market)).OrderGroupId);
+		}
+
+		private class Rows : ITemplate
+		{
+			private readonly string _id;
+			public Rows(string id) { _id = id; }
+			public void InstantiateIn(Control container) { container.Controls.Add(new PlaceHolder { ID = _id }); }
+		}
+
+		/// <summary>The customer list view of the dialogs, with the layout and rows that its view gives in the application.</summary>
+		private static Mediachase.Commerce.Manager.Apps.Customer.Modules.CalretecListViewControlWithoutDockTop ListView()
+		{
+			var listView = new Mediachase.Commerce.Manager.Apps.Customer.Modules.CalretecListViewControlWithoutDockTop();
+			var rows = new Mediachase.Web.Console.Controls.CalretecListView { LayoutTemplate = new Rows("itemPlaceholder"), ItemTemplate = new Rows(null) };
+			foreach (var (field, control) in new (string, Control)[] { ("MainListView", rows), ("panelMainListView", new UpdatePanel()) })
+			{
+				control.ID = field;
+				listView.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(listView, control);
+				listView.Controls.Add(control);
+			}
+			return listView;
 		}
 
 		private static T WithUser<T>(Func<T> code)
@@ -269,6 +291,169 @@ namespace Commerce.Tests.Part007
 				var reopened = new DropDownList();
 				Call(Module<OrderLineItemChangeState>(("ddStates", reopened), ("btnSave", new IMButton()), ("btnCancel", new IMButton())), "Page_Load");
 				Assert.Equal("ItemSent", reopened.SelectedValue);
+			});
+		}
+
+		/// <summary>
+		/// The order search list finds the purchase orders of its market created in the chosen date range: today's
+		/// order for "today", and for a custom range of days only the order created then.
+		/// </summary>
+		[Fact]
+		public void The_order_search_list_finds_the_orders_created_in_the_date_range()
+		{
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			InApplication(() =>
+			{
+				var market = Market(host);
+				var today = PurchaseOrder(host, market).OrderLink.OrderGroupId;
+				var old = PurchaseOrder(host, market).OrderLink.OrderGroupId;
+				var then = DateTime.Today.AddDays(-40);
+				using (var connection = new System.Data.SqlClient.SqlConnection(DatabaseHost.ConnectionString))
+				{
+					connection.Open();
+					var command = new System.Data.SqlClient.SqlCommand("update OrderGroup set Created = @Then where OrderGroupId = @Id; update OrderGroup_PurchaseOrder set Created = @Then where ObjectId = @Id", connection);
+					command.Parameters.AddWithValue("@Then", then.AddHours(12).ToUniversalTime());
+					command.Parameters.AddWithValue("@Id", old);
+					command.ExecuteNonQuery();
+				}
+				OrderCommandTests.Request("");
+				Func<string, DateTime, int[]> search = (range, day) =>
+				{
+					var dateRange = new DropDownList();
+					dateRange.Items.Add(new ListItem("All", ""));
+					dateRange.Items.Add(new ListItem("Today", "today"));
+					dateRange.Items.Add(new ListItem("Custom", "customrange"));
+					dateRange.SelectedValue = range;
+					var classType = new DropDownList();
+					classType.Items.Add("PurchaseOrder");
+					var markets = new DropDownList();
+					markets.Items.Add(market.MarketId.Value);
+					var dataSource = new OrderDataSource();
+					var listView = new CalretecListViewControl();
+					var list = Module<Mediachase.Commerce.Manager.Order.OrderSearchList>(("DateRange", dateRange), ("ClassType", classType), ("MarketsList", markets),
+						("StartDate", new CalendarDatePicker { Value = day }), ("EndDate", new CalendarDatePicker { Value = day }), ("tbRmaNUmber", new TextBox()),
+						("OrderNumber", new TextBox()), ("OrderStatusList", new DropDownList()), ("CustomerKeyword", new TextBox()), ("CustomerPhone", new TextBox()),
+						("CustomerEmail", new TextBox()), ("OrderListDataSource", dataSource), ("MyListView", listView));
+					typeof(Mediachase.Commerce.Manager.Order.OrderSearchList).GetMethod("InitDataSource", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { 0, 20, "" });
+					int[] found = null;
+					((IDataSource)dataSource).GetView(listView.DataMember).Select(new DataSourceSelectArguments(), data => found = data.Cast<IOrderGroup>().Select(o => o.OrderLink.OrderGroupId).ToArray());
+					return found;
+				};
+
+				Assert.Equal(new[] { today, old }, search("", DateTime.MinValue).OrderBy(id => id));
+				Assert.Equal(new[] { today }, search("today", DateTime.MinValue));
+				Assert.Equal(new[] { old }, search("customrange", then));
+				Assert.Empty(search("customrange", then.AddDays(1)));
+			});
+		}
+
+		/// <summary>
+		/// The create-return dialog, opened on a purchase order, takes it into edit mode and adds a new return form with
+		/// a return shipment of the order's shipment, marked unsaved and showing no comment, with nothing to return
+		/// yet (save is off); saved, its comment is the one entered; cancelled, the order leaves edit mode without it.
+		/// </summary>
+		[Fact]
+		public void The_create_return_dialog_adds_a_return_form_to_the_order_being_edited()
+		{
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			InApplication(() => WithUser(() =>
+			{
+				var order = PurchaseOrder(host, Market(host));
+				var orderId = order.OrderLink.OrderGroupId;
+				OrderCommandTests.Request("id=" + orderId);
+				var listView = ListView();
+				var comments = new TextBox();
+				var save = new IMButton();
+				var dialog = Module<OrderCreateReturn>(("lblErrorInfo", new Label()), ("DialogContentPanel", new UpdatePanel()), ("MyListView", listView),
+					("BlockHeaderLight1", new Mediachase.Commerce.Manager.Apps.Common.Design.BlockHeaderLight()), ("bhl", new Mediachase.Commerce.Manager.Apps.Common.Design.BlockHeaderLight()),
+					("InvalidDiscountsBlockHeader", new Mediachase.Commerce.Manager.Apps.Common.Design.BlockHeaderLight()), ("ItemsTotal", new Label()), ("InvalidDiscountsTotal", new Label()),
+					("OrderTotal", new Label()), ("tbComments", comments), ("NoInvalidatedDiscounts", new PlaceHolder()), ("rptInvalidDiscounts", new Repeater()),
+					("btnSave", save), ("btnCancel", new IMButton()));
+				dialog.Page.Controls.Add(new CommandManager());
+				Call(dialog, "Page_Load");
+
+				Guid? editor;
+				Assert.True(OrderHelper.IsPurchaseOrderInEditMode(orderId, out editor));
+				var edited = (IPurchaseOrder)OrderHelper.GetPurchaseOrderById(orderId);
+				var returnForm = edited.ReturnForms.Single();
+				Assert.Equal("#UnsavedReturnForm#", returnForm.ReturnComment);
+				Assert.Equal("", comments.Text);
+				Assert.Single(returnForm.Shipments);
+				Assert.True(save.Disabled);
+
+				comments.Text = "Too small";
+				Call(dialog, "btnSave_ServerClick");
+				Assert.Equal("Too small", edited.ReturnForms.Single().ReturnComment);
+
+				Call(dialog, "btnCancel_ServerClick");
+				Assert.False(OrderHelper.IsPurchaseOrderInEditMode(orderId, out editor));
+				Assert.Empty(((IPurchaseOrder)OrderHelper.GetPurchaseOrderById(orderId)).ReturnForms);
+				return 0;
+			}));
+		}
+
+		/// <summary>
+		/// The catalog-entry search dialog, opened on a cart, finds the cart's shipment and then lists the catalogs to
+		/// search in, which it reads through the catalog context: that stops at the catalog's licence check.
+		/// </summary>
+		[Fact]
+		public void The_catalog_entry_search_dialog_looks_up_the_catalogs_behind_the_licence_check()
+		{
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			InApplication(() =>
+			{
+				var cartId = Cart(host, Market(host)).OrderLink.OrderGroupId;
+				OrderCommandTests.Request("id=" + cartId + "&CommandViewName=ShoppingCart-ObjectView");
+				var error = new Label();
+				var catalogs = new DropDownList();
+				var dialog = Module<CatalogEntrySearchDialog>(("MyListView", new CalretecListViewControl()), ("lblErrorInfo", error), ("SearchTable", new HtmlTable()),
+					("AdvancedTable", new HtmlTable()), ("ddlCatalogs", catalogs), ("ddlLanguages", new DropDownList()), ("ddlEntryTypes", new DropDownList()),
+					("tbKeywordValue", new TextBox()), ("DockTop", new McDock()), ("CancelButton", new Button()), ("ConfigureButton", new Button()));
+
+				Assert.Throws<LicenseException>(() => Call(dialog, "Page_Load"));
+				Assert.Equal("", error.Text);
+				Assert.Equal(OrderHelper.GetShoppingCartById(cartId).OrderForms[0].Shipments[0].ShipmentId,
+					((IShipment)typeof(CatalogEntrySearchDialog).GetProperty("CurrentShipment", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).ShipmentId);
+				Assert.Equal("[all]", catalogs.Items.Cast<ListItem>().Single().Value);
+			});
+		}
+
+		/// <summary>
+		/// The shipment-details dialog shows the shipment's address and method, and "no address" for a shipment without
+		/// one, with the shipment's line items in its list.
+		/// </summary>
+		[Fact]
+		public void The_shipment_details_dialog_shows_the_shipments_address_method_and_line_items()
+		{
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			InApplication(() =>
+			{
+				var order = PurchaseOrder(host, Market(host));
+				var shipment = order.GetFirstShipment();
+				var address = host.Get<IOrderGroupFactory>().CreateOrderAddress(order);
+				address.Id = "Home";
+				address.Line1 = "1 Harbour Street";
+				address.City = "Leith";
+				shipment.ShippingAddress = address;
+				((Shipment)shipment).ShippingMethodName = "Ground";
+				host.Get<IOrderRepository>().Save(order);
+				Func<(Literal, Label, Mediachase.Web.Console.Controls.CalretecListView)> open = () =>
+				{
+					OrderCommandTests.Request("OrderGroupId=" + order.OrderLink.OrderGroupId + "&ShipmentId=" + shipment.ShipmentId);
+					var (shown, method, listView) = (new Literal(), new Label(), ListView());
+					Call(Module<ShipmentDetails>(("lblShipAddress", shown), ("lblShipMethod", method), ("MyListView", listView)), "Page_Load");
+					return (shown, method, listView.CurrentListView);
+				};
+
+				var (addressText, methodText, rows) = open();
+				Assert.StartsWith("1 Harbour Street, Leith", addressText.Text);
+				Assert.Equal("Ground", methodText.Text);
+				Assert.Equal(2, rows.Items.Count);
+
+				var saved = host.Get<IOrderRepository>().Load<IPurchaseOrder>(order.OrderLink.OrderGroupId);
+				((Shipment)saved.GetFirstShipment()).ShippingAddressId = null;
+				host.Get<IOrderRepository>().Save(saved);
+				Assert.Equal("&lt;no address&gt;", open().Item1.Text);
 			});
 		}
 	}

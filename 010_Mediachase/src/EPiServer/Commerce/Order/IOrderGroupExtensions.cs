@@ -535,5 +535,13 @@ namespace EPiServer.Commerce.Order
                 }
             }
         }
+
+        /// <summary>
+        /// Creates an order form for the order group through the order group factory; it is not added to the group.
+        /// </summary>
+        public static IOrderForm CreateOrderForm(this IOrderGroup orderGroup)
+        {
+            return ServiceLocator.Current.GetInstance<IOrderGroupFactory>().CreateOrderForm(orderGroup);
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
 	using System.Web.UI.WebControls;
     using EPiServer;
     using EPiServer.Commerce.Order;
-    using EPiServer.Calretec.Commerce.Providers.Constants.ExtensionMethods;
+    using EPiServer.Commerce.Order.Internal;
     using EPiServer.Security;
     using EPiServer.ServiceLocation;
     using EPiServer.Web;
@@ -22,7 +22,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
     using Mediachase.Commerce.Catalog;
     using Mediachase.Commerce.Catalog.Managers;
     using Mediachase.Commerce.Catalog.Objects;
-    using Mediachase.Commerce.ConsoleManager.Resources.Catalog;
+    using EPiServer.DataAbstraction;
     using Mediachase.Commerce.Core;
     using Mediachase.Commerce.Customers;
     using Mediachase.Commerce.Inventory;
@@ -34,8 +34,8 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
     using Mediachase.Commerce.Manager.Core;
     using Mediachase.Commerce.Manager.Core.MetaData;
     using Mediachase.Commerce.Manager.Order;
-    using Mediachase.Commerce.MgmtPack;
-    using Mediachase.Commerce.MgmtPack.SqlService;
+    using EPiServer.Framework;
+    using DiscountType = Mediachase.Commerce.Marketing.PromotionType;
     using Mediachase.Commerce.Orders;
     using Mediachase.Commerce.Pricing;
     using Mediachase.Commerce.Security;
