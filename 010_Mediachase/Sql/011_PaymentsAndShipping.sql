@@ -183,12 +183,13 @@ BEGIN
 END
 GO
 
--- The shipping methods of a language, of a market, or by id: the options of the methods, the methods, then their
+-- The shipping methods of a language, of a market, or by id: the options of the methods (every option, with or
+-- without methods, when no language is given, as the option list and its delete read them), the methods, then their
 -- countries, regions, payment restrictions and markets.
 CREATE PROCEDURE [dbo].[calretec_ShippingMethod_Language] @LanguageId nvarchar(10), @ReturnInactive bit
 AS
 BEGIN
-    SELECT o.* FROM [dbo].[ShippingOption] o WHERE o.[ShippingOptionId] IN (SELECT [ShippingOptionId] FROM [dbo].[ShippingMethod]
+    SELECT o.* FROM [dbo].[ShippingOption] o WHERE @LanguageId IS NULL OR o.[ShippingOptionId] IN (SELECT [ShippingOptionId] FROM [dbo].[ShippingMethod]
         WHERE (@LanguageId IS NULL OR [LanguageId] = @LanguageId) AND ([IsActive] = 1 OR @ReturnInactive = 1))
     SELECT * FROM [dbo].[ShippingMethod] WHERE (@LanguageId IS NULL OR [LanguageId] = @LanguageId) AND ([IsActive] = 1 OR @ReturnInactive = 1) ORDER BY [Ordering], [Name]
     SELECT * FROM [dbo].[ShippingCountry] WHERE [ShippingMethodId] IN (SELECT [ShippingMethodId] FROM [dbo].[ShippingMethod]

@@ -75,22 +75,30 @@ namespace Commerce.Tests.Part007
 
 		/// <summary>
 		/// A line item is deleted from its shipment in the order being edited; the order is validated again by the
-		/// cart validation workflow, which reads the catalog and so stops at its licence check.
+		/// cart validation workflow, which reads the catalog and so stops at its licence check, as does the edit of a
+		/// line item, which asks the catalog for the item's entry first.
 		/// </summary>
 		[Fact]
-		public void Line_item_is_deleted_from_its_shipment()
+		public void Line_item_is_deleted_from_its_shipment_and_edited_up_to_the_catalog_licence_check()
 		{
 			using (var host = new CommerceDatabaseHost("ReadWrite"))
 			{
 				var repository = host.Get<IOrderRepository>();
 				var orderId = repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId;
-				var shipment = repository.Load<IPurchaseOrder>(orderId).GetFirstShipment();
+				var order = repository.Load<IPurchaseOrder>(orderId);
+				var shipment = order.GetFirstShipment();
+				// As the checkout leaves a shipment whose stock is still to be assigned.
+				shipment.OrderShipmentStatus = OrderShipmentStatus.AwaitingInventory;
+				repository.Save(order);
 				var cap = shipment.LineItems.Single(l => l.Code == "cap");
 
 				Request("id=" + orderId);
 				Assert.Throws<System.ComponentModel.LicenseException>(() => Run(Handlers + "DeleteLineItemFromShipmentHandler",
 					"GridId", "lv", "GridSelectedItems", CalretecListView.MakePrimaryKeyIdString(cap.LineItemId.ToString(), shipment.ShipmentId.ToString()) + ";"));
 				Assert.Equal(new[] { "shirt" }, ((IOrderGroup)OrderHelper.GetPurchaseOrderById(orderId)).GetFirstShipment().LineItems.Select(l => l.Code));
+				var shirt = ((IOrderGroup)OrderHelper.GetPurchaseOrderById(orderId)).GetFirstShipment().LineItems.Single();
+				Assert.Throws<System.ComponentModel.LicenseException>(() => Run(Handlers + "EditShipmentLineItemHandler",
+					"ShipmentId", shipment.ShipmentId.ToString(), "LineItemId", shirt.LineItemId.ToString(), "Quantity", "1"));
 			}
 		}
 

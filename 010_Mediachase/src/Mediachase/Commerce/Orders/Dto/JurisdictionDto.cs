@@ -25,7 +25,11 @@ namespace Mediachase.Commerce.Orders.Dto
             public JurisdictionDataTable()
             {
                 TableName = "Jurisdiction";
-                Columns.Add("JurisdictionId", typeof(int));
+                // The identity its rows are saved and deleted by; new rows count down from -1 until saved.
+                var id = Columns.Add("JurisdictionId", typeof(int));
+                id.AutoIncrement = true;
+                id.AutoIncrementSeed = -1;
+                id.AutoIncrementStep = -1;
             }
 
             public int Count => Rows.Count;
@@ -42,7 +46,11 @@ namespace Mediachase.Commerce.Orders.Dto
             public JurisdictionGroupDataTable()
             {
                 TableName = "JurisdictionGroup";
-                Columns.Add("JurisdictionGroupId", typeof(int));
+                // The identity its rows are saved and deleted by; new rows count down from -1 until saved.
+                var id = Columns.Add("JurisdictionGroupId", typeof(int));
+                id.AutoIncrement = true;
+                id.AutoIncrementSeed = -1;
+                id.AutoIncrementStep = -1;
             }
 
             public int Count => Rows.Count;
