@@ -59,6 +59,36 @@ namespace Commerce.Tests.Part007
 			}
 		}
 
+		/// <summary>
+		/// The order lists' delete command deletes the checked purchase order (cancelled first), payment plan or cart,
+		/// by the list's class in the query string.
+		/// </summary>
+		[Fact]
+		public void Orders_plans_and_carts_are_deleted_from_their_lists()
+		{
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			{
+				var repository = host.Get<EPiServer.Commerce.Order.IOrderRepository>();
+				var customerId = Guid.NewGuid();
+				var orderId = repository.SaveAsPurchaseOrder(Cart(host, customerId)).OrderGroupId;
+				var planId = repository.SaveAsPaymentPlan(Cart(host, customerId)).OrderGroupId;
+				var cartId = Cart(host, customerId).OrderLink.OrderGroupId;
+				Action<string, string> delete = (kind, item) =>
+				{
+					Request("class=" + kind);
+					Assert.True(Run("Mediachase.Commerce.Manager.Order.CommandHandlers.OrderDeleteHandler", "GridId", "lv", "GridSelectedItems", item + ";"), Messages());
+				};
+
+				delete("PurchaseOrder", orderId.ToString());
+				delete("PaymentPlan", planId.ToString());
+				delete("ShoppingCart", Mediachase.Web.Console.Controls.CalretecListView.MakePrimaryKeyIdString(cartId.ToString(), customerId.ToString()));
+
+				Assert.Null(repository.Load<EPiServer.Commerce.Order.IPurchaseOrder>(orderId));
+				Assert.Null(repository.Load<EPiServer.Commerce.Order.IPaymentPlan>(planId));
+				Assert.Null(repository.Load<EPiServer.Commerce.Order.ICart>(cartId));
+			}
+		}
+
 		private static int Count(string sql, string id)
 		{
 			using (var connection = new SqlConnection(DatabaseHost.ConnectionString))
