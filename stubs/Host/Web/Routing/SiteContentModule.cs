@@ -90,6 +90,8 @@ namespace EPiServer.Web.Routing
         {
             var page = (PageData)Activator.CreateInstance(types[(string)element.Attribute("type")]);
             page.Name = (string)element.Attribute("name");
+            // A page is in the site's first enabled language, as a new page of the host is.
+            page.LanguageBranch = new EPiServer.DataAbstraction.LanguageBranchRepository().ListEnabled().FirstOrDefault()?.LanguageID;
             page.URLSegment = (string)element.Attribute("segment");
             // A page's URL: "/" for the start page, its URL segments below the start page for the pages under it.
             var start = (bool?)element.Attribute("start") == true;

@@ -1,0 +1,15 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Static.HeaderCommands" %>
+<%@ Register TagPrefix="Welvoria" TagName="MarketPicker" Src="CountrySelector.ascx" %>
+<div class="enoHeaderCommands">
+    <asp:LoginView ID="LoginViewControl" runat="server">
+        <AnonymousTemplate>
+            <% if (ShowLogin) { %><a href="<%: LoginPath %>">Log in</a><% } %>
+            <a href="<%: CreateAccountPath %>">Create account</a>
+        </AnonymousTemplate>
+        <LoggedInTemplate>
+            <%= ContactName %>
+            <asp:LoginStatus ID="LogoutStatus" runat="server" LogoutAction="Redirect" OnLoggedOut="LoggedOut_Handler" />
+        </LoggedInTemplate>
+    </asp:LoginView>
+    <Welvoria:MarketPicker ID="marketPicker" runat="server" />
+</div>
