@@ -155,6 +155,13 @@ namespace Mediachase.Web.Console.Controls
 		protected override int CreateChildControls(IEnumerable dataSource, bool dataBinding)
 		{
 			EnsureViewTemplates();
+			// A second binding in the request (the pager sets the page after the list was bound) finds the item
+			// placeholder gone with the first binding's rows: the layout is made again.
+			if (dataBinding && LayoutTemplate is ViewColumnsTemplate && FindControl(ViewColumnsTemplate.ItemPlaceholderId) == null && Controls.Count > 0)
+			{
+				Controls.Clear();
+				CreateLayoutTemplate();
+			}
 			return base.CreateChildControls(dataSource, dataBinding);
 		}
 
