@@ -69,6 +69,15 @@ namespace Mediachase.Web.Console.Config
 		}
 
 		/// <summary>
+		/// Gets the path of the user control (an <see cref="Mediachase.Web.Console.Interfaces.ICalretecListViewTemplate"/>)
+		/// that renders the column's cell, or null for a data field.
+		/// </summary>
+		public string TemplateUrl
+		{
+			get { return _column.templateUrl; }
+		}
+
+		/// <summary>
 		/// Gets the comma-separated fields of the row that fill the navigate URL's format.
 		/// </summary>
 		public string NavigateUrlFields

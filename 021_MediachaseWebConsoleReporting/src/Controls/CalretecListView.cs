@@ -155,13 +155,10 @@ namespace Mediachase.Web.Console.Controls
 		protected override int CreateChildControls(IEnumerable dataSource, bool dataBinding)
 		{
 			EnsureViewTemplates();
-			// A second binding in the request (the pager sets the page after the list was bound) finds the item
-			// placeholder gone with the first binding's rows: the layout is made again.
-			if (dataBinding && LayoutTemplate is ViewColumnsTemplate && FindControl(ViewColumnsTemplate.ItemPlaceholderId) == null && Controls.Count > 0)
-			{
-				Controls.Clear();
-				CreateLayoutTemplate();
-			}
+			// Rows made again from view state after the list was bound in this request (its rows took the item
+			// placeholder) are the bound rows themselves.
+			if (!dataBinding && Items.Count > 0 && FindControl(ViewColumnsTemplate.ItemPlaceholderId) == null)
+				return Items.Count;
 			return base.CreateChildControls(dataSource, dataBinding);
 		}
 

@@ -79,6 +79,24 @@ namespace Mediachase.Web.Console.Controls
 			container.Controls.Add(check);
 			foreach (ViewColumn column in _columns)
 			{
+				if (!String.IsNullOrEmpty(column.TemplateUrl))
+				{
+					// A template column: its user control, given the row's data item, fills the cell.
+					string templateUrl = column.TemplateUrl;
+					System.Web.UI.HtmlControls.HtmlTableCell templateCell = new System.Web.UI.HtmlControls.HtmlTableCell();
+					templateCell.DataBinding += delegate(object sender, EventArgs e)
+					{
+						Page page = templateCell.Page ?? (Page)HttpContext.Current.Handler;
+						Control template = page.LoadControl(templateUrl);
+						Mediachase.Web.Console.Interfaces.ICalretecListViewTemplate rowTemplate = template as Mediachase.Web.Console.Interfaces.ICalretecListViewTemplate;
+						if (rowTemplate != null)
+							rowTemplate.DataItem = DataBinder.GetDataItem(templateCell.NamingContainer);
+						templateCell.Controls.Clear();
+						templateCell.Controls.Add(template);
+					};
+					container.Controls.Add(templateCell);
+					continue;
+				}
 				string field = column.DataField;
 				ViewColumn linked = column;
 				Literal cell = new Literal();
