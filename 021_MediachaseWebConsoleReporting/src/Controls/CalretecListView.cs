@@ -155,6 +155,10 @@ namespace Mediachase.Web.Console.Controls
 		protected override int CreateChildControls(IEnumerable dataSource, bool dataBinding)
 		{
 			EnsureViewTemplates();
+			// Rows made again from view state after the list was bound in this request (its rows took the item
+			// placeholder) are the bound rows themselves.
+			if (!dataBinding && Items.Count > 0 && FindControl(ViewColumnsTemplate.ItemPlaceholderId) == null)
+				return Items.Count;
 			return base.CreateChildControls(dataSource, dataBinding);
 		}
 
