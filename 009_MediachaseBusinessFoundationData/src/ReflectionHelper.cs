@@ -11,21 +11,21 @@ namespace Mediachase.BusinessFoundation.Data
 	public static class ReflectionHelper
 	{
 		/// <summary>
-		/// Gets the classes that inherit the type and can be created: none abstract, from every loaded assembly.
+		/// Gets the public classes that inherit the type and can be created (none abstract), from every loaded assembly.
 		/// </summary>
 		public static Type[] GetInheritedClasses(Type baseType)
 		{
 			var result = new List<Type>();
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
 			{
 				Type[] types;
 				try
 				{
-					types = assembly.GetTypes();
+					types = assembly.GetExportedTypes();
 				}
-				catch (ReflectionTypeLoadException ex)
+				catch (Exception ex) when (ex is ReflectionTypeLoadException || ex is System.IO.FileNotFoundException || ex is NotSupportedException)
 				{
-					types = ex.Types.Where(t => t != null).ToArray();
+					continue;
 				}
 				result.AddRange(types.Where(t => t.IsClass && !t.IsAbstract && t.IsSubclassOf(baseType)));
 			}

@@ -416,11 +416,18 @@ namespace Mediachase.Commerce.Storage
         /// </summary>
         private Hashtable GetColumnValues(MetaDataContext context, string table, string keyColumn)
         {
-            var columns = _tableColumns.GetOrAdd(table, name =>
+            Func<string, string[]> load = name =>
             {
                 var command = CreateCommand(context, "select top 0 * from [" + name + "]");
                 return DataService.LoadTable(command).Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
-            });
+            };
+            var columns = _tableColumns.GetOrAdd(table, load);
+            // A meta field added to the class since its table's columns were read is a new column of that table.
+            if (MetaClass != null && table.Equals(MetaClass.TableName, StringComparison.OrdinalIgnoreCase) &&
+                MetaClass.MetaFields.Any(field => !columns.Contains(field.Name, StringComparer.OrdinalIgnoreCase)))
+            {
+                columns = _tableColumns[table] = load(table);
+            }
             var values = new Hashtable(StringComparer.OrdinalIgnoreCase);
             foreach (var column in columns)
             {
