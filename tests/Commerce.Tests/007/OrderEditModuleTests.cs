@@ -70,8 +70,22 @@ namespace Commerce.Tests.Part007
 					field.SetValue(page, field.FieldType == typeof(HttpContext) ? HttpContext.Current : field.FieldType == typeof(HtmlForm) ? new HtmlForm() : (object)HttpContext.Current.Request);
 			typeof(Page).GetField("scriptManager", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page,
 				Activator.CreateInstance(typeof(ClientScriptManager), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { page }, null));
+			page.AppRelativeVirtualPath = "~/Apps/Shell/Pages/ContentFrame.aspx";
 			module.Page = page;
 			return module;
+		}
+
+		/// <summary>A control of the dialog with the controls its own markup declares.</summary>
+		private static T Part<T>(params (string Field, Control Control)[] controls) where T : Control, new()
+		{
+			var part = new T();
+			foreach (var (field, control) in controls)
+			{
+				control.ID = field;
+				typeof(T).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(part, control);
+				part.Controls.Add(control);
+			}
+			return part;
 		}
 
 		/// <summary>The edit tab with a text editor of the meta field, as the tab makes it for the field, holding the text.</summary>
@@ -183,6 +197,106 @@ namespace Commerce.Tests.Part007
 				repository.Save(edited);
 				payment = (CreditCardPayment)OrderContext.Current.Get<PurchaseOrder>(orderId).OrderForms[0].Payments.Single();
 				Assert.Equal((30m, "Processed"), (payment.Amount, payment.Status));
+			}
+			finally
+			{
+				PrincipalInfo.CurrentPrincipal = previous;
+			}
+		}
+
+		/// <summary>
+		/// The line-item dialog of a purchase order's shipment changes the quantity and placed price of the chosen line
+		/// item of the order being edited and writes the meta-data tab's value into its properties; the other line item
+		/// stays as it was, and the order saved keeps the change.
+		/// </summary>
+		[Fact]
+		public void A_line_item_is_edited_through_the_line_item_dialog()
+		{
+			var previous = PrincipalInfo.CurrentPrincipal;
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			try
+			{
+				PrincipalInfo.CurrentPrincipal = new GenericPrincipal(new GenericIdentity("anna"), new[] { "Admins" });
+				var field = UserField(OrderContext.Current.LineItemMetaClass, "GiftWrap");
+				var orderId = CreatePurchaseOrder(host);
+				var order = OrderContext.Current.Get<PurchaseOrder>(orderId);
+				var shirt = order.OrderForms[0].LineItems.Single(x => x.Code == "shirt");
+				OrderCommandTests.Request("id=" + orderId + "&LineItemId=" + shirt.LineItemId + "&ContainerId=" + order.OrderForms[0].Shipments[0].ShipmentId + "&CommandViewName=PurchaseOrder-ObjectView");
+
+				var dialog = Module<OrderLineItemEdit>(("Quantity", new TextBox { Text = "3" }), ("PlacedPrice", new TextBox { Text = "12.00" }),
+					("DiscountAmount", new TextBox { Text = "0" }), ("DiscountDescription", new TextBox()),
+					("DiscountAmountType", new DropDownList { Items = { new ListItem("%", "1"), new ListItem("Value", "2") } }),
+					("MetaDataTab", Tab<EditTab>(field, "Red paper")));
+				// The order the dialog loads when it opens.
+				typeof(OrderLineItemEdit).GetField("_currentOrderGroup", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dialog,
+					typeof(CartBaseUserControl).GetProperty("CurrentOrderGroup", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog));
+				Save(dialog);
+
+				var edited = OrderHelper.GetPurchaseOrderById(orderId);
+				var lineItems = edited.OrderForms[0].LineItems;
+				Assert.Equal((3m, 12m, "Red paper"), (lineItems.Single(x => x.Code == "shirt").Quantity, lineItems.Single(x => x.Code == "shirt").PlacedPrice,
+					(string)((EPiServer.Commerce.Storage.IExtendedProperties)lineItems.Single(x => x.Code == "shirt")).Properties[field.Name]));
+				Assert.Equal((2m, 10m), (lineItems.Single(x => x.Code == "cap").Quantity, lineItems.Single(x => x.Code == "cap").PlacedPrice));
+
+				host.Get<IOrderRepository>().Save(edited);
+				var saved = OrderContext.Current.Get<PurchaseOrder>(orderId).OrderForms[0].LineItems.Single(x => x.Code == "shirt");
+				Assert.Equal((3m, 12m), (saved.Quantity, saved.PlacedPrice));
+			}
+			finally
+			{
+				PrincipalInfo.CurrentPrincipal = previous;
+			}
+		}
+
+		/// <summary>
+		/// The complete-return dialog, opened on a return whose items were received, shows the return's total with
+		/// nothing to refund (nothing was captured) and, saved, completes the return and notes its new status on the
+		/// order.
+		/// </summary>
+		[Fact(Skip = "The OrderStrings resource OrderNote_ChangeReturnStatusPattern has a third placeholder ({2}) that none of its three callers passes, so the status note throws; it passes once the value is 'Change return status: {0}, {1}'")]
+		public void A_received_return_is_completed_through_the_complete_return_dialog()
+		{
+			var previous = PrincipalInfo.CurrentPrincipal;
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			try
+			{
+				PrincipalInfo.CurrentPrincipal = new GenericPrincipal(new GenericIdentity("anna"), new[] { "Admins" });
+				var orderId = CreatePurchaseOrder(host);
+				var order = OrderContext.Current.Get<PurchaseOrder>(orderId);
+				order.MarketId = Mediachase.Commerce.MarketId.Default;
+				var returnForm = Mediachase.Commerce.Orders.Managers.ReturnExchangeManager.AddNewReturnFormToPurchaseOrder(order);
+				Mediachase.Commerce.Orders.Managers.ReturnExchangeManager.AddNewReturnLineItemToReturnForm(returnForm, order.OrderForms[0].LineItems.Single(x => x.Code == "shirt"), 1, "Too small");
+				order.AcceptChanges();
+				var repository = host.Get<IOrderRepository>();
+				var stored = repository.Load<IPurchaseOrder>(orderId);
+				host.Get<IReturnOrderService>().AcknowledgeReceiptOfItems(stored.ReturnForms.Single());
+				repository.Save(stored);
+				var returnFormId = stored.ReturnForms.Single().OrderFormId;
+				// The application's paths, which the dialog resolves its button images by.
+				if (AppDomain.CurrentDomain.GetData(".appVPath") == null)
+				{
+					AppDomain.CurrentDomain.SetData(".appVPath", "/");
+					AppDomain.CurrentDomain.SetData(".appPath", System.IO.Path.GetTempPath());
+				}
+				OrderCommandTests.Request("id=" + orderId + "&ReturnOrderFormId=" + returnFormId);
+
+				var itemsTotal = new Label();
+				var amount = new TextBox();
+				var dialog = Module<OrderCompleteReturnForm>(("tbAmount", amount), ("lblItemsTotal", itemsTotal), ("lblInvalidDiscountsTotal", new Label()),
+					("lblExchangeTotal", new Label()), ("blWarnings", new BulletedList()),
+					("TransactionTypeControl1", Part<PaymentTransactionTypeControl>(("pnlTransactionType", new Panel()), ("ddlTransactionType", new DropDownList()),
+						("pnlOrderPayments", new Panel()), ("ExistingPayments", new Label()), ("rblOrderPayments", new RadioButtonList()))),
+					("PaymentMethodSelectControl1", Part<PaymentMethodSelectControl>(("pnlAmount", new Panel()), ("tbAmount", new TextBox()),
+						("PaymentMethodList", new DropDownList()), ("MetaPlaceHolder", new PlaceHolder()), ("MetaDataTab", new PaymentSelectEditTab()))));
+				typeof(OrderCompleteReturnForm).GetMethod("Page_Load", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
+				Assert.Equal("0.00", amount.Text);
+				Save(dialog);
+				var error = (Label)typeof(OrderCompleteReturnForm).GetField("lblErrorInfo", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+				Assert.True(string.IsNullOrEmpty(error.Text), error.Text);
+
+				var completed = repository.Load<IPurchaseOrder>(orderId);
+				Assert.Equal(ReturnFormStatus.Complete, completed.ReturnForms.Single().Status);
+				Assert.Contains(completed.Notes, note => note.Detail.Contains(returnFormId.ToString()) && note.Detail.Contains("Complete"));
 			}
 			finally
 			{

@@ -37,6 +37,8 @@ namespace Mediachase.Commerce.Orders.Managers
             { CartCheckOutWorkflowName, "Mediachase.Commerce.Workflow.CartCheckoutWorkflow, Mediachase.Commerce.Workflow" },
             { RecalculatePurchaseOrderWorkflowName, "Mediachase.Commerce.Workflow.Admin.POCalculateTotalsVNextWorkflow, Mediachase.Commerce.Workflow" },
             { "POProcessPayment", "Mediachase.Commerce.Workflow.Admin.POProcessPaymentWorkflow, Mediachase.Commerce.Workflow" },
+            // The back office's save of a changed purchase order (a completed return) recalculates its totals.
+            { "SaveChangesWorkflow", "Mediachase.Commerce.Workflow.Admin.POCalculateTotalsVNextWorkflow, Mediachase.Commerce.Workflow" },
         };
 
         /// <summary>Runs the named workflow on the order group; a workflow that fails throws its exception.</summary>
