@@ -7,6 +7,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using Commerce.Tests.Part010;
+using Commerce.Tests.Part015;
 using EPiServer.Commerce.Order;
 using EPiServer.Security;
 using Mediachase.BusinessFoundation;
@@ -297,6 +298,60 @@ namespace Commerce.Tests.Part007
 				var completed = repository.Load<IPurchaseOrder>(orderId);
 				Assert.Equal(ReturnFormStatus.Complete, completed.ReturnForms.Single().Status);
 				Assert.Contains(completed.Notes, note => note.Detail.Contains(returnFormId.ToString()) && note.Detail.Contains("Complete"));
+			}
+			finally
+			{
+				PrincipalInfo.CurrentPrincipal = previous;
+			}
+		}
+
+		/// <summary>
+		/// The payment-process dialog adds a pending payment of the payment method chosen among the order's market's
+		/// methods, of the class the method names and the amount entered, saves the order and leaves edit mode.
+		/// </summary>
+		[Fact]
+		public void A_payment_is_created_through_the_payment_process_dialog()
+		{
+			var previous = PrincipalInfo.CurrentPrincipal;
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			try
+			{
+				PrincipalInfo.CurrentPrincipal = new GenericPrincipal(new GenericIdentity("anna"), new[] { "Admins" });
+				var orderId = CreatePurchaseOrder(host);
+				var market = "P" + Guid.NewGuid().ToString("N").Substring(0, 7);
+				var order = OrderContext.Current.Get<PurchaseOrder>(orderId);
+				order.MarketId = new Mediachase.Commerce.MarketId(market);
+				order.AcceptChanges();
+				var methodId = Guid.NewGuid();
+				using (var connection = new System.Data.SqlClient.SqlConnection(DatabaseHost.ConnectionString))
+				{
+					connection.Open();
+					var command = new System.Data.SqlClient.SqlCommand("insert into PaymentMethod (PaymentMethodId, Name, LanguageId, SystemKeyword, PaymentImplementationClassName) values (@Id, 'Cash', 'en', @Keyword, @ClassName); " +
+						"insert into MarketPaymentMethods (MarketId, PaymentMethodId) values (@Market, @Id)", connection);
+					command.Parameters.AddWithValue("@Id", methodId);
+					command.Parameters.AddWithValue("@Keyword", "cash" + methodId.ToString("N").Substring(0, 8));
+					command.Parameters.AddWithValue("@ClassName", typeof(OtherPayment).FullName + ", Mediachase.Commerce");
+					command.Parameters.AddWithValue("@Market", market);
+					command.ExecuteNonQuery();
+				}
+				OrderCommandTests.Request("id=" + orderId);
+
+				var dialog = Module<OrderPaymentProcess>(
+					("TransactionTypeControl1", Part<PaymentTransactionTypeControl>(("pnlTransactionType", new Panel()), ("ddlTransactionType", new DropDownList()),
+						("pnlOrderPayments", new Panel()), ("ExistingPayments", new Label()), ("rblOrderPayments", new RadioButtonList()))),
+					("PaymentMethodSelectControl1", Part<PaymentMethodSelectControl>(("pnlAmount", new Panel()), ("tbAmount", new TextBox { Text = "15.00" }),
+						("PaymentMethodList", new DropDownList { Items = { new ListItem("Cash", methodId.ToString()) } }), ("MetaPlaceHolder", new PlaceHolder()),
+						("MetaDataTab", new PaymentSelectEditTab()))));
+				Save(dialog);
+				var error = (Label)typeof(OrderPaymentProcess).GetField("lblErrorInfo", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+				Assert.True(string.IsNullOrEmpty(error.Text), error.Text);
+
+				Guid? editor;
+				Assert.False(OrderHelper.IsPurchaseOrderInEditMode(orderId, out editor));
+				var saved = OrderContext.Current.Get<PurchaseOrder>(orderId);
+				var payment = (OtherPayment)saved.OrderForms[0].Payments.Single();
+				Assert.Equal((15m, "Pending", methodId, "Cash"), (payment.Amount, payment.Status, payment.PaymentMethodId, payment.PaymentMethodName));
+				Assert.Equal(2, saved.OrderForms[0].LineItems.Count);
 			}
 			finally
 			{
