@@ -1,5 +1,6 @@
 using System;
 using Mediachase.Commerce.Orders.Search;
+using Mediachase.Data.Provider;
 
 namespace Mediachase.Commerce.Orders
 {
@@ -65,9 +66,12 @@ namespace Mediachase.Commerce.Orders
         {
             var parameters = new OrderSearchParameters
             {
-                SqlWhereClause = "Status is null or Status not in ('" + OrderStatus.Completed + "', '" + OrderStatus.Cancelled + "')"
+                SqlWhereClause = "Status is null or Status not in (@Completed, @Cancelled)"
             };
-            return Search<PurchaseOrder>(parameters, new OrderSearchOptions());
+            var values = new DataParameters();
+            values.Add(new DataParameter("Completed", OrderStatus.Completed.ToString(), DataParameterType.NVarChar));
+            values.Add(new DataParameter("Cancelled", OrderStatus.Cancelled.ToString(), DataParameterType.NVarChar));
+            return Search<PurchaseOrder>(parameters, new OrderSearchOptions(), values, out _);
         }
 
         /// <summary>
