@@ -1,9 +1,9 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using EPiServer.Commerce.Order;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.Search;
+using Mediachase.Data.Provider;
 using Xunit;
 
 namespace Commerce.Tests.Part010
@@ -80,15 +80,15 @@ namespace Commerce.Tests.Part010
                     repository.Save(cart);
                 }
 
-                var parameters = new OrderSearchParameters
-                {
-                    SqlWhereClause = "CustomerId = '" + customerId + "' and Status = 'Open' and Modified >= '" + DateTime.UtcNow.AddHours(-1).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'"
-                };
+                var values = new DataParameters();
+                values.Add(new DataParameter("CustomerId", customerId, DataParameterType.UniqueIdentifier));
+                values.Add(new DataParameter("Since", DateTime.UtcNow.AddHours(-1), DataParameterType.DateTime));
+                var parameters = new OrderSearchParameters { SqlWhereClause = "CustomerId = @CustomerId and Status = 'Open' and Modified >= @Since" };
                 int total;
-                Assert.Single(OrderContext.Current.Search<Cart>(parameters, new OrderSearchOptions { StartingRecord = 1, RecordsToRetrieve = 10 }, out total));
+                Assert.Single(OrderContext.Current.Search<Cart>(parameters, new OrderSearchOptions { StartingRecord = 1, RecordsToRetrieve = 10 }, values, out total));
                 Assert.Equal(2, total);
-                parameters.SqlWhereClause = "CustomerId = '" + customerId + "' and Modified < '" + DateTime.UtcNow.AddHours(-1).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
-                Assert.Empty(OrderContext.Current.Search<Cart>(parameters, new OrderSearchOptions { RecordsToRetrieve = 10 }));
+                parameters.SqlWhereClause = "CustomerId = @CustomerId and Modified < @Since";
+                Assert.Empty(OrderContext.Current.Search<Cart>(parameters, new OrderSearchOptions { RecordsToRetrieve = 10 }, values, out total));
             }
         }
     }
