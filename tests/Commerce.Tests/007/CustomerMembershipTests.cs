@@ -67,10 +67,10 @@ namespace Commerce.Tests.Part007
 			_host.Dispose();
 		}
 
-		/// <summary>A page of a request with the given query, as the dialog's frame opens it.</summary>
-		private static Page Page(string query)
+		/// <summary>A page of a request with the given query, as the dialog's frame (or the page of the path) opens it.</summary>
+		internal static Page Page(string query, string path = "Apps/Shell/Pages/ContentFrame.aspx")
 		{
-			HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/Apps/Shell/Pages/ContentFrame.aspx", query), new HttpResponse(new StringWriter()));
+			HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/" + path, query), new HttpResponse(new StringWriter()));
 			var page = new Page();
 			typeof(Page).GetField("_context", Members).SetValue(page, HttpContext.Current);
 			typeof(Page).GetField("_request", Members).SetValue(page, HttpContext.Current.Request);
@@ -78,7 +78,7 @@ namespace Commerce.Tests.Part007
 		}
 
 		/// <summary>The control on the page with the controls its markup declares.</summary>
-		private static T Dialog<T>(Page page) where T : Control, new()
+		internal static T Dialog<T>(Page page) where T : Control, new()
 		{
 			var dialog = new T { Page = page };
 			Fill(dialog);

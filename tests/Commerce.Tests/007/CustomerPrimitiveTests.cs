@@ -37,21 +37,13 @@ namespace Commerce.Tests.Part007
 
 		private static Page Page(string query)
 		{
-			HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/Apps/MetaUIEntity/Pages/EntityEditPopup.aspx", query), new HttpResponse(new StringWriter()));
-			var page = new Page();
-			typeof(Page).GetField("_context", Members).SetValue(page, HttpContext.Current);
-			typeof(Page).GetField("_request", Members).SetValue(page, HttpContext.Current.Request);
-			return page;
+			return CustomerMembershipTests.Page(query, "Apps/MetaUIEntity/Pages/EntityEditPopup.aspx");
 		}
 
 		/// <summary>The primitive with the controls its markup declares.</summary>
 		private static T Primitive<T>(Page page) where T : Control, new()
 		{
-			var control = new T { Page = page };
-			foreach (var f in typeof(T).GetFields(Members | BindingFlags.DeclaredOnly))
-				if (typeof(Control).IsAssignableFrom(f.FieldType))
-					f.SetValue(control, Activator.CreateInstance(f.FieldType));
-			return control;
+			return CustomerMembershipTests.Dialog<T>(page);
 		}
 
 		[Fact]
