@@ -254,7 +254,7 @@ namespace Commerce.Tests.Part007
 		/// nothing to refund (nothing was captured) and, saved, completes the return and notes its new status on the
 		/// order.
 		/// </summary>
-		[Fact(Skip = "The OrderStrings resource OrderNote_ChangeReturnStatusPattern has a third placeholder ({2}) that none of its three callers passes, so the status note throws; it passes once the value is 'Change return status: {0}, {1}'")]
+		[Fact]
 		public void A_received_return_is_completed_through_the_complete_return_dialog()
 		{
 			var previous = PrincipalInfo.CurrentPrincipal;
