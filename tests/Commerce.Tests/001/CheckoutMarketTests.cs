@@ -129,7 +129,7 @@ namespace Commerce.Tests.Part001
         }
 
         [Fact]
-        public void PlacingAGuestsOrderPaysTheTotalThroughTheSavedMethodAndSavesThePurchaseOrderUpToItsNote()
+        public void PlacingAGuestsOrderPaysTheTotalThroughTheSavedMethodAndSavesThePurchaseOrderUpToTheLicenceCheck()
         {
             using (var host = new CommerceDatabaseHost("ReadWrite"))
             using (var visitor = Start(host, "en-IE", false))
@@ -156,15 +156,16 @@ namespace Commerce.Tests.Part001
                 PaymentManager.SavePayment(methods);
 
                 // The total that the payment step's cart-prepare workflow works out from the catalog. The option pays
-                // it through the method's gateway in the cart-checkout workflow and the purchase order is saved; its
-                // note is the site's global resource (App_GlobalResources/StoreResources), which the test process has
-                // not, so the order is rolled back there, before its entries' regions are read from the catalog (whose
-                // licence check refuses) and before the mails.
+                // it through the method's gateway in the cart-checkout workflow and the purchase order is saved with
+                // its note from the site's global resources (App_GlobalResources/StoreResources) and its number; the
+                // order is rolled back when its entries are read from the catalog, whose licence check refuses, before
+                // the mails.
                 _basket.OrderForm.Total = 45m;
+                Commerce.Tests.Part007.OrderCommandTests.UseGlobalResources();
                 var placed = controller.PlaceOrder(new IPaymentOption[] { new EPiServer.Business.Commerce.Welvoria.CreditOnAccount.PaymentMethod() }, new[] { method });
-                Assert.Equal("Resource for key OrderNote_NewOrderPattern was not found.", placed.Message);
+                Assert.StartsWith("No valid licence was found", placed.Message);
                 Assert.False(placed.IsSuccess);
-                Assert.Null(placed.OrderContent.OrderNumber);
+                Assert.StartsWith("PO", placed.OrderContent.OrderNumber);
                 Assert.Equal(45m, _basket.OrderForm.CapturedPaymentTotal);
             }
         }

@@ -40,13 +40,20 @@ namespace Commerce.Tests.Part007
 				new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
 			// (The request is for the application's root: Mono's web configuration, which the handlers read their
 			// settings through while a request is current, maps no other path outside a hosted application.)
-			// The web application's compiled global resources and their provider, as ASP.NET sets them when it starts
-			// the application.
+			UseGlobalResources();
+			context.User = new System.Security.Principal.GenericPrincipal(new System.Security.Principal.GenericIdentity("admin"), new[] { "Administrators" });
+			HttpContext.Current = context;
+		}
+
+		/// <summary>
+		/// The web application's compiled global resources (embedded in the test assembly) and their provider, as
+		/// ASP.NET sets them when it starts the application.
+		/// </summary>
+		internal static void UseGlobalResources()
+		{
 			typeof(HttpContext).GetField("AppGlobalResourcesAssembly", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, typeof(OrderCommandTests).Assembly);
 			typeof(HttpContext).GetField("provider_factory", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null,
 				Activator.CreateInstance(typeof(HttpContext).Assembly.GetType("System.Web.Compilation.DefaultResourceProviderFactory"), true));
-			context.User = new System.Security.Principal.GenericPrincipal(new System.Security.Principal.GenericIdentity("admin"), new[] { "Administrators" });
-			HttpContext.Current = context;
 		}
 
 		internal static bool Run(string handlerType, params string[] arguments)
