@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="PathIdent.UI.Apps.Core.Replication.ConfigControl" %>
