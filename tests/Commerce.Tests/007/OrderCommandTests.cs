@@ -266,8 +266,9 @@ namespace Commerce.Tests.Part007
 		}
 
 		/// <summary>
-		/// An order opened for editing is locked to its editor (who may save, and nobody else may unlock); saving the
-		/// changed line items writes the change notes and leaves edit mode, and another user's lock is lifted by unlock.
+		/// An order opened for editing is locked to its editor (who may save, and nobody else may unlock); saving stores
+		/// the order being edited, the notes of its changes written first (OrderChangeNoteTests), and keeps it in edit
+		/// mode for its editor; another user's lock is lifted by unlock.
 		/// </summary>
 		[Fact]
 		public void Purchase_order_edit_save_and_unlock()
