@@ -46,12 +46,9 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandler
                     emptyFormResetResult = true;
                 }
             }
-            // Mended: the save (and the note cache refresh) ran only when at least one placeholder
-            // form was cleared, so the edits kept in the session (line items, addresses, shipment
-            // method, payments, notes) were never stored and their change notes never written. The
-            // order being edited is saved on every save, its change notes written first, since they
-            // read the unsaved object states.
-            // if (emptyFormResetResult)
+            // The order being edited in the session (line items, addresses, shipment method, payments,
+            // notes) is saved on every save, its change notes written first, since they read the
+            // unsaved object states.
             {
                 WriteOrderChangeNotes(purchaseOrder);
                 OrderContext.Current.SavePurchaseOrderChanges((PurchaseOrder)purchaseOrder);
