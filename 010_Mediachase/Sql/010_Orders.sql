@@ -149,7 +149,9 @@ CREATE TABLE [dbo].[Shipment] (
     [CreatorId] nvarchar(100) NULL,
     [Created] datetime NULL,
     [ModifierId] nvarchar(100) NULL,
-    [Modified] datetime NULL
+    [Modified] datetime NULL,
+    -- The operation keys of the stock requests for the shipment's line items, "index:key.key,index:key".
+    [OperationKeys] nvarchar(max) NULL
 )
 GO
 

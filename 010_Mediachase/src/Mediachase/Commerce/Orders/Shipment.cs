@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
@@ -8,6 +9,7 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using EPiServer.Commerce.Order;
 using EPiServer.Commerce.Order.Internal;
+using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Extensions;
 using Mediachase.MetaDataPlus.Configurator;
 
@@ -18,7 +20,7 @@ namespace Mediachase.Commerce.Orders
     /// items it ships, with the quantity shipped of each, kept in the "LineItemIds" field as "index:quantity;...".
     /// </summary>
     [Serializable]
-    public class Shipment : OrderStorageBase, IShipment, IShipmentDiscountAmount, IShipmentCalculatedAmount
+    public class Shipment : OrderStorageBase, IShipment, IShipmentDiscountAmount, IShipmentCalculatedAmount, IShipmentInventory
     {
         #region Field names
         internal const string ShipmentIdField = "ShipmentId";
@@ -36,6 +38,7 @@ namespace Mediachase.Commerce.Orders
         internal const string PickListIdField = "PickListId";
         internal const string WarehouseCodeField = "WarehouseCode";
         internal const string LineItemIdsField = "LineItemIds";
+        internal const string OperationKeysField = "OperationKeys";
         #endregion
 
         private OrderForm _parent;
@@ -264,6 +267,13 @@ namespace Mediachase.Commerce.Orders
             if (quantity < 0 || current <= quantity)
             {
                 pairs.Remove(index);
+                // A line item that leaves the shipment takes its stock-request keys with it.
+                var keys = GetOperationKeyMap();
+                IEnumerable<string> removed;
+                if (keys.TryRemove(index, out removed))
+                {
+                    SetOperationKeyMap(keys);
+                }
             }
             else
             {
@@ -294,6 +304,14 @@ namespace Mediachase.Commerce.Orders
             pairs.Remove(oldIndex);
             pairs[newIndex] = quantity;
             SetIndexQuantities(pairs);
+            // The stock-request keys are kept under the same index, so they move with it.
+            var keys = GetOperationKeyMap();
+            IEnumerable<string> moved;
+            if (keys.TryRemove(oldIndex, out moved))
+            {
+                keys[newIndex] = moved;
+                SetOperationKeyMap(keys);
+            }
         }
 
         /// <summary>
@@ -566,6 +584,99 @@ namespace Mediachase.Commerce.Orders
                 return OrderShipmentStatus.TryParse(Status, out status) ? status : null;
             }
             set { Status = value?.ToString(); }
+        }
+        #endregion
+
+        #region IShipmentInventory Members
+        // The operation keys of the stock requests made for the line items are kept like the quantities: under the
+        // index of the line item in the form, in the "OperationKeys" field as "index:key.key,index:key".
+        private static OperationKeyMapper KeyMapper
+        {
+            get { return ServiceLocator.Current.GetInstance<OperationKeyMapper>(); }
+        }
+
+        private ConcurrentDictionary<int, IEnumerable<string>> GetOperationKeyMap()
+        {
+            var map = new ConcurrentDictionary<int, IEnumerable<string>>();
+            var text = GetString(OperationKeysField);
+            if (!string.IsNullOrEmpty(text))
+            {
+                KeyMapper.Parse(text, map);
+            }
+            return map;
+        }
+
+        private void SetOperationKeyMap(IDictionary<int, IEnumerable<string>> map)
+        {
+            var kept = map.Where(pair => pair.Value != null && pair.Value.Any())
+                .ToDictionary(pair => pair.Key, pair => (IEnumerable<string>)pair.Value.ToList());
+            this[OperationKeysField] = kept.Count == 0 ? null : KeyMapper.GetString(kept);
+        }
+
+        private int IndexOf(ILineItem lineItem)
+        {
+            var item = lineItem as LineItem;
+            return _parent == null || item == null ? -1 : _parent.LineItems.IndexOf(item);
+        }
+
+        /// <summary>
+        /// Gets a copy of the operation keys, by the index of their line item in the form.
+        /// </summary>
+        IDictionary<int, IEnumerable<string>> IShipmentInventory.OperationKeys
+        {
+            get { return GetOperationKeyMap(); }
+        }
+
+        bool IShipmentInventory.ContainsOperationKeyFor(ILineItem lineItem)
+        {
+            return ((IShipmentInventory)this).GetOperationKeys(lineItem).Any();
+        }
+
+        IEnumerable<string> IShipmentInventory.GetOperationKeys(ILineItem lineItem)
+        {
+            IEnumerable<string> keys;
+            return GetOperationKeyMap().TryGetValue(IndexOf(lineItem), out keys) ? keys.Where(key => key.Length > 0).ToList() : new List<string>();
+        }
+
+        void IShipmentInventory.AddOperationKeys(ILineItem lineItem, IEnumerable<string> operationKeys)
+        {
+            var index = IndexOf(lineItem);
+            if (index < 0)
+            {
+                throw new ArgumentException("The line item is not in the shipment's order form.", nameof(lineItem));
+            }
+            var map = GetOperationKeyMap();
+            map.AddOrUpdate(index, operationKeys.ToList(), (key, current) => current.Union(operationKeys).ToList());
+            SetOperationKeyMap(map);
+        }
+
+        bool IShipmentInventory.InsertOperationKeys(ILineItem lineItem, IEnumerable<string> operationKeys)
+        {
+            var map = GetOperationKeyMap();
+            var index = IndexOf(lineItem);
+            if (index < 0 || !KeyMapper.InsertOperationKeys(index, operationKeys, map))
+            {
+                return false;
+            }
+            SetOperationKeyMap(map);
+            return true;
+        }
+
+        bool IShipmentInventory.RemoveOperationKey(ILineItem lineItem, string operationKey)
+        {
+            var map = GetOperationKeyMap();
+            var index = IndexOf(lineItem);
+            if (index < 0 || !KeyMapper.RemoveOperationKey(index, operationKey, map))
+            {
+                return false;
+            }
+            SetOperationKeyMap(map);
+            return true;
+        }
+
+        void IShipmentInventory.ClearOperationKeys()
+        {
+            this[OperationKeysField] = null;
         }
         #endregion
 
