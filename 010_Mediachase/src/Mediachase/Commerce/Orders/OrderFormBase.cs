@@ -507,6 +507,7 @@ namespace Mediachase.Commerce.Orders
                 {
                     LineItem lineItem = (LineItem)OrderContext.Current.LineItemClassInfo.CreateInstance();
                     lineItem.Load(row);
+                    lineItem.LoadMetaFields(OrderContext.MetaDataContext);
                     LineItems.Add(lineItem);
                 }
             }
@@ -517,6 +518,7 @@ namespace Mediachase.Commerce.Orders
                 {
                     Shipment shipment = (Shipment)OrderContext.Current.ShipmentClassInfo.CreateInstance();
                     shipment.Load(row);
+                    shipment.LoadMetaFields(OrderContext.MetaDataContext);
                     Shipments.Add(shipment);
                 }
             }
@@ -528,6 +530,7 @@ namespace Mediachase.Commerce.Orders
                     Type paymentType = Type.GetType(row["ImplementationClass"] as string ?? string.Empty) ?? typeof(OtherPayment);
                     Payment payment = (Payment)Activator.CreateInstance(paymentType);
                     payment.Load(row);
+                    payment.LoadMetaFields(OrderContext.MetaDataContext);
                     Payments.Add(payment);
                 }
             }

@@ -499,6 +499,7 @@ namespace Mediachase.Commerce.Orders
                 {
                     OrderForm form = (OrderForm)OrderContext.Current.OrderFormClassInfo.CreateInstance();
                     form.Load(row);
+                    form.LoadMetaFields(OrderContext.MetaDataContext);
                     form.PopulateCollectionsInternal(tables, filter);
                     OrderForms.Add(form);
                 }
@@ -510,6 +511,7 @@ namespace Mediachase.Commerce.Orders
                 {
                     OrderAddress address = new OrderAddress();
                     address.Load(row);
+                    address.LoadMetaFields(OrderContext.MetaDataContext);
                     OrderAddresses.Add(address);
                 }
             }

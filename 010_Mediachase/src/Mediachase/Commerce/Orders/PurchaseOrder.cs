@@ -305,6 +305,7 @@ namespace Mediachase.Commerce.Orders
                 {
                     OrderForm form = (OrderForm)OrderContext.Current.OrderFormClassInfo.CreateInstance();
                     form.Load(row);
+                    form.LoadMetaFields(OrderContext.MetaDataContext);
                     form.PopulateCollectionsInternal(tables, filter);
 
                     lockedRows.Add(row);

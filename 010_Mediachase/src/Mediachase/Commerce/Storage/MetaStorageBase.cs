@@ -294,6 +294,28 @@ namespace Mediachase.Commerce.Storage
         }
 
         /// <summary>
+        /// Loads the meta fields of an object loaded from its storage table, from the table of its meta class where
+        /// saving writes them under the object id.
+        /// </summary>
+        /// <param name="context">The meta-data context.</param>
+        internal void LoadMetaFields(MetaDataContext context)
+        {
+            var metaTable = MetaClass?.TableName;
+            if (metaTable == null || StorageIdField == null || GetInt(StorageIdField) == 0)
+            {
+                return;
+            }
+            var command = CreateCommand(context, "select * from [" + metaTable + "] where ObjectId = @Id");
+            command.Parameters.Add(new DataParameter("Id", GetInt(StorageIdField)));
+            var table = DataService.LoadTable(command);
+            foreach (DataColumn column in table.Rows.Count == 0 ? new DataColumn[0] : table.Columns.Cast<DataColumn>().Where(c => c.ColumnName != "ObjectId").ToArray())
+            {
+                var value = table.Rows[0][column];
+                _fields[column.ColumnName] = value is DBNull ? null : value;
+            }
+        }
+
+        /// <summary>
         /// Loads the fields from the current record of a reader; the object is then unchanged.
         /// </summary>
         /// <param name="reader">The reader.</param>
