@@ -77,13 +77,10 @@ BEGIN
 END
 GO
 
-CREATE PROCEDURE [dbo].[aspnet_Membership_CreateUser] @ApplicationName nvarchar(256), @UserName nvarchar(256), @Password nvarchar(128),
-    @PasswordSalt nvarchar(128), @Email nvarchar(256), @PasswordQuestion nvarchar(256), @PasswordAnswer nvarchar(128), @IsApproved bit,
-    @CurrentTimeUtc datetime, @CreateDate datetime, @UniqueEmail int, @PasswordFormat int, @UserId uniqueidentifier OUTPUT
+-- The application of the name, added the first time a user or role is made in it.
+CREATE PROCEDURE [dbo].[aspnet_Applications_CreateApplication] @ApplicationName nvarchar(256), @ApplicationId uniqueidentifier OUTPUT
 AS
 BEGIN
-    DECLARE @ApplicationId uniqueidentifier
-    -- The application, added the first time a user or role is made in it.
     SELECT @ApplicationId = [ApplicationId] FROM [dbo].[aspnet_Applications] WHERE [LoweredApplicationName] = LOWER(@ApplicationName)
     IF @ApplicationId IS NULL
     BEGIN
@@ -91,6 +88,16 @@ BEGIN
         INSERT INTO [dbo].[aspnet_Applications] ([ApplicationId], [ApplicationName], [LoweredApplicationName])
         VALUES (@ApplicationId, @ApplicationName, LOWER(@ApplicationName))
     END
+END
+GO
+
+CREATE PROCEDURE [dbo].[aspnet_Membership_CreateUser] @ApplicationName nvarchar(256), @UserName nvarchar(256), @Password nvarchar(128),
+    @PasswordSalt nvarchar(128), @Email nvarchar(256), @PasswordQuestion nvarchar(256), @PasswordAnswer nvarchar(128), @IsApproved bit,
+    @CurrentTimeUtc datetime, @CreateDate datetime, @UniqueEmail int, @PasswordFormat int, @UserId uniqueidentifier OUTPUT
+AS
+BEGIN
+    DECLARE @ApplicationId uniqueidentifier
+    EXEC [dbo].[aspnet_Applications_CreateApplication] @ApplicationName = @ApplicationName, @ApplicationId = @ApplicationId OUTPUT
     IF EXISTS (SELECT * FROM [dbo].[aspnet_Users] WHERE [ApplicationId] = @ApplicationId AND [LoweredUserName] = LOWER(@UserName))
         RETURN 6
     IF @UniqueEmail = 1 AND EXISTS (SELECT * FROM [dbo].[aspnet_Membership] WHERE [ApplicationId] = @ApplicationId AND [LoweredEmail] = LOWER(@Email))
@@ -274,14 +281,7 @@ CREATE PROCEDURE [dbo].[aspnet_Roles_CreateRole] @ApplicationName nvarchar(256),
 AS
 BEGIN
     DECLARE @ApplicationId uniqueidentifier
-    -- The application, added the first time a user or role is made in it.
-    SELECT @ApplicationId = [ApplicationId] FROM [dbo].[aspnet_Applications] WHERE [LoweredApplicationName] = LOWER(@ApplicationName)
-    IF @ApplicationId IS NULL
-    BEGIN
-        SET @ApplicationId = NEWID()
-        INSERT INTO [dbo].[aspnet_Applications] ([ApplicationId], [ApplicationName], [LoweredApplicationName])
-        VALUES (@ApplicationId, @ApplicationName, LOWER(@ApplicationName))
-    END
+    EXEC [dbo].[aspnet_Applications_CreateApplication] @ApplicationName = @ApplicationName, @ApplicationId = @ApplicationId OUTPUT
     IF EXISTS (SELECT * FROM [dbo].[aspnet_Roles] WHERE [ApplicationId] = @ApplicationId AND [LoweredRoleName] = LOWER(@RoleName))
         RETURN 1
     INSERT INTO [dbo].[aspnet_Roles] ([RoleId], [ApplicationId], [RoleName], [LoweredRoleName]) VALUES (NEWID(), @ApplicationId, @RoleName, LOWER(@RoleName))
