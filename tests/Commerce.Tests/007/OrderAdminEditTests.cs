@@ -1,0 +1,164 @@
+using System;
+using System.Collections;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Web;
+using System.Web.UI;
+using Commerce.Tests.Part010;
+using Commerce.Tests.Part015;
+using Mediachase.Commerce.Manager.Core;
+using Mediachase.Commerce.Manager.Core.Controls;
+using Mediachase.Commerce.Orders.Dto;
+using Mediachase.Commerce.Orders.ImportExport;
+using Mediachase.Web.Console.Interfaces;
+using Xunit;
+using static Commerce.Tests.Part007.OrderCommandTests;
+
+namespace Commerce.Tests.Part007
+{
+	/// <summary>
+	/// The order admin data's edit pages, run as the shell runs them (their load, then their save button's event with
+	/// their tabs saving into the edited object), on rows in the database stand-in.
+	/// </summary>
+	[Collection("ServiceLocator")]
+	public class OrderAdminEditTests
+	{
+		private const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+		/// <summary>The page of the current request, as the shell builds it.</summary>
+		private static Page CurrentPage()
+		{
+			var page = new Page();
+			typeof(Page).GetField("_context", Members).SetValue(page, HttpContext.Current);
+			typeof(Page).GetField("_request", Members).SetValue(page, HttpContext.Current.Request);
+			return page;
+		}
+
+		private static object Call(object control, string method)
+		{
+			try
+			{
+				return control.GetType().GetMethod(method, Members).Invoke(control, method == "OnInit" ? new object[] { EventArgs.Empty } : new object[] { null, EventArgs.Empty });
+			}
+			catch (TargetInvocationException e)
+			{
+				throw e.InnerException;
+			}
+		}
+
+		private static object Scalar(string sql, object id)
+		{
+			using (var connection = new SqlConnection(DatabaseHost.ConnectionString))
+			{
+				connection.Open();
+				var command = new SqlCommand(sql, connection);
+				command.Parameters.AddWithValue("@Id", id);
+				return command.ExecuteScalar();
+			}
+		}
+
+		/// <summary>
+		/// The tab of a jurisdiction group's edit view (the tree has none; the view's configuration adds it): it is given
+		/// the group the page loaded and writes its name and code into the group the page saves.
+		/// </summary>
+		private class GroupTab : Control, IAdminTabControl, IAdminContextControl
+		{
+			public JurisdictionDto Loaded;
+			public string Name;
+
+			public void LoadContext(IDictionary context)
+			{
+				Loaded = (JurisdictionDto)context["JurisdictionDto"];
+			}
+
+			public void SaveChanges(IDictionary context)
+			{
+				var row = ((JurisdictionDto)context["JurisdictionDto"]).JurisdictionGroup[0];
+				row["DisplayName"] = Name;
+				row["Code"] = Name.ToUpperInvariant();
+			}
+		}
+
+		/// <summary>
+		/// A jurisdiction group opened in its edit page (which checks the edit permission and keeps the group in the
+		/// session) is changed by the view's tab and saved by the page's save button.
+		/// </summary>
+		[Fact]
+		public void Jurisdiction_group_is_edited_through_its_edit_page()
+		{
+			using (var host = new CommerceDatabaseHost())
+			{
+				var permissions = host.Get<Mediachase.Commerce.Permissions>().Order;
+				host.Get<EPiServer.DataAbstraction.PermissionRepository>().SavePermissionsAsync(permissions.ShippingJurEdit,
+					new[] { new EPiServer.Security.SecurityEntity("Administrators", EPiServer.Security.SecurityEntityType.Role) }).Wait();
+				var suffix = Guid.NewGuid().ToString("N").Substring(0, 8);
+				var id = Convert.ToInt32(Scalar("insert into JurisdictionGroup (DisplayName, JurisdictionType, Code) values (@Id, 2, @Id); select scope_identity()", "West" + suffix));
+
+				Request("_a=Order&_v=JurisdictionGroup-Edit&type=ShippingJurisdiction&jid=" + id);
+				var page = CurrentPage();
+				var tab = new GroupTab { Name = "Pacific" + suffix };
+				var edit = new Mediachase.Commerce.Manager.Order.JurisdictionGroupEdit { Page = page };
+				typeof(Mediachase.Commerce.Manager.Order.JurisdictionGroupEdit).GetField("ViewControl", Members).SetValue(edit, new EditViewControl());
+				typeof(Mediachase.Commerce.Manager.Order.JurisdictionGroupEdit).GetField("EditSaveControl", Members).SetValue(edit, new SaveControl());
+				((Control)typeof(Mediachase.Commerce.Manager.Order.JurisdictionGroupEdit).GetField("ViewControl", Members).GetValue(edit)).Controls.Add(tab);
+				Call(edit, "OnInit");
+				Call(edit, "Page_Load");
+				Assert.Equal("West" + suffix, tab.Loaded.JurisdictionGroup[0]["DisplayName"]);
+
+				page.Validate();
+				Assert.True(((SaveControl)typeof(Mediachase.Commerce.Manager.Order.JurisdictionGroupEdit).GetField("EditSaveControl", Members).GetValue(edit)).Save());
+
+				Assert.Equal("Pacific" + suffix, Scalar("select DisplayName from JurisdictionGroup where JurisdictionGroupId = @Id", id));
+				Assert.Equal("PACIFIC" + suffix.ToUpperInvariant(), Scalar("select Code from JurisdictionGroup where JurisdictionGroupId = @Id", id));
+				Assert.Equal("Pacific" + suffix, Mediachase.Commerce.Orders.Managers.JurisdictionManager.GetJurisdictionGroup(id).JurisdictionGroup[0]["DisplayName"]);
+				Assert.Null(HttpContext.Current.Session["CALRETEC.JurisdictionGroupDto.Edit"]);
+			}
+		}
+
+		/// <summary>
+		/// The tax export tab's export button writes the taxes to a CSV file in the tax export folder (whose files the
+		/// tab lists); the file, imported once the tax is deleted, brings the tax back.
+		/// </summary>
+		[Fact]
+		public void Taxes_are_exported_by_the_export_tab_and_imported_back()
+		{
+			Part012.WebsiteTests.SetApplicationPaths();
+			using (new CommerceDatabaseHost())
+			{
+				var suffix = Guid.NewGuid().ToString("N").Substring(0, 8);
+				var header = "JurisdictionName,StateProvinceCode,CountryCode,ZipPostalCodeStart,ZipPostalCodeEnd,City,District,County,GeoCode,JurisdictionCode," +
+					"JurisdictionGroupName,JurisdictionGroupCode,TaxNativeName,TaxName,SortOrder,LanguageCode,TaxCategory,Percentage,EffectiveDate,TaxType";
+				var row = "Bergen,,NOR,5003,5099,Bergen,null,Vestland,null,BGO" + suffix + ",Norway,NO" + suffix + ",MVA,NO" + suffix + ",1,en,General,25,2026-01-01 00:00:00,SalesTax";
+				var file = Path.GetTempFileName();
+				File.WriteAllLines(file, new[] { header, row });
+				new TaxImportExport().Import(file);
+
+				// (A request of a web server, which maps the application's paths into its folder.)
+				HttpContext.Current = new HttpContext(new System.Web.Hosting.SimpleWorkerRequest("Apps/Shell/Pages/ContentFrame.aspx", "_a=Order&_v=Taxes-Export", new StringWriter()));
+				var tab = new Mediachase.Commerce.Manager.Order.Tabs.TaxExportTab { Page = CurrentPage() };
+				foreach (var field in typeof(Mediachase.Commerce.Manager.Order.Tabs.TaxExportTab).GetFields(Members | BindingFlags.DeclaredOnly))
+					if (typeof(Control).IsAssignableFrom(field.FieldType))
+						field.SetValue(tab, Activator.CreateInstance(field.FieldType));
+				Call(tab, "OnInit");
+				var progress = (Mediachase.Commerce.Manager.Apps.Core.Controls.ProgressControl)typeof(Mediachase.Commerce.Manager.Order.Tabs.TaxExportTab).GetField("ProgressControl1", Members).GetValue(tab);
+				var done = new ManualResetEvent(false);
+				progress.ProgressCompleted += data => done.Set();
+				Call(tab, "btnExport_Click");
+				Assert.True(done.WaitOne(TimeSpan.FromMinutes(1)));
+				Assert.Contains(progress.Messages, m => m.EndsWith(": Finished."));
+
+				var folder = HttpContext.Current.Server.MapPath("~/App_Data/Import/taxexport/");
+				var exported = Directory.GetFiles(folder, "TaxExport_*.csv").Single();
+				Assert.Equal(new[] { header, row }, File.ReadAllLines(exported).Where(line => line == header || line.Contains(suffix)));
+
+				Scalar("delete from Tax where Name = @Id", "NO" + suffix);
+				Assert.Equal(0, Convert.ToInt32(Scalar("select count(*) from TaxValue v join Tax t on t.TaxId = v.TaxId where t.Name = @Id", "NO" + suffix)));
+				new TaxImportExport().Import(exported);
+				Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from TaxValue v join Tax t on t.TaxId = v.TaxId where t.Name = @Id and v.Percentage = 25", "NO" + suffix)));
+			}
+		}
+	}
+}
