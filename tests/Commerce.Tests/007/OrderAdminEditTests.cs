@@ -1,9 +1,13 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Web;
 using System.Web.UI;
@@ -13,6 +17,7 @@ using Mediachase.Commerce.Manager.Core;
 using Mediachase.Commerce.Manager.Core.Controls;
 using Mediachase.Commerce.Orders.Dto;
 using Mediachase.Commerce.Orders.ImportExport;
+using Mediachase.MetaDataPlus.Configurator;
 using Mediachase.Web.Console.Interfaces;
 using Xunit;
 using static Commerce.Tests.Part007.OrderCommandTests;
@@ -159,6 +164,85 @@ namespace Commerce.Tests.Part007
 				new TaxImportExport().Import(exported);
 				Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from TaxValue v join Tax t on t.TaxId = v.TaxId where t.Name = @Id and v.Percentage = 25", "NO" + suffix)));
 			}
+		}
+
+		/// <summary>
+		/// In the back office (xsp4), a shipping method with its shipping option (the provider) and a payment method are
+		/// added through their edit views, then opened there again and changed.
+		/// </summary>
+		[Fact]
+		public void Shipping_and_payment_methods_are_added_and_edited_in_their_edit_views()
+		{
+			using (var site = new BackOfficeSiteTests())
+			{
+				var suffix = Guid.NewGuid().ToString("N").Substring(0, 8);
+				const string shipping = "Apps/Shell/Pages/episerverdefault.aspx?_a=Order&_v=ShippingMethod-Edit";
+				site.LogInAsAdministrator(shipping);
+				Assert.Equal(HttpStatusCode.Found, PostBack(site, shipping, "View$MethodName", "Courier" + suffix, "View$DisplayName", "Courier",
+					"View$LanguageId", "en", "View$Currency", "USD", "View$BasePrice", "4.5", "View$IsActive", "on", "View$Ordering", "2",
+					"View$OptionName", "Flat" + suffix, "View$OptionClassName", "FlatRate", "View$EditSaveControl$SaveButton", "OK").StatusCode);
+				var methodId = (Guid)Scalar("select ShippingMethodId from ShippingMethod where Name = @Id", "Courier" + suffix);
+				Assert.Equal("Flat" + suffix, Scalar("select o.Name from ShippingOption o join ShippingMethod m on m.ShippingOptionId = o.ShippingOptionId where m.ShippingMethodId = @Id", methodId));
+
+				string edit = shipping + "&ShippingMethodId=" + methodId;
+				Assert.Contains("value=\"Flat" + suffix + "\"", site.Client.GetAsync(edit).Result.Content.ReadAsStringAsync().Result);
+				Assert.Equal(HttpStatusCode.Found, PostBack(site, edit, "View$MethodName", "Courier" + suffix, "View$DisplayName", "Express",
+					"View$LanguageId", "en", "View$Currency", "USD", "View$BasePrice", "9", "View$Ordering", "2",
+					"View$OptionName", "Weight" + suffix, "View$OptionClassName", "FlatRate", "View$EditSaveControl$SaveButton", "OK").StatusCode);
+				Assert.Equal(9m, Convert.ToDecimal(Scalar("select BasePrice from ShippingMethod where ShippingMethodId = @Id", methodId)));
+				Assert.False(Convert.ToBoolean(Scalar("select IsActive from ShippingMethod where ShippingMethodId = @Id", methodId)));
+				Assert.Equal("Weight" + suffix, Scalar("select o.Name from ShippingOption o join ShippingMethod m on m.ShippingOptionId = o.ShippingOptionId where m.ShippingMethodId = @Id", methodId));
+
+				const string payment = "Apps/Shell/Pages/episerverdefault.aspx?_a=Order&_v=PaymentMethod-Edit";
+				Assert.Equal(HttpStatusCode.Found, PostBack(site, payment, "View$PaymentName", "Invoice" + suffix, "View$SystemKeyword", "invoice" + suffix,
+					"View$LanguageId", "en", "View$ClassName", "Invoice", "View$IsActive", "on", "View$Ordering", "1", "View$EditSaveControl$SaveButton", "OK").StatusCode);
+				var paymentId = (Guid)Scalar("select PaymentMethodId from PaymentMethod where SystemKeyword = @Id", "invoice" + suffix);
+				edit = payment + "&PaymentMethodId=" + paymentId;
+				Assert.Contains("value=\"Invoice" + suffix + "\"", site.Client.GetAsync(edit).Result.Content.ReadAsStringAsync().Result);
+				Assert.Equal(HttpStatusCode.Found, PostBack(site, edit, "View$PaymentName", "Bill" + suffix, "View$SystemKeyword", "invoice" + suffix,
+					"View$LanguageId", "en", "View$ClassName", "Invoice", "View$IsActive", "on", "View$IsDefault", "on", "View$Ordering", "3", "View$EditSaveControl$SaveButton", "OK").StatusCode);
+				Assert.Equal("Bill" + suffix, Scalar("select Name from PaymentMethod where PaymentMethodId = @Id", paymentId));
+				Assert.Equal(3, Convert.ToInt32(Scalar("select Ordering from PaymentMethod where PaymentMethodId = @Id", paymentId)));
+			}
+		}
+
+		/// <summary>
+		/// An order meta field opened by its id in the order meta field page is added to the purchase order meta class
+		/// by the editor's save, once.
+		/// </summary>
+		[Fact]
+		public void Existing_order_meta_field_is_added_to_a_meta_class_through_its_edit_page()
+		{
+			using (new CommerceDatabaseHost("ReadWrite"))
+			{
+				var context = Mediachase.Commerce.Orders.OrderContext.MetaDataContext;
+				var order = MetaClass.Load(context, "PurchaseOrder");
+				var field = MetaField.Create(context, order.Namespace, "Gift" + Guid.NewGuid().ToString("N").Substring(0, 8), "Gift", "",
+					MetaDataType.ShortString, 32, true, false, false, false);
+				for (int save = 0; save < 2; save++)
+				{
+					HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/Apps/Shell/Pages/ContentFrame.aspx",
+						"_a=Order&_v=MetaField-Edit&id=" + field.Id + "&class=" + order.Id), new HttpResponse(new StringWriter()));
+					var page = new Mediachase.Commerce.Manager.Order.MetaFieldEdit();
+					var editor = new Mediachase.Commerce.Manager.Core.MetaData.Admin.MetaFieldEditControl();
+					typeof(Mediachase.Commerce.Manager.Order.MetaFieldEdit).GetField("MetaFieldEditControl1", Members).SetValue(page, editor);
+					Call(page, "OnInit");
+					Call(editor, "SaveButton_Click");
+				}
+
+				Assert.Single(MetaClass.Load(context, "PurchaseOrder").MetaFields, f => f.Name == field.Name);
+			}
+		}
+
+		/// <summary>Gets the page and posts its form back with its hidden fields and the given names and values.</summary>
+		private static HttpResponseMessage PostBack(BackOfficeSiteTests site, string url, params string[] values)
+		{
+			var fields = new List<KeyValuePair<string, string>>();
+			foreach (Match hidden in Regex.Matches(site.Client.GetAsync(url).Result.Content.ReadAsStringAsync().Result, "<input[^>]*type=\"hidden\"[^>]*name=\"([^\"]+)\"[^>]*value=\"([^\"]*)\""))
+				fields.Add(new KeyValuePair<string, string>(hidden.Groups[1].Value, WebUtility.HtmlDecode(hidden.Groups[2].Value)));
+			for (int i = 0; i < values.Length; i += 2)
+				fields.Add(new KeyValuePair<string, string>(values[i], values[i + 1]));
+			return site.Client.PostAsync(url, new FormUrlEncodedContent(fields)).Result;
 		}
 	}
 }
