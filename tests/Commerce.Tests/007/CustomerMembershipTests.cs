@@ -161,6 +161,7 @@ namespace Commerce.Tests.Part007
 			var password = Dialog<MembershipAccountChangePassword>(Page("UserName=" + name));
 			Field<TextBox>(password, "TbNewPassword").Text = "second2";
 			Click(password, "btnSave_ServerClick");
+			Assert.Equal(String.Empty, Field<Label>(password, "lblErrorInfo").Text);
 			Assert.True(Membership.ValidateUser(name, "second2"));
 			Assert.False(Membership.ValidateUser(name, "first1"));
 		}

@@ -173,6 +173,14 @@ namespace Mediachase.Commerce.Customers.Profile.Providers
 				_ApplicationName = value;
 			}
 		}
-		
+
+		/// <summary>
+		/// A password as the base provider generates it, with any comma made a full stop: under Mono the base provider
+		/// refuses an old password holding a comma, so a reset password (about one in seven) could not be changed.
+		/// </summary>
+		public override string GeneratePassword()
+		{
+			return base.GeneratePassword().Replace(',', '.');
+		}
 	}
 }
