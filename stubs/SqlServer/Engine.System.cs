@@ -38,6 +38,7 @@ namespace SqlServer
 
         private List<object[]> Query(string sql, params object[] values)
         {
+            BeforeStatement(sql);
             using var cmd = _conn.CreateCommand();
             cmd.CommandText = sql;
             for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("$" + i, values[i] ?? DBNull.Value);

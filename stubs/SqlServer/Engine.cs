@@ -162,6 +162,7 @@ namespace SqlServer
         private long _rowCount;
         private long _transaction;
         private int _tranCount;
+        private bool _writeLock;
         private static long _lastTable;
         private readonly List<string> _tempTables = new List<string>();
 
@@ -319,7 +320,6 @@ namespace SqlServer
         public void Begin()
         {
             if (_tranCount++ > 0) return;
-            NonQuery("BEGIN IMMEDIATE");
             _transaction = System.Threading.Interlocked.Increment(ref _lastTransaction);
             Out.EnvChange(8, BitConverter.GetBytes(_transaction), new byte[0]);
         }
@@ -328,7 +328,8 @@ namespace SqlServer
         {
             if (_tranCount == 0) throw new SqlError(3902, "The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION.");
             if (--_tranCount > 0) return;
-            NonQuery("COMMIT");
+            if (_writeLock) NonQuery("COMMIT");
+            _writeLock = false;
             Out.EnvChange(9, new byte[0], BitConverter.GetBytes(_transaction));
             _transaction = 0;
         }
@@ -337,10 +338,27 @@ namespace SqlServer
         {
             if (_tranCount == 0) throw new SqlError(3903, "The ROLLBACK TRANSACTION request has no corresponding BEGIN TRANSACTION.");
             _tranCount = 0;
-            NonQuery("ROLLBACK");
+            if (_writeLock) NonQuery("ROLLBACK");
+            _writeLock = false;
             Out.EnvChange(10, new byte[0], BitConverter.GetBytes(_transaction));
             _transaction = 0;
         }
+
+        /// <summary>
+        /// In a transaction, takes SQLite's write lock (BEGIN IMMEDIATE) at the first statement that may write, not at BEGIN
+        /// TRAN: until then the transaction's reads see what is committed, and another session may write meanwhile, as SQL
+        /// Server's row locks let it (a transaction that reads and then calls a second connection that writes would
+        /// otherwise wait on its own lock).
+        /// </summary>
+        private void BeforeStatement(string sql)
+        {
+            if (_tranCount == 0 || _writeLock || ReadOnlyStatement.IsMatch(Mask(sql))) return;
+            NonQuery("BEGIN IMMEDIATE");
+            _writeLock = true;
+        }
+
+        private static readonly Regex ReadOnlyStatement = new Regex(@"^\s*(SELECT|WITH)\b(?!.*\b(INSERT|UPDATE|DELETE|REPLACE|CREATE|DROP|ALTER)\b)",
+            RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
         private void NonQuery(string sql)
         {
@@ -863,6 +881,7 @@ namespace SqlServer
             string sql = Rewrite(tsql);
             sql = Regex.Replace(sql, @"(?<![\w@])@\w+", m => vars.TryGetValue(m.Value, out var v) && v is TableRef t ? t.Name : m.Value);
             if (Trace) Console.Error.WriteLine("sqlite> " + sql);
+            BeforeStatement(sql);
             var cmd = _conn.CreateCommand();
             cmd.CommandText = sql;
             foreach (Match m in Regex.Matches(Mask(sql), @"(?<![\w@])@\w+"))

@@ -194,6 +194,43 @@ namespace Commerce.Tests.Part007
 			Assert.Null(CustomerContext.Current.GetUserForContactId(contact.PrimaryKeyId.Value));
 		}
 
+		/// <summary>The role dialog of a request with the given query, with the role picked in its role filter, saved as its button saves it.</summary>
+		private static string SaveRoleAssignment(string query, string role)
+		{
+			var dialog = Dialog<RoleAssignmentEdit>(Page(query));
+			var filter = Dialog<RoleFilter>(dialog.Page);
+			var item = new ComponentArt.Web.UI.ComboBoxItem(role) { Value = role };
+			Field<ComponentArt.Web.UI.ComboBox>(filter, "CbxRoleFilter").Items.Add(item);
+			Field<ComponentArt.Web.UI.ComboBox>(filter, "CbxRoleFilter").SelectedItem = item;
+			dialog.GetType().GetField("uc1SecurityRoleFilter", Members).SetValue(dialog, filter);
+			// The check modes as the dialog lists them; no organization is picked (a global role).
+			Field<DropDownList>(dialog, "ddlCheckMode").Items.Add(new ListItem("AllowInheritRole", ((int)SecurityCheckMode.AllowInheritRole).ToString()));
+			Click(dialog, "btnSave_Click");
+			return Field<Label>(dialog, "lblErrorInfo").Text;
+		}
+
+		[Fact]
+		public void A_role_is_assigned_in_the_role_dialog_and_the_edited_assignment_replaces_it()
+		{
+			var contact = Contact();
+			string name = NewName();
+			MembershipCreateStatus status;
+			Membership.CreateUser(name, "right1", name + "@example.com", null, null, true, out status);
+			contact.UserId = new MapUserKey().ToTypedString(name);
+			contact.SaveChanges();
+			string clerks = "Clerks" + Guid.NewGuid().ToString("N");
+			string buyers = "Buyers" + Guid.NewGuid().ToString("N");
+
+			Assert.Equal(String.Empty, SaveRoleAssignment("CustomerContactId=" + contact.PrimaryKeyId, clerks));
+			Assert.True(Roles.RoleExists(clerks));
+
+			// Edited, the old assignment's role goes and the new one comes, in the dialog's one transaction.
+			string assignment = String.Join("|", contact.PrimaryKeyId, clerks, String.Empty, false, String.Empty);
+			Assert.Equal(String.Empty, SaveRoleAssignment("CustomerContactId=" + contact.PrimaryKeyId + "&RoleAssignId=" + HttpUtility.UrlEncode(assignment), buyers));
+			Assert.False(Roles.RoleExists(clerks));
+			Assert.True(Roles.RoleExists(buyers));
+		}
+
 		[Fact]
 		public void Removing_a_contacts_role_assignment_deletes_its_role()
 		{

@@ -35,8 +35,8 @@ namespace Mediachase.Ibn.Web.UI.MetaUIEntity.Modules
 		}
 
 		/// <summary>
-		/// Gets or sets the id of the picked entity (a <see cref="PrimaryKeyId"/>), null when none
-		/// is picked. An id may be given as a <see cref="PrimaryKeyId"/>, a GUID, an integer or
+		/// Gets or sets the id of the picked entity (a <see cref="PrimaryKeyId"/>), PrimaryKeyId.Empty
+		/// when none is picked (the callers cast it to PrimaryKeyId and compare it with Empty). An id may be given as a <see cref="PrimaryKeyId"/>, a GUID, an integer or
 		/// its text.
 		/// </summary>
 		public object ObjectId
@@ -50,7 +50,7 @@ namespace Mediachase.Ibn.Web.UI.MetaUIEntity.Modules
 					ObjectType = key[1];
 					return PrimaryKeyId.Parse(key[0]);
 				}
-				return ViewState["ObjectId"] == null ? null : (object)PrimaryKeyId.Parse((string)ViewState["ObjectId"]);
+				return ViewState["ObjectId"] == null ? PrimaryKeyId.Empty : PrimaryKeyId.Parse((string)ViewState["ObjectId"]);
 			}
 			set
 			{
