@@ -239,8 +239,7 @@ namespace Commerce.Tests.Part007
 			organization = organization.SaveChanges();
 			var contact = Contact();
 			string role = "Buyers" + Guid.NewGuid().ToString("N");
-			// As the role dialog's save makes it (which the database stand-in cannot run inside the dialog's
-			// business-foundation transaction: its transactions hold the write lock the role provider's connection waits for).
+			// As the role dialog's save makes it.
 			Roles.CreateRole(role);
 
 			// The assignment's row key as the contact's role list writes it (RoleAssignmentInfo).
