@@ -53,7 +53,7 @@ namespace Commerce.Tests.Part007
 		}
 
 		/// <summary>The dialog with the controls its markup declares, in a page, as the dialog frame loads it.</summary>
-		private static T Module<T>(params (string Field, Control Control)[] controls) where T : UserControl, new()
+		internal static T Module<T>(params (string Field, Control Control)[] controls) where T : UserControl, new()
 		{
 			var module = new T();
 			foreach (var (field, control) in controls.Concat(new (string, Control)[] { ("btnSave", new IMButton()), ("btnCancel", new IMButton()), ("lblErrorInfo", new Label()) }))
@@ -99,7 +99,7 @@ namespace Commerce.Tests.Part007
 			return tab;
 		}
 
-		private static void Save(object dialog)
+		internal static void Save(object dialog)
 		{
 			dialog.GetType().GetMethod("btnSave_ServerClick", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(dialog, new object[] { null, EventArgs.Empty });
 		}

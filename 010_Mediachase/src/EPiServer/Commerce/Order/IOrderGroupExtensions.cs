@@ -477,12 +477,18 @@ namespace EPiServer.Commerce.Order
         /// <summary>
         /// Sets the quantity of the line item in the shipment. The line item's own quantity changes by as much as its
         /// quantity in the shipment (as PurchaseOrderManager.UpdateShipmentLineItemQuantity does); a line item of a
-        /// shipment that keeps no quantities of its own takes the quantity.
+        /// shipment that keeps no quantities of its own takes the quantity. The line item keeps the quantity it had
+        /// before its first change as its old quantity, which the back office's change note is measured from.
         /// </summary>
         public static void UpdateLineItemQuantity(this IOrderGroup orderGroup, IShipment shipment, ILineItem lineItem, decimal quantity)
         {
             var metaShipment = shipment as Mediachase.Commerce.Orders.Shipment;
             var metaLineItem = lineItem as Mediachase.Commerce.Orders.LineItem;
+            if (metaLineItem != null && metaLineItem.OldQuantity == decimal.Zero)
+            {
+                metaLineItem.OldQuantity = lineItem.Quantity;
+            }
+
             if (metaShipment == null || metaLineItem == null || metaShipment.Parent == null)
             {
                 lineItem.Quantity = quantity;

@@ -307,6 +307,8 @@ namespace Mediachase.Commerce.Manager.Apps.Order.CommandHandlers.OrderGroupHandl
 						// For a changed item the note reports the size of the change, so going
 						// from 5 to 3 records 2.00.
 						lineItemQuantity = Math.Abs(extendedLineItem.Quantity - extendedLineItem.OldQuantity);
+						// Once noted, the change is not noted again: later changes are measured from this quantity.
+						extendedLineItem.OldQuantity = extendedLineItem.Quantity;
 					}
 				}
 				// A zero quantity, whether it is the quantity itself or an unchanged difference,
