@@ -6,6 +6,7 @@ using System.Web.UI.WebControls;
 using Commerce.Tests.Part010;
 using EPiServer.Commerce.Order;
 using EPiServer.Security;
+using Mediachase.Commerce.InventoryService;
 using Mediachase.Commerce.Manager.Apps.Order.Modules;
 using Mediachase.Commerce.Manager.Core.MetaData;
 using Mediachase.Commerce.Orders;
@@ -39,7 +40,8 @@ namespace Commerce.Tests.Part007
 			// The order the dialog loads when it opens.
 			typeof(OrderLineItemEdit).GetField("_currentOrderGroup", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dialog,
 				typeof(CartBaseUserControl).GetProperty("CurrentOrderGroup", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog));
-			OrderEditModuleTests.Save(dialog);
+			// (Under the application's configuration, as the commands run: the dialog's save runs the cart workflow.)
+			WithApplicationConfiguration(() => { OrderEditModuleTests.Save(dialog); return 0; });
 		}
 
 		/// <summary>
@@ -81,6 +83,41 @@ namespace Commerce.Tests.Part007
 			finally
 			{
 				PrincipalInfo.CurrentPrincipal = previous;
+			}
+		}
+
+		/// <summary>
+		/// One of the shirt's two items is moved to a new pickup shipment of its warehouse and the order saved: each
+		/// shipment keeps one shirt (the moved one is a new line item, saved as a row of its own), the cap stays, and
+		/// the move is noted with the new shipment's number.
+		/// </summary>
+		[Fact]
+		public void A_line_item_moved_to_a_new_shipment_is_saved_in_it()
+		{
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			{
+				var repository = host.Get<IOrderRepository>();
+				var warehouse = "W" + Guid.NewGuid().ToString("N").Substring(0, 8);
+				var opens = DateTime.UtcNow.AddDays(-1);
+				host.Get<IInventoryService>().Insert(new[] { "shirt", "cap" }.Select(code =>
+					new InventoryRecord(code, warehouse, true, 10, 0, 0, 0, 0, 0, opens, opens.AddDays(-10), opens, 0, 0)));
+				var orderId = repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId;
+				var order = repository.Load<IPurchaseOrder>(orderId);
+				var shipment = order.GetFirstShipment();
+				shipment.WarehouseCode = warehouse;
+				shipment.OrderShipmentStatus = OrderShipmentStatus.AwaitingInventory;
+				repository.Save(order);
+				var shipmentId = shipment.ShipmentId.ToString();
+
+				Request("id=" + orderId + "&ContainerId=" + shipmentId + "&LineItemId=" + shipment.LineItems.Single(l => l.Code == "shirt").LineItemId);
+				Assert.True(Run(Handlers + "MoveShipmentLineItemHandler", "ContainerId", shipmentId, "NewShipment", "true", "ShippingAddressId", "Billing",
+					"ShippingMethodId", Guid.NewGuid().ToString(), "ShippingMethodName", "In Store Pickup", "ShipmentWarehouseCode", warehouse, "Quantity", "1"), Messages());
+				Assert.True(Run(Handlers + "SaveChangesHandler"), Messages());
+
+				var saved = repository.Load<IPurchaseOrder>(orderId);
+				Assert.Equal(new[] { "cap=2 shirt=1", "shirt=1" }, saved.GetFirstForm().Shipments
+					.Select(s => string.Join(" ", s.LineItems.Select(l => l.Code + "=" + l.Quantity.ToString("0")).OrderBy(x => x))).OrderBy(x => x));
+				Assert.Contains("Move line item: 1.00, , 2", saved.Notes.Select(n => n.Detail));
 			}
 		}
 	}

@@ -402,6 +402,12 @@ namespace Mediachase.Commerce.Storage
                 _fields["MetaClassId"] = MetaClass.Id;
             }
 
+            // A new object is inserted, even one that took another's id with its fields (as a copied line item does).
+            if (_objectState == MetaObjectState.Added)
+            {
+                id = 0;
+            }
+
             if (saveSystem || id == 0)
             {
                 var values = GetColumnValues(context, StorageTableName, StorageIdField);
