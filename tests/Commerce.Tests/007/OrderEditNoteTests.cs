@@ -7,6 +7,8 @@ using Commerce.Tests.Part010;
 using EPiServer.Commerce.Order;
 using EPiServer.Security;
 using Mediachase.Commerce.InventoryService;
+using Mediachase.Commerce.Manager.Apps_Code.Order;
+using Mediachase.Commerce.Security;
 using Mediachase.Commerce.Manager.Apps.Order.Modules;
 using Mediachase.Commerce.Manager.Core.MetaData;
 using Mediachase.Commerce.Orders;
@@ -118,6 +120,56 @@ namespace Commerce.Tests.Part007
 				Assert.Equal(new[] { "cap=2 shirt=1", "shirt=1" }, saved.GetFirstForm().Shipments
 					.Select(s => string.Join(" ", s.LineItems.Select(l => l.Code + "=" + l.Quantity.ToString("0")).OrderBy(x => x))).OrderBy(x => x));
 				Assert.Contains("Move line item: 1.00, , 2", saved.Notes.Select(n => n.Detail));
+			}
+		}
+
+		/// <summary>
+		/// A shirt of a shipped order is returned through the return line-item dialog, on the new return form the
+		/// create-return dialog leaves in the order being edited; saving stores the return and notes the returned
+		/// item with the return's number and reason.
+		/// </summary>
+		[Fact]
+		public void A_line_item_returned_in_the_return_line_item_dialog_is_noted_on_save()
+		{
+			var previous = PrincipalInfo.CurrentPrincipal;
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			try
+			{
+				PrincipalInfo.CurrentPrincipal = new GenericPrincipal(new GenericIdentity("anna"), new[] { "Admins" });
+				var repository = host.Get<IOrderRepository>();
+				var orderId = repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId;
+				var order = repository.Load<IPurchaseOrder>(orderId);
+				order.GetFirstShipment().OrderShipmentStatus = OrderShipmentStatus.Shipped;
+				order.OrderStatus = OrderStatus.Completed;
+				repository.Save(order);
+				var shipment = order.GetFirstShipment();
+				Request("id=" + orderId + "&ShipmentId=" + shipment.ShipmentId);
+
+				// The return form and shipment as the create-return dialog adds them to the order being edited.
+				var edited = OrderHelper.GetPurchaseOrderById(orderId);
+				OrderHelper.SwitchPurchaseOrderToEditMode(edited, PrincipalInfo.CurrentPrincipal.GetContactId());
+				edited = OrderHelper.GetPurchaseOrderById(orderId);
+				var factory = host.Get<IPurchaseOrderFactory>();
+				var returnForm = factory.CreateReturnOrderForm(edited);
+				returnForm.ReturnComment = "#UnsavedReturnForm#";
+				((IPurchaseOrder)edited).ReturnForms.Add(returnForm);
+				returnForm.Shipments.Add(factory.CreateReturnShipment(((IPurchaseOrder)edited).GetFirstShipment()));
+
+				var shirt = shipment.LineItems.Single(l => l.Code == "shirt").LineItemId.ToString();
+				var dialog = OrderEditModuleTests.Module<ReturnOrderLineItemEdit>(("OriginalLineItems", new DropDownList { Items = { new ListItem("shirt", shirt) { Selected = true } } }),
+					("ReturnQuantity", new TextBox { Text = "1" }), ("ReturnReasonList", new DropDownList { Items = { new ListItem("Too small", "1") { Selected = true } } }));
+				WithApplicationConfiguration(() => { OrderEditModuleTests.Save(dialog); return 0; });
+				Assert.True(Run(Handlers + "SaveChangesHandler"), Messages());
+
+				var saved = repository.Load<IPurchaseOrder>(orderId);
+				var returned = saved.ReturnForms.Single();
+				Assert.Equal((1m, "Too small"), (returned.GetAllReturnLineItems().Single().ReturnQuantity, returned.GetAllReturnLineItems().Single().ReturnReason));
+				// (The note gives the quantity of the line item the return is of, as the note's code names it.)
+				Assert.Contains("Return line item: 2.00, , " + returned.RMANumber + ", Too small", saved.Notes.Select(n => n.Detail));
+			}
+			finally
+			{
+				PrincipalInfo.CurrentPrincipal = previous;
 			}
 		}
 	}
