@@ -472,12 +472,14 @@ namespace Mediachase.Commerce.Orders
         }
 
         /// <summary>
-        /// Marks the line item as not saved yet, so that saving inserts a copy of it.
+        /// Marks the line item as not saved yet, so that saving inserts a copy of it; the copy has no quantity change
+        /// of its own yet.
         /// </summary>
         internal override void MarkAsNew()
         {
             base.MarkAsNew();
             this[LineItemIdField] = 0;
+            OldQuantity = 0;
         }
 
         /// <summary>
