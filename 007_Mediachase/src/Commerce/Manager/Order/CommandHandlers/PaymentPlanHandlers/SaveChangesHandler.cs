@@ -4,12 +4,13 @@ using Mediachase.Ibn.Web.UI;
 using Mediachase.Commerce.Manager.Apps_Code.Order;
 using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
 using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Orders.Managers;
 
 namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
 {
     /// <summary>
-    /// Has no behaviour of its own; it is enabled under the same edit-lock rule as every editable
-    /// command.
+    /// Saves the payment plan being edited in the session to the database, its change notes written
+    /// first; it is enabled under the same edit-lock rule as every editable command.
     /// </summary>
     public class SaveChangesHandler : EditableCommandHandler
     {
@@ -24,6 +25,17 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
         protected override bool IsCommandEnable(IOrderGroup order, CommandParameters cp)
         {
             return base.IsCommandEnable(order, cp);
+        }
+
+        protected override void DoCommand(IOrderGroup order, CommandParameters cp)
+        {
+            CHelper.RequireDataBind();
+            base.DoCommand(order, cp);
+            // The change notes read the unsaved object states, so they are written before the save.
+            WriteOrderChangeNotes(order);
+            SavePaymentPlanChanges((PaymentPlan)order);
+            OrderNotesManager.InitializeOrFixCache(OrderNoteTypes.System, OrderContext.Current);
+            OrderNotesManager.InitializeOrFixCache(OrderNoteTypes.Custom, OrderContext.Current);
         }
     }
 }
