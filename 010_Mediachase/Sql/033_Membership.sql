@@ -406,3 +406,15 @@ BEGIN
     RETURN 0
 END
 GO
+
+-- The names of the user's roles (the role provider's GetRolesForUser, which a signed-in user's role principal asks).
+CREATE PROCEDURE [dbo].[aspnet_UsersInRoles_GetRolesForUser] @ApplicationName nvarchar(256), @UserName nvarchar(256)
+AS
+BEGIN
+    SELECT r.[RoleName] FROM [dbo].[aspnet_Applications] a JOIN [dbo].[aspnet_Users] u ON u.[ApplicationId] = a.[ApplicationId]
+    JOIN [dbo].[aspnet_UsersInRoles] ur ON ur.[UserId] = u.[UserId] JOIN [dbo].[aspnet_Roles] r ON r.[RoleId] = ur.[RoleId]
+    WHERE a.[LoweredApplicationName] = LOWER(@ApplicationName) AND u.[LoweredUserName] = LOWER(@UserName)
+    ORDER BY r.[RoleName]
+    RETURN 0
+END
+GO
