@@ -192,12 +192,13 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Payments.Tabs
         List<IMarket> GetEntryMarkets(PaymentMethod paymentMethod)
         {
             List<IMarket> entryMarkets = new List<IMarket>();
+            var marketService = ServiceLocator.Current.GetInstance<IMarketService>();
 
             foreach (var marketId in paymentMethod.MarketId)
             {
-                    // Built only from the stored id, so this object carries the id but not
-                    // necessarily the market name shown in the list.
-                    entryMarkets.Add(new Mediachase.Commerce.Markets.MarketImpl(marketId));
+                    // The stored market with its name, which the list shows; a market no longer
+                    // stored is built from its id alone.
+                    entryMarkets.Add(marketService.GetMarket(marketId) ?? new Mediachase.Commerce.Markets.MarketImpl(marketId));
             }
            
             return entryMarkets;
