@@ -8,7 +8,9 @@ namespace Mediachase.BusinessFoundation
 {
 	/// <summary>
 	/// A layout container whose size the layout extender keeps fitted to the window, less its margins.
+	/// Its docks (<see cref="McDock"/>) and their content are its child controls in markup.
 	/// </summary>
+	[ParseChildren(false), PersistChildren(true)]
 	public class McLayout : WebControl
 	{
 		/// <summary>
