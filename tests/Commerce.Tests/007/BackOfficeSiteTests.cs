@@ -117,6 +117,23 @@ namespace Commerce.Tests.Part007
             var logOut = _client.GetAsync("LogOut.aspx").Result;
             Assert.Contains("You are logged out.", logOut.Content.ReadAsStringAsync().Result);
             Assert.Equal(HttpStatusCode.Found, _client.GetAsync(marketList).Result.StatusCode);
+
+            // The log-in goes through the commerce membership: a login made there logs in, and once wrong passwords have
+            // locked it the page says so and its own password is refused.
+            string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            using (new CustomerMembershipTests())
+            {
+                System.Web.Security.MembershipCreateStatus status;
+                System.Web.Security.Membership.CreateUser(name, "secret1", name + "@example.com", null, null, true, out status);
+                Assert.Equal(System.Web.Security.MembershipCreateStatus.Success, status);
+            }
+            Assert.Equal(HttpStatusCode.Found, LogIn("secret1", marketList, name).StatusCode);
+            _client.GetAsync("LogOut.aspx").Wait();
+            string page = null;
+            for (int i = 0; i < 5; i++)
+                page = LogIn("wrong1", marketList, name).Content.ReadAsStringAsync().Result;
+            Assert.Contains("Your account is locked.", page);
+            Assert.Contains("Your account is locked.", LogIn("secret1", marketList, name).Content.ReadAsStringAsync().Result);
         }
 
         /// <summary>
@@ -200,14 +217,14 @@ namespace Commerce.Tests.Part007
             return result;
         }
 
-        /// <summary>Posts the log-in form, as a browser would, as admin with the password given.</summary>
-        private HttpResponseMessage LogIn(string password, string returnUrl)
+        /// <summary>Posts the log-in form, as a browser would, as the user (admin unless named) with the password given.</summary>
+        private HttpResponseMessage LogIn(string password, string returnUrl, string userName = "admin")
         {
             string url = "EpiServerLogin.aspx?ReturnUrl=" + Uri.EscapeDataString("/" + returnUrl);
             string form = _client.GetAsync(url).Result.Content.ReadAsStringAsync().Result;
             var fields = HiddenFields(form);
             string login = Regex.Match(form, "name=\"([^\"]*)UserName\"").Groups[1].Value;
-            fields.Add(new KeyValuePair<string, string>(login + "UserName", "admin"));
+            fields.Add(new KeyValuePair<string, string>(login + "UserName", userName));
             fields.Add(new KeyValuePair<string, string>(login + "Password", password));
             fields.Add(new KeyValuePair<string, string>(login + "LoginButton", "Log in"));
             return _client.PostAsync(url, new FormUrlEncodedContent(fields)).Result;
