@@ -118,22 +118,34 @@ namespace Commerce.Tests.Part007
             Assert.Contains("You are logged out.", logOut.Content.ReadAsStringAsync().Result);
             Assert.Equal(HttpStatusCode.Found, _client.GetAsync(marketList).Result.StatusCode);
 
-            // The log-in goes through the commerce membership: a login made there logs in, and once wrong passwords have
-            // locked it the page says so and its own password is refused.
+            // A contact's login made and its password changed in the back office's own dialogs is one of the commerce
+            // membership, which the log-in checks: the new password lets it in, the first does not; once wrong passwords
+            // have locked it the page says so.
+            LogIn("store", marketList);
             string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 12);
-            using (new CustomerMembershipTests())
+            const string views = "Apps/Shell/Pages/episerverdefault.aspx?_a=Customer&_v=";
+            string contactId;
+            using (new Part010.CommerceDatabaseHost("ReadWrite"))
             {
-                System.Web.Security.MembershipCreateStatus status;
-                System.Web.Security.Membership.CreateUser(name, "secret1", name + "@example.com", null, null, true, out status);
-                Assert.Equal(System.Web.Security.MembershipCreateStatus.Success, status);
+                var contact = Mediachase.Commerce.Customers.CustomerContact.CreateInstance();
+                contact.FirstName = "Ann";
+                contact.LastName = name;
+                contactId = contact.SaveChanges().PrimaryKeyId.ToString();
             }
-            Assert.Equal(HttpStatusCode.Found, LogIn("secret1", marketList, name).StatusCode);
+            Assert.True(PostBack(views + "MembershipAccount-Edit&ContactId=" + contactId, "__EVENTTARGET", "View$btnSave",
+                "View$UserNameTextBox", name, "View$TbPassword", "first1", "View$tbEmailText", name + "@example.com",
+                "View$IsApproved$MySelectList", "True").IsSuccessStatusCode);
+            Assert.True(PostBack(views + "MembershipAccount-ChangePassword&UserName=" + name, "__EVENTTARGET", "View$btnSave",
+                "View$TbNewPassword", "second2").IsSuccessStatusCode);
+            _client.GetAsync("LogOut.aspx").Wait();
+            Assert.Equal(HttpStatusCode.OK, LogIn("first1", marketList, name).StatusCode);
+            Assert.Equal(HttpStatusCode.Found, LogIn("second2", marketList, name).StatusCode);
             _client.GetAsync("LogOut.aspx").Wait();
             string page = null;
             for (int i = 0; i < 5; i++)
                 page = LogIn("wrong1", marketList, name).Content.ReadAsStringAsync().Result;
             Assert.Contains("Your account is locked.", page);
-            Assert.Contains("Your account is locked.", LogIn("secret1", marketList, name).Content.ReadAsStringAsync().Result);
+            Assert.Contains("Your account is locked.", LogIn("second2", marketList, name).Content.ReadAsStringAsync().Result);
         }
 
         /// <summary>
@@ -243,7 +255,10 @@ namespace Commerce.Tests.Part007
         {
             var fields = HiddenFields(_client.GetAsync(url).Result.Content.ReadAsStringAsync().Result);
             for (int i = 0; i < values.Length; i += 2)
+            {
+                fields.RemoveAll(f => f.Key == values[i]);
                 fields.Add(new KeyValuePair<string, string>(values[i], values[i + 1]));
+            }
             return _client.PostAsync(url, new FormUrlEncodedContent(fields)).Result;
         }
 
