@@ -117,6 +117,35 @@ namespace Commerce.Tests.Part007
             var logOut = _client.GetAsync("LogOut.aspx").Result;
             Assert.Contains("You are logged out.", logOut.Content.ReadAsStringAsync().Result);
             Assert.Equal(HttpStatusCode.Found, _client.GetAsync(marketList).Result.StatusCode);
+
+            // A contact's login made and its password changed in the back office's own dialogs is one of the commerce
+            // membership, which the log-in checks: the new password lets it in, the first does not; once wrong passwords
+            // have locked it the page says so.
+            LogIn("store", marketList);
+            string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            const string views = "Apps/Shell/Pages/episerverdefault.aspx?_a=Customer&_v=";
+            string contactId;
+            using (new Part010.CommerceDatabaseHost("ReadWrite"))
+            {
+                var contact = Mediachase.Commerce.Customers.CustomerContact.CreateInstance();
+                contact.FirstName = "Ann";
+                contact.LastName = name;
+                contactId = contact.SaveChanges().PrimaryKeyId.ToString();
+            }
+            Assert.True(PostBack(views + "MembershipAccount-Edit&ContactId=" + contactId, "__EVENTTARGET", "View$btnSave",
+                "View$UserNameTextBox", name, "View$TbPassword", "first1", "View$tbEmailText", name + "@example.com",
+                "View$IsApproved$MySelectList", "True").IsSuccessStatusCode);
+            Assert.True(PostBack(views + "MembershipAccount-ChangePassword&UserName=" + name, "__EVENTTARGET", "View$btnSave",
+                "View$TbNewPassword", "second2").IsSuccessStatusCode);
+            _client.GetAsync("LogOut.aspx").Wait();
+            Assert.Equal(HttpStatusCode.OK, LogIn("first1", marketList, name).StatusCode);
+            Assert.Equal(HttpStatusCode.Found, LogIn("second2", marketList, name).StatusCode);
+            _client.GetAsync("LogOut.aspx").Wait();
+            string page = null;
+            for (int i = 0; i < 5; i++)
+                page = LogIn("wrong1", marketList, name).Content.ReadAsStringAsync().Result;
+            Assert.Contains("Your account is locked.", page);
+            Assert.Contains("Your account is locked.", LogIn("second2", marketList, name).Content.ReadAsStringAsync().Result);
         }
 
         /// <summary>
@@ -200,14 +229,14 @@ namespace Commerce.Tests.Part007
             return result;
         }
 
-        /// <summary>Posts the log-in form, as a browser would, as admin with the password given.</summary>
-        private HttpResponseMessage LogIn(string password, string returnUrl)
+        /// <summary>Posts the log-in form, as a browser would, as the user (admin unless named) with the password given.</summary>
+        private HttpResponseMessage LogIn(string password, string returnUrl, string userName = "admin")
         {
             string url = "EpiServerLogin.aspx?ReturnUrl=" + Uri.EscapeDataString("/" + returnUrl);
             string form = _client.GetAsync(url).Result.Content.ReadAsStringAsync().Result;
             var fields = HiddenFields(form);
             string login = Regex.Match(form, "name=\"([^\"]*)UserName\"").Groups[1].Value;
-            fields.Add(new KeyValuePair<string, string>(login + "UserName", "admin"));
+            fields.Add(new KeyValuePair<string, string>(login + "UserName", userName));
             fields.Add(new KeyValuePair<string, string>(login + "Password", password));
             fields.Add(new KeyValuePair<string, string>(login + "LoginButton", "Log in"));
             return _client.PostAsync(url, new FormUrlEncodedContent(fields)).Result;
@@ -226,7 +255,10 @@ namespace Commerce.Tests.Part007
         {
             var fields = HiddenFields(_client.GetAsync(url).Result.Content.ReadAsStringAsync().Result);
             for (int i = 0; i < values.Length; i += 2)
+            {
+                fields.RemoveAll(f => f.Key == values[i]);
                 fields.Add(new KeyValuePair<string, string>(values[i], values[i + 1]));
+            }
             return _client.PostAsync(url, new FormUrlEncodedContent(fields)).Result;
         }
 
