@@ -7,8 +7,11 @@ using System.Web.UI.WebControls;
 namespace Mediachase.BusinessFoundation
 {
 	/// <summary>
-	/// A layout container whose size the layout extender keeps fitted to the window, less its margins.
+	/// A layout container whose size the layout extender keeps fitted to the window, less its margins; its markup
+	/// holds the docks and the controls laid out among them.
 	/// </summary>
+	[ParseChildren(false)]
+	[PersistChildren(true)]
 	public class McLayout : WebControl
 	{
 		/// <summary>

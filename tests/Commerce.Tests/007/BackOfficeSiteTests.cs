@@ -132,6 +132,8 @@ namespace Commerce.Tests.Part007
                 var repository = host.Get<IOrderRepository>();
                 var factory = host.Get<IOrderGroupFactory>();
                 var cart = repository.Create<ICart>(Guid.NewGuid(), "Default");
+                cart.MarketId = Mediachase.Commerce.MarketId.Default;
+                cart.Currency = new Mediachase.Commerce.Currency("USD");
                 var form = factory.CreateOrderForm(cart);
                 cart.Forms.Add(form);
                 var shipment = factory.CreateShipment(cart);
@@ -289,5 +291,11 @@ namespace Commerce.Tests.Part007
 
         /// <summary>Logs in as the administrator, who holds the role CmsEditors.</summary>
         internal HttpResponseMessage LogInAsAdministrator(string returnUrl) => LogIn("store", returnUrl);
+
+        /// <summary>Posts the page back with its hidden fields and the given names and values (a button's name posts its click).</summary>
+        internal HttpResponseMessage PostBackForm(string url, params string[] values) => PostBack(url, values);
+
+        /// <summary>Runs the command of the view's toolbar button as its script does; returns the page.</summary>
+        internal string RunToolbarCommand(string url, string html, string button) => RunCommand(url, html, button);
     }
 }

@@ -2,6 +2,7 @@
 <%@ Register TagPrefix="mc" Namespace="Mediachase.BusinessFoundation" Assembly="Mediachase.BusinessFoundation" %>
 <%@ Register TagPrefix="console" Namespace="Mediachase.Commerce.Manager.Core.Controls" Assembly="Mediachase.Commerce.Manager" %>
 <%@ Register TagPrefix="orders" Namespace="Mediachase.Commerce.Orders.DataSources" Assembly="Mediachase.Commerce" %>
+<mc:McLayout ID="MainLayout" runat="server">
 <mc:McDock ID="DockTop" runat="server" />
 <asp:Panel ID="pnlMain" runat="server" DefaultButton="btnSearch">
 	<table>
@@ -49,3 +50,4 @@
 </asp:Panel>
 <orders:OrderDataSource ID="OrderListDataSource" runat="server" />
 <console:CalretecListViewControl ID="MyListView" runat="server" AppId="Order" ViewId="OrderSearchList" />
+</mc:McLayout>

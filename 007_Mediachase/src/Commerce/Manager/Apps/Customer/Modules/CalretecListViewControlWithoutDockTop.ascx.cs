@@ -362,7 +362,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
             }
             else if (this.MainListView.Items.Count == 0)
             {
-                gvHeaderExtender.TargetControlID = this.FindControl("emptyTable").UniqueID;
+                gvHeaderExtender.TargetControlID = this.FindControl("emptyTable").ID;
             }
         }
 

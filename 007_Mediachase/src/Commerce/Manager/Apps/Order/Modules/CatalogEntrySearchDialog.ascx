@@ -8,6 +8,7 @@
 		document.getElementById('<%= SelectedEntryId.ClientID %>').value = row ? row.value : '';
 	}
 </script>
+<mc:McLayout ID="MainLayout" runat="server">
 <mc:McDock ID="DockTop" runat="server" />
 <asp:Label ID="lblErrorInfo" runat="server" CssClass="ibn-error" Visible="false" />
 <table id="SearchTable" runat="server">
@@ -47,3 +48,4 @@
 <asp:Button ID="ConfigureButton" runat="server" Text="Configure" CausesValidation="false" OnClick="ConfigureButton_Click" />
 <asp:Button ID="BackButton" runat="server" Text="Back" Visible="false" CausesValidation="false" OnClick="BackButton_Click" />
 <asp:Button ID="AddItemButton" runat="server" Text="Add" Visible="false" OnClick="AddItemButton_Click" />
+</mc:McLayout>

@@ -16,6 +16,6 @@
 <order:PaymentTransactionTypeControl ID="TransactionTypeControl1" runat="server" />
 <order:PaymentMethodSelectControl ID="PaymentMethodSelectControl1" runat="server" UseAmountControl="false" />
 <div>
-	<mc:IMButton ID="btnSave" runat="server" OnServerClick="btnSave_ServerClick" />
-	<mc:IMButton ID="btnCancel" runat="server" CausesValidation="false" OnServerClick="btnCancel_ServerClick" />
+	<mc:IMButton ID="btnSave" runat="server" Text="OK" OnServerClick="btnSave_ServerClick" />
+	<mc:IMButton ID="btnCancel" runat="server" Text="Cancel" CausesValidation="false" OnServerClick="btnCancel_ServerClick" />
 </div>

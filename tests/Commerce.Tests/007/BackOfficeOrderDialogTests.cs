@@ -1,0 +1,99 @@
+using System;
+using System.Linq;
+using System.Net;
+using EPiServer.Commerce.Order;
+using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Orders.Managers;
+using Xunit;
+
+namespace Commerce.Tests.Part007
+{
+    /// <summary>
+    /// The dialogs of the purchase order view, each a view of its own, opened in xsp4 as the view's commands open them.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class BackOfficeOrderDialogTests
+    {
+        private const string Shell = "Apps/Shell/Pages/episerverdefault.aspx?_a=Order&_v=";
+
+        /// <summary>
+        /// An order placed in the store's market offers new and processed payments; its payment is edited and saved with
+        /// the order, a new payment lists the market's method, a return is begun and a received one completed, the order
+        /// search lists the order, and the entry search and the order information stop at the catalog's licence check.
+        /// </summary>
+        [Fact]
+        public void ThePurchaseOrderDialogsOpenAndDoTheirJobs()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new Part010.CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                int orderId = repository.SaveAsPurchaseOrder(OrderCommandTests.Cart(host, Guid.NewGuid())).OrderGroupId;
+                var order = repository.Load<IPurchaseOrder>(orderId);
+                var payment = order.GetFirstForm().Payments.Single();
+                int shipmentId = order.GetFirstForm().Shipments.Single().ShipmentId;
+                // The payment's method is one of the store's default language and of the order's market.
+                using (var connection = new System.Data.SqlClient.SqlConnection(Part015.DatabaseHost.ConnectionString))
+                {
+                    connection.Open();
+                    var command = new System.Data.SqlClient.SqlCommand("update PaymentMethod set LanguageId = 'en-us', PaymentImplementationClassName = @ClassName where PaymentMethodId = @Id; " +
+                        "insert into MarketPaymentMethods (MarketId, PaymentMethodId) values ('DEFAULT', @Id)", connection);
+                    command.Parameters.AddWithValue("@Id", payment.PaymentMethodId);
+                    command.Parameters.AddWithValue("@ClassName", typeof(OtherPayment).FullName + ", Mediachase.Commerce");
+                    command.ExecuteNonQuery();
+                }
+                string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;
+                site.LogInAsAdministrator(view);
+                string html = Get(site, view);
+                Assert.Contains("id=\"CreatePayment\"", html);
+                Assert.Contains("id=\"ProcessPayment\"", html);
+
+                // The payment edited in its dialog is saved with the order by the view's save command.
+                string edit = Shell + "OrderPaymentEdit&id=" + orderId + "&PaymentId=" + payment.PaymentId + "&CommandViewName=PurchaseOrder-ObjectView&commandName=cmdOrderPaymentEdit";
+                Assert.Contains("Other Payment", Get(site, edit));
+                Assert.True(site.PostBackForm(edit, "View$PaymentMethodList", payment.PaymentMethodId.ToString(), "View$Name", "Cash",
+                    "View$Amount", "35.00", "View$PaymentStatus", "Processed", "View$btnSave", "OK").IsSuccessStatusCode);
+                site.RunToolbarCommand(view, Get(site, view), "SaveOrder");
+                var saved = repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Payments.Single();
+                Assert.Equal(35m, saved.Amount);
+                Assert.Equal("Processed", saved.Status);
+
+                // A new payment offers the market's method; a new return shows its (empty) line items and totals.
+                Assert.Contains(">Cash</option>", Get(site, Shell + "OrderPaymentCreate&id=" + orderId + "&CommandViewName=PurchaseOrder-ObjectView"));
+                html = Get(site, Shell + "OrderCreateReturnForm&id=" + orderId + "&ReturnOrderFormId=&ShipmentId=" + shipmentId + "&GridViewId=ReturnLineItem-List&ReturnCommand=cmd_NeedRebind");
+                Assert.Contains("View_MyListView_emptyTable", html);
+                Assert.Contains("Items total:", html);
+
+                // A return whose items were received is completed in its dialog.
+                int returnOrderId = repository.SaveAsPurchaseOrder(OrderCommandTests.Cart(host, Guid.NewGuid())).OrderGroupId;
+                var legacy = OrderContext.Current.Get<PurchaseOrder>(returnOrderId);
+                var returnForm = ReturnExchangeManager.AddNewReturnFormToPurchaseOrder(legacy);
+                ReturnExchangeManager.AddNewReturnLineItemToReturnForm(returnForm, legacy.OrderForms[0].LineItems.First(x => x.Code == "shirt"), 1, "Too small");
+                legacy.AcceptChanges();
+                var returned = repository.Load<IPurchaseOrder>(returnOrderId);
+                host.Get<IReturnOrderService>().AcknowledgeReceiptOfItems(returned.ReturnForms.Single());
+                repository.Save(returned);
+                string complete = Shell + "OrderCompleteReturnForm&id=" + returnOrderId + "&ReturnOrderFormId=" + returned.ReturnForms.Single().OrderFormId + "&ReturnCommand=cmd_NeedRebind";
+                Assert.Contains("<span id=\"View_lblItemsTotal\">10.00</span>", Get(site, complete));
+                Assert.True(site.PostBackForm(complete, "View$tbAmount", "0.00", "View$btnSave", "OK").IsSuccessStatusCode);
+                Assert.Equal(ReturnFormStatus.Complete, repository.Load<IPurchaseOrder>(returnOrderId).ReturnForms.Single().Status);
+
+                Assert.Contains("PurchaseOrder-ObjectView&amp;id=" + orderId + "\"", Get(site, Shell + "OrderSearchList"));
+                foreach (string licensed in new[] { "CatalogEntrySearch", "OrderGroupQuickEdit&id=" + orderId })
+                {
+                    var response = site.Client.GetAsync(Shell + licensed).Result;
+                    Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+                    Assert.Contains("No valid licence was found for Mediachase.Commerce.Catalog.CatalogContext", response.Content.ReadAsStringAsync().Result);
+                }
+            }
+        }
+
+        private static string Get(BackOfficeSiteTests site, string url)
+        {
+            var response = site.Client.GetAsync(url).Result;
+            string html = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, html);
+            return html;
+        }
+    }
+}
