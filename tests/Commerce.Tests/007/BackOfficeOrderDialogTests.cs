@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using EPiServer.Commerce.Order;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.Managers;
@@ -17,9 +18,10 @@ namespace Commerce.Tests.Part007
         private const string Shell = "Apps/Shell/Pages/episerverdefault.aspx?_a=Order&_v=";
 
         /// <summary>
-        /// An order placed in the store's market offers new and processed payments; its payment is edited and saved with
-        /// the order, a new payment lists the market's method, a return is begun and a received one completed, the order
-        /// search lists the order, and the entry search and the order information stop at the catalog's licence check.
+        /// An order placed in the store's market offers new and processed payments; its payment edited and a return of a
+        /// line item are saved with the order, a new payment lists the market's method, a received return is completed,
+        /// the order search lists the order, and the entry search and the order information stop at the catalog's
+        /// licence check.
         /// </summary>
         [Fact]
         public void ThePurchaseOrderDialogsOpenAndDoTheirJobs()
@@ -48,21 +50,31 @@ namespace Commerce.Tests.Part007
                 Assert.Contains("id=\"CreatePayment\"", html);
                 Assert.Contains("id=\"ProcessPayment\"", html);
 
-                // The payment edited in its dialog is saved with the order by the view's save command.
+                // The payment edited in its dialog, and a return of one shirt begun in the create-return dialog (its grid's
+                // add button opens the return line item dialog), are saved with the order by the view's save command.
                 string edit = Shell + "OrderPaymentEdit&id=" + orderId + "&PaymentId=" + payment.PaymentId + "&CommandViewName=PurchaseOrder-ObjectView&commandName=cmdOrderPaymentEdit";
                 Assert.Contains("Other Payment", Get(site, edit));
                 Assert.True(site.PostBackForm(edit, "View$PaymentMethodList", payment.PaymentMethodId.ToString(), "View$Name", "Cash",
                     "View$Amount", "35.00", "View$PaymentStatus", "Processed", "View$btnSave", "OK").IsSuccessStatusCode);
-                site.RunToolbarCommand(view, Get(site, view), "SaveOrder");
-                var saved = repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Payments.Single();
-                Assert.Equal(35m, saved.Amount);
-                Assert.Equal("Processed", saved.Status);
-
-                // A new payment offers the market's method; a new return shows its (empty) line items and totals.
-                Assert.Contains(">Cash</option>", Get(site, Shell + "OrderPaymentCreate&id=" + orderId + "&CommandViewName=PurchaseOrder-ObjectView"));
-                html = Get(site, Shell + "OrderCreateReturnForm&id=" + orderId + "&ReturnOrderFormId=&ShipmentId=" + shipmentId + "&GridViewId=ReturnLineItem-List&ReturnCommand=cmd_NeedRebind");
+                string createReturn = Shell + "OrderCreateReturnForm&id=" + orderId + "&ReturnOrderFormId=&ShipmentId=" + shipmentId + "&GridViewId=ReturnLineItem-List&ReturnCommand=cmd_NeedRebind";
+                html = Get(site, createReturn);
                 Assert.Contains("View_MyListView_emptyTable", html);
-                Assert.Contains("Items total:", html);
+                var add = Regex.Match(html, "\"cmdOrderReturnLineItemAdd\":\\{[^}]*\"url\":\"([^\"]*)\"");
+                Assert.True(add.Success, html);
+                string addItem = "Apps/Shell/Pages/" + add.Groups[1].Value;
+                var shirt = Regex.Match(Get(site, addItem), "<option[^>]*value=\"(\\d+)\">shirt</option>");
+                Assert.True(site.PostBackForm(addItem, "View$OriginalLineItems", shirt.Groups[1].Value, "View$ReturnQuantity", "1", "View$btnSave", "OK").IsSuccessStatusCode);
+                Assert.Contains("<td>shirt</td>", Get(site, createReturn));
+                Assert.True(site.PostBackForm(createReturn, "View$tbComments", "Too small", "View$btnSave", "OK").IsSuccessStatusCode);
+                site.RunToolbarCommand(view, Get(site, view), "SaveOrder");
+                var saved = repository.Load<IPurchaseOrder>(orderId);
+                Assert.Equal(35m, saved.GetFirstForm().Payments.Single().Amount);
+                Assert.Equal("Processed", saved.GetFirstForm().Payments.Single().Status);
+                Assert.Equal(ReturnFormStatus.AwaitingStockReturn, saved.ReturnForms.Single().Status);
+                Assert.Equal(1m, saved.ReturnForms.Single().GetAllReturnLineItems().Single(i => i.Code == "shirt").ReturnQuantity);
+
+                // A new payment offers the market's method.
+                Assert.Contains(">Cash</option>", Get(site, Shell + "OrderPaymentCreate&id=" + orderId + "&CommandViewName=PurchaseOrder-ObjectView"));
 
                 // A return whose items were received is completed in its dialog.
                 int returnOrderId = repository.SaveAsPurchaseOrder(OrderCommandTests.Cart(host, Guid.NewGuid())).OrderGroupId;
