@@ -51,7 +51,8 @@ namespace Commerce.Tests.Part007
                 Assert.Contains("id=\"ProcessPayment\"", html);
 
                 // The payment edited in its dialog, and a return of one shirt begun in the create-return dialog (its grid's
-                // add button opens the return line item dialog), are saved with the order by the view's save command.
+                // add button opens the return line item dialog), are saved with the order by the view's save command;
+                // leaving edit mode offers the hold again.
                 string edit = Shell + "OrderPaymentEdit&id=" + orderId + "&PaymentId=" + payment.PaymentId + "&CommandViewName=PurchaseOrder-ObjectView&commandName=cmdOrderPaymentEdit";
                 Assert.Contains("Other Payment", Get(site, edit));
                 Assert.True(site.PostBackForm(edit, "View$PaymentMethodList", payment.PaymentMethodId.ToString(), "View$Name", "Cash",
@@ -66,7 +67,9 @@ namespace Commerce.Tests.Part007
                 Assert.True(site.PostBackForm(addItem, "View$OriginalLineItems", shirt.Groups[1].Value, "View$ReturnQuantity", "1", "View$btnSave", "OK").IsSuccessStatusCode);
                 Assert.Contains("<td>shirt</td>", Get(site, createReturn));
                 Assert.True(site.PostBackForm(createReturn, "View$tbComments", "Too small", "View$btnSave", "OK").IsSuccessStatusCode);
-                site.RunToolbarCommand(view, Get(site, view), "SaveOrder");
+                html = site.RunToolbarCommand(view, Get(site, view), "SaveOrder");
+                Assert.DoesNotContain("id=\"HoldOrder\"", html);
+                Assert.Contains("id=\"HoldOrder\"", site.RunToolbarCommand(view, html, "CancelEditOrder"));
                 var saved = repository.Load<IPurchaseOrder>(orderId);
                 Assert.Equal(35m, saved.GetFirstForm().Payments.Single().Amount);
                 Assert.Equal("Processed", saved.GetFirstForm().Payments.Single().Status);
