@@ -34,13 +34,18 @@ namespace Commerce.Tests.Part007
                 var order = repository.Load<IPurchaseOrder>(orderId);
                 var payment = order.GetFirstForm().Payments.Single();
                 int shipmentId = order.GetFirstForm().Shipments.Single().ShipmentId;
-                // The payment's method is one of the store's default language and of the order's market.
+                // The payment's method is one of the store's default language (en-us, which the payment edit lists); the
+                // order's market (of language en) has a method of its own.
                 using (var connection = new System.Data.SqlClient.SqlConnection(Part015.DatabaseHost.ConnectionString))
                 {
                     connection.Open();
-                    var command = new System.Data.SqlClient.SqlCommand("update PaymentMethod set LanguageId = 'en-us', PaymentImplementationClassName = @ClassName where PaymentMethodId = @Id; " +
-                        "insert into MarketPaymentMethods (MarketId, PaymentMethodId) values ('DEFAULT', @Id)", connection);
+                    var command = new System.Data.SqlClient.SqlCommand("update PaymentMethod set LanguageId = 'en-us' where PaymentMethodId = @Id; " +
+                        "insert into PaymentMethod (PaymentMethodId, Name, LanguageId, SystemKeyword, PaymentImplementationClassName) values (@Market, 'Invoice', 'en', @Keyword, @ClassName); " +
+                        "insert into MarketPaymentMethods (MarketId, PaymentMethodId) values ('DEFAULT', @Market)", connection);
                     command.Parameters.AddWithValue("@Id", payment.PaymentMethodId);
+                    var market = Guid.NewGuid();
+                    command.Parameters.AddWithValue("@Market", market);
+                    command.Parameters.AddWithValue("@Keyword", "invoice" + market.ToString("N").Substring(0, 8));
                     command.Parameters.AddWithValue("@ClassName", typeof(OtherPayment).FullName + ", Mediachase.Commerce");
                     command.ExecuteNonQuery();
                 }
@@ -77,7 +82,7 @@ namespace Commerce.Tests.Part007
                 Assert.Equal(1m, saved.ReturnForms.Single().GetAllReturnLineItems().Single(i => i.Code == "shirt").ReturnQuantity);
 
                 // A new payment offers the market's method.
-                Assert.Contains(">Cash</option>", Get(site, Shell + "OrderPaymentCreate&id=" + orderId + "&CommandViewName=PurchaseOrder-ObjectView"));
+                Assert.Contains(">Invoice</option>", Get(site, Shell + "OrderPaymentCreate&id=" + orderId + "&CommandViewName=PurchaseOrder-ObjectView"));
 
                 // A return whose items were received is completed in its dialog.
                 int returnOrderId = repository.SaveAsPurchaseOrder(OrderCommandTests.Cart(host, Guid.NewGuid())).OrderGroupId;
