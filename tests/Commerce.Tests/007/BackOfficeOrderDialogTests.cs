@@ -1,0 +1,119 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using EPiServer.Commerce.Order;
+using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Orders.Managers;
+using Xunit;
+
+namespace Commerce.Tests.Part007
+{
+    /// <summary>
+    /// The dialogs of the purchase order view, each a view of its own, opened in xsp4 as the view's commands open them.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class BackOfficeOrderDialogTests
+    {
+        private const string Shell = "Apps/Shell/Pages/episerverdefault.aspx?_a=Order&_v=";
+
+        /// <summary>
+        /// An order placed in the store's market offers new and processed payments; its payment edited and a return of a
+        /// line item are saved with the order, a new payment lists the market's method, a received return is completed,
+        /// the order search lists the order, and the entry search and the order information stop at the catalog's
+        /// licence check.
+        /// </summary>
+        [Fact]
+        public void ThePurchaseOrderDialogsOpenAndDoTheirJobs()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new Part010.CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                int orderId = repository.SaveAsPurchaseOrder(OrderCommandTests.Cart(host, Guid.NewGuid())).OrderGroupId;
+                var order = repository.Load<IPurchaseOrder>(orderId);
+                var payment = order.GetFirstForm().Payments.Single();
+                int shipmentId = order.GetFirstForm().Shipments.Single().ShipmentId;
+                // The payment's method is one of the store's default language (en-us, which the payment edit lists); the
+                // order's market (of language en) has a method of its own.
+                using (var connection = new System.Data.SqlClient.SqlConnection(Part015.DatabaseHost.ConnectionString))
+                {
+                    connection.Open();
+                    var command = new System.Data.SqlClient.SqlCommand("update PaymentMethod set LanguageId = 'en-us' where PaymentMethodId = @Id; " +
+                        "insert into PaymentMethod (PaymentMethodId, Name, LanguageId, SystemKeyword, PaymentImplementationClassName) values (@Market, 'Invoice', 'en', @Keyword, @ClassName); " +
+                        "insert into MarketPaymentMethods (MarketId, PaymentMethodId) values ('DEFAULT', @Market)", connection);
+                    command.Parameters.AddWithValue("@Id", payment.PaymentMethodId);
+                    var market = Guid.NewGuid();
+                    command.Parameters.AddWithValue("@Market", market);
+                    command.Parameters.AddWithValue("@Keyword", "invoice" + market.ToString("N").Substring(0, 8));
+                    command.Parameters.AddWithValue("@ClassName", typeof(OtherPayment).FullName + ", Mediachase.Commerce");
+                    command.ExecuteNonQuery();
+                }
+                string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;
+                site.LogInAsAdministrator(view);
+                string html = Get(site, view);
+                Assert.Contains("id=\"CreatePayment\"", html);
+                Assert.Contains("id=\"ProcessPayment\"", html);
+
+                // The payment edited in its dialog, and a return of one shirt begun in the create-return dialog (its grid's
+                // add button opens the return line item dialog), are saved with the order by the view's save command;
+                // leaving edit mode offers the hold again.
+                string edit = Shell + "OrderPaymentEdit&id=" + orderId + "&PaymentId=" + payment.PaymentId + "&CommandViewName=PurchaseOrder-ObjectView&commandName=cmdOrderPaymentEdit";
+                Assert.Contains("Other Payment", Get(site, edit));
+                Assert.True(site.PostBackForm(edit, "View$PaymentMethodList", payment.PaymentMethodId.ToString(), "View$Name", "Cash",
+                    "View$Amount", "35.00", "View$PaymentStatus", "Processed", "View$btnSave", "OK").IsSuccessStatusCode);
+                string createReturn = Shell + "OrderCreateReturnForm&id=" + orderId + "&ReturnOrderFormId=&ShipmentId=" + shipmentId + "&GridViewId=ReturnLineItem-List&ReturnCommand=cmd_NeedRebind";
+                html = Get(site, createReturn);
+                Assert.Contains("View_MyListView_emptyTable", html);
+                var add = Regex.Match(html, "\"cmdOrderReturnLineItemAdd\":\\{[^}]*\"url\":\"([^\"]*)\"");
+                Assert.True(add.Success, html);
+                string addItem = "Apps/Shell/Pages/" + add.Groups[1].Value;
+                var shirt = Regex.Match(Get(site, addItem), "<option[^>]*value=\"(\\d+)\">shirt</option>");
+                Assert.True(site.PostBackForm(addItem, "View$OriginalLineItems", shirt.Groups[1].Value, "View$ReturnQuantity", "1", "View$btnSave", "OK").IsSuccessStatusCode);
+                Assert.Contains("<td>shirt</td>", Get(site, createReturn));
+                Assert.True(site.PostBackForm(createReturn, "View$tbComments", "Too small", "View$btnSave", "OK").IsSuccessStatusCode);
+                html = site.RunToolbarCommand(view, Get(site, view), "SaveOrder");
+                Assert.DoesNotContain("id=\"HoldOrder\"", html);
+                Assert.Contains("id=\"HoldOrder\"", site.RunToolbarCommand(view, html, "CancelEditOrder"));
+                var saved = repository.Load<IPurchaseOrder>(orderId);
+                Assert.Equal(35m, saved.GetFirstForm().Payments.Single().Amount);
+                Assert.Equal("Processed", saved.GetFirstForm().Payments.Single().Status);
+                Assert.Equal(ReturnFormStatus.AwaitingStockReturn, saved.ReturnForms.Single().Status);
+                Assert.Equal(1m, saved.ReturnForms.Single().GetAllReturnLineItems().Single(i => i.Code == "shirt").ReturnQuantity);
+
+                // A new payment offers the market's method.
+                Assert.Contains(">Invoice</option>", Get(site, Shell + "OrderPaymentCreate&id=" + orderId + "&CommandViewName=PurchaseOrder-ObjectView"));
+
+                // A return whose items were received is completed in its dialog.
+                int returnOrderId = repository.SaveAsPurchaseOrder(OrderCommandTests.Cart(host, Guid.NewGuid())).OrderGroupId;
+                var legacy = OrderContext.Current.Get<PurchaseOrder>(returnOrderId);
+                var returnForm = ReturnExchangeManager.AddNewReturnFormToPurchaseOrder(legacy);
+                ReturnExchangeManager.AddNewReturnLineItemToReturnForm(returnForm, legacy.OrderForms[0].LineItems.First(x => x.Code == "shirt"), 1, "Too small");
+                legacy.AcceptChanges();
+                var returned = repository.Load<IPurchaseOrder>(returnOrderId);
+                host.Get<IReturnOrderService>().AcknowledgeReceiptOfItems(returned.ReturnForms.Single());
+                repository.Save(returned);
+                string complete = Shell + "OrderCompleteReturnForm&id=" + returnOrderId + "&ReturnOrderFormId=" + returned.ReturnForms.Single().OrderFormId + "&ReturnCommand=cmd_NeedRebind";
+                Assert.Contains("<span id=\"View_lblItemsTotal\">10.00</span>", Get(site, complete));
+                Assert.True(site.PostBackForm(complete, "View$tbAmount", "0.00", "View$btnSave", "OK").IsSuccessStatusCode);
+                Assert.Equal(ReturnFormStatus.Complete, repository.Load<IPurchaseOrder>(returnOrderId).ReturnForms.Single().Status);
+
+                Assert.Contains("PurchaseOrder-ObjectView&amp;id=" + orderId + "\"", Get(site, Shell + "OrderSearchList"));
+                foreach (string licensed in new[] { "CatalogEntrySearch", "OrderGroupQuickEdit&id=" + orderId })
+                {
+                    var response = site.Client.GetAsync(Shell + licensed).Result;
+                    Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+                    Assert.Contains("No valid licence was found for Mediachase.Commerce.Catalog.CatalogContext", response.Content.ReadAsStringAsync().Result);
+                }
+            }
+        }
+
+        private static string Get(BackOfficeSiteTests site, string url)
+        {
+            var response = site.Client.GetAsync(url).Result;
+            string html = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, html);
+            return html;
+        }
+    }
+}
