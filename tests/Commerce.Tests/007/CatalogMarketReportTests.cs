@@ -3,14 +3,29 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using Commerce.Tests.Part010;
 using Commerce.Tests.Part012;
 using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Dto;
-using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Catalog.Objects;
+using Mediachase.Commerce;
+using Mediachase.Commerce.Catalog.Managers;
+using Mediachase.Commerce.Inventory;
+using Mediachase.Commerce.InventoryService;
 using Mediachase.Commerce.Manager;
+using Mediachase.Commerce.Manager.Apps.Catalog;
+using Mediachase.Commerce.Manager.Apps.Catalog.Tabs;
+using Mediachase.Commerce.Markets;
+using Mediachase.Commerce.Pricing;
+using Mediachase.MetaDataPlus;
+using Mediachase.MetaDataPlus.Configurator;
 using Mediachase.ConsoleManager.Apps.Catalog;
+using Microsoft.Extensions.Options;
 using Xunit;
 
 namespace Commerce.Tests.Part007
@@ -40,7 +55,8 @@ namespace Commerce.Tests.Part007
 			{
 				var call = (IMethodCallMessage)msg;
 				Calls.Add(call.MethodName + "(" + String.Join(",", call.Args.Where(a => !(a is CatalogEntryResponseGroup))) + ")");
-				return new ReturnMessage(_answers[call.MethodName](call.Args), null, 0, call.LogicalCallContext, call);
+				Func<object[], object> answer;
+				return new ReturnMessage(_answers.TryGetValue(call.MethodName, out answer) ? answer(call.Args) : null, null, 0, call.LogicalCallContext, call);
 			}
 		}
 
@@ -162,6 +178,126 @@ namespace Commerce.Tests.Part007
 			finally
 			{
 				ServiceLocator.SetLocator(host);
+			}
+		}
+
+		/// <summary>A request of the catalog entry edit view, with its session.</summary>
+		private static void Request()
+		{
+			Part012.WebsiteTests.SetApplicationPaths();
+			HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/Apps/Shell/Pages/ContentFrame.aspx", "_a=Catalog&_v=Product-Edit"), new HttpResponse(new System.IO.StringWriter()));
+			SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current,
+				new HttpSessionStateContainer("catalog", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+		}
+
+		/// <summary>The model of a saved entry (id 7) as the edit view makes it from the catalog.</summary>
+		private static CatalogEntryModel Model(string code, Dictionary<string, MetaObject> metaObjects = null)
+		{
+			var dto = new CatalogEntryDto();
+			var row = Entry(dto, 7, code, "Variation");
+			row.Code = code;
+			row.CatalogId = 1;
+			dto.AcceptChanges();
+			return new CatalogEntryModel(1, 0, dto, new CatalogRelationDto(), new CatalogAssociationDto(), new CatalogRelationDto(),
+				new IPriceDetailValue[0], new List<InventoryRecord>(), new Currency("USD"), new List<string> { "en" }, metaObjects ?? new Dictionary<string, MetaObject>());
+		}
+
+		private static MarketId Market(IMarketService markets, bool enabled)
+		{
+			var id = new MarketId((enabled ? "E" : "D") + Guid.NewGuid().ToString("N").Substring(0, 7));
+			var market = new MarketImpl(id) { MarketName = "Market " + id, MarketDescription = String.Empty, IsEnabled = enabled, DefaultCurrency = new Currency("USD"), DefaultLanguage = System.Globalization.CultureInfo.GetCultureInfo("en") };
+			market.CurrenciesCollection.Add(new Currency("USD"));
+			markets.CreateMarket(market);
+			return id;
+		}
+
+		[Fact]
+		public void An_entry_saved_with_its_prices_inventory_and_a_related_entry_writes_them_past_the_catalog()
+		{
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			{
+				Request();
+				try
+				{
+					var markets = host.Get<IMarketService>();
+					MarketId first = Market(markets, true), second = Market(markets, true);
+					string code = "E" + Guid.NewGuid().ToString("N").Substring(0, 8), north = "N" + code, south = "S" + code;
+					foreach (string warehouse in new[] { north, south })
+						host.Get<IWarehouseRepository>().Save(new Warehouse { Code = warehouse, Name = warehouse, IsActive = true, ContactInformation = new WarehouseContactInformation() });
+					var saved = new List<int>();
+					var catalog = new Catalog(new Dictionary<string, Func<object[], object>>
+					{
+						{ "SaveCatalogRelationDto", args => { var dto = (CatalogRelationDto)args[0]; saved.AddRange(dto.CatalogEntryRelation.Select(r => r.ParentEntryId)); dto.AcceptChanges(); return null; } }
+					});
+
+					// The model as loaded, kept as the copy, and the one the tabs change.
+					Model(code).SaveCopyToSession(HttpContext.Current.Session);
+					var model = Model(code);
+					model.SaveToSession(HttpContext.Current.Session);
+					model.PriceValues.Add(new PriceDetailValue { PriceValueId = 1, CatalogKey = new CatalogKey(code), CustomerPricing = CustomerPricing.AllCustomers, MarketId = first, UnitPrice = new Money(10m, new Currency("USD")), MinQuantity = 0, ValidFrom = new DateTime(2020, 1, 1) });
+					model.PriceValues.Add(new PriceDetailValue { PriceValueId = 2, CatalogKey = new CatalogKey(code), CustomerPricing = CustomerPricing.AllCustomers, MarketId = second, UnitPrice = new Money(12m, new Currency("USD")), MinQuantity = 0, ValidFrom = new DateTime(2020, 1, 1) });
+					model.WarehouseInventories.Add(new InventoryRecord { WarehouseCode = north, CatalogEntryCode = code, PurchaseAvailableQuantity = 8, IsTracked = true, PreorderAvailableUtc = new DateTime(2020, 1, 1), BackorderAvailableUtc = new DateTime(2020, 1, 1) });
+					model.WarehouseInventories.Add(new InventoryRecord { WarehouseCode = south, CatalogEntryCode = code, PurchaseAvailableQuantity = 3, IsTracked = true, PreorderAvailableUtc = new DateTime(2020, 1, 1), BackorderAvailableUtc = new DateTime(2020, 1, 1) });
+					var relation = model.CatalogRelationDto.CatalogEntryRelation.NewCatalogEntryRelationRow();
+					relation.ParentEntryId = 0;
+					relation.ChildEntryId = 8;
+					relation.RelationTypeId = "ProductVariation";
+					relation.Quantity = 1m;
+					relation.GroupName = String.Empty;
+					relation.SortOrder = 0;
+					model.CatalogRelationDto.CatalogEntryRelation.AddCatalogEntryRelationRow(relation);
+
+					new CatalogEntryController(catalog.System, host.Get<IPriceService>(), host.Get<IInventoryService>())
+						.SaveChanges(model, new Mediachase.Commerce.Manager.Core.Controls.EditViewControl { Page = new Page() });
+
+					Assert.Equal(new[] { 7 }, saved);
+					Assert.Equal(new[] { first.Value + "|10", second.Value + "|12" }.OrderBy(p => p),
+						host.Get<IPriceService>().GetCatalogEntryPrices(new CatalogKey(code)).Select(p => p.MarketId.Value + "|" + p.UnitPrice.Amount.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).OrderBy(p => p));
+					Assert.Equal(new[] { north + "|8", south + "|3" },
+						host.Get<IInventoryService>().QueryByEntry(new[] { code }).Select(i => i.WarehouseCode + "|" + i.PurchaseAvailableQuantity.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).OrderBy(i => i));
+					Assert.Null(CatalogEntryModel.GetModel(HttpContext.Current.Session));
+				}
+				finally
+				{
+					HttpContext.Current = null;
+				}
+			}
+		}
+
+		[Fact]
+		public void An_entry_kept_out_of_a_disabled_market_stays_out_when_it_is_saved_with_disabled_markets_hidden()
+		{
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			{
+				Request();
+				try
+				{
+					new DefaultCatalogMetaDataModule(Options.Create(new CatalogOptions())).EnsureDefaultMetaData();
+					var markets = host.Get<IMarketService>();
+					MarketId enabled = Market(markets, true), disabled = Market(markets, false);
+					new ExcludedCatalogEntryMarketsField().UpdateMarketsDictionary(CatalogContext.MetaDataContext);
+					MetaField field = MetaField.Load(CatalogContext.MetaDataContext, ExcludedCatalogEntryMarketsField.FieldName);
+					var metaObject = new MetaObject(MetaClass.Load(CatalogContext.MetaDataContext, "CatalogEntry"), 7);
+					metaObject[ExcludedCatalogEntryMarketsField.FieldName] = field.Dictionary.Cast<MetaDictionaryItem>().Where(i => i.Value == disabled.Value).ToArray();
+					var model = Model("E" + Guid.NewGuid().ToString("N").Substring(0, 8), new Dictionary<string, MetaObject> { { "en", metaObject } });
+
+					var tab = new EntryMarketEditTab { Page = new Page() };
+					foreach (var f in typeof(EntryMarketEditTab).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+						if (typeof(Control).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+							f.SetValue(tab, Activator.CreateInstance(f.FieldType));
+					tab.LoadContext(model.CreateContextDictionary());
+					var selector = (Mediachase.BusinessFoundation.ListToListSelector)typeof(EntryMarketEditTab).GetField("ltlSelector", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tab);
+					Assert.Null(selector.Items.FindByValue(disabled.Value));
+					selector.Items.FindByValue(enabled.Value).Selected = true;
+					tab.PreCommitChanges(model.CreateContextDictionary());
+
+					Assert.Equal(new[] { enabled.Value, disabled.Value }.OrderBy(v => v),
+						((MetaDictionaryItem[])metaObject[ExcludedCatalogEntryMarketsField.FieldName]).Select(i => i.Value).OrderBy(v => v));
+				}
+				finally
+				{
+					HttpContext.Current = null;
+				}
 			}
 		}
 	}

@@ -62,10 +62,10 @@ namespace Mediachase.Commerce.Manager.Apps.Catalog.Tabs
             List<ListItem> enabledMarketItems;
             List<ListItem> disabledMarketItems;
             GetListItemsFromControl(marketService, out enabledMarketItems, out disabledMarketItems);
-            // Only items the selector reports as selected are kept; disabled markets hidden in the
-            // hidden field are never listed there and so are not saved as excluded.
+            // Selected items are kept, those of the selector and the disabled markets kept selected
+            // in the hidden field alike.
             var excludedMarketsValue = enabledMarketItems.Concat(disabledMarketItems)
-                .Where(item => ltlSelector.GetSelectedItems().Contains(item))  // Then pick all items that are "selected"
+                .Where(item => item.Selected)  // Then pick all items that are "selected"
                 .Select(item => GetDictionaryItem(field.Dictionary, item.Value))
                 .ToArray();
 
