@@ -300,5 +300,36 @@ namespace Commerce.Tests.Part007
 				}
 			}
 		}
+
+		/// <summary>Posts the form of the page at the url back with the values, as its browser would.</summary>
+		private static System.Net.Http.HttpResponseMessage PostBack(BackOfficeSiteTests site, string url, params string[] values)
+		{
+			var fields = System.Text.RegularExpressions.Regex.Matches(site.Client.GetAsync(url).Result.Content.ReadAsStringAsync().Result, "<input[^>]*type=\"hidden\"[^>]*name=\"([^\"]+)\"[^>]*value=\"([^\"]*)\"")
+				.Cast<System.Text.RegularExpressions.Match>().Select(m => new KeyValuePair<string, string>(m.Groups[1].Value, System.Net.WebUtility.HtmlDecode(m.Groups[2].Value))).ToList();
+			for (int i = 0; i < values.Length; i += 2)
+				fields.Add(new KeyValuePair<string, string>(values[i], values[i + 1]));
+			return site.Client.PostAsync(url, new System.Net.Http.FormUrlEncodedContent(fields)).Result;
+		}
+
+		[Fact]
+		public void A_currency_is_added_and_renamed_through_its_edit_view()
+		{
+			using (var site = new BackOfficeSiteTests())
+			using (new CommerceDatabaseHost())
+			{
+				const string edit = "Apps/Shell/Pages/episerverdefault.aspx?_a=Catalog&_v=Currency-Edit";
+				site.LogInAsAdministrator(edit);
+				string code = "Q" + Guid.NewGuid().ToString("N").Substring(0, 2).ToUpperInvariant();
+				var added = PostBack(site, edit, "View$CurrencyCode", " " + code.ToLowerInvariant(), "View$CurrencyName", "Quatloo", "View$EditSaveControl$SaveButton", "OK");
+				Assert.Equal(System.Net.HttpStatusCode.Found, added.StatusCode);
+				CurrencyDto.CurrencyRow row = CurrencyManager.GetCurrencyByCurrency(new Currency(code)).Currency.Single();
+				Assert.Equal("Quatloo", row.Name);
+
+				string saved = edit + "&CurrencyId=" + row.CurrencyId;
+				Assert.Contains("value=\"Quatloo\"", site.Client.GetAsync(saved).Result.Content.ReadAsStringAsync().Result);
+				Assert.Equal(System.Net.HttpStatusCode.Found, PostBack(site, saved, "View$CurrencyCode", code, "View$CurrencyName", "Quatloos", "View$EditSaveControl$SaveButton", "OK").StatusCode);
+				Assert.Equal("Quatloos", CurrencyManager.GetCurrencyByCurrencyId(row.CurrencyId).Currency.Single().Name);
+			}
+		}
 	}
 }
