@@ -331,5 +331,15 @@ namespace Commerce.Tests.Part007
 				Assert.Equal("Quatloos", CurrencyManager.GetCurrencyByCurrencyId(row.CurrencyId).Currency.Single().Name);
 			}
 		}
+
+		[Fact]
+		public void The_market_list_commands_are_enabled_when_permissions_are_not_checked()
+		{
+			using (new CommerceDatabaseHost())
+			{
+				Assert.False(Mediachase.Commerce.Security.SecurityContext.Current.IsPermissionCheckEnable);
+				Assert.True(((Mediachase.BusinessFoundation.ICommandEnableHandler)Mediachase.BusinessFoundation.Data.AssemblyUtil.LoadObject("Mediachase.Commerce.Manager.Markets.CommandHandlers.MarketEnableHandler, Mediachase.Commerce.Manager")).IsEnable(null, null));
+			}
+		}
 	}
 }

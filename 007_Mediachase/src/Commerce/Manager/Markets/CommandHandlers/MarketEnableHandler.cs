@@ -10,8 +10,8 @@ namespace Mediachase.Commerce.Manager.Markets.CommandHandlers
 
 		public bool IsEnable(object sender, object element)
 		{
-			// When permission checks are turned off, the command is always disabled.
-			return (SecurityContext.Current.IsPermissionCheckEnable) ? PrincipalInfo.Current.IsPermitted(x => x.Markets.View) : false;
+			// When permission checks are turned off, the command is always enabled.
+			return (SecurityContext.Current.IsPermissionCheckEnable) ? PrincipalInfo.Current.IsPermitted(x => x.Markets.View) : true;
 		}
 
 		#endregion
