@@ -32,8 +32,9 @@ namespace Commerce.Tests.Part007
 {
 	/// <summary>
 	/// The back office's catalog jobs from the first code past the catalog's licence check: the catalog context
-	/// (which checks the licence on every read) is answered by the test with the rows its reads return, so the
-	/// entry graph and the entry autocomplete are built as they are from those rows.
+	/// (which checks the licence on every read and save) is answered by the test with the rows its reads return, so the
+	/// entry graph, the entry autocomplete and an entry's save run as they do past it; the entry markets tab, a currency
+	/// edited in the running back office and the market list's commands, on the database stand-in.
 	/// </summary>
 	[Collection("ServiceLocator")]
 	public class CatalogMarketReportTests
@@ -319,7 +320,7 @@ namespace Commerce.Tests.Part007
 			{
 				const string edit = "Apps/Shell/Pages/episerverdefault.aspx?_a=Catalog&_v=Currency-Edit";
 				site.LogInAsAdministrator(edit);
-				string code = "Q" + Guid.NewGuid().ToString("N").Substring(0, 2).ToUpperInvariant();
+				string code = "Z" + Guid.NewGuid().ToString("N").Substring(0, 2).ToUpperInvariant();
 				var added = PostBack(site, edit, "View$CurrencyCode", " " + code.ToLowerInvariant(), "View$CurrencyName", "Quatloo", "View$EditSaveControl$SaveButton", "OK");
 				Assert.Equal(System.Net.HttpStatusCode.Found, added.StatusCode);
 				CurrencyDto.CurrencyRow row = CurrencyManager.GetCurrencyByCurrency(new Currency(code)).Currency.Single();
