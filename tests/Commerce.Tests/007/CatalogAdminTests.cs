@@ -35,9 +35,12 @@ namespace Commerce.Tests.Part007
 			((ICommand)AssemblyUtil.LoadObject(handler + Assembly)).Invoke(null, new CommandParameters("Delete", args));
 		}
 
+		private static int _nextCode = new Random().Next(256);
+
+		/// <summary>A currency code of its own for each call of a run (random ones of two hex digits met now and then).</summary>
 		private static string Code()
 		{
-			return "Q" + Guid.NewGuid().ToString("N").Substring(0, 2).ToUpperInvariant();
+			return "Q" + (_nextCode++ % 256).ToString("X2");
 		}
 
 		[Fact]
