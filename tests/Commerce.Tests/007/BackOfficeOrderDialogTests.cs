@@ -54,10 +54,11 @@ namespace Commerce.Tests.Part007
                 string html = Get(site, view);
                 Assert.Contains("id=\"CreatePayment\"", html);
                 Assert.Contains("id=\"ProcessPayment\"", html);
+                Assert.DoesNotContain("Order is in edit mode", html);
 
                 // The payment edited in its dialog, and a return of one shirt begun in the create-return dialog (its grid's
-                // add button opens the return line item dialog), are saved with the order by the view's save command;
-                // leaving edit mode offers the hold again.
+                // add button opens the return line item dialog), are saved with the order by the save button of the view's
+                // edit mode marker, shown while the order is in edit mode; leaving edit mode hides it and offers the hold again.
                 string edit = Shell + "OrderPaymentEdit&id=" + orderId + "&PaymentId=" + payment.PaymentId + "&CommandViewName=PurchaseOrder-ObjectView&commandName=cmdOrderPaymentEdit";
                 Assert.Contains("Other Payment", Get(site, edit));
                 Assert.True(site.PostBackForm(edit, "View$PaymentMethodList", payment.PaymentMethodId.ToString(), "View$Name", "Cash",
@@ -72,9 +73,14 @@ namespace Commerce.Tests.Part007
                 Assert.True(site.PostBackForm(addItem, "View$OriginalLineItems", shirt.Groups[1].Value, "View$ReturnQuantity", "1", "View$btnSave", "OK").IsSuccessStatusCode);
                 Assert.Contains("<td>shirt</td>", Get(site, createReturn));
                 Assert.True(site.PostBackForm(createReturn, "View$tbComments", "Too small", "View$btnSave", "OK").IsSuccessStatusCode);
-                html = site.RunToolbarCommand(view, Get(site, view), "SaveOrder");
+                html = Get(site, view);
+                Assert.Contains("Order is in edit mode", html);
+                html = site.RunToolbarCommand(view, html, "SaveChanges");
                 Assert.DoesNotContain("id=\"HoldOrder\"", html);
-                Assert.Contains("id=\"HoldOrder\"", site.RunToolbarCommand(view, html, "CancelEditOrder"));
+                html = site.RunToolbarCommand(view, html, "CancelChanges");
+                Assert.Contains("id=\"HoldOrder\"", html);
+                Assert.DoesNotContain("Order is in edit mode", html);
+                Assert.DoesNotContain("_CancelChanges\"", html);
                 var saved = repository.Load<IPurchaseOrder>(orderId);
                 Assert.Equal(35m, saved.GetFirstForm().Payments.Single().Amount);
                 Assert.Equal("Processed", saved.GetFirstForm().Payments.Single().Status);

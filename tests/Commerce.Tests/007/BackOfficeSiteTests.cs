@@ -210,10 +210,14 @@ namespace Commerce.Tests.Part007
             }
         }
 
-        /// <summary>Posts the page back as its toolbar button's script does: to the shell's command manager, with the command.</summary>
+        /// <summary>
+        /// Posts the page back as the script of its toolbar button (a link), or of a buttons holder's button (whose client id
+        /// ends in the button's id), does: to the shell's command manager, with the command.
+        /// </summary>
         private string RunCommand(string url, string html, string button, params string[] values)
         {
-            var script = WebUtility.HtmlDecode(Regex.Match(html, "id=\"" + button + "\" href=\"javascript:([^\"]*)\"").Groups[1].Value);
+            string tag = Regex.Match(html, "<[^>]*\\bid=\"(?:[^\"]*_)?" + button + "\"[^>]*>").Value;
+            var script = WebUtility.HtmlDecode(Regex.Match(tag, "(?:href|onclick)=\"javascript:([^\"]*)\"").Groups[1].Value);
             var call = Regex.Match(script, @"raiseScriptCommandHandler\('[^']*', '(.*)'\)");
             Assert.True(call.Success, script);
             var fields = HiddenFields(html);
@@ -327,7 +331,7 @@ namespace Commerce.Tests.Part007
         /// <summary>Posts the page back with its hidden fields and the given names and values (a button's name posts its click).</summary>
         internal HttpResponseMessage PostBackForm(string url, params string[] values) => PostBack(url, values);
 
-        /// <summary>Runs the command of the view's toolbar button as its script does; returns the page.</summary>
+        /// <summary>Runs the command of the view's toolbar button, or of a buttons holder's button, as its script does; returns the page.</summary>
         internal string RunToolbarCommand(string url, string html, string button) => RunCommand(url, html, button);
     }
 }

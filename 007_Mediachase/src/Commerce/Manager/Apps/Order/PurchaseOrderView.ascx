@@ -8,8 +8,10 @@
 <%@ Register TagPrefix="order" TagName="ShipmentInfo" Src="~/Apps/Order/Modules/ShipmentInfo.ascx" %>
 <%@ Register TagPrefix="order" TagName="CustomerInfo" Src="~/Apps/Order/Modules/CustomerInfo.ascx" %>
 <%@ Register TagPrefix="order" TagName="BillingAddress" Src="~/Apps/Order/Modules/BillingAddress.ascx" %>
+<%@ Register TagPrefix="order" TagName="EditModeMarker" Src="~/Apps/Order/Modules/EditModeMarker.ascx" %>
 <script runat="server">
-	// The purchase order's object view, the order of the query string's "id" (not found: 404): its short information,
+	// The purchase order's object view, the order of the query string's "id" (not found: 404): the edit mode marker (shown
+	// while the order is in edit mode, with its save, cancel and unlock buttons), its short information,
 	// general view, customer and billing address bound to the order, and a shipment's information for each shipment of its
 	// first form, bound as the order's object repeater binds it (the shipment with its row). Bound before rendering, after
 	// the view's commands ran.
@@ -39,6 +41,7 @@
 		shipment.DataBind();
 	}
 </script>
+<order:EditModeMarker ID="Marker" runat="server" />
 <order:ShortInfo ID="Info" runat="server" />
 <order:GeneralView ID="General" runat="server" />
 <order:CustomerInfo ID="Customer" runat="server" />
