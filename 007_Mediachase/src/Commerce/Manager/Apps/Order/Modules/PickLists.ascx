@@ -1,6 +1,7 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="Mediachase.Commerce.Manager.Apps.Order.Modules.PickLists" %>
 <%@ Register TagPrefix="c1" Namespace="Mediachase.BusinessFoundation" Assembly="Mediachase.BusinessFoundation" %>
 <%@ Register TagPrefix="c2" Namespace="Mediachase.Commerce.Manager.Core.Controls" Assembly="Mediachase.Commerce.Manager" %>
+<c1:McLayout ID="MainLayout" runat="server">
 <c1:McDock ID="DockLeft" runat="server" />
 <c1:McDock ID="DockRight" runat="server" />
 <c1:McDock ID="DockTop" runat="server" />
@@ -8,3 +9,4 @@
 <asp:DropDownList ID="Warehouse" runat="server" />
 <c1:McDock ID="DockBottom" runat="server" />
 <c2:CalretecListViewControl ID="MyListView" runat="server" />
+</c1:McLayout>
