@@ -81,6 +81,19 @@ namespace Commerce.Tests.Part007
                 Assert.Contains("id=\"HoldOrder\"", html);
                 Assert.DoesNotContain("Order is in edit mode", html);
                 Assert.DoesNotContain("_CancelChanges\"", html);
+
+                // An order another user edits names that user; the marker offers the unlock alone, which ends the edit mode.
+                var editor = Mediachase.Commerce.Customers.CustomerContact.CreateInstance();
+                editor.FirstName = "Bo";
+                editor.LastName = "Berg";
+                editor.FullName = "Bo Berg";
+                OrderGroupLockManager.LockOrderGroup(orderId, (Guid)editor.SaveChanges().PrimaryKeyId.Value);
+                html = Get(site, view);
+                Assert.Contains("(Bo Berg).", html);
+                Assert.DoesNotContain("_SaveChanges\"", html);
+                html = site.RunToolbarCommand(view, html, "Unlock");
+                Assert.Contains("id=\"HoldOrder\"", html);
+                Assert.DoesNotContain("(Bo Berg).", html);
                 var saved = repository.Load<IPurchaseOrder>(orderId);
                 Assert.Equal(35m, saved.GetFirstForm().Payments.Single().Amount);
                 Assert.Equal("Processed", saved.GetFirstForm().Payments.Single().Status);
