@@ -18,6 +18,8 @@ namespace Mediachase.Web.Console.Controls
 		public DualList()
 		{
 			Controls.Add(_leftList);
+			Controls.Add(Mover(">", _leftList, _rightList));
+			Controls.Add(Mover("<", _rightList, _leftList));
 			Controls.Add(_rightList);
 		}
 
@@ -53,6 +55,23 @@ namespace Mediachase.Web.Console.Controls
 				return;
 			foreach (ListItem item in items)
 				list.Items.Add(new ListItem(item.Text, item.Value));
+		}
+	
+		// A button that moves the items selected on one side to the other.
+		private static Button Mover(string text, ListBox from, ListBox to)
+		{
+			var button = new Button { ID = text == ">" ? "MoveRight" : "MoveLeft", Text = text, CausesValidation = false };
+			button.Click += (sender, e) =>
+			{
+				foreach (ListItem item in new ArrayList(from.Items))
+					if (item.Selected)
+					{
+						from.Items.Remove(item);
+						item.Selected = false;
+						to.Items.Add(item);
+					}
+			};
+			return button;
 		}
 	}
 }
