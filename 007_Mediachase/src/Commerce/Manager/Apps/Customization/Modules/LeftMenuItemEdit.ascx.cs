@@ -165,7 +165,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customization.Modules
 			for (int i = 1; i < mc.Length; i++)
 				rootpath += string.Format(CultureInfo.InvariantCulture, "/ns:Link[@id='{0}']", mc[i]);
 
-			IXPathNavigable doc = XmlBuilder.GetCustomizableXml2(StructureType.ViewGroup, true, new Selector[] { new Selector("LeftMenu", "", "") });
+			IXPathNavigable doc = XmlBuilder.GetCustomizableXml2(StructureType.View, true, new Selector[] { new Selector("LeftMenu") });
 			// The view document lives in a namespace, so the XPath steps need the "ns" prefix
 			// bound to it or nothing matches.
 			XmlNamespaceManager nsmngr = new XmlNamespaceManager(doc.CreateNavigator().NameTable);
