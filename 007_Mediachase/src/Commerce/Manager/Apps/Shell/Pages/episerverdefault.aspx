@@ -116,6 +116,18 @@
 		<asp:PlaceHolder ID="Toolbar" runat="server" />
 		<asp:PlaceHolder ID="ViewPlace" runat="server" />
 		<a href="../../../LogOut.aspx">Log out</a>
+		<script type="text/javascript">
+			// The shell's client calls that the views' scripts make: another view of the shell (a business-foundation
+			// class's view is its class's view in the Customer app, as Contact-List), and the message of a command.
+			var CSManagementClient = {
+				ChangeView: function (app, view, params) { location.href = 'episerverdefault.aspx?_a=' + app + '&_v=' + view + (params ? '&' + params : ''); },
+				ChangeBafView: function (className, view, params) { CSManagementClient.ChangeView('Customer', className + '-' + view, params); },
+				SetSaveStatus: function (message) { alert(message); },
+				confirmSubmit: function (message) { alert(message); },
+				// The shell has no tabs: the page stays.
+				CloseTab: function () { }
+			};
+		</script>
 	</form>
 </body>
 </html>
