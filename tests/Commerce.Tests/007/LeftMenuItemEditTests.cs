@@ -17,6 +17,7 @@ namespace Commerce.Tests.Part007
 		[Fact]
 		public void AConfiguredItemOpensWithItsTextAndOrder()
 		{
+			Part012.WebsiteTests.SetApplicationPaths();
 			using (new CommerceDatabaseHost("ReadWrite"))
 			{
 				var edit = CustomerMembershipTests.Dialog<LeftMenuItemEdit>(CustomerMembershipTests.Page("FullId=Markets/MarketList&added=False"));
