@@ -14,13 +14,14 @@
 <asp:Label ID="WarehouseLabel" runat="server" />
 <asp:DropDownList ID="Warehouse" runat="server" AutoPostBack="true" OnSelectedIndexChanged="WarehouseChanged" />
 <c1:McDock ID="DockBottom" runat="server" />
-<%-- The shipments of the status in the query string (released by default) from the warehouse chosen (FindShipment of
+<%-- The shipments of the status in the query string (released by default; status=Packing for Shipment-List-Packing), of
+     the pick list of the query string's PickListId (all by default), from the warehouse chosen (FindShipment of
      this control), all of them, which the list's pager pages: Mono's ListView misreads a data source's server paging. --%>
 <asp:ObjectDataSource ID="ObjectDataSource1" runat="server" TypeName="Mediachase.Commerce.Manager.Apps.Order.ShipmentList"
 	SelectMethod="FindShipment" OnObjectCreating="ObjectDataSource1_ObjectCreating" OnObjectDisposing="ObjectDataSource1_ObjectDisposing">
 	<SelectParameters>
 		<asp:ControlParameter Name="selectedWarehouseCode" ControlID="Warehouse" PropertyName="SelectedValue" ConvertEmptyStringToNull="false" />
-		<asp:Parameter Name="selectedPickListId" DefaultValue="*" />
+		<asp:QueryStringParameter Name="selectedPickListId" QueryStringField="PickListId" DefaultValue="*" />
 		<asp:QueryStringParameter Name="shipmentStatus" QueryStringField="status" DefaultValue="Released" />
 		<asp:Parameter Name="orderBy" DefaultValue="" />
 		<asp:Parameter Name="startingRecord" Type="Int32" DefaultValue="0" />

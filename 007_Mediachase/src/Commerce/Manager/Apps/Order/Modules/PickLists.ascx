@@ -6,7 +6,8 @@
 <c1:McDock ID="DockRight" runat="server" />
 <c1:McDock ID="DockTop" runat="server" />
 <asp:Label ID="WarehouseLabel" runat="server" />
-<asp:DropDownList ID="Warehouse" runat="server" />
+<asp:DropDownList ID="Warehouse" runat="server" AutoPostBack="true" OnSelectedIndexChanged="WarehouseChanged" />
 <c1:McDock ID="DockBottom" runat="server" />
-<c2:CalretecListViewControl ID="MyListView" runat="server" />
+<%-- The list's columns are those of the view PickList-List, which loads this control. --%>
+<c2:CalretecListViewControl ID="MyListView" runat="server" AppId="Order" ViewId="PickList-List" />
 </c1:McLayout>

@@ -1,0 +1,80 @@
+using System;
+using System.Linq;
+using System.Web;
+using Commerce.Tests.Part010;
+using EPiServer.Commerce.Order;
+using Mediachase.Commerce.Orders;
+using Mediachase.Web.Console.Controls;
+using Xunit;
+using static Commerce.Tests.Part007.OrderCommandTests;
+
+namespace Commerce.Tests.Part007
+{
+    /// <summary>
+    /// The views that the order code names and the Order app now defines, opened in xsp4: the shipments being packed
+    /// (Shipment-List-Packing), the pick lists (PickList-List) and the dialog that completes packed shipments
+    /// (ShipmentCompleteAny).
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class BackOfficeViewsTests
+    {
+        private const string Shell = "Apps/Shell/Pages/episerverdefault.aspx?_a=Order&_v=";
+
+        /// <summary>
+        /// A released shipment packed onto a new pick list is listed by the packing list (of its pick list) with the
+        /// toolbar's complete button, its pick list by the pick list view, and the complete dialog opens for it.
+        /// </summary>
+        [Fact]
+        public void ThePackingListThePickListsAndTheCompleteDialogOpen()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                var order = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId);
+                var shipment = order.GetFirstShipment();
+                ((Shipment)shipment).ShippingMethodName = "Ground";
+                string warehouse = "P" + Guid.NewGuid().ToString("N").Substring(0, 9);
+                shipment.WarehouseCode = warehouse;
+                shipment.OrderShipmentStatus = OrderShipmentStatus.Released;
+                order.GetFirstForm().Payments.Single().Status = PaymentStatus.Processed.ToString();
+                repository.Save(order);
+                HttpContext.Current = null;
+                _ = WithApplicationConfiguration(() => Mediachase.Commerce.Security.SecurityContext.Current.SecurityManagerInstance);
+                string name = "Pick" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                Request("");
+                Assert.True(Run("Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandlers.ShipmentPickPackHandler", "WarehouseCode", warehouse,
+                    "NewPickListName", name, "Items", CalretecListView.MakePrimaryKeyIdString(order.OrderLink.OrderGroupId.ToString(),
+                    shipment.ShipmentId.ToString(), order.CustomerId.ToString())), Messages());
+                var packed = repository.Load<IPurchaseOrder>(order.OrderLink.OrderGroupId).GetFirstShipment();
+                Assert.Equal(OrderShipmentStatus.Packing, packed.OrderShipmentStatus);
+
+                string packing = Shell + "Shipment-List-Packing&status=Packing&PickListId=" + ((Shipment)packed).PickListId;
+                site.LogInAsAdministrator(packing);
+                string html = Get(site, packing);
+                Assert.Contains(order.OrderNumber, html);
+                Assert.Contains("Complete shipments", html);
+                Assert.Contains("Pick list", html);
+
+                // The pick lists of every warehouse ("[ Any ]"), as the warehouse drop-down posts it.
+                var lists = site.PostBackForm(Shell + "PickList-List", "__EVENTTARGET", "View$Warehouse", "View$Warehouse", "*");
+                html = lists.Content.ReadAsStringAsync().Result;
+                Assert.True(lists.IsSuccessStatusCode, html);
+                Assert.Contains(name, html);
+                Assert.Contains("Shipments being packed", html);
+
+                html = Get(site, Shell + "ShipmentCompleteAny&OrderGroupId=" + order.OrderLink.OrderGroupId + "&ShipmentId=" +
+                    shipment.ShipmentId + "&CustomerId=" + order.CustomerId);
+                Assert.Contains("btnSave", html);
+            }
+        }
+
+        private static string Get(BackOfficeSiteTests site, string url)
+        {
+            var response = site.Client.GetAsync(url).Result;
+            string html = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, html);
+            return html;
+        }
+    }
+}
