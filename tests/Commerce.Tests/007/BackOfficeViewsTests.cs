@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
 using System.Web;
 using Commerce.Tests.Part010;
 using EPiServer.Commerce.Order;
@@ -12,8 +14,8 @@ namespace Commerce.Tests.Part007
 {
     /// <summary>
     /// The views that the order code names and the Order app now defines, opened in xsp4: the shipments being packed
-    /// (Shipment-List-Packing), the pick lists (PickList-List) and the dialog that completes packed shipments
-    /// (ShipmentCompleteAny).
+    /// (Shipment-List-Packing), the pick lists (PickList-List), the dialog that completes packed shipments
+    /// (ShipmentCompleteAny) and the shopping cart view (ShoppingCart-ObjectView).
     /// </summary>
     [Collection("ServiceLocator")]
     public class BackOfficeViewsTests
@@ -22,7 +24,8 @@ namespace Commerce.Tests.Part007
 
         /// <summary>
         /// A released shipment packed onto a new pick list is listed by the packing list (of its pick list) with the
-        /// toolbar's complete button, its pick list by the pick list view, and the complete dialog opens for it.
+        /// toolbar's complete button, which opens the complete dialog for the checked shipment; its pick list is listed by the
+        /// pick list view.
         /// </summary>
         [Fact]
         public void ThePackingListThePickListsAndTheCompleteDialogOpen()
@@ -43,9 +46,10 @@ namespace Commerce.Tests.Part007
                 _ = WithApplicationConfiguration(() => Mediachase.Commerce.Security.SecurityContext.Current.SecurityManagerInstance);
                 string name = "Pick" + Guid.NewGuid().ToString("N").Substring(0, 8);
                 Request("");
+                string key = CalretecListView.MakePrimaryKeyIdString(order.OrderLink.OrderGroupId.ToString(), shipment.ShipmentId.ToString(),
+                    order.CustomerId.ToString());
                 Assert.True(Run("Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandlers.ShipmentPickPackHandler", "WarehouseCode", warehouse,
-                    "NewPickListName", name, "Items", CalretecListView.MakePrimaryKeyIdString(order.OrderLink.OrderGroupId.ToString(),
-                    shipment.ShipmentId.ToString(), order.CustomerId.ToString())), Messages());
+                    "NewPickListName", name, "Items", key), Messages());
                 var packed = repository.Load<IPurchaseOrder>(order.OrderLink.OrderGroupId).GetFirstShipment();
                 Assert.Equal(OrderShipmentStatus.Packing, packed.OrderShipmentStatus);
 
@@ -55,6 +59,18 @@ namespace Commerce.Tests.Part007
                 Assert.Contains(order.OrderNumber, html);
                 Assert.Contains("Complete shipments", html);
                 Assert.Contains("Pick list", html);
+
+                // The toolbar's complete command, with the shipment's row checked, opens the complete dialog for it.
+                string tag = Regex.Match(html, "<[^>]*\\bid=\"(?:[^\"]*_)?CompleteShipments\"[^>]*>").Value;
+                var call = Regex.Match(WebUtility.HtmlDecode(tag), @"raiseScriptCommandHandler\('[^']*', '(.*)'\)");
+                Assert.True(call.Success, tag);
+                string checkedItems = Regex.Match(html, "name=\"([^\"]*_checkedItems)\"").Groups[1].Value;
+                var complete = site.PostBackForm(packing, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value, checkedItems, key);
+                string opened = complete.Content.ReadAsStringAsync().Result;
+                Assert.True(complete.IsSuccessStatusCode, opened);
+                Assert.Contains("_v=ShipmentCompleteAny&OrderGroupId=[ClientParam:OrderGroupId]", opened);
+                Assert.Contains("'cmdCompleteAny', '{\"CommandName\":\"cmdCompleteAny\",\"CommandArguments\":{\"OrderGroupId\":\"" +
+                    order.OrderLink.OrderGroupId + "\",\"ShipmentId\":\"" + shipment.ShipmentId + "\"", opened);
 
                 // The pick lists of every warehouse ("[ Any ]"), as the warehouse drop-down posts it.
                 var lists = site.PostBackForm(Shell + "PickList-List", "__EVENTTARGET", "View$Warehouse", "View$Warehouse", "*");
@@ -66,6 +82,9 @@ namespace Commerce.Tests.Part007
                 html = Get(site, Shell + "ShipmentCompleteAny&OrderGroupId=" + order.OrderLink.OrderGroupId + "&ShipmentId=" +
                     shipment.ShipmentId + "&CustomerId=" + order.CustomerId);
                 Assert.Contains("btnSave", html);
+
+                // The shopping cart view that the cart code names opens (its labels are filled from the edited cart).
+                Assert.Contains("lblCustomer", Get(site, Shell + "ShoppingCart-ObjectView"));
             }
         }
 
