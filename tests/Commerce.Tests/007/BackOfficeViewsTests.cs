@@ -15,7 +15,7 @@ namespace Commerce.Tests.Part007
     /// <summary>
     /// The views that the order code names and the Order app now defines, opened in xsp4: the shipments being packed
     /// (Shipment-List-Packing), the pick lists (PickList-List), the dialog that completes packed shipments
-    /// (ShipmentCompleteAny) and the shopping cart view (ShoppingCart-ObjectView).
+    /// (ShipmentCompleteAny), the shopping cart view (ShoppingCart-ObjectView) and a contact's related addresses.
     /// </summary>
     [Collection("ServiceLocator")]
     public class BackOfficeViewsTests
@@ -85,6 +85,18 @@ namespace Commerce.Tests.Part007
 
                 // The shopping cart view that the cart code names opens (its labels are filled from the edited cart).
                 Assert.Contains("lblCustomer", Get(site, Shell + "ShoppingCart-ObjectView"));
+
+                // A contact opens in its edit view with its address (the contact's related address list, EntityView.Contact).
+                var contact = Mediachase.Commerce.Customers.CustomerContact.CreateInstance();
+                contact.LastName = name;
+                var address = Mediachase.Commerce.Customers.CustomerAddress.CreateInstance();
+                address.Name = "Home";
+                address.Line1 = "12 " + name + " Street";
+                address.City = "Bergen";
+                contact.AddContactAddress(address);
+                contact = contact.SaveChanges();
+                html = Get(site, "Apps/Shell/Pages/episerverdefault.aspx?_a=Customer&_v=Contact-Edit&ObjectId=" + contact.PrimaryKeyId);
+                Assert.Contains("12 " + name + " Street", html);
             }
         }
 

@@ -3,9 +3,10 @@
 <%@ Import Namespace="Mediachase.BusinessFoundation.Data.Business" %>
 <%@ Import Namespace="Mediachase.Commerce.Customers" %>
 <%@ Register TagPrefix="core" TagName="SaveControl" Src="~/Core/SaveControl.ascx" %>
+<%@ Register TagPrefix="customer" TagName="RelatedEntityView" Src="~/Apps/Customer/Modules/RelatedEntityView.ascx" %>
 <script runat="server">
 	// The contact of the query string's ObjectId (a new one without it): its names and e-mail, saved through the
-	// business manager.
+	// business manager; a saved one with its addresses and membership account (Modules/RelatedEntityView).
 	ContactEntity Load()
 	{
 		PrimaryKeyId id;
@@ -27,6 +28,9 @@
 	protected override void OnInit(EventArgs e)
 	{
 		base.OnInit(e);
+		// A new contact has no related lists yet.
+		if (Load() == null)
+			RelatedLists.Controls.Clear();
 		EditSaveControl.SaveChanges += delegate(object sender, Mediachase.Commerce.Manager.Core.SaveControl.SaveEventArgs args)
 		{
 			if (!Page.IsValid)
@@ -54,3 +58,9 @@
 <tr><td>E-mail:</td><td><asp:TextBox ID="Email" runat="server" /><asp:RequiredFieldValidator ID="EmailRequired" runat="server" ControlToValidate="Email" Display="Dynamic" ErrorMessage="*" /></td></tr>
 </table>
 <core:SaveControl ID="EditSaveControl" runat="server" />
+<asp:PlaceHolder ID="RelatedLists" runat="server">
+<h3>Addresses</h3>
+<customer:RelatedEntityView ID="AddressList" runat="server" RelatedToClassName="Contact" RelatedClassName="Address" />
+<h3>Membership account</h3>
+<customer:RelatedEntityView ID="MembershipAccountList" runat="server" RelatedToClassName="Contact" RelatedClassName="MembershipAccount" />
+</asp:PlaceHolder>
