@@ -55,7 +55,15 @@ namespace Commerce.Tests.Part007
 
                 string packing = Shell + "Shipment-List-Packing&status=Packing&PickListId=" + ((Shipment)packed).PickListId;
                 site.LogInAsAdministrator(packing);
-                string html = Get(site, packing);
+                // The pick lists of every warehouse ("[ Any ]"), as the warehouse drop-down posts it; the choice, kept in the
+                // user's profile, is the packing list's warehouse too.
+                var lists = site.PostBackForm(Shell + "PickList-List", "__EVENTTARGET", "View$Warehouse", "View$Warehouse", "*");
+                string html = lists.Content.ReadAsStringAsync().Result;
+                Assert.True(lists.IsSuccessStatusCode, html);
+                Assert.Contains(name, html);
+                Assert.Contains("Shipments being packed", html);
+
+                html = Get(site, packing);
                 Assert.Contains(order.OrderNumber, html);
                 Assert.Contains("Complete shipments", html);
                 Assert.Contains("Pick list", html);
@@ -71,13 +79,6 @@ namespace Commerce.Tests.Part007
                 Assert.Contains("_v=ShipmentCompleteAny&OrderGroupId=[ClientParam:OrderGroupId]", opened);
                 Assert.Contains("'cmdCompleteAny', '{\"CommandName\":\"cmdCompleteAny\",\"CommandArguments\":{\"OrderGroupId\":\"" +
                     order.OrderLink.OrderGroupId + "\",\"ShipmentId\":\"" + shipment.ShipmentId + "\"", opened);
-
-                // The pick lists of every warehouse ("[ Any ]"), as the warehouse drop-down posts it.
-                var lists = site.PostBackForm(Shell + "PickList-List", "__EVENTTARGET", "View$Warehouse", "View$Warehouse", "*");
-                html = lists.Content.ReadAsStringAsync().Result;
-                Assert.True(lists.IsSuccessStatusCode, html);
-                Assert.Contains(name, html);
-                Assert.Contains("Shipments being packed", html);
 
                 html = Get(site, Shell + "ShipmentCompleteAny&OrderGroupId=" + order.OrderLink.OrderGroupId + "&ShipmentId=" +
                     shipment.ShipmentId + "&CustomerId=" + order.CustomerId);

@@ -157,8 +157,8 @@ namespace Commerce.Tests.Part007
 				var north = "N" + Guid.NewGuid().ToString("N").Substring(0, 9);
 				var order = CreatePurchaseOrder(host, north);
 				var dto = new PickListDto();
-				dto.PickList.AddPickListRow("Morning run", DateTime.UtcNow, "anna", north);
-				dto.PickList.AddPickListRow("South run", DateTime.UtcNow, "anna", "S" + north.Substring(1));
+				dto.PickList.AddPickListRow("Morning run", DateTime.UtcNow, Guid.NewGuid().ToString(), north);
+				dto.PickList.AddPickListRow("South run", DateTime.UtcNow, Guid.NewGuid().ToString(), "S" + north.Substring(1));
 				PickListManager.SaveDto(dto);
 				var items = string.Join(";", order.GetFirstForm().Shipments.Select(x => CalretecListView.MakePrimaryKeyIdString(order.OrderLink.OrderGroupId.ToString(), x.ShipmentId.ToString(), order.CustomerId.ToString())));
 				Request("WarehouseCode=" + north + "&Items=" + HttpUtility.UrlEncode(items));
