@@ -1,4 +1,3 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="Mediachase.Commerce.Manager.Apps.Order.Modules.RelatedEntityView" %>
-<%@ Register TagPrefix="c1" Namespace="Mediachase.Commerce.Manager.Apps.Core.Controls" Assembly="Mediachase.Commerce.Manager" %>
-<table><tr><td id="tdGrid" runat="server"></td></tr></table>
-<c1:CalretecGridCustomDataSource ID="MyListView" runat="server" />
+<%@ Register TagPrefix="order" TagName="RelatedEntityGrid" Src="~/Apps/Order/Modules/RelatedEntityGrid.ascx" %>
+<table><tr><td id="tdGrid" runat="server"><order:RelatedEntityGrid ID="MyListView" runat="server" /></td></tr></table>
