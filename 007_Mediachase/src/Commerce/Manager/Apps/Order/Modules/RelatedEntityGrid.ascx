@@ -3,8 +3,22 @@
 <%@ Register TagPrefix="c2" Namespace="Mediachase.UI.Web.Apps.MetaUI.Grid" Assembly="Mediachase.Commerce.Manager" %>
 <%@ Register TagPrefix="c3" Namespace="Mediachase.BusinessFoundation" Assembly="Mediachase.BusinessFoundation" %>
 <%-- The related entity view's grid (Apps/Core/Controls/CalretecGridCustomDataSource): its toolbar, the grid whose columns
-     the list definition of its view and place gives, the grid's header extender and the checked rows' field. --%>
+     the list definition of its view and place gives (with the pager its paging binds), the grid's header extender and the checked rows' field. --%>
 <c1:MetaToolbar ID="MetaToolbar1" runat="server" />
-<c2:IbnGridView ID="MainGrid" runat="server" />
+<c2:IbnGridView ID="MainGrid" runat="server">
+	<PagerTemplate>
+		<div id="DivPaging" runat="server"><div id="pagingContainer" runat="server">
+			<asp:ImageButton ID="ImageButtonFirst" runat="server" CommandName="Page" CommandArgument="First" ImageUrl="~/Apps/MetaDataBase/images/ext/default/grid/page-first.gif" />
+			<asp:ImageButton ID="ImageButtonPrevious" runat="server" CommandName="Page" CommandArgument="Prev" ImageUrl="~/Apps/MetaDataBase/images/ext/default/grid/page-prev.gif" />
+			<asp:TextBox ID="tbCurrentPage" runat="server" Columns="3" />
+			<asp:ImageButton ID="btnRefresh" runat="server" ImageUrl="~/Apps/MetaDataBase/images/ext/default/grid/refresh.gif" />
+			<asp:ImageButton ID="ImageButtonNext" runat="server" CommandName="Page" CommandArgument="Next" ImageUrl="~/Apps/MetaDataBase/images/ext/default/grid/page-next.gif" />
+			<asp:ImageButton ID="ImageButtonLast" runat="server" CommandName="Page" CommandArgument="Last" ImageUrl="~/Apps/MetaDataBase/images/ext/default/grid/page-last.gif" />
+			<asp:DropDownList ID="ddPaging" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddPaging_SelectedIndexChanged">
+				<asp:ListItem Value="10" /><asp:ListItem Value="20" /><asp:ListItem Value="50" /><asp:ListItem Value="100" /><asp:ListItem Value="-1" Text="All" />
+			</asp:DropDownList>
+		</div><asp:Literal ID="ltTotalElements2" runat="server" Text="{0} items" /></div>
+	</PagerTemplate>
+</c2:IbnGridView>
 <c3:GridViewHeaderExtender2 ID="MainGridExt" runat="server" TargetControlID="MainGrid" />
 <input type="hidden" id="hfCheckedCollection" runat="server" />
