@@ -63,9 +63,17 @@ namespace Mediachase.Commerce.Customers.Profile
 			set { base["State"] = value; }
 		}
 
+		/// <summary>
+		/// Gets or sets the page settings; the first read of a profile that has none stores new, empty ones.
+		/// </summary>
 		public CMPageSettings PageSettings
 		{
-			get { return (CMPageSettings)base["PageSettings"]; }
+			get
+			{
+				if (base["PageSettings"] == null)
+					base["PageSettings"] = new CMPageSettings();
+				return (CMPageSettings)base["PageSettings"];
+			}
 			set { base["PageSettings"] = value; }
 		}
 	}

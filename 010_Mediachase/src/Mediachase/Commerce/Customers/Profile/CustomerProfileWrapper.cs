@@ -378,6 +378,10 @@ namespace Mediachase.Commerce.Customers.Profile
 		{
 			get
 			{
+				// A name that the profile defines no property for (such as a grid's page size or
+				// sorting, per view, module and user) is kept in the page settings.
+				if (ProfileBase.Properties[propertyName] == null)
+					return PageSettings[propertyName];
 				// Unlike the typed properties, the indexer delegates to any wrapped profile, not
 				// only to a CustomerProfile.
 				if (_wrappedProfile == null)
@@ -387,7 +391,14 @@ namespace Mediachase.Commerce.Customers.Profile
 			}
 			set
 			{
-				if (_wrappedProfile == null)
+				if (ProfileBase.Properties[propertyName] == null)
+				{
+					CMPageSettings settings = PageSettings;
+					settings[propertyName] = value;
+					// Set again, so that the profile saves the changed settings.
+					PageSettings = settings;
+				}
+				else if (_wrappedProfile == null)
 					base[propertyName] = value;
 				else
 					_wrappedProfile[propertyName] = value;

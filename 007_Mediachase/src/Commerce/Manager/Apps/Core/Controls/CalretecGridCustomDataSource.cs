@@ -295,9 +295,9 @@ namespace Mediachase.Commerce.Manager.Apps.Core.Controls
 			}
 
 			MainGrid.AllowSorting = AllowSorting;
-			// The grid starts at the show-all size. A positive size takes effect only through the
-			// paging dropdown.
-			SetPageSize(-1);
+			// The grid starts at the size kept in the user's profile (the show-all size in
+			// dashboard mode or without paging); the paging dropdown changes and keeps it.
+			SetPageSize(GetPageSize());
 
 			// This method is called in all cases. It is necessary to present correctly grid with templates.
 			FillCustomColumnCollection();
@@ -933,8 +933,10 @@ namespace Mediachase.Commerce.Manager.Apps.Core.Controls
 		public void ddPaging_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			DropDownList ddList = (DropDownList)sender;
-			// A selected value of 0 or less falls back to the show-all size.
+			// A selected value of 0 or less falls back to the show-all size. The choice is kept in
+			// the user's profile for the grid's next requests.
 			SetPageSize(Convert.ToInt32(ddList.SelectedValue));
+			_pc[GetPropertyKey(PageSizePropertyKey)] = ddList.SelectedValue;
 		}
 	}
 }
