@@ -8,7 +8,8 @@ namespace Commerce.Tests.Part007
 {
     /// <summary>
     /// The related lists of the order views (Modules/RelatedEntityView) opened in xsp4: a purchase order's, a payment
-    /// plan's and a cart's line items, payments, addresses and notes, and a list's page size kept in the user's profile.
+    /// plan's and a cart's line items, payments, addresses and notes, a list's page size kept in the user's profile, and
+    /// the order's notes read again after a command.
     /// </summary>
     [Collection("ServiceLocator")]
     public class OrderRelatedListsTests
@@ -64,6 +65,9 @@ namespace Commerce.Tests.Part007
                 Assert.True(posted.IsSuccessStatusCode, posted.Content.ReadAsStringAsync().Result);
                 html2 = Get(site, view);
                 Assert.Equal(11, Regex.Matches(html2, ">" + noteText + "</td>").Count);
+
+                // A command of the view's toolbar changes the order: the page it answers lists the order as the command left it.
+                Assert.Contains(">Change order status: OnHold</td>", site.RunToolbarCommand(view, html2, "HoldOrder"));
             }
         }
 
