@@ -8,7 +8,7 @@ namespace Commerce.Tests.Part007
 {
     /// <summary>
     /// The related lists of the order views (Modules/RelatedEntityView) opened in xsp4: a purchase order's, a payment
-    /// plan's and a cart's line items, payments, addresses and notes, a list's page size kept in the user's profile, and
+    /// plan's and a cart's line items, payments, addresses and notes (and the plan's purchase orders), a list's page size kept in the user's profile, and
     /// the order's notes read again after a command.
     /// </summary>
     [Collection("ServiceLocator")]
@@ -33,6 +33,7 @@ namespace Commerce.Tests.Part007
                 }
                 repository.Save(order);
                 int planId = repository.SaveAsPaymentPlan(Cart(host, Guid.NewGuid())).OrderGroupId;
+                var planOrder = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(repository.Load<IPaymentPlan>(planId)).OrderGroupId);
                 var cart = Cart(host, Guid.NewGuid());
                 var cartNote = cart.CreateOrderNote();
                 (cartNote.Type, cartNote.Title, cartNote.Detail, cartNote.Created) = ("Custom", "Cart", noteText, DateTime.UtcNow);
@@ -46,7 +47,9 @@ namespace Commerce.Tests.Part007
                     string html = Get(site, url);
                     Assert.Contains(">shirt</td>", html);
                     Assert.Contains(">cap</td>", html);
-                    if (!url.Contains("PaymentPlan"))
+                    if (url.Contains("PaymentPlan"))
+                        Assert.Contains(">" + planOrder.OrderNumber + "</td>", html);
+                    else
                         Assert.Contains(">" + noteText + "</td>", html);
                     if (!url.Contains("ShoppingCart"))
                     {

@@ -10,7 +10,7 @@
 <script runat="server">
 	// The payment plan's object view, the plan of the query string's "id" (not found: 404): its status, currency and
 	// customer (Modules/PaymentPlanView), a shipment's information with its line items for each shipment of its first form,
-	// and its payments, addresses, notes and promotions (Modules/RelatedEntityView, the lists of
+	// and its payments, addresses, notes, promotions and purchase orders (Modules/RelatedEntityView, the lists of
 	// Config/View/PaymentPlan-ObjectView.*.xml), bound as the purchase order view binds them: from the plan of the
 	// request's context ("OrderGroupId", OrderHelper), before the grids load on the first request, and on a postback once
 	// the view's commands ran, with the plan read again.
@@ -38,7 +38,7 @@
 		Plan.DataBind();
 		Shipments.DataSource = plan.OrderForms.Count > 0 ? plan.OrderForms[0].Shipments.ToArray() : new Shipment[0];
 		Shipments.DataBind();
-		foreach (RelatedEntityView list in new[] { Payments, Addresses, Notes, Promotions })
+		foreach (RelatedEntityView list in new[] { Payments, Addresses, Notes, Promotions, PurchaseOrders })
 			list.DataBind();
 	}
 
@@ -75,3 +75,5 @@
 <order:RelatedEntityView ID="Notes" runat="server" RelatedToClassName="PaymentPlan" RelatedClassName="Note" />
 <h3>Promotions</h3>
 <order:RelatedEntityView ID="Promotions" runat="server" RelatedToClassName="PaymentPlan" RelatedClassName="Promotion" />
+<h3>Purchase orders</h3>
+<order:RelatedEntityView ID="PurchaseOrders" runat="server" RelatedToClassName="PaymentPlan" RelatedClassName="PurchaseOrders" />
