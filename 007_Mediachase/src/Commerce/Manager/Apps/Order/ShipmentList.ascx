@@ -30,3 +30,12 @@
 </asp:ObjectDataSource>
 <c2:CalretecListViewControl ID="MyListView" runat="server" DataSourceID="ObjectDataSource1" />
 </c1:McLayout>
+<script type="text/javascript">
+	// The pick-and-pack command acts on the checked shipments (their keys, as the list keeps them) of the warehouse chosen.
+	function shipmentsToPickList(params) {
+		var items = document.getElementById('<%= MyListView.ClientID %>_MainListView_checkedItems').value;
+		if (!items) return false;
+		return JSON.stringify({ CommandName: JSON.parse(params).CommandName, CommandArguments: { Items: encodeURIComponent(items),
+			WarehouseCode: encodeURIComponent(document.getElementById('<%= Warehouse.ClientID %>').value) } });
+	}
+</script>

@@ -1,0 +1,89 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using System.Web;
+using Commerce.Tests.Part010;
+using EPiServer.Commerce.Order;
+using Mediachase.Commerce.Orders;
+using Mediachase.Web.Console.Controls;
+using Xunit;
+using static Commerce.Tests.Part007.OrderCommandTests;
+
+namespace Commerce.Tests.Part007
+{
+    /// <summary>
+    /// The commands that the Order app's lists now place, run from their toolbars in xsp4.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class BackOfficeCommandsTests
+    {
+        private const string Shell = "Apps/Shell/Pages/episerverdefault.aspx?_a=Order&_v=";
+
+        /// <summary>
+        /// The released shipments' pick-and-pack command opens the pick list dialog for the checked shipment, whose OK packs
+        /// it onto a new pick list of the name given; the packing list's back-to-released command takes it off again.
+        /// </summary>
+        [Fact]
+        public void AReleasedShipmentIsPackedInThePickListDialogAndTakenBackToReleased()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                var order = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId);
+                var shipment = order.GetFirstShipment();
+                ((Shipment)shipment).ShippingMethodName = "Ground";
+                string warehouse = "P" + Guid.NewGuid().ToString("N").Substring(0, 9);
+                shipment.WarehouseCode = warehouse;
+                shipment.OrderShipmentStatus = OrderShipmentStatus.Released;
+                order.GetFirstForm().Payments.Single().Status = PaymentStatus.Processed.ToString();
+                repository.Save(order);
+                HttpContext.Current = null;
+                string key = CalretecListView.MakePrimaryKeyIdString(order.OrderLink.OrderGroupId.ToString(), shipment.ShipmentId.ToString(),
+                    order.CustomerId.ToString());
+                string name = "Pick" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+                string released = Shell + "Shipment-List-Released";
+                site.LogInAsAdministrator(released);
+                string html = Get(site, released);
+                Assert.Matches("\\bid=\"(?:[^\"]*_)?PickPack\"", html);
+                // The dialog's address, as the browser fills it with the checked keys and the warehouse.
+                var open = Regex.Match(html, "\"cmdPickPack\":\\{[^}]*\"url\":\"([^\"]*)\"");
+                Assert.True(open.Success, html);
+                string dialog = "Apps/Shell/Pages/" + open.Groups[1].Value.Replace("[ClientParam:Items]", Uri.EscapeDataString(key + ";"))
+                    .Replace("[ClientParam:WarehouseCode]", warehouse);
+                html = Get(site, dialog);
+                string listName = Regex.Match(html, "name=\"([^\"]*listName)\"").Groups[1].Value;
+                var option = Regex.Match(html, "name=\"([^\"]*PickListOption)\" value=\"createNewOption\"");
+                string save = Regex.Match(WebUtility.HtmlDecode(html), @"__doPostBack\('([^']*btnSave)'").Groups[1].Value;
+                Assert.True(save.Length > 0 && listName.Length > 0 && option.Success, html);
+                var saved = site.PostBackForm(dialog, "__EVENTTARGET", save, option.Groups[1].Value, "createNewOption", listName, name);
+                Assert.True(saved.IsSuccessStatusCode, saved.Content.ReadAsStringAsync().Result);
+                var packed = repository.Load<IPurchaseOrder>(order.OrderLink.OrderGroupId).GetFirstShipment();
+                Assert.Equal(OrderShipmentStatus.Packing, packed.OrderShipmentStatus);
+
+                string packing = Shell + "Shipment-List-Packing&status=Packing&PickListId=" + ((Shipment)packed).PickListId;
+                html = Get(site, packing);
+                Assert.Contains(name, html);
+                string tag = Regex.Match(html, "<[^>]*\\bid=\"(?:[^\"]*_)?BackToRelease\"[^>]*>").Value;
+                var call = Regex.Match(WebUtility.HtmlDecode(tag), @"raiseScriptCommandHandler\('[^']*', '(.*)'\)");
+                Assert.True(call.Success, tag);
+                string checkedItems = Regex.Match(html, "name=\"([^\"]*_checkedItems)\"").Groups[1].Value;
+                var back = site.PostBackForm(packing, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value, checkedItems, key);
+                Assert.True(back.IsSuccessStatusCode, back.Content.ReadAsStringAsync().Result);
+                var unpacked = repository.Load<IPurchaseOrder>(order.OrderLink.OrderGroupId).GetFirstShipment();
+                Assert.Equal(OrderShipmentStatus.Released, unpacked.OrderShipmentStatus);
+                Assert.Null(((Shipment)unpacked).PickListId);
+            }
+        }
+
+        private static string Get(BackOfficeSiteTests site, string url)
+        {
+            var response = site.Client.GetAsync(url).Result;
+            string html = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, html);
+            return html;
+        }
+    }
+}
