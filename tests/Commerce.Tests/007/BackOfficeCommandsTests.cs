@@ -64,18 +64,67 @@ namespace Commerce.Tests.Part007
                 Assert.Equal(OrderShipmentStatus.Packing, packed.OrderShipmentStatus);
 
                 string packing = Shell + "Shipment-List-Packing&status=Packing&PickListId=" + ((Shipment)packed).PickListId;
-                html = Get(site, packing);
+                // The shipments of every warehouse ("[ Any ]"), as the warehouse drop-down posts it (the choice is kept in the
+                // user's profile).
+                var any = site.PostBackForm(packing, "__EVENTTARGET", "View$Warehouse", "View$Warehouse", "*");
+                html = any.Content.ReadAsStringAsync().Result;
                 Assert.Contains(name, html);
-                string tag = Regex.Match(html, "<[^>]*\\bid=\"(?:[^\"]*_)?BackToRelease\"[^>]*>").Value;
-                var call = Regex.Match(WebUtility.HtmlDecode(tag), @"raiseScriptCommandHandler\('[^']*', '(.*)'\)");
-                Assert.True(call.Success, tag);
-                string checkedItems = Regex.Match(html, "name=\"([^\"]*_checkedItems)\"").Groups[1].Value;
-                var back = site.PostBackForm(packing, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value, checkedItems, key);
-                Assert.True(back.IsSuccessStatusCode, back.Content.ReadAsStringAsync().Result);
+                RunChecked(site, packing, html, "BackToRelease", key);
                 var unpacked = repository.Load<IPurchaseOrder>(order.OrderLink.OrderGroupId).GetFirstShipment();
                 Assert.Equal(OrderShipmentStatus.Released, unpacked.OrderShipmentStatus);
                 Assert.Null(((Shipment)unpacked).PickListId);
             }
+        }
+
+        /// <summary>
+        /// A line item added to a new return in the create-return dialog is deleted by its grid's delete command; a purchase
+        /// order checked in the order search list is deleted by the list's delete command.
+        /// </summary>
+        [Fact]
+        public void AReturnLineItemAndAnOrderAreDeletedFromTheirLists()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                var order = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId);
+                int orderId = order.OrderLink.OrderGroupId;
+                HttpContext.Current = null;
+                string createReturn = Shell + "OrderCreateReturnForm&id=" + orderId + "&ReturnOrderFormId=&ShipmentId=" +
+                    order.GetFirstShipment().ShipmentId + "&GridViewId=ReturnLineItem-List&ReturnCommand=cmd_NeedRebind";
+                site.LogInAsAdministrator(createReturn);
+                string html = Get(site, createReturn);
+                string addItem = "Apps/Shell/Pages/" + Regex.Match(html, "\"cmdOrderReturnLineItemAdd\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value;
+                var shirt = Regex.Match(Get(site, addItem), "<option[^>]*value=\"(\\d+)\">shirt</option>");
+                Assert.True(site.PostBackForm(addItem, "View$OriginalLineItems", shirt.Groups[1].Value, "View$ReturnQuantity", "1", "View$btnSave", "OK").IsSuccessStatusCode);
+                html = Get(site, createReturn);
+                Assert.Contains("<td>shirt</td>", html);
+                string line = Regex.Match(html, "<input type=\"checkbox\" value=\"([^\"]+)\"").Groups[1].Value;
+                html = RunChecked(site, createReturn, html, "DeleteReturnLineItem", line);
+                Assert.DoesNotContain("<td>shirt</td>", html);
+
+                string search = Shell + "OrderSearchList";
+                html = Get(site, search);
+                Assert.Contains("PurchaseOrder-ObjectView&amp;id=" + orderId + "\"", html);
+                RunChecked(site, search, html, "DeleteOrders", CalretecListView.MakePrimaryKeyIdString(orderId.ToString(), order.CustomerId.ToString()));
+                Assert.Null(repository.Load<IPurchaseOrder>(orderId));
+            }
+        }
+
+        /// <summary>Runs the toolbar button's command as its click posts it, with the list's row of the key checked.</summary>
+        private static string RunChecked(BackOfficeSiteTests site, string url, string html, string button, string key)
+        {
+            string tag = Regex.Match(html, "<[^>]*\\bid=\"(?:[^\"]*_)?" + button + "\"[^>]*>").Value;
+            var call = Regex.Match(WebUtility.HtmlDecode(tag), @"raiseScriptCommandHandler\('[^']*', '(.*)'\)");
+            // A list's own toolbar (JsToolbar) gives its buttons' handlers in its script.
+            if (!call.Success)
+                call = Regex.Match(html, @"\\""id\\"":\\""" + button + @"\\"".*?raiseScriptCommandHandler\(\\\\u0027[^\\]*\\\\u0027, \\\\u0027(.*?)\\\\u0027\)");
+            Assert.True(call.Success, tag);
+            string checkedItems = Regex.Match(html, "name=\"([^\"]*_checkedItems)\"").Groups[1].Value;
+            var response = site.PostBackForm(url, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value.Replace("\\\\\\\"", "\""), checkedItems, key);
+            string result = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, result);
+            return result;
         }
 
         private static string Get(BackOfficeSiteTests site, string url)

@@ -91,7 +91,9 @@ namespace Mediachase.Commerce.Manager.Core.Controls
 				if (!String.IsNullOrEmpty(item.commandName) && Page != null)
 				{
 					Dictionary<string, string> parameters = new Dictionary<string, string>();
-					parameters.Add("GridId", GridClientId);
+					// A list without its grid's table gives no grid id: the command's own GridId parameter names the grid.
+					if (!String.IsNullOrEmpty(GridClientId))
+						parameters.Add("GridId", GridClientId);
 					parameters.Add("ContainerId", ContainerId);
 					toolbarItem.Handler = String.Format("function(){{{0}}}", CommandManager.GetCurrent(Page).AddCommand(ClassName, ViewName, PlaceName, item.commandName, parameters));
 				}

@@ -5,7 +5,7 @@
 <asp:UpdatePanel ID="DialogContentPanel" runat="server" UpdateMode="Conditional">
 	<ContentTemplate>
 		<asp:Label ID="lblErrorInfo" runat="server" CssClass="ibn-error" />
-		<console:ListViewWithoutDockTop ID="MyListView" runat="server" ShowTopToolbar="true" />
+		<console:ListViewWithoutDockTop ID="MyListView" runat="server" ShowTopToolbar="true" MainUpdatePanel-UpdateMode="Conditional" />
 		<console:BlockHeaderLight ID="BlockHeaderLight1" runat="server" />
 		<table>
 			<tr><td><asp:Label ID="Label13" runat="server" Text="Items total:" /></td><td><asp:Label ID="ItemsTotal" runat="server" /></td></tr>
