@@ -77,6 +77,43 @@ namespace Commerce.Tests.Part007
         }
 
         /// <summary>
+        /// The pickups' picked-up command opens the dialog for the checked shipment picked up in store, whose OK completes it.
+        /// </summary>
+        [Fact]
+        public void AShipmentPickedUpInStoreIsCompletedInItsDialog()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                var order = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId);
+                var shipment = order.GetFirstShipment();
+                ((Shipment)shipment).ShippingMethodName = "In Store Pickup";
+                shipment.OrderShipmentStatus = OrderShipmentStatus.InventoryAssigned;
+                order.GetFirstForm().Payments.Single().Status = PaymentStatus.Processed.ToString();
+                repository.Save(order);
+                HttpContext.Current = null;
+
+                string pickups = Shell + "Pickup-List";
+                site.LogInAsAdministrator(pickups);
+                string html = Get(site, pickups);
+                Assert.Contains(order.OrderNumber, html);
+                Assert.Matches("\\bid=\"(?:[^\"]*_)?CompletePickup\"", html);
+                var open = Regex.Match(html, "\"cmdPickup\":\\{[^}]*\"url\":\"([^\"]*)\"");
+                Assert.True(open.Success, html);
+                string dialog = "Apps/Shell/Pages/" + open.Groups[1].Value.Replace("[ClientParam:OrderGroupId]", order.OrderLink.OrderGroupId.ToString())
+                    .Replace("[ClientParam:ShipmentId]", shipment.ShipmentId.ToString());
+                html = Get(site, dialog);
+                string tracking = Regex.Match(html, "name=\"([^\"]*TrackingNumber)\"").Groups[1].Value;
+                string save = Regex.Match(WebUtility.HtmlDecode(html), @"__doPostBack\('([^']*btnSave)'").Groups[1].Value;
+                Assert.True(save.Length > 0 && tracking.Length > 0, html);
+                var saved = site.PostBackForm(dialog, "__EVENTTARGET", save, tracking, "T-1");
+                Assert.True(saved.IsSuccessStatusCode, saved.Content.ReadAsStringAsync().Result);
+                Assert.Equal(OrderShipmentStatus.Shipped, repository.Load<IPurchaseOrder>(order.OrderLink.OrderGroupId).GetFirstShipment().OrderShipmentStatus);
+            }
+        }
+
+        /// <summary>
         /// A line item added to a new return in the create-return dialog is deleted by its grid's delete command; a purchase
         /// order checked in the order search list is deleted by the list's delete command.
         /// </summary>
