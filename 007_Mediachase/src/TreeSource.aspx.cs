@@ -59,7 +59,8 @@ public class Apps_Markets_Tree_TreeSource : Mediachase.Web.Console.BaseClasses.B
 
 	private void WriteArray(List<Mediachase.BusinessFoundation.JsonTreeNode> nodes)
 	{
-		string resultTree = JsonSerializer.Serialize(nodes);
+		// The node's members are fields, which the serializer writes only when asked to.
+		string resultTree = JsonSerializer.Serialize(nodes, new JsonSerializerOptions { IncludeFields = true });
 
 		Response.Write(resultTree);
 	}

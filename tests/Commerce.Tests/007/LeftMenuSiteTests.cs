@@ -1,0 +1,125 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using System.Web;
+using Commerce.Tests.Part010;
+using Mediachase.Commerce.Customization;
+using Microsoft.Data.SqlClient;
+using Xunit;
+
+namespace Commerce.Tests.Part007
+{
+    /// <summary>
+    /// The left menu customized in the running back office as the administrator does it: the list's commands post to the
+    /// shell's command manager, which creates the handler that the view's command configuration names; the edit and
+    /// publish views save through their forms; the shell's left menu shows each change.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class LeftMenuSiteTests
+    {
+        private const string Shell = "Apps/Shell/Pages/episerverdefault.aspx?_a=";
+        private const string List = Shell + "Customization&_v=LeftMenuItem-List";
+
+        [Fact]
+        public void MenuItemsAreHiddenShownEditedUndonePublishedAndDeletedAndTheLogOutIsLogged()
+        {
+            DateTime start = DateTime.UtcNow.AddSeconds(-1);
+            string text = "Partners " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            using (var site = new BackOfficeSiteTests())
+            {
+                try
+                {
+                    site.LogInAsAdministrator(List);
+                    Assert.Equal("Markets", MenuText(site, "_v=MarketList"));
+
+                    // The toolbar's hide and show commands act on the first checked item, which their script sends.
+                    string html = Post(site, List, "__EVENTTARGET", "CM", "__EVENTARGUMENT", "{\"CommandName\":\"cmdCustomizationHideItem\",\"CommandArguments\":{\"primaryKeyId\":\"Markets/MarketList\"}}");
+                    Assert.Equal(new[] { "Markets/MarketList", "Markets", "10", "False", "False", "True" }, Row(html, "Markets/MarketList").Take(6));
+                    Assert.Null(MenuText(site, "_v=MarketList"));
+                    Post(site, List, "__EVENTTARGET", "CM", "__EVENTARGUMENT", "{\"CommandName\":\"cmdCustomizationShowItem\",\"CommandArguments\":{\"primaryKeyId\":\"Markets/MarketList\"}}");
+                    Assert.Equal("Markets", MenuText(site, "_v=MarketList"));
+
+                    // The edit view (the row's edit command opens it) saves the text and order; the row's undo takes them back.
+                    Post(site, Shell + "Customization&_v=LeftMenuItem-Edit&FullId=Markets/MarketList&added=False",
+                        "View$ItemText", "Markets and sites", "View$ItemOrder", "30", "View$SaveButton", "Save");
+                    Assert.Equal("Markets and sites", MenuText(site, "_v=MarketList"));
+                    html = Get(site, List);
+                    Assert.Equal(new[] { "Markets/MarketList", "Markets and sites", "30", "True", "False" }, Row(html, "Markets/MarketList").Take(5));
+                    Post(site, List, "__EVENTTARGET", "CM", "__EVENTARGUMENT", RowCommand(html, "Markets/MarketList", "cmdCustomizationGridLeftMenuItemDelete"));
+                    Assert.Equal("Markets", MenuText(site, "_v=MarketList"));
+
+                    // A business-foundation class's list published under the tab chosen in the tree, then deleted from its row.
+                    Assert.Contains("window.close()", Post(site, Shell + "Customization&_v=Publish&ClassName=Contact",
+                        "View$NodeIdField", "Markets", "View$ItemText", text, "View$ItemOrder", "50", "__EVENTTARGET", "View$PublishButton"));
+                    Assert.Equal(text, MenuText(site, "ChangeBafView(&#39;Contact&#39;, &#39;List&#39;"));
+                    html = Get(site, List);
+                    string added = Regex.Match(html, "value=\"(Markets/[0-9a-f]{32})\"").Groups[1].Value;
+                    Assert.Equal(new[] { added, text, "50", "False", "True" }, Row(html, added).Take(5));
+                    Post(site, List, "__EVENTTARGET", "CM", "__EVENTARGUMENT", RowCommand(html, added, "cmdCustomizationGridLeftMenuItemDelete"));
+                    Assert.Null(MenuText(site, "ChangeBafView(&#39;Contact&#39;, &#39;List&#39;"));
+
+                    // Logging out is written to the application log as the user's.
+                    Assert.Contains("You are logged out.", Get(site, "LogOut.aspx"));
+                    using (SqlConnection connection = new SqlConnection(Part015.DatabaseHost.ConnectionString))
+                    {
+                        connection.Open();
+                        SqlCommand command = new SqlCommand("SELECT COUNT(*) FROM [dbo].[ApplicationLog] WHERE [Operation] = @Operation AND [Username] = @Username AND [Created] >= @Created", connection);
+                        command.Parameters.AddWithValue("@Operation", "LOGOUT");
+                        command.Parameters.AddWithValue("@Username", "admin");
+                        command.Parameters.AddWithValue("@Created", start);
+                        Assert.Equal(1, Convert.ToInt32(command.ExecuteScalar()));
+                    }
+                }
+                finally
+                {
+                    using (new CommerceDatabaseHost("ReadWrite"))
+                    {
+                        HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/Apps/Shell/Pages/ContentFrame.aspx", ""), new HttpResponse(new System.IO.StringWriter()));
+                        NavigationManager.ShowCustomizationItem("Markets/MarketList");
+                        NavigationManager.UndoModifyNavigationItem("Markets/MarketList");
+                        HttpContext.Current = null;
+                    }
+                }
+            }
+        }
+
+        private static string Get(BackOfficeSiteTests site, string url)
+        {
+            var response = site.Client.GetAsync(url).Result;
+            string html = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, html);
+            return html;
+        }
+
+        private static string Post(BackOfficeSiteTests site, string url, params string[] values)
+        {
+            var response = site.PostBackForm(url, values);
+            string html = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, html);
+            return html;
+        }
+
+        /// <summary>The text of the shell's left-menu link whose address holds the given text, or null.</summary>
+        private static string MenuText(BackOfficeSiteTests site, string address)
+        {
+            Match link = Regex.Match(Get(site, Shell + "Customer&_v=RolesList"), "<a href=\"[^\"]*" + Regex.Escape(address) + "[^\"]*\">([^<]*)</a>");
+            return link.Success ? WebUtility.HtmlDecode(link.Groups[1].Value) : null;
+        }
+
+        /// <summary>The cells' texts of the list's row of the item (its check box's column left out).</summary>
+        private static string[] Row(string html, string fullId)
+        {
+            string row = Regex.Match(html, "<tr><td><input type=\"checkbox\" value=\"" + Regex.Escape(fullId) + "\".*?</tr>").Value;
+            return Regex.Matches(row, "<td[^>]*>(.*?)</td>").Cast<Match>().Skip(1)
+                .Select(c => Regex.Replace(WebUtility.HtmlDecode(c.Groups[1].Value), "<[^>]*>", "")).ToArray();
+        }
+
+        /// <summary>The arguments that the row's button of the command posts to the command manager.</summary>
+        private static string RowCommand(string html, string fullId, string command)
+        {
+            string row = Regex.Match(html, "<tr><td><input type=\"checkbox\" value=\"" + Regex.Escape(fullId) + "\".*?</tr>").Value;
+            return WebUtility.HtmlDecode(Regex.Match(row, "raiseScriptCommandHandler\\(&#39;" + command + "&#39;, &#39;(.*?)&#39;\\)").Groups[1].Value);
+        }
+    }
+}
