@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using Commerce.Tests.Part010;
@@ -40,10 +42,20 @@ namespace Commerce.Tests.Part007
                     Post(site, List, "__EVENTTARGET", "CM", "__EVENTARGUMENT", "{\"CommandName\":\"cmdCustomizationShowItem\",\"CommandArguments\":{\"primaryKeyId\":\"Markets/MarketList\"}}");
                     Assert.Equal("Markets", MenuText(site, "_v=MarketList"));
 
-                    // The edit view (the row's edit command opens it) saves the text and order; the row's undo takes them back.
-                    Post(site, Shell + "Customization&_v=LeftMenuItem-Edit&FullId=Markets/MarketList&added=False",
-                        "View$ItemText", "Markets and sites", "View$ItemOrder", "30", "View$SaveButton", "Save");
+                    // The edit view (the row's edit command opens it) saves the text, the order and an uploaded icon, which the
+                    // form then shows from the business-foundation file download; the row's undo takes them back.
+                    string edit = Shell + "Customization&_v=LeftMenuItem-Edit&FullId=Markets/MarketList&added=False";
+                    var form = new MultipartFormDataContent();
+                    foreach (Match hidden in Regex.Matches(Get(site, edit), "<input[^>]*type=\"hidden\"[^>]*name=\"([^\"]+)\"[^>]*value=\"([^\"]*)\""))
+                        form.Add(new StringContent(WebUtility.HtmlDecode(hidden.Groups[2].Value)), hidden.Groups[1].Value);
+                    form.Add(new StringContent("Markets and sites"), "View$ItemText");
+                    form.Add(new StringContent("30"), "View$ItemOrder");
+                    form.Add(new StringContent("Save"), "View$SaveButton");
+                    form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("ICON")), "View_fAssetFile", "icon.txt");
+                    Assert.True(site.Client.PostAsync(edit, form).Result.IsSuccessStatusCode);
                     Assert.Equal("Markets and sites", MenuText(site, "_v=MarketList"));
+                    string icon = WebUtility.HtmlDecode(Regex.Match(Get(site, edit), "<img src=\"([^\"]*DownloadFile\\.aspx[^\"]*)\" id=\"View_imgPhoto\"").Groups[1].Value);
+                    Assert.Equal("ICON", site.Client.GetStringAsync(new Uri(new Uri(site.Client.BaseAddress, edit), icon)).Result);
                     html = Get(site, List);
                     Assert.Equal(new[] { "Markets/MarketList", "Markets and sites", "30", "True", "False" }, Row(html, "Markets/MarketList").Take(5));
                     Post(site, List, "__EVENTTARGET", "CM", "__EVENTARGUMENT", RowCommand(html, "Markets/MarketList", "cmdCustomizationGridLeftMenuItemDelete"));
