@@ -24,7 +24,7 @@ namespace Commerce.Tests.Part007
         private const string List = Shell + "Customization&_v=LeftMenuItem-List";
 
         [Fact]
-        public void MenuItemsAreHiddenShownEditedUndonePublishedAndDeletedAndTheLogOutIsLogged()
+        public void MenuItemsAreHiddenShownEditedUndonePublishedAndDeletedAndTheLogInAndOutAreLogged()
         {
             DateTime start = DateTime.UtcNow.AddSeconds(-1);
             string text = "Partners " + Guid.NewGuid().ToString("N").Substring(0, 6);
@@ -71,16 +71,19 @@ namespace Commerce.Tests.Part007
                     Post(site, List, "__EVENTTARGET", "CM", "__EVENTARGUMENT", RowCommand(html, added, "cmdCustomizationGridLeftMenuItemDelete"));
                     Assert.Null(MenuText(site, "ChangeBafView(&#39;Contact&#39;, &#39;List&#39;"));
 
-                    // Logging out is written to the application log as the user's.
+                    // The log-in and the log-out are written to the application log as the user's.
                     Assert.Contains("You are logged out.", Get(site, "LogOut.aspx"));
                     using (SqlConnection connection = new SqlConnection(Part015.DatabaseHost.ConnectionString))
                     {
                         connection.Open();
-                        SqlCommand command = new SqlCommand("SELECT COUNT(*) FROM [dbo].[ApplicationLog] WHERE [Operation] = @Operation AND [Username] = @Username AND [Created] >= @Created", connection);
-                        command.Parameters.AddWithValue("@Operation", "LOGOUT");
+                        SqlCommand command = new SqlCommand("SELECT [Operation], [Succeeded] FROM [dbo].[ApplicationLog] WHERE [Username] = @Username AND [Created] >= @Created ORDER BY [LogId]", connection);
                         command.Parameters.AddWithValue("@Username", "admin");
                         command.Parameters.AddWithValue("@Created", start);
-                        Assert.Equal(1, Convert.ToInt32(command.ExecuteScalar()));
+                        var log = new System.Collections.Generic.List<string>();
+                        using (SqlDataReader reader = command.ExecuteReader())
+                            while (reader.Read())
+                                log.Add(reader.GetString(0) + " " + reader.GetBoolean(1));
+                        Assert.Equal(new[] { "LOGIN True", "LOGOUT True" }, log);
                     }
                 }
                 finally
