@@ -994,6 +994,8 @@ namespace SqlServer
             s = RewriteTop(s);
             s = Regex.Replace(s, @"\bOFFSET\s+(.+?)\s+ROWS?\s+FETCH\s+(NEXT|FIRST)\s+(.+?)\s+ROWS?\s+ONLY\b", "LIMIT $3 OFFSET $1", I);
             if (Regex.IsMatch(s, @"^\s*CREATE\s+TABLE\b", I)) s = RewriteCreateTable(s);
+            // A text or uniqueidentifier column added to a table (a business-foundation field) compares without case too.
+            s = Regex.Replace(s, @"^(\s*ALTER\s+TABLE\s+\S+\s+ADD\s+(\[[^\]]+\]|\w+)\s+\[?(n?(var)?char|n?text|sysname|xml|uniqueidentifier)\]?\s*(\([^)]*\))?)(?!.*\bCOLLATE\b)", "$1 COLLATE NOCASE ", I | RegexOptions.Singleline);
             if (Regex.IsMatch(s, @"^\s*CREATE\s+(UNIQUE\s+)?((NON)?CLUSTERED\s+)?INDEX\b", I))
             {
                 s = Regex.Replace(s, @"\b(NON)?CLUSTERED\b", "", I);
