@@ -6,7 +6,9 @@
 <%@ Register TagPrefix="customer" TagName="RelatedEntityView" Src="~/Apps/Customer/Modules/RelatedEntityView.ascx" %>
 <script runat="server">
 	// The contact of the query string's ObjectId (a new one without it): its names and e-mail, saved through the
-	// business manager; a saved one with its addresses and membership account (Modules/RelatedEntityView).
+	// business manager; a saved one with its addresses, membership account, roles, credit cards, notes, its orders' notes,
+	// orders and the carts of the query string's Tab (ShoppingCarts or WishLists, as the cart list reads it)
+	// (Modules/RelatedEntityView).
 	ContactEntity Load()
 	{
 		PrimaryKeyId id;
@@ -31,6 +33,12 @@
 		// A new contact has no related lists yet.
 		if (Load() == null)
 			RelatedLists.Controls.Clear();
+		else
+		{
+			string view = "~/Apps/Shell/Pages/episerverdefault.aspx?_a=Customer&_v=Contact-Edit&ObjectId=" + Server.UrlEncode(Request.QueryString["ObjectId"]);
+			ShoppingCartsLink.NavigateUrl = view + "&Tab=ShoppingCarts";
+			WishListsLink.NavigateUrl = view + "&Tab=WishLists";
+		}
 		EditSaveControl.SaveChanges += delegate(object sender, Mediachase.Commerce.Manager.Core.SaveControl.SaveEventArgs args)
 		{
 			if (!Page.IsValid)
@@ -63,4 +71,16 @@
 <customer:RelatedEntityView ID="AddressList" runat="server" RelatedToClassName="Contact" RelatedClassName="Address" />
 <h3>Membership account</h3>
 <customer:RelatedEntityView ID="MembershipAccountList" runat="server" RelatedToClassName="Contact" RelatedClassName="MembershipAccount" />
+<h3>Roles</h3>
+<customer:RelatedEntityView ID="RoleAssignmentList" runat="server" RelatedToClassName="Contact" RelatedClassName="RoleAssignment" />
+<h3>Credit cards</h3>
+<customer:RelatedEntityView ID="CreditCardList" runat="server" RelatedToClassName="Contact" RelatedClassName="CreditCard" />
+<h3>Notes</h3>
+<customer:RelatedEntityView ID="ContactNoteList" runat="server" RelatedToClassName="Contact" RelatedClassName="ContactNote" />
+<h3>Order notes</h3>
+<customer:RelatedEntityView ID="OrderNoteList" runat="server" RelatedToClassName="Contact" RelatedClassName="OrderNote" />
+<h3>Orders</h3>
+<customer:RelatedEntityView ID="OrderList" runat="server" RelatedToClassName="Contact" RelatedClassName="OrdersAll" />
+<h3><asp:HyperLink ID="ShoppingCartsLink" runat="server" Text="Shopping carts" /> | <asp:HyperLink ID="WishListsLink" runat="server" Text="Wish lists" /></h3>
+<customer:RelatedEntityView ID="CartList" runat="server" RelatedToClassName="Contact" RelatedClassName="ShoppingCarts" />
 </asp:PlaceHolder>
