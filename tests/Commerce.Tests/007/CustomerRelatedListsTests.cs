@@ -1,0 +1,89 @@
+using System;
+using Commerce.Tests.Part010;
+using EPiServer.Commerce.Order;
+using Mediachase.BusinessFoundation.Data.Business;
+using Mediachase.Commerce.Customers;
+using Xunit;
+using static Commerce.Tests.Part007.OrderCommandTests;
+
+namespace Commerce.Tests.Part007
+{
+    /// <summary>
+    /// A contact's and an organization's related lists (EntityView.Contact, EntityView.Organization), opened in their edit
+    /// views in xsp4.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class CustomerRelatedListsTests
+    {
+        /// <summary>
+        /// A contact of an organization, with a credit card, a note and an order with a note and a cart, is listed with
+        /// them in its edit view (its carts under the shopping carts tab), and the organization with the contact in its own.
+        /// </summary>
+        [Fact]
+        public void AContactAndAnOrganizationOpenWithTheirRelatedLists()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                string name = "Rel" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                var organization = Organization.CreateInstance();
+                organization.Name = name + " Ltd";
+                organization = organization.SaveChanges();
+                var contact = CustomerContact.CreateInstance();
+                contact.LastName = name;
+                contact.FullName = "Ann " + name;
+                contact.OwnerId = organization.PrimaryKeyId;
+                contact = contact.SaveChanges();
+
+                var card = BusinessManager.InitializeEntity(CreditCard.ClassName);
+                card["ContactId"] = contact.PrimaryKeyId;
+                card["CardType"] = (int)CreditCard.eCreditCardType.Visa;
+                card["LastFourDigits"] = "4242";
+                card["ExpirationYear"] = DateTime.Now.Year + 1;
+                card["ExpirationMonth"] = 5;
+                BusinessManager.Create(card);
+                var note = BusinessManager.InitializeEntity("ContactNote");
+                note["NoteTitle"] = "Called " + name;
+                note["NoteContent"] = "Wants the catalogue";
+                note["ContactId"] = contact.PrimaryKeyId;
+                // Written by the contact itself, as the signed-in user's contact writes it (the change tracking's creator).
+                Mediachase.BusinessFoundation.Data.DataContext.Current.CurrentUserId = contact.PrimaryKeyId;
+                BusinessManager.Create(note);
+
+                var repository = host.Get<IOrderRepository>();
+                var cart = Cart(host, (Guid)contact.PrimaryKeyId.Value);
+                cart.Name = "Cart " + name;
+                repository.Save(cart);
+                var order = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(cart).OrderGroupId);
+                var orderNote = host.Get<IOrderGroupFactory>().CreateOrderNote(order);
+                orderNote.Title = "Shipped " + name;
+                orderNote.Detail = "By train";
+                orderNote.Type = "Custom";
+                orderNote.CustomerId = (Guid)contact.PrimaryKeyId.Value;
+                order.Notes.Add(orderNote);
+                repository.Save(order);
+
+                string view = "Apps/Shell/Pages/episerverdefault.aspx?_a=Customer&_v=";
+                site.LogInAsAdministrator(view + "Contact-List");
+                string html = Get(site, view + "Contact-Edit&ObjectId=" + contact.PrimaryKeyId + "&Tab=ShoppingCarts");
+                Assert.Contains("4242", html);
+                Assert.Contains("Called " + name, html);
+                Assert.Contains("Shipped " + name, html);
+                Assert.Contains("_v=PurchaseOrder-ObjectView&amp;id=" + order.OrderLink.OrderGroupId + "\"", html);
+                Assert.Contains("Cart " + name, html);
+
+                html = Get(site, view + "Organization-Edit&ObjectId=" + organization.PrimaryKeyId);
+                Assert.Contains("_v=Contact-Edit&amp;ObjectId=" + contact.PrimaryKeyId + "\">" + contact.FullName + "</a>", html);
+                Assert.Contains(name + " Ltd", Get(site, view + "Organization-List"));
+            }
+        }
+
+        private static string Get(BackOfficeSiteTests site, string url)
+        {
+            var response = site.Client.GetAsync(url).Result;
+            string html = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, html);
+            return html;
+        }
+    }
+}
