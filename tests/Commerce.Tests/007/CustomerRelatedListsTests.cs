@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
 using Commerce.Tests.Part010;
 using EPiServer.Commerce.Order;
 using Mediachase.BusinessFoundation.Data.Business;
@@ -16,8 +19,9 @@ namespace Commerce.Tests.Part007
     public class CustomerRelatedListsTests
     {
         /// <summary>
-        /// A contact of an organization, with a credit card, a note and an order with a note and a cart, is listed with
-        /// them in its edit view (its carts under the shopping carts tab), and the organization with the contact in its own.
+        /// A contact of an organization saved in its edit view, with a credit card, a note and an order with a note and a
+        /// cart, is listed with them in its edit view (its carts under the shopping carts tab), and the organization with the
+        /// contact in its own; the organization list deletes the organization.
         /// </summary>
         [Fact]
         public void AContactAndAnOrganizationOpenWithTheirRelatedLists()
@@ -26,9 +30,13 @@ namespace Commerce.Tests.Part007
             using (var host = new CommerceDatabaseHost("ReadWrite"))
             {
                 string name = "Rel" + Guid.NewGuid().ToString("N").Substring(0, 8);
-                var organization = Organization.CreateInstance();
-                organization.Name = name + " Ltd";
-                organization = organization.SaveChanges();
+                // The organization saved through its edit view.
+                string view = "Apps/Shell/Pages/episerverdefault.aspx?_a=Customer&_v=";
+                site.LogInAsAdministrator(view + "Organization-List");
+                var saved = site.PostBackForm(view + "Organization-Edit", "View$OrganizationName", name + " Ltd",
+                    "View$Description", "Wholesale", "View$EditSaveControl$SaveButton", "OK");
+                Assert.True(saved.StatusCode == HttpStatusCode.Found, saved.Content.ReadAsStringAsync().Result);
+                var organization = CustomerContext.Current.GetOrganizations().Single(o => o.Name == name + " Ltd");
                 var contact = CustomerContact.CreateInstance();
                 contact.LastName = name;
                 contact.FullName = "Ann " + name;
@@ -63,18 +71,28 @@ namespace Commerce.Tests.Part007
                 order.Notes.Add(orderNote);
                 repository.Save(order);
 
-                string view = "Apps/Shell/Pages/episerverdefault.aspx?_a=Customer&_v=";
-                site.LogInAsAdministrator(view + "Contact-List");
                 string html = Get(site, view + "Contact-Edit&ObjectId=" + contact.PrimaryKeyId + "&Tab=ShoppingCarts");
                 Assert.Contains("4242", html);
                 Assert.Contains("Called " + name, html);
                 Assert.Contains("Shipped " + name, html);
                 Assert.Contains("_v=PurchaseOrder-ObjectView&amp;id=" + order.OrderLink.OrderGroupId + "\"", html);
                 Assert.Contains("Cart " + name, html);
+                // The membership account list's toolbar, whose unlock command runs UnlockUserHandler.
+                Assert.Contains("cmdUnlockUser", html);
 
                 html = Get(site, view + "Organization-Edit&ObjectId=" + organization.PrimaryKeyId);
                 Assert.Contains("_v=Contact-Edit&amp;ObjectId=" + contact.PrimaryKeyId + "\">" + contact.FullName + "</a>", html);
-                Assert.Contains(name + " Ltd", Get(site, view + "Organization-List"));
+
+                // The organization list's delete command deletes the checked organization (its contact stays).
+                string list = view + "Organization-List";
+                html = Get(site, list);
+                string tag = Regex.Match(html, "<[^>]*\\bid=\"(?:[^\"]*_)?DeleteOrganization\"[^>]*>").Value;
+                var call = Regex.Match(WebUtility.HtmlDecode(tag), @"raiseScriptCommandHandler\('[^']*', '(.*)'\)");
+                Assert.True(call.Success, tag);
+                Assert.True(site.PostBackForm(list, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value,
+                    "View_MyListView_MainListView_checkedItems", organization.PrimaryKeyId + "::Organization;").IsSuccessStatusCode);
+                Assert.DoesNotContain(name + " Ltd", Get(site, list));
+                Assert.Null(CustomerContext.Current.GetOrganizationById(organization.PrimaryKeyId.Value));
             }
         }
 

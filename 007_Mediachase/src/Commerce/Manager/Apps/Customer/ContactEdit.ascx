@@ -30,9 +30,9 @@
 	protected override void OnInit(EventArgs e)
 	{
 		base.OnInit(e);
-		// A new contact has no related lists yet.
+		// A new contact has no related lists yet: they are hidden (taken out, their load-complete handlers fail).
 		if (Load() == null)
-			RelatedLists.Controls.Clear();
+			RelatedLists.Visible = false;
 		else
 		{
 			string view = "~/Apps/Shell/Pages/episerverdefault.aspx?_a=Customer&_v=Contact-Edit&ObjectId=" + Server.UrlEncode(Request.QueryString["ObjectId"]);

@@ -26,9 +26,9 @@
 	protected override void OnInit(EventArgs e)
 	{
 		base.OnInit(e);
-		// A new organization has no related lists yet.
+		// A new organization has no related lists yet: they are hidden (taken out, their load-complete handlers fail).
 		if (Load() == null)
-			RelatedLists.Controls.Clear();
+			RelatedLists.Visible = false;
 		EditSaveControl.SaveChanges += delegate(object sender, Mediachase.Commerce.Manager.Core.SaveControl.SaveEventArgs args)
 		{
 			if (!Page.IsValid)
