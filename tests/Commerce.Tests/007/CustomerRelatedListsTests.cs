@@ -79,6 +79,8 @@ namespace Commerce.Tests.Part007
                 Assert.Contains("Cart " + name, html);
                 // The membership account list's toolbar, whose unlock command runs UnlockUserHandler.
                 Assert.Contains("cmdUnlockUser", html);
+                // The order view's customer button opens the contact's view (Contact-View).
+                Assert.Contains("4242", Get(site, view + "Contact-View&ObjectId=" + contact.PrimaryKeyId));
 
                 html = Get(site, view + "Organization-Edit&ObjectId=" + organization.PrimaryKeyId);
                 Assert.Contains("_v=Contact-Edit&amp;ObjectId=" + contact.PrimaryKeyId + "\">" + contact.FullName + "</a>", html);
