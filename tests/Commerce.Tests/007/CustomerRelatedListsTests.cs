@@ -1,0 +1,109 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using Commerce.Tests.Part010;
+using EPiServer.Commerce.Order;
+using Mediachase.BusinessFoundation.Data.Business;
+using Mediachase.Commerce.Customers;
+using Xunit;
+using static Commerce.Tests.Part007.OrderCommandTests;
+
+namespace Commerce.Tests.Part007
+{
+    /// <summary>
+    /// A contact's and an organization's related lists (EntityView.Contact, EntityView.Organization), opened in their edit
+    /// views in xsp4.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class CustomerRelatedListsTests
+    {
+        /// <summary>
+        /// A contact of an organization saved in its edit view, with a credit card, a note and an order with a note and a
+        /// cart, is listed with them in its edit view (its carts under the shopping carts tab), and the organization with the
+        /// contact in its own; the organization list deletes the organization.
+        /// </summary>
+        [Fact]
+        public void AContactAndAnOrganizationOpenWithTheirRelatedLists()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                string name = "Rel" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                // The organization saved through its edit view.
+                string view = "Apps/Shell/Pages/episerverdefault.aspx?_a=Customer&_v=";
+                site.LogInAsAdministrator(view + "Organization-List");
+                var saved = site.PostBackForm(view + "Organization-Edit", "View$OrganizationName", name + " Ltd",
+                    "View$Description", "Wholesale", "View$EditSaveControl$SaveButton", "OK");
+                Assert.True(saved.StatusCode == HttpStatusCode.Found, saved.Content.ReadAsStringAsync().Result);
+                var organization = CustomerContext.Current.GetOrganizations().Single(o => o.Name == name + " Ltd");
+                var contact = CustomerContact.CreateInstance();
+                contact.LastName = name;
+                contact.FullName = "Ann " + name;
+                contact.OwnerId = organization.PrimaryKeyId;
+                contact = contact.SaveChanges();
+
+                var card = BusinessManager.InitializeEntity(CreditCard.ClassName);
+                card["ContactId"] = contact.PrimaryKeyId;
+                card["CardType"] = (int)CreditCard.eCreditCardType.Visa;
+                card["LastFourDigits"] = "4242";
+                card["ExpirationYear"] = DateTime.Now.Year + 1;
+                card["ExpirationMonth"] = 5;
+                BusinessManager.Create(card);
+                var note = BusinessManager.InitializeEntity("ContactNote");
+                note["NoteTitle"] = "Called " + name;
+                note["NoteContent"] = "Wants the catalogue";
+                note["ContactId"] = contact.PrimaryKeyId;
+                // Written by the contact itself, as the signed-in user's contact writes it (the change tracking's creator).
+                Mediachase.BusinessFoundation.Data.DataContext.Current.CurrentUserId = contact.PrimaryKeyId;
+                BusinessManager.Create(note);
+
+                var repository = host.Get<IOrderRepository>();
+                var cart = Cart(host, (Guid)contact.PrimaryKeyId.Value);
+                cart.Name = "Cart " + name;
+                repository.Save(cart);
+                var order = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(cart).OrderGroupId);
+                var orderNote = host.Get<IOrderGroupFactory>().CreateOrderNote(order);
+                orderNote.Title = "Shipped " + name;
+                orderNote.Detail = "By train";
+                orderNote.Type = "Custom";
+                orderNote.CustomerId = (Guid)contact.PrimaryKeyId.Value;
+                order.Notes.Add(orderNote);
+                repository.Save(order);
+
+                string html = Get(site, view + "Contact-Edit&ObjectId=" + contact.PrimaryKeyId + "&Tab=ShoppingCarts");
+                Assert.Contains("4242", html);
+                Assert.Contains("Called " + name, html);
+                Assert.Contains("Shipped " + name, html);
+                Assert.Contains("_v=PurchaseOrder-ObjectView&amp;id=" + order.OrderLink.OrderGroupId + "\"", html);
+                Assert.Contains("Cart " + name, html);
+                // The membership account list's toolbar, whose unlock command runs UnlockUserHandler.
+                Assert.Contains("cmdUnlockUser", html);
+                // The order view's customer button opens the contact's view (Contact-View).
+                Assert.Contains("4242", Get(site, view + "Contact-View&ObjectId=" + contact.PrimaryKeyId));
+
+                html = Get(site, view + "Organization-Edit&ObjectId=" + organization.PrimaryKeyId);
+                Assert.Contains("_v=Contact-Edit&amp;ObjectId=" + contact.PrimaryKeyId + "\">" + contact.FullName + "</a>", html);
+
+                // The organization list's delete command deletes the checked organization (its contact stays).
+                string list = view + "Organization-List";
+                html = Get(site, list);
+                string tag = Regex.Match(html, "<[^>]*\\bid=\"(?:[^\"]*_)?DeleteOrganization\"[^>]*>").Value;
+                var call = Regex.Match(WebUtility.HtmlDecode(tag), @"raiseScriptCommandHandler\('[^']*', '(.*)'\)");
+                Assert.True(call.Success, tag);
+                Assert.True(site.PostBackForm(list, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value,
+                    "View_MyListView_MainListView_checkedItems", organization.PrimaryKeyId + "::Organization;").IsSuccessStatusCode);
+                Assert.DoesNotContain(name + " Ltd", Get(site, list));
+                Assert.Null(CustomerContext.Current.GetOrganizationById(organization.PrimaryKeyId.Value));
+            }
+        }
+
+        private static string Get(BackOfficeSiteTests site, string url)
+        {
+            var response = site.Client.GetAsync(url).Result;
+            string html = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, html);
+            return html;
+        }
+    }
+}
