@@ -1,6 +1,8 @@
 // Stands in for the ASP.NET compatibility mode of WCF web HTTP services, which Mono's WCF hosting ignores: each
 // operation of an endpoint with this behaviour, and the creation of its service instance, runs with HttpContext.Current
-// set to the request it answers.
+// set to the request it answers; each call gets a service instance of its own, as a web HTTP service has no session
+// (Mono's hosting kept one instance context for all requests, so a service built for its first caller, with that
+// caller's cart, served everyone).
 using System;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
@@ -42,6 +44,31 @@ namespace WcfWebHosting
             }
             endpointDispatcher.DispatchRuntime.InstanceProvider = new HttpContextInstanceProvider(endpointDispatcher.DispatchRuntime.Type,
                 endpointDispatcher.DispatchRuntime.InstanceProvider);
+            endpointDispatcher.DispatchRuntime.InstanceContextProvider = new PerCallInstanceContextProvider();
+        }
+    }
+
+    /// <summary>
+    /// Gives each message an instance context, and so a service instance, of its own.
+    /// </summary>
+    public class PerCallInstanceContextProvider : IInstanceContextProvider
+    {
+        public InstanceContext GetExistingInstanceContext(Message message, IContextChannel channel)
+        {
+            return null;
+        }
+
+        public void InitializeInstanceContext(InstanceContext instanceContext, Message message, IContextChannel channel)
+        {
+        }
+
+        public bool IsIdle(InstanceContext instanceContext)
+        {
+            return true;
+        }
+
+        public void NotifyIdle(InstanceContextIdleCallback callback, InstanceContext instanceContext)
+        {
         }
     }
 

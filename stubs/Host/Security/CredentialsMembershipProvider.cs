@@ -1,6 +1,7 @@
 // Stands in for the site's membership provider (ASP.NET's SQL membership over tables that the database stand-in does
 // not have): its users are the forms-authentication credentials of web.config (system.web/authentication/forms/
-// credentials), whose passwords FormsAuthentication checks; users are not created, changed or locked here.
+// credentials), whose passwords FormsAuthentication checks; users are not created, changed or locked here. A user's
+// key is a Guid, as ASP.NET's SQL membership gives, made from the user name (the security context's current user id).
 using System;
 using System.Collections.Specialized;
 using System.Web.Configuration;
@@ -43,6 +44,13 @@ namespace EPiServer.Security
 
         public override MembershipUser GetUser(object providerUserKey, bool userIsOnline)
         {
+            if (providerUserKey is Guid)
+            {
+                foreach (FormsAuthenticationUser user in Credentials().Users)
+                    if (Key(user.Name).Equals(providerUserKey))
+                        return CreateUser(user.Name);
+                return null;
+            }
             return GetUser(providerUserKey as string, userIsOnline);
         }
 
@@ -95,7 +103,13 @@ namespace EPiServer.Security
         private MembershipUser CreateUser(string name)
         {
             DateTime now = DateTime.Now;
-            return new MembershipUser(Name, name, name, null, null, null, true, false, now, now, now, now, DateTime.MinValue);
+            return new MembershipUser(Name, name, Key(name), null, null, null, true, false, now, now, now, now, DateTime.MinValue);
+        }
+
+        private static Guid Key(string name)
+        {
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+                return new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(name.ToLowerInvariant())));
         }
     }
 }
