@@ -2,7 +2,7 @@
 // operation of an endpoint with this behaviour, and the creation of its service instance, runs with HttpContext.Current
 // set to the request it answers; each call gets a service instance of its own, as a web HTTP service has no session
 // (Mono's hosting kept one instance context for all requests, so a service built for its first caller, with that
-// caller's cart, served everyone).
+// caller's cart, served everyone); a feed is written as the RSS or Atom document of the formatter it returns.
 using System;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
@@ -33,6 +33,20 @@ namespace WcfWebHosting
                 return formatter;
             }
             return new WrappedJsonRequestFormatter(operationDescription, formatter);
+        }
+
+        /// <summary>
+        /// A feed (an operation declared to return a syndication feed formatter) is written as the RSS or Atom
+        /// document of the formatter it returns, as Mono's serializer takes the declared base type and refuses it.
+        /// </summary>
+        protected override IDispatchMessageFormatter GetReplyDispatchFormatter(OperationDescription operationDescription, ServiceEndpoint endpoint)
+        {
+            var returnValue = operationDescription.Messages.Count > 1 ? operationDescription.Messages[1].Body.ReturnValue : null;
+            if (returnValue != null && typeof(System.ServiceModel.Syndication.SyndicationFeedFormatter).IsAssignableFrom(returnValue.Type))
+            {
+                return new FeedReplyFormatter();
+            }
+            return base.GetReplyDispatchFormatter(operationDescription, endpoint);
         }
 
         public override void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher)
@@ -100,6 +114,38 @@ namespace WcfWebHosting
         public Message SerializeReply(MessageVersion messageVersion, object[] parameters, object result)
         {
             return _inner.SerializeReply(messageVersion, parameters, result);
+        }
+    }
+
+    /// <summary>
+    /// Writes the feed that an operation returns as its RSS or Atom document; no feed is an empty answer.
+    /// </summary>
+    public class FeedReplyFormatter : IDispatchMessageFormatter
+    {
+        public void DeserializeRequest(Message message, object[] parameters)
+        {
+            throw new NotSupportedException();
+        }
+
+        public Message SerializeReply(MessageVersion messageVersion, object[] parameters, object result)
+        {
+            var feed = result as System.ServiceModel.Syndication.SyndicationFeedFormatter;
+            return feed == null ? Message.CreateMessage(messageVersion, null) : Message.CreateMessage(messageVersion, null, new FeedBodyWriter(feed));
+        }
+
+        private class FeedBodyWriter : BodyWriter
+        {
+            private readonly System.ServiceModel.Syndication.SyndicationFeedFormatter _feed;
+
+            public FeedBodyWriter(System.ServiceModel.Syndication.SyndicationFeedFormatter feed) : base(true)
+            {
+                _feed = feed;
+            }
+
+            protected override void OnWriteBodyContents(System.Xml.XmlDictionaryWriter writer)
+            {
+                _feed.WriteTo(writer);
+            }
         }
     }
 

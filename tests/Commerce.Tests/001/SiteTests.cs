@@ -31,8 +31,9 @@ namespace Commerce.Tests.Part001
             string webRoot = Path.Combine(_work, "root");
             string xsp = Path.Combine(_work, "xsp");
             Directory.CreateDirectory(webRoot);
-            foreach (string name in new[] { "bin", "Templates", "Services", "App_Data", "Util", "Global.asax", "Default.aspx" })
-                Process.Start("ln", $"-s \"{Path.Combine(site, name)}\" \"{Path.Combine(webRoot, name)}\"").WaitForExit();
+            foreach (string path in Directory.GetFileSystemEntries(site))
+                if (Path.GetFileName(path) != "web.config")
+                    Process.Start("ln", $"-s \"{path}\" \"{Path.Combine(webRoot, Path.GetFileName(path))}\"").WaitForExit();
             string port = Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "1433";
             File.WriteAllText(Path.Combine(webRoot, "web.config"),
                 Regex.Replace(File.ReadAllText(Path.Combine(site, "web.config")), @"127\.0\.0\.1,\d+", "127.0.0.1," + port));
@@ -99,6 +100,10 @@ namespace Commerce.Tests.Part001
             string content = miniCart.Content.ReadAsStringAsync().Result;
             Assert.True(miniCart.IsSuccessStatusCode, content);
             Assert.Contains("\"FormattedSubtotal\":\"$0.00\",\"ItemCount\":0", content);
+
+            // The recent-reviews feed, written as the RSS document of the formatter that the service returns.
+            string feed = _client.GetStringAsync("Services/FeedService.svc/mostrecentcomments/rss").Result;
+            Assert.StartsWith("<rss version=\"2.0\"", feed);
 
             // The checkout's payment cost runs with the visitor's market and member, and stops at the empty cart.
             string cost = _client.GetStringAsync("Services/CheckoutService.svc/GetPaymentCost").Result;
