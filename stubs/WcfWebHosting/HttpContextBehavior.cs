@@ -1,8 +1,9 @@
 // Stands in for the ASP.NET compatibility mode of WCF web HTTP services, which Mono's WCF hosting ignores: each
-// operation of an endpoint with this behaviour, and the creation of its service instance, runs with HttpContext.Current
-// set to the request it answers; each call gets a service instance of its own, as a web HTTP service has no session
-// (Mono's hosting kept one instance context for all requests, so a service built for its first caller, with that
-// caller's cart, served everyone); a feed is written as the RSS or Atom document of the formatter it returns.
+// operation of an endpoint with this behaviour, and the creation of its service instance, runs on the thread of the
+// request it answers, with HttpContext.Current set to it; each call gets a service instance of its own, as a web HTTP
+// service has no session (Mono's hosting kept one instance context for all requests, so a service built for its first
+// caller, with that caller's cart, served everyone); a failed request is answered with a fault that Mono can write; a
+// feed is written as the RSS or Atom document of the formatter it returns.
 using System;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
@@ -55,6 +56,7 @@ namespace WcfWebHosting
             foreach (var operation in endpointDispatcher.DispatchRuntime.Operations)
             {
                 operation.CallContextInitializers.Add(new HttpContextInitializer());
+                operation.Invoker = new RequestThreadInvoker(operation.Invoker);
             }
             endpointDispatcher.DispatchRuntime.InstanceProvider = new HttpContextInstanceProvider(endpointDispatcher.DispatchRuntime.Type,
                 endpointDispatcher.DispatchRuntime.InstanceProvider);
@@ -150,6 +152,158 @@ namespace WcfWebHosting
     }
 
     /// <summary>
+    /// Answers a request that fails, in its operation or before (such as a body that does not read as the operation's
+    /// parameters), with a fault whose code Mono can write: the fault Mono makes of a request that does not read has a
+    /// code in no namespace, whose writing throws and ends xsp4.
+    /// </summary>
+    public class FaultErrorHandler : IErrorHandler, IServiceBehavior
+    {
+        public bool HandleError(Exception error)
+        {
+            return false;
+        }
+
+        public void ProvideFault(Exception error, MessageVersion version, ref Message fault)
+        {
+            if (fault != null)
+            {
+                return;
+            }
+            var code = new FaultCode("InternalServiceFault", "http://schemas.microsoft.com/ws/2005/05/addressing/none");
+            fault = Message.CreateMessage(version, MessageFault.CreateFault(code, new FaultReason(error.Message), new ExceptionDetail(error)), null);
+            fault.Properties.Add(HttpResponseMessageProperty.Name, new HttpResponseMessageProperty { StatusCode = System.Net.HttpStatusCode.InternalServerError });
+        }
+
+        public void AddBindingParameters(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase,
+            System.Collections.ObjectModel.Collection<ServiceEndpoint> endpoints, BindingParameterCollection bindingParameters)
+        {
+        }
+
+        public void ApplyDispatchBehavior(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
+        {
+            foreach (ChannelDispatcher dispatcher in serviceHostBase.ChannelDispatchers)
+            {
+                dispatcher.ErrorHandlers.Add(this);
+            }
+        }
+
+        public void Validate(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Runs work on the thread of the ASP.NET request that the current HttpContext belongs to, as ASP.NET compatibility
+    /// mode runs operations, so that what the request's modules keep per thread (such as the business foundation's data
+    /// context) is there; Mono's WCF runs them on a thread of its own while the request's thread waits for the reply.
+    /// </summary>
+    public static class RequestThread
+    {
+        private static readonly object Key = new object();
+
+        /// <summary>Runs the handler of the request, doing on this thread the work that its operations hand back.</summary>
+        internal static void Serve(HttpContext context, IHttpHandler handler)
+        {
+            var work = new System.Collections.Concurrent.BlockingCollection<Action>();
+            context.Items[Key] = work;
+            var reply = System.Threading.Tasks.Task.Run(() =>
+            {
+                HttpContext.Current = context;
+                try
+                {
+                    handler.ProcessRequest(context);
+                }
+                finally
+                {
+                    work.CompleteAdding();
+                }
+            });
+            foreach (var action in work.GetConsumingEnumerable())
+            {
+                action();
+            }
+            context.Items.Remove(Key);
+            reply.GetAwaiter().GetResult();
+        }
+
+        public static T Run<T>(Func<T> function)
+        {
+            var work = HttpContext.Current == null ? null : HttpContext.Current.Items[Key] as System.Collections.Concurrent.BlockingCollection<Action>;
+            if (work == null)
+            {
+                return function();
+            }
+            T result = default(T);
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo error = null;
+            using (var done = new System.Threading.ManualResetEventSlim())
+            {
+                work.Add(() =>
+                {
+                    try
+                    {
+                        result = function();
+                    }
+                    catch (Exception e)
+                    {
+                        error = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e);
+                    }
+                    finally
+                    {
+                        done.Set();
+                    }
+                });
+                done.Wait();
+            }
+            if (error != null)
+            {
+                error.Throw();
+            }
+            return result;
+        }
+    }
+
+    /// <summary>
+    /// Invokes an operation on the thread of its request (<see cref="RequestThread"/>).
+    /// </summary>
+    public class RequestThreadInvoker : IOperationInvoker
+    {
+        private readonly IOperationInvoker _inner;
+
+        public RequestThreadInvoker(IOperationInvoker inner)
+        {
+            _inner = inner;
+        }
+
+        public bool IsSynchronous
+        {
+            get { return true; }
+        }
+
+        public object[] AllocateInputs()
+        {
+            return _inner.AllocateInputs();
+        }
+
+        public object Invoke(object instance, object[] inputs, out object[] outputs)
+        {
+            object[] results = null;
+            object value = RequestThread.Run(() => _inner.Invoke(instance, inputs, out results));
+            outputs = results;
+            return value;
+        }
+
+        public IAsyncResult InvokeBegin(object instance, object[] inputs, AsyncCallback callback, object state)
+        {
+            throw new NotSupportedException();
+        }
+
+        public object InvokeEnd(object instance, out object[] outputs, IAsyncResult result)
+        {
+            throw new NotSupportedException();
+        }
+    }
+
+    /// <summary>
     /// Sets HttpContext.Current to the ASP.NET request that carries the operation's message (Mono's request context
     /// keeps it as its context's source), and puts back the one it found afterwards.
     /// </summary>
@@ -201,8 +355,8 @@ namespace WcfWebHosting
             var previous = initializer.BeforeInvoke(instanceContext, null, message);
             try
             {
-                return _inner != null ? _inner.GetInstance(instanceContext, message)
-                    : Activator.CreateInstance(_serviceType ?? instanceContext.Host.Description.ServiceType);
+                return RequestThread.Run(() => _inner != null ? _inner.GetInstance(instanceContext, message)
+                    : Activator.CreateInstance(_serviceType ?? instanceContext.Host.Description.ServiceType));
             }
             finally
             {
@@ -242,6 +396,7 @@ namespace WcfWebHosting
         protected override ServiceHost CreateServiceHost(Type serviceType, Uri[] baseAddresses)
         {
             var host = base.CreateServiceHost(serviceType, baseAddresses);
+            host.Description.Behaviors.Add(new FaultErrorHandler());
             foreach (var endpoint in host.Description.Endpoints)
             {
                 var web = endpoint.Behaviors.OfType<WebHttpBehavior>().FirstOrDefault();
@@ -295,7 +450,7 @@ namespace WcfWebHosting
 
             public void ProcessRequest(HttpContext context)
             {
-                Inner.ProcessRequest(context);
+                RequestThread.Serve(context, Inner);
             }
         }
     }
