@@ -105,6 +105,11 @@ namespace Commerce.Tests.Part001
             string feed = _client.GetStringAsync("Services/FeedService.svc/mostrecentcomments/rss").Result;
             Assert.StartsWith("<rss version=\"2.0\"", feed);
 
+            // A body that does not read as the operation's parameters is answered with a fault, and the site stays up.
+            var unread = _client.PostAsync("Services/WishListService.svc/GetWishListProducts",
+                new StringContent("{\"languageCode\":{\"a\":1}}", System.Text.Encoding.UTF8, "application/json")).Result;
+            Assert.Equal(HttpStatusCode.InternalServerError, unread.StatusCode);
+
             // The checkout's payment cost runs with the visitor's market and member, and stops at the empty cart.
             string cost = _client.GetStringAsync("Services/CheckoutService.svc/GetPaymentCost").Result;
             Assert.Contains("\"IsSuccess\":false,\"Message\":\"\\/Welvoria\\/CheckOut\\/AddressStep\\/CartIsEmpty\"", cost);
