@@ -1,6 +1,9 @@
 // Stands in for the ASP.NET compatibility mode of WCF web HTTP services, which Mono's WCF hosting ignores: each
-// operation of an endpoint with this behaviour, and the creation of its service instance, runs with HttpContext.Current
-// set to the request it answers.
+// operation of an endpoint with this behaviour, and the creation of its service instance, runs on the thread of the
+// request it answers, with HttpContext.Current set to it; each call gets a service instance of its own, as a web HTTP
+// service has no session (Mono's hosting kept one instance context for all requests, so a service built for its first
+// caller, with that caller's cart, served everyone); a failed request is answered with a fault that Mono can write; a
+// feed is written as the RSS or Atom document of the formatter it returns.
 using System;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
@@ -33,15 +36,55 @@ namespace WcfWebHosting
             return new WrappedJsonRequestFormatter(operationDescription, formatter);
         }
 
+        /// <summary>
+        /// A feed (an operation declared to return a syndication feed formatter) is written as the RSS or Atom
+        /// document of the formatter it returns, as Mono's serializer takes the declared base type and refuses it.
+        /// </summary>
+        protected override IDispatchMessageFormatter GetReplyDispatchFormatter(OperationDescription operationDescription, ServiceEndpoint endpoint)
+        {
+            var returnValue = operationDescription.Messages.Count > 1 ? operationDescription.Messages[1].Body.ReturnValue : null;
+            if (returnValue != null && typeof(System.ServiceModel.Syndication.SyndicationFeedFormatter).IsAssignableFrom(returnValue.Type))
+            {
+                return new FeedReplyFormatter();
+            }
+            return base.GetReplyDispatchFormatter(operationDescription, endpoint);
+        }
+
         public override void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher)
         {
             base.ApplyDispatchBehavior(endpoint, endpointDispatcher);
             foreach (var operation in endpointDispatcher.DispatchRuntime.Operations)
             {
                 operation.CallContextInitializers.Add(new HttpContextInitializer());
+                operation.Invoker = new RequestThreadInvoker(operation.Invoker);
             }
             endpointDispatcher.DispatchRuntime.InstanceProvider = new HttpContextInstanceProvider(endpointDispatcher.DispatchRuntime.Type,
                 endpointDispatcher.DispatchRuntime.InstanceProvider);
+            endpointDispatcher.DispatchRuntime.InstanceContextProvider = new PerCallInstanceContextProvider();
+        }
+    }
+
+    /// <summary>
+    /// Gives each message an instance context, and so a service instance, of its own.
+    /// </summary>
+    public class PerCallInstanceContextProvider : IInstanceContextProvider
+    {
+        public InstanceContext GetExistingInstanceContext(Message message, IContextChannel channel)
+        {
+            return null;
+        }
+
+        public void InitializeInstanceContext(InstanceContext instanceContext, Message message, IContextChannel channel)
+        {
+        }
+
+        public bool IsIdle(InstanceContext instanceContext)
+        {
+            return true;
+        }
+
+        public void NotifyIdle(InstanceContextIdleCallback callback, InstanceContext instanceContext)
+        {
         }
     }
 
@@ -73,6 +116,190 @@ namespace WcfWebHosting
         public Message SerializeReply(MessageVersion messageVersion, object[] parameters, object result)
         {
             return _inner.SerializeReply(messageVersion, parameters, result);
+        }
+    }
+
+    /// <summary>
+    /// Writes the feed that an operation returns as its RSS or Atom document; no feed is an empty answer.
+    /// </summary>
+    public class FeedReplyFormatter : IDispatchMessageFormatter
+    {
+        public void DeserializeRequest(Message message, object[] parameters)
+        {
+            throw new NotSupportedException();
+        }
+
+        public Message SerializeReply(MessageVersion messageVersion, object[] parameters, object result)
+        {
+            var feed = result as System.ServiceModel.Syndication.SyndicationFeedFormatter;
+            return feed == null ? Message.CreateMessage(messageVersion, null) : Message.CreateMessage(messageVersion, null, new FeedBodyWriter(feed));
+        }
+
+        private class FeedBodyWriter : BodyWriter
+        {
+            private readonly System.ServiceModel.Syndication.SyndicationFeedFormatter _feed;
+
+            public FeedBodyWriter(System.ServiceModel.Syndication.SyndicationFeedFormatter feed) : base(true)
+            {
+                _feed = feed;
+            }
+
+            protected override void OnWriteBodyContents(System.Xml.XmlDictionaryWriter writer)
+            {
+                _feed.WriteTo(writer);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Answers a request that fails, in its operation or before (such as a body that does not read as the operation's
+    /// parameters), with a fault whose code Mono can write: the fault Mono makes of a request that does not read has a
+    /// code in no namespace, whose writing throws and ends xsp4.
+    /// </summary>
+    public class FaultErrorHandler : IErrorHandler, IServiceBehavior
+    {
+        public bool HandleError(Exception error)
+        {
+            return false;
+        }
+
+        public void ProvideFault(Exception error, MessageVersion version, ref Message fault)
+        {
+            if (fault != null)
+            {
+                return;
+            }
+            var code = new FaultCode("InternalServiceFault", "http://schemas.microsoft.com/ws/2005/05/addressing/none");
+            fault = Message.CreateMessage(version, MessageFault.CreateFault(code, new FaultReason(error.Message), new ExceptionDetail(error)), null);
+            fault.Properties.Add(HttpResponseMessageProperty.Name, new HttpResponseMessageProperty { StatusCode = System.Net.HttpStatusCode.InternalServerError });
+        }
+
+        public void AddBindingParameters(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase,
+            System.Collections.ObjectModel.Collection<ServiceEndpoint> endpoints, BindingParameterCollection bindingParameters)
+        {
+        }
+
+        public void ApplyDispatchBehavior(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
+        {
+            foreach (ChannelDispatcher dispatcher in serviceHostBase.ChannelDispatchers)
+            {
+                dispatcher.ErrorHandlers.Add(this);
+            }
+        }
+
+        public void Validate(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Runs work on the thread of the ASP.NET request that the current HttpContext belongs to, as ASP.NET compatibility
+    /// mode runs operations, so that what the request's modules keep per thread (such as the business foundation's data
+    /// context) is there; Mono's WCF runs them on a thread of its own while the request's thread waits for the reply.
+    /// </summary>
+    public static class RequestThread
+    {
+        private static readonly object Key = new object();
+
+        /// <summary>Runs the handler of the request, doing on this thread the work that its operations hand back.</summary>
+        internal static void Serve(HttpContext context, IHttpHandler handler)
+        {
+            var work = new System.Collections.Concurrent.BlockingCollection<Action>();
+            context.Items[Key] = work;
+            var reply = System.Threading.Tasks.Task.Run(() =>
+            {
+                HttpContext.Current = context;
+                try
+                {
+                    handler.ProcessRequest(context);
+                }
+                finally
+                {
+                    work.CompleteAdding();
+                }
+            });
+            foreach (var action in work.GetConsumingEnumerable())
+            {
+                action();
+            }
+            context.Items.Remove(Key);
+            reply.GetAwaiter().GetResult();
+        }
+
+        public static T Run<T>(Func<T> function)
+        {
+            var work = HttpContext.Current == null ? null : HttpContext.Current.Items[Key] as System.Collections.Concurrent.BlockingCollection<Action>;
+            if (work == null)
+            {
+                return function();
+            }
+            T result = default(T);
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo error = null;
+            using (var done = new System.Threading.ManualResetEventSlim())
+            {
+                work.Add(() =>
+                {
+                    try
+                    {
+                        result = function();
+                    }
+                    catch (Exception e)
+                    {
+                        error = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e);
+                    }
+                    finally
+                    {
+                        done.Set();
+                    }
+                });
+                done.Wait();
+            }
+            if (error != null)
+            {
+                error.Throw();
+            }
+            return result;
+        }
+    }
+
+    /// <summary>
+    /// Invokes an operation on the thread of its request (<see cref="RequestThread"/>).
+    /// </summary>
+    public class RequestThreadInvoker : IOperationInvoker
+    {
+        private readonly IOperationInvoker _inner;
+
+        public RequestThreadInvoker(IOperationInvoker inner)
+        {
+            _inner = inner;
+        }
+
+        public bool IsSynchronous
+        {
+            get { return true; }
+        }
+
+        public object[] AllocateInputs()
+        {
+            return _inner.AllocateInputs();
+        }
+
+        public object Invoke(object instance, object[] inputs, out object[] outputs)
+        {
+            object[] results = null;
+            object value = RequestThread.Run(() => _inner.Invoke(instance, inputs, out results));
+            outputs = results;
+            return value;
+        }
+
+        public IAsyncResult InvokeBegin(object instance, object[] inputs, AsyncCallback callback, object state)
+        {
+            throw new NotSupportedException();
+        }
+
+        public object InvokeEnd(object instance, out object[] outputs, IAsyncResult result)
+        {
+            throw new NotSupportedException();
         }
     }
 
@@ -128,8 +355,8 @@ namespace WcfWebHosting
             var previous = initializer.BeforeInvoke(instanceContext, null, message);
             try
             {
-                return _inner != null ? _inner.GetInstance(instanceContext, message)
-                    : Activator.CreateInstance(_serviceType ?? instanceContext.Host.Description.ServiceType);
+                return RequestThread.Run(() => _inner != null ? _inner.GetInstance(instanceContext, message)
+                    : Activator.CreateInstance(_serviceType ?? instanceContext.Host.Description.ServiceType));
             }
             finally
             {
@@ -169,6 +396,7 @@ namespace WcfWebHosting
         protected override ServiceHost CreateServiceHost(Type serviceType, Uri[] baseAddresses)
         {
             var host = base.CreateServiceHost(serviceType, baseAddresses);
+            host.Description.Behaviors.Add(new FaultErrorHandler());
             foreach (var endpoint in host.Description.Endpoints)
             {
                 var web = endpoint.Behaviors.OfType<WebHttpBehavior>().FirstOrDefault();
@@ -222,7 +450,7 @@ namespace WcfWebHosting
 
             public void ProcessRequest(HttpContext context)
             {
-                Inner.ProcessRequest(context);
+                RequestThread.Serve(context, Inner);
             }
         }
     }
