@@ -3,9 +3,11 @@
 <%@ Register TagPrefix="c2" Namespace="Mediachase.UI.Web.Apps.MetaUI.Grid" Assembly="Mediachase.Commerce.Manager" %>
 <%@ Register TagPrefix="c3" Namespace="Mediachase.BusinessFoundation" Assembly="Mediachase.BusinessFoundation" %>
 <%-- The related entity view's grid (Apps/Core/Controls/CalretecGridCustomDataSource): its toolbar, the grid whose columns
-     the list definition of its view and place gives (with the pager its paging binds), the grid's header extender and the checked rows' field. --%>
+     the list definition of its view and place gives (with the pager its paging binds), the grid's header extender and the checked rows' field.
+     The grid keeps no view state: the view and the grid bind it again at each load, and a pager button's click is raised on
+     the button of that binding (rows kept in view state would be replaced, with the clicked button, before its click). --%>
 <c1:MetaToolbar ID="MetaToolbar1" runat="server" />
-<c2:IbnGridView ID="MainGrid" runat="server">
+<c2:IbnGridView ID="MainGrid" runat="server" EnableViewState="false">
 	<PagerTemplate>
 		<div id="DivPaging" runat="server"><div id="pagingContainer" runat="server">
 			<asp:ImageButton ID="ImageButtonFirst" runat="server" CommandName="Page" CommandArgument="First" ImageUrl="~/Apps/MetaDataBase/images/ext/default/grid/page-first.gif" />

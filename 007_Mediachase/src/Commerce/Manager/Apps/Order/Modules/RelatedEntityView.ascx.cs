@@ -267,6 +267,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 				// An empty list is still bound, so an unmatched item or a missing form clears the
 				// grid rather than leaving old rows.
 				MyListView.DataSource = dataSource;
+				MyListView.Count = dataSource.Count;
 				MyListView.DataBind();
 			}
 		}
