@@ -58,12 +58,17 @@ namespace Commerce.Tests.Part007
                     }
                 }
 
-                // The order's eleven notes are listed ten a page; the page size chosen in the notes' pager is kept in the
+                // The order's eleven notes are listed ten a page, in columns of the widths their list gives; the pager counts
+                // them and its next page lists the eleventh. The page size chosen in the notes' pager is kept in the
                 // user's profile, so the next request lists all of them on one page (which shows no pager).
                 string html2 = Get(site, view);
                 Assert.Equal(10, Regex.Matches(html2, ">" + noteText + "</td>").Count);
                 string pager = Regex.Match(html2, "name=\"([^\"]*Notes\\$MyListView\\$MainGrid\\$[^\"]*ddPaging)\"").Groups[1].Value;
                 Assert.Matches("<select name=\"" + Regex.Escape(pager) + "\"[^>]*>\\s*<option selected=\"selected\" value=\"10\">", html2);
+                Assert.Contains(">11 items<", html2);
+                Assert.DoesNotContain("width:0px", html2);
+                var next = site.PostBackForm(view, pager.Replace("ddPaging", "ImageButtonNext.x"), "1", pager.Replace("ddPaging", "ImageButtonNext.y"), "1");
+                Assert.Equal(1, Regex.Matches(next.Content.ReadAsStringAsync().Result, ">" + noteText + "</td>").Count);
                 var posted = site.PostBackForm(view, "__EVENTTARGET", pager, pager, "20");
                 Assert.True(posted.IsSuccessStatusCode, posted.Content.ReadAsStringAsync().Result);
                 html2 = Get(site, view);
