@@ -7,14 +7,22 @@ using System.Web.UI.WebControls;
 using Commerce.Tests.Part010;
 using EPiServer.Business.Commerce.Welvoria.Controllers;
 using EPiServer.Business.Commerce.Welvoria.Objects;
+using EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.PageTypes;
 using EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.CheckoutAddress;
+using EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.OrderDetail;
+using Mediachase.Commerce;
+using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Orders.Dto;
+using Mediachase.Commerce.Orders.Managers;
+using Mediachase.Commerce.Website;
 using Xunit;
 
 namespace Commerce.Tests.Part001
 {
     /// <summary>
     /// The checkout's address units for a signed-in member with an address book: the preferred address shown for
-    /// shipping or billing, the other addresses listed below it, and the split delivery's line per basket item.
+    /// shipping or billing, the other addresses listed below it, and the split delivery's line per basket item; and the
+    /// order detail's cost of a shipment.
     /// </summary>
     [Collection("ServiceLocator")]
     public class ShippingAddressTests
@@ -97,6 +105,34 @@ namespace Commerce.Tests.Part001
 
                 visitor.Basket(_suffix);
                 Assert.Equal(new[] { "red" + _suffix + ":2", "white" + _suffix + ":1" }, new Split().Lines());
+            }
+        }
+
+        private sealed class Shipments : ShipmentModule
+        {
+            public Shipments(string language) { Page = new EPiServer.PageBase { CurrentPage = new StandardPage { LanguageBranch = language } }; }
+            public Money Cost(Shipment shipment) => CalculateShippingCost(shipment);
+        }
+
+        [Fact]
+        public void AShipmentCostsItsMethodsRateInTheMarketLessItsShippingDiscount()
+        {
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            using (var visitor = new StorefrontVisitor(host, "bo" + _suffix))
+            {
+                SiteContext.Current.Currency = new Currency("USD");
+                Guid optionId = Guid.NewGuid(), methodId = Guid.NewGuid();
+                var dto = new ShippingMethodDto();
+                dto.ShippingOption.Rows.Add(optionId, "Generic", "Mediachase.Commerce.Plugins.Shipping.Generic.GenericGateway, Mediachase.Commerce.Plugins.Shipping");
+                dto.ShippingMethod.Rows.Add(methodId, optionId, "en", "Ground" + _suffix, "Ground delivery", 12.5m, "USD", true, false, 0);
+                dto.MarketShippingMethods.Rows.Add(visitor.Market.MarketId.Value, methodId);
+                ShippingManager.SaveShipping(dto);
+
+                var shipment = visitor.Basket(_suffix).OrderForm.Shipments[0];
+                shipment.ShippingMethodId = methodId;
+                Assert.Equal(new Money(12.5m, new Currency("USD")), new Shipments("en").Cost(shipment));
+                shipment.ShippingDiscountAmount = 2.5m;
+                Assert.Equal(new Money(10m, new Currency("USD")), new Shipments("en").Cost(shipment));
             }
         }
     }
