@@ -14,13 +14,14 @@ using EPiServer.DataAccess;
 using EPiServer.Security;
 using EPiServer.ServiceLocation;
 using EPiServer.Web;
+using EPiServer.Web.WebControls;
 using Xunit;
 
 namespace Commerce.Tests.Part001
 {
     /// <summary>
-    /// The menus' own logic on a content tree of the host: the main menu's tabs, the active tab and its sub menu, and
-    /// the side menu's selected item. The repeaters get the controls that the menu's markup places in each item.
+    /// The menus' own logic on a content tree of the host: the main menu's tabs, the active tab and its sub menu, the
+    /// side menu's selected item and the breadcrumbs. The repeaters get the controls that the menu's markup places in each item.
     /// </summary>
     [Collection("ServiceLocator")]
     public class MenuTests : IDisposable
@@ -146,6 +147,39 @@ namespace Commerce.Tests.Part001
                 Save(_start);
                 Assert.Equal(1, new SideMenu(detail).Selected(items));
                 Assert.Equal(-1, new SideMenu(_start).Selected(items));
+            }
+            finally
+            {
+                ServiceLocator.SetLocator(previous);
+            }
+        }
+
+        private sealed class Crumbs : BreadCrumbs
+        {
+            public Crumbs(PageData current) { Page = new PageBase { CurrentPage = current }; EpiBreadCrumps = new PageList(); }
+
+            public string Trail()
+            {
+                OnLoad(EventArgs.Empty);
+                return string.Join(" > ", ((List<PageData>)EpiBreadCrumps.DataSource).Select(GetElements));
+            }
+        }
+
+        [Fact]
+        public void TheBreadcrumbsLinkThePagesFromTheStartPageDownToTheCurrentOneAndStopAtAParentHiddenFromMenus()
+        {
+            var previous = ServiceLocator.Current;
+            ServiceLocator.SetLocator(new Part012.OverridingLocator(previous, new Dictionary<Type, object> { { typeof(TemplateResolver), new TemplateResolver() } }));
+            try
+            {
+                var wines = Add(_start.PageLink, "Wines & more");
+                var red = Add(wines.PageLink, "Red");
+                // Above the current page, plain text, each page links to itself, its name and address encoded.
+                Assert.Equal("<a href=\"/\" title='Home'>Home</a> > <a href=\"/wines &amp; more/\" title='Wines &amp; more'>Wines &amp; more</a> > Red",
+                    new Crumbs(red).Trail());
+                wines.VisibleInMenu = false;
+                Save(wines);
+                Assert.Equal("Red", new Crumbs(red).Trail());
             }
             finally
             {
