@@ -7,9 +7,13 @@ using EPiServer.Business.Commerce.Welvoria.GiftCard;
 using Mediachase.BusinessFoundation.Data;
 using Mediachase.BusinessFoundation.Data.Business;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
+using Mediachase.Commerce;
+using Mediachase.Commerce.Catalog.Dto;
+using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Core.Dto;
 using Mediachase.Commerce.Core.Managers;
 using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Website;
 using Xunit;
 
 namespace Commerce.Tests.Part001
@@ -90,6 +94,48 @@ namespace Commerce.Tests.Part001
                 {
                     HttpContext.Current = null;
                     System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                }
+            }
+        }
+
+        [Fact]
+        public void APaymentInTheSitesCurrencyIsConvertedToTheDefaultCurrencyOfTheCardsBalance()
+        {
+            Part012.WebsiteTests.SetApplicationPaths();
+            using (new Part010.CommerceDatabaseHost("ReadWrite"))
+            {
+                InstallGiftCardClass();
+                // Koruna at 0.04 dollars; the default currency, that of the balance, is the dollar.
+                if (!CurrencyManager.GetCurrencyByCurrency(new Currency("CZK")).Currency.Any())
+                {
+                    var currencies = new CurrencyDto();
+                    currencies.Currency.AddCurrencyRow("CZK", "Czech koruna", DateTime.UtcNow);
+                    CurrencyManager.SaveCurrency(currencies);
+                }
+                var koruna = CurrencyManager.GetCurrencyByCurrency(new Currency("CZK"));
+                var rate = koruna.CurrencyRate.NewCurrencyRateRow();
+                rate.FromCurrencyId = koruna.Currency.Single().CurrencyId;
+                rate.ToCurrencyId = CurrencyManager.GetCurrencyByCurrency(new Currency("USD")).Currency.Single().CurrencyId;
+                rate.AverageRate = rate.EndOfDayRate = 0.04;
+                rate.CurrencyRateDate = rate.ModifiedDate = DateTime.UtcNow;
+                koruna.CurrencyRate.AddCurrencyRateRow(rate);
+                CurrencyManager.SaveCurrency(koruna);
+
+                string suffix = Guid.NewGuid().ToString("N").Substring(0, 8);
+                var cardId = AddCard("GK" + suffix, "333", DateTime.Today.AddMonths(1), 50m);
+                HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
+                try
+                {
+                    SiteContext.Current.Currency = new Currency("CZK");
+                    Assert.True(Pay("GK" + suffix, "333", 250m, out _));
+                    Assert.Equal(40m, (decimal)BusinessManager.Load("GiftCard", cardId)["Amount"]);
+                    // 1,025 koruna are 41 dollars, one more than the balance.
+                    Assert.False(Pay("GK" + suffix, "333", 1025m, out _));
+                    Assert.Equal(40m, (decimal)BusinessManager.Load("GiftCard", cardId)["Amount"]);
+                }
+                finally
+                {
+                    HttpContext.Current = null;
                 }
             }
         }
