@@ -153,8 +153,9 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
 
         private static void CreateCustomerContact(string firstName, string lastName, string email, string registrationSource, MembershipUser user)
         {
-            // Create new Customer Contact with Membership User
-            var customerContact = CustomerContact.CreateInstance(user);
+            // The contact of the membership user: the commerce role assignment above creates it when
+            // it is missing, else a new one is created here.
+            var customerContact = CustomerContext.Current.GetContactForUser(user) ?? CustomerContact.CreateInstance(user);
 
             // Set information from Facebook data and Save change all it.
             customerContact.FirstName = firstName;
