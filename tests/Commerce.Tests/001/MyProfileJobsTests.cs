@@ -3,7 +3,9 @@ using System.Linq;
 using System.Security.Principal;
 using Commerce.Tests.Part010;
 using EPiServer.Business.Commerce.Welvoria.Controllers;
+using EPiServer.Business.Commerce.Welvoria.Helpers;
 using EPiServer.Business.Commerce.Welvoria.Objects;
+using EPiServer.Business.Commerce.Welvoria.Services;
 using EPiServer.Commerce.Order;
 using EPiServer.Security;
 using Mediachase.Commerce;
@@ -139,6 +141,48 @@ namespace Commerce.Tests.Part001
             Assert.Equal(4m, line.Quantity);
             Assert.Equal("USD", saved.BillingCurrency);
             Assert.Empty(saved.OrderAddresses.Cast<OrderAddress>());
+        }
+
+        [Fact]
+        public void TheAddressServiceSavesAValidAddressBehindTheSessionsTokenAndRefusesAnIncompleteOne()
+        {
+            SignIn();
+            System.Web.HttpContext.Current = new System.Web.HttpContext(new System.Web.HttpRequest("", "http://localhost/", ""), new System.Web.HttpResponse(new System.IO.StringWriter()));
+            System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(System.Web.HttpContext.Current, new System.Web.SessionState.HttpSessionStateContainer("book",
+                new System.Web.SessionState.SessionStateItemCollection(), new System.Web.HttpStaticObjectsCollection(), 20, true, System.Web.HttpCookieMode.UseCookies,
+                System.Web.SessionState.SessionStateMode.InProc, false));
+            try
+            {
+                var service = new AddressService();
+                Func<string, Address> home = town => new Address { Title = town, FirstName = "Anna", LastName = "Berg", Email = "anna@example.com", PhoneNumber = "123",
+                    Line1 = "Storgatan 1", PostalCode = "11122", Town = town, CountryCode = "SWE", CountryName = "Sweden" };
+                System.Web.HttpContext.Current.Request.Cookies.Add(new System.Web.HttpCookie("AntiForgery", AntiForgeryHelper.Instance.GenerateTokenKey()));
+
+                var first = service.AddAddress(home("Stockholm"), true, false);
+                Assert.True(first.IsSuccess);
+                System.Web.HttpContext.Current.Request.Cookies.Set(new System.Web.HttpCookie("AntiForgery", first.TokenKey));
+                var second = service.AddAddress(home("Uppsala"), false, true);
+                Assert.True(second.IsSuccess);
+                System.Web.HttpContext.Current.Request.Cookies.Set(new System.Web.HttpCookie("AntiForgery", second.TokenKey));
+                var moved = home("Lund");
+                moved.AddressId = first.Address.AddressId;
+                var edited = service.EditAddress(moved, true, true);
+                Assert.Equal("Lund", edited.Address.Town);
+                Assert.Equal("Uppsala", service.GetAddress(second.Address.AddressId).Address.Town);
+
+                // Fields left out and a country the store does not know are named, and nothing is saved.
+                var incomplete = home("Malmo");
+                incomplete.Email = " ";
+                incomplete.CountryCode = "XXX";
+                var refused = service.AddAddress(incomplete, false, false);
+                Assert.False(refused.IsSuccess);
+                Assert.Equal(new[] { "CountryCode", "Email" }, refused.ValidateAddressResults.Where(r => !r.IsValid).Select(r => r.FieldName).OrderBy(n => n));
+                Assert.Null(refused.TokenKey);
+            }
+            finally
+            {
+                System.Web.HttpContext.Current = null;
+            }
         }
     }
 }
