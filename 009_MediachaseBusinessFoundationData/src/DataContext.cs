@@ -180,17 +180,14 @@ namespace Mediachase.BusinessFoundation.Data
 
 		#region Methods
 		/// <summary>
-		/// Gets the meta class; throws if there is none with the name.
+		/// Gets the meta class; null if there is none with the name, which its callers test for.
 		/// </summary>
 		public MetaClass GetMetaClass(string name)
 		{
 			if (name == null)
 				throw new ArgumentNullException("name");
 
-			MetaClass metaClass = this.MetaModel.MetaClasses[name];
-			if (metaClass == null)
-				throw new ArgumentException("Unknown meta class name = " + name, "name");
-			return metaClass;
+			return this.MetaModel.MetaClasses[name];
 		}
 
 		/// <summary>

@@ -1,5 +1,5 @@
 // Stands in for SQL Server: the catalog procedures that report tables, columns and keys (sp_tables, sp_columns,
-// sp_pkeys, sp_fkeys, sp_helpindex, sp_helpconstraint), answered from SQLite's own schema in the columns and types SQL Server gives; the
+// sp_pkeys, sp_fkeys, sp_helpindex, sp_helpconstraint) and the views sysindexes and sysobjects, answered from SQLite's own schema in the columns and types SQL Server gives; the
 // full-text administration (sp_fulltext_catalog, sp_fulltext_table, sp_fulltext_column and the property functions),
 // kept in SQLite tables.
 using System;
@@ -159,6 +159,16 @@ namespace SqlServer
                 new[] { Text, Text, Text, Text, Text, Text, Text, Text, Short, Short, Short, Text, Text, Short }, rows);
         }
 
+        /// <summary>
+        /// The catalog views sysindexes (each index's name and its table's id) and sysobjects (the tables and views, by the
+        /// ids OBJECT_ID gives; procedures, kept as their text, have none), as far as the meta model reads them.
+        /// </summary>
+        public const string CatalogViews =
+            "CREATE TEMP VIEW sysindexes AS SELECT t.rowid AS id, i.name AS name FROM main.sqlite_master i " +
+            "JOIN main.sqlite_master t ON t.type = 'table' AND t.name = i.tbl_name WHERE i.type = 'index';" +
+            "CREATE TEMP VIEW sysobjects AS SELECT rowid AS id, name, CASE type WHEN 'view' THEN 'V' ELSE 'U' END AS xtype " +
+            "FROM main.sqlite_master WHERE type IN ('table', 'view');";
+
         private void SpHelpIndex(string table)
         {
             var rows = Query("SELECT l.name, l.[unique], (SELECT group_concat(name, ', ') FROM (SELECT name FROM pragma_index_info(l.name) ORDER BY seqno)) " +
@@ -200,6 +210,36 @@ namespace SqlServer
             int open = sql.IndexOf('('), close = sql.LastIndexOf(')');
             string definition = Regex.Replace(Rewrite(constraint), @"\b(NON)?CLUSTERED\b", "", RegexOptions.IgnoreCase);
             NonQuery("CREATE TABLE [" + copy + "] " + sql.Substring(open, close - open) + ", " + definition + ")");
+            NonQuery("INSERT INTO [" + copy + "] SELECT * FROM [" + name + "]");
+            NonQuery("DROP TABLE [" + name + "]");
+            NonQuery("ALTER TABLE [" + copy + "] RENAME TO [" + name + "]");
+            foreach (var index in indexes) NonQuery(index);
+        }
+
+        /// <summary>
+        /// ALTER TABLE ... DROP CONSTRAINT of a constraint that the table's definition names, or of a foreign key by the name
+        /// sp_fkeys gives it, which SQLite cannot drop from a table: the table is made anew without it, its rows and indexes
+        /// copied over.
+        /// </summary>
+        private void DropConstraint(string table, string constraint)
+        {
+            BeforeStatement("ALTER TABLE");
+            var create = Query("SELECT name, sql FROM sqlite_master WHERE type = 'table' AND name = $0 COLLATE NOCASE", table).FirstOrDefault();
+            if (create == null) throw new SqlError(4902, "Cannot find the object \"" + table + "\" because it does not exist or you do not have permissions.");
+            string name = (string)create[0], sql = (string)create[1];
+            var indexes = Query("SELECT sql FROM sqlite_master WHERE type = 'index' AND tbl_name = $0 AND sql IS NOT NULL", name).Select(r => (string)r[0]).ToList();
+            int open = sql.IndexOf('('), close = sql.LastIndexOf(')');
+            var defs = SplitTop(sql.Substring(open + 1, close - open - 1), ',');
+            int k = defs.FindIndex(d =>
+            {
+                var m = Regex.Match(d, @"^(?:CONSTRAINT\s+\[?([^\]\s]+)\]?\s+)?(?:FOREIGN\s+KEY\s*\(\s*\[?([^\]\s)]+)\]?\s*\)\s*REFERENCES\s+\[?([^\]\s(]+))?", RegexOptions.IgnoreCase);
+                return string.Equals(m.Groups[1].Value, constraint, StringComparison.OrdinalIgnoreCase) || m.Groups[2].Success &&
+                    string.Equals("FK_" + name + "_" + m.Groups[3].Value + "_" + m.Groups[2].Value, constraint, StringComparison.OrdinalIgnoreCase);
+            });
+            if (k < 0) throw new SqlError(3728, "'" + constraint + "' is not a constraint.");
+            defs.RemoveAt(k);
+            string copy = "rebuilt_" + System.Threading.Interlocked.Increment(ref _lastTable);
+            NonQuery("CREATE TABLE [" + copy + "] (" + string.Join(", ", defs) + ")");
             NonQuery("INSERT INTO [" + copy + "] SELECT * FROM [" + name + "]");
             NonQuery("DROP TABLE [" + name + "]");
             NonQuery("ALTER TABLE [" + copy + "] RENAME TO [" + name + "]");
@@ -300,7 +340,7 @@ namespace SqlServer
         /// <summary>
         /// OBJECT_ID, DB_ID, DB_NAME, DATABASEPROPERTY, FULLTEXTSERVICEPROPERTY, OBJECTPROPERTYEX, COLUMNPROPERTY and
         /// FULLTEXTCATALOGPROPERTY as far as the full-text administration asks them, answered from SQLite's schema and
-        /// the full-text tables.
+        /// the full-text tables; OBJECTPROPERTY(id, 'IsProcedure') as the meta model asks it of a table's procedures.
         /// </summary>
         public static void FullTextFunctions(SqliteConnection c)
         {
@@ -323,6 +363,8 @@ namespace SqlServer
             {
                 "isfulltextinstalled" => 1, "resourceusage" => 3, "loadossresources" => 0, "verifysignature" => 1, _ => null
             }, true);
+            c.CreateFunction<object, string, long?>("objectproperty", (id, property) =>
+                TableOf(id) != null && string.Equals(property, "IsProcedure", StringComparison.OrdinalIgnoreCase) ? 0 : null, false);
             c.CreateFunction<object, string, long?>("objectpropertyex", (id, property) =>
             {
                 string table = TableOf(id);

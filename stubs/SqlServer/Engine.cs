@@ -100,6 +100,8 @@ namespace SqlServer
             {
                 cmd.CommandText = "PRAGMA foreign_keys=ON";
                 cmd.ExecuteNonQuery();
+                cmd.CommandText = Engine.CatalogViews;
+                cmd.ExecuteNonQuery();
             }
             c.CreateFunction("newid", () => Guid.NewGuid().ToString().ToUpperInvariant(), false);
             c.CreateFunction<object, long?>("datalength", v => v switch { null => null, byte[] b => b.Length, string t => 2L * t.Length, _ => 8 }, true);
@@ -671,6 +673,12 @@ namespace SqlServer
                         AddColumnWithCalledDefault(NameKey(called.Groups[1].Value), called.Groups[2].Value, called.Groups[3].Value);
                         return;
                     }
+                    var drop = Regex.Match(t, @"^\s*ALTER\s+TABLE\s+([\w.\[\]]+)\s+DROP\s+CONSTRAINT\s+(\[[^\]]+\]|\w+)\s*$", RegexOptions.IgnoreCase);
+                    if (drop.Success)
+                    {
+                        DropConstraint(NameKey(drop.Groups[1].Value), drop.Groups[2].Value.Trim('[', ']'));
+                        return;
+                    }
                     var type = Regex.Match(t, @"^\s*CREATE\s+TYPE\s+([\w.\[\]]+)\s+AS\s+TABLE\s*\((.*)\)\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                     if (type.Success)
                     {
@@ -679,6 +687,12 @@ namespace SqlServer
                     }
                     break;
                 case "DROP":
+                    var index = Regex.Match(rest, @"^INDEX\s+(?:\[[^\]]+\]|\w+)\s*\.\s*(\[[^\]]+\]|\w+)\s*$", RegexOptions.IgnoreCase);
+                    if (index.Success)
+                    {
+                        Run("DROP INDEX " + index.Groups[1].Value, vars, false);
+                        return;
+                    }
                     if (w2 == "PROC" || w2 == "PROCEDURE")
                     {
                         foreach (var name in SplitTop(Regex.Replace(rest, @"^\s*PROC(EDURE)?\s+(IF\s+EXISTS\s+)?", "", RegexOptions.IgnoreCase), ','))
