@@ -82,6 +82,17 @@ namespace Commerce.Tests.Part007
                 // The order view's customer button opens the contact's view (Contact-View).
                 Assert.Contains("4242", Get(site, view + "Contact-View&ObjectId=" + contact.PrimaryKeyId));
 
+                // The credit card and the note deleted by their lists' toolbars; the new order button above the orders list
+                // opens the order create view for the contact.
+                string edit = view + "Contact-Edit&ObjectId=" + contact.PrimaryKeyId;
+                RunListCommand(site, edit, "DeleteCreditCard", "CreditCardList");
+                RunListCommand(site, edit, "DeleteNote", "ContactNoteList");
+                html = Get(site, edit);
+                Assert.DoesNotContain("4242", html);
+                Assert.DoesNotContain("Called " + name, html);
+                Assert.Contains("CSOrderClient.NewPurchaseOrder('" + contact.PrimaryKeyId + "')", RunListCommand(site, edit, "NewOrder", null));
+                Assert.Contains("New order", Get(site, "Apps/Shell/Pages/episerverdefault.aspx?_a=Order&_v=OrderCreate&CustomerId=" + contact.PrimaryKeyId));
+
                 html = Get(site, view + "Organization-Edit&ObjectId=" + organization.PrimaryKeyId);
                 Assert.Contains("_v=Contact-Edit&amp;ObjectId=" + contact.PrimaryKeyId + "\">" + contact.FullName + "</a>", html);
 
@@ -96,6 +107,24 @@ namespace Commerce.Tests.Part007
                 Assert.DoesNotContain(name + " Ltd", Get(site, list));
                 Assert.Null(CustomerContext.Current.GetOrganizationById(organization.PrimaryKeyId.Value));
             }
+        }
+
+        /// <summary>Runs the command of the button (a list's toolbar button), with the list's first row checked.</summary>
+        private static string RunListCommand(BackOfficeSiteTests site, string url, string button, string list)
+        {
+            string html = Get(site, url);
+            string tag = Regex.Match(html, "<[^>]*\\bid=\"(?:[^\"]*_)?" + button + "\"[^>]*>").Value;
+            var call = Regex.Match(WebUtility.HtmlDecode(tag), @"raiseScriptCommandHandler\('[^']*', '(.*)'\)");
+            // A list's own toolbar (JsToolbar) gives its buttons' handlers in its script.
+            if (!call.Success)
+                call = Regex.Match(html, @"\\""id\\"":\\""" + button + @"\\"".*?raiseScriptCommandHandler\(\\\\u0027[^\\]*\\\\u0027, \\\\u0027(.*?)\\\\u0027\)");
+            Assert.True(call.Success, tag);
+            string field = "View_" + list + "_MyListView_MainListView_checkedItems";
+            string row = list == null ? "" : Regex.Match(html, "type=\"checkbox\" value=\"([^\"]*)\" onclick=\"var f=document.getElementById\\('" + field).Groups[1].Value;
+            var response = site.PostBackForm(url, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value.Replace("\\\\\\\"", "\""), field, WebUtility.HtmlDecode(row) + ";");
+            string result = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, result);
+            return result;
         }
 
         private static string Get(BackOfficeSiteTests site, string url)

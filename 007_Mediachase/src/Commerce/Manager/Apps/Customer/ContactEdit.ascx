@@ -18,6 +18,10 @@
 	protected void Page_Load(object sender, EventArgs e)
 	{
 		ContactEntity contact = Load();
+		// The orders list has no toolbar (RelatedEntityView): its new order command runs from the button above it.
+		if (contact != null)
+			Mediachase.BusinessFoundation.CommandManager.GetCurrent(Page).AddCommandToButton(NewOrder, "Contact", "EntityView", "CustomerOrders-List", "cmdContactOrderNew",
+				new System.Collections.Generic.Dictionary<string, string> { { "CustomerId", contact.PrimaryKeyId.ToString() } });
 		if (!IsPostBack && contact != null)
 		{
 			FirstName.Text = contact.FirstName;
@@ -59,6 +63,10 @@
 		};
 	}
 </script>
+<script type="text/javascript">
+	// The order views' client, as the new order command calls it: the order create view for the customer.
+	var CSOrderClient = window.CSOrderClient || { NewPurchaseOrder: function (customerId) { CSManagementClient.ChangeView('Order', 'OrderCreate', 'CustomerId=' + customerId); } };
+</script>
 <table>
 <tr><td>First name:</td><td><asp:TextBox ID="FirstName" runat="server" /></td></tr>
 <tr><td>Last name:</td><td><asp:TextBox ID="LastName" runat="server" /></td></tr>
@@ -80,6 +88,7 @@
 <h3>Order notes</h3>
 <customer:RelatedEntityView ID="OrderNoteList" runat="server" RelatedToClassName="Contact" RelatedClassName="OrderNote" />
 <h3>Orders</h3>
+<asp:Button ID="NewOrder" runat="server" Text="New order" />
 <customer:RelatedEntityView ID="OrderList" runat="server" RelatedToClassName="Contact" RelatedClassName="OrdersAll" />
 <h3><asp:HyperLink ID="ShoppingCartsLink" runat="server" Text="Shopping carts" /> | <asp:HyperLink ID="WishListsLink" runat="server" Text="Wish lists" /></h3>
 <customer:RelatedEntityView ID="CartList" runat="server" RelatedToClassName="Contact" RelatedClassName="ShoppingCarts" />

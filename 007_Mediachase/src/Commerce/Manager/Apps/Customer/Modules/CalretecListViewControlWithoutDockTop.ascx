@@ -6,7 +6,7 @@
 <table id="topTable" runat="server"></table>
 <c1:MetaToolbar ID="MetaToolbar1" runat="server" />
 <asp:UpdateProgress ID="UpdateProgress1" runat="server"><ProgressTemplate></ProgressTemplate></asp:UpdateProgress>
-<asp:UpdatePanel ID="panelMainListView" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+<asp:UpdatePanel ID="panelMainListView" runat="server" UpdateMode="Conditional"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
 <c2:CalretecListView ID="MainListView" runat="server" />
 <c3:GridViewHeaderExtender ID="gvHeaderExtender" runat="server" TargetControlID="MainListView" />
 <table id="emptyTable" runat="server"></table>
