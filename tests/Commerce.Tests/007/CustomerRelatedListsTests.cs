@@ -21,7 +21,8 @@ namespace Commerce.Tests.Part007
         /// <summary>
         /// A contact of an organization saved in its edit view, with a credit card, a note and an order with a note and a
         /// cart, is listed with them in its edit view (its carts under the shopping carts tab), and the organization with the
-        /// contact in its own; the organization list deletes the organization.
+        /// contact in its own; the card and the note are deleted from their lists' toolbars, the new order button opens the
+        /// order create view; the organization list deletes the organization, the contact's view the contact.
         /// </summary>
         [Fact]
         public void AContactAndAnOrganizationOpenWithTheirRelatedLists()
@@ -106,10 +107,15 @@ namespace Commerce.Tests.Part007
                     "View_MyListView_MainListView_checkedItems", organization.PrimaryKeyId + "::Organization;").IsSuccessStatusCode);
                 Assert.DoesNotContain(name + " Ltd", Get(site, list));
                 Assert.Null(CustomerContext.Current.GetOrganizationById(organization.PrimaryKeyId.Value));
+
+                // The contact's own view deletes it and goes back to the contact list.
+                RunListCommand(site, view + "Contact-Edit&ObjectId=" + contact.PrimaryKeyId, "DeleteContact", null);
+                Assert.Null(CustomerContext.Current.GetContactById((Guid)contact.PrimaryKeyId.Value));
             }
         }
 
-        /// <summary>Runs the command of the button (a list's toolbar button), with the list's first row checked.</summary>
+        /// <summary>Runs the command of the button (a list's toolbar button), with the list's first row checked; returns the
+        /// page or the redirect.</summary>
         private static string RunListCommand(BackOfficeSiteTests site, string url, string button, string list)
         {
             string html = Get(site, url);
@@ -123,7 +129,7 @@ namespace Commerce.Tests.Part007
             string row = list == null ? "" : Regex.Match(html, "type=\"checkbox\" value=\"([^\"]*)\" onclick=\"var f=document.getElementById\\('" + field).Groups[1].Value;
             var response = site.PostBackForm(url, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value.Replace("\\\\\\\"", "\""), field, WebUtility.HtmlDecode(row) + ";");
             string result = response.Content.ReadAsStringAsync().Result;
-            Assert.True(response.IsSuccessStatusCode, result);
+            Assert.True(response.IsSuccessStatusCode || response.StatusCode == HttpStatusCode.Found, result);
             return result;
         }
 

@@ -18,10 +18,16 @@
 	protected void Page_Load(object sender, EventArgs e)
 	{
 		ContactEntity contact = Load();
-		// The orders list has no toolbar (RelatedEntityView): its new order command runs from the button above it.
+		// The orders list has no toolbar (RelatedEntityView): its new order command runs from the button above it. The
+		// contact's own delete (DeleteContactHandler) reads the contact from the request's context.
 		if (contact != null)
-			Mediachase.BusinessFoundation.CommandManager.GetCurrent(Page).AddCommandToButton(NewOrder, "Contact", "EntityView", "CustomerOrders-List", "cmdContactOrderNew",
+		{
+			Mediachase.BusinessFoundation.CommandManager cm = Mediachase.BusinessFoundation.CommandManager.GetCurrent(Page);
+			cm.AddCommandToButton(NewOrder, "Contact", "EntityView", "CustomerOrders-List", "cmdContactOrderNew",
 				new System.Collections.Generic.Dictionary<string, string> { { "CustomerId", contact.PrimaryKeyId.ToString() } });
+			Mediachase.Ibn.Web.UI.CHelper.AddToContext("ObjectId", contact.PrimaryKeyId.Value);
+			cm.AddCommandToButton(DeleteContact, "Contact", "EntityView", String.Empty, "cmdContactDeleteThis", new System.Collections.Generic.Dictionary<string, string>());
+		}
 		if (!IsPostBack && contact != null)
 		{
 			FirstName.Text = contact.FirstName;
@@ -75,6 +81,7 @@
 </table>
 <core:SaveControl ID="EditSaveControl" runat="server" />
 <asp:PlaceHolder ID="RelatedLists" runat="server">
+<asp:Button ID="DeleteContact" runat="server" Text="Delete contact" />
 <h3>Addresses</h3>
 <customer:RelatedEntityView ID="AddressList" runat="server" RelatedToClassName="Contact" RelatedClassName="Address" />
 <h3>Membership account</h3>
