@@ -18,6 +18,16 @@
 	protected void Page_Load(object sender, EventArgs e)
 	{
 		ContactEntity contact = Load();
+		// The orders list has no toolbar (RelatedEntityView): its new order command runs from the button above it. The
+		// contact's own delete (DeleteContactHandler) reads the contact from the request's context.
+		if (contact != null)
+		{
+			Mediachase.BusinessFoundation.CommandManager cm = Mediachase.BusinessFoundation.CommandManager.GetCurrent(Page);
+			cm.AddCommandToButton(NewOrder, "Contact", "EntityView", "CustomerOrders-List", "cmdContactOrderNew",
+				new System.Collections.Generic.Dictionary<string, string> { { "CustomerId", contact.PrimaryKeyId.ToString() } });
+			Mediachase.Ibn.Web.UI.CHelper.AddToContext("ObjectId", contact.PrimaryKeyId.Value);
+			cm.AddCommandToButton(DeleteContact, "Contact", "EntityView", String.Empty, "cmdContactDeleteThis", new System.Collections.Generic.Dictionary<string, string>());
+		}
 		if (!IsPostBack && contact != null)
 		{
 			FirstName.Text = contact.FirstName;
@@ -59,6 +69,10 @@
 		};
 	}
 </script>
+<script type="text/javascript">
+	// The order views' client, as the new order command calls it: the order create view for the customer.
+	var CSOrderClient = window.CSOrderClient || { NewPurchaseOrder: function (customerId) { CSManagementClient.ChangeView('Order', 'OrderCreate', 'CustomerId=' + customerId); } };
+</script>
 <table>
 <tr><td>First name:</td><td><asp:TextBox ID="FirstName" runat="server" /></td></tr>
 <tr><td>Last name:</td><td><asp:TextBox ID="LastName" runat="server" /></td></tr>
@@ -67,6 +81,7 @@
 </table>
 <core:SaveControl ID="EditSaveControl" runat="server" />
 <asp:PlaceHolder ID="RelatedLists" runat="server">
+<asp:Button ID="DeleteContact" runat="server" Text="Delete contact" />
 <h3>Addresses</h3>
 <customer:RelatedEntityView ID="AddressList" runat="server" RelatedToClassName="Contact" RelatedClassName="Address" />
 <h3>Membership account</h3>
@@ -80,6 +95,7 @@
 <h3>Order notes</h3>
 <customer:RelatedEntityView ID="OrderNoteList" runat="server" RelatedToClassName="Contact" RelatedClassName="OrderNote" />
 <h3>Orders</h3>
+<asp:Button ID="NewOrder" runat="server" Text="New order" />
 <customer:RelatedEntityView ID="OrderList" runat="server" RelatedToClassName="Contact" RelatedClassName="OrdersAll" />
 <h3><asp:HyperLink ID="ShoppingCartsLink" runat="server" Text="Shopping carts" /> | <asp:HyperLink ID="WishListsLink" runat="server" Text="Wish lists" /></h3>
 <customer:RelatedEntityView ID="CartList" runat="server" RelatedToClassName="Contact" RelatedClassName="ShoppingCarts" />
