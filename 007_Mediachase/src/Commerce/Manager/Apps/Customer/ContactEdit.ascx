@@ -69,10 +69,6 @@
 		};
 	}
 </script>
-<script type="text/javascript">
-	// The order views' client, as the new order command calls it: the order create view for the customer.
-	var CSOrderClient = window.CSOrderClient || { NewPurchaseOrder: function (customerId) { CSManagementClient.ChangeView('Order', 'OrderCreate', 'CustomerId=' + customerId); } };
-</script>
 <table>
 <tr><td>First name:</td><td><asp:TextBox ID="FirstName" runat="server" /></td></tr>
 <tr><td>Last name:</td><td><asp:TextBox ID="LastName" runat="server" /></td></tr>

@@ -127,6 +127,13 @@
 				// The shell has no tabs: the page stays.
 				CloseTab: function () { }
 			};
+			// The order views' client: an order's object view (class PurchaseOrder, PaymentPlan or ShoppingCart) with its
+			// customer, and the order create view for a customer.
+			var CSOrderClient = {
+				ViewOrder2: function (orderClass, id, customerId) { CSManagementClient.ChangeView('Order', orderClass + '-ObjectView', 'id=' + id + '&customerid=' + customerId); },
+				NewPurchaseOrder: function (customerId) { CSManagementClient.ChangeView('Order', 'OrderCreate', 'CustomerId=' + customerId); },
+				NewPaymentPlan: function (customerId) { CSManagementClient.ChangeView('Order', 'OrderCreate', 'CustomerId=' + customerId); }
+			};
 		</script>
 	</form>
 </body>
