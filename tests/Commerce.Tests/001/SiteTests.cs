@@ -113,6 +113,13 @@ namespace Commerce.Tests.Part001
             // The checkout's payment cost runs with the visitor's market and member, and stops at the empty cart.
             string cost = _client.GetStringAsync("Services/CheckoutService.svc/GetPaymentCost").Result;
             Assert.Contains("\"IsSuccess\":false,\"Message\":\"\\/Welvoria\\/CheckOut\\/AddressStep\\/CartIsEmpty\"", cost);
+
+            // A visitor is known by the anonymous id of System.Web's anonymous identification (web.config), so the address
+            // step saves the address to the visitor's own cart (without that id the cart had no customer id to save under).
+            var step = _client.PostAsync("Services/CheckoutService.svc/GetShippingOptionsForAddress", new StringContent("{\"address\":{\"Title\":\"Home\","
+                + "\"FirstName\":\"Ann\",\"LastName\":\"Lee\",\"Email\":\"ann@example.com\",\"PhoneNumber\":\"555\",\"CountryCode\":\"USA\","
+                + "\"PostalCode\":\"10001\",\"Line1\":\"1 Main St\",\"Town\":\"New York\"}}", System.Text.Encoding.UTF8, "application/json")).Result;
+            Assert.Contains("\"IsSuccess\":true", step.Content.ReadAsStringAsync().Result);
         }
 
         public void Dispose()

@@ -54,8 +54,8 @@ namespace Mediachase.Commerce.Security
         /// <param name="principal">The principal.</param>
         public static Guid GetContactId(this IPrincipal principal)
         {
-            // A visitor gets the request's anonymous id. Without one a new Guid is made, which
-            // differs on every call.
+            // A visitor gets the request's anonymous id (the feature's, or System.Web's). Without one
+            // a new Guid is made, which differs on every call.
             if (principal == null || principal.Identity == null || string.IsNullOrEmpty(principal.Identity.Name))
             {
                 return GetAnonymousUserId();
@@ -73,6 +73,10 @@ namespace Mediachase.Commerce.Security
             {
                 // AnonymousId must be a string the Guid constructor accepts, or this throws.
                 anonymousUserId = new Guid(_httpContextAccessor.Service.HttpContext.Features.Get<IAnonymousIdFeature>().AnonymousId);
+            }
+            else if (Guid.TryParse(System.Web.HttpContext.Current?.Request.AnonymousID, out anonymousUserId))
+            {
+                // A WebForms site's visitor: the anonymous id of System.Web's anonymous identification.
             }
             else
             {

@@ -429,14 +429,19 @@ namespace Mediachase.Commerce.Security
         }
 
         /// <summary>
-        /// Gets the provider key of the current user, or <see cref="Guid.Empty"/> when nobody is signed in.
+        /// Gets the provider key of the current user; for a visitor who is not signed in, the anonymous id that
+        /// System.Web's anonymous identification gives the request, or <see cref="Guid.Empty"/> without one.
         /// </summary>
         public Guid CurrentUserId
         {
             get
             {
                 MembershipUser user = CurrentUser;
-                return user != null && user.ProviderUserKey is Guid ? (Guid)user.ProviderUserKey : Guid.Empty;
+                if (user == null)
+                {
+                    return Guid.TryParse(HttpContext.Current?.Request.AnonymousID, out Guid anonymousId) ? anonymousId : Guid.Empty;
+                }
+                return user.ProviderUserKey is Guid ? (Guid)user.ProviderUserKey : Guid.Empty;
             }
         }
 
