@@ -11,12 +11,14 @@
 <%@ Register TagPrefix="order" TagName="BillingAddress" Src="~/Apps/Order/Modules/BillingAddress.ascx" %>
 <%@ Register TagPrefix="order" TagName="EditModeMarker" Src="~/Apps/Order/Modules/EditModeMarker.ascx" %>
 <%@ Register TagPrefix="order" TagName="RelatedEntityView" Src="~/Apps/Order/Modules/RelatedEntityView.ascx" %>
+<%@ Register TagPrefix="order" TagName="ReturnOrderDetails" Src="~/Apps/Order/Modules/ReturnOrderDetails.ascx" %>
 <script runat="server">
 	// The purchase order's object view, the order of the query string's "id" (not found: 404): the edit mode marker (shown
 	// while the order is in edit mode, with its save, cancel and unlock buttons), its short information,
 	// general view, customer and billing address bound to the order, and a shipment's information with its line items for
-	// each shipment of its first form, bound as the order's object repeater binds it (the shipment with its row), then the
-	// order's payments, addresses, notes and promotions (Modules/RelatedEntityView, the lists of
+	// each shipment of its first form, bound as the order's object repeater binds it (the shipment with its row: its line items,
+	// whose toolbar holds the shipment's commands), then the order's returns (Modules/ReturnOrderDetails
+	// for each return form, with the return's buttons) and the order's payments, addresses, notes and promotions (Modules/RelatedEntityView, the lists of
 	// Config/View/PurchaseOrder-ObjectView.*.xml). The lists read the order of the request's context ("OrderGroupId",
 	// OrderHelper: in edit mode the edited copy): bound before their grids load on the first request, and on a postback
 	// once the view's commands ran, with the order read again. The other modules are bound before rendering.
@@ -42,6 +44,8 @@
 		PurchaseOrder order = OrderHelper.GetPurchaseOrderById(OrderGroupId);
 		Shipments.DataSource = order.OrderForms.Count > 0 ? order.OrderForms[0].Shipments.ToArray() : new Shipment[0];
 		Shipments.DataBind();
+		Returns.DataSource = order.ReturnOrderForms.ToArray();
+		Returns.DataBind();
 		foreach (RelatedEntityView list in new[] { Payments, Addresses, Notes, Promotions })
 			list.DataBind();
 	}
@@ -73,6 +77,13 @@
 		lineItems.DataItem = item;
 		lineItems.DataBind();
 	}
+
+	protected void Returns_ItemDataBound(object sender, RepeaterItemEventArgs e)
+	{
+		ReturnOrderDetails details = (ReturnOrderDetails)e.Item.FindControl("Return");
+		details.DataItem = new ObjectRepeaterDataItem { ParentItem = e.Item, DataItem = e.Item.DataItem };
+		details.DataBind();
+	}
 </script>
 <order:EditModeMarker ID="Marker" runat="server" />
 <order:ShortInfo ID="Info" runat="server" />
@@ -82,6 +93,9 @@
 <asp:Repeater ID="Shipments" runat="server" OnItemDataBound="Shipments_ItemDataBound">
 	<ItemTemplate><order:ShipmentInfo ID="Shipment" runat="server" />
 	<order:RelatedEntityView ID="LineItems" runat="server" RelatedToClassName="Order" RelatedClassName="LineItem" /></ItemTemplate>
+</asp:Repeater>
+<asp:Repeater ID="Returns" runat="server" OnItemDataBound="Returns_ItemDataBound">
+	<ItemTemplate><order:ReturnOrderDetails ID="Return" runat="server" /></ItemTemplate>
 </asp:Repeater>
 <h3>Payments</h3>
 <order:RelatedEntityView ID="Payments" runat="server" RelatedToClassName="Order" RelatedClassName="Payment" />

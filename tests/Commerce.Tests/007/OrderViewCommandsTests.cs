@@ -1,0 +1,112 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using System.Web;
+using Commerce.Tests.Part010;
+using EPiServer.Commerce.Order;
+using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Orders.Managers;
+using Xunit;
+using static Commerce.Tests.Part007.OrderCommandTests;
+
+namespace Commerce.Tests.Part007
+{
+    /// <summary>
+    /// The commands of the order views' toolbars, their lists' toolbars and rows and their modules' buttons, run in xsp4
+    /// as their clicks post them.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class OrderViewCommandsTests
+    {
+        private const string Shell = "Apps/Shell/Pages/episerverdefault.aspx?_a=Order&_v=";
+
+        /// <summary>
+        /// A shipment's line item list gives the shipment's commands: cancelling the order's only shipment cancels the order.
+        /// </summary>
+        [Fact]
+        public void AShipmentIsCancelledFromItsLineItemsToolbar()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                int orderId = repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId;
+                var placed = repository.Load<IPurchaseOrder>(orderId);
+                placed.GetFirstShipment().OrderShipmentStatus = OrderShipmentStatus.InventoryAssigned;
+                repository.Save(placed);
+                HttpContext.Current = null;
+                string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;
+                site.LogInAsAdministrator(view);
+                string html = Get(site, view);
+                Assert.Contains(">shirt</td>", html);
+                Run(site, view, html, "CancelShipment");
+                var order = repository.Load<IPurchaseOrder>(orderId);
+                Assert.Equal(OrderShipmentStatus.Cancelled, order.GetFirstShipment().OrderShipmentStatus);
+                Assert.Equal(OrderStatus.Cancelled, order.OrderStatus);
+            }
+        }
+
+        /// <summary>
+        /// The purchase order view shows the order's return with its buttons: acknowledging the receipt of its items makes it
+        /// wait for completion, whose button then opens the complete-return dialog.
+        /// </summary>
+        [Fact]
+        public void AReturnsReceiptIsAcknowledgedInThePurchaseOrderView()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                int orderId = repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId;
+                var order = (PurchaseOrder)repository.Load<IPurchaseOrder>(orderId);
+                order.GetFirstShipment().OrderShipmentStatus = OrderShipmentStatus.Shipped;
+                ((IPurchaseOrder)order).OrderStatus = OrderStatus.Completed;
+                var returnForm = ReturnExchangeManager.AddNewReturnFormToPurchaseOrder(order);
+                foreach (LineItem lineItem in order.GetFirstShipment().LineItems)
+                    ReturnExchangeManager.AddNewReturnLineItemToReturnForm(returnForm, lineItem, 2, "Damaged");
+                repository.Save(order);
+                HttpContext.Current = null;
+                string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;
+                site.LogInAsAdministrator(view);
+                string html = Get(site, view);
+                Assert.DoesNotContain("_CompleteReturn_0\"", html);
+                html = Click(site, view, html, "AcknowledgeReceipt");
+                Assert.Equal(ReturnFormStatus.AwaitingCompletion, repository.Load<IPurchaseOrder>(orderId).ReturnForms.Single().Status);
+                Assert.Contains("_CompleteReturn_0\"", html);
+                Assert.Contains("_v=OrderCompleteReturnForm", html);
+            }
+        }
+
+        /// <summary>Runs the command of the list toolbar's button (a JsToolbar, which gives its handlers in its script).</summary>
+        internal static string Run(BackOfficeSiteTests site, string url, string html, string button)
+        {
+            var call = Regex.Match(html, @"\\""id\\"":\\""" + button + @"\\"".*?raiseScriptCommandHandler\(\\\\u0027[^\\]*\\\\u0027, \\\\u0027(.*?)\\\\u0027\)");
+            Assert.True(call.Success, html);
+            var response = site.PostBackForm(url, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value.Replace("\\\\\\\"", "\""));
+            string result = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, result);
+            return result;
+        }
+
+        /// <summary>Runs the command of a buttons holder's button (whose client id ends in the button's id and its index).</summary>
+        internal static string Click(BackOfficeSiteTests site, string url, string html, string button)
+        {
+            string tag = Regex.Match(html, "<button id=\"[^\"]*_" + button + "_0\"[^>]*>").Value;
+            var call = Regex.Match(WebUtility.HtmlDecode(tag), @"raiseScriptCommandHandler\('[^']*', '(.*)'\)");
+            Assert.True(call.Success, tag);
+            var response = site.PostBackForm(url, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value);
+            string result = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, result);
+            return result;
+        }
+
+        internal static string Get(BackOfficeSiteTests site, string url)
+        {
+            var response = site.Client.GetAsync(url).Result;
+            string html = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, html);
+            return html;
+        }
+    }
+}
