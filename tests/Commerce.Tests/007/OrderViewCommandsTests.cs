@@ -78,6 +78,59 @@ namespace Commerce.Tests.Part007
             }
         }
 
+        /// <summary>
+        /// A note is added in the notes list's dialog and another deleted by its row's action, both in the order's edit
+        /// mode; saving the changes saves the order's notes so.
+        /// </summary>
+        [Fact]
+        public void ANoteIsAddedAndAnotherDeletedFromThePurchaseOrdersNotesInEditMode()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                var order = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId);
+                var note = order.CreateOrderNote();
+                (note.Type, note.Title, note.Detail, note.Created) = ("Custom", "Call", "Old note", DateTime.UtcNow);
+                order.Notes.Add(note);
+                repository.Save(order);
+                int orderId = order.OrderLink.OrderGroupId;
+                int noteId = repository.Load<IPurchaseOrder>(orderId).Notes.Single().OrderNoteId.Value;
+                HttpContext.Current = null;
+                string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;
+                site.LogInAsAdministrator(view);
+                string html = Get(site, view);
+                string dialog = "Apps/Shell/Pages/" + Regex.Match(html, "\"cmdOrderNoteAdd\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value;
+                html = Get(site, dialog);
+                string title = Regex.Match(html, "name=\"([^\"]*tbNoteTitle)\"").Groups[1].Value;
+                string text = Regex.Match(html, "name=\"([^\"]*tbNoteText)\"").Groups[1].Value;
+                string save = Regex.Match(WebUtility.HtmlDecode(html), @"__doPostBack\('([^']*btnSave)'").Groups[1].Value;
+                Assert.True(save.Length > 0 && title.Length > 0, html);
+                var saved = site.PostBackForm(dialog, "__EVENTTARGET", save, title, "Visit", text, "New note");
+                Assert.True(saved.IsSuccessStatusCode, saved.Content.ReadAsStringAsync().Result);
+
+                html = Get(site, view);
+                Assert.Contains(">New note</td>", html);
+                Assert.Single(repository.Load<IPurchaseOrder>(orderId).Notes);
+                html = Click(site, view, html, "SaveChanges");
+                var added = repository.Load<IPurchaseOrder>(orderId).Notes.Single(n => n.Detail == "New note");
+
+                // Only the user's own notes are deleted (the old note has another author), in edit mode until saved.
+                Assert.Empty(DeleteNote(html, noteId));
+                html = site.PostBackForm(view, "__EVENTTARGET", "CM", "__EVENTARGUMENT", DeleteNote(html, added.OrderNoteId.Value)).Content.ReadAsStringAsync().Result;
+                Assert.DoesNotContain(">New note</td>", html);
+                Assert.Equal(2, repository.Load<IPurchaseOrder>(orderId).Notes.Count);
+                Click(site, view, html, "SaveChanges");
+                Assert.Equal("Old note", repository.Load<IPurchaseOrder>(orderId).Notes.Single().Detail);
+            }
+        }
+
+        /// <summary>The command of the delete action of the note's row, as its click posts it ("" if the row has none).</summary>
+        private static string DeleteNote(string html, int noteId)
+        {
+            return Regex.Match(WebUtility.HtmlDecode(html), @"raiseScriptCommandHandler\('cmdOrderNoteDelete', '(\{[^']*""OrderNoteId"":""" + noteId + @"""[^']*)'\)").Groups[1].Value;
+        }
+
         /// <summary>Runs the command of the list toolbar's button (a JsToolbar, which gives its handlers in its script).</summary>
         internal static string Run(BackOfficeSiteTests site, string url, string html, string button)
         {
@@ -89,10 +142,10 @@ namespace Commerce.Tests.Part007
             return result;
         }
 
-        /// <summary>Runs the command of a buttons holder's button (whose client id ends in the button's id and its index).</summary>
+        /// <summary>Runs the command of a buttons holder's button (whose client id ends in the button's id, and its index in a repeater).</summary>
         internal static string Click(BackOfficeSiteTests site, string url, string html, string button)
         {
-            string tag = Regex.Match(html, "<button id=\"[^\"]*_" + button + "_0\"[^>]*>").Value;
+            string tag = Regex.Match(html, "<button id=\"[^\"]*_" + button + "(?:_0)?\"[^>]*>").Value;
             var call = Regex.Match(WebUtility.HtmlDecode(tag), @"raiseScriptCommandHandler\('[^']*', '(.*)'\)");
             Assert.True(call.Success, tag);
             var response = site.PostBackForm(url, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value);
