@@ -99,17 +99,9 @@ namespace Commerce.Tests.Part007
                 HttpContext.Current = null;
                 string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;
                 site.LogInAsAdministrator(view);
-                string html = Get(site, view);
-                string dialog = "Apps/Shell/Pages/" + Regex.Match(html, "\"cmdOrderNoteAdd\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value;
-                html = Get(site, dialog);
-                string title = Regex.Match(html, "name=\"([^\"]*tbNoteTitle)\"").Groups[1].Value;
-                string text = Regex.Match(html, "name=\"([^\"]*tbNoteText)\"").Groups[1].Value;
-                string save = Regex.Match(WebUtility.HtmlDecode(html), @"__doPostBack\('([^']*btnSave)'").Groups[1].Value;
-                Assert.True(save.Length > 0 && title.Length > 0, html);
-                var saved = site.PostBackForm(dialog, "__EVENTTARGET", save, title, "Visit", text, "New note");
-                Assert.True(saved.IsSuccessStatusCode, saved.Content.ReadAsStringAsync().Result);
+                AddNote(site, Get(site, view), "cmdOrderNoteAdd", "New note");
 
-                html = Get(site, view);
+                string html = Get(site, view);
                 Assert.Contains(">New note</td>", html);
                 Assert.Single(repository.Load<IPurchaseOrder>(orderId).Notes);
                 html = Click(site, view, html, "SaveChanges");
@@ -123,6 +115,79 @@ namespace Commerce.Tests.Part007
                 Click(site, view, html, "SaveChanges");
                 Assert.Equal("Old note", repository.Load<IPurchaseOrder>(orderId).Notes.Single().Detail);
             }
+        }
+
+        /// <summary>
+        /// The payment plan's cancel command cancels it; a note added in its notes list's dialog (in the plan's edit mode)
+        /// is saved by the plan's save command.
+        /// </summary>
+        [Fact]
+        public void APaymentPlansNoteIsSavedAndThePlanCancelledFromItsToolbar()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                int planId = repository.SaveAsPaymentPlan(Cart(host, Guid.NewGuid())).OrderGroupId;
+                HttpContext.Current = null;
+                string view = Shell + "PaymentPlan-ObjectView&id=" + planId;
+                site.LogInAsAdministrator(view);
+                string html = Command(site, view, Get(site, view), "cmdCancelPaymentPlan");
+                Assert.Equal(OrderStatus.Cancelled, repository.Load<IPaymentPlan>(planId).OrderStatus);
+                AddNote(site, html, "cmdOrderNoteAddPP", "Plan note");
+                html = Get(site, view);
+                Assert.Contains(">Plan note</td>", html);
+                Assert.DoesNotContain(repository.Load<IPaymentPlan>(planId).Notes, n => n.Detail == "Plan note");
+                Command(site, view, html, "cmdSaveChangesPP");
+                Assert.Contains(repository.Load<IPaymentPlan>(planId).Notes, n => n.Detail == "Plan note");
+            }
+        }
+
+        /// <summary>
+        /// A cart's note added in its notes list's dialog is saved at once and deleted by its row's action; the cart's toolbar
+        /// makes a purchase order of the cart.
+        /// </summary>
+        [Fact]
+        public void ACartsNoteIsAddedAndDeletedAndTheCartMadeAPurchaseOrder()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                var customerId = Guid.NewGuid();
+                var cart = Cart(host, customerId);
+                repository.Save(cart);
+                int cartId = cart.OrderLink.OrderGroupId;
+                HttpContext.Current = null;
+                string view = Shell + "ShoppingCart-ObjectView&id=" + cartId + "&customerid=" + customerId;
+                site.LogInAsAdministrator(view);
+                AddNote(site, Get(site, view), "cmdCartNoteAdd", "Cart note");
+                var note = repository.Load<ICart>(cartId).Notes.Single();
+                Assert.Equal("Cart note", note.Detail);
+                string html = Get(site, view);
+                var delete = Regex.Match(WebUtility.HtmlDecode(html), @"raiseScriptCommandHandler\('cmdCartNoteDelete', '(\{[^']*""OrderNoteId"":""" + note.OrderNoteId + @"""[^']*)'\)");
+                Assert.True(delete.Success, html);
+                html = site.PostBackForm(view, "__EVENTTARGET", "CM", "__EVENTARGUMENT", delete.Groups[1].Value).Content.ReadAsStringAsync().Result;
+                Assert.DoesNotContain(">Cart note</td>", html);
+                Assert.Empty(repository.Load<ICart>(cartId).Notes);
+                // Making the purchase order stops at the catalog's licence check, which the command reports.
+                html = Command(site, view, html, "cmdCartCreatePurchaseOrder");
+                Assert.Contains("Failed to create Purchase Order. Error: No valid licence was found", html);
+                Assert.Empty(Mediachase.Commerce.Orders.OrderContext.Current.GetPurchaseOrders(customerId));
+            }
+        }
+
+        /// <summary>Adds a note in the dialog that the notes list's add command opens, as its OK posts it.</summary>
+        private static void AddNote(BackOfficeSiteTests site, string html, string command, string text)
+        {
+            string dialog = "Apps/Shell/Pages/" + Regex.Match(html, "\"" + command + "\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value;
+            html = Get(site, dialog);
+            string title = Regex.Match(html, "name=\"([^\"]*tbNoteTitle)\"").Groups[1].Value;
+            string detail = Regex.Match(html, "name=\"([^\"]*tbNoteText)\"").Groups[1].Value;
+            string save = Regex.Match(WebUtility.HtmlDecode(html), @"__doPostBack\('([^']*btnSave)'").Groups[1].Value;
+            Assert.True(save.Length > 0 && title.Length > 0, html);
+            var saved = site.PostBackForm(dialog, "__EVENTTARGET", save, title, "Visit", detail, text);
+            Assert.True(saved.IsSuccessStatusCode, saved.Content.ReadAsStringAsync().Result);
         }
 
         /// <summary>The command of the delete action of the note's row, as its click posts it ("" if the row has none).</summary>
@@ -148,6 +213,17 @@ namespace Commerce.Tests.Part007
             string tag = Regex.Match(html, "<button id=\"[^\"]*_" + button + "(?:_0)?\"[^>]*>").Value;
             var call = Regex.Match(WebUtility.HtmlDecode(tag), @"raiseScriptCommandHandler\('[^']*', '(.*)'\)");
             Assert.True(call.Success, tag);
+            var response = site.PostBackForm(url, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value);
+            string result = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, result);
+            return result;
+        }
+
+        /// <summary>Runs the command of the view toolbar's link, as its click posts it.</summary>
+        internal static string Command(BackOfficeSiteTests site, string url, string html, string command)
+        {
+            var call = Regex.Match(WebUtility.HtmlDecode(html), @"href=""javascript:raiseScriptCommandHandler\('" + command + @"', '(.*?)'\);""");
+            Assert.True(call.Success, html);
             var response = site.PostBackForm(url, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value);
             string result = response.Content.ReadAsStringAsync().Result;
             Assert.True(response.IsSuccessStatusCode, result);
