@@ -40,6 +40,10 @@ namespace Commerce.Tests.Part007
                 site.LogInAsAdministrator(view);
                 string html = Get(site, view);
                 Assert.Contains(">shirt</td>", html);
+                string add = "Apps/Shell/Pages/" + Regex.Match(html, "\"cmdOrderLineItemAdd\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value;
+                // The toolbar's add command opens the catalog entry search for the shipment, which stops at the catalog's licence check.
+                add = add.Replace("[ClientParam:ContainerId]", placed.GetFirstShipment().ShipmentId.ToString());
+                Assert.Contains("No valid licence was found for Mediachase.Commerce.Catalog.CatalogContext", site.Client.GetAsync(add).Result.Content.ReadAsStringAsync().Result);
                 Run(site, view, html, "CancelShipment");
                 var order = repository.Load<IPurchaseOrder>(orderId);
                 Assert.Equal(OrderShipmentStatus.Cancelled, order.GetFirstShipment().OrderShipmentStatus);
