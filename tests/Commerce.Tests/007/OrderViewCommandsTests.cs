@@ -53,7 +53,8 @@ namespace Commerce.Tests.Part007
 
         /// <summary>
         /// The purchase order view shows the order's return with its buttons: acknowledging the receipt of its items makes it
-        /// wait for completion, whose button then opens the complete-return dialog.
+        /// wait for completion, whose button then opens the complete-return dialog; the exchange order made for it is opened
+        /// by the return's view-exchange button.
         /// </summary>
         [Fact]
         public void AReturnsReceiptIsAcknowledgedInThePurchaseOrderView()
@@ -79,6 +80,14 @@ namespace Commerce.Tests.Part007
                 Assert.Equal(ReturnFormStatus.AwaitingCompletion, repository.Load<IPurchaseOrder>(orderId).ReturnForms.Single().Status);
                 Assert.Contains("_CompleteReturn_0\"", html);
                 Assert.Contains("_v=OrderCompleteReturnForm", html);
+                Assert.DoesNotContain("_ViewExchangeOrder_0\"", html);
+                html = Click(site, view, html, "CreateExchangeOrder");
+                var exchange = ReturnExchangeManager.GetExchangeOrderForReturnForm((OrderForm)repository.Load<IPurchaseOrder>(orderId).ReturnForms.Single());
+                Assert.NotNull(exchange);
+                var open = Regex.Match(html, "\"cmdReturnViewExchangeOrder\":\\{[^}]*\"url\":\"([^\"]*)\"");
+                Assert.True(open.Success && html.Contains("_ViewExchangeOrder_0\""), html);
+                string redirect = "Apps/Shell/Pages/" + open.Groups[1].Value.Replace("[ClientParam:ContainerId]", returnForm.OrderFormId.ToString());
+                Assert.Contains("CSOrderClient.ViewOrder2(\"PurchaseOrder\"," + exchange.OrderGroupId + ",", Get(site, redirect));
             }
         }
 
