@@ -22,10 +22,11 @@ namespace Commerce.Tests.Part007
         private const string Shell = "Apps/Shell/Pages/episerverdefault.aspx?_a=Order&_v=";
 
         /// <summary>
-        /// A shipment's line item list gives the shipment's commands: cancelling the order's only shipment cancels the order.
+        /// A shipment's line item list gives its rows' move action, whose dialog moves a quantity of the line item to a new
+        /// shipment (in edit mode until saved), and the shipment's commands: cancelling an order's only shipment cancels the order.
         /// </summary>
         [Fact]
-        public void AShipmentIsCancelledFromItsLineItemsToolbar()
+        public void ALineItemIsMovedToANewShipmentAndAShipmentCancelledFromItsLineItemsList()
         {
             using (var site = new BackOfficeSiteTests())
             using (var host = new CommerceDatabaseHost("ReadWrite"))
@@ -34,6 +35,17 @@ namespace Commerce.Tests.Part007
                 int orderId = repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId;
                 var placed = repository.Load<IPurchaseOrder>(orderId);
                 placed.GetFirstShipment().OrderShipmentStatus = OrderShipmentStatus.InventoryAssigned;
+                // The move dialog offers the methods of the order's market for a shipment served from a fulfilment centre.
+                string code = "W" + Guid.NewGuid().ToString("N").Substring(0, 9);
+                host.Get<Mediachase.Commerce.Inventory.IWarehouseRepository>().Save(new Mediachase.Commerce.Inventory.Warehouse { Code = code, Name = code,
+                    IsActive = true, IsFulfillmentCenter = true, ContactInformation = new Mediachase.Commerce.Inventory.WarehouseContactInformation() });
+                placed.GetFirstShipment().WarehouseCode = code;
+                Guid optionId = Guid.NewGuid(), methodId = Guid.NewGuid();
+                var methods = new Mediachase.Commerce.Orders.Dto.ShippingMethodDto();
+                methods.ShippingOption.Rows.Add(optionId, "Generic", "Mediachase.Commerce.Plugins.Shipping.Generic.GenericGateway, Mediachase.Commerce.Plugins.Shipping");
+                methods.ShippingMethod.Rows.Add(methodId, optionId, "en", "Post" + code, "Post", 5m, "USD", true, false, 0);
+                methods.MarketShippingMethods.Rows.Add(placed.MarketId.Value, methodId);
+                ShippingManager.SaveShipping(methods);
                 repository.Save(placed);
                 HttpContext.Current = null;
                 string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;
@@ -44,8 +56,35 @@ namespace Commerce.Tests.Part007
                 // The toolbar's add command opens the catalog entry search for the shipment, which stops at the catalog's licence check.
                 add = add.Replace("[ClientParam:ContainerId]", placed.GetFirstShipment().ShipmentId.ToString());
                 Assert.Contains("No valid licence was found for Mediachase.Commerce.Catalog.CatalogContext", site.Client.GetAsync(add).Result.Content.ReadAsStringAsync().Result);
-                Run(site, view, html, "CancelShipment");
+                // A row's move action opens the move dialog for its line item and shipment.
+                var shirt = placed.GetFirstShipment().LineItems.Single(l => l.Code == "shirt");
+                var move = Regex.Match(html, "\"cmdOrderLineItemMove\":\\{[^}]*\"url\":\"([^\"]*)\"");
+                Assert.True(move.Success && WebUtility.HtmlDecode(html).Contains("\"LineItemId\":\"" + shirt.LineItemId + "\",\"ShipmentId\""), html);
+                string moveUrl = "Apps/Shell/Pages/" + move.Groups[1].Value.Replace("[ClientParam:ShipmentId]", placed.GetFirstShipment().ShipmentId.ToString())
+                    .Replace("[ClientParam:LineItemId]", shirt.LineItemId.ToString());
+                string dialog = Get(site, moveUrl);
+                Assert.Matches("name=\"[^\"]*tbQuantityToMove\"", dialog);
+                string quantity = Regex.Match(dialog, "name=\"([^\"]*tbQuantityToMove)\"").Groups[1].Value;
+                string saveMove = Regex.Match(WebUtility.HtmlDecode(dialog), @"__doPostBack\('([^']*btnSave)'").Groups[1].Value;
+                string prefix = quantity.Substring(0, quantity.Length - "tbQuantityToMove".Length);
+                string address = Regex.Match(dialog, "name=\"[^\"]*ddlNewShippingAddress\"[^>]*>\\s*<option[^>]*value=\"([^\"]*)\"").Groups[1].Value;
+                var moved = site.PostBackForm(moveUrl, "__EVENTTARGET", saveMove, quantity, "1", prefix + "rbNewShipment", "rbNewShipment",
+                    prefix + "ddlNewShippingMethod", methodId.ToString(), prefix + "ddlNewShippingAddress", address);
+                Assert.True(moved.IsSuccessStatusCode, moved.Content.ReadAsStringAsync().Result);
+                html = Get(site, view);
+                Assert.Contains("Shipment #2", html);
+                Click(site, view, html, "SaveChanges");
                 var order = repository.Load<IPurchaseOrder>(orderId);
+                Assert.Equal(1m, order.GetFirstForm().Shipments.Last().LineItems.Single(l => l.Code == "shirt").Quantity);
+
+                // Another order's only shipment is cancelled by its cancel command, which cancels the order too.
+                var other = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId);
+                other.GetFirstShipment().OrderShipmentStatus = OrderShipmentStatus.InventoryAssigned;
+                repository.Save(other);
+                HttpContext.Current = null;
+                view = Shell + "PurchaseOrder-ObjectView&id=" + other.OrderLink.OrderGroupId;
+                Run(site, view, Get(site, view), "CancelShipment");
+                order = repository.Load<IPurchaseOrder>(other.OrderLink.OrderGroupId);
                 Assert.Equal(OrderShipmentStatus.Cancelled, order.GetFirstShipment().OrderShipmentStatus);
                 Assert.Equal(OrderStatus.Cancelled, order.OrderStatus);
             }
