@@ -170,8 +170,8 @@ namespace Commerce.Tests.Part007
         }
 
         /// <summary>
-        /// The payment plan's cancel command cancels it; a note added in its notes list's dialog (in the plan's edit mode)
-        /// is saved by the plan's save command.
+        /// The payment plan's new payment command opens the payment dialog, its cancel command cancels it; a note added in
+        /// its notes list's dialog (in the plan's edit mode) is saved by the plan's save command.
         /// </summary>
         [Fact]
         public void APaymentPlansNoteIsSavedAndThePlanCancelledFromItsToolbar()
@@ -184,7 +184,10 @@ namespace Commerce.Tests.Part007
                 HttpContext.Current = null;
                 string view = Shell + "PaymentPlan-ObjectView&id=" + planId;
                 site.LogInAsAdministrator(view);
-                string html = Command(site, view, Get(site, view), "cmdCancelPaymentPlan");
+                string html = Get(site, view);
+                string create = Regex.Match(html, "\"cmdOrderPaymentCreatePP\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value;
+                Assert.Contains("<select", Get(site, "Apps/Shell/Pages/" + create));
+                html = Command(site, view, html, "cmdCancelPaymentPlan");
                 Assert.Equal(OrderStatus.Cancelled, repository.Load<IPaymentPlan>(planId).OrderStatus);
                 AddNote(site, html, "cmdOrderNoteAddPP", "Plan note");
                 html = Get(site, view);
