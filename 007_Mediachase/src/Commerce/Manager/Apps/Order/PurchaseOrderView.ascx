@@ -16,10 +16,10 @@
 	// The purchase order's object view, the order of the query string's "id" (not found: 404): the edit mode marker (shown
 	// while the order is in edit mode, with its save, cancel and unlock buttons), its short information,
 	// general view, customer and billing address bound to the order, and a shipment's information with its line items for
-	// each shipment of its first form, bound as the order's object repeater binds it (the shipment with its row: its line items,
-	// whose toolbar holds the shipment's commands), then the order's returns (Modules/ReturnOrderDetails
-	// for each return form, with the return's buttons) and the order's payments, addresses, notes and promotions (Modules/RelatedEntityView, the lists of
-	// Config/View/PurchaseOrder-ObjectView.*.xml). The lists read the order of the request's context ("OrderGroupId",
+	// each shipment of its first form, bound as the order's object repeater binds it (the shipment with its row: its line
+	// items, whose toolbar holds the shipment's commands), then the order's returns (Modules/ReturnOrderDetails for each
+	// return form, with the return's buttons) and the order's payments, addresses, notes and promotions
+	// (Modules/RelatedEntityView, the lists of Config/View/PurchaseOrder-ObjectView.*.xml). The lists read the order of the request's context ("OrderGroupId",
 	// OrderHelper: in edit mode the edited copy): bound before their grids load on the first request, and on a postback
 	// once the view's commands ran, with the order read again. The other modules are bound before rendering.
 	int OrderGroupId
