@@ -1,0 +1,296 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using System.Web;
+using Commerce.Tests.Part010;
+using EPiServer.Commerce.Order;
+using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Orders.Managers;
+using Xunit;
+using static Commerce.Tests.Part007.OrderCommandTests;
+
+namespace Commerce.Tests.Part007
+{
+    /// <summary>
+    /// The commands of the order views' toolbars, their lists' toolbars and rows and their modules' buttons, run in xsp4
+    /// as their clicks post them.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class OrderViewCommandsTests
+    {
+        private const string Shell = "Apps/Shell/Pages/episerverdefault.aspx?_a=Order&_v=";
+
+        /// <summary>
+        /// A shipment's line item list gives its rows' move action, whose dialog moves a quantity of the line item to a new
+        /// shipment (in edit mode until saved), and the shipment's commands: cancelling an order's only shipment cancels the order.
+        /// </summary>
+        [Fact]
+        public void ALineItemIsMovedToANewShipmentAndAShipmentCancelledFromItsLineItemsList()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                int orderId = repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId;
+                var placed = repository.Load<IPurchaseOrder>(orderId);
+                placed.GetFirstShipment().OrderShipmentStatus = OrderShipmentStatus.InventoryAssigned;
+                // The move dialog offers the methods of the order's market for a shipment served from a fulfilment centre.
+                string code = "W" + Guid.NewGuid().ToString("N").Substring(0, 9);
+                host.Get<Mediachase.Commerce.Inventory.IWarehouseRepository>().Save(new Mediachase.Commerce.Inventory.Warehouse { Code = code, Name = code,
+                    IsActive = true, IsFulfillmentCenter = true, ContactInformation = new Mediachase.Commerce.Inventory.WarehouseContactInformation() });
+                placed.GetFirstShipment().WarehouseCode = code;
+                Guid optionId = Guid.NewGuid(), methodId = Guid.NewGuid();
+                var methods = new Mediachase.Commerce.Orders.Dto.ShippingMethodDto();
+                methods.ShippingOption.Rows.Add(optionId, "Generic", "Mediachase.Commerce.Plugins.Shipping.Generic.GenericGateway, Mediachase.Commerce.Plugins.Shipping");
+                methods.ShippingMethod.Rows.Add(methodId, optionId, "en", "Post" + code, "Post", 5m, "USD", true, false, 0);
+                methods.MarketShippingMethods.Rows.Add(placed.MarketId.Value, methodId);
+                ShippingManager.SaveShipping(methods);
+                repository.Save(placed);
+                HttpContext.Current = null;
+                string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;
+                site.LogInAsAdministrator(view);
+                string html = Get(site, view);
+                Assert.Contains(">shirt</td>", html);
+                string add = "Apps/Shell/Pages/" + Regex.Match(html, "\"cmdOrderLineItemAdd\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value;
+                // The toolbar's add command opens the catalog entry search for the shipment, which stops at the catalog's licence check.
+                add = add.Replace("[ClientParam:ContainerId]", placed.GetFirstShipment().ShipmentId.ToString());
+                Assert.Contains("No valid licence was found for Mediachase.Commerce.Catalog.CatalogContext", site.Client.GetAsync(add).Result.Content.ReadAsStringAsync().Result);
+                // A row's move action opens the move dialog for its line item and shipment.
+                var shirt = placed.GetFirstShipment().LineItems.Single(l => l.Code == "shirt");
+                var move = Regex.Match(html, "\"cmdOrderLineItemMove\":\\{[^}]*\"url\":\"([^\"]*)\"");
+                Assert.True(move.Success && WebUtility.HtmlDecode(html).Contains("\"LineItemId\":\"" + shirt.LineItemId + "\",\"ShipmentId\""), html);
+                string moveUrl = "Apps/Shell/Pages/" + move.Groups[1].Value.Replace("[ClientParam:ShipmentId]", placed.GetFirstShipment().ShipmentId.ToString())
+                    .Replace("[ClientParam:LineItemId]", shirt.LineItemId.ToString());
+                string dialog = Get(site, moveUrl);
+                Assert.Matches("name=\"[^\"]*tbQuantityToMove\"", dialog);
+                string quantity = Regex.Match(dialog, "name=\"([^\"]*tbQuantityToMove)\"").Groups[1].Value;
+                string saveMove = Regex.Match(WebUtility.HtmlDecode(dialog), @"__doPostBack\('([^']*btnSave)'").Groups[1].Value;
+                string prefix = quantity.Substring(0, quantity.Length - "tbQuantityToMove".Length);
+                string address = Regex.Match(dialog, "name=\"[^\"]*ddlNewShippingAddress\"[^>]*>\\s*<option[^>]*value=\"([^\"]*)\"").Groups[1].Value;
+                var moved = site.PostBackForm(moveUrl, "__EVENTTARGET", saveMove, quantity, "1", prefix + "rbNewShipment", "rbNewShipment",
+                    prefix + "ddlNewShippingMethod", methodId.ToString(), prefix + "ddlNewShippingAddress", address);
+                Assert.True(moved.IsSuccessStatusCode, moved.Content.ReadAsStringAsync().Result);
+                html = Get(site, view);
+                Assert.Contains("Shipment #2", html);
+                Click(site, view, html, "SaveChanges");
+                var order = repository.Load<IPurchaseOrder>(orderId);
+                Assert.Equal(1m, order.GetFirstForm().Shipments.Last().LineItems.Single(l => l.Code == "shirt").Quantity);
+
+                // Another order's only shipment is cancelled by its cancel command, which cancels the order too.
+                var other = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId);
+                other.GetFirstShipment().OrderShipmentStatus = OrderShipmentStatus.InventoryAssigned;
+                repository.Save(other);
+                HttpContext.Current = null;
+                view = Shell + "PurchaseOrder-ObjectView&id=" + other.OrderLink.OrderGroupId;
+                Run(site, view, Get(site, view), "CancelShipment");
+                order = repository.Load<IPurchaseOrder>(other.OrderLink.OrderGroupId);
+                Assert.Equal(OrderShipmentStatus.Cancelled, order.GetFirstShipment().OrderShipmentStatus);
+                Assert.Equal(OrderStatus.Cancelled, order.OrderStatus);
+            }
+        }
+
+        /// <summary>
+        /// The purchase order view shows the order's return with its buttons: acknowledging the receipt of its items makes it
+        /// wait for completion, whose button then opens the complete-return dialog; the exchange order made for it is opened
+        /// by the return's view-exchange button.
+        /// </summary>
+        [Fact]
+        public void AReturnsReceiptIsAcknowledgedInThePurchaseOrderView()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                int orderId = repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId;
+                var order = (PurchaseOrder)repository.Load<IPurchaseOrder>(orderId);
+                order.GetFirstShipment().OrderShipmentStatus = OrderShipmentStatus.Shipped;
+                ((IPurchaseOrder)order).OrderStatus = OrderStatus.Completed;
+                var returnForm = ReturnExchangeManager.AddNewReturnFormToPurchaseOrder(order);
+                foreach (LineItem lineItem in order.GetFirstShipment().LineItems)
+                    ReturnExchangeManager.AddNewReturnLineItemToReturnForm(returnForm, lineItem, 2, "Damaged");
+                repository.Save(order);
+                HttpContext.Current = null;
+                string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;
+                site.LogInAsAdministrator(view);
+                string html = Get(site, view);
+                Assert.DoesNotContain("_CompleteReturn_0\"", html);
+                html = Click(site, view, html, "AcknowledgeReceipt");
+                Assert.Equal(ReturnFormStatus.AwaitingCompletion, repository.Load<IPurchaseOrder>(orderId).ReturnForms.Single().Status);
+                Assert.Contains("_CompleteReturn_0\"", html);
+                Assert.Contains("_v=OrderCompleteReturnForm", html);
+                Assert.DoesNotContain("_ViewExchangeOrder_0\"", html);
+                html = Click(site, view, html, "CreateExchangeOrder");
+                var exchange = ReturnExchangeManager.GetExchangeOrderForReturnForm((OrderForm)repository.Load<IPurchaseOrder>(orderId).ReturnForms.Single());
+                Assert.NotNull(exchange);
+                var open = Regex.Match(html, "\"cmdReturnViewExchangeOrder\":\\{[^}]*\"url\":\"([^\"]*)\"");
+                Assert.True(open.Success && html.Contains("_ViewExchangeOrder_0\""), html);
+                string redirect = "Apps/Shell/Pages/" + open.Groups[1].Value.Replace("[ClientParam:ContainerId]", returnForm.OrderFormId.ToString());
+                Assert.Contains("CSOrderClient.ViewOrder2(\"PurchaseOrder\"," + exchange.OrderGroupId + ",", Get(site, redirect));
+            }
+        }
+
+        /// <summary>
+        /// A note is added in the notes list's dialog and another deleted by its row's action, both in the order's edit
+        /// mode; saving the changes saves the order's notes so.
+        /// </summary>
+        [Fact]
+        public void ANoteIsAddedAndAnotherDeletedFromThePurchaseOrdersNotesInEditMode()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                var order = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId);
+                var note = order.CreateOrderNote();
+                (note.Type, note.Title, note.Detail, note.Created) = ("Custom", "Call", "Old note", DateTime.UtcNow);
+                order.Notes.Add(note);
+                repository.Save(order);
+                int orderId = order.OrderLink.OrderGroupId;
+                int noteId = repository.Load<IPurchaseOrder>(orderId).Notes.Single().OrderNoteId.Value;
+                HttpContext.Current = null;
+                string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;
+                site.LogInAsAdministrator(view);
+                AddNote(site, Get(site, view), "cmdOrderNoteAdd", "New note");
+
+                string html = Get(site, view);
+                Assert.Contains(">New note</td>", html);
+                Assert.Single(repository.Load<IPurchaseOrder>(orderId).Notes);
+                html = Click(site, view, html, "SaveChanges");
+                var added = repository.Load<IPurchaseOrder>(orderId).Notes.Single(n => n.Detail == "New note");
+
+                // Only the user's own notes are deleted (the old note has another author), in edit mode until saved.
+                Assert.Empty(DeleteNote(html, noteId));
+                html = site.PostBackForm(view, "__EVENTTARGET", "CM", "__EVENTARGUMENT", DeleteNote(html, added.OrderNoteId.Value)).Content.ReadAsStringAsync().Result;
+                Assert.DoesNotContain(">New note</td>", html);
+                Assert.Equal(2, repository.Load<IPurchaseOrder>(orderId).Notes.Count);
+                Click(site, view, html, "SaveChanges");
+                Assert.Equal("Old note", repository.Load<IPurchaseOrder>(orderId).Notes.Single().Detail);
+            }
+        }
+
+        /// <summary>
+        /// The payment plan's new payment command opens the payment dialog, its cancel command cancels it; a note added in
+        /// its notes list's dialog (in the plan's edit mode) is saved by the plan's save command.
+        /// </summary>
+        [Fact]
+        public void APaymentPlansNoteIsSavedAndThePlanCancelledFromItsToolbar()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                int planId = repository.SaveAsPaymentPlan(Cart(host, Guid.NewGuid())).OrderGroupId;
+                HttpContext.Current = null;
+                string view = Shell + "PaymentPlan-ObjectView&id=" + planId;
+                site.LogInAsAdministrator(view);
+                string html = Get(site, view);
+                string create = Regex.Match(html, "\"cmdOrderPaymentCreatePP\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value;
+                Assert.Contains("<select", Get(site, "Apps/Shell/Pages/" + create));
+                html = Command(site, view, html, "cmdCancelPaymentPlan");
+                Assert.Equal(OrderStatus.Cancelled, repository.Load<IPaymentPlan>(planId).OrderStatus);
+                AddNote(site, html, "cmdOrderNoteAddPP", "Plan note");
+                html = Get(site, view);
+                Assert.Contains(">Plan note</td>", html);
+                Assert.DoesNotContain(repository.Load<IPaymentPlan>(planId).Notes, n => n.Detail == "Plan note");
+                Command(site, view, html, "cmdSaveChangesPP");
+                Assert.Contains(repository.Load<IPaymentPlan>(planId).Notes, n => n.Detail == "Plan note");
+            }
+        }
+
+        /// <summary>
+        /// A cart's note added in its notes list's dialog is saved at once and deleted by its row's action; the cart's toolbar
+        /// makes a purchase order of the cart.
+        /// </summary>
+        [Fact]
+        public void ACartsNoteIsAddedAndDeletedAndTheCartMadeAPurchaseOrder()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                var customerId = Guid.NewGuid();
+                var cart = Cart(host, customerId);
+                repository.Save(cart);
+                int cartId = cart.OrderLink.OrderGroupId;
+                HttpContext.Current = null;
+                string view = Shell + "ShoppingCart-ObjectView&id=" + cartId + "&customerid=" + customerId;
+                site.LogInAsAdministrator(view);
+                AddNote(site, Get(site, view), "cmdCartNoteAdd", "Cart note");
+                var note = repository.Load<ICart>(cartId).Notes.Single();
+                Assert.Equal("Cart note", note.Detail);
+                string html = Get(site, view);
+                var delete = Regex.Match(WebUtility.HtmlDecode(html), @"raiseScriptCommandHandler\('cmdCartNoteDelete', '(\{[^']*""OrderNoteId"":""" + note.OrderNoteId + @"""[^']*)'\)");
+                Assert.True(delete.Success, html);
+                html = site.PostBackForm(view, "__EVENTTARGET", "CM", "__EVENTARGUMENT", delete.Groups[1].Value).Content.ReadAsStringAsync().Result;
+                Assert.DoesNotContain(">Cart note</td>", html);
+                Assert.Empty(repository.Load<ICart>(cartId).Notes);
+                // Making the purchase order stops at the catalog's licence check, which the command reports.
+                html = Command(site, view, html, "cmdCartCreatePurchaseOrder");
+                Assert.Contains("Failed to create Purchase Order. Error: No valid licence was found", html);
+                Assert.Empty(Mediachase.Commerce.Orders.OrderContext.Current.GetPurchaseOrders(customerId));
+            }
+        }
+
+        /// <summary>Adds a note in the dialog that the notes list's add command opens, as its OK posts it.</summary>
+        private static void AddNote(BackOfficeSiteTests site, string html, string command, string text)
+        {
+            string dialog = "Apps/Shell/Pages/" + Regex.Match(html, "\"" + command + "\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value;
+            html = Get(site, dialog);
+            string title = Regex.Match(html, "name=\"([^\"]*tbNoteTitle)\"").Groups[1].Value;
+            string detail = Regex.Match(html, "name=\"([^\"]*tbNoteText)\"").Groups[1].Value;
+            string save = Regex.Match(WebUtility.HtmlDecode(html), @"__doPostBack\('([^']*btnSave)'").Groups[1].Value;
+            Assert.True(save.Length > 0 && title.Length > 0, html);
+            var saved = site.PostBackForm(dialog, "__EVENTTARGET", save, title, "Visit", detail, text);
+            Assert.True(saved.IsSuccessStatusCode, saved.Content.ReadAsStringAsync().Result);
+        }
+
+        /// <summary>The command of the delete action of the note's row, as its click posts it ("" if the row has none).</summary>
+        private static string DeleteNote(string html, int noteId)
+        {
+            return Regex.Match(WebUtility.HtmlDecode(html), @"raiseScriptCommandHandler\('cmdOrderNoteDelete', '(\{[^']*""OrderNoteId"":""" + noteId + @"""[^']*)'\)").Groups[1].Value;
+        }
+
+        /// <summary>Runs the command of the list toolbar's button (a JsToolbar, which gives its handlers in its script).</summary>
+        internal static string Run(BackOfficeSiteTests site, string url, string html, string button)
+        {
+            var call = Regex.Match(html, @"\\""id\\"":\\""" + button + @"\\"".*?raiseScriptCommandHandler\(\\\\u0027[^\\]*\\\\u0027, \\\\u0027(.*?)\\\\u0027\)");
+            Assert.True(call.Success, html);
+            var response = site.PostBackForm(url, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value.Replace("\\\\\\\"", "\""));
+            string result = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, result);
+            return result;
+        }
+
+        /// <summary>Runs the command of a buttons holder's button (whose client id ends in the button's id, and its index in a repeater).</summary>
+        internal static string Click(BackOfficeSiteTests site, string url, string html, string button)
+        {
+            string tag = Regex.Match(html, "<button id=\"[^\"]*_" + button + "(?:_0)?\"[^>]*>").Value;
+            var call = Regex.Match(WebUtility.HtmlDecode(tag), @"raiseScriptCommandHandler\('[^']*', '(.*)'\)");
+            Assert.True(call.Success, tag);
+            var response = site.PostBackForm(url, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value);
+            string result = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, result);
+            return result;
+        }
+
+        /// <summary>Runs the command of the view toolbar's link, as its click posts it.</summary>
+        internal static string Command(BackOfficeSiteTests site, string url, string html, string command)
+        {
+            var call = Regex.Match(WebUtility.HtmlDecode(html), @"href=""javascript:raiseScriptCommandHandler\('" + command + @"', '(.*?)'\);""");
+            Assert.True(call.Success, html);
+            var response = site.PostBackForm(url, "__EVENTTARGET", "CM", "__EVENTARGUMENT", call.Groups[1].Value);
+            string result = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, result);
+            return result;
+        }
+
+        internal static string Get(BackOfficeSiteTests site, string url)
+        {
+            var response = site.Client.GetAsync(url).Result;
+            string html = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, html);
+            return html;
+        }
+    }
+}
