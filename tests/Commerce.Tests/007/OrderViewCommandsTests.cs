@@ -232,6 +232,38 @@ namespace Commerce.Tests.Part007
             }
         }
 
+        /// <summary>
+        /// The payments list checks its rows (the row's key on its check box) and its toolbar deletes the checked payments, in
+        /// the order's edit mode; saving the changes removes them from the order.
+        /// </summary>
+        [Fact]
+        public void ACheckedPaymentIsDeletedFromThePurchaseOrdersPaymentsInEditMode()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                int orderId = repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId;
+                int paymentId = repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Payments.Single().PaymentId;
+                HttpContext.Current = null;
+                string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;
+                site.LogInAsAdministrator(view);
+                string html = Get(site, view);
+
+                // The toolbar's command with the checked rows' keys (GridSelectedItems), as a client posts them.
+                string key = Regex.Match(html, @"name=""View\$Payments\$[^""]*"" primaryKeyId=""([^""]*)""").Groups[1].Value;
+                Assert.Equal(paymentId.ToString(), key);
+                var call = Regex.Match(html, @"\\""id\\"":\\""DeletePayment\\"".*?raiseScriptCommandHandler\(\\\\u0027[^\\]*\\\\u0027, \\\\u0027(.*?)\\\\u0027\)");
+                Assert.True(call.Success, html);
+                string args = call.Groups[1].Value.Replace("\\\\\\\"", "\"").Replace("\"CommandArguments\":{", "\"CommandArguments\":{\"GridSelectedItems\":\"" + key + ";\",");
+                html = site.PostBackForm(view, "__EVENTTARGET", "CM", "__EVENTARGUMENT", args).Content.ReadAsStringAsync().Result;
+                Assert.DoesNotContain("primaryKeyId=\"" + key + "\"", html);
+                Assert.Single(repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Payments);
+                Click(site, view, html, "SaveChanges");
+                Assert.Empty(repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Payments);
+            }
+        }
+
         /// <summary>Adds a note in the dialog that the notes list's add command opens, as its OK posts it.</summary>
         private static void AddNote(BackOfficeSiteTests site, string html, string command, string text)
         {

@@ -843,7 +843,7 @@ namespace Mediachase.Commerce.Manager.Apps.Core.Controls
 							// process checkbox column
 							if (column.columnType.ToString().ToLower() == "checkbox") {
 								// The "checkbox" id makes internalBind skip this entry when it
-								// creates grid columns.
+								// creates grid columns; its data field (the row's key) leaves it so.
 								info.Id = column.columnType.ToString().ToLower();
 
 								// mark the primary grid with the checkboxes
@@ -879,7 +879,7 @@ namespace Mediachase.Commerce.Manager.Apps.Core.Controls
 
 											info.DataField = templateFileUrl;
 										}
-									} else {
+									} else if (info.Id != "checkbox") {
 										info.Id = column.dataField;
 										info.DataField = column.dataField;
 									}
