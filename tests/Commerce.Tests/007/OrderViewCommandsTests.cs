@@ -234,7 +234,8 @@ namespace Commerce.Tests.Part007
 
         /// <summary>
         /// The payments list checks its rows (the row's key on its check box) and its toolbar deletes the checked payments, in
-        /// the order's edit mode; saving the changes removes them from the order.
+        /// the order's edit mode; saving the changes removes them from the order. A shipment's line item list deletes its checked
+        /// line items up to the catalog's licence check.
         /// </summary>
         [Fact]
         public void ACheckedPaymentIsDeletedFromThePurchaseOrdersPaymentsInEditMode()
@@ -259,8 +260,18 @@ namespace Commerce.Tests.Part007
                 html = site.PostBackForm(view, "__EVENTTARGET", "CM", "__EVENTARGUMENT", args).Content.ReadAsStringAsync().Result;
                 Assert.DoesNotContain("primaryKeyId=\"" + key + "\"", html);
                 Assert.Single(repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Payments);
-                Click(site, view, html, "SaveChanges");
+                html = Click(site, view, html, "SaveChanges");
                 Assert.Empty(repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Payments);
+
+                // A shipment's line item list deletes its checked line items (the row's key: the line item's and the shipment's ids);
+                key = Regex.Match(html, @"name=""View\$Shipments\$[^""]*"" primaryKeyId=""([^""]*)""").Groups[1].Value;
+                call = Regex.Match(html, @"\\""id\\"":\\""DeleteLineItem\\"".*?raiseScriptCommandHandler\(\\\\u0027[^\\]*\\\\u0027, \\\\u0027(.*?)\\\\u0027\)");
+                Assert.True(call.Success, html);
+                args = call.Groups[1].Value.Replace("\\\\\\\"", "\"").Replace("\"CommandArguments\":{", "\"CommandArguments\":{\"GridSelectedItems\":\"" + key + ";\",");
+                html = site.PostBackForm(view, "__EVENTTARGET", "CM", "__EVENTARGUMENT", args).Content.ReadAsStringAsync().Result;
+                // Its removal runs the cart validation, which stops at the catalog's licence check.
+                Assert.Contains("No valid licence was found", html);
+                Assert.Equal(2, repository.Load<IPurchaseOrder>(orderId).GetFirstForm().GetAllLineItems().Count());
             }
         }
 
