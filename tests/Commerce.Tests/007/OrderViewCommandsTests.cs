@@ -232,6 +232,7 @@ namespace Commerce.Tests.Part007
             }
         }
 
+
         /// <summary>Adds a note in the dialog that the notes list's add command opens, as its OK posts it.</summary>
         private static void AddNote(BackOfficeSiteTests site, string html, string command, string text)
         {
@@ -291,6 +292,44 @@ namespace Commerce.Tests.Part007
             string html = response.Content.ReadAsStringAsync().Result;
             Assert.True(response.IsSuccessStatusCode, html);
             return html;
+        }
+
+        /// <summary>
+        /// The purchase order view shows each shipment's shipping information, whose edit-method button opens the shipping
+        /// method dialog: its OK sets the shipment's method (in edit mode until saved).
+        /// </summary>
+        [Fact]
+        public void AShipmentsShippingMethodIsChangedInItsShippingInformationsDialog()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                var order = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId);
+                Guid optionId = Guid.NewGuid(), methodId = Guid.NewGuid();
+                var methods = new Mediachase.Commerce.Orders.Dto.ShippingMethodDto();
+                methods.ShippingOption.Rows.Add(optionId, "Generic", "Mediachase.Commerce.Plugins.Shipping.Generic.GenericGateway, Mediachase.Commerce.Plugins.Shipping");
+                methods.ShippingMethod.Rows.Add(methodId, optionId, "en", "Express" + methodId.ToString("N"), "Express", 9m, "USD", true, false, 0);
+                methods.MarketShippingMethods.Rows.Add(order.MarketId.Value, methodId);
+                ShippingManager.SaveShipping(methods);
+                int orderId = order.OrderLink.OrderGroupId, shipmentId = order.GetFirstShipment().ShipmentId;
+                HttpContext.Current = null;
+                string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;
+                site.LogInAsAdministrator(view);
+                string html = Get(site, view);
+                Assert.Contains("raiseScriptCommandHandler('cmdOrderShippingMethodEdit'", WebUtility.HtmlDecode(html));
+                string dialogUrl = "Apps/Shell/Pages/" + Regex.Match(html, "\"cmdOrderShippingMethodEdit\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value
+                    .Replace("[ClientParam:ShipmentId]", shipmentId.ToString());
+                string dialog = Get(site, dialogUrl);
+                string list = Regex.Match(dialog, "name=\"([^\"]*ddlShippingMethods)\"").Groups[1].Value;
+                Assert.Contains("value=\"" + methodId + "\"", dialog);
+                string save = Regex.Match(WebUtility.HtmlDecode(dialog), @"__doPostBack\('([^']*btnSave)'").Groups[1].Value;
+                var saved = site.PostBackForm(dialogUrl, "__EVENTTARGET", save, list, methodId.ToString());
+                Assert.True(saved.IsSuccessStatusCode, saved.Content.ReadAsStringAsync().Result);
+                Assert.NotEqual(methodId, repository.Load<IPurchaseOrder>(orderId).GetFirstShipment().ShippingMethodId);
+                Click(site, view, Get(site, view), "SaveChanges");
+                Assert.Equal(methodId, repository.Load<IPurchaseOrder>(orderId).GetFirstShipment().ShippingMethodId);
+            }
         }
     }
 }

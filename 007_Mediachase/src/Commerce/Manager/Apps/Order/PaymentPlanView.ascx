@@ -6,10 +6,12 @@
 <%@ Import Namespace="Mediachase.Web.Console.Common" %>
 <%@ Register TagPrefix="order" TagName="PaymentPlanView" Src="~/Apps/Order/Modules/PaymentPlanView.ascx" %>
 <%@ Register TagPrefix="order" TagName="ShipmentInfo" Src="~/Apps/Order/Modules/ShipmentInfo.ascx" %>
+<%@ Register TagPrefix="order" TagName="ShippingInformation" Src="~/Apps/Order/Modules/ShippingInformation.ascx" %>
 <%@ Register TagPrefix="order" TagName="RelatedEntityView" Src="~/Apps/Order/Modules/RelatedEntityView.ascx" %>
 <script runat="server">
 	// The payment plan's object view, the plan of the query string's "id" (not found: 404): its status, currency and
-	// customer (Modules/PaymentPlanView), a shipment's information with its line items for each shipment of its first form,
+	// customer (Modules/PaymentPlanView), a shipment's information, its shipping information (Modules/ShippingInformation, whose commands are
+	// the OrderAddress-List's, PPOrderAddress-List's for the plan) and its line items for each shipment of its first form,
 	// and its payments, addresses, notes, promotions and purchase orders (Modules/RelatedEntityView, the lists of
 	// Config/View/PaymentPlan-ObjectView.*.xml), bound as the purchase order view binds them: from the plan of the
 	// request's context ("OrderGroupId", OrderHelper), before the grids load on the first request, and on a postback once
@@ -57,6 +59,9 @@
 		ShipmentInfo shipment = (ShipmentInfo)e.Item.FindControl("Shipment");
 		shipment.DataItem = item;
 		shipment.DataBind();
+		ShippingInformation shipping = (ShippingInformation)e.Item.FindControl("Shipping");
+		shipping.DataItem = item;
+		shipping.DataBind();
 		RelatedEntityView lineItems = (RelatedEntityView)e.Item.FindControl("LineItems");
 		lineItems.DataItem = item;
 		lineItems.DataBind();
@@ -65,6 +70,7 @@
 <order:PaymentPlanView ID="Plan" runat="server" />
 <asp:Repeater ID="Shipments" runat="server" OnItemDataBound="Shipments_ItemDataBound">
 	<ItemTemplate><order:ShipmentInfo ID="Shipment" runat="server" />
+	<order:ShippingInformation ID="Shipping" runat="server" />
 	<order:RelatedEntityView ID="LineItems" runat="server" RelatedToClassName="PaymentPlan" RelatedClassName="LineItem" /></ItemTemplate>
 </asp:Repeater>
 <h3>Payments</h3>

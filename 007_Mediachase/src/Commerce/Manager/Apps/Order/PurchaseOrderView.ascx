@@ -7,6 +7,7 @@
 <%@ Register TagPrefix="order" TagName="ShortInfo" Src="~/Apps/Order/Modules/ShortInfo.ascx" %>
 <%@ Register TagPrefix="order" TagName="GeneralView" Src="~/Apps/Order/Modules/GeneralView.ascx" %>
 <%@ Register TagPrefix="order" TagName="ShipmentInfo" Src="~/Apps/Order/Modules/ShipmentInfo.ascx" %>
+<%@ Register TagPrefix="order" TagName="ShippingInformation" Src="~/Apps/Order/Modules/ShippingInformation.ascx" %>
 <%@ Register TagPrefix="order" TagName="CustomerInfo" Src="~/Apps/Order/Modules/CustomerInfo.ascx" %>
 <%@ Register TagPrefix="order" TagName="BillingAddress" Src="~/Apps/Order/Modules/BillingAddress.ascx" %>
 <%@ Register TagPrefix="order" TagName="EditModeMarker" Src="~/Apps/Order/Modules/EditModeMarker.ascx" %>
@@ -15,7 +16,8 @@
 <script runat="server">
 	// The purchase order's object view, the order of the query string's "id" (not found: 404): the edit mode marker (shown
 	// while the order is in edit mode, with its save, cancel and unlock buttons), its short information,
-	// general view, customer and billing address bound to the order, and a shipment's information with its line items for
+	// general view, customer and billing address bound to the order, and a shipment's information, its shipping information (Modules/ShippingInformation, whose commands are
+	// the OrderAddress-List's, PPOrderAddress-List's for the plan) and its line items for
 	// each shipment of its first form, bound as the order's object repeater binds it (the shipment with its row: its line
 	// items, whose toolbar holds the shipment's commands), then the order's returns (Modules/ReturnOrderDetails for each
 	// return form, with the return's buttons) and the order's payments, addresses, notes and promotions
@@ -73,6 +75,9 @@
 		ShipmentInfo shipment = (ShipmentInfo)e.Item.FindControl("Shipment");
 		shipment.DataItem = item;
 		shipment.DataBind();
+		ShippingInformation shipping = (ShippingInformation)e.Item.FindControl("Shipping");
+		shipping.DataItem = item;
+		shipping.DataBind();
 		RelatedEntityView lineItems = (RelatedEntityView)e.Item.FindControl("LineItems");
 		lineItems.DataItem = item;
 		lineItems.DataBind();
@@ -92,6 +97,7 @@
 <order:BillingAddress ID="Billing" runat="server" />
 <asp:Repeater ID="Shipments" runat="server" OnItemDataBound="Shipments_ItemDataBound">
 	<ItemTemplate><order:ShipmentInfo ID="Shipment" runat="server" />
+	<order:ShippingInformation ID="Shipping" runat="server" />
 	<order:RelatedEntityView ID="LineItems" runat="server" RelatedToClassName="Order" RelatedClassName="LineItem" /></ItemTemplate>
 </asp:Repeater>
 <asp:Repeater ID="Returns" runat="server" OnItemDataBound="Returns_ItemDataBound">
