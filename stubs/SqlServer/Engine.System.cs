@@ -198,52 +198,33 @@ namespace SqlServer
     {
         /// <summary>
         /// ALTER TABLE ... ADD a foreign key, primary key or unique constraint, which SQLite cannot add to a table: the
-        /// table is made anew with the constraint, its rows and indexes copied over.
+        /// table is made anew with the constraint.
         /// </summary>
         private void AddConstraint(string table, string constraint)
         {
-            var create = Query("SELECT name, sql FROM sqlite_master WHERE type = 'table' AND name = $0 COLLATE NOCASE", table).FirstOrDefault();
-            if (create == null) throw new SqlError(4902, "Cannot find the object \"" + table + "\" because it does not exist or you do not have permissions.");
-            string name = (string)create[0], sql = (string)create[1];
-            var indexes = Query("SELECT sql FROM sqlite_master WHERE type = 'index' AND tbl_name = $0 AND sql IS NOT NULL", name).Select(r => (string)r[0]).ToList();
-            string copy = "rebuilt_" + System.Threading.Interlocked.Increment(ref _lastTable);
-            int open = sql.IndexOf('('), close = sql.LastIndexOf(')');
             string definition = Regex.Replace(Rewrite(constraint), @"\b(NON)?CLUSTERED\b", "", RegexOptions.IgnoreCase);
-            NonQuery("CREATE TABLE [" + copy + "] " + sql.Substring(open, close - open) + ", " + definition + ")");
-            NonQuery("INSERT INTO [" + copy + "] SELECT * FROM [" + name + "]");
-            NonQuery("DROP TABLE [" + name + "]");
-            NonQuery("ALTER TABLE [" + copy + "] RENAME TO [" + name + "]");
-            foreach (var index in indexes) NonQuery(index);
+            RebuildTable(table, (name, body) => body + ", " + definition, "");
         }
 
         /// <summary>
         /// ALTER TABLE ... DROP CONSTRAINT of a constraint that the table's definition names, or of a foreign key by the name
-        /// sp_fkeys gives it, which SQLite cannot drop from a table: the table is made anew without it, its rows and indexes
-        /// copied over.
+        /// sp_fkeys gives it, which SQLite cannot drop from a table: the table is made anew without it.
         /// </summary>
         private void DropConstraint(string table, string constraint)
         {
-            BeforeStatement("ALTER TABLE");
-            var create = Query("SELECT name, sql FROM sqlite_master WHERE type = 'table' AND name = $0 COLLATE NOCASE", table).FirstOrDefault();
-            if (create == null) throw new SqlError(4902, "Cannot find the object \"" + table + "\" because it does not exist or you do not have permissions.");
-            string name = (string)create[0], sql = (string)create[1];
-            var indexes = Query("SELECT sql FROM sqlite_master WHERE type = 'index' AND tbl_name = $0 AND sql IS NOT NULL", name).Select(r => (string)r[0]).ToList();
-            int open = sql.IndexOf('('), close = sql.LastIndexOf(')');
-            var defs = SplitTop(sql.Substring(open + 1, close - open - 1), ',');
-            int k = defs.FindIndex(d =>
+            RebuildTable(table, (name, body) =>
             {
-                var m = Regex.Match(d, @"^(?:CONSTRAINT\s+\[?([^\]\s]+)\]?\s+)?(?:FOREIGN\s+KEY\s*\(\s*\[?([^\]\s)]+)\]?\s*\)\s*REFERENCES\s+\[?([^\]\s(]+))?", RegexOptions.IgnoreCase);
-                return string.Equals(m.Groups[1].Value, constraint, StringComparison.OrdinalIgnoreCase) || m.Groups[2].Success &&
-                    string.Equals("FK_" + name + "_" + m.Groups[3].Value + "_" + m.Groups[2].Value, constraint, StringComparison.OrdinalIgnoreCase);
-            });
-            if (k < 0) throw new SqlError(3728, "'" + constraint + "' is not a constraint.");
-            defs.RemoveAt(k);
-            string copy = "rebuilt_" + System.Threading.Interlocked.Increment(ref _lastTable);
-            NonQuery("CREATE TABLE [" + copy + "] (" + string.Join(", ", defs) + ")");
-            NonQuery("INSERT INTO [" + copy + "] SELECT * FROM [" + name + "]");
-            NonQuery("DROP TABLE [" + name + "]");
-            NonQuery("ALTER TABLE [" + copy + "] RENAME TO [" + name + "]");
-            foreach (var index in indexes) NonQuery(index);
+                var defs = SplitTop(body, ',');
+                int k = defs.FindIndex(d =>
+                {
+                    var m = Regex.Match(d, @"^(?:CONSTRAINT\s+\[?([^\]\s]+)\]?\s+)?(?:FOREIGN\s+KEY\s*\(\s*\[?([^\]\s)]+)\]?\s*\)\s*REFERENCES\s+\[?([^\]\s(]+))?", RegexOptions.IgnoreCase);
+                    return string.Equals(m.Groups[1].Value, constraint, StringComparison.OrdinalIgnoreCase) || m.Groups[2].Success &&
+                        string.Equals("FK_" + name + "_" + m.Groups[3].Value + "_" + m.Groups[2].Value, constraint, StringComparison.OrdinalIgnoreCase);
+                });
+                if (k < 0) throw new SqlError(3728, "'" + constraint + "' is not a constraint.");
+                defs.RemoveAt(k);
+                return string.Join(", ", defs);
+            }, "");
         }
 
         /// <summary>
@@ -252,16 +233,29 @@ namespace SqlServer
         /// </summary>
         private void AddColumnWithCalledDefault(string table, string column, string call)
         {
+            string def = Rewrite("CREATE TABLE t (" + column + " DEFAULT (" + call + "))");
+            def = def.Substring(def.IndexOf('(') + 1, def.LastIndexOf(')') - def.IndexOf('(') - 1);
+            RebuildTable(table, (name, body) => body + ", " + def, ", " + Rewrite(call));
+        }
+
+        /// <summary>
+        /// Makes a table anew, as SQLite alters a table's constraints: the new table's column and constraint list is what
+        /// <paramref name="define"/> makes of the table's name and its present list, its rows are copied over (with the
+        /// values of <paramref name="extra"/> after each row's own) and its indexes made again. As a writing statement, it
+        /// takes a transaction's write lock first.
+        /// </summary>
+        private void RebuildTable(string table, Func<string, string, string> define, string extra)
+        {
+            BeforeStatement("ALTER TABLE");
             var create = Query("SELECT name, sql FROM sqlite_master WHERE type = 'table' AND name = $0 COLLATE NOCASE", table).FirstOrDefault();
             if (create == null) throw new SqlError(4902, "Cannot find the object \"" + table + "\" because it does not exist or you do not have permissions.");
             string name = (string)create[0], sql = (string)create[1];
             var indexes = Query("SELECT sql FROM sqlite_master WHERE type = 'index' AND tbl_name = $0 AND sql IS NOT NULL", name).Select(r => (string)r[0]).ToList();
-            string copy = "rebuilt_" + System.Threading.Interlocked.Increment(ref _lastTable);
             int open = sql.IndexOf('('), close = sql.LastIndexOf(')');
-            string def = Rewrite("CREATE TABLE t (" + column + " DEFAULT (" + call + "))");
-            def = def.Substring(def.IndexOf('(') + 1, def.LastIndexOf(')') - def.IndexOf('(') - 1);
-            NonQuery("CREATE TABLE [" + copy + "] " + sql.Substring(open, close - open) + ", " + def + ")");
-            NonQuery("INSERT INTO [" + copy + "] SELECT *, " + Rewrite(call) + " FROM [" + name + "]");
+            string definition = define(name, sql.Substring(open + 1, close - open - 1));
+            string copy = "rebuilt_" + System.Threading.Interlocked.Increment(ref _lastTable);
+            NonQuery("CREATE TABLE [" + copy + "] (" + definition + ")");
+            NonQuery("INSERT INTO [" + copy + "] SELECT *" + extra + " FROM [" + name + "]");
             NonQuery("DROP TABLE [" + name + "]");
             NonQuery("ALTER TABLE [" + copy + "] RENAME TO [" + name + "]");
             foreach (var index in indexes) NonQuery(index);
