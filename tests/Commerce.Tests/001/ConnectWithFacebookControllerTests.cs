@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using System.Web.Security;
 using Commerce.Tests.Part010;
 using EPiServer.Business.Commerce.Welvoria.Controllers;
@@ -29,7 +28,7 @@ namespace Commerce.Tests.Part001
             using (new CommerceDatabaseHost("ReadWrite"))
             {
                 // The customer membership and role providers, as the back office's tests make them System.Web's.
-                typeof(Part007.CustomerMembershipTests).GetMethod("UseCustomerProviders", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+                Part007.CustomerMembershipTests.UseCustomerProviders();
                 foreach (var role in new[] { "Everyone", "Registered" })
                 {
                     if (!Roles.RoleExists(role))

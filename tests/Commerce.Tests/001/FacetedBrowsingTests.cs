@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using EPiServer.Business.Commerce.Welvoria.Services;
 using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Catalog;
@@ -20,7 +19,7 @@ namespace Commerce.Tests.Part001
         /// <summary>A request with the query string, on the search configuration of part 012's search helper tests.</summary>
         private static void Request(string query)
         {
-            typeof(Part012.SearchFilterHelperTests).GetMethod("Request", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { query });
+            Part012.SearchFilterHelperTests.Request(query);
         }
 
         [Fact]

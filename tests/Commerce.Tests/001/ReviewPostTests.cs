@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Reflection;
 using System.Web;
 using System.Web.Security;
 using Commerce.Tests.Part010;
@@ -35,7 +34,7 @@ namespace Commerce.Tests.Part001
             using (new StorefrontVisitor(host, "rita" + suffix))
             {
                 // The member, known to the customer membership provider, as the back office's tests make it System.Web's.
-                typeof(Part007.CustomerMembershipTests).GetMethod("UseCustomerProviders", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+                Part007.CustomerMembershipTests.UseCustomerProviders();
                 Membership.CreateUser("rita" + suffix, "secret1", "rita" + suffix + "@example.com");
                 var pageId = Guid.NewGuid();
                 var service = new RecentReviewsService();
@@ -65,7 +64,7 @@ namespace Commerce.Tests.Part001
             using (var host = new CommerceDatabaseHost("ReadWrite"))
             using (new StorefrontVisitor(host, "rita" + suffix))
             {
-                typeof(Part007.CustomerMembershipTests).GetMethod("UseCustomerProviders", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+                Part007.CustomerMembershipTests.UseCustomerProviders();
                 var entity = ProductEntityHandler.Instance.GetEntity(Guid.NewGuid(), 7303);
                 var reviews = new IComment[2];
                 foreach (var (index, name) in new[] { (0, "rita"), (1, "sam") })

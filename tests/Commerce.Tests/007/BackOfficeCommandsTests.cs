@@ -9,6 +9,7 @@ using Mediachase.Commerce.Orders;
 using Mediachase.Web.Console.Controls;
 using Xunit;
 using static Commerce.Tests.Part007.OrderCommandTests;
+using static Commerce.Tests.Part007.BackOfficeSiteTests;
 
 namespace Commerce.Tests.Part007
 {
@@ -162,14 +163,6 @@ namespace Commerce.Tests.Part007
             string result = response.Content.ReadAsStringAsync().Result;
             Assert.True(response.IsSuccessStatusCode, result);
             return result;
-        }
-
-        private static string Get(BackOfficeSiteTests site, string url)
-        {
-            var response = site.Client.GetAsync(url).Result;
-            string html = response.Content.ReadAsStringAsync().Result;
-            Assert.True(response.IsSuccessStatusCode, html);
-            return html;
         }
     }
 }

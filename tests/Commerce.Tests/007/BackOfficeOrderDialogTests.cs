@@ -6,6 +6,7 @@ using EPiServer.Commerce.Order;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.Managers;
 using Xunit;
+using static Commerce.Tests.Part007.BackOfficeSiteTests;
 
 namespace Commerce.Tests.Part007
 {
@@ -125,14 +126,6 @@ namespace Commerce.Tests.Part007
                     Assert.Contains("No valid licence was found for Mediachase.Commerce.Catalog.CatalogContext", response.Content.ReadAsStringAsync().Result);
                 }
             }
-        }
-
-        private static string Get(BackOfficeSiteTests site, string url)
-        {
-            var response = site.Client.GetAsync(url).Result;
-            string html = response.Content.ReadAsStringAsync().Result;
-            Assert.True(response.IsSuccessStatusCode, html);
-            return html;
         }
     }
 }

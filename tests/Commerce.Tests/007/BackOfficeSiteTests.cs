@@ -333,5 +333,14 @@ namespace Commerce.Tests.Part007
 
         /// <summary>Runs the command of the view's toolbar button, or of a buttons holder's button, as its script does; returns the page.</summary>
         internal string RunToolbarCommand(string url, string html, string button) => RunCommand(url, html, button);
+
+        /// <summary>Gets the page of the running site, which must answer with success.</summary>
+        internal static string Get(BackOfficeSiteTests site, string url)
+        {
+            var response = site.Client.GetAsync(url).Result;
+            string html = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, html);
+            return html;
+        }
     }
 }

@@ -9,6 +9,7 @@ using Mediachase.Commerce.Orders;
 using Mediachase.Web.Console.Controls;
 using Xunit;
 using static Commerce.Tests.Part007.OrderCommandTests;
+using static Commerce.Tests.Part007.BackOfficeSiteTests;
 
 namespace Commerce.Tests.Part007
 {
@@ -99,14 +100,6 @@ namespace Commerce.Tests.Part007
                 html = Get(site, "Apps/Shell/Pages/episerverdefault.aspx?_a=Customer&_v=Contact-Edit&ObjectId=" + contact.PrimaryKeyId);
                 Assert.Contains("12 " + name + " Street", html);
             }
-        }
-
-        private static string Get(BackOfficeSiteTests site, string url)
-        {
-            var response = site.Client.GetAsync(url).Result;
-            string html = response.Content.ReadAsStringAsync().Result;
-            Assert.True(response.IsSuccessStatusCode, html);
-            return html;
         }
     }
 }

@@ -38,7 +38,7 @@ namespace Commerce.Tests.Part007
 		/// Makes part 010's customer membership and role providers System.Web's, as a web configuration naming them on the
 		/// commerce connection string makes them (Mono reads no web configuration outside a hosted application).
 		/// </summary>
-		private static void UseCustomerProviders()
+		internal static void UseCustomerProviders()
 		{
 			if (Membership.Provider is Mediachase.Commerce.Customers.Profile.Providers.CustomerSqlMembershipProvider)
 				return;

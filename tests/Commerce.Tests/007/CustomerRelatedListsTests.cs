@@ -8,6 +8,7 @@ using Mediachase.BusinessFoundation.Data.Business;
 using Mediachase.Commerce.Customers;
 using Xunit;
 using static Commerce.Tests.Part007.OrderCommandTests;
+using static Commerce.Tests.Part007.BackOfficeSiteTests;
 
 namespace Commerce.Tests.Part007
 {
@@ -131,14 +132,6 @@ namespace Commerce.Tests.Part007
             string result = response.Content.ReadAsStringAsync().Result;
             Assert.True(response.IsSuccessStatusCode || response.StatusCode == HttpStatusCode.Found, result);
             return result;
-        }
-
-        private static string Get(BackOfficeSiteTests site, string url)
-        {
-            var response = site.Client.GetAsync(url).Result;
-            string html = response.Content.ReadAsStringAsync().Result;
-            Assert.True(response.IsSuccessStatusCode, html);
-            return html;
         }
     }
 }

@@ -9,6 +9,7 @@ using Commerce.Tests.Part010;
 using Mediachase.Commerce.Customization;
 using Microsoft.Data.SqlClient;
 using Xunit;
+using static Commerce.Tests.Part007.BackOfficeSiteTests;
 
 namespace Commerce.Tests.Part007
 {
@@ -97,14 +98,6 @@ namespace Commerce.Tests.Part007
                     }
                 }
             }
-        }
-
-        private static string Get(BackOfficeSiteTests site, string url)
-        {
-            var response = site.Client.GetAsync(url).Result;
-            string html = response.Content.ReadAsStringAsync().Result;
-            Assert.True(response.IsSuccessStatusCode, html);
-            return html;
         }
 
         private static string Post(BackOfficeSiteTests site, string url, params string[] values)

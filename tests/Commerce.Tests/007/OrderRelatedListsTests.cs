@@ -3,6 +3,7 @@ using System.Text.RegularExpressions;
 using EPiServer.Commerce.Order;
 using Xunit;
 using static Commerce.Tests.Part007.OrderCommandTests;
+using static Commerce.Tests.Part007.BackOfficeSiteTests;
 
 namespace Commerce.Tests.Part007
 {
@@ -77,14 +78,6 @@ namespace Commerce.Tests.Part007
                 // A command of the view's toolbar changes the order: the page it answers lists the order as the command left it.
                 Assert.Contains(">Change order status: OnHold</td>", site.RunToolbarCommand(view, html2, "HoldOrder"));
             }
-        }
-
-        private static string Get(BackOfficeSiteTests site, string url)
-        {
-            var response = site.Client.GetAsync(url).Result;
-            string html = response.Content.ReadAsStringAsync().Result;
-            Assert.True(response.IsSuccessStatusCode, html);
-            return html;
         }
     }
 }

@@ -66,7 +66,7 @@ namespace Commerce.Tests.Part012
         /// Writes the site's search configuration, a colour filter and a price filter, where the helper reads it,
         /// and starts a request with the query string.
         /// </summary>
-        private static SearchFilterHelper Request(string query)
+        internal static SearchFilterHelper Request(string query)
         {
             var config = new SearchConfig
             {
