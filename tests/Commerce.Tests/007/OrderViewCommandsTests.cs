@@ -252,7 +252,10 @@ namespace Commerce.Tests.Part007
                 site.LogInAsAdministrator(view);
                 string html = Get(site, view);
 
-                // The toolbar's command with the checked rows' keys (GridSelectedItems), as a client posts them.
+                // The toolbar's command with the checked rows' keys (GridSelectedItems), as the grid's script (the command's
+                // BeforeClientScript) posts them.
+                Assert.Contains("function relatedGridCheckedItems(params)", html);
+                Assert.Matches(@"cmdOrderPaymentDelete[^}]*beforeClientScript[^}]*relatedGridCheckedItems", html);
                 string key = Regex.Match(html, @"name=""View\$Payments\$[^""]*"" primaryKeyId=""([^""]*)""").Groups[1].Value;
                 Assert.Equal(paymentId.ToString(), key);
                 var call = Regex.Match(html, @"\\""id\\"":\\""DeletePayment\\"".*?raiseScriptCommandHandler\(\\\\u0027[^\\]*\\\\u0027, \\\\u0027(.*?)\\\\u0027\)");

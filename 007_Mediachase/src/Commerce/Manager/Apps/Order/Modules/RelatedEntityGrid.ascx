@@ -24,3 +24,15 @@
 </c2:IbnGridView>
 <c3:GridViewHeaderExtender2 ID="MainGridExt" runat="server" TargetControlID="MainGrid" />
 <input type="hidden" id="hfCheckedCollection" runat="server" />
+<script type="text/javascript">
+	// A toolbar command on the checked rows (its BeforeClientScript) posts their keys, the primaryKeyId of each checked box of
+	// the grid it names (GridId), as GridSelectedItems; with no row checked it does nothing.
+	function relatedGridCheckedItems(params) {
+		var p = JSON.parse(params), keys = '';
+		var boxes = document.getElementById(p.CommandArguments.GridId).querySelectorAll('input[primaryKeyId]:checked');
+		for (var i = 0; i < boxes.length; i++) keys += boxes[i].getAttribute('primaryKeyId') + ';';
+		if (!keys) return false;
+		p.CommandArguments.GridSelectedItems = keys;
+		return JSON.stringify(p);
+	}
+</script>
