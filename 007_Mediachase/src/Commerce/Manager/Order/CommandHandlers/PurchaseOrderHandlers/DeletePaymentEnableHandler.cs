@@ -33,7 +33,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandler
                 // be deleted; a payment with no status on an active order may always be deleted.
                 if (order.OrderStatus == OrderStatus.OnHold || !string.IsNullOrEmpty(payment.Status))
                 {
-                    return payment.Status.Equals(Mediachase.Commerce.Orders.PaymentStatus.Pending.ToString());
+                    return string.Equals(payment.Status, Mediachase.Commerce.Orders.PaymentStatus.Pending.ToString());
                 }
                 return true;
             }
