@@ -140,17 +140,19 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 			// The lookup key is "RelatedToClassName:RelatedClassName", for example
 			// "Order:Payment". Any pair not listed here gets no view settings in OnInit and no
 			// data bind. Entries without PrimaryKeys use the default key column "Id".
+			// The addresses are keyed by their OrderGroupAddressId, which the address deletes read (an
+			// OrderAddress's "Id" is its meta object's, 0 for every address).
 			RelatedViewMap = new Dictionary<string, RelatedViewInfo>
 			{
 				{ "Order:LineItem", new RelatedViewInfo { ViewName = "PurchaseOrder-ObjectView", PlaceName = "OrderLineItem-List", ToolBarEnable = true, FuncDataSource = GetShipmentLineItems, PrimaryKeys = new[] { "LineItemId", "ShipmentId" } } },
 				{ "Order:Payment", new RelatedViewInfo { ViewName = "PurchaseOrder-ObjectView", PlaceName = "OrderPayment-List", ToolBarEnable = true, FuncOrderGroupDataSource = GetOrderPayments, PrimaryKeys = new[] { "PaymentId" } } },
-				{ "Order:Address", new RelatedViewInfo { ViewName = "OrderAddress-List", ToolBarEnable = true, FuncDataSource = GetOrderAddresses } },
+				{ "Order:Address", new RelatedViewInfo { ViewName = "OrderAddress-List", ToolBarEnable = true, FuncDataSource = GetOrderAddresses, PrimaryKeys = new[] { "OrderGroupAddressId" } } },
 				{ "Order:Note", new RelatedViewInfo { ViewName = "PurchaseOrder-ObjectView", PlaceName = "OrderNote-List", ToolBarEnable = true, FuncOrderGroupDataSource = GetOrderNotes, PrimaryKeys = new[] { "OrderNoteId" } } },
 				{ "Order:Promotion", new RelatedViewInfo { ViewName = "PurchaseOrder-ObjectView", PlaceName = "OrderPromotion-List", ToolBarEnable = true, FuncDataSource = GetPromotions } },
 				{ "ReturnOrder:LineItem", new RelatedViewInfo { ViewName = "PurchaseOrder-ObjectView.ReturnOrder", PlaceName = "ReturnOrderLineItem-List", ToolBarEnable = false, FuncDataSource = GetReturnOrderLineItems } },
 				{ "PaymentPlan:LineItem", new RelatedViewInfo { ViewName = "PaymentPlan-ObjectView", PlaceName = "OrderLineItem-List", ToolBarEnable = true, FuncDataSource = GetShipmentLineItems, PrimaryKeys = new[] { "LineItemId", "ShipmentId" } } },
 				{ "PaymentPlan:Payment", new RelatedViewInfo { ViewName = "PaymentPlan-ObjectView", PlaceName = "OrderPayment-List", ToolBarEnable = true, FuncOrderGroupDataSource = GetOrderPayments, PrimaryKeys = new[] { "PaymentId" } } },
-				{ "PaymentPlan:Address", new RelatedViewInfo { ViewName = "OrderAddress-List", ToolBarEnable = true, FuncDataSource = GetOrderAddresses } },
+				{ "PaymentPlan:Address", new RelatedViewInfo { ViewName = "OrderAddress-List", ToolBarEnable = true, FuncDataSource = GetOrderAddresses, PrimaryKeys = new[] { "OrderGroupAddressId" } } },
 				{ "PaymentPlan:Note", new RelatedViewInfo { ViewName = "PaymentPlan-ObjectView", PlaceName = "OrderNote-List", ToolBarEnable = true, FuncOrderGroupDataSource = GetOrderNotes, PrimaryKeys = new[] { "OrderNoteId" } } },
 				{ "PaymentPlan:Promotion", new RelatedViewInfo { ViewName = "PaymentPlan-ObjectView", PlaceName = "OrderPromotion-List", ToolBarEnable = true, FuncDataSource = GetPromotions } },
 				{ "PaymentPlan:PurchaseOrders", new RelatedViewInfo { ViewName = "PaymentPlan-ObjectView", PlaceName = "OrderPurchaseOrders-List", ToolBarEnable = true, FuncDataSource = GetPurchaseOrdersFromPaymentPlan } },
