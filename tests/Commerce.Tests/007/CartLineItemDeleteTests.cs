@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Web;
 using Commerce.Tests.Part010;
 using EPiServer.Commerce.Order;
 using Xunit;
 using static Commerce.Tests.Part007.OrderCommandTests;
+using static Commerce.Tests.Part007.OrderViewCommandsTests;
 using static Commerce.Tests.Part007.BackOfficeSiteTests;
 
 namespace Commerce.Tests.Part007
@@ -40,10 +40,7 @@ namespace Commerce.Tests.Part007
                 Assert.Matches(@"cmdCartLineItemDelete[^}]*beforeClientScript[^}]*relatedGridCheckedItems", html);
                 string key = lineItemId.ToString();
                 Assert.Matches(@"<input[^>]*type=""checkbox""[^>]*primaryKeyId=""" + key + @"""", html);
-                var call = Regex.Match(html, @"\\""id\\"":\\""DeleteLineItem\\"".*?raiseScriptCommandHandler\(\\\\u0027[^\\]*\\\\u0027, \\\\u0027(.*?)\\\\u0027\)");
-                Assert.True(call.Success, html);
-                string args = call.Groups[1].Value.Replace("\\\\\\\"", "\"").Replace("\"CommandArguments\":{", "\"CommandArguments\":{\"GridSelectedItems\":\"" + key + ";\",");
-                html = site.PostBackForm(view, "__EVENTTARGET", "CM", "__EVENTARGUMENT", args).Content.ReadAsStringAsync().Result;
+                html = DeleteChecked(site, view, html, "DeleteLineItem", key);
                 // The cart validation of the handler stops at the catalog's licence check, before the cart is saved.
                 Assert.Contains("No valid licence was found", html);
                 Assert.Contains("CartHandlers.DeleteLineItemHandler.DoCommand", html);

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Web;
 using Commerce.Tests.Part010;
 using EPiServer.Commerce.Order;
@@ -46,12 +45,7 @@ namespace Commerce.Tests.Part007
                 Assert.Matches(@"cmdOrderAddressDelete[^}]*beforeClientScript[^}]*relatedGridCheckedItems", html);
 
                 // The toolbar's command with the checked row's key (GridSelectedItems), as the grid's script posts it.
-                var call = Regex.Match(html, @"\\""id\\"":\\""DeleteAddress\\"".*?raiseScriptCommandHandler\(\\\\u0027[^\\]*\\\\u0027, \\\\u0027(.*?)\\\\u0027\)");
-                Assert.True(call.Success, html);
-                string args = call.Groups[1].Value.Replace("\\\\\\\"", "\"").Replace("\"CommandArguments\":{", "\"CommandArguments\":{\"GridSelectedItems\":\"" + key + ";\",");
-                var deleted = site.PostBackForm(view, "__EVENTTARGET", "CM", "__EVENTARGUMENT", args);
-                html = deleted.Content.ReadAsStringAsync().Result;
-                Assert.True(deleted.IsSuccessStatusCode, html);
+                html = DeleteChecked(site, view, html, "DeleteAddress", key);
                 Assert.Equal(2, ((PurchaseOrder)repository.Load<IPurchaseOrder>(orderId)).OrderAddresses.Count);
                 Click(site, view, html, "SaveChanges");
                 Assert.Equal(new[] { "Billing" }, ((PurchaseOrder)repository.Load<IPurchaseOrder>(orderId)).OrderAddresses.Select(a => a.Name));

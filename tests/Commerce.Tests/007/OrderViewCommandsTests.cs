@@ -258,10 +258,7 @@ namespace Commerce.Tests.Part007
                 Assert.Matches(@"cmdOrderPaymentDelete[^}]*beforeClientScript[^}]*relatedGridCheckedItems", html);
                 string key = Regex.Match(html, @"name=""View\$Payments\$[^""]*"" primaryKeyId=""([^""]*)""").Groups[1].Value;
                 Assert.Equal(paymentId.ToString(), key);
-                var call = Regex.Match(html, @"\\""id\\"":\\""DeletePayment\\"".*?raiseScriptCommandHandler\(\\\\u0027[^\\]*\\\\u0027, \\\\u0027(.*?)\\\\u0027\)");
-                Assert.True(call.Success, html);
-                string args = call.Groups[1].Value.Replace("\\\\\\\"", "\"").Replace("\"CommandArguments\":{", "\"CommandArguments\":{\"GridSelectedItems\":\"" + key + ";\",");
-                html = site.PostBackForm(view, "__EVENTTARGET", "CM", "__EVENTARGUMENT", args).Content.ReadAsStringAsync().Result;
+                html = DeleteChecked(site, view, html, "DeletePayment", key);
                 Assert.DoesNotContain("primaryKeyId=\"" + key + "\"", html);
                 Assert.Single(repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Payments);
                 html = Click(site, view, html, "SaveChanges");
@@ -269,10 +266,7 @@ namespace Commerce.Tests.Part007
 
                 // A shipment's line item list deletes its checked line items (the row's key: the line item's and the shipment's ids);
                 key = Regex.Match(html, @"name=""View\$Shipments\$[^""]*"" primaryKeyId=""([^""]*)""").Groups[1].Value;
-                call = Regex.Match(html, @"\\""id\\"":\\""DeleteLineItem\\"".*?raiseScriptCommandHandler\(\\\\u0027[^\\]*\\\\u0027, \\\\u0027(.*?)\\\\u0027\)");
-                Assert.True(call.Success, html);
-                args = call.Groups[1].Value.Replace("\\\\\\\"", "\"").Replace("\"CommandArguments\":{", "\"CommandArguments\":{\"GridSelectedItems\":\"" + key + ";\",");
-                html = site.PostBackForm(view, "__EVENTTARGET", "CM", "__EVENTARGUMENT", args).Content.ReadAsStringAsync().Result;
+                html = DeleteChecked(site, view, html, "DeleteLineItem", key);
                 // Its removal runs the cart validation, which stops at the catalog's licence check.
                 Assert.Contains("No valid licence was found", html);
                 Assert.Equal(2, repository.Load<IPurchaseOrder>(orderId).GetFirstForm().GetAllLineItems().Count());
@@ -296,6 +290,15 @@ namespace Commerce.Tests.Part007
         private static string DeleteNote(string html, int noteId)
         {
             return Regex.Match(WebUtility.HtmlDecode(html), @"raiseScriptCommandHandler\('cmdOrderNoteDelete', '(\{[^']*""OrderNoteId"":""" + noteId + @"""[^']*)'\)").Groups[1].Value;
+        }
+
+        /// <summary>Posts the command of the list toolbar's button with the checked row's key, as the grid's script does.</summary>
+        internal static string DeleteChecked(BackOfficeSiteTests site, string url, string html, string button, string key)
+        {
+            var call = Regex.Match(html, @"\\""id\\"":\\""" + button + @"\\"".*?raiseScriptCommandHandler\(\\\\u0027[^\\]*\\\\u0027, \\\\u0027(.*?)\\\\u0027\)");
+            Assert.True(call.Success, html);
+            string args = call.Groups[1].Value.Replace("\\\\\\\"", "\"").Replace("\"CommandArguments\":{", "\"CommandArguments\":{\"GridSelectedItems\":\"" + key + ";\",");
+            return site.PostBackForm(url, "__EVENTTARGET", "CM", "__EVENTARGUMENT", args).Content.ReadAsStringAsync().Result;
         }
 
         /// <summary>Runs the command of the list toolbar's button (a JsToolbar, which gives its handlers in its script).</summary>

@@ -141,7 +141,8 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 			// "Order:Payment". Any pair not listed here gets no view settings in OnInit and no
 			// data bind. Entries without PrimaryKeys use the default key column "Id".
 			// The addresses are keyed by their OrderGroupAddressId, which the address deletes read (an
-			// OrderAddress's "Id" is its meta object's, 0 for every address).
+			// OrderAddress's "Id" is its meta object's, 0 for every address); a plan's list is the plan's
+			// address list (PPOrderAddress-List, whose commands run the plan's handlers).
 			RelatedViewMap = new Dictionary<string, RelatedViewInfo>
 			{
 				{ "Order:LineItem", new RelatedViewInfo { ViewName = "PurchaseOrder-ObjectView", PlaceName = "OrderLineItem-List", ToolBarEnable = true, FuncDataSource = GetShipmentLineItems, PrimaryKeys = new[] { "LineItemId", "ShipmentId" } } },
@@ -152,7 +153,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 				{ "ReturnOrder:LineItem", new RelatedViewInfo { ViewName = "PurchaseOrder-ObjectView.ReturnOrder", PlaceName = "ReturnOrderLineItem-List", ToolBarEnable = false, FuncDataSource = GetReturnOrderLineItems } },
 				{ "PaymentPlan:LineItem", new RelatedViewInfo { ViewName = "PaymentPlan-ObjectView", PlaceName = "OrderLineItem-List", ToolBarEnable = true, FuncDataSource = GetShipmentLineItems, PrimaryKeys = new[] { "LineItemId", "ShipmentId" } } },
 				{ "PaymentPlan:Payment", new RelatedViewInfo { ViewName = "PaymentPlan-ObjectView", PlaceName = "OrderPayment-List", ToolBarEnable = true, FuncOrderGroupDataSource = GetOrderPayments, PrimaryKeys = new[] { "PaymentId" } } },
-				{ "PaymentPlan:Address", new RelatedViewInfo { ViewName = "OrderAddress-List", ToolBarEnable = true, FuncDataSource = GetOrderAddresses, PrimaryKeys = new[] { "OrderGroupAddressId" } } },
+				{ "PaymentPlan:Address", new RelatedViewInfo { ViewName = "PPOrderAddress-List", ToolBarEnable = true, FuncDataSource = GetOrderAddresses, PrimaryKeys = new[] { "OrderGroupAddressId" } } },
 				{ "PaymentPlan:Note", new RelatedViewInfo { ViewName = "PaymentPlan-ObjectView", PlaceName = "OrderNote-List", ToolBarEnable = true, FuncOrderGroupDataSource = GetOrderNotes, PrimaryKeys = new[] { "OrderNoteId" } } },
 				{ "PaymentPlan:Promotion", new RelatedViewInfo { ViewName = "PaymentPlan-ObjectView", PlaceName = "OrderPromotion-List", ToolBarEnable = true, FuncDataSource = GetPromotions } },
 				{ "PaymentPlan:PurchaseOrders", new RelatedViewInfo { ViewName = "PaymentPlan-ObjectView", PlaceName = "OrderPurchaseOrders-List", ToolBarEnable = true, FuncDataSource = GetPurchaseOrdersFromPaymentPlan } },
