@@ -35,14 +35,9 @@ namespace Commerce.Tests.Part007
             using (var host = new CommerceDatabaseHost("ReadWrite"))
             {
                 var repository = host.Get<IOrderRepository>();
-                var order = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId);
-                var shipment = order.GetFirstShipment();
-                ((Shipment)shipment).ShippingMethodName = "Ground";
                 string warehouse = "P" + Guid.NewGuid().ToString("N").Substring(0, 9);
-                shipment.WarehouseCode = warehouse;
-                shipment.OrderShipmentStatus = OrderShipmentStatus.Released;
-                order.GetFirstForm().Payments.Single().Status = PaymentStatus.Processed.ToString();
-                repository.Save(order);
+                var order = PickListHandlerTests.ReleasedOrder(host, warehouse);
+                var shipment = order.GetFirstShipment();
                 HttpContext.Current = null;
                 _ = WithApplicationConfiguration(() => Mediachase.Commerce.Security.SecurityContext.Current.SecurityManagerInstance);
                 string name = "Pick" + Guid.NewGuid().ToString("N").Substring(0, 8);

@@ -32,7 +32,7 @@ namespace Commerce.Tests.Part007
 			public void InstantiateIn(Control container) { _build(container); }
 		}
 
-		private static IPurchaseOrder ReleasedOrder(CommerceDatabaseHost host, string warehouse)
+		internal static IPurchaseOrder ReleasedOrder(CommerceDatabaseHost host, string warehouse)
 		{
 			var repository = host.Get<IOrderRepository>();
 			var order = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId);
