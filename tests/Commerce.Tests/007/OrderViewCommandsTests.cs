@@ -103,14 +103,8 @@ namespace Commerce.Tests.Part007
             using (var host = new CommerceDatabaseHost("ReadWrite"))
             {
                 var repository = host.Get<IOrderRepository>();
-                int orderId = repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId;
-                var order = (PurchaseOrder)repository.Load<IPurchaseOrder>(orderId);
-                order.GetFirstShipment().OrderShipmentStatus = OrderShipmentStatus.Shipped;
-                ((IPurchaseOrder)order).OrderStatus = OrderStatus.Completed;
-                var returnForm = ReturnExchangeManager.AddNewReturnFormToPurchaseOrder(order);
-                foreach (LineItem lineItem in order.GetFirstShipment().LineItems)
-                    ReturnExchangeManager.AddNewReturnLineItemToReturnForm(returnForm, lineItem, 2, "Damaged");
-                repository.Save(order);
+                ReturnExchangeHandlerTests.ShippedOrderWithReturn(host, out int orderId);
+                int returnFormId = repository.Load<IPurchaseOrder>(orderId).ReturnForms.Single().OrderFormId;
                 HttpContext.Current = null;
                 string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;
                 site.LogInAsAdministrator(view);
@@ -126,7 +120,7 @@ namespace Commerce.Tests.Part007
                 Assert.NotNull(exchange);
                 var open = Regex.Match(html, "\"cmdReturnViewExchangeOrder\":\\{[^}]*\"url\":\"([^\"]*)\"");
                 Assert.True(open.Success && html.Contains("_ViewExchangeOrder_0\""), html);
-                string redirect = "Apps/Shell/Pages/" + open.Groups[1].Value.Replace("[ClientParam:ContainerId]", returnForm.OrderFormId.ToString());
+                string redirect = "Apps/Shell/Pages/" + open.Groups[1].Value.Replace("[ClientParam:ContainerId]", returnFormId.ToString());
                 Assert.Contains("CSOrderClient.ViewOrder2(\"PurchaseOrder\"," + exchange.OrderGroupId + ",", Get(site, redirect));
             }
         }

@@ -21,7 +21,7 @@ namespace Commerce.Tests.Part007
 		private const string Handlers = "Mediachase.Commerce.Manager.Order.CommandHandlers.ReturnFormHandlers.";
 
 		/// <summary>A shipped order of two line items with a return of both, saved; gives the return's query string.</summary>
-		private static string ShippedOrderWithReturn(CommerceDatabaseHost host, out int orderId)
+		internal static string ShippedOrderWithReturn(CommerceDatabaseHost host, out int orderId)
 		{
 			var repository = host.Get<IOrderRepository>();
 			orderId = repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId;
