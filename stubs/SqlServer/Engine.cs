@@ -3,8 +3,9 @@
 // SELECT @v = ... keep variables between statements; EXEC, RETURN, RAISERROR/THROW and BEGIN/COMMIT/ROLLBACK TRAN
 // are run here; everything else is rewritten into SQLite's dialect only as far as needed (see Rewrite) and run there.
 // Stored procedures are kept as their text and run on their parameters; a table-valued parameter becomes a temporary
-// table made from its CREATE TYPE ... AS TABLE, and EXEC (@sql) runs dynamic SQL. Not covered: TRY/CATCH, cursors, temp
-// tables, table variables and table-valued parameters, MERGE.
+// table made from its CREATE TYPE ... AS TABLE, as is a table variable declared of such a type (DECLARE @t [dbo].[udtt...]),
+// which EXEC hands on as a table-valued parameter; EXEC (@sql) runs dynamic SQL. Not covered: TRY/CATCH, cursors, temp
+// tables, table variables declared with their columns, MERGE.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -632,6 +633,13 @@ namespace SqlServer
                 case "DECLARE":
                     foreach (var d in SplitTop(rest, ','))
                     {
+                        // A table variable of a table type (CREATE TYPE ... AS TABLE) is an empty temporary table.
+                        var table = Regex.Match(d, @"^\s*(@\w+)\s+(?:AS\s+)?([\w.\[\]]+)\s*$", RegexOptions.IgnoreCase);
+                        if (table.Success && _db.TableTypes.ContainsKey(NameKey(table.Groups[2].Value)))
+                        {
+                            vars[table.Groups[1].Value] = FillTable(table.Groups[2].Value, new TableValue());
+                            continue;
+                        }
                         var m = Regex.Match(d, @"^\s*(@\w+)[^=]*?(=\s*(.*))?$", RegexOptions.Singleline);
                         vars[m.Groups[1].Value] = m.Groups[3].Success ? Scalar("SELECT " + m.Groups[3].Value, vars) : null;
                     }
@@ -779,7 +787,8 @@ namespace SqlServer
             {
                 var am = Regex.Match(a, @"^\s*(?:(@\w+)\s*=\s*)?(.*?)(\s+OUT(PUT)?)?\s*$", RegexOptions.Singleline | RegexOptions.IgnoreCase);
                 string value = am.Groups[2].Value;
-                args.Add((am.Groups[1].Value, Scalar("SELECT " + value, vars)));
+                // A table variable goes on as the table-valued parameter it is.
+                args.Add((am.Groups[1].Value, vars.TryGetValue(value.Trim(), out var tv) && tv is TableRef ? tv : Scalar("SELECT " + value, vars)));
                 if (am.Groups[3].Success) outputs.Add((am.Groups[1].Success ? am.Groups[1].Value : null, value.Trim()));
             }
             var inner = NewVars();

@@ -103,5 +103,48 @@ namespace Commerce.Tests.Part010
                 }
             }
         }
+
+        [Fact]
+        public void The_import_job_stores_a_catalog_that_the_catalog_system_reads_back_merges_it_when_overwriting_and_refuses_it_otherwise()
+        {
+            using (var host = SmallCatalog.StartHost())
+            {
+                string s = Guid.NewGuid().ToString("N").Substring(0, 6);
+                string folder = Path.Combine(Path.GetTempPath(), "import-" + s);
+                Directory.CreateDirectory(folder);
+                string file = Path.Combine(folder, ImportJob.DefaultXmlFileInZip);
+                string Catalog(string currency, string languages) => $@"<?xml version=""1.0"" encoding=""utf-8""?>
+<Catalogs Version=""1.0"">
+  <Catalog name=""Imported {s}"" startDate=""2020-01-01 00:00:00Z"" endDate=""2070-01-01 00:00:00Z"" defaultCurrency=""{currency}"" weightBase=""kg""
+      lengthBase=""cm"" defaultLanguage=""en"" sortOrder=""0"" isActive=""True"" languages=""{languages}"">
+    <Guid>{Guid.NewGuid()}</Guid>
+  </Catalog>
+</Catalogs>";
+                try
+                {
+                    File.WriteAllText(file, Catalog("EUR", "en"));
+                    var messages = new List<IBackgroundTaskMessage>();
+                    Assert.True(new ImportJob(file, false).Execute(messages.Add, CancellationToken.None));
+                    var system = host.Get<ICatalogSystem>();
+                    var catalog = system.GetCatalogDto().Catalog.Single(c => c.Name == "Imported " + s);
+                    Assert.Equal("EUR", catalog.DefaultCurrency);
+                    Assert.Equal(new[] { "en" }, system.GetCatalogDto(catalog.CatalogId).CatalogLanguage.Select(l => l.LanguageCode));
+
+                    // Overwriting, a second run updates the catalog of the same name and adds the languages it names anew.
+                    File.WriteAllText(file, Catalog("USD", "en,sv"));
+                    Assert.True(new ImportJob(file, true).Execute(messages.Add, CancellationToken.None));
+                    var merged = system.GetCatalogDto(catalog.CatalogId);
+                    Assert.Equal("USD", merged.Catalog.Single().DefaultCurrency);
+                    Assert.Equal(new[] { "en", "sv" }, merged.CatalogLanguage.Select(l => l.LanguageCode).OrderBy(l => l));
+                    Assert.Single(system.GetCatalogDto().Catalog, c => c.Name == "Imported " + s);
+
+                    Assert.Throws<ImportExportException>(() => new ImportJob(file, false).Execute(messages.Add, CancellationToken.None));
+                }
+                finally
+                {
+                    Directory.Delete(folder, true);
+                }
+            }
+        }
     }
 }

@@ -9,9 +9,9 @@ using Microsoft.Extensions.Configuration;
 namespace Commerce.Tests.Part010
 {
     /// <summary>
-    /// Starts the commerce assemblies as the host does, on the database stand-in. The start-up itself stays in
-    /// read-only mode (its price types and catalog configuration are the catalog issue's); the order, payment,
-    /// shipping and marketing code the tests call reads and writes the stand-in's database.
+    /// Starts the commerce assemblies as the host does, on the database stand-in. As a web application the start-up
+    /// leaves the catalog's meta data alone; the order, payment, shipping and marketing code the tests call reads and
+    /// writes the stand-in's database.
     /// </summary>
     public sealed class CommerceDatabaseHost : IDisposable
     {
@@ -22,19 +22,30 @@ namespace Commerce.Tests.Part010
         }
 
         /// <summary>Starts in the given database mode; "ReadWrite" runs the start-up's installs (the customer classes).</summary>
-        public CommerceDatabaseHost(string databaseMode)
+        public CommerceDatabaseHost(string databaseMode) : this(databaseMode, HostType.WebApplication)
+        {
+        }
+
+        /// <summary>
+        /// Starts in the given database mode as the given kind of program. For a program that is no web application
+        /// (<see cref="HostType.Service"/>) the start-up builds the catalog system past its licence check and makes
+        /// sure of the catalog's meta classes, as such a program's own start-up does.
+        /// </summary>
+        public CommerceDatabaseHost(string databaseMode, HostType hostType)
         {
             System.Web.HttpContext.Current = null;
-            var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
+            var settings = new Dictionary<string, string>
             {
                 { "DatabaseMode", databaseMode },
-                { "Commerce:CatalogOptions:AutoConfigure", "false" },
                 { "ConnectionStrings:EcfSqlConnection", DatabaseHost.ConnectionString },
                 { "ConnectionStrings:CalretecSqlConnection", DatabaseHost.ConnectionString }
-            }).Build();
+            };
+            if (hostType == HostType.WebApplication)
+                settings.Add("Commerce:CatalogOptions:AutoConfigure", "false");
+            var configuration = new ConfigurationBuilder().AddInMemoryCollection(settings).Build();
             _engine = new InitializationEngine(new[] { typeof(Mediachase.Data.Provider.DataService).Assembly, typeof(Mediachase.MetaDataPlus.MetaDataContext).Assembly,
                 typeof(CommerceInitialization).Assembly, typeof(TriggerInitialization).Assembly, typeof(CommerceDatabaseHost).Assembly },
-                HostType.WebApplication, configuration);
+                hostType, configuration);
             _engine.Initialize();
         }
 
