@@ -19,7 +19,8 @@ namespace EPiServer.Business.Commerce.Tools.ImportAsset
             }
 
             // The commerce assemblies start as in any other host, with the settings of this program's config file.
-            var engine = new InitializationEngine(new[] { typeof(CommerceInitialization).Assembly, typeof(TriggerInitialization).Assembly }, HostType.Service);
+            var engine = new InitializationEngine(new[] { typeof(Mediachase.Data.Provider.DataService).Assembly, typeof(Mediachase.MetaDataPlus.MetaDataContext).Assembly,
+                typeof(CommerceInitialization).Assembly, typeof(TriggerInitialization).Assembly }, HostType.Service);
             engine.Initialize();
             try
             {

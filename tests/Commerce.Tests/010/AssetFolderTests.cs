@@ -70,6 +70,8 @@ namespace Commerce.Tests.Part010
                 FolderEntity.DeleteRecursive(FolderEntity.GetFolderById((int)root.PrimaryKeyId.Value));
                 Assert.Null(FolderEntity.GetFolderById((int)copy.PrimaryKeyId.Value));
                 Assert.Empty(FolderEntity.GetChildElements(copy.PrimaryKeyId.Value));
+                // The asset library keeps one root folder (the importer of part 006 takes the only one).
+                FolderEntity.DeleteRecursive(moved);
             }
         }
     }
