@@ -331,6 +331,21 @@ namespace Commerce.Tests.Part007
         /// <summary>Posts the page back with its hidden fields and the given names and values (a button's name posts its click).</summary>
         internal HttpResponseMessage PostBackForm(string url, params string[] values) => PostBack(url, values);
 
+        /// <summary>Posts the given page's form back with its hidden fields and the given names and values.</summary>
+        internal HttpResponseMessage PostForm(string url, string html, params string[] values)
+        {
+            var fields = HiddenFields(html);
+            for (int i = 0; i < values.Length; i += 2)
+            {
+                fields.RemoveAll(f => f.Key == values[i]);
+                fields.Add(new KeyValuePair<string, string>(values[i], values[i + 1]));
+            }
+            return _client.PostAsync(url, new FormUrlEncodedContent(fields)).Result;
+        }
+
+        /// <summary>The folder the running site is served from.</summary>
+        internal string WebRoot => Path.Combine(_work, "root");
+
         /// <summary>Runs the command of the view's toolbar button, or of a buttons holder's button, as its script does; returns the page.</summary>
         internal string RunToolbarCommand(string url, string html, string button) => RunCommand(url, html, button);
 
