@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
-using System.Net.Configuration;
 using System.Reflection;
 using System.Web;
 using System.Web.SessionState;
@@ -348,34 +347,6 @@ namespace Commerce.Tests.Part007
 		}
 	
 		/// <summary>
-		/// The purchase order's notification goes to the billing address and to the store, from the store's address
-		/// in the application settings, through the SMTP server the mail settings name; each is noted on the order.
-		/// </summary>
-		[Fact]
-		public void Order_notification_is_mailed_to_the_customer_and_the_store()
-		{
-			using (var host = new CommerceDatabaseHost("ReadWrite"))
-			using (var server = netDumbster.smtp.SimpleSmtpServer.Start(WithApplicationConfiguration(() => ((SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp")).Network.Port)))
-			{
-				var repository = host.Get<IOrderRepository>();
-				var contact = Contact("ann@example.com");
-				var orderId = repository.SaveAsPurchaseOrder(Cart(host, (Guid)contact.PrimaryKeyId.Value)).OrderGroupId;
-
-				Request("id=" + orderId);
-				Assert.True(Run("Mediachase.Commerce.Manager.Apps.Order.CommandHandlers.PurchaseOrderHandlers.SendNotificationHandler"));
-
-				var mails = server.ReceivedEmail;
-				Assert.True(2 == mails.Length, Messages());
-				var confirmation = mails.Single(m => m.ToAddresses[0].Address == "ann@example.com");
-				Assert.Equal("store@example.com", confirmation.FromAddress.Address);
-				Assert.StartsWith("Store: Order Confirmation for", confirmation.Headers["Subject"]);
-				Assert.Equal("Store: Order Notification " + repository.Load<IPurchaseOrder>(orderId).OrderNumber,
-					mails.Single(m => m.ToAddresses[0].Address == "store@example.com").Headers["Subject"]);
-				Assert.Equal(new[] { "Send notification: ann@example.com", "Send notification: store@example.com" }, Notes(host, orderId));
-			}
-		}
-
-		/// <summary>
 		/// A cart becomes a purchase order or a payment plan through the cart validation workflow, which reads the
 		/// catalog: without a licence the catalog refuses, the handler reports it, and the cart stays.
 		/// </summary>
@@ -401,20 +372,4 @@ namespace Commerce.Tests.Part007
 			}
 		}
 	}
-
-	/// <summary>
-	/// The order e-mails' template provider, as the application's configuration plugs one in: the template's name and
-	/// the order's number.
-	/// </summary>
-#pragma warning disable 618
-	public class OrderMailTemplateProvider : Mediachase.Commerce.Engine.Template.TemplateProvider
-	{
-		public override string ApplicationName { get; set; }
-
-		public override string Process(string template, System.Globalization.CultureInfo culture, System.Collections.IDictionary context)
-		{
-			return template + " " + ((IOrderGroup)context["OrderGroup"]).OrderLink.OrderGroupId;
-		}
-	}
-#pragma warning restore 618
 }

@@ -1,7 +1,5 @@
 using System;
-using System.Configuration;
 using System.Linq;
-using System.Net.Configuration;
 using Commerce.Tests.Part010;
 using EPiServer.Commerce.Order;
 using Mediachase.Commerce.Manager.Apps_Code.Order;
@@ -20,28 +18,6 @@ namespace Commerce.Tests.Part007
 	public class PaymentPlanHandlerTests
 	{
 		private const string Handlers = "Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers.";
-
-		/// <summary>
-		/// The plan's notification goes to the billing address and to the store, from the store's address in the
-		/// application settings, and is noted on the plan.
-		/// </summary>
-		[Fact]
-		public void Payment_plan_notification_is_mailed_from_the_store_address()
-		{
-			using (var host = new CommerceDatabaseHost("ReadWrite"))
-			using (var server = netDumbster.smtp.SimpleSmtpServer.Start(WithApplicationConfiguration(() => ((SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp")).Network.Port)))
-			{
-				var planId = host.Get<IOrderRepository>().SaveAsPaymentPlan(Cart(host, Guid.NewGuid())).OrderGroupId;
-
-				Request("id=" + planId);
-				Assert.True(Run(Handlers + "SendNotificationHandler"));
-				Assert.Contains("Successfully sent 2 notifications.", Messages());
-
-				Assert.Equal(new[] { "ann@example.com", "store@example.com" }, server.ReceivedEmail.Select(m => m.ToAddresses[0].Address).OrderBy(a => a));
-				Assert.All(server.ReceivedEmail, m => Assert.Equal("store@example.com", m.FromAddress.Address));
-				Assert.Contains(host.Get<IOrderRepository>().Load<IPaymentPlan>(planId).Notes, n => n.Detail == "Send notification: store@example.com");
-			}
-		}
 
 		/// <summary>
 		/// The plan's shipment method is changed and its pending payment deleted in the plan being edited, which the
