@@ -416,21 +416,23 @@ namespace EPiServer.Commerce.ODP.Internal
         }
 
         /// <summary>
-        /// Yields names from the entry's node upward to the root. The caller reverses them into a
-        /// root-first path joined by " &gt; ".
+        /// Yields names from the entry's node upward to the top node of its catalog. The caller
+        /// reverses them into a root-first path joined by " &gt; ".
         /// </summary>
         private IEnumerable<string> GetProductCategoryPath(ContentReference parentLink)
         {
-            var node = _contentLoader.Get<NodeContentBase>(parentLink);
+            var node = _contentLoader.Get<CatalogContentBase>(parentLink) as NodeContentBase;
 
             yield return node?.Name;
 
-            // The walk stops when a node fails to load as NodeContentBase, which yields one final
-            // null name.
+            // The walk stops at the catalog, which is no node.
             while (node != null && node.ParentLink != null)
             {
-                node = _contentLoader.Get<NodeContentBase>(node.ParentLink);
-                yield return node?.Name;
+                node = _contentLoader.Get<CatalogContentBase>(node.ParentLink) as NodeContentBase;
+                if (node != null)
+                {
+                    yield return node.Name;
+                }
             }
         }
 

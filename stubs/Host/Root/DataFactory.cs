@@ -17,7 +17,8 @@ namespace EPiServer
     /// Loads and saves content in one in-memory tree shared by every instance. The tree starts with the
     /// root page, the waste basket and the global assets folder. Items are stored as writable clones of
     /// what is saved, so a saved object can be changed without changing the stored item. Only the latest
-    /// version of an item is kept, in one language.
+    /// version of an item is kept, in one language. Links with a provider name are read from the content provider
+    /// mounted under that name in <see cref="ProviderMap"/>.
     /// </summary>
     [ServiceConfiguration(ServiceType = typeof(IContentLoader), Lifecycle = ServiceInstanceScope.Singleton)]
     [ServiceConfiguration(ServiceType = typeof(IContentRepository), Lifecycle = ServiceInstanceScope.Singleton)]
@@ -49,7 +50,17 @@ namespace EPiServer
 
         public static DataFactory Instance { get; } = new DataFactory();
 
-        public ContentProviderMap ProviderMap { get; } = new ContentProviderMap();
+        public DataFactory() : this(new ContentProviderMap())
+        {
+        }
+
+        /// <summary>Creates the loader over the store and the providers of the map (the container hands on the program's map).</summary>
+        public DataFactory(ContentProviderMap providerMap)
+        {
+            ProviderMap = providerMap;
+        }
+
+        public ContentProviderMap ProviderMap { get; }
 
         public ContentProvider GetProvider(string providerName) => ProviderMap.GetProvider(providerName);
 
@@ -59,7 +70,7 @@ namespace EPiServer
 
         public T Get<T>(ContentReference contentLink) where T : IContentData
         {
-            var content = Find(contentLink) ?? throw new ContentNotFoundException(contentLink);
+            var content = Load(contentLink) ?? throw new ContentNotFoundException(contentLink);
             if (!(content is T))
             {
                 throw new InvalidCastException($"Content {contentLink} is a {content.GetType().Name}, not a {typeof(T).Name}.");
@@ -82,6 +93,10 @@ namespace EPiServer
 
         public IEnumerable<T> GetChildren<T>(ContentReference contentLink) where T : IContentData
         {
+            if (contentLink != null && contentLink.IsExternalProvider)
+            {
+                return (GetProvider(contentLink.ProviderName)?.LoadChildren(contentLink) ?? Enumerable.Empty<IContent>()).OfType<T>().ToList();
+            }
             lock (Sync)
             {
                 return Store.Values.Where(c => c.ParentLink != null && c.ParentLink.CompareToIgnoreWorkID(contentLink))
@@ -111,7 +126,7 @@ namespace EPiServer
 
         /// <summary>The items that exist among the links, in the order given.</summary>
         public IEnumerable<IContent> GetItems(IEnumerable<ContentReference> contentLinks, LoaderOptions settings) =>
-            contentLinks.Select(Find).Where(c => c != null).ToList();
+            contentLinks.Select(Load).Where(c => c != null).ToList();
 
         /// <summary>Content is kept in one language, so every language gets the same items.</summary>
         public IEnumerable<IContent> GetItems(IEnumerable<ContentReference> contentLinks, CultureInfo language) => GetItems(contentLinks, (LoaderOptions)null);
@@ -223,6 +238,10 @@ namespace EPiServer
             }
             ClearCache(contentLink);
         }
+
+        /// <summary>The item of the link, from its provider or from the store; null when there is none.</summary>
+        private IContent Load(ContentReference contentLink) =>
+            contentLink != null && contentLink.IsExternalProvider ? GetProvider(contentLink.ProviderName)?.LoadContent(contentLink) : Find(contentLink);
 
         private static IContent Find(ContentReference contentLink)
         {

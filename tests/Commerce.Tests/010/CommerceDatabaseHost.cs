@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using Commerce.Tests.Part015;
 using EPiServer.Framework.Initialization;
 using Mediachase.BusinessFoundation.Data.Initialization;
@@ -29,9 +31,10 @@ namespace Commerce.Tests.Part010
         /// <summary>
         /// Starts in the given database mode as the given kind of program. For a program that is no web application
         /// (<see cref="HostType.Service"/>) the start-up builds the catalog system past its licence check and makes
-        /// sure of the catalog's meta classes, as such a program's own start-up does.
+        /// sure of the catalog's meta classes, as such a program's own start-up does. The assemblies of further parts
+        /// start with it.
         /// </summary>
-        public CommerceDatabaseHost(string databaseMode, HostType hostType)
+        public CommerceDatabaseHost(string databaseMode, HostType hostType, params Assembly[] parts)
         {
             System.Web.HttpContext.Current = null;
             var settings = new Dictionary<string, string>
@@ -44,7 +47,7 @@ namespace Commerce.Tests.Part010
                 settings.Add("Commerce:CatalogOptions:AutoConfigure", "false");
             var configuration = new ConfigurationBuilder().AddInMemoryCollection(settings).Build();
             _engine = new InitializationEngine(new[] { typeof(Mediachase.Data.Provider.DataService).Assembly, typeof(Mediachase.MetaDataPlus.MetaDataContext).Assembly,
-                typeof(CommerceInitialization).Assembly, typeof(TriggerInitialization).Assembly, typeof(CommerceDatabaseHost).Assembly },
+                typeof(CommerceInitialization).Assembly, typeof(TriggerInitialization).Assembly, typeof(CommerceDatabaseHost).Assembly }.Concat(parts),
                 hostType, configuration);
             _engine.Initialize();
         }
