@@ -216,6 +216,7 @@ namespace EPiServer.Commerce.ODP.Internal
                     _exportResult.Refresh(1, 0);
                     return;
                 }
+                _exportResult.Refresh(0, customers.Count());
                 uiNotifier?.Invoke(_localizationService.GetString("/Commerce/scheduledjobs/odpexportjob/sendfilesuccess", "Send file successfully."));
             }
         }

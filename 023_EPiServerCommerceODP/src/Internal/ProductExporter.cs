@@ -225,6 +225,7 @@ namespace EPiServer.Commerce.ODP.Internal
             }
             else
             {
+                _exportResult.Refresh(0, entryContents.Count());
                 uiNotifier?.Invoke(_localizationService.GetString("/Commerce/scheduledjobs/odpexportjob/sendfilesuccess", "Send file successfully."));
             }
         }

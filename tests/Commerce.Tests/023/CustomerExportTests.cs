@@ -59,6 +59,7 @@ namespace Commerce.Tests.Part023
             var result = exporter.Export(null);
 
             Assert.Equal(0, result.ErrorCount);
+            Assert.Equal(2, result.ExportedItemsCount);
             var file = Assert.Single(OdpServers.ReadFiles(marketKey.TrackingId, out var keys));
             Assert.Matches(@"^track-\w+/odp_customers_\d{17}\.csv$", keys[0]);
             Assert.Equal('\uFEFF', file[0]);

@@ -76,6 +76,7 @@ namespace Commerce.Tests.Part023
                 var result = host.Get<IProductExporter>().Export(from, DateTime.UtcNow.AddSeconds(1), null);
 
                 Assert.Equal(0, result.ErrorCount);
+                Assert.Equal(1, result.ExportedItemsCount);
                 var file = Assert.Single(OdpServers.ReadFiles(marketKey.TrackingId, out _), f => f.Contains(c.Suffix));
                 Assert.Equal(new[]
                 {
