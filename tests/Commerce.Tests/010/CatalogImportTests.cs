@@ -3,14 +3,20 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Xml.Linq;
+using EPiServer.Security;
 using Mediachase.Commerce;
 using Mediachase.Commerce.BackgroundTasks;
 using Mediachase.Commerce.Catalog;
+using Mediachase.Commerce.Catalog.Dto;
 using Mediachase.Commerce.Catalog.ImportExport;
+using Mediachase.Commerce.Catalog.ImportExport.Import;
 using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Inventory;
 using Mediachase.Commerce.Markets;
+using Mediachase.MetaDataPlus;
 using Mediachase.MetaDataPlus.Configurator;
+using Mediachase.MetaDataPlus.Internal;
 using Xunit;
 
 namespace Commerce.Tests.Part010
@@ -96,6 +102,71 @@ namespace Commerce.Tests.Part010
                     Assert.Equal("Berlin Mitte", warehouses.Get("WH" + s).Name);
                     Assert.Equal(berlin.WarehouseId, warehouses.Get("WH" + s).WarehouseId);
                     Assert.True(File.Exists(file));
+                }
+                finally
+                {
+                    Directory.Delete(folder, true);
+                }
+            }
+        }
+
+        private static string EntryMetaData(string s, string sheetFile) => $@"<MetaData><MetaClass><Name>Wine{s}</Name></MetaClass><MetaFields>
+  <MetaField><Name>Title{s}</Name><Type>ShortString</Type><Data language=""en"" value=""Red"" /><Data language=""sv"" value=""Röd"" /></MetaField>
+  <MetaField><Name>Label{s}</Name><Type>StringDictionary</Type><Data language=""en""><Item key=""grape"" value=""Merlot"" /><Item key=""year"" value=""2019"" /></Data></MetaField>
+  <MetaField><Name>Sheet{s}</Name><Type>File</Type><FileData language=""en""><Name>sheet.txt</Name><ContentType>text/plain</ContentType><DiskFileName>{sheetFile}</DiskFileName></FileData></MetaField>
+</MetaFields></MetaData>";
+
+        [Fact]
+        public void The_imports_meta_data_reader_saves_an_entrys_fields_in_each_language_with_a_string_dictionary_and_a_file_and_reads_them_again()
+        {
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                string s = Guid.NewGuid().ToString("N").Substring(0, 6);
+                string folder = Path.Combine(Path.GetTempPath(), "import-" + s);
+                Directory.CreateDirectory(folder);
+                try
+                {
+                    File.WriteAllText(Path.Combine(folder, "sheet.txt"), "Merlot, dry");
+                    string Field(string name, MetaDataType type, bool multiLanguage) => $"<MetaField><Namespace>Mediachase.Commerce.Catalog</Namespace><Name>{name}{s}</Name>" +
+                        $"<DataType>{type}</DataType><AllowNulls>true</AllowNulls><MultiLanguageValue>{multiLanguage}</MultiLanguageValue><Owner>Wine{s}</Owner></MetaField>";
+                    new MetaInstaller().Restore(CatalogContext.MetaDataContext, $"<MetaClass><Namespace>Mediachase.Commerce.Catalog.User</Namespace><Name>Wine{s}</Name><TableName>Wine{s}</TableName></MetaClass>" +
+                        Field("Title", MetaDataType.ShortString, true) + Field("Label", MetaDataType.StringDictionary, false) + Field("Sheet", MetaDataType.File, false));
+                    int classId = MetaClass.Load(CatalogContext.MetaDataContext, "Wine" + s).Id;
+                    var entry = new CatalogEntryDto().CatalogEntry.NewCatalogEntryRow();
+                    entry.CatalogEntryId = new Random().Next(1000, int.MaxValue);
+                    entry.IsActive = true;
+                    entry.StartDate = DateTime.UtcNow;
+                    entry.EndDate = DateTime.UtcNow.AddYears(1);
+                    var context = new CatalogImportContext(folder, null, true, null);
+                    context.CatalogLanguages.Add("en");
+                    context.CatalogLanguages.Add("sv");
+                    var reader = new MetaDataReader(host.Get<CatalogMetaObjectRepository>(), host.Get<IPrincipalAccessor>());
+
+                    var read = reader.ReadEntryMetaData(XElement.Parse(EntryMetaData(s, "sheet.txt")), entry, context);
+                    reader.AcceptChanges(read.ToDictionary(x => x.Key, x => (IList<MetaObject>)new List<MetaObject> { x.Value }));
+
+                    var stored = reader.LoadMetaObjects(context.CatalogLanguages, entry.CatalogEntryId, classId);
+                    Assert.Equal("Red", stored["en"]["Title" + s]);
+                    Assert.Equal("Röd", stored["sv"]["Title" + s]);
+                    var label = (MetaStringDictionary)stored["sv"]["Label" + s];
+                    Assert.Equal("Merlot", label["grape"]);
+                    Assert.Equal("2019", label["year"]);
+                    var sheet = (MetaFile)stored["en"]["Sheet" + s];
+                    Assert.Equal("sheet.txt", sheet.Name);
+                    Assert.Equal("text/plain", sheet.ContentType);
+                    Assert.Equal("Merlot, dry", System.Text.Encoding.UTF8.GetString(sheet.Buffer));
+
+                    // A second run replaces the dictionary's items and keeps the file that it does not name.
+                    read = reader.ReadEntryMetaData(XElement.Parse(EntryMetaData(s, "sheet.txt").Replace(@"<Item key=""year"" value=""2019"" />", "")
+                        .Replace("Merlot", "Syrah").Replace(@"<MetaField><Name>Sheet", "<Skipped><Name>Sheet").Replace("</FileData></MetaField>", "</FileData></Skipped>")), entry, context);
+                    reader.AcceptChanges(read.ToDictionary(x => x.Key, x => (IList<MetaObject>)new List<MetaObject> { x.Value }));
+                    stored = reader.LoadMetaObjects(new[] { "en" }, entry.CatalogEntryId, classId);
+                    label = (MetaStringDictionary)stored["en"]["Label" + s];
+                    Assert.Equal(new[] { "grape=Syrah" }, label.Cast<System.Collections.DictionaryEntry>().Select(e => e.Key + "=" + e.Value));
+                    Assert.Equal("sheet.txt", ((MetaFile)stored["en"]["Sheet" + s]).Name);
+
+                    // A file named outside the import folder is refused before anything is read from it.
+                    Assert.Throws<InvalidOperationException>(() => reader.ReadEntryMetaData(XElement.Parse(EntryMetaData(s, "../outside.txt")), entry, context));
                 }
                 finally
                 {

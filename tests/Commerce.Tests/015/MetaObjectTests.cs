@@ -125,5 +125,38 @@ namespace Commerce.Tests.Part015
                 Assert.Equal(2627, duplicate.Number);
             }
         }
+
+        [Fact]
+        public void A_meta_object_field_holds_another_object_until_it_is_cleared()
+        {
+            using (var host = new DatabaseHost())
+            {
+                var context = host.Get<MetaDataContext>();
+                var repository = host.Get<CatalogMetaObjectRepository>();
+                string s = Guid.NewGuid().ToString("N").Substring(0, 8);
+                int id = new Random().Next(1000, int.MaxValue - 1);
+                string name = "Linked" + s;
+                new MetaInstaller().Restore(context, "<MetaClass><Namespace>Test</Namespace><Name>" + name + "</Name><TableName>" + name + "</TableName></MetaClass>" +
+                    Field("Test", "Title" + s, MetaDataType.ShortString, name) + Field("Test", "Parent" + s, MetaDataType.MetaObject, name));
+                var metaClass = MetaClass.Load(context, name);
+
+                var cellar = new MetaObject(metaClass, id);
+                cellar["Title" + s] = "Cellar";
+                repository.Update(cellar, "en");
+                var shelf = new MetaObject(metaClass, id + 1);
+                shelf["Title" + s] = "Shelf";
+                shelf["Parent" + s] = repository.Load(id, metaClass.Id, "en", ReadMode.FromPrimary);
+                repository.Update(shelf, "en");
+
+                var parent = (MetaObject)repository.Load(id + 1, metaClass.Id, "en", ReadMode.FromPrimary)["Parent" + s];
+                Assert.Equal(id, parent.Id);
+                Assert.Equal("Cellar", parent["Title" + s]);
+
+                shelf = repository.Load(id + 1, metaClass.Id, "en", ReadMode.FromPrimary);
+                shelf["Parent" + s] = null;
+                repository.Update(shelf, "en");
+                Assert.Null(repository.Load(id + 1, metaClass.Id, "en", ReadMode.FromPrimary)["Parent" + s]);
+            }
+        }
     }
 }

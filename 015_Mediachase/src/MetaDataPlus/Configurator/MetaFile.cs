@@ -14,17 +14,18 @@ namespace Mediachase.MetaDataPlus.Configurator
 		private bool _bufferRead;
 
 		/// <summary>
+		/// Initializes a new file, to be given a value and saved with a meta object; its times are those of its making.
+		/// </summary>
+		public MetaFile()
+		{
+			CreationTime = LastReadTime = LastWriteTime = DateTime.UtcNow;
+		}
+
+		/// <summary>
 		/// Initializes a new instance of the <see cref="MetaFile"/> class from a stored file.
 		/// </summary>
 		/// <param name="context">The context.</param>
 		/// <param name="column">Reads a column of the stored file by name.</param>
-		/// <summary>
-		/// Initializes a new file, to be given a value and saved with a meta object.
-		/// </summary>
-		public MetaFile()
-		{
-		}
-
 		internal MetaFile(MetaDataContext context, Func<string, object> column)
 		{
 			_context = context;
