@@ -1,5 +1,5 @@
 // Stands in for SQL Server: the catalog procedures that report tables, columns and keys (sp_tables, sp_columns,
-// sp_pkeys, sp_fkeys, sp_helpindex, sp_helpconstraint) and the views sysindexes and sysobjects, answered from SQLite's own schema in the columns and types SQL Server gives; the
+// sp_pkeys, sp_fkeys, sp_helpindex, sp_helpconstraint) and the views sysindexes and sysobjects (with the procedures), answered from SQLite's own schema in the columns and types SQL Server gives; the
 // full-text administration (sp_fulltext_catalog, sp_fulltext_table, sp_fulltext_column and the property functions),
 // kept in SQLite tables.
 using System;
@@ -161,13 +161,30 @@ namespace SqlServer
 
         /// <summary>
         /// The catalog views sysindexes (each index's name and its table's id) and sysobjects (the tables and views, by the
-        /// ids OBJECT_ID gives; procedures, kept as their text, have none), as far as the meta model reads them.
+        /// ids OBJECT_ID gives; procedures, kept as their text, have none, with the time each was created), as far as the
+        /// meta model and the business foundation's temporary procedures read them.
         /// </summary>
         public const string CatalogViews =
             "CREATE TEMP VIEW sysindexes AS SELECT t.rowid AS id, i.name AS name FROM main.sqlite_master i " +
             "JOIN main.sqlite_master t ON t.type = 'table' AND t.name = i.tbl_name WHERE i.type = 'index';" +
-            "CREATE TEMP VIEW sysobjects AS SELECT rowid AS id, name, CASE type WHEN 'view' THEN 'V' ELSE 'U' END AS xtype " +
-            "FROM main.sqlite_master WHERE type IN ('table', 'view');";
+            "CREATE TEMP TABLE sysprocedures (name TEXT, crdate TEXT);" +
+            "CREATE TEMP VIEW sysobjects AS SELECT rowid AS id, name, CASE type WHEN 'view' THEN 'V' ELSE 'U' END AS xtype, NULL AS crdate " +
+            "FROM main.sqlite_master WHERE type IN ('table', 'view') UNION ALL SELECT NULL, name, 'P', crdate FROM sysprocedures;";
+
+        /// <summary>Lists the procedures in sysobjects' table before a statement that reads it.</summary>
+        private void ListProcedures(string sql)
+        {
+            if (sql.IndexOf("sysobjects", StringComparison.OrdinalIgnoreCase) < 0) return;
+            NonQuery("DELETE FROM temp.sysprocedures");
+            foreach (var proc in _db.Procedures.Values)
+            {
+                using var cmd = _conn.CreateCommand();
+                cmd.CommandText = "INSERT INTO temp.sysprocedures (name, crdate) VALUES ($0, $1)";
+                cmd.Parameters.AddWithValue("$0", Regex.Replace(proc.Name, @"^(\[dbo\]|dbo)\.", "", RegexOptions.IgnoreCase).Trim('[', ']'));
+                cmd.Parameters.AddWithValue("$1", Values.ToText(proc.Created));
+                cmd.ExecuteNonQuery();
+            }
+        }
 
         private void SpHelpIndex(string table)
         {

@@ -37,6 +37,7 @@ namespace SqlServer
         public string Name;
         public List<(string Name, string Default, bool Output, string Type)> Params = new List<(string, string, bool, string)>();
         public string Body;
+        public DateTime Created = DateTime.Now;
     }
 
     /// <summary>The SQLite file behind the server and the stored procedures, shared by all sessions.</summary>
@@ -895,6 +896,7 @@ namespace SqlServer
             string sql = Rewrite(tsql);
             sql = Regex.Replace(sql, @"(?<![\w@])@\w+", m => vars.TryGetValue(m.Value, out var v) && v is TableRef t ? t.Name : m.Value);
             if (Trace) Console.Error.WriteLine("sqlite> " + sql);
+            ListProcedures(sql);
             BeforeStatement(sql);
             var cmd = _conn.CreateCommand();
             cmd.CommandText = sql;

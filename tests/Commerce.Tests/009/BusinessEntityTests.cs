@@ -4,6 +4,7 @@ using Commerce.Tests.Part015;
 using Mediachase.BusinessFoundation.Data;
 using Mediachase.BusinessFoundation.Data.Business;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
+using Mediachase.BusinessFoundation.Data.Sql;
 using Xunit;
 
 namespace Commerce.Tests.Part009
@@ -88,6 +89,53 @@ namespace Commerce.Tests.Part009
                 Assert.Equal(547, inUse.Number);
                 BusinessManager.Delete(loaded);
                 Assert.Single(BusinessManager.List(name, new FilterElement[0]));
+            }
+        }
+
+        private static string[] TempProcedures()
+        {
+            using (var reader = SqlHelper.ExecuteReader(SqlContext.Current, System.Data.CommandType.StoredProcedure, "mc_tempsp_List"))
+            {
+                var names = new System.Collections.Generic.List<string>();
+                while (reader.Read()) names.Add((string)reader["name"]);
+                return names.ToArray();
+            }
+        }
+
+        [Fact]
+        public void With_the_procedure_setting_entities_go_through_temporary_procedures_which_the_clean_up_drops_and_the_next_call_makes_again()
+        {
+            using (new DatabaseHost(typeof(DataContext)))
+            {
+                DataContext.Current = new DataContext(DatabaseHost.ConnectionString);
+                string suffix = Guid.NewGuid().ToString("N").Substring(0, 8);
+                string name = InstallClass(suffix);
+                DataHelper.UseSPOptimization = true;
+                try
+                {
+                    var lamp = BusinessManager.InitializeEntity(name);
+                    lamp["Title"] = "Lamp";
+                    lamp["Quantity"] = 2;
+                    var lampId = BusinessManager.Create(lamp);
+                    var desk = BusinessManager.InitializeEntity(name);
+                    desk["Title"] = "Desk";
+                    BusinessManager.Create(desk);
+                    var loaded = BusinessManager.Load(name, lampId);
+                    loaded["Quantity"] = 3;
+                    BusinessManager.Update(loaded);
+                    Assert.Equal(new[] { "Desk", "Lamp" }, BusinessManager.List(name, new[] { SortingElement.Ascending("Title") }).Select(e => (string)e["Title"]));
+                    Assert.Contains(TempProcedures(), n => n.StartsWith("tempsp_List_cls_" + name + "_", StringComparison.Ordinal));
+
+                    // Procedures older than the date are dropped; a list then finds its own missing and makes it again.
+                    DataHelper.CleanUpTempSP(DateTime.Now.AddMinutes(1));
+                    Assert.Empty(TempProcedures());
+                    Assert.Equal(3, BusinessManager.List(name, new[] { SortingElement.Ascending("Title") }).Last()["Quantity"]);
+                    Assert.NotEmpty(TempProcedures());
+                }
+                finally
+                {
+                    DataHelper.UseSPOptimization = false;
+                }
             }
         }
     }
