@@ -3,17 +3,16 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Xml.Linq;
-using EPiServer.Security;
+using EPiServer.ServiceLocation;
 using Mediachase.Commerce;
 using Mediachase.Commerce.BackgroundTasks;
 using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Dto;
 using Mediachase.Commerce.Catalog.ImportExport;
-using Mediachase.Commerce.Catalog.ImportExport.Import;
 using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Inventory;
 using Mediachase.Commerce.Markets;
+using Mediachase.Data.Provider;
 using Mediachase.MetaDataPlus;
 using Mediachase.MetaDataPlus.Configurator;
 using Mediachase.MetaDataPlus.Internal;
@@ -153,68 +152,75 @@ namespace Commerce.Tests.Part010
             }
         }
 
-        private static string EntryMetaData(string s, string sheetFile) => $@"<MetaData><MetaClass><Name>Wine{s}</Name></MetaClass><MetaFields>
-  <MetaField><Name>Title{s}</Name><Type>ShortString</Type><Data language=""en"" value=""Red"" /><Data language=""sv"" value=""Röd"" /></MetaField>
-  <MetaField><Name>Label{s}</Name><Type>StringDictionary</Type><Data language=""en""><Item key=""grape"" value=""Merlot"" /><Item key=""year"" value=""2019"" /></Data></MetaField>
-  <MetaField><Name>Sheet{s}</Name><Type>File</Type><FileData language=""en""><Name>sheet.txt</Name><ContentType>text/plain</ContentType><DiskFileName>{sheetFile}</DiskFileName></FileData></MetaField>
-</MetaFields></MetaData>";
-
         [Fact]
-        public void The_imports_meta_data_reader_saves_an_entrys_fields_in_each_language_with_a_string_dictionary_and_a_file_and_reads_them_again()
+        public void The_import_job_stores_its_entries_meta_data_in_each_language_with_a_string_dictionary_and_a_file_and_replaces_it_when_overwriting()
         {
-            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            string s = Guid.NewGuid().ToString("N").Substring(0, 6);
+            string folder = Path.Combine(Path.GetTempPath(), "import-" + s);
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, ImportJob.DefaultXmlFileInZip);
+            string Field(string name, MetaDataType type, bool multiLanguage) => $"<MetaField><Namespace>Mediachase.Commerce.Catalog</Namespace><Name>{name}{s}</Name>" +
+                $"<DataType>{type}</DataType><AllowNulls>true</AllowNulls><MultiLanguageValue>{multiLanguage}</MultiLanguageValue><Owner>Wine{s}</Owner></MetaField>";
+            string Entry(string code, string fields, bool seo = true) => $@"<Entry><Name>{code}</Name><StartDate>2020-01-01 00:00:00Z</StartDate><EndDate>2070-01-01 00:00:00Z</EndDate>
+  <IsActive>True</IsActive><Code>{code}{s}</Code><EntryType>Variation</EntryType><MetaData><MetaClass><Name>Wine{s}</Name></MetaClass><MetaFields>{fields}</MetaFields></MetaData>
+  <VariationInfo /><Prices /><SalePrices /><WarehouseInventories /><SeoInfo>{(seo ? $"<Seo><LanguageCode>en</LanguageCode><Uri>{code}{s}.aspx</Uri><UriSegment>{code.ToLowerInvariant()}{s}</UriSegment></Seo>" : "")}</SeoInfo></Entry>";
+            string Title(string en, string sv) => $@"<MetaField><Name>Title{s}</Name><Type>ShortString</Type><Data language=""en"" value=""{en}"" /><Data language=""sv"" value=""{sv}"" /></MetaField>";
+            string Label(string items) => $@"<MetaField><Name>Label{s}</Name><Type>StringDictionary</Type><Data language=""en"">{items}</Data></MetaField>";
+            string Sheet(string diskFile) => $@"<MetaField><Name>Sheet{s}</Name><Type>File</Type><FileData language=""en""><Name>sheet.txt</Name><ContentType>text/plain</ContentType><DiskFileName>{diskFile}</DiskFileName></FileData></MetaField>";
+            string Catalog(string entries) => $@"<?xml version=""1.0"" encoding=""utf-8""?>
+<Catalogs Version=""1.0"">
+  <MetaDataScheme><MetaDataPlusBackup><MetaClass><Namespace>Mediachase.Commerce.Catalog.User</Namespace><Name>Wine{s}</Name><TableName>Wine{s}</TableName><ParentClass>CatalogEntry</ParentClass></MetaClass>
+    {Field("Title", MetaDataType.ShortString, true)}{Field("Label", MetaDataType.StringDictionary, false)}{Field("Sheet", MetaDataType.File, false)}</MetaDataPlusBackup></MetaDataScheme>
+  <Catalog name=""Wines {s}"" startDate=""2020-01-01 00:00:00Z"" endDate=""2070-01-01 00:00:00Z"" defaultCurrency=""EUR"" weightBase=""kg""
+      lengthBase=""cm"" defaultLanguage=""en"" sortOrder=""0"" isActive=""True"" languages=""en,sv"">
+    <Nodes><Node><Name>Red</Name><StartDate>2020-01-01 00:00:00Z</StartDate><EndDate>2070-01-01 00:00:00Z</EndDate><IsActive>True</IsActive><Code>Red{s}</Code>
+      <MetaData><MetaClass><Name>CatalogNodeEx</Name></MetaClass><MetaFields /></MetaData><SeoInfo /></Node></Nodes><Entries>{entries}</Entries></Catalog>
+</Catalogs>";
+            MetaObject English(CatalogEntryDto.CatalogEntryRow entry, string language = "en") =>
+                ServiceLocator.Current.GetInstance<CatalogMetaObjectRepository>().Load(entry.CatalogEntryId, entry.MetaClassId, language, ReadMode.FromPrimary);
+            var messages = new List<IBackgroundTaskMessage>();
+            try
             {
-                string s = Guid.NewGuid().ToString("N").Substring(0, 6);
-                string folder = Path.Combine(Path.GetTempPath(), "import-" + s);
-                Directory.CreateDirectory(folder);
-                try
+                File.WriteAllText(Path.Combine(folder, "sheet.txt"), "Merlot, dry");
+                CatalogEntryDto.CatalogEntryRow merlot;
+                // Each run is a program of its own: the entry identity cache keeps a code it did not find until it expires.
+                using (var host = SmallCatalog.StartHost())
                 {
-                    File.WriteAllText(Path.Combine(folder, "sheet.txt"), "Merlot, dry");
-                    string Field(string name, MetaDataType type, bool multiLanguage) => $"<MetaField><Namespace>Mediachase.Commerce.Catalog</Namespace><Name>{name}{s}</Name>" +
-                        $"<DataType>{type}</DataType><AllowNulls>true</AllowNulls><MultiLanguageValue>{multiLanguage}</MultiLanguageValue><Owner>Wine{s}</Owner></MetaField>";
-                    new MetaInstaller().Restore(CatalogContext.MetaDataContext, $"<MetaClass><Namespace>Mediachase.Commerce.Catalog.User</Namespace><Name>Wine{s}</Name><TableName>Wine{s}</TableName></MetaClass>" +
-                        Field("Title", MetaDataType.ShortString, true) + Field("Label", MetaDataType.StringDictionary, false) + Field("Sheet", MetaDataType.File, false));
-                    int classId = MetaClass.Load(CatalogContext.MetaDataContext, "Wine" + s).Id;
-                    var entry = new CatalogEntryDto().CatalogEntry.NewCatalogEntryRow();
-                    entry.CatalogEntryId = new Random().Next(1000, int.MaxValue);
-                    entry.IsActive = true;
-                    entry.StartDate = DateTime.UtcNow;
-                    entry.EndDate = DateTime.UtcNow.AddYears(1);
-                    var context = new CatalogImportContext(folder, null, true, null);
-                    context.CatalogLanguages.Add("en");
-                    context.CatalogLanguages.Add("sv");
-                    var reader = new MetaDataReader(host.Get<CatalogMetaObjectRepository>(), host.Get<IPrincipalAccessor>());
+                    File.WriteAllText(file, Catalog(Entry("Merlot", Title("Red", "Röd") + Label(@"<Item key=""grape"" value=""Merlot"" /><Item key=""year"" value=""2019"" />") + Sheet("sheet.txt")) +
+                        Entry("Syrah", Title("Dark", "Mörk"))));
+                    Assert.True(new ImportJob(file, false).Execute(messages.Add, CancellationToken.None));
 
-                    var read = reader.ReadEntryMetaData(XElement.Parse(EntryMetaData(s, "sheet.txt")), entry, context);
-                    reader.AcceptChanges(read.ToDictionary(x => x.Key, x => (IList<MetaObject>)new List<MetaObject> { x.Value }));
-
-                    var stored = reader.LoadMetaObjects(context.CatalogLanguages, entry.CatalogEntryId, classId);
-                    Assert.Equal("Red", stored["en"]["Title" + s]);
-                    Assert.Equal("Röd", stored["sv"]["Title" + s]);
-                    var label = (MetaStringDictionary)stored["sv"]["Label" + s];
-                    Assert.Equal("Merlot", label["grape"]);
-                    Assert.Equal("2019", label["year"]);
-                    var sheet = (MetaFile)stored["en"]["Sheet" + s];
+                    var system = host.Get<ICatalogSystem>();
+                    Assert.Equal("Red", system.GetCatalogNodeDto("Red" + s).CatalogNode.Single().Name);
+                    merlot = system.GetCatalogEntryDto("Merlot" + s).CatalogEntry.Single();
+                    Assert.Equal("Röd", English(merlot, "sv")["Title" + s]);
+                    Assert.Equal("Mörk", English(system.GetCatalogEntryDto("Syrah" + s).CatalogEntry.Single(), "sv")["Title" + s]);
+                    var english = English(merlot);
+                    Assert.Equal("Red", english["Title" + s]);
+                    Assert.Equal("2019", ((MetaStringDictionary)english["Label" + s])["year"]);
+                    var sheet = (MetaFile)english["Sheet" + s];
                     Assert.Equal("sheet.txt", sheet.Name);
                     Assert.Equal("text/plain", sheet.ContentType);
                     Assert.Equal("Merlot, dry", System.Text.Encoding.UTF8.GetString(sheet.Buffer));
+                }
 
-                    // A second run replaces the dictionary's items and keeps the file that it does not name.
-                    read = reader.ReadEntryMetaData(XElement.Parse(EntryMetaData(s, "sheet.txt").Replace(@"<Item key=""year"" value=""2019"" />", "")
-                        .Replace("Merlot", "Syrah").Replace(@"<MetaField><Name>Sheet", "<Skipped><Name>Sheet").Replace("</FileData></MetaField>", "</FileData></Skipped>")), entry, context);
-                    reader.AcceptChanges(read.ToDictionary(x => x.Key, x => (IList<MetaObject>)new List<MetaObject> { x.Value }));
-                    stored = reader.LoadMetaObjects(new[] { "en" }, entry.CatalogEntryId, classId);
-                    label = (MetaStringDictionary)stored["en"]["Label" + s];
-                    Assert.Equal(new[] { "grape=Syrah" }, label.Cast<System.Collections.DictionaryEntry>().Select(e => e.Key + "=" + e.Value));
-                    Assert.Equal("sheet.txt", ((MetaFile)stored["en"]["Sheet" + s]).Name);
+                using (SmallCatalog.StartHost())
+                {
+                    // Overwriting, a second run replaces the dictionary's items and keeps the file that it does not name.
+                    File.WriteAllText(file, Catalog(Entry("Merlot", Title("Red", "Röd") + Label(@"<Item key=""grape"" value=""Syrah"" />"), false)));
+                    Assert.True(new ImportJob(file, true).Execute(messages.Add, CancellationToken.None));
+                    var english = English(merlot);
+                    Assert.Equal(new[] { "grape=Syrah" }, ((MetaStringDictionary)english["Label" + s]).Cast<System.Collections.DictionaryEntry>().Select(e => e.Key + "=" + e.Value));
+                    Assert.Equal("sheet.txt", ((MetaFile)english["Sheet" + s]).Name);
 
                     // A file named outside the import folder is refused before anything is read from it.
-                    Assert.Throws<InvalidOperationException>(() => reader.ReadEntryMetaData(XElement.Parse(EntryMetaData(s, "../outside.txt")), entry, context));
+                    File.WriteAllText(file, Catalog(Entry("Merlot", Sheet("../outside.txt"), false)));
+                    Assert.Throws<InvalidOperationException>(() => new ImportJob(file, true).Execute(messages.Add, CancellationToken.None));
                 }
-                finally
-                {
-                    Directory.Delete(folder, true);
-                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
     }
