@@ -67,6 +67,37 @@ namespace Commerce.Tests.Part010
         }
 
         [Fact]
+        public void The_order_factory_gives_an_empty_order_its_form_and_shipment_and_a_null_payment_adds_none()
+        {
+            using (var host = new CommerceDatabaseHost())
+            {
+                var factory = host.Get<IOrderFactory>();
+                var repository = host.Get<IOrderRepository>();
+                var plan = factory.CreatePaymentPlan(Guid.NewGuid(), "Monthly");
+                Assert.Throws<ArgumentNullException>(() => plan.AddPayment(null));
+                Assert.Empty(plan.Forms);
+
+                var wine = factory.CreateLineItem("wine");
+                wine.Quantity = 2;
+                wine.PlacedPrice = 12.5m;
+                plan.AddLineItem(wine);
+                plan.AddLineItem(factory.CreateLineItem("cheese"));
+                plan.AddShipment(factory.CreateShipment());
+                var payment = factory.CreatePayment();
+                payment.Amount = 25m;
+                payment.PaymentMethodName = "Cash";
+                plan.AddPayment(payment);
+
+                var loaded = repository.Load<IPaymentPlan>(repository.Save(plan).OrderGroupId);
+                var form = loaded.Forms.Single();
+                Assert.Equal("Monthly", form.Name);
+                Assert.Equal(new[] { "wine", "cheese" }, form.Shipments.First().LineItems.Select(l => l.Code));
+                Assert.Equal(2, form.Shipments.Count);
+                Assert.Equal(25m, form.Payments.Single().Amount);
+            }
+        }
+
+        [Fact]
         public void Orders_are_found_by_status_and_date_a_page_at_a_time()
         {
             using (var host = new CommerceDatabaseHost())

@@ -11,9 +11,12 @@ namespace EPiServer.Commerce.Order.Internal
     /// <remarks>
     /// This general implementation is expected to be extended once inheriting from the OrderGroup class if the developer
     /// wants to building custom OrderForm, OrderShipment, LineItem, and PaymentMethod.
+    /// As the <see cref="IOrderFactory"/>, it creates the same objects with no order group: a form, shipment or line item
+    /// takes its order group from the collection it is added to.
     /// </remarks>
     [ServiceConfiguration(typeof(IOrderGroupBuilder), Lifecycle = ServiceInstanceScope.Transient)]
-    public class OrderGroupBuilder : IOrderGroupBuilder
+    [ServiceConfiguration(typeof(IOrderFactory), Lifecycle = ServiceInstanceScope.Transient)]
+    public class OrderGroupBuilder : IOrderGroupBuilder, IOrderFactory
     {
         /// <summary>
         /// Zero sort order; ForType limits this builder to carts, purchase orders and payment
@@ -90,6 +93,36 @@ namespace EPiServer.Commerce.Order.Internal
         public ITaxValue CreateTaxValue()
         {
             return new TaxValue();
+        }
+
+        public ICart CreateCart(Guid customerId, string name)
+        {
+            return new Cart(name, customerId);
+        }
+
+        public IPurchaseOrder CreatePurchaseOrder(Guid customerId)
+        {
+            return new PurchaseOrder(customerId);
+        }
+
+        public IPaymentPlan CreatePaymentPlan(Guid customerId, string name)
+        {
+            return new PaymentPlan(customerId) { Name = name };
+        }
+
+        public IOrderForm CreateOrderForm()
+        {
+            return new OrderForm();
+        }
+
+        public IShipment CreateShipment()
+        {
+            return new Mediachase.Commerce.Orders.Shipment();
+        }
+
+        public ILineItem CreateLineItem(string code)
+        {
+            return new LineItem { Code = code };
         }
     }
 }
