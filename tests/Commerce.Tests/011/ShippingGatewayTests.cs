@@ -2,8 +2,10 @@ using System;
 using System.ComponentModel;
 using System.Data.SqlClient;
 using System.Globalization;
+using System.Linq;
 using Commerce.Tests.Part010;
 using Commerce.Tests.Part015;
+using EPiServer.Commerce.Order;
 using EPiServer.Commerce.Order.Internal;
 using Mediachase.Commerce;
 using Mediachase.Commerce.Catalog;
@@ -32,6 +34,26 @@ namespace Commerce.Tests.Part011
             return methodId;
         }
 
+        private const string WeightGateway = "Mediachase.Commerce.Plugins.Shipping.WeightJurisdictionGateway, Mediachase.Commerce.Plugins.Shipping";
+
+        /// <summary>The method's rate cases: 2.50 from weight 0 and 7.00 from weight 10, in Washington state.</summary>
+        private static void SaveWashingtonCases(Guid methodId)
+        {
+            using (var connection = new SqlConnection(DatabaseHost.ConnectionString))
+            {
+                connection.Open();
+                var command = new SqlCommand(
+                    "insert into JurisdictionGroup (DisplayName, JurisdictionType) values (@Name, 2); declare @g int; set @g = scope_identity(); " +
+                    "insert into Jurisdiction (DisplayName, CountryCode, StateProvinceCode, JurisdictionType) values (@Name, 'USA', 'WA', 2); " +
+                    "insert into JurisdictionRelation (JurisdictionId, JurisdictionGroupId) values (scope_identity(), @g); " +
+                    "insert into ShippingMethodCase (ShippingMethodId, JurisdictionGroupId, Total, Charge) values (@Method, @g, 0, 2.5); " +
+                    "insert into ShippingMethodCase (ShippingMethodId, JurisdictionGroupId, Total, Charge) values (@Method, @g, 10, 7);", connection);
+                command.Parameters.AddWithValue("@Name", "Washington " + methodId);
+                command.Parameters.AddWithValue("@Method", methodId);
+                command.ExecuteNonQuery();
+            }
+        }
+
         private static ShippingRate Rate(Guid methodId, IMarket market, InMemoryShipment shipment, ref string message)
         {
             // As the storefront's checkout does it: the gateway type from the method's shipping option.
@@ -46,23 +68,10 @@ namespace Commerce.Tests.Part011
             using (new CommerceDatabaseHost())
             {
                 const string language = "en";
-                Guid weighed = SaveMethod("Mediachase.Commerce.Plugins.Shipping.WeightJurisdictionGateway, Mediachase.Commerce.Plugins.Shipping", 5m, language);
+                Guid weighed = SaveMethod(WeightGateway, 5m, language);
                 Guid flat = SaveMethod("Mediachase.Commerce.Plugins.Shipping.Generic.GenericGateway, Mediachase.Commerce.Plugins.Shipping", 4m, language);
 
-                // The rate cases: 2.50 from weight 0 and 7.00 from weight 10, in Washington state.
-                using (var connection = new SqlConnection(DatabaseHost.ConnectionString))
-                {
-                    connection.Open();
-                    var command = new SqlCommand(
-                        "insert into JurisdictionGroup (DisplayName, JurisdictionType) values (@Name, 2); declare @g int; set @g = scope_identity(); " +
-                        "insert into Jurisdiction (DisplayName, CountryCode, StateProvinceCode, JurisdictionType) values (@Name, 'USA', 'WA', 2); " +
-                        "insert into JurisdictionRelation (JurisdictionId, JurisdictionGroupId) values (scope_identity(), @g); " +
-                        "insert into ShippingMethodCase (ShippingMethodId, JurisdictionGroupId, Total, Charge) values (@Method, @g, 0, 2.5); " +
-                        "insert into ShippingMethodCase (ShippingMethodId, JurisdictionGroupId, Total, Charge) values (@Method, @g, 10, 7);", connection);
-                    command.Parameters.AddWithValue("@Name", "Washington " + weighed);
-                    command.Parameters.AddWithValue("@Method", weighed);
-                    command.ExecuteNonQuery();
-                }
+                SaveWashingtonCases(weighed);
 
                 // The weight of an entry is read through the catalog context, which no licence lets through.
                 var shipment = new InMemoryShipment { ShippingAddress = new InMemoryOrderAddress { CountryCode = "USA", RegionCode = "WA", City = "Seattle", PostalCode = "98101" } };
@@ -87,6 +96,43 @@ namespace Commerce.Tests.Part011
 
                 Assert.Null(Rate(flat, new MarketImpl(new MarketId("NONE")), shipment, ref message));
                 Assert.Equal("The shipping method could not be loaded.", message);
+            }
+        }
+
+        [Fact]
+        public void TheWeightGatewayWeighsEachLineOfACartShipmentByItsEntryPastTheLicenceCheck()
+        {
+            using (var host = SmallCatalog.StartHost())
+            {
+                var c = SmallCatalog.Create(host);
+                Guid methodId = SaveMethod(WeightGateway, 5m, "en");
+                SaveWashingtonCases(methodId);
+
+                // A cart as the storefront's checkout rates it: lines of the catalog's entries in its shipment to Seattle.
+                var factory = host.Get<IOrderFactory>();
+                var cart = host.Get<IOrderRepository>().Create<ICart>(Guid.NewGuid(), Cart.DefaultName);
+                foreach (var line in new[] { Tuple.Create(c.VariationCode, 5m), Tuple.Create(c.CrossSellCode, 4m), Tuple.Create(c.ProductCode, 3m), Tuple.Create("No-" + c.Suffix, 9m) })
+                {
+                    var item = factory.CreateLineItem(line.Item1);
+                    item.Quantity = line.Item2;
+                    cart.AddLineItem(item);
+                }
+                var address = factory.CreateOrderAddress();
+                address.Id = "Home";
+                address.CountryCode = "USA";
+                address.RegionCode = "WA";
+                address.City = "Seattle";
+                var shipment = (Shipment)cart.GetFirstShipment();
+                ((EPiServer.Commerce.Order.IShipment)shipment).ShippingAddress = address;
+                var gateway = (IShippingGateway)Activator.CreateInstance(Type.GetType(ShippingManager.GetShippingMethod(methodId).ShippingMethod[0].ShippingOptionRow.ClassName, true));
+
+                // 1.2 kg a bottle: 5 + 4 bottles weigh 10.8, over the case from 10; the product (no variation) and an
+                // unknown code weigh nothing.
+                string message = null;
+                Assert.Equal(new Money(12m, new Currency("USD")), gateway.GetRate(null, methodId, shipment, ref message).Money);
+                shipment.LineItems.Remove(shipment.LineItems.First(l => l.Code == c.VariationCode));
+                Assert.Equal(new Money(7.5m, new Currency("USD")), gateway.GetRate(null, methodId, shipment, ref message).Money);
+                Assert.Null(message);
             }
         }
     }
