@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
 using System.Linq;
+using Commerce.Tests.Part010;
 using Commerce.Tests.Part018;
 using Mediachase.Commerce;
+using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Objects;
 using Mediachase.Commerce.Pricing;
 using Mediachase.Search;
@@ -45,10 +49,10 @@ namespace Commerce.Tests.Part016
             return new PriceValue { MarketId = market, UnitPrice = new Money(amount, "USD") };
         }
 
-        private static int[] Find(SearchManager manager, Action<CatalogEntrySearchCriteria> set)
+        private static int[] Find(SearchManager manager, Action<CatalogEntrySearchCriteria> set, string catalogName = "Fashion")
         {
             var criteria = new CatalogEntrySearchCriteria { Locale = "en", Currency = "USD", MarketId = "US" };
-            criteria.CatalogNames.Add("Fashion");
+            criteria.CatalogNames.Add(catalogName);
             set(criteria);
             return manager.Search(criteria).GetKeyFieldValues<int>().OrderBy(i => i).ToArray();
         }
@@ -80,6 +84,45 @@ namespace Commerce.Tests.Part016
             finally
             {
                 engine.Uninitialize();
+            }
+        }
+
+        [Fact]
+        public void A_build_indexes_the_catalogs_from_the_database_past_the_licence_check_and_a_search_finds_the_entries()
+        {
+            // The search options as a site's settings give them, for the Solr 3.5 provider on the Solr stand-in.
+            var options = new SearchOptions { DefaultSearchProvider = "Solr" };
+            options.SearchProviders["Solr"] = new Dictionary<string, string>
+            {
+                { "type", "Mediachase.Search.Providers.Solr35.SolrSearchProvider, Mediachase.Search.Providers.Solr35" },
+                { "queryBuilderType", "Mediachase.Search.Providers.Solr35.SolrSearchQueryBuilder, Mediachase.Search.Providers.Solr35" },
+                { "url", SolrSearchTests.SolrUrl }, { "shareCores", "false" }
+            };
+            var manager = new SearchManager("catalogdb", options);
+            var builder = new IndexBuilder(Path.Combine(Path.GetTempPath(), "index-" + Guid.NewGuid().ToString("N")), "CatalogIndexer", "catalogdb");
+            var asked = new List<DateTime?>();
+
+            // In a web application the catalog system refuses the first read; the build stays started, not completed.
+            using (var host = new CommerceDatabaseHost())
+            {
+                var indexer = new CatalogIndexBuilder(manager, host.Get<ICatalogSystem>(), host.Get<IPriceService>());
+                Assert.Throws<LicenseException>(() => builder.BuildIndex(false, since => indexer.IndexCatalogs(since)));
+            }
+
+            using (var host = SmallCatalog.StartHost())
+            {
+                var c = SmallCatalog.Create(host);
+                var indexer = new CatalogIndexBuilder(manager, host.Get<ICatalogSystem>(), host.Get<IPriceService>());
+                // So the next build indexes everything; the one after it only what changed since.
+                builder.BuildIndex(false, since => { asked.Add(since); indexer.IndexCatalogs(since); });
+                Assert.Equal(Status.Completed, builder.BuildIndex(false, since => asked.Add(since)).Status);
+                Assert.Null(asked[0]);
+                Assert.NotNull(asked[1]);
+
+                Assert.Equal(new[] { c.CrossSellId }, Find(manager, q => q.SearchPhrase = "garnacha", c.Name));
+                Assert.Equal(new[] { c.ProductId, c.VariationId, c.CrossSellId }, Find(manager, q => q.Outlines.Add(c.Name + "/" + c.TopNodeCode), c.Name));
+                Assert.Equal(new[] { c.CrossSellId }, Find(manager, q => q.Outlines.Add(c.Name + "/" + c.TopNodeCode + "/" + c.SubNodeCode), c.Name));
+                Assert.Equal(new[] { c.CrossSellId }, Find(manager, q => q.Add("price", SolrSearchTests.UpTo(10)), c.Name));
             }
         }
     }

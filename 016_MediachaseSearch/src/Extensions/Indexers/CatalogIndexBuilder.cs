@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Mediachase.Commerce.Catalog;
+using Mediachase.Commerce.Catalog.Dto;
+using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Catalog.Objects;
 using Mediachase.Commerce.Pricing;
 
@@ -14,11 +17,70 @@ namespace Mediachase.Search.Extensions.Indexers
     /// </summary>
     public class CatalogIndexBuilder : BaseCatalogIndexBuilder
     {
+        /// <summary>
+        /// How many entries of the indexing search set are read at a time.
+        /// </summary>
+        private const int PageSize = 100;
+
         private readonly SearchManager _searchManager;
+        private readonly ICatalogSystem _catalogSystem;
+        private readonly IPriceService _priceService;
 
         public CatalogIndexBuilder(SearchManager searchManager)
         {
             _searchManager = searchManager;
+        }
+
+        /// <summary>
+        /// Makes an indexer that reads the entries from the catalog system and their prices from the price service.
+        /// </summary>
+        public CatalogIndexBuilder(SearchManager searchManager, ICatalogSystem catalogSystem, IPriceService priceService)
+            : this(searchManager)
+        {
+            _catalogSystem = catalogSystem;
+            _priceService = priceService;
+        }
+
+        /// <summary>
+        /// Indexes the entries of every catalog in each of its languages, read from the catalog system through its
+        /// indexing search set a page at a time, with their nodes and prices; the work of an <see cref="IndexBuilder"/>'s
+        /// build, which hands it the date of the last one (none for a rebuild).
+        /// </summary>
+        /// <param name="changedSince">When given, only the entries changed since then are asked for.</param>
+        /// <returns>The number of documents indexed.</returns>
+        public int IndexCatalogs(DateTime? changedSince)
+        {
+            int count = 0;
+            foreach (CatalogDto.CatalogRow catalog in _catalogSystem.GetCatalogDto().Catalog)
+            {
+                var nodes = _catalogSystem.GetCatalogNodesDto(catalog.CatalogId).CatalogNode.ToDictionary(row => row.CatalogNodeId,
+                    row => new CatalogNode { CatalogNodeId = row.CatalogNodeId, ID = row.Code, ParentNodeId = row.ParentNodeId });
+                var languages = catalog.GetCatalogLanguageRows().Select(l => l.LanguageCode)
+                    .Concat(new[] { catalog.DefaultLanguage }).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
+                var searchSetId = Guid.NewGuid();
+                int total = _catalogSystem.StartFindItemsForIndexing(searchSetId, catalog.CatalogId, changedSince.HasValue, changedSince, null);
+                for (int first = 0; first < total; first += PageSize)
+                {
+                    var entries = ReadEntries(_catalogSystem.ContinueFindItemsForIndexing(searchSetId, first, PageSize), nodes);
+                    count += languages.Sum(language => IndexEntries(catalog.Name, language, entries, nodes));
+                }
+            }
+
+            return count;
+        }
+
+        /// <summary>
+        /// Makes the entries of a page of the search set, in the catalog's nodes they are related to, with their prices.
+        /// </summary>
+        private List<Entry> ReadEntries(CatalogEntryDto dto, IDictionary<int, CatalogNode> catalogNodes)
+        {
+            var rows = dto.CatalogEntry.Cast<CatalogEntryDto.CatalogEntryRow>().ToList();
+            var prices = _priceService.GetCatalogEntryPrices(rows.Select(row => new CatalogKey(row))).ToLookup(p => p.CatalogKey.CatalogEntryCode, StringComparer.OrdinalIgnoreCase);
+            return rows.Select(row => new Entry(null, null, row, CatalogEntryResponseGroup.ResponseGroup.CatalogEntryInfo)
+            {
+                Nodes = new CatalogNodes { CatalogNode = row.GetNodeEntryRelationRows().Where(r => catalogNodes.ContainsKey(r.CatalogNodeId)).Select(r => catalogNodes[r.CatalogNodeId]).ToArray() },
+                PriceValues = new PriceValues { PriceValue = prices[row.Code].Select(p => new PriceValue(p)).ToArray() }
+            }).ToList();
         }
 
         /// <summary>
