@@ -94,6 +94,7 @@ namespace Commerce.Tests.Part010
                 Assert.Equal(new[] { "wine", "cheese" }, form.Shipments.First().LineItems.Select(l => l.Code));
                 Assert.Equal(2, form.Shipments.Count);
                 Assert.Equal(25m, form.Payments.Single().Amount);
+                repository.Delete(loaded.OrderLink);
             }
         }
 
