@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using System.Web;
 using Mediachase.Commerce;
 using Mediachase.Commerce.Extensions;
 using Mediachase.Commerce.Orders;
@@ -10,6 +13,7 @@ using Mediachase.MetaDataPlus.Configurator;
 using System.Web.UI.WebControls;
 using Mediachase.Commerce.Security;
 using Mediachase.Commerce.Manager;
+using Mediachase.Commerce.Manager.Apps_Code.Order;
 
 namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 {
@@ -41,9 +45,11 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
                 // The customer name is HTML-encoded because it is assigned to a label that renders
                 // raw HTML.
                 lblCustomer.Text = purchase.GetHtmlEncodedCustomerName();
-                // The address label always shows this fixed text, whatever address the order
-                // holds.
-                lblAddress.Text = "1000 Happy Buyer Blvd, Austin, TX, 78750, USA";
+                // The order's billing address: the address that its first form names as its billing
+                // address (names compare without case, as in the billing address primitive).
+                OrderForm form = purchase.OrderForms.Count > 0 ? purchase.OrderForms[0] : null;
+                OrderAddress address = form == null ? null : purchase.OrderAddresses.ToArray().FirstOrDefault(x => string.Compare(x.Name, form.BillingAddressId, StringComparison.OrdinalIgnoreCase) == 0);
+                lblAddress.Text = address == null ? string.Empty : HttpUtility.HtmlEncode(OrderHelper.BuildAddressString(address).ToString());
             }
         }
     }

@@ -54,7 +54,9 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 				lblCustId.Text = order.CustomerId.ToString();
 				// The name is HTML-encoded because the label renders its text as markup.
 				lblCustomer.Text = order.GetHtmlEncodedCustomerName();
-				lblEmailAddress.Text = "test@yahoo.com";
+				// The e-mail of the order's customer contact; none for an order without one.
+				CustomerContact contact = CustomerContext.Current.GetContactById(order.CustomerId);
+				lblEmailAddress.Text = contact == null ? string.Empty : contact.GetHtmlEncodedEmail();
 
 				btnCancelOrder.Enabled = false;
 			}
