@@ -2,11 +2,13 @@
 using System.Collections.Generic;
 using System.Web.UI;
 
+[assembly: WebResource("AjaxControlToolkit.ModalPopupBehavior.js", "text/javascript")]
+
 namespace AjaxControlToolkit
 {
 	/// <summary>
 	/// Hands the popup settings to the client behaviour "AjaxControlToolkit.ModalPopupBehavior"
-	/// bound to the target control.
+	/// (ModalPopupBehavior.js, a web resource of this assembly) bound to the target control.
 	/// </summary>
 	[TargetControlType(typeof(Control))]
 	public class ModalPopupExtender : ExtenderControlBase
@@ -61,7 +63,7 @@ namespace AjaxControlToolkit
 
 		protected override IEnumerable<ScriptReference> GetScriptReferences()
 		{
-			return new ScriptReference[0];
+			return new[] { new ScriptReference("AjaxControlToolkit.ModalPopupBehavior.js", typeof(ModalPopupExtender).Assembly.FullName) };
 		}
 	}
 }

@@ -134,6 +134,25 @@
 				NewPurchaseOrder: function (customerId) { CSManagementClient.ChangeView('Order', 'OrderCreate', 'CustomerId=' + customerId); },
 				NewPaymentPlan: function (customerId) { CSManagementClient.ChangeView('Order', 'OrderCreate', 'CustomerId=' + customerId); }
 			};
+			// The check of a dialog's form before its OK posts (DialogLayoutControl, RoleAssignmentEdit): the validators of each
+			// validation group named pass, as ASP.NET's client validation checks them.
+			function RunValidation(groups) {
+				for (var i = 0; i < groups.length; i++)
+					if (typeof (Page_ClientValidate) === 'function' && !Page_ClientValidate(groups[i]))
+						return false;
+				return true;
+			}
+			// The layout of a payment's meta-data form after the payment method picker loads it (PaymentMethodSelectControl):
+			// the form keeps the layout it is rendered with.
+			function OptimizeMetaForm() {
+			}
+			// The address picker of the line-item move dialog (OrderLineItemMove): the hidden field keeps the address picked
+			// in the list.
+			function initSelector(listId, fieldId, value) {
+				var list = document.getElementById(listId), field = document.getElementById(fieldId);
+				field.value = value;
+				list.onchange = function () { field.value = list.value; };
+			}
 		</script>
 	</form>
 </body>
