@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Mediachase.BusinessFoundation.XmlObjectModel;
 
 namespace Mediachase.Web.Console.Config
@@ -75,6 +76,14 @@ namespace Mediachase.Web.Console.Config
 		public string TemplateUrl
 		{
 			get { return _column.templateUrl; }
+		}
+
+		/// <summary>
+		/// Gets the commands of an action column (column type Action), none for another column.
+		/// </summary>
+		public Item[] ActionItems
+		{
+			get { return _column.columnType == ColumnType.Action.ToString() && _column.Items != null ? _column.Items.OfType<Item>().ToArray() : new Item[0]; }
 		}
 
 		/// <summary>

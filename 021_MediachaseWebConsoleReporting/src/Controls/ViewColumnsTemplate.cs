@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -95,6 +96,33 @@ namespace Mediachase.Web.Console.Controls
 						templateCell.Controls.Add(template);
 					};
 					container.Controls.Add(templateCell);
+					continue;
+				}
+				if (column.ActionItems.Length > 0)
+				{
+					// An action column: a link for each of its commands, which the page's command manager runs with the row's
+					// fields that the command names (its commandParameters); a command that its enable rule refuses is left out.
+					Mediachase.BusinessFoundation.XmlObjectModel.Item[] actions = column.ActionItems;
+					Literal actionCell = new Literal();
+					actionCell.DataBinding += delegate(object sender, EventArgs e)
+					{
+						CalretecListView listView = FindListView(actionCell);
+						object item = DataBinder.GetDataItem(actionCell.NamingContainer);
+						StringBuilder links = new StringBuilder("<td>");
+						foreach (var action in actions)
+						{
+							var arguments = new Dictionary<string, string>();
+							foreach (string name in (action.commandParameters ?? String.Empty).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+								arguments[name.Trim()] = Convert.ToString(DataBinder.Eval(item, name.Trim()));
+							bool enabled;
+							string script = Mediachase.BusinessFoundation.CommandManager.GetCurrent(actionCell.Page).AddCommand(listView.ClassName, listView.ViewId,
+								listView.PlaceName, new Mediachase.BusinessFoundation.CommandParameters(action.commandName, arguments), out enabled);
+							if (enabled)
+								links.Append("<a href=\"#\" onclick=\"" + HttpUtility.HtmlAttributeEncode(script + "return false;") + "\">" + HttpUtility.HtmlEncode(action.toolTip) + "</a> ");
+						}
+						actionCell.Text = links.Append("</td>").ToString();
+					};
+					container.Controls.Add(actionCell);
 					continue;
 				}
 				string field = column.DataField;
