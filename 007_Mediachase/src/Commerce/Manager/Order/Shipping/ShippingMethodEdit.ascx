@@ -1,12 +1,17 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="Mediachase.Web.Console.BaseClasses.OrderBaseUserControl" %>
+<%@ Import Namespace="System.Collections.Generic" %>
 <%@ Import Namespace="System.Data" %>
+<%@ Import Namespace="System.Linq" %>
 <%@ Import Namespace="System.Globalization" %>
 <%@ Import Namespace="Mediachase.Commerce.Orders.Dto" %>
 <%@ Import Namespace="Mediachase.Commerce.Orders.Managers" %>
+<%@ Import Namespace="Mediachase.Commerce.Manager.Apps.Order.Tabs" %>
+<%@ Register TagPrefix="console" Namespace="Mediachase.Web.Console.Controls" Assembly="Mediachase.Web.Console" %>
 <%@ Register TagPrefix="core" TagName="SaveControl" Src="~/Core/SaveControl.ascx" %>
 <script runat="server">
 	// The shipping method of the query string's ShippingMethodId (a new one without it) with its shipping option (the
-	// provider: its name and class), saved through the shipping manager.
+	// provider: its name and class) and its markets (the markets list's right side, ShippingMethodsHelper), saved through the
+	// shipping manager.
 	Guid MethodId
 	{
 		get { Guid id; return Guid.TryParse(Request.QueryString["ShippingMethodId"], out id) ? id : Guid.Empty; }
@@ -17,9 +22,24 @@
 		return MethodId == Guid.Empty ? new ShippingMethodDto() : (ShippingMethodDto)ShippingManager.GetShippingMethod(MethodId, true).Copy();
 	}
 
+	// The markets, by id and name, that the method may belong to.
+	static KeyValuePair<string, string>[] Markets()
+	{
+		return EPiServer.ServiceLocation.ServiceLocator.Current.GetInstance<Mediachase.Commerce.Markets.IMarketService>().GetAllMarkets()
+			.Select(m => new KeyValuePair<string, string>(m.MarketId.Value, m.MarketName)).ToArray();
+	}
+
 	protected void Page_Load(object sender, EventArgs e)
 	{
 		ShippingMethodDto dto = Load();
+		if (!IsPostBack)
+		{
+			ShippingMethodDto.ShippingMethodRow row = dto.ShippingMethod.Count > 0 ? dto.ShippingMethod[0] : null;
+			var helper = new ShippingMethodsHelper();
+			MarketList.LeftDataSource = helper.GetUnselectedMarkets(Markets(), row).Select(m => new ListItem(m.Value, m.Key));
+			MarketList.RightDataSource = helper.GetSelectedMarkets(Markets(), row).Select(m => new ListItem(m.Value, m.Key));
+			MarketList.DataBind();
+		}
 		if (!IsPostBack && dto.ShippingMethod.Count > 0)
 		{
 			DataRow method = dto.ShippingMethod.Rows[0];
@@ -73,6 +93,7 @@
 			method["Ordering"] = Ordering.Text.Length == 0 ? 0 : int.Parse(Ordering.Text);
 			if (method.RowState == DataRowState.Detached)
 				dto.ShippingMethod.Rows.Add(method);
+			new ShippingMethodsHelper().ModifyMarkets((ShippingMethodDto.ShippingMethodRow)method, dto, MarketList);
 			ShippingManager.SaveShipping(dto);
 			Response.Redirect("~/Apps/Shell/Pages/episerverdefault.aspx?_a=Order&_v=ShippingMethods-List&lang=" + Server.UrlEncode(LanguageId.Text));
 		};
@@ -89,5 +110,6 @@
 <tr><td>Sort order:</td><td><asp:TextBox ID="Ordering" runat="server" Text="0" /><asp:CompareValidator ID="OrderingNumber" runat="server" ControlToValidate="Ordering" Operator="DataTypeCheck" Type="Integer" Display="Dynamic" ErrorMessage="*" /></td></tr>
 <tr><td>Provider:</td><td><asp:TextBox ID="OptionName" runat="server" /><asp:RequiredFieldValidator ID="OptionRequired" runat="server" ControlToValidate="OptionName" Display="Dynamic" ErrorMessage="*" /></td></tr>
 <tr><td>Provider class:</td><td><asp:TextBox ID="OptionClassName" runat="server" /></td></tr>
+<tr><td>Markets:</td><td><console:DualList ID="MarketList" runat="server" /></td></tr>
 </table>
 <core:SaveControl ID="EditSaveControl" runat="server" />
