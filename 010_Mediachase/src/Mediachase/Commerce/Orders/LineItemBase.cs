@@ -57,6 +57,7 @@ namespace Mediachase.Commerce.Orders
         private OrderGroup _parentOrderGroup;
         private LineItemDiscountCollection _discounts;
         private bool _isSalesTaxUpToDate;
+        private static int _newLineItemId;
 
         #region Constructors
         /// <summary>
@@ -72,6 +73,7 @@ namespace Mediachase.Commerce.Orders
         /// <param name="metaClass">The meta class.</param>
         protected LineItem(MetaClass metaClass) : base(metaClass)
         {
+            this[LineItemIdField] = NewLineItemId();
         }
 
         /// <summary>
@@ -88,7 +90,8 @@ namespace Mediachase.Commerce.Orders
 
         #region Properties
         /// <summary>
-        /// Gets the line item id, 0 until it is saved.
+        /// Gets the line item id: until it is saved, a negative id of its own, as the order views tell an unsaved line item
+        /// (a new return line item) from a saved one.
         /// </summary>
         public int LineItemId
         {
@@ -439,6 +442,14 @@ namespace Mediachase.Commerce.Orders
         }
 
         /// <summary>
+        /// Gives the next id of an unsaved line item: -1, -2, and so on.
+        /// </summary>
+        private static int NewLineItemId()
+        {
+            return System.Threading.Interlocked.Decrement(ref _newLineItemId);
+        }
+
+        /// <summary>
         /// Points the line item at its order form.
         /// </summary>
         internal void SetParent(OrderForm form)
@@ -478,7 +489,7 @@ namespace Mediachase.Commerce.Orders
         internal override void MarkAsNew()
         {
             base.MarkAsNew();
-            this[LineItemIdField] = 0;
+            this[LineItemIdField] = NewLineItemId();
             OldQuantity = 0;
         }
 

@@ -2,7 +2,7 @@
 <%@ Register TagPrefix="c1" Namespace="Mediachase.BusinessFoundation" Assembly="Mediachase.BusinessFoundation" %>
 <asp:Label ID="lblErrorInfo" runat="server" />
 <asp:Panel ID="FormPanel" runat="server">
-	<asp:UpdatePanel ID="MainContentPanel" runat="server">
+	<asp:UpdatePanel ID="MainContentPanel" runat="server" UpdateMode="Conditional">
 		<ContentTemplate>
 			<table>
 				<tr id="LineItemSelectRow" runat="server"><td><asp:Label ID="Label5" runat="server" Text="Line item:" /></td><td><asp:DropDownList ID="OriginalLineItems" runat="server" AutoPostBack="true" DataTextField="Code" DataValueField="LineItemId" /></td></tr>
