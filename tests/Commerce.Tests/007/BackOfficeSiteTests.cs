@@ -259,7 +259,13 @@ namespace Commerce.Tests.Part007
         /// <summary>Gets the page and posts its form back with its hidden fields and the given names and values.</summary>
         private HttpResponseMessage PostBack(string url, params string[] values)
         {
-            var fields = HiddenFields(_client.GetAsync(url).Result.Content.ReadAsStringAsync().Result);
+            return PostPage(url, _client.GetAsync(url).Result.Content.ReadAsStringAsync().Result, values);
+        }
+
+        /// <summary>Posts the form of the page given back with its hidden fields and the given names and values.</summary>
+        internal HttpResponseMessage PostPage(string url, string page, params string[] values)
+        {
+            var fields = HiddenFields(page);
             for (int i = 0; i < values.Length; i += 2)
             {
                 fields.RemoveAll(f => f.Key == values[i]);

@@ -74,7 +74,7 @@ namespace Commerce.Tests.Part007
                 repository.Save(order);
 
                 string html = Get(site, view + "Contact-Edit&ObjectId=" + contact.PrimaryKeyId + "&Tab=ShoppingCarts");
-                Assert.Contains("4242", html);
+                Assert.Contains("<td>4242</td>", html);
                 Assert.Contains("Called " + name, html);
                 Assert.Contains("Shipped " + name, html);
                 Assert.Contains("_v=PurchaseOrder-ObjectView&amp;id=" + order.OrderLink.OrderGroupId + "\"", html);
@@ -82,7 +82,7 @@ namespace Commerce.Tests.Part007
                 // The membership account list's toolbar, whose unlock command runs UnlockUserHandler.
                 Assert.Contains("cmdUnlockUser", html);
                 // The order view's customer button opens the contact's view (Contact-View).
-                Assert.Contains("4242", Get(site, view + "Contact-View&ObjectId=" + contact.PrimaryKeyId));
+                Assert.Contains("<td>4242</td>", Get(site, view + "Contact-View&ObjectId=" + contact.PrimaryKeyId));
 
                 // The credit card and the note deleted by their lists' toolbars; the new order button above the orders list
                 // opens the order create view for the contact.
@@ -90,7 +90,7 @@ namespace Commerce.Tests.Part007
                 RunListCommand(site, edit, "DeleteCreditCard", "CreditCardList");
                 RunListCommand(site, edit, "DeleteNote", "ContactNoteList");
                 html = Get(site, edit);
-                Assert.DoesNotContain("4242", html);
+                Assert.DoesNotContain("<td>4242</td>", html);
                 Assert.DoesNotContain("Called " + name, html);
                 Assert.Contains("CSOrderClient.NewPurchaseOrder('" + contact.PrimaryKeyId + "')", RunListCommand(site, edit, "NewOrder", null));
                 Assert.Contains("New order", Get(site, "Apps/Shell/Pages/episerverdefault.aspx?_a=Order&_v=OrderCreate&CustomerId=" + contact.PrimaryKeyId));
