@@ -396,6 +396,10 @@ namespace WcfWebHosting
         protected override ServiceHost CreateServiceHost(Type serviceType, Uri[] baseAddresses)
         {
             var host = base.CreateServiceHost(serviceType, baseAddresses);
+            // Mono's transaction flow listener, opened with the host, makes a transaction of its own the ambient
+            // transaction of the opening thread and never leaves it: every connection later opened on that pool thread,
+            // by any request, enlisted in it, shared one database connection and held its locks for good.
+            host.Opened += (sender, e) => System.Transactions.Transaction.Current = null;
             host.Description.Behaviors.Add(new FaultErrorHandler());
             foreach (var endpoint in host.Description.Endpoints)
             {
