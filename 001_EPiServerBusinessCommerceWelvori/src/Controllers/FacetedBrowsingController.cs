@@ -121,9 +121,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                 object cached = _catalogCache.GetItem(cacheKey);
                 if (cached != null)
                 {
-                    // Cache hits are cast back to FacetGroup[], so anything stored under this key
-                    // must be of that array type.
-                    return (FacetGroup[])cached;
+                    // Cache hits are the ISearchFacetGroup[] stored below.
+                    return (ISearchFacetGroup[])cached;
                 }
             }
 

@@ -40,6 +40,13 @@ namespace Commerce.Tests.Part001
                 Assert.Equal(2, colours["Red"]);
                 Assert.Equal(1, colours["Blue"]);
 
+                // Kept for five minutes, the node's facets are answered from the cache the second time.
+                for (int i = 0; i < 2; i++)
+                {
+                    Request("");
+                    Assert.Equal(2, new FacetedBrowsingService().ListAll(null, 5).Facets.Single(g => g.GroupName == "Colour").Items.Single(f => f.Key == "Red").Count);
+                }
+
                 Request("");
                 var red = new FacetedBrowsingService().List("{\"color\":\"Red\"}", null, 0);
                 Assert.Equal("Colour:Red", red.SelectedFilters.Select(f => f.GroupName + ":" + f.Key).Single());
