@@ -53,7 +53,7 @@ namespace Commerce.Tests.Part001
                 Assert.True(HttpContext.Current.Response.Cookies[cookie].Expires < DateTime.Now);
 
                 visitor.Basket(_suffix);
-                Assert.Equal("/Welvoria/ShoppingBasket/InvalidPromotionCode", new Promotion().Apply("WINE10"));
+                Assert.Equal("The promotion code is not valid.", new Promotion().Apply("WINE10"));
                 Assert.Equal(new[] { "WINE10" }, (IEnumerable<string>)MarketingContext.Current.MarketingProfileContext[MarketingContext.ContextConstants.Coupons]);
                 Assert.Equal("WINE10", HttpContext.Current.Response.Cookies[cookie].Value);
 

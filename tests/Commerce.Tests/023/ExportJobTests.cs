@@ -73,7 +73,7 @@ namespace Commerce.Tests.Part023
 
             var error = Assert.Throws<ConfigurationErrorsException>(() => job.Execute());
 
-            Assert.Equal(new[] { "Market US endpoint url is null", "Market XX does not exists.", "Market XX tracking id is null" }, error.Message.Split('\n'));
+            Assert.Equal(new[] { "Market US has no endpoint URL.", "Market XX does not exist.", "Market XX has no tracking id." }, error.Message.Split('\n'));
         }
     }
 }
