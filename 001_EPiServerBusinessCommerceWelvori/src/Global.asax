@@ -1,8 +1,10 @@
 <%@ Application Language="C#" Inherits="EPiServer.Global" %>
 <script runat="server">
-    // A catalog entry's page: its SEO URL (or ?ec=<code>) is shown by the wine detail template.
+    // A catalog entry's page: its SEO URL (or ?ec=<code>) is shown by the wine detail template. The images that
+    // web.config's handler serves from the asset library's folders (by their library path) are no catalog URLs.
     protected override void RegisterRoutes(System.Web.Routing.RouteCollection routes)
     {
+        routes.Ignore("{*image}", new { image = @".*\.(jpg|png|gif)" });
         routes.Add("CatalogEntry", new Mediachase.Commerce.Website.Handlers.CatalogEntryRoute("{*path}", "~/Templates/Welvoria/Pages/WineDetail.aspx"));
     }
 </script>

@@ -1,9 +1,13 @@
 // Stands in for the site's membership provider (ASP.NET's SQL membership over tables that the database stand-in does
 // not have): its users are the forms-authentication credentials of web.config (system.web/authentication/forms/
-// credentials), whose passwords FormsAuthentication checks; users are not created, changed or locked here. A user's
+// credentials), whose passwords FormsAuthentication checks; each further attribute of the provider's entry names a
+// user's e-mail address, which an update changes while the site runs; users are not created or locked here. A user's
 // key is a Guid, as ASP.NET's SQL membership gives, made from the user name (the security context's current user id).
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Specialized;
+using System.Configuration.Provider;
+using System.Linq;
 using System.Web.Configuration;
 using System.Web.Security;
 
@@ -11,6 +15,8 @@ namespace EPiServer.Security
 {
     public class CredentialsMembershipProvider : MembershipProvider
     {
+        private readonly ConcurrentDictionary<string, string> _emails = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
         public override string ApplicationName { get; set; }
 
         public override bool EnablePasswordReset => false;
@@ -28,6 +34,11 @@ namespace EPiServer.Security
         {
             ApplicationName = config?["applicationName"] ?? "/";
             config?.Remove("applicationName");
+            foreach (string user in config?.AllKeys.Where(key => key != "description").ToArray() ?? new string[0])
+            {
+                _emails[user] = config[user];
+                config.Remove(user);
+            }
             base.Initialize(name, config);
         }
 
@@ -79,7 +90,8 @@ namespace EPiServer.Security
             return new MembershipUserCollection();
         }
 
-        public override string GetUserNameByEmail(string email) => null;
+        public override string GetUserNameByEmail(string email) =>
+            _emails.Where(user => String.Equals(user.Value, email, StringComparison.OrdinalIgnoreCase) && Find(user.Key) != null).Select(user => user.Key).FirstOrDefault();
         public override int GetNumberOfUsersOnline() => 0;
         public override bool ChangePassword(string username, string oldPassword, string newPassword) => throw new NotSupportedException();
         public override bool ChangePasswordQuestionAndAnswer(string username, string password, string newPasswordQuestion, string newPasswordAnswer) => throw new NotSupportedException();
@@ -88,7 +100,13 @@ namespace EPiServer.Security
         public override string GetPassword(string username, string answer) => throw new NotSupportedException();
         public override string ResetPassword(string username, string answer) => throw new NotSupportedException();
         public override bool UnlockUser(string userName) => Find(userName) != null;
-        public override void UpdateUser(MembershipUser user) => throw new NotSupportedException();
+
+        public override void UpdateUser(MembershipUser user)
+        {
+            if (Find(user.UserName) == null)
+                throw new ProviderException("The user " + user.UserName + " is not found.");
+            _emails[user.UserName] = user.Email;
+        }
 
         private static FormsAuthenticationCredentials Credentials()
         {
@@ -103,7 +121,9 @@ namespace EPiServer.Security
         private MembershipUser CreateUser(string name)
         {
             DateTime now = DateTime.Now;
-            return new MembershipUser(Name, name, Key(name), null, null, null, true, false, now, now, now, now, DateTime.MinValue);
+            string email;
+            _emails.TryGetValue(name, out email);
+            return new MembershipUser(Name, name, Key(name), email, null, null, true, false, now, now, now, now, DateTime.MinValue);
         }
 
         private static Guid Key(string name)

@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Commerce.Tests.Part007;
 using Xunit;
 
 namespace Commerce.Tests.Part001
@@ -19,6 +22,7 @@ namespace Commerce.Tests.Part001
         private readonly string _work = Path.Combine(Path.GetTempPath(), "site" + Guid.NewGuid().ToString("N"));
         private readonly Process _server;
         private readonly HttpClient _client;
+        private readonly CookieContainer _cookies = new CookieContainer();
 
         public SiteTests()
         {
@@ -55,7 +59,7 @@ namespace Commerce.Tests.Part001
             _server = Process.Start(start);
             _server.OutputDataReceived += (sender, e) => { };
             _server.BeginOutputReadLine();
-            _client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() })
+            _client = new HttpClient(new HttpClientHandler { CookieContainer = _cookies })
             {
                 BaseAddress = new Uri($"http://127.0.0.1:{sitePort}/"),
                 Timeout = TimeSpan.FromMinutes(2)
@@ -112,7 +116,7 @@ namespace Commerce.Tests.Part001
 
             // The checkout's payment cost runs with the visitor's market and member, and stops at the empty cart.
             string cost = _client.GetStringAsync("Services/CheckoutService.svc/GetPaymentCost").Result;
-            Assert.Contains("\"IsSuccess\":false,\"Message\":\"\\/Welvoria\\/CheckOut\\/AddressStep\\/CartIsEmpty\"", cost);
+            Assert.Contains("\"IsSuccess\":false,\"Message\":\"Your basket is empty.\"", cost);
 
             // A visitor is known by the anonymous id of System.Web's anonymous identification (web.config), so the address
             // step saves the address to the visitor's own cart (without that id the cart had no customer id to save under).
@@ -120,6 +124,71 @@ namespace Commerce.Tests.Part001
                 + "\"FirstName\":\"Ann\",\"LastName\":\"Lee\",\"Email\":\"ann@example.com\",\"PhoneNumber\":\"555\",\"CountryCode\":\"USA\","
                 + "\"PostalCode\":\"10001\",\"Line1\":\"1 Main St\",\"Town\":\"New York\"}}", System.Text.Encoding.UTF8, "application/json")).Result;
             Assert.Contains("\"IsSuccess\":true", step.Content.ReadAsStringAsync().Result);
+        }
+
+        [Fact]
+        public void ThePagesShowTheHeaderAndFooterAndAMemberSavesTheSettings()
+        {
+            // A visitor's page in the site's layout: the header's main menu (the start page's tab, the page's own tab
+            // active), a text of the site's language file, the sign-up and the footer.
+            string about = _client.GetStringAsync("about-us/").Result;
+            Assert.Matches("<a [^>]*href=\"/\">Welvoria</a>", about);
+            Assert.Matches("enoMenuItem enoActive\">\\s*<a [^>]*href=\"/about-us/\">About us</a>", about);
+            Assert.Contains("<h3>Your local store</h3>", about);
+            Assert.Contains("Sign up for news of our wines.", about);
+            Assert.Contains("Copyright Welvoria", about);
+
+            // The page writes the visitor the anti-forgery token that the cart service checks: the add runs, up to the
+            // catalog's licence check.
+            Assert.NotNull(_cookies.GetCookies(_client.BaseAddress)["AntiForgery"]);
+            var add = _client.PostAsync("Services/CartService.svc/AddToCart",
+                new StringContent("{\"productCode\":\"red\",\"quantity\":1}", System.Text.Encoding.UTF8, "application/json")).Result;
+            Assert.Contains("No valid licence", add.Content.ReadAsStringAsync().Result);
+
+            // An image path of the asset library goes to its handler, not to the catalog route.
+            Assert.Equal(HttpStatusCode.OK, _client.GetAsync("Library/Wines/red.jpg").Result.StatusCode);
+
+            // Visitors save their addresses at once, on one database; each write goes through.
+            var saves = Enumerable.Range(0, 12).Select(i => System.Threading.Tasks.Task.Run(() =>
+            {
+                using (var visitor = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = _client.BaseAddress })
+                {
+                    visitor.GetStringAsync("basket/").Wait();
+                    return visitor.PostAsync("Services/CheckoutService.svc/GetShippingOptionsForAddress", new StringContent("{\"address\":{\"Title\":\"Home\","
+                        + "\"FirstName\":\"Ann\",\"LastName\":\"Lee\",\"Email\":\"ann@example.com\",\"PhoneNumber\":\"555\",\"CountryCode\":\"USA\","
+                        + "\"PostalCode\":\"10001\",\"Line1\":\"" + i + " Main St\",\"Town\":\"New York\"}}", System.Text.Encoding.UTF8, "application/json")).Result
+                        .Content.ReadAsStringAsync().Result;
+                }
+            })).ToArray();
+            Assert.All(saves, save => Assert.Contains("\"IsSuccess\":true", save.Result));
+
+            // The member logs in on the way to the settings page, saves a change, which is shown again, and an empty
+            // last name is refused. The member's own reviews are read by the member's e-mail address.
+            var logInPage = _client.GetAsync("my-page/my-settings/").Result;
+            var logIn = BackOfficeSiteTests.HiddenFields(logInPage.Content.ReadAsStringAsync().Result);
+            logIn.Add(new KeyValuePair<string, string>("LoginControl$UserName", "member"));
+            logIn.Add(new KeyValuePair<string, string>("LoginControl$Password", "wine"));
+            logIn.Add(new KeyValuePair<string, string>("LoginControl$LoginButton", "Log In"));
+            string settings = _client.PostAsync(logInPage.RequestMessage.RequestUri, new FormUrlEncodedContent(logIn)).Result.Content.ReadAsStringAsync().Result;
+            Func<string, string, string> save = (page, lastName) =>
+            {
+                const string unit = "ctl00$MainContent$AccountDetailsControl$";
+                var fields = BackOfficeSiteTests.HiddenFields(page);
+                fields.Add(new KeyValuePair<string, string>(unit + "TitleDropDownList", "Ms"));
+                fields.Add(new KeyValuePair<string, string>(unit + "FirstNameText", "Ann"));
+                fields.Add(new KeyValuePair<string, string>(unit + "LastNameText", lastName));
+                fields.Add(new KeyValuePair<string, string>(unit + "EmailText", "ann@example.com"));
+                fields.Add(new KeyValuePair<string, string>("ctl00$MainContent$SaveSettings", "Save"));
+                _client.PostAsync("my-page/my-settings/", new FormUrlEncodedContent(fields)).Wait();
+                return _client.GetStringAsync("my-page/my-settings/").Result;
+            };
+            settings = save(settings, "Lee");
+            Assert.Contains("value=\"Lee\"", settings);
+            Assert.Contains("value=\"ann@example.com\"", settings);
+            Assert.Contains("value=\"Lee\"", save(settings, ""));
+            var reviews = _client.PostAsync("Services/RecentReviewsService.svc/GetMyProfileReviews",
+                new StringContent("{\"viewAllMode\":true,\"languageCode\":\"en\"}", System.Text.Encoding.UTF8, "application/json")).Result;
+            Assert.Contains("\"IsSuccess\":true", reviews.Content.ReadAsStringAsync().Result);
         }
 
         public void Dispose()

@@ -248,7 +248,7 @@ namespace Commerce.Tests.Part007
             return _client.PostAsync(url, new FormUrlEncodedContent(fields)).Result;
         }
 
-        private static List<KeyValuePair<string, string>> HiddenFields(string form)
+        internal static List<KeyValuePair<string, string>> HiddenFields(string form)
         {
             var fields = new List<KeyValuePair<string, string>>();
             foreach (Match hidden in Regex.Matches(form, "<input[^>]*type=\"hidden\"[^>]*name=\"([^\"]+)\"[^>]*value=\"([^\"]*)\""))

@@ -49,7 +49,8 @@ namespace EPiServer.Web.Routing
             }
 
             string template;
-            if (page != null && _templates.TryGetValue(page.GetType(), out template))
+            // A page type of the content file without a template has no page to show.
+            if (page != null && _templates.TryGetValue(page.GetType(), out template) && template != null)
             {
                 var query = context.Request.QueryString.Count == 0 ? string.Empty : "&" + context.Request.QueryString;
                 context.RewritePath(template, string.Empty, "id=" + page.ContentLink.ID + query);

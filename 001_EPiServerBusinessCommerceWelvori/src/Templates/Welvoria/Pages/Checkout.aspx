@@ -1,17 +1,11 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="EPiServer.PageBase" %>
+<%@ Page Language="C#" MasterPageFile="~/Templates/Welvoria/Welvoria.master" AutoEventWireup="true" Inherits="EPiServer.PageBase" %>
 <%@ Register TagPrefix="Welvoria" TagName="WelcomeStep" Src="~/Templates/Welvoria/Units/Placeable/CheckoutWelcomeStep.ascx" %>
 <%@ Register TagPrefix="Welvoria" TagName="AddressStep" Src="~/Templates/Welvoria/Units/Placeable/CheckoutAddressStep.ascx" %>
 <%@ Register TagPrefix="Welvoria" TagName="PaymentStep" Src="~/Templates/Welvoria/Units/Placeable/CheckoutPaymentStep.ascx" %>
 <%@ Register TagPrefix="Welvoria" TagName="ConfirmationStep" Src="~/Templates/Welvoria/Units/Placeable/CheckoutConfirmationStep.ascx" %>
-<!DOCTYPE html>
-<html>
-<head runat="server"><title><%: CurrentPage.PageName %></title></head>
-<body>
-    <form runat="server">
-        <Welvoria:WelcomeStep ID="WelcomeStep" runat="server" />
-        <Welvoria:AddressStep ID="AddressStep" runat="server" />
-        <Welvoria:PaymentStep ID="PaymentStep" runat="server" />
-        <Welvoria:ConfirmationStep ID="ConfirmationStep" runat="server" />
-    </form>
-</body>
-</html>
+<asp:Content ContentPlaceHolderID="MainContent" runat="server">
+    <Welvoria:WelcomeStep ID="WelcomeStep" runat="server" />
+    <Welvoria:AddressStep ID="AddressStep" runat="server" />
+    <Welvoria:PaymentStep ID="PaymentStep" runat="server" />
+    <Welvoria:ConfirmationStep ID="ConfirmationStep" runat="server" />
+</asp:Content>

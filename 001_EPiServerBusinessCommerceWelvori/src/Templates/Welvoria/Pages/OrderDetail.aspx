@@ -1,13 +1,7 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="EPiServer.Business.Commerce.Welvoria.AuthorizedPageBase" %>
+<%@ Page Language="C#" MasterPageFile="~/Templates/Welvoria/Welvoria.master" AutoEventWireup="true" Inherits="EPiServer.Business.Commerce.Welvoria.AuthorizedPageBase" %>
 <%@ Register TagPrefix="Welvoria" TagName="SideMenu" Src="~/Templates/Welvoria/Units/Placeable/MyProfile/SideMenuControl.ascx" %>
 <%@ Register TagPrefix="Welvoria" TagName="OrderDetail" Src="~/Templates/Welvoria/Units/Placeable/OrderDetail/OrderDetail.ascx" %>
-<!DOCTYPE html>
-<html>
-<head><title><%: CurrentPage.PageName %></title></head>
-<body>
-    <form runat="server">
-        <Welvoria:SideMenu runat="server" />
-        <Welvoria:OrderDetail runat="server" />
-    </form>
-</body>
-</html>
+<asp:Content ContentPlaceHolderID="MainContent" runat="server">
+    <Welvoria:SideMenu runat="server" />
+    <Welvoria:OrderDetail runat="server" />
+</asp:Content>

@@ -1,11 +1,5 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="EPiServer.PageBase" %>
+<%@ Page Language="C#" MasterPageFile="~/Templates/Welvoria/Welvoria.master" AutoEventWireup="true" Inherits="EPiServer.PageBase" %>
 <%@ Register TagPrefix="Welvoria" TagName="WineCompare" Src="~/Templates/Welvoria/Units/Placeable/WineCompareModule.ascx" %>
-<!DOCTYPE html>
-<html>
-<head runat="server"><title><%: CurrentPage.PageName %></title></head>
-<body>
-    <form runat="server">
-        <Welvoria:WineCompare ID="WineCompare" runat="server" />
-    </form>
-</body>
-</html>
+<asp:Content ContentPlaceHolderID="MainContent" runat="server">
+    <Welvoria:WineCompare ID="WineCompare" runat="server" />
+</asp:Content>

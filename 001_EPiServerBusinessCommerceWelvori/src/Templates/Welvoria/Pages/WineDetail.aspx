@@ -1,11 +1,5 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Pages.WineDetail" %>
-<!DOCTYPE html>
-<html>
-<head runat="server"><title></title></head>
-<body>
-    <form runat="server">
-        <asp:PlaceHolder ID="ProductInfoHolder" runat="server" />
-        <div><%= FooterAdvertise %></div>
-    </form>
-</body>
-</html>
+<%@ Page Language="C#" MasterPageFile="~/Templates/Welvoria/Welvoria.master" AutoEventWireup="true" Inherits="EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Pages.WineDetail" %>
+<asp:Content ContentPlaceHolderID="MainContent" runat="server">
+    <asp:PlaceHolder ID="ProductInfoHolder" runat="server" />
+    <div><%= FooterAdvertise %></div>
+</asp:Content>

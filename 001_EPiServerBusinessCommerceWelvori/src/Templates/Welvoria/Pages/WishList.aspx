@@ -1,11 +1,5 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="EPiServer.Business.Commerce.Welvoria.AuthorizedPageBase" %>
+<%@ Page Language="C#" MasterPageFile="~/Templates/Welvoria/Welvoria.master" AutoEventWireup="true" Inherits="EPiServer.Business.Commerce.Welvoria.AuthorizedPageBase" %>
 <%@ Register TagPrefix="Welvoria" TagName="WishList" Src="~/Templates/Welvoria/Units/Placeable/MyProfile/WishList/WishList.ascx" %>
-<!DOCTYPE html>
-<html>
-<head runat="server"><title><%: CurrentPage.PageName %></title></head>
-<body>
-    <form runat="server">
-        <Welvoria:WishList ID="WishList" runat="server" />
-    </form>
-</body>
-</html>
+<asp:Content ContentPlaceHolderID="MainContent" runat="server">
+    <Welvoria:WishList ID="WishList" runat="server" />
+</asp:Content>
