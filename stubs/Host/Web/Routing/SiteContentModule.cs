@@ -34,7 +34,7 @@ namespace EPiServer.Web.Routing
 
         private static void Route(HttpContext context)
         {
-            EnsureLoaded(context.Server.MapPath("~/App_Data/Content.xml"));
+            EnsureLoaded(context.Server.MapPath("~/App_Data/Content.xml"), new Uri(context.Request.Url.GetLeftPart(UriPartial.Authority) + "/"));
             // The URL as asked for: the web server may already have mapped "/" to a default document of the root.
             var path = VirtualPathUtility.ToAppRelative(context.Request.RawUrl.Split('?')[0]).Substring(1).Trim('/');
             if (Path.HasExtension(path) || ContentReference.IsNullOrEmpty(ContentReference.StartPage))
@@ -57,7 +57,7 @@ namespace EPiServer.Web.Routing
             }
         }
 
-        private static void EnsureLoaded(string file)
+        private static void EnsureLoaded(string file, Uri siteUrl)
         {
             lock (Sync)
             {
@@ -84,7 +84,7 @@ namespace EPiServer.Web.Routing
                 var pages = new Dictionary<string, PageReference>();
                 foreach (var page in document.Root.Elements("page"))
                 {
-                    Save(page, ContentReference.RootPage, types, "/", links, pages);
+                    Save(page, ContentReference.RootPage, types, "/", links, pages, siteUrl);
                 }
                 // A property that links to a page names the page's URL; it is set once every page has its id.
                 links.ForEach(link => link(pages));
@@ -93,7 +93,7 @@ namespace EPiServer.Web.Routing
         }
 
         private static void Save(XElement element, ContentReference parent, Dictionary<string, Type> types, string parentUrl,
-            List<Action<Dictionary<string, PageReference>>> links, Dictionary<string, PageReference> pages)
+            List<Action<Dictionary<string, PageReference>>> links, Dictionary<string, PageReference> pages, Uri siteUrl)
         {
             var page = (PageData)Activator.CreateInstance(types[(string)element.Attribute("type")]);
             page.Name = (string)element.Attribute("name");
@@ -125,11 +125,12 @@ namespace EPiServer.Web.Routing
             pages[page.LinkURL] = new PageReference(link);
             if (start)
             {
-                SiteDefinition.Current = new SiteDefinition { Name = page.Name, StartPage = link, SiteUrl = new Uri("http://localhost/") };
+                // The site's URL, which absolute links are made from, is the address of the first request.
+                SiteDefinition.Current = new SiteDefinition { Name = page.Name, StartPage = link, SiteUrl = siteUrl };
             }
             foreach (var child in element.Elements("page"))
             {
-                Save(child, link, types, page.LinkURL, links, pages);
+                Save(child, link, types, page.LinkURL, links, pages, siteUrl);
             }
         }
     }
