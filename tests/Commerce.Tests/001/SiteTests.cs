@@ -9,6 +9,8 @@ using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Commerce.Tests.Part007;
+using Mediachase.BusinessFoundation.Data;
+using Mediachase.Commerce.Assets;
 using Xunit;
 
 namespace Commerce.Tests.Part001
@@ -17,6 +19,7 @@ namespace Commerce.Tests.Part001
     /// Starts the storefront's web root in xsp4 (the patched copy that stubs/Xsp writes) on a free port, with the
     /// database stand-in on SQLSERVER_PORT or 1433, and requests its pages and services as a visitor would.
     /// </summary>
+    [Collection("ServiceLocator")]
     public class SiteTests : IDisposable
     {
         private readonly string _work = Path.Combine(Path.GetTempPath(), "site" + Guid.NewGuid().ToString("N"));
@@ -31,13 +34,14 @@ namespace Commerce.Tests.Part001
                 root = Path.GetDirectoryName(root);
             string site = Path.Combine(root, "001_EPiServerBusinessCommerceWelvori", "src");
 
-            // The web root in a folder of its own: the site's files, and web.config pointed at the stand-in's port.
+            // The web root in a folder of its own: the site's files, App_Data's in a folder of its own (the site keeps its
+            // blob storage in App_Data/blobs), and web.config pointed at the stand-in's port.
             string webRoot = Path.Combine(_work, "root");
             string xsp = Path.Combine(_work, "xsp");
-            Directory.CreateDirectory(webRoot);
-            foreach (string path in Directory.GetFileSystemEntries(site))
-                if (Path.GetFileName(path) != "web.config")
-                    Process.Start("ln", $"-s \"{path}\" \"{Path.Combine(webRoot, Path.GetFileName(path))}\"").WaitForExit();
+            Directory.CreateDirectory(Path.Combine(webRoot, "App_Data"));
+            foreach (string path in Directory.GetFileSystemEntries(site).Concat(Directory.GetFileSystemEntries(Path.Combine(site, "App_Data"))))
+                if (Path.GetFileName(path) != "web.config" && Path.GetFileName(path) != "App_Data")
+                    Process.Start("ln", $"-s \"{path}\" \"{Path.Combine(webRoot, path.Substring(site.Length + 1))}\"").WaitForExit();
             string port = Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "1433";
             File.WriteAllText(Path.Combine(webRoot, "web.config"),
                 Regex.Replace(File.ReadAllText(Path.Combine(site, "web.config")), @"127\.0\.0\.1,\d+", "127.0.0.1," + port));
@@ -145,8 +149,23 @@ namespace Commerce.Tests.Part001
                 new StringContent("{\"productCode\":\"red\",\"quantity\":1}", System.Text.Encoding.UTF8, "application/json")).Result;
             Assert.Contains("No valid licence", add.Content.ReadAsStringAsync().Result);
 
-            // An image path of the asset library goes to its handler, not to the catalog route.
-            Assert.Equal(HttpStatusCode.OK, _client.GetAsync("Library/Wines/red.jpg").Result.StatusCode);
+            // An image of the asset library at its path, past the catalog route: the element "red" of a root folder's
+            // folder Wines, whose file is red.jpg in the site's blob storage; a path that matches no element is answered empty.
+            string library = "Library" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var jpeg = new byte[] { 0xFF, 0xD8, 0xFF };
+            using (new Part010.CommerceDatabaseHost("ReadWrite"))
+            {
+                DataContext.Current = new DataContext(Part015.DatabaseHost.ConnectionString);
+                var wines = Part010.AssetFolderTests.AddFolder(Part010.AssetFolderTests.AddFolder(null, library).PrimaryKeyId, "Wines");
+                var red = FolderElementEntity.Create((int)wines.PrimaryKeyId.Value, "red", new MemoryStream(jpeg), Guid.Empty);
+                string file = Path.Combine(_work, "root", "App_Data", "blobs", red.BlobUid.Value.ToString("N"), "red.jpg");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllBytes(file, jpeg);
+            }
+            var image = _client.GetAsync(library + "/Wines/red.jpg").Result;
+            Assert.Equal("image/jpeg", image.Content.Headers.ContentType.MediaType);
+            Assert.Equal(jpeg, image.Content.ReadAsByteArrayAsync().Result);
+            Assert.Empty(_client.GetAsync(library + "/Wines/white.jpg").Result.Content.ReadAsByteArrayAsync().Result);
 
             // Visitors save their addresses at once, on one database; each write goes through.
             var saves = Enumerable.Range(0, 12).Select(i => System.Threading.Tasks.Task.Run(() =>

@@ -17,7 +17,7 @@ namespace Commerce.Tests.Part010
     [Collection("ServiceLocator")]
     public class AssetFolderTests
     {
-        private static FolderEntity AddFolder(PrimaryKeyId? parentId, string name)
+        internal static FolderEntity AddFolder(PrimaryKeyId? parentId, string name)
         {
             var folder = new FolderEntity { Name = name, Created = DateTime.UtcNow, Modified = DateTime.UtcNow, OutlineLevel = 1, HasChildren = false };
             folder.PrimaryKeyId = BusinessManager.Create(folder);
