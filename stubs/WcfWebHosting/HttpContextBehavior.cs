@@ -3,7 +3,8 @@
 // request it answers, with HttpContext.Current set to it; each call gets a service instance of its own, as a web HTTP
 // service has no session (Mono's hosting kept one instance context for all requests, so a service built for its first
 // caller, with that caller's cart, served everyone); a failed request is answered with a fault that Mono can write; a
-// feed is written as the RSS or Atom document of the formatter it returns.
+// feed is written as the RSS or Atom document of the formatter it returns; a service host's opening leaves no ambient
+// transaction on its thread.
 using System;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
