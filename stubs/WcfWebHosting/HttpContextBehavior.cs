@@ -3,7 +3,8 @@
 // request it answers, with HttpContext.Current set to it; each call gets a service instance of its own, as a web HTTP
 // service has no session (Mono's hosting kept one instance context for all requests, so a service built for its first
 // caller, with that caller's cart, served everyone); a failed request is answered with a fault that Mono can write; a
-// feed is written as the RSS or Atom document of the formatter it returns.
+// feed is written as the RSS or Atom document of the formatter it returns; a service host's opening leaves no ambient
+// transaction on its thread.
 using System;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
@@ -396,6 +397,10 @@ namespace WcfWebHosting
         protected override ServiceHost CreateServiceHost(Type serviceType, Uri[] baseAddresses)
         {
             var host = base.CreateServiceHost(serviceType, baseAddresses);
+            // Mono's transaction flow listener, opened with the host, makes a transaction of its own the ambient
+            // transaction of the opening thread and never leaves it: every connection later opened on that pool thread,
+            // by any request, enlisted in it, shared one database connection and held its locks for good.
+            host.Opened += (sender, e) => System.Transactions.Transaction.Current = null;
             host.Description.Behaviors.Add(new FaultErrorHandler());
             foreach (var endpoint in host.Description.Endpoints)
             {

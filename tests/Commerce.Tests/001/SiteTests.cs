@@ -1,11 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Commerce.Tests.Part007;
+using Mediachase.BusinessFoundation.Data;
+using Mediachase.Commerce.Assets;
 using Xunit;
 
 namespace Commerce.Tests.Part001
@@ -14,11 +19,13 @@ namespace Commerce.Tests.Part001
     /// Starts the storefront's web root in xsp4 (the patched copy that stubs/Xsp writes) on a free port, with the
     /// database stand-in on SQLSERVER_PORT or 1433, and requests its pages and services as a visitor would.
     /// </summary>
+    [Collection("ServiceLocator")]
     public class SiteTests : IDisposable
     {
         private readonly string _work = Path.Combine(Path.GetTempPath(), "site" + Guid.NewGuid().ToString("N"));
         private readonly Process _server;
         private readonly HttpClient _client;
+        private readonly CookieContainer _cookies = new CookieContainer();
 
         public SiteTests()
         {
@@ -27,13 +34,14 @@ namespace Commerce.Tests.Part001
                 root = Path.GetDirectoryName(root);
             string site = Path.Combine(root, "001_EPiServerBusinessCommerceWelvori", "src");
 
-            // The web root in a folder of its own: the site's files, and web.config pointed at the stand-in's port.
+            // The web root in a folder of its own: the site's files, App_Data's in a folder of its own (the site keeps its
+            // blob storage in App_Data/blobs), and web.config pointed at the stand-in's port.
             string webRoot = Path.Combine(_work, "root");
             string xsp = Path.Combine(_work, "xsp");
-            Directory.CreateDirectory(webRoot);
-            foreach (string path in Directory.GetFileSystemEntries(site))
-                if (Path.GetFileName(path) != "web.config")
-                    Process.Start("ln", $"-s \"{path}\" \"{Path.Combine(webRoot, Path.GetFileName(path))}\"").WaitForExit();
+            Directory.CreateDirectory(Path.Combine(webRoot, "App_Data"));
+            foreach (string path in Directory.GetFileSystemEntries(site).Concat(Directory.GetFileSystemEntries(Path.Combine(site, "App_Data"))))
+                if (Path.GetFileName(path) != "web.config" && Path.GetFileName(path) != "App_Data")
+                    Process.Start("ln", $"-s \"{path}\" \"{Path.Combine(webRoot, path.Substring(site.Length + 1))}\"").WaitForExit();
             string port = Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "1433";
             File.WriteAllText(Path.Combine(webRoot, "web.config"),
                 Regex.Replace(File.ReadAllText(Path.Combine(site, "web.config")), @"127\.0\.0\.1,\d+", "127.0.0.1," + port));
@@ -55,7 +63,7 @@ namespace Commerce.Tests.Part001
             _server = Process.Start(start);
             _server.OutputDataReceived += (sender, e) => { };
             _server.BeginOutputReadLine();
-            _client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() })
+            _client = new HttpClient(new HttpClientHandler { CookieContainer = _cookies })
             {
                 BaseAddress = new Uri($"http://127.0.0.1:{sitePort}/"),
                 Timeout = TimeSpan.FromMinutes(2)
@@ -112,7 +120,7 @@ namespace Commerce.Tests.Part001
 
             // The checkout's payment cost runs with the visitor's market and member, and stops at the empty cart.
             string cost = _client.GetStringAsync("Services/CheckoutService.svc/GetPaymentCost").Result;
-            Assert.Contains("\"IsSuccess\":false,\"Message\":\"\\/Welvoria\\/CheckOut\\/AddressStep\\/CartIsEmpty\"", cost);
+            Assert.Contains("\"IsSuccess\":false,\"Message\":\"Your basket is empty.\"", cost);
 
             // A visitor is known by the anonymous id of System.Web's anonymous identification (web.config), so the address
             // step saves the address to the visitor's own cart (without that id the cart had no customer id to save under).
@@ -120,6 +128,86 @@ namespace Commerce.Tests.Part001
                 + "\"FirstName\":\"Ann\",\"LastName\":\"Lee\",\"Email\":\"ann@example.com\",\"PhoneNumber\":\"555\",\"CountryCode\":\"USA\","
                 + "\"PostalCode\":\"10001\",\"Line1\":\"1 Main St\",\"Town\":\"New York\"}}", System.Text.Encoding.UTF8, "application/json")).Result;
             Assert.Contains("\"IsSuccess\":true", step.Content.ReadAsStringAsync().Result);
+        }
+
+        [Fact]
+        public void ThePagesShowTheHeaderAndFooterAndAMemberSavesTheSettings()
+        {
+            // A visitor's page in the site's layout: the header's main menu (the start page's tab, the page's own tab
+            // active), a text of the site's language file, the sign-up and the footer.
+            string about = _client.GetStringAsync("about-us/").Result;
+            Assert.Matches("<a [^>]*href=\"/\">Welvoria</a>", about);
+            Assert.Matches("enoMenuItem enoActive\">\\s*<a [^>]*href=\"/about-us/\">About us</a>", about);
+            Assert.Contains("<h3>Your local store</h3>", about);
+            Assert.Contains("Sign up for news of our wines.", about);
+            Assert.Contains("Copyright Welvoria", about);
+
+            // The page writes the visitor the anti-forgery token that the cart service checks: the add runs, up to the
+            // catalog's licence check.
+            Assert.NotNull(_cookies.GetCookies(_client.BaseAddress)["AntiForgery"]);
+            var add = _client.PostAsync("Services/CartService.svc/AddToCart",
+                new StringContent("{\"productCode\":\"red\",\"quantity\":1}", System.Text.Encoding.UTF8, "application/json")).Result;
+            Assert.Contains("No valid licence", add.Content.ReadAsStringAsync().Result);
+
+            // An image of the asset library at its path, past the catalog route: the element "red" of a root folder's
+            // folder Wines, whose file is red.jpg in the site's blob storage; a path that matches no element is answered empty.
+            string library = "Library" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var jpeg = new byte[] { 0xFF, 0xD8, 0xFF };
+            using (new Part010.CommerceDatabaseHost("ReadWrite"))
+            {
+                DataContext.Current = new DataContext(Part015.DatabaseHost.ConnectionString);
+                var wines = Part010.AssetFolderTests.AddFolder(Part010.AssetFolderTests.AddFolder(null, library).PrimaryKeyId, "Wines");
+                var red = FolderElementEntity.Create((int)wines.PrimaryKeyId.Value, "red", new MemoryStream(jpeg), Guid.Empty);
+                string file = Path.Combine(_work, "root", "App_Data", "blobs", red.BlobUid.Value.ToString("N"), "red.jpg");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllBytes(file, jpeg);
+            }
+            var image = _client.GetAsync(library + "/Wines/red.jpg").Result;
+            Assert.Equal("image/jpeg", image.Content.Headers.ContentType.MediaType);
+            Assert.Equal(jpeg, image.Content.ReadAsByteArrayAsync().Result);
+            Assert.Empty(_client.GetAsync(library + "/Wines/white.jpg").Result.Content.ReadAsByteArrayAsync().Result);
+
+            // Visitors save their addresses at once, on one database; each write goes through.
+            var saves = Enumerable.Range(0, 12).Select(i => System.Threading.Tasks.Task.Run(() =>
+            {
+                using (var visitor = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = _client.BaseAddress })
+                {
+                    visitor.GetStringAsync("basket/").Wait();
+                    return visitor.PostAsync("Services/CheckoutService.svc/GetShippingOptionsForAddress", new StringContent("{\"address\":{\"Title\":\"Home\","
+                        + "\"FirstName\":\"Ann\",\"LastName\":\"Lee\",\"Email\":\"ann@example.com\",\"PhoneNumber\":\"555\",\"CountryCode\":\"USA\","
+                        + "\"PostalCode\":\"10001\",\"Line1\":\"" + i + " Main St\",\"Town\":\"New York\"}}", System.Text.Encoding.UTF8, "application/json")).Result
+                        .Content.ReadAsStringAsync().Result;
+                }
+            })).ToArray();
+            Assert.All(saves, save => Assert.Contains("\"IsSuccess\":true", save.Result));
+
+            // The member logs in on the way to the settings page, saves a change, which is shown again, and an empty
+            // last name is refused. The member's own reviews are read by the member's e-mail address.
+            var logInPage = _client.GetAsync("my-page/my-settings/").Result;
+            var logIn = BackOfficeSiteTests.HiddenFields(logInPage.Content.ReadAsStringAsync().Result);
+            logIn.Add(new KeyValuePair<string, string>("LoginControl$UserName", "member"));
+            logIn.Add(new KeyValuePair<string, string>("LoginControl$Password", "wine"));
+            logIn.Add(new KeyValuePair<string, string>("LoginControl$LoginButton", "Log In"));
+            string settings = _client.PostAsync(logInPage.RequestMessage.RequestUri, new FormUrlEncodedContent(logIn)).Result.Content.ReadAsStringAsync().Result;
+            Func<string, string, string> save = (page, lastName) =>
+            {
+                const string unit = "ctl00$MainContent$AccountDetailsControl$";
+                var fields = BackOfficeSiteTests.HiddenFields(page);
+                fields.Add(new KeyValuePair<string, string>(unit + "TitleDropDownList", "Ms"));
+                fields.Add(new KeyValuePair<string, string>(unit + "FirstNameText", "Ann"));
+                fields.Add(new KeyValuePair<string, string>(unit + "LastNameText", lastName));
+                fields.Add(new KeyValuePair<string, string>(unit + "EmailText", "ann@example.com"));
+                fields.Add(new KeyValuePair<string, string>("ctl00$MainContent$SaveSettings", "Save"));
+                _client.PostAsync("my-page/my-settings/", new FormUrlEncodedContent(fields)).Wait();
+                return _client.GetStringAsync("my-page/my-settings/").Result;
+            };
+            settings = save(settings, "Lee");
+            Assert.Contains("value=\"Lee\"", settings);
+            Assert.Contains("value=\"ann@example.com\"", settings);
+            Assert.Contains("value=\"Lee\"", save(settings, ""));
+            var reviews = _client.PostAsync("Services/RecentReviewsService.svc/GetMyProfileReviews",
+                new StringContent("{\"viewAllMode\":true,\"languageCode\":\"en\"}", System.Text.Encoding.UTF8, "application/json")).Result;
+            Assert.Contains("\"IsSuccess\":true", reviews.Content.ReadAsStringAsync().Result);
         }
 
         public void Dispose()
