@@ -103,7 +103,8 @@ BEGIN
     SELECT [CatalogId], [LanguageCode], [UriSegment] FROM [dbo].[CatalogLanguage]
 END
 GO
--- The catalog, with its languages when the response group asks for them (CatalogLanguages, 2).
+-- The catalog, with its languages when the response group asks for them (CatalogInfo, 1, or CatalogLanguages, 2: an
+-- editor of the catalog's entries reads its languages with its row).
 CREATE PROCEDURE [dbo].[calretec_Catalog_CatalogId]
     @CatalogId int,
     @ResponseGroup int
@@ -112,7 +113,7 @@ BEGIN
     SELECT [CatalogId], [Name], [StartDate], [EndDate], [DefaultCurrency], [WeightBase], [LengthBase], [DefaultLanguage], [IsActive],
         [IsPrimary], [Created], [Modified], [CreatorId], [ModifierId], [SortOrder], [Owner], [ContentGuid], [MetaClassId]
     FROM [dbo].[Catalog] WHERE [CatalogId] = @CatalogId
-    SELECT [CatalogId], [LanguageCode], [UriSegment] FROM [dbo].[CatalogLanguage] WHERE (@ResponseGroup & 2) <> 0 AND [CatalogId] = @CatalogId
+    SELECT [CatalogId], [LanguageCode], [UriSegment] FROM [dbo].[CatalogLanguage] WHERE (@ResponseGroup & 3) <> 0 AND [CatalogId] = @CatalogId
 END
 GO
 -- The catalogs of a site: the catalogs keep no site, so each site has them all.

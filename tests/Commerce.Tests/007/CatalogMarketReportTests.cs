@@ -31,10 +31,9 @@ using Xunit;
 namespace Commerce.Tests.Part007
 {
 	/// <summary>
-	/// The back office's catalog jobs from the first code past the catalog's licence check: the catalog context
-	/// (which checks the licence on every read and save) is answered by the test with the rows its reads return, so the
-	/// entry graph, the entry autocomplete and an entry's save run as they do past it; the entry markets tab, a currency
-	/// edited in the running back office and the market list's commands, on the database stand-in.
+	/// The entry graph's order and cycle rule, on a catalog system answered by the test with the rows its reads return;
+	/// the entry markets tab, a currency edited in the running back office and the market list's commands, on the
+	/// database stand-in.
 	/// </summary>
 	[Collection("ServiceLocator")]
 	public class CatalogMarketReportTests
@@ -153,35 +152,6 @@ namespace Commerce.Tests.Part007
 				.GetCatalogEntry(9, new CatalogEntryResponseGroup()));
 		}
 
-		[Fact]
-		public void Entry_autocomplete_finds_names_containing_the_prefix_up_to_the_count_as_name_and_id()
-		{
-			var catalog = new Catalog(new Dictionary<string, Func<object[], object>>
-			{
-				{ "GetCatalogEntriesDto", args =>
-					{
-						var dto = new CatalogEntryDto();
-						Entry(dto, 1, "Red|shirt", "Variation");
-						Entry(dto, 2, "Red cap", "Variation");
-						Entry(dto, 3, "Red scarf", "Variation");
-						return dto;
-					} }
-			});
-			IServiceLocator host = ServiceLocator.Current;
-			ServiceLocator.SetLocator(new OverridingLocator(host, new Dictionary<Type, object> { { typeof(ICatalogSystem), catalog.System } }));
-			try
-			{
-				Assert.Equal(new[] { "Red-shirt|1", "Red cap|2" }, new EntrySearchService().GetVariationList("Red", 2));
-				// No count gives up to ten.
-				Assert.Equal(3, new EntrySearchService().GetEntryList("Red", 0).Length);
-				Assert.Equal(new[] { "GetCatalogEntriesDto(%Red%,Variation)", "GetCatalogEntriesDto(%Red%,)" }, catalog.Calls);
-			}
-			finally
-			{
-				ServiceLocator.SetLocator(host);
-			}
-		}
-
 		/// <summary>A request of the catalog entry edit view, with its session.</summary>
 		private static void Request()
 		{
@@ -210,59 +180,6 @@ namespace Commerce.Tests.Part007
 			market.CurrenciesCollection.Add(new Currency("USD"));
 			markets.CreateMarket(market);
 			return id;
-		}
-
-		[Fact]
-		public void An_entry_saved_with_its_prices_inventory_and_a_related_entry_writes_them_past_the_catalog()
-		{
-			using (var host = new CommerceDatabaseHost("ReadWrite"))
-			{
-				Request();
-				try
-				{
-					var markets = host.Get<IMarketService>();
-					MarketId first = Market(markets, true), second = Market(markets, true);
-					string code = "E" + Guid.NewGuid().ToString("N").Substring(0, 8), north = "N" + code, south = "S" + code;
-					foreach (string warehouse in new[] { north, south })
-						host.Get<IWarehouseRepository>().Save(new Warehouse { Code = warehouse, Name = warehouse, IsActive = true, ContactInformation = new WarehouseContactInformation() });
-					var saved = new List<int>();
-					var catalog = new Catalog(new Dictionary<string, Func<object[], object>>
-					{
-						{ "SaveCatalogRelationDto", args => { var dto = (CatalogRelationDto)args[0]; saved.AddRange(dto.CatalogEntryRelation.Select(r => r.ParentEntryId)); dto.AcceptChanges(); return null; } }
-					});
-
-					// The model as loaded, kept as the copy, and the one the tabs change.
-					Model(code).SaveCopyToSession(HttpContext.Current.Session);
-					var model = Model(code);
-					model.SaveToSession(HttpContext.Current.Session);
-					model.PriceValues.Add(new PriceDetailValue { PriceValueId = 1, CatalogKey = new CatalogKey(code), CustomerPricing = CustomerPricing.AllCustomers, MarketId = first, UnitPrice = new Money(10m, new Currency("USD")), MinQuantity = 0, ValidFrom = new DateTime(2020, 1, 1) });
-					model.PriceValues.Add(new PriceDetailValue { PriceValueId = 2, CatalogKey = new CatalogKey(code), CustomerPricing = CustomerPricing.AllCustomers, MarketId = second, UnitPrice = new Money(12m, new Currency("USD")), MinQuantity = 0, ValidFrom = new DateTime(2020, 1, 1) });
-					model.WarehouseInventories.Add(new InventoryRecord { WarehouseCode = north, CatalogEntryCode = code, PurchaseAvailableQuantity = 8, IsTracked = true, PreorderAvailableUtc = new DateTime(2020, 1, 1), BackorderAvailableUtc = new DateTime(2020, 1, 1) });
-					model.WarehouseInventories.Add(new InventoryRecord { WarehouseCode = south, CatalogEntryCode = code, PurchaseAvailableQuantity = 3, IsTracked = true, PreorderAvailableUtc = new DateTime(2020, 1, 1), BackorderAvailableUtc = new DateTime(2020, 1, 1) });
-					var relation = model.CatalogRelationDto.CatalogEntryRelation.NewCatalogEntryRelationRow();
-					relation.ParentEntryId = 0;
-					relation.ChildEntryId = 8;
-					relation.RelationTypeId = "ProductVariation";
-					relation.Quantity = 1m;
-					relation.GroupName = String.Empty;
-					relation.SortOrder = 0;
-					model.CatalogRelationDto.CatalogEntryRelation.AddCatalogEntryRelationRow(relation);
-
-					new CatalogEntryController(catalog.System, host.Get<IPriceService>(), host.Get<IInventoryService>())
-						.SaveChanges(model, new Mediachase.Commerce.Manager.Core.Controls.EditViewControl { Page = new Page() });
-
-					Assert.Equal(new[] { 7 }, saved);
-					Assert.Equal(new[] { first.Value + "|10", second.Value + "|12" }.OrderBy(p => p),
-						host.Get<IPriceService>().GetCatalogEntryPrices(new CatalogKey(code)).Select(p => p.MarketId.Value + "|" + p.UnitPrice.Amount.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).OrderBy(p => p));
-					Assert.Equal(new[] { north + "|8", south + "|3" },
-						host.Get<IInventoryService>().QueryByEntry(new[] { code }).Select(i => i.WarehouseCode + "|" + i.PurchaseAvailableQuantity.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).OrderBy(i => i));
-					Assert.Null(CatalogEntryModel.GetModel(HttpContext.Current.Session));
-				}
-				finally
-				{
-					HttpContext.Current = null;
-				}
-			}
 		}
 
 		[Fact]

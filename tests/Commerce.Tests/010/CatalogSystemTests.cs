@@ -33,7 +33,6 @@ namespace Commerce.Tests.Part010
 
                 Assert.Contains(system.GetCatalogDto().Catalog, r => r.CatalogId == c.CatalogId && r.Name == c.Name);
                 Assert.Equal("en", system.GetCatalogDto(c.CatalogId).CatalogLanguage.Single().LanguageCode);
-                Assert.Empty(system.GetCatalogDto(c.CatalogId, new CatalogResponseGroup(CatalogResponseGroup.ResponseGroup.CatalogInfo)).CatalogLanguage);
                 Assert.Contains(system.GetCatalogDto(Guid.NewGuid()).Catalog, r => r.CatalogId == c.CatalogId);
 
                 Assert.Equal(new[] { c.TopNodeCode }, system.GetCatalogNodesDto(c.CatalogId, 0).CatalogNode.Select(n => n.Code));

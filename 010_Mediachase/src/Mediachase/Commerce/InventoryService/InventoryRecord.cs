@@ -291,5 +291,27 @@ namespace Mediachase.Commerce.InventoryService
         {
             return new InventoryRecord(this);
         }
+
+        /// <summary>
+        /// Gets whether the other is a record of the same key with the same flag, quantities and dates, so that a
+        /// changed copy of a record is told apart from it (the back office saves an entry's stock only then).
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            var other = obj as InventoryRecord;
+            return other != null && base.Equals(other) && _isTracked == other._isTracked
+                && _purchaseAvailableQuantity == other._purchaseAvailableQuantity && _preorderAvailableQuantity == other._preorderAvailableQuantity
+                && _backorderAvailableQuantity == other._backorderAvailableQuantity && _purchaseRequestedQuantity == other._purchaseRequestedQuantity
+                && _preorderRequestedQuantity == other._preorderRequestedQuantity && _backorderRequestedQuantity == other._backorderRequestedQuantity
+                && _purchaseAvailableUtc == other._purchaseAvailableUtc && _preorderAvailableUtc == other._preorderAvailableUtc
+                && _backorderAvailableUtc == other._backorderAvailableUtc && _additionalQuantity == other._additionalQuantity
+                && _reorderMinQuantity == other._reorderMinQuantity;
+        }
+
+        /// <inheritdoc />
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
     }
 }

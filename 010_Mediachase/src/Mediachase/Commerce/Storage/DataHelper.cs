@@ -99,7 +99,9 @@ namespace Mediachase.Commerce.Storage
         private static void Update(DataCommand command, DataTable table, DataRow row, DataColumn[] keys)
         {
             var parameters = new DataParameters();
-            var columns = table.Columns.Cast<DataColumn>().Where(column => !keys.Contains(column) && !column.AutoIncrement).ToList();
+            // A key column is set only where it changed (such as an SEO row's URL), as an identity key cannot be set.
+            var columns = table.Columns.Cast<DataColumn>().Where(column => !column.AutoIncrement
+                && (!keys.Contains(column) || !Equals(row[column], row[column, DataRowVersion.Original]))).ToList();
             if (columns.Count == 0)
             {
                 return;

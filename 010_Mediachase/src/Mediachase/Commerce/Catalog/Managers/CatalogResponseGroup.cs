@@ -14,7 +14,7 @@ namespace Mediachase.Commerce.Catalog.Managers
         [Flags]
         public enum ResponseGroup
         {
-            /// <summary>The catalog row itself.</summary>
+            /// <summary>The catalog row with its languages.</summary>
             CatalogInfo = 1,
 
             /// <summary>The catalog languages.</summary>

@@ -29,4 +29,4 @@
 <asp:Label ID="Label11" runat="server" />
 <c1:CalendarDatePicker ID="BackorderAvail" runat="server" />
 <asp:Label ID="Label10" runat="server" />
-<asp:DropDownList ID="InventoryStatusList" runat="server" />
+<asp:DropDownList ID="InventoryStatusList" runat="server"><asp:ListItem Value="True" Text="Enabled" /><asp:ListItem Value="False" Text="Disabled" /></asp:DropDownList>
