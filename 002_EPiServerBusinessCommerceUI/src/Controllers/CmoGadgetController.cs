@@ -244,7 +244,7 @@ namespace EPiServer.Business.Commerce.UI.Controllers
         {
             var codes = new List<string>();
             var entry = CatalogContext.Current.GetCatalogEntry(productCode);
-            var catalogRelationDto = CatalogContext.Current.GetCatalogRelationDto(0, 0, entry.CatalogEntryId, string.Empty, new Mediachase.Commerce.Catalog.Managers.CatalogRelationResponseGroup(Mediachase.Commerce.Catalog.Managers.CatalogRelationResponseGroup.ResponseGroup.NodeRelation));
+            var catalogRelationDto = CatalogContext.Current.GetCatalogRelationDto(0, 0, entry.CatalogEntryId, string.Empty, new Mediachase.Commerce.Catalog.Managers.CatalogRelationResponseGroup(Mediachase.Commerce.Catalog.Managers.CatalogRelationResponseGroup.ResponseGroup.NodeEntryRelation));
             foreach (var catalogNode in catalogRelationDto.NodeEntryRelation.Select(relation => CatalogContext.Current.GetCatalogNode(relation.CatalogNodeId)))
             {
                 codes.AddRange(GetCatalogNodeCodes(catalogNode));

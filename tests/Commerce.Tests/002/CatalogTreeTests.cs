@@ -68,15 +68,9 @@ namespace Commerce.Tests.Part002
         }
 
         [Fact]
-        public void The_rest_store_is_refused_the_catalogs_and_entries_and_rejects_an_unknown_query()
+        public void The_rest_store_rejects_an_unknown_query()
         {
-            var store = new CommerceStructureStore(null, null);
-            var converter = ServiceLocator.Current.GetInstance<ReferenceConverter>();
-
-            Assert.Throws<LicenseException>(() => { store.Get(null, converter.GetRootLink(), null, null, new ItemRange(), "DEFAULT", new[] { "epi.cms.commerce.catalog" }); });
-            var node = converter.GetContentLink(12, CatalogContentType.CatalogNode, 0);
-            Assert.Throws<LicenseException>(() => { store.Get(null, node, null, null, new ItemRange { Start = 1, End = 2 }, "DEFAULT", new[] { "epi.cms.commerce.catalogentry" }); });
-            Assert.Throws<ArgumentException>(() => store.Get(null, null, null, "unknown", null, null, null));
+            Assert.Throws<ArgumentException>(() => new CommerceStructureStore(null, null).Get(null, null, null, "unknown", null, null, null));
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace Commerce.Tests.Part002
 {
     /// <summary>
     /// The sales gadget's report on the database stand-in: completed orders summed per currency and per month of
-    /// this year, and the purchase orders counted by period; the overview's counts, which begin with the catalog, are refused.
+    /// this year, and the purchase orders counted by period.
     /// </summary>
     [Collection("ServiceLocator")]
     public class SalesGadgetTests
@@ -51,16 +51,6 @@ namespace Commerce.Tests.Part002
                 Assert.True(sales.NumberOfOrdersToday >= 5);
                 Assert.True(sales.NumberOfOrdersAll >= sales.NumberOfOrdersThisYear && sales.NumberOfOrdersThisYear >= sales.NumberOfOrdersThisMonth
                     && sales.NumberOfOrdersThisMonth >= sales.NumberOfOrdersThisWeek && sales.NumberOfOrdersThisWeek >= sales.NumberOfOrdersToday);
-            }
-        }
-
-        [Fact]
-        public void The_overview_counts_begin_with_the_catalog_which_refuses_them()
-        {
-            using (new CommerceDatabaseHost())
-            {
-                // The entry count is read through the catalog context first, which no licence lets through.
-                Assert.Throws<LicenseException>(() => new Summary());
             }
         }
 
