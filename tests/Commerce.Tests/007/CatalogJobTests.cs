@@ -19,6 +19,8 @@ using Mediachase.Commerce.Markets;
 using Mediachase.MetaDataPlus.Configurator;
 using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Dto;
+using Mediachase.Commerce.Catalog.Managers;
+using EPiServer.Commerce.Order;
 using Mediachase.Commerce.InventoryService;
 using Mediachase.Commerce.Manager.Apps.Catalog;
 using Mediachase.Commerce.Manager.Apps.Catalog.Tabs;
@@ -65,10 +67,20 @@ namespace Commerce.Tests.Part007
 			_host.Dispose();
 		}
 
+		/// <summary>A page of the current request.</summary>
+		private static Page Page()
+		{
+			var page = new Page();
+			foreach (var field in new[] { "_context", "_request", "_response" })
+				typeof(Page).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, field == "_context" ? HttpContext.Current
+					: field == "_request" ? (object)HttpContext.Current.Request : HttpContext.Current.Response);
+			return page;
+		}
+
 		/// <summary>A control with the controls of its markup, on a page of the current request.</summary>
 		private static T Control<T>() where T : Control, new()
 		{
-			var control = new T { Page = new Page() };
+			var control = new T { Page = Page() };
 			foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				if (typeof(Control).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
 					f.SetValue(control, Activator.CreateInstance(f.FieldType));
@@ -272,28 +284,29 @@ namespace Commerce.Tests.Part007
 			Assert.Empty(service.GetEntryList("Merlot-" + _catalog.Suffix, 1));
 		}
 
-		/// <summary>A purchase order of the market in US dollars, shipped by the method, with the quantities of the entries.</summary>
-		private void PlaceOrder(MarketId market, string method, params (string Code, decimal Quantity, decimal Price)[] lines)
+		/// <summary>A purchase order of the market in US dollars, shipped by the method from the catalog's cellar, with the quantities of the entries.</summary>
+		private OrderReference PlaceOrder(MarketId market, string method, params (string Code, decimal Quantity, decimal Price)[] lines)
 		{
-			var repository = _host.Get<EPiServer.Commerce.Order.IOrderRepository>();
-			var factory = _host.Get<EPiServer.Commerce.Order.IOrderGroupFactory>();
-			var cart = repository.Create<EPiServer.Commerce.Order.ICart>(Guid.NewGuid(), "Default");
+			var repository = _host.Get<IOrderRepository>();
+			var factory = _host.Get<IOrderGroupFactory>();
+			var cart = repository.Create<ICart>(Guid.NewGuid(), "Default");
 			cart.MarketId = market;
 			cart.Currency = new Currency("USD");
 			var form = factory.CreateOrderForm(cart);
 			cart.Forms.Add(form);
 			var shipment = factory.CreateShipment(cart);
 			((Mediachase.Commerce.Orders.Shipment)shipment).ShippingMethodName = method;
-			EPiServer.Commerce.Order.IOrderGroupExtensions.AddShipment(cart, form, shipment);
+			shipment.WarehouseCode = _catalog.WarehouseCode;
+			cart.AddShipment(form, shipment);
 			foreach (var line in lines)
 			{
 				var lineItem = factory.CreateLineItem(line.Code, cart);
 				lineItem.Quantity = line.Quantity;
 				lineItem.PlacedPrice = line.Price;
-				EPiServer.Commerce.Order.IOrderGroupExtensions.AddLineItem(cart, shipment, lineItem);
+				cart.AddLineItem(shipment, lineItem);
 			}
 			repository.Save(cart);
-			repository.SaveAsPurchaseOrder(cart);
+			return repository.SaveAsPurchaseOrder(cart);
 		}
 
 		/// <summary>
@@ -311,11 +324,7 @@ namespace Commerce.Tests.Part007
 				report.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(report, new CalendarDatePicker());
 			var viewer = new Microsoft.Reporting.WebForms.ReportViewer();
 			report.GetType().GetField("MyReportViewer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(report, viewer);
-			var page = (Page)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Page));
-			typeof(Page).GetField("_context", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, HttpContext.Current);
-			typeof(Page).GetField("_request", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, HttpContext.Current.Request);
-			typeof(Page).GetField("_response", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, HttpContext.Current.Response);
-			report.Page = page;
+			report.Page = Page();
 			((TemplateControl)report).AppRelativeVirtualPath = "/Apps/Reporting/" + report.GetType().Name + ".ascx";
 			Call(report, "Page_Load", null, EventArgs.Empty);
 			Assert.Equal(String.Empty, Field<DropDownList>(report, "MarketFilter").SelectedValue);
@@ -354,6 +363,97 @@ namespace Commerce.Tests.Part007
 
 			var shipping = Report((Control)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Mediachase.Commerce.Manager.Apps.Reporting.ShippingReport)), market);
 			Assert.Equal(new[] { "Air|1", "Ground|1" }, shipping.Table.Rows.Cast<DataRow>().Select(r => text(r, "ShippingMethodName") + "|" + text(r, "NumberOfShipments")));
+		}
+
+		[Fact]
+		public void The_add_line_item_dialog_finds_an_entry_in_the_catalog_index_and_adds_it_to_an_order()
+		{
+			var system = _host.Get<ICatalogSystem>();
+			MarketId market = Market(_host.Get<IMarketService>());
+			_host.Get<IPriceService>().SetCatalogEntryPrices(new CatalogKey(_catalog.VariationCode), new IPriceValue[]
+			{
+				new PriceValue { CatalogKey = new CatalogKey(_catalog.VariationCode), MarketId = market, CustomerPricing = CustomerPricing.AllCustomers,
+					ValidFrom = DateTime.UtcNow.AddDays(-1), MinQuantity = 0, UnitPrice = new Money(11m, new Currency("USD")) }
+			});
+
+			// The catalog's entries in the index of the Solr stand-in that the search options name.
+			var search = new Mediachase.Search.SearchOptions { DefaultSearchProvider = "SolrSearchProvider" };
+			search.SearchProviders["SolrSearchProvider"] = new Dictionary<string, string>
+			{
+				{ "type", "Mediachase.Search.Providers.Solr35.SolrSearchProvider, Mediachase.Search.Providers.Solr35" }, { "url", Part018.SolrSearchTests.SolrUrl },
+				{ "queryBuilderType", "Mediachase.Search.Providers.Solr35.SolrSearchQueryBuilder, Mediachase.Search.Providers.Solr35" }, { "shareCores", "false" }
+			};
+			var host = EPiServer.ServiceLocation.ServiceLocator.Current;
+			// The back office's catalog service, which the web application's start-up registers from the back office's assembly.
+			var catalogService = new Mediachase.ConsoleManager.Apps.Catalog.CatalogService(system, _host.Get<Mediachase.Commerce.Inventory.IWarehouseRepository>(), _host.Get<IInventoryService>());
+			EPiServer.ServiceLocation.ServiceLocator.SetLocator(new Part012.OverridingLocator(host, new Dictionary<Type, object>
+				{ { typeof(Mediachase.Search.SearchOptions), search }, { typeof(Mediachase.ConsoleManager.Apps.Catalog.CatalogService), catalogService } }));
+			// The site's culture, which the catalog's meta data follows.
+			var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = CultureInfo.GetCultureInfo("en");
+			try
+			{
+				var nodes = new[] { _catalog.TopNodeId, _catalog.SubNodeId }.ToDictionary(id => id, id => system.GetCatalogNode(id));
+				new Mediachase.Search.Extensions.Indexers.CatalogIndexBuilder(new Mediachase.Search.SearchManager(Mediachase.Commerce.Core.AppContext.Current.ApplicationName, search))
+					.IndexEntries(_catalog.Name, "en", new[] { _catalog.ProductCode, _catalog.VariationCode, _catalog.CrossSellCode }.Select(code => system.GetCatalogEntry(code)), nodes);
+
+				var repository = _host.Get<IOrderRepository>();
+				// A purchase order of the market shipped from the catalog's cellar, with the other wine.
+				int orderId = PlaceOrder(market, "Ground", (_catalog.CrossSellCode, 1m, 9m)).OrderGroupId;
+				int shipmentId = repository.Load<IPurchaseOrder>(orderId).GetFirstShipment().ShipmentId;
+				OrderCommandTests.Request("_a=Order&_v=CatalogEntrySearch&id=" + orderId + "&ContainerId=" + shipmentId + "&CommandViewName=PurchaseOrder-ObjectView");
+				var dialog = Control<Mediachase.Commerce.Manager.Apps.Order.Modules.CatalogEntrySearchDialog>();
+				// The list's templates, which its view's columns give in the web application, and its pager's list.
+				var list = Field<CalretecListViewControl>(dialog, "MyListView").CurrentListView;
+				list.LayoutTemplate = new ViewColumnsTemplate(new List<Mediachase.Web.Console.Config.ViewColumn>(), true);
+				list.ItemTemplate = new ViewColumnsTemplate(new List<Mediachase.Web.Console.Config.ViewColumn>(), false);
+				var pager = Field<CalretecListViewControl>(dialog, "MyListView").CurrentPager;
+				typeof(DataPager).GetField("_pageableContainer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(pager, list);
+				Call(dialog, "Page_Load", null, EventArgs.Empty);
+				var catalogs = Field<DropDownList>(dialog, "ddlCatalogs");
+				Assert.NotNull(catalogs.Items.FindByValue(_catalog.Name));
+
+				// A word no entry of the catalog holds finds nothing; the wine's name finds the product and its variation.
+				catalogs.SelectedValue = _catalog.Name;
+				Func<string, Mediachase.Commerce.Catalog.DataSources.CatalogIndexSearchDataSource> find = keyword =>
+				{
+					Field<TextBox>(dialog, "tbKeywordValue").Text = keyword;
+					Call(dialog, "SearchButton_Click", null, EventArgs.Empty);
+					Assert.Equal("", Field<Label>(dialog, "lblErrorInfo").Text);
+					return (Mediachase.Commerce.Catalog.DataSources.CatalogIndexSearchDataSource)Field<CalretecListViewControl>(dialog, "MyListView").DataSource;
+				};
+				Assert.Equal(0, find("Merlot").TotalResults);
+				var found = find("Tempranillo");
+				Assert.Equal(new[] { _catalog.ProductCode, _catalog.VariationCode }.OrderBy(c => c, StringComparer.Ordinal), found.CatalogEntriesDto.CatalogEntry.Select(e => e.Code).OrderBy(c => c, StringComparer.Ordinal));
+
+				// The variation chosen, its entry type's control (EntryTypes/CatalogEntry.ascx, which the dialog loads) offers
+				// its price in the order's market; two are added to the shipment.
+				Field<System.Web.UI.HtmlControls.HtmlInputHidden>(dialog, "SelectedEntryId").Value = _catalog.VariationCode;
+				Call(dialog, "ConfigureButton_Click", null, EventArgs.Empty);
+				Assert.Equal(_catalog.VariationCode, Field<Label>(dialog, "SelectedEntryLabel").Text);
+				var entryType = Control<Mediachase.Commerce.Manager.Apps.Order.EntryTypes.CatalogEntry>();
+				Field<DropDownList>(entryType, "DiscountAmountType").Items.AddRange(new[] { new ListItem("%", "1"), new ListItem("Value", "2") });
+				Field<Panel>(dialog, "ControlPanel").Controls.Add(entryType);
+				Call(entryType, "Page_Init", null, EventArgs.Empty);
+				Call(entryType, "Page_Load", null, EventArgs.Empty);
+				var selected = catalogService.GetCatalogEntry(_catalog.VariationCode,
+					new CatalogEntryResponseGroup(CatalogEntryResponseGroup.ResponseGroup.CatalogEntryInfo | CatalogEntryResponseGroup.ResponseGroup.Children | CatalogEntryResponseGroup.ResponseGroup.Nodes));
+				entryType.LoadContext(new Hashtable { { "SelectedEntry", selected }, { "DoInitialization", true }, { "SelectedCatalog", _catalog.Name } });
+				Assert.Equal("11.00", Field<TextBox>(entryType, "UnitPrice").Text);
+				Field<TextBox>(entryType, "QuantityValue").Text = "2";
+				Call(dialog, "AddItemButton_Click", null, EventArgs.Empty);
+
+				// The order, edited in the user's session, is saved by the edit mode's save.
+				Assert.True(OrderCommandTests.Run("Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandlers.SaveChangesHandler"), OrderCommandTests.Messages());
+				var lines = repository.Load<IPurchaseOrder>(orderId).GetFirstShipment().LineItems;
+				Assert.Equal(new[] { _catalog.CrossSellCode + "|1|9", _catalog.VariationCode + "|2|11" },
+					lines.Select(l => l.Code + "|" + l.Quantity.ToString("0.##", CultureInfo.InvariantCulture) + "|" + l.PlacedPrice.ToString("0.##", CultureInfo.InvariantCulture)).OrderBy(l => l, StringComparer.Ordinal));
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+				EPiServer.ServiceLocation.ServiceLocator.SetLocator(host);
+			}
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Dto;
 using Mediachase.Commerce.Catalog.Managers;
@@ -14,6 +15,7 @@ namespace Mediachase.ConsoleManager.Apps.Catalog
 	/// A service that is responsible for all catalog lookups and associations
 	/// </summary>
     [Obsolete("This will be removed when we remove order management in Commerce Manager")]
+	[ServiceConfiguration]
 	internal class CatalogService
 	{
 		private readonly ICatalogSystem _catalogSystem;
