@@ -365,6 +365,17 @@ namespace Commerce.Tests.Part007
 			Assert.Equal(new[] { "Air|1", "Ground|1" }, shipping.Table.Rows.Cast<DataRow>().Select(r => text(r, "ShippingMethodName") + "|" + text(r, "NumberOfShipments")));
 		}
 
+		/// <summary>
+		/// The line item's meta-data tab without its field editors, which it loads from their markup (only the web
+		/// application compiles it) for the user fields that other tests give the line item class.
+		/// </summary>
+		private sealed class MetaDataTabWithoutEditors : Mediachase.Commerce.Manager.Core.MetaData.EditTab
+		{
+			public override void DataBind()
+			{
+			}
+		}
+
 		[Fact]
 		public void The_add_line_item_dialog_finds_an_entry_in_the_catalog_index_and_adds_it_to_an_order()
 		{
@@ -433,6 +444,7 @@ namespace Commerce.Tests.Part007
 				Assert.Equal(_catalog.VariationCode, Field<Label>(dialog, "SelectedEntryLabel").Text);
 				var entryType = Control<Mediachase.Commerce.Manager.Apps.Order.EntryTypes.CatalogEntry>();
 				Field<DropDownList>(entryType, "DiscountAmountType").Items.AddRange(new[] { new ListItem("%", "1"), new ListItem("Value", "2") });
+				typeof(Mediachase.Commerce.Manager.Apps.Order.EntryTypes.CatalogEntry).GetField("MetaDataTab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(entryType, new MetaDataTabWithoutEditors());
 				Field<Panel>(dialog, "ControlPanel").Controls.Add(entryType);
 				Call(entryType, "Page_Init", null, EventArgs.Empty);
 				Call(entryType, "Page_Load", null, EventArgs.Empty);
