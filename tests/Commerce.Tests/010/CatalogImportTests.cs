@@ -11,7 +11,9 @@ using Mediachase.Commerce.Catalog.Dto;
 using Mediachase.Commerce.Catalog.ImportExport;
 using Mediachase.Commerce.Catalog.Managers;
 using Mediachase.Commerce.Inventory;
+using Mediachase.Commerce.InventoryService;
 using Mediachase.Commerce.Markets;
+using Mediachase.Commerce.Pricing;
 using Mediachase.Data.Provider;
 using Mediachase.MetaDataPlus;
 using Mediachase.MetaDataPlus.Configurator;
@@ -110,7 +112,7 @@ namespace Commerce.Tests.Part010
         }
 
         [Fact]
-        public void The_import_job_stores_a_catalog_that_the_catalog_system_reads_back_merges_it_when_overwriting_and_refuses_it_otherwise()
+        public void The_import_job_stores_a_catalog_with_nodes_entries_prices_and_inventory_that_the_catalog_system_reads_back_merges_a_second_run_when_overwriting_and_refuses_it_otherwise()
         {
             using (var host = SmallCatalog.StartHost())
             {
@@ -118,30 +120,62 @@ namespace Commerce.Tests.Part010
                 string folder = Path.Combine(Path.GetTempPath(), "import-" + s);
                 Directory.CreateDirectory(folder);
                 string file = Path.Combine(folder, ImportJob.DefaultXmlFileInZip);
-                string Catalog(string currency, string languages) => $@"<?xml version=""1.0"" encoding=""utf-8""?>
+                string Node(string code, string parent) => $@"<Node><Name>{code}</Name><StartDate>2020-01-01 00:00:00Z</StartDate><EndDate>2070-01-01 00:00:00Z</EndDate><IsActive>True</IsActive>
+  <Code>{code}{s}</Code>{(parent == null ? "" : $"<ParentNode>{parent}{s}</ParentNode>")}<MetaData><MetaClass><Name>CatalogNodeEx</Name></MetaClass><MetaFields /></MetaData><SeoInfo /></Node>";
+                string Entry(string code, decimal price, int stock, string title) => $@"<Entry><Name>{code}</Name><StartDate>2020-01-01 00:00:00Z</StartDate><EndDate>2070-01-01 00:00:00Z</EndDate>
+  <IsActive>True</IsActive><Code>{code}{s}</Code><EntryType>Variation</EntryType><MetaData><MetaClass><Name>CatalogEntryEx</Name></MetaClass><MetaFields /></MetaData>
+  <VariationInfo><Variation><MinQuantity>1</MinQuantity><MaxQuantity>{stock}</MaxQuantity><TrackInventory>True</TrackInventory></Variation></VariationInfo>
+  <Prices><Price><PriceTypeId>0</PriceTypeId><ValidFrom>2020-01-01 00:00:00Z</ValidFrom><UnitPrice>{price}</UnitPrice><CurrencyCode>EUR</CurrencyCode></Price></Prices><SalePrices />
+  <WarehouseInventories><WarehouseInventory><WarehouseCode>WH{s}</WarehouseCode><InventoryStatus>Enabled</InventoryStatus><InStockQuantity>{stock}</InStockQuantity><ReservedQuantity>0</ReservedQuantity>
+    <AllowBackorder>True</AllowBackorder><BackorderAvailabilityDate>2020-01-01 00:00:00Z</BackorderAvailabilityDate>
+    <BackorderQuantity>0</BackorderQuantity><AllowPreorder>False</AllowPreorder><PreorderQuantity>0</PreorderQuantity><ReorderMinQuantity>0</ReorderMinQuantity></WarehouseInventory></WarehouseInventories>
+  <SeoInfo><Seo><LanguageCode>en</LanguageCode><Uri>{code}{s}.aspx</Uri><UriSegment>{code.ToLowerInvariant()}{s}</UriSegment><Title>{title}</Title></Seo></SeoInfo></Entry>";
+                string Relation(string entry, string node) => $"<NodeEntryRelation><EntryCode>{entry}{s}</EntryCode><NodeCode>{node}{s}</NodeCode><IsPrimary>True</IsPrimary></NodeEntryRelation>";
+                string Catalog(string currency, string languages, decimal price, int stock, string title) => $@"<?xml version=""1.0"" encoding=""utf-8""?>
 <Catalogs Version=""1.0"">
+  <Dictionaries><Warehouses><Warehouse><Code>WH{s}</Code><Name>Berlin {s}</Name><IsActive>true</IsActive></Warehouse></Warehouses></Dictionaries>
   <Catalog name=""Imported {s}"" startDate=""2020-01-01 00:00:00Z"" endDate=""2070-01-01 00:00:00Z"" defaultCurrency=""{currency}"" weightBase=""kg""
       lengthBase=""cm"" defaultLanguage=""en"" sortOrder=""0"" isActive=""True"" languages=""{languages}"">
     <Guid>{Guid.NewGuid()}</Guid>
+    <Nodes>{Node("Red", null)}{Node("Rioja", "Red")}</Nodes>
+    <Entries>{Entry("Merlot", price, stock, title)}{Entry("Garnacha", 9m, 6, "Garnacha")}</Entries>
+    <Relations>{Relation("Merlot", "Red")}{Relation("Garnacha", "Rioja")}</Relations>
   </Catalog>
 </Catalogs>";
                 try
                 {
-                    File.WriteAllText(file, Catalog("EUR", "en"));
+                    File.WriteAllText(file, Catalog("EUR", "en", 12.5m, 24, "Merlot"));
                     var messages = new List<IBackgroundTaskMessage>();
                     Assert.True(new ImportJob(file, false).Execute(messages.Add, CancellationToken.None));
                     var system = host.Get<ICatalogSystem>();
                     var catalog = system.GetCatalogDto().Catalog.Single(c => c.Name == "Imported " + s);
                     Assert.Equal("EUR", catalog.DefaultCurrency);
-                    Assert.Equal(new[] { "en" }, system.GetCatalogDto(catalog.CatalogId).CatalogLanguage.Select(l => l.LanguageCode));
+                    var red = system.GetCatalogNodeDto("Red" + s).CatalogNode.Single();
+                    Assert.Equal(red.CatalogNodeId, system.GetCatalogNodeDto("Rioja" + s).CatalogNode.Single().ParentNodeId);
+                    var merlot = system.GetCatalogEntryDto("Merlot" + s);
+                    Assert.Equal(red.CatalogNodeId, merlot.NodeEntryRelation.Single().CatalogNodeId);
+                    Assert.Equal("Merlot", merlot.CatalogItemSeo.Single().Title);
+                    Assert.Equal(24m, merlot.Variation.Single().MaxQuantity);
+                    var key = new CatalogKey("Merlot" + s);
+                    Assert.Equal(12.5m, host.Get<IPriceService>().GetCatalogEntryPrices(key).Single().UnitPrice.Amount);
+                    Assert.Equal(24m, host.Get<IInventoryService>().Get(key.CatalogEntryCode, "WH" + s).PurchaseAvailableQuantity);
 
-                    // Overwriting, a second run updates the catalog of the same name and adds the languages it names anew.
-                    File.WriteAllText(file, Catalog("USD", "en,sv"));
+                    // Overwriting, a second run of the file in the same program updates what it holds anew and adds nothing twice.
+                    File.WriteAllText(file, Catalog("USD", "en,sv", 11m, 30, "Merlot 2019"));
                     Assert.True(new ImportJob(file, true).Execute(messages.Add, CancellationToken.None));
                     var merged = system.GetCatalogDto(catalog.CatalogId);
                     Assert.Equal("USD", merged.Catalog.Single().DefaultCurrency);
                     Assert.Equal(new[] { "en", "sv" }, merged.CatalogLanguage.Select(l => l.LanguageCode).OrderBy(l => l));
                     Assert.Single(system.GetCatalogDto().Catalog, c => c.Name == "Imported " + s);
+                    Assert.Equal(2, system.GetCatalogNodesDto(catalog.CatalogId).CatalogNode.Count);
+                    Assert.Equal(2, system.GetCatalogEntriesDto(catalog.CatalogId).CatalogEntry.Count);
+                    var remerlot = system.GetCatalogEntryDto("Merlot" + s);
+                    Assert.Equal(merlot.CatalogEntry.Single().CatalogEntryId, remerlot.CatalogEntry.Single().CatalogEntryId);
+                    Assert.Equal("Merlot 2019", remerlot.CatalogItemSeo.Single().Title);
+                    Assert.Equal(30m, remerlot.Variation.Single().MaxQuantity);
+                    Assert.Single(remerlot.NodeEntryRelation);
+                    Assert.Equal(11m, host.Get<IPriceService>().GetCatalogEntryPrices(key).Single().UnitPrice.Amount);
+                    Assert.Equal(30m, host.Get<IInventoryService>().Get(key.CatalogEntryCode, "WH" + s).PurchaseAvailableQuantity);
 
                     Assert.Throws<ImportExportException>(() => new ImportJob(file, false).Execute(messages.Add, CancellationToken.None));
                 }
@@ -161,9 +195,9 @@ namespace Commerce.Tests.Part010
             string file = Path.Combine(folder, ImportJob.DefaultXmlFileInZip);
             string Field(string name, MetaDataType type, bool multiLanguage) => $"<MetaField><Namespace>Mediachase.Commerce.Catalog</Namespace><Name>{name}{s}</Name>" +
                 $"<DataType>{type}</DataType><AllowNulls>true</AllowNulls><MultiLanguageValue>{multiLanguage}</MultiLanguageValue><Owner>Wine{s}</Owner></MetaField>";
-            string Entry(string code, string fields, bool seo = true) => $@"<Entry><Name>{code}</Name><StartDate>2020-01-01 00:00:00Z</StartDate><EndDate>2070-01-01 00:00:00Z</EndDate>
+            string Entry(string code, string fields) => $@"<Entry><Name>{code}</Name><StartDate>2020-01-01 00:00:00Z</StartDate><EndDate>2070-01-01 00:00:00Z</EndDate>
   <IsActive>True</IsActive><Code>{code}{s}</Code><EntryType>Variation</EntryType><MetaData><MetaClass><Name>Wine{s}</Name></MetaClass><MetaFields>{fields}</MetaFields></MetaData>
-  <VariationInfo /><Prices /><SalePrices /><WarehouseInventories /><SeoInfo>{(seo ? $"<Seo><LanguageCode>en</LanguageCode><Uri>{code}{s}.aspx</Uri><UriSegment>{code.ToLowerInvariant()}{s}</UriSegment></Seo>" : "")}</SeoInfo></Entry>";
+  <VariationInfo /><Prices /><SalePrices /><WarehouseInventories /><SeoInfo><Seo><LanguageCode>en</LanguageCode><Uri>{code}{s}.aspx</Uri><UriSegment>{code.ToLowerInvariant()}{s}</UriSegment></Seo></SeoInfo></Entry>";
             string Title(string en, string sv) => $@"<MetaField><Name>Title{s}</Name><Type>ShortString</Type><Data language=""en"" value=""{en}"" /><Data language=""sv"" value=""{sv}"" /></MetaField>";
             string Label(string items) => $@"<MetaField><Name>Label{s}</Name><Type>StringDictionary</Type><Data language=""en"">{items}</Data></MetaField>";
             string Sheet(string diskFile) => $@"<MetaField><Name>Sheet{s}</Name><Type>File</Type><FileData language=""en""><Name>sheet.txt</Name><ContentType>text/plain</ContentType><DiskFileName>{diskFile}</DiskFileName></FileData></MetaField>";
@@ -182,8 +216,6 @@ namespace Commerce.Tests.Part010
             try
             {
                 File.WriteAllText(Path.Combine(folder, "sheet.txt"), "Merlot, dry");
-                CatalogEntryDto.CatalogEntryRow merlot;
-                // Each run is a program of its own: the entry identity cache keeps a code it did not find until it expires.
                 using (var host = SmallCatalog.StartHost())
                 {
                     File.WriteAllText(file, Catalog(Entry("Merlot", Title("Red", "Röd") + Label(@"<Item key=""grape"" value=""Merlot"" /><Item key=""year"" value=""2019"" />") + Sheet("sheet.txt")) +
@@ -192,7 +224,7 @@ namespace Commerce.Tests.Part010
 
                     var system = host.Get<ICatalogSystem>();
                     Assert.Equal("Red", system.GetCatalogNodeDto("Red" + s).CatalogNode.Single().Name);
-                    merlot = system.GetCatalogEntryDto("Merlot" + s).CatalogEntry.Single();
+                    var merlot = system.GetCatalogEntryDto("Merlot" + s).CatalogEntry.Single();
                     Assert.Equal("Röd", English(merlot, "sv")["Title" + s]);
                     Assert.Equal("Mörk", English(system.GetCatalogEntryDto("Syrah" + s).CatalogEntry.Single(), "sv")["Title" + s]);
                     var english = English(merlot);
@@ -202,19 +234,16 @@ namespace Commerce.Tests.Part010
                     Assert.Equal("sheet.txt", sheet.Name);
                     Assert.Equal("text/plain", sheet.ContentType);
                     Assert.Equal("Merlot, dry", System.Text.Encoding.UTF8.GetString(sheet.Buffer));
-                }
 
-                using (SmallCatalog.StartHost())
-                {
                     // Overwriting, a second run replaces the dictionary's items and keeps the file that it does not name.
-                    File.WriteAllText(file, Catalog(Entry("Merlot", Title("Red", "Röd") + Label(@"<Item key=""grape"" value=""Syrah"" />"), false)));
+                    File.WriteAllText(file, Catalog(Entry("Merlot", Title("Red", "Röd") + Label(@"<Item key=""grape"" value=""Syrah"" />"))));
                     Assert.True(new ImportJob(file, true).Execute(messages.Add, CancellationToken.None));
-                    var english = English(merlot);
+                    english = English(merlot);
                     Assert.Equal(new[] { "grape=Syrah" }, ((MetaStringDictionary)english["Label" + s]).Cast<System.Collections.DictionaryEntry>().Select(e => e.Key + "=" + e.Value));
                     Assert.Equal("sheet.txt", ((MetaFile)english["Sheet" + s]).Name);
 
                     // A file named outside the import folder is refused before anything is read from it.
-                    File.WriteAllText(file, Catalog(Entry("Merlot", Sheet("../outside.txt"), false)));
+                    File.WriteAllText(file, Catalog(Entry("Merlot", Sheet("../outside.txt"))));
                     Assert.Throws<InvalidOperationException>(() => new ImportJob(file, true).Execute(messages.Add, CancellationToken.None));
                 }
             }

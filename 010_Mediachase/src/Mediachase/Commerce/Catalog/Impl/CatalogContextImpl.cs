@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Linq;
+using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Catalog.Dto;
 using Mediachase.Commerce.Catalog.Internal;
 using Mediachase.Commerce.Catalog.Managers;
@@ -37,6 +38,8 @@ namespace Mediachase.Commerce.Catalog.Impl
         private readonly LicenseValidator _licenseValidator;
         private readonly DefaultCatalogMetaDataModule _metaDataContext;
         private readonly IOptions<CatalogOptions> _options;
+        private static Injected<EntryIdentityResolver> _entryIdentityResolver;
+        private static Injected<NodeIdentityResolver> _nodeIdentityResolver;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="CatalogContextImpl"/> class.
@@ -247,7 +250,9 @@ namespace Mediachase.Commerce.Catalog.Impl
 
         public void SaveCatalogNode(CatalogNodeDto dto)
         {
+            var saved = Changed(dto?.CatalogNode);
             Save(dto, NodeMasterKey, NodeTables);
+            saved.ForEach(row => _nodeIdentityResolver.Service.Update(row.Code, row.CatalogNodeId, row.ContentGuid));
         }
 
         public void DeleteCatalogNode(int catalogNodeId, int catalogId)
@@ -468,7 +473,9 @@ namespace Mediachase.Commerce.Catalog.Impl
 
         public void SaveCatalogEntry(CatalogEntryDto dto)
         {
+            var saved = Changed(dto?.CatalogEntry);
             Save(dto, EntryMasterKey, EntryTables);
+            saved.ForEach(row => _entryIdentityResolver.Service.Update(row.Code, row.CatalogEntryId, row.ContentGuid));
         }
 
         public void DeleteCatalogEntry(int entryId, bool recursive)
@@ -729,6 +736,15 @@ namespace Mediachase.Commerce.Catalog.Impl
                 scope.Complete();
             }
             CatalogCache.Remove(masterKey);
+        }
+
+        /// <summary>
+        /// The added and changed rows of a table, whose codes the identity resolvers map to their ids once saved: a
+        /// resolver keeps a code that it did not find until it expires.
+        /// </summary>
+        private static List<T> Changed<T>(IEnumerable<T> rows) where T : DataRow
+        {
+            return rows?.Where(row => row.RowState == DataRowState.Added || row.RowState == DataRowState.Modified).ToList() ?? new List<T>();
         }
 
         private static void DropCache()

@@ -27,7 +27,7 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
                 return;
             }
 
-            Dto = _catalogSystem.GetCatalogEntriesDto(catalogEntryIds.ToArray(), false, System.TimeSpan.MaxValue, new CatalogEntryResponseGroup(CatalogEntryResponseGroup.ResponseGroup.Variations));
+            Dto = _catalogSystem.GetCatalogEntriesDto(catalogEntryIds.ToArray(), false, System.TimeSpan.MaxValue, new CatalogEntryResponseGroup(CatalogEntryResponseGroup.ResponseGroup.Variations | CatalogEntryResponseGroup.ResponseGroup.ItemSeo));
             if (Dto == null)
             {
                 _seoRows = null;
