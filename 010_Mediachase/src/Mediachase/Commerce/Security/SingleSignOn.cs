@@ -156,7 +156,7 @@ namespace Mediachase.Commerce.Security
 		public bool ValidateTicket(string encryptedTicket, string userName, out string applicationName, bool isSecureConnection)
 		{
 			bool valid = CheckSsoTicket(encryptedTicket, userName, out applicationName);
-			if ( valid )
+			if ( !valid )
 			{
 				applicationName = null;
 			}
