@@ -52,11 +52,11 @@ namespace EPiServer.Business.Commerce.Welvoria.Helpers
         /// <summary>
         /// The storefront's helper: the static promotion groups and the website promotion helper, the
         /// store helper, catalogs from the catalog context, display names in the page's language,
-        /// and the site currency and visitor's market. The configured default entry populate
-        /// (Mediachase.Commerce.Marketing.Validators.PromotionEntryPopulate) is not in the tree.
+        /// the marketing configuration's default entry populate, and the site currency and visitor's
+        /// market.
         /// </summary>
         public PromotionHelper()
-            : this(new PrivatePromotionGroup(), new PrivatePromotionHelper(), new DefaultStoreHelper(), catalogId => CatalogContext.Current.GetCatalogDto(catalogId), null, null, SiteContext.Current.Currency, new MarketStorage().GetCurrentMarket().MarketId)
+            : this(new PrivatePromotionGroup(), new PrivatePromotionHelper(), new DefaultStoreHelper(), catalogId => CatalogContext.Current.GetCatalogDto(catalogId), new Mediachase.Commerce.Marketing.Validators.PromotionEntryPopulate(), null, SiteContext.Current.Currency, new MarketStorage().GetCurrentMarket().MarketId)
         {
             _getPromotionDisplayName = GetPromotionDisplayName;
         }

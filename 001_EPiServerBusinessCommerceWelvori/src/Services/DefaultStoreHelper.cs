@@ -149,8 +149,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Services
         private bool IsActivePrice(PriceValue price)
         {
             // Both bounds are exclusive and use local time, so a price is inactive at the exact
-            // moment it starts or ends.
-            return (price.ValidFrom < DateTime.Now && price.ValidUntil > DateTime.Now);
+            // moment it starts or ends; a price with no end stays active.
+            return (price.ValidFrom < DateTime.Now && (!price.ValidUntil.HasValue || price.ValidUntil > DateTime.Now));
         }
     }
 }

@@ -27,11 +27,11 @@ namespace Mediachase.Commerce.Website.Helpers
 
 		/// <summary>
 		/// Initializes a helper for the current user's cart with the name, in the current market; the user is the
-		/// customer contact of the current principal.
+		/// security context's current user, under whom the storefront's other carts of the user are read.
 		/// </summary>
 		/// <param name="name">The cart name.</param>
 		public CartHelper(string name)
-			: this(name, PrincipalInfo.CurrentPrincipal.GetContactId(), ServiceLocator.Current.GetInstance<ICurrentMarket>().GetCurrentMarket())
+			: this(name, SecurityContext.Current.CurrentUserId, ServiceLocator.Current.GetInstance<ICurrentMarket>().GetCurrentMarket())
 		{
 		}
 
@@ -128,9 +128,9 @@ namespace Mediachase.Commerce.Website.Helpers
 		}
 
 		/// <summary>
-		/// Adds the entry to the cart and saves it. An entry already in the cart gets the quantity added to its line,
-		/// or, with <paramref name="fixedQuantity"/>, takes the quantity in place of its own. The entry is taken out
-		/// of the carts of <paramref name="helpersToRemove"/>, which are saved too.
+		/// Adds the entry to the cart, in its first shipment, and saves it. An entry already in the cart gets the
+		/// quantity added to its line, or, with <paramref name="fixedQuantity"/>, takes the quantity in place of its
+		/// own. The entry is taken out of the carts of <paramref name="helpersToRemove"/>, which are saved too.
 		/// </summary>
 		/// <param name="entry">The catalog entry.</param>
 		/// <param name="quantity">The quantity.</param>
@@ -168,6 +168,10 @@ namespace Mediachase.Commerce.Website.Helpers
 					lineItem.PlacedPrice = price.Money.Amount;
 				}
 				lineItem.Quantity = quantity;
+				// A new line is shipped in the form's first shipment, made with the first line: the checkout
+				// rates, prices and ships the basket by its shipments.
+				Shipment shipment = form.Shipments.Count > 0 ? form.Shipments[0] : form.Shipments.AddNew();
+				shipment.LineItems.Add(lineItem);
 			}
 			else
 			{

@@ -30,7 +30,7 @@ namespace Commerce.Tests.Part001
         private readonly string _suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
 
         /// <summary>Saves a method of the shipping plug-in's generic gateway for the visitor's market, in its language.</summary>
-        private static Guid AddShippingMethod(StorefrontVisitor visitor, string name, decimal price, bool isDefault)
+        internal static Guid AddShippingMethod(StorefrontVisitor visitor, string name, decimal price, bool isDefault)
         {
             Guid optionId = Guid.NewGuid(), methodId = Guid.NewGuid();
             var dto = new ShippingMethodDto();
@@ -43,8 +43,38 @@ namespace Commerce.Tests.Part001
 
         private CartHelper _basket;
 
+        /// <summary>Saves a payment method of the payment plug-in's generic gateway for the visitor's market, in its language.</summary>
+        internal static PaymentMethodDto.PaymentMethodRow SaveInvoiceMethod(StorefrontVisitor visitor, string suffix)
+        {
+            var methods = new PaymentMethodDto();
+            var method = methods.PaymentMethod.NewPaymentMethodRow();
+            method.PaymentMethodId = Guid.NewGuid();
+            method.Name = method.Description = "Invoice";
+            method.LanguageId = visitor.Market.DefaultLanguage.Name;
+            method.SystemKeyword = "Invoice" + suffix;
+            method.IsActive = true;
+            method.IsDefault = method.SupportsRecurring = false;
+            method.ClassName = "Mediachase.Commerce.Plugins.Payment.GenericPaymentGateway, Mediachase.Commerce.Plugins.Payment";
+            method.PaymentImplementationClassName = typeof(OtherPayment).AssemblyQualifiedName;
+            method.Ordering = 1;
+            method["Created"] = method["Modified"] = DateTime.UtcNow;
+            methods.PaymentMethod.Rows.Add(method);
+            methods.MarketPaymentMethods.Rows.Add(visitor.Market.MarketId.Value, method.PaymentMethodId);
+            PaymentManager.SavePayment(methods);
+            return method;
+        }
+
         /// <summary>A member, or a guest, in a market of the language (whose earlier shipping methods are removed), with a basket.</summary>
         private StorefrontVisitor Start(CommerceDatabaseHost host, string language, bool signedIn = true)
+        {
+            DeleteShippingMethods(language);
+            var visitor = new StorefrontVisitor(host, signedIn ? "ann" + _suffix : null, language: language);
+            _basket = visitor.Basket(_suffix);
+            return visitor;
+        }
+
+        /// <summary>Deletes the shipping methods of the language that earlier tests saved.</summary>
+        internal static void DeleteShippingMethods(string language)
         {
             using (var connection = new SqlConnection(DatabaseHost.ConnectionString))
             using (var delete = new SqlCommand("DELETE FROM [ShippingMethod] WHERE [LanguageId] = @Language", connection))
@@ -53,12 +83,9 @@ namespace Commerce.Tests.Part001
                 connection.Open();
                 delete.ExecuteNonQuery();
             }
-            var visitor = new StorefrontVisitor(host, signedIn ? "ann" + _suffix : null, language: language);
-            _basket = visitor.Basket(_suffix);
-            return visitor;
         }
 
-        private static Address NewAddress(string title)
+        internal static Address NewAddress(string title)
         {
             return new Address { Title = title, FirstName = "Ann", LastName = "Lee", Email = "ann@example.com", PhoneNumber = "555 0100",
                 CountryCode = "USA", CountryName = "United States", PostalCode = "12345", Line1 = title + " 1", Town = "Napa" };
@@ -139,21 +166,7 @@ namespace Commerce.Tests.Part001
                 Assert.True(controller.GetShippingOptionsForNewAddress(NewAddress("Home")).IsSuccess);
                 Assert.True(controller.SubmitAddressForm(true, ground, null, Guid.Empty).IsSuccess);
 
-                var methods = new PaymentMethodDto();
-                var method = methods.PaymentMethod.NewPaymentMethodRow();
-                method.PaymentMethodId = Guid.NewGuid();
-                method.Name = method.Description = "Invoice";
-                method.LanguageId = "en-IE";
-                method.SystemKeyword = "Invoice" + _suffix;
-                method.IsActive = true;
-                method.IsDefault = method.SupportsRecurring = false;
-                method.ClassName = "Mediachase.Commerce.Plugins.Payment.GenericPaymentGateway, Mediachase.Commerce.Plugins.Payment";
-                method.PaymentImplementationClassName = typeof(OtherPayment).AssemblyQualifiedName;
-                method.Ordering = 1;
-                method["Created"] = method["Modified"] = DateTime.UtcNow;
-                methods.PaymentMethod.Rows.Add(method);
-                methods.MarketPaymentMethods.Rows.Add(visitor.Market.MarketId.Value, method.PaymentMethodId);
-                PaymentManager.SavePayment(methods);
+                var method = SaveInvoiceMethod(visitor, _suffix);
 
                 // The total that the payment step's cart-prepare workflow works out from the catalog. The option pays
                 // it through the method's gateway in the cart-checkout workflow and the purchase order is saved with

@@ -107,9 +107,6 @@ namespace Commerce.Tests.Part001
                 // The extended price, which the cart-prepare workflow would work out from the catalog.
                 line.ExtendedPrice = line.ListPrice * line.Quantity;
             }
-            var shipment = _cart.OrderForm.Shipments.AddNew();
-            shipment.AddLineItemIndex(0, 2);
-            shipment.AddLineItemIndex(1, 1);
             _cart.Cart.AcceptChanges();
 
             var random = new Random();

@@ -24,8 +24,8 @@ namespace Commerce.Tests.Part001
     /// A storefront request as the site's web.config sets it up, which the test process cannot read (Mono's web
     /// configuration outside a hosted application is the machine's): a session, the visitor's profile with its
     /// <c>MarketId</c> kept by the host's in-memory profile provider (set on the request as ASP.NET's profile module
-    /// does), and, for a signed-in member, the membership user the current user is read from. The visitor's market is
-    /// a market of its own in the database stand-in, stored in the profile.
+    /// does), a guest's anonymous id and, for a signed-in member, the membership user the current user is read from.
+    /// The visitor's market is a market of its own in the database stand-in, stored in the profile.
     /// </summary>
     internal sealed class StorefrontVisitor : IDisposable
     {
@@ -50,20 +50,25 @@ namespace Commerce.Tests.Part001
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
             SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current,
                 new HttpSessionStateContainer("visitor", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            if (memberName == null)
+            {
+                // A guest's anonymous id, which the anonymous identification of the site's web.config gives the request.
+                typeof(HttpRequest).GetProperty("AnonymousID").GetSetMethod(true).Invoke(HttpContext.Current.Request, new object[] { UserId.ToString() });
+            }
             var principal = new GenericPrincipal(memberName == null ? new GenericIdentity("") : new GenericIdentity(memberName, "Forms"), new string[0]);
             HttpContext.Current.User = principal;
             PrincipalInfo.CurrentPrincipal = principal;
-            SecurityContext.Current = new SecurityContext(new Environment(memberName == null ? null : new Member(memberName, UserId)), null);
+            SecurityContext.Current = new SecurityContext(new Environment(memberName == null ? null : new Member(memberName, UserId)), (ISecurityProvider)SecurityContext.Current.SecurityManagerInstance);
             Profile = new VisitorProfile(memberName ?? UserId.ToString(), memberName != null);
             typeof(HttpContext).GetProperty("Profile").SetValue(HttpContext.Current, Profile);
             Profile["MarketId"] = (string)marketId;
             SiteContext.Current.LanguageName = language;
+            EPiServer.Globalization.ContentLanguage.PreferredCulture = new CultureInfo(language);
         }
 
         /// <summary>
         /// Saves the visitor's basket in the visitor's market: red 2 x 10 and white 1 x 20 (codes with the suffix), both
-        /// in one shipment. A member's is the current user's; a guest's is under the visitor's own id (the current user
-        /// id of a guest is empty, which no cart is saved under).
+        /// in the cart's one shipment, under the current user's id (a guest's is the request's anonymous id).
         /// </summary>
         public CartHelper Basket(string suffix)
         {
@@ -75,9 +80,6 @@ namespace Commerce.Tests.Part001
                 line.ListPrice = line.PlacedPrice = wine == "red" ? 10m : 20m;
                 line.ExtendedPrice = line.ListPrice * line.Quantity;
             }
-            var shipment = cart.OrderForm.Shipments.AddNew();
-            shipment.AddLineItemIndex(0, 2);
-            shipment.AddLineItemIndex(1, 1);
             cart.Cart.AcceptChanges();
             return cart;
         }

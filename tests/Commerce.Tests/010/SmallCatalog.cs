@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using EPiServer.Framework.Initialization;
 using Mediachase.Commerce;
 using Mediachase.Commerce.Catalog;
@@ -14,7 +15,7 @@ namespace Commerce.Tests.Part010
     /// A small catalog saved through the catalog system that the start-up builds for a program that is no web
     /// application (past the catalog's licence check): a top node and a node under it; a product in the top node with
     /// its variation (both there), and a second variation in the lower node that the product associates as a
-    /// cross-sell; SEO rows ("en"), variation data, an asset of the product, prices in the market "US" and inventory in
+    /// cross-sell; SEO rows ("en"), the display template "WineDetail", variation data, an asset of the product, prices in the market "US" and inventory in
     /// a warehouse of the catalog's own. Every code ends in a suffix new to each catalog.
     /// </summary>
     internal sealed class SmallCatalog
@@ -39,8 +40,11 @@ namespace Commerce.Tests.Part010
         /// <summary>Starts the commerce assemblies as a program that is no web application, read-write.</summary>
         public static CommerceDatabaseHost StartHost() => new CommerceDatabaseHost("ReadWrite", HostType.Service);
 
-        /// <summary>Saves a new small catalog through the host's catalog system, price detail, warehouse and inventory services.</summary>
-        public static SmallCatalog Create(CommerceDatabaseHost host)
+        /// <summary>
+        /// Saves a new small catalog through the host's catalog system, price detail, warehouse and inventory services,
+        /// with its prices in the market given.
+        /// </summary>
+        public static SmallCatalog Create(CommerceDatabaseHost host, string marketId = "US")
         {
             var catalog = new SmallCatalog { Suffix = Guid.NewGuid().ToString("N").Substring(0, 8) };
             var system = host.Get<ICatalogSystem>();
@@ -124,13 +128,25 @@ namespace Commerce.Tests.Part010
                 new InventoryRecord(catalog.VariationCode, catalog.WarehouseCode, true, 24, 0, 0, 0, 0, 0, Past, Past, Past, 0, 0),
                 new InventoryRecord(catalog.CrossSellCode, catalog.WarehouseCode, true, 6, 0, 0, 0, 0, 0, Past, Past, Past, 0, 0)
             });
-            host.Get<IPriceDetailService>().Save(new IPriceDetailValue[] { Price(catalog.VariationCode, 12.5m), Price(catalog.CrossSellCode, 9m) });
+            host.Get<IPriceDetailService>().Save(new IPriceDetailValue[] { Price(catalog.VariationCode, 12.5m, marketId), Price(catalog.CrossSellCode, 9m, marketId) });
             return catalog;
         }
 
-        private static PriceDetailValue Price(string code, decimal amount) => new PriceDetailValue
+        /// <summary>
+        /// Lists the catalog's warehouse before the warehouses of other catalogs, so that it is the fulfilment centre an
+        /// order without a warehouse is given (the warehouses keep no fulfilment priority, and list in sort order).
+        /// </summary>
+        public void ListWarehouseFirst(CommerceDatabaseHost host)
         {
-            CatalogKey = new CatalogKey(code), MarketId = new MarketId("US"), CustomerPricing = CustomerPricing.AllCustomers,
+            var warehouses = host.Get<IWarehouseRepository>();
+            var cellar = (Warehouse)((Warehouse)warehouses.Get(WarehouseCode)).CreateWritableClone();
+            cellar.SortOrder = warehouses.List().Min(w => w.SortOrder) - 1;
+            warehouses.Save(cellar);
+        }
+
+        private static PriceDetailValue Price(string code, decimal amount, string marketId) => new PriceDetailValue
+        {
+            CatalogKey = new CatalogKey(code), MarketId = new MarketId(marketId), CustomerPricing = CustomerPricing.AllCustomers,
             ValidFrom = Past, MinQuantity = 0, UnitPrice = new Money(amount, new Currency("USD"))
         };
 
@@ -164,6 +180,7 @@ namespace Commerce.Tests.Part010
             entry.Name = code;
             entry.Code = code;
             entry.ClassTypeId = classType;
+            entry.TemplateName = "WineDetail";
             entry.IsActive = true;
             entry.StartDate = Past;
             entry.EndDate = Past.AddYears(50);
@@ -187,6 +204,7 @@ namespace Commerce.Tests.Part010
                 var variation = dto.Variation.NewVariationRow();
                 variation.CatalogEntryRow = entry;
                 variation.ListPrice = listPrice.Value;
+                variation.TaxCategoryId = 0;
                 variation.TrackInventory = true;
                 variation.Weight = 1.2;
                 variation.MinQuantity = 1;

@@ -51,7 +51,7 @@ namespace Commerce.Tests.Part012
             return host.Get<IMarketService>().GetMarket(marketId);
         }
 
-        private static void Promotion(int campaignId, string name, int offerType, decimal amount, string entryCode,
+        internal static void Promotion(int campaignId, string name, int offerType, decimal amount, string entryCode,
             string status = "active", DateTime? endDate = null, string couponCode = null, string nodeCode = null, string frenchName = null)
         {
             Execute("insert into Promotion (Name, CampaignId, Status, EndDate, PromotionGroup, CouponCode, OfferType, OfferAmount, CatalogNodeCode, CatalogEntryCode) " +
@@ -65,7 +65,7 @@ namespace Commerce.Tests.Part012
                 });
         }
 
-        private static void Execute(string sql, Dictionary<string, object> parameters)
+        internal static void Execute(string sql, Dictionary<string, object> parameters)
         {
             using (var connection = new SqlConnection(DatabaseHost.ConnectionString))
             {

@@ -10,6 +10,7 @@ using Mediachase.Commerce.Catalog.Objects;
 using Mediachase.Commerce.Catalog.Search;
 using Mediachase.Commerce.Inventory;
 using Mediachase.Commerce.InventoryService;
+using Mediachase.Commerce.Pricing;
 using Mediachase.Commerce.Storage;
 using Mediachase.Data.Provider;
 using Microsoft.Extensions.Options;
@@ -522,6 +523,8 @@ namespace Mediachase.Commerce.Catalog.Impl
         /// </summary>
         public Entry GetCatalogEntry(int catalogEntryId, CatalogEntryResponseGroup responseGroup)
         {
+            // An entry's item attributes (its variation data) and nodes come with every part asked for.
+            responseGroup = new CatalogEntryResponseGroup(responseGroup.ResponseGroups | CatalogEntryResponseGroup.ResponseGroup.Variations | CatalogEntryResponseGroup.ResponseGroup.Nodes);
             return ToEntry(GetCatalogEntryDto(catalogEntryId, responseGroup), responseGroup);
         }
 
@@ -538,6 +541,8 @@ namespace Mediachase.Commerce.Catalog.Impl
         /// </summary>
         public Entry GetCatalogEntry(string code, CatalogEntryResponseGroup responseGroup)
         {
+            // An entry's item attributes (its variation data) and nodes come with every part asked for.
+            responseGroup = new CatalogEntryResponseGroup(responseGroup.ResponseGroups | CatalogEntryResponseGroup.ResponseGroup.Variations | CatalogEntryResponseGroup.ResponseGroup.Nodes);
             return ToEntry(GetCatalogEntryDto(code, responseGroup), responseGroup);
         }
 
@@ -763,7 +768,31 @@ namespace Mediachase.Commerce.Catalog.Impl
 
         private Entry ToEntry(CatalogEntryDto dto, CatalogEntryResponseGroup responseGroup)
         {
-            return dto.CatalogEntry.Count == 0 ? null : new Entry(_warehouseRepository, _inventoryService, dto.CatalogEntry[0], responseGroup.ResponseGroups);
+            return dto.CatalogEntry.Count == 0 ? null : ToEntry(dto.CatalogEntry[0], responseGroup);
+        }
+
+        /// <summary>
+        /// The entry of the row with its prices in every market and, as the response group asks, its nodes and the
+        /// entries of its associations (read with the same parts less their own associations).
+        /// </summary>
+        private Entry ToEntry(CatalogEntryDto.CatalogEntryRow row, CatalogEntryResponseGroup responseGroup)
+        {
+            var entry = new Entry(_warehouseRepository, _inventoryService, row, responseGroup.ResponseGroups);
+            entry.PriceValues = new PriceValues { PriceValue = EPiServer.ServiceLocation.ServiceLocator.Current.GetInstance<IPriceService>().GetCatalogEntryPrices(new CatalogKey(row.Code)).Select(price => new PriceValue(price)).ToArray() };
+            if (responseGroup.ContainsGroup(CatalogEntryResponseGroup.ResponseGroup.Nodes))
+            {
+                entry.Nodes = new CatalogNodes { CatalogNode = row.GetNodeEntryRelationRows().Select(relation => GetCatalogNode(relation.CatalogNodeId)).Where(node => node != null).ToArray() };
+            }
+            var associated = new CatalogEntryResponseGroup(responseGroup.ResponseGroups & ~CatalogEntryResponseGroup.ResponseGroup.Associations);
+            foreach (var association in entry.Associations ?? new Association[0])
+            {
+                association.EntryAssociations = new EntryAssociations
+                {
+                    Association = GetAssociatedCatalogEntriesDto(row.CatalogEntryId, association.Name, associated).CatalogEntry
+                        .Select(associatedRow => new EntryAssociation { Entry = ToEntry(associatedRow, associated) }).ToArray()
+                };
+            }
+            return entry;
         }
 
         #endregion

@@ -1,0 +1,273 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Globalization;
+using System.Linq;
+using System.Web;
+using Commerce.Tests.Part010;
+using Commerce.Tests.Part012;
+using EPiServer.Business.Commerce.DynamicEntities;
+using EPiServer.Business.Commerce.Welvoria.Controllers;
+using EPiServer.Business.Commerce.Welvoria.Helpers;
+using EPiServer.Business.Commerce.Welvoria.Objects;
+using EPiServer.Business.Commerce.Welvoria.Services;
+using EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable;
+using EPiServer.ServiceLocation;
+using Mediachase.Commerce;
+using Mediachase.Commerce.Catalog;
+using Mediachase.Commerce.Catalog.Dto;
+using Mediachase.Commerce.InventoryService;
+using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Website;
+using Mediachase.Commerce.Website.Handlers;
+using Mediachase.Commerce.Website.Helpers;
+using Xunit;
+using CommentHandler = EPiServer.Common.Comments.CommentHandler;
+using RatingMessage = EPiServer.Business.Commerce.Objects.RatingMessage;
+
+namespace Commerce.Tests.Part001
+{
+    /// <summary>
+    /// The storefront's catalog jobs from the first code past the catalog's licence check: the catalog system as the
+    /// start-up builds it for a program that is no web application, on a small catalog whose prices are in the
+    /// visitor's market, with the visitor's market as the site's current market (as the storefront's start registers
+    /// it), through the services, controllers, route and units the pages call.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class CatalogStorefrontTests : ILanguageManager
+    {
+        private readonly string _suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+
+        public string Translate(string key) => key;
+
+        /// <summary>A visitor (a member when named) in a market of the language, and the small catalog priced there.</summary>
+        private sealed class Shop : IDisposable
+        {
+            private readonly IServiceLocator _hostLocator;
+            public readonly CommerceDatabaseHost Host = SmallCatalog.StartHost();
+            public readonly StorefrontVisitor Visitor;
+            public readonly SmallCatalog Catalog;
+
+            public Shop(string memberName, string language = "en")
+            {
+                Visitor = new StorefrontVisitor(Host, memberName, language: language);
+                Catalog = SmallCatalog.Create(Host, Visitor.Market.MarketId.Value);
+                Catalog.ListWarehouseFirst(Host);
+                _hostLocator = ServiceLocator.Current;
+                ServiceLocator.SetLocator(new OverridingLocator(_hostLocator, new Dictionary<Type, object> { { typeof(ICurrentMarket), new MarketStorage() } }));
+            }
+
+            public CartHelper Cart(string name) => new CartHelper(name, Visitor.UserId, Visitor.Market);
+
+            public void Dispose()
+            {
+                ServiceLocator.SetLocator(_hostLocator);
+                Visitor.Dispose();
+                Host.Dispose();
+            }
+        }
+
+        private static string[] Lines(CartHelper cart) =>
+            cart.LineItems.Select(l => l.Code.Substring(0, l.Code.IndexOf('-')) + ":" + l.Quantity.ToString("0", CultureInfo.InvariantCulture)).OrderBy(l => l).ToArray();
+
+        /// <summary>A request for an application-relative path, as routing sees it.</summary>
+        private sealed class PathRequest : HttpContextBase
+        {
+            private readonly PathOnly _request;
+            public PathRequest(string path, string entryCode) { _request = new PathOnly(path, entryCode); }
+            public override HttpRequestBase Request => _request;
+
+            private sealed class PathOnly : HttpRequestBase
+            {
+                private readonly string _path;
+                private readonly NameValueCollection _query = new NameValueCollection();
+                public PathOnly(string path, string entryCode) { _path = path; _query["ec"] = entryCode; }
+                public override string AppRelativeCurrentExecutionFilePath => "~/" + _path;
+                public override string PathInfo => string.Empty;
+                public override NameValueCollection QueryString => _query;
+            }
+        }
+
+        [Fact]
+        public void AnEntrysPageIsFoundByItsSeoUrlAndShowsItsTemplatePricesPromotionsAndCrossSells()
+        {
+            using (var shop = new Shop(null))
+            {
+                var c = shop.Catalog;
+                int campaignId = new Random().Next(1, int.MaxValue);
+                PromotionTests.Execute("insert into Campaign (CampaignId, Name) values (@Campaign, 'Autumn'); insert into CampaignMarket (CampaignId, MarketId) values (@Campaign, @Market)",
+                    new Dictionary<string, object> { { "@Campaign", campaignId }, { "@Market", shop.Visitor.Market.MarketId.Value } });
+                PromotionTests.Promotion(campaignId, "Fifth off " + c.Suffix, 1, 20m, c.VariationCode);
+                PromotionTests.Execute("INSERT INTO main_Templates (ApplicationId, Name, Path, TemplateType) VALUES (@Application, 'WineDetail', '~/Templates/Welvoria/Units/Placeable/BuyModule.ascx', 'entry')",
+                    new Dictionary<string, object> { { "@Application", Mediachase.Commerce.Core.AppContext.Current.ApplicationId } });
+
+                var route = new CatalogEntryRoute("{*path}", "~/Templates/Welvoria/Pages/WineDetail.aspx");
+                var data = route.GetRouteData(new PathRequest(c.VariationCode.ToLowerInvariant() + ".aspx", null));
+                Assert.Equal(c.VariationCode, data.DataTokens["ec"]);
+                var entryDto = (CatalogEntryDto)data.DataTokens["EntryDto"];
+                // An unknown URL is no entry's, unless the query string names the entry's code.
+                Assert.Null(route.GetRouteData(new PathRequest("no-such-wine.aspx", null)));
+                Assert.Equal(c.CrossSellCode, route.GetRouteData(new PathRequest("no-such-wine.aspx", c.CrossSellCode)).DataTokens["ec"]);
+
+                // The wine page loads the entry's display template, which reads its entry from the catalog.
+                var templatePath = new DetailPageRenderController(Mediachase.Data.Provider.DataService.LoadDataSet, Part015.DatabaseHost.ConnectionString,
+                    Mediachase.Commerce.Core.AppContext.Current.ApplicationId).GetTemplatePath(entryDto.CatalogEntry[0].TemplateName);
+                Assert.Equal("~/Templates/Welvoria/Units/Placeable/BuyModule.ascx", templatePath);
+                var template = new BuyModule();
+                DetailPageRenderController.LoadContextToControl(template, c.VariationCode);
+                Assert.Equal(c.TopNodeCode, template.Entry.Nodes.CatalogNode.Single().ID);
+
+                var buy = new BuyModuleService().GetBuyModuleInformation(c.VariationCode, "en");
+                Assert.True(buy.IsSuccess);
+                Assert.Equal(new[] { "$12.50", "$10.00", "20%", "$2.50" }, new[] { buy.MainPrice, buy.DiscountPrice, buy.DiscountPercent, buy.DiscountAmount });
+                Assert.Equal(new[] { "Fifth off " + c.Suffix }, buy.Promotions);
+                Assert.Equal(Enumerable.Range(1, 12), buy.Quantities);
+                Assert.False(new BuyModuleService().GetBuyModuleInformation("No-" + c.Suffix, "en").IsSuccess);
+
+                // The cross-sells of the product; its ratings stand in for the catalog page provider's (not in the tree).
+                var rating = new RatingHelper(code => CatalogContext.Current.GetCatalogEntryDto(code), (pageId, entryId) => new RatingMessage { AverageValue = 4 }, code => 4d, code => Guid.Empty);
+                var crossSells = new YouMayAlsoLikeController(CatalogContext.Current.GetCatalogEntry, new DefaultStoreHelper(), this, rating, path => path).GetAssociatedProducts(c.ProductCode, 3);
+                var crossSell = (YouMayAlsoLikeItem)crossSells.Items.Single();
+                Assert.Equal(c.CrossSellCode, crossSell.ProductCode);
+                Assert.Equal("~/" + c.CrossSellCode.ToLowerInvariant() + ".aspx", crossSell.EntryLink);
+                Assert.Empty(new YouMayAlsoLikeController(CatalogContext.Current.GetCatalogEntry, new DefaultStoreHelper(), this, rating, path => path).GetAssociatedProducts(c.VariationCode, 3).Items);
+            }
+        }
+
+        [Fact]
+        public void TwoWinesGoIntoTheBasketOneMovesToTheWishListAndTheTotalsFollow()
+        {
+            using (var shop = new Shop("ann" + _suffix))
+            {
+                var c = shop.Catalog;
+                var service = new CartService();
+                HttpContext.Current.Request.Cookies.Add(new HttpCookie("AntiForgery", AntiForgeryHelper.Instance.GenerateTokenKey()));
+                Func<Func<ResultMessage>, ResultMessage> call = run =>
+                {
+                    var result = run();
+                    HttpContext.Current.Request.Cookies.Set(new HttpCookie("AntiForgery", result.TokenKey));
+                    return result;
+                };
+
+                Assert.True(call(() => service.AddToCart(c.VariationCode, 2)).IsSuccess);
+                Assert.True(call(() => service.AddToCart(c.CrossSellCode, 1)).IsSuccess);
+                // Above the entry's maximum (12, two in the basket) and an unknown code leave the basket as it is.
+                Assert.True(call(() => service.AddToCart(c.VariationCode, 11)).IsSuccess);
+                Assert.True(call(() => service.AddToCart("No-" + c.Suffix, 1)).IsSuccess);
+                var basket = shop.Cart(Cart.DefaultName);
+                Assert.Equal(new[] { "Garnacha:1", "Tempranillo:2" }, Lines(basket));
+                Assert.Equal(new[] { 12.5m, 9m }, basket.LineItems.OrderByDescending(l => l.Quantity).Select(l => l.ListPrice));
+                Assert.Equal(2, basket.OrderForm.Shipments[0].LineItems.Count);
+
+                var mini = new MiniCartService().ObtainMiniCartContent();
+                Assert.Equal(3m, mini.ItemCount);
+                Assert.Equal("$34.00", mini.FormattedSubtotal);
+
+                // The basket's line of the wine goes to the wish list with its quantity.
+                Assert.True(call(() => service.AddToWishList(c.CrossSellCode, 1)).IsSuccess);
+                Assert.Equal(new[] { "Tempranillo:2" }, Lines(shop.Cart(Cart.DefaultName)));
+                var wishList = shop.Cart(CartHelper.WishListName);
+                Assert.Equal(new[] { "Garnacha:1" }, Lines(wishList));
+                Assert.Equal("$25.00", new MiniCartService().ObtainMiniCartContent().FormattedSubtotal);
+                Assert.True(new WishListService().RemoveProduct(wishList.LineItems.Single().LineItemId, "en").IsSuccess);
+                Assert.Empty(shop.Cart(CartHelper.WishListName).LineItems);
+            }
+        }
+
+        [Fact]
+        public void TheCompareListTakesTwoWinesAndLetsOneGo()
+        {
+            using (var shop = new Shop(null))
+            {
+                var c = shop.Catalog;
+                var service = new CompareProductService();
+
+                Assert.True(service.AddToCompareList(c.VariationCode).IsSuccess);
+                Assert.True(service.AddToCompareList(c.CrossSellCode).IsSuccess);
+                Assert.True(service.IsInCompareList(c.VariationCode).IsSuccess);
+                Assert.Equal(new[] { c.VariationId, c.CrossSellId }, CommonHelper.GetCompareProductsIds("CatalogEntryEx").OrderBy(id => id));
+                Assert.True(service.RemoveFromCompareList(c.VariationCode).IsSuccess);
+                Assert.False(service.IsInCompareList(c.VariationCode).IsSuccess);
+                Assert.True(service.IsInCompareList(c.CrossSellCode).IsSuccess);
+                Assert.False(service.AddToCompareList("No-" + c.Suffix).IsSuccess);
+            }
+        }
+
+        /// <summary>The recent-reviews controller, with the page of the entry that the catalog page provider (not in the tree) would give.</summary>
+        private sealed class Reviews : RecentReviewsController
+        {
+            private readonly Guid _pageId;
+            public Reviews(Guid pageId) { _pageId = pageId; }
+            protected override Guid GetGuid(string productCode) => _pageId;
+        }
+
+        [Fact]
+        public void AMemberPostsAReviewOfAWineWhichItsRecentReviewsThenShow()
+        {
+            using (var shop = new Shop("rita" + _suffix))
+            {
+                var c = shop.Catalog;
+                Part007.CustomerMembershipTests.UseCustomerProviders();
+                System.Web.Security.Membership.CreateUser("rita" + _suffix, "secret1", "rita" + _suffix + "@example.com");
+                var pageId = Guid.NewGuid();
+                var service = new RecentReviewsService();
+                HttpContext.Current.Request.Cookies.Add(new HttpCookie("AntiForgery", AntiForgeryHelper.Instance.GenerateTokenKey()));
+
+                var posted = service.PostComment(c.VariationId.ToString(CultureInfo.InvariantCulture), pageId, "Dark cherry", "Round and long.");
+                Assert.True(posted.IsSuccess);
+                HttpContext.Current.Request.Cookies.Set(new HttpCookie("AntiForgery", posted.TokenKey));
+                Assert.Equal(ServiceLocator.Current.GetInstance<EPiServer.Framework.Localization.LocalizationService>().GetString("/Welvoria/RecentReviews/Error/ProductNotFound"),
+                    service.PostComment("999999", pageId, "Dark cherry", "Round and long.").Message);
+
+                var review = CommentHandler.Instance.GetQueryResult(new EPiServer.Common.Comments.CommentQuery { Created = new EPiServer.Common.Queries.DateTimeCriterion() })
+                    .Single(r => r.CommentedEntity.GetEntity() == ProductEntityHandler.Instance.GetEntity(pageId, c.VariationId));
+                Assert.Equal(EPiServer.Common.EntityStatus.Pending, review.Status);
+
+                var recent = new Reviews(pageId).GetRecentReviews(c.VariationCode, true);
+                Assert.Equal(new[] { "Dark cherry" }, recent.Items.Select(r => r.Header));
+                Assert.False(new Reviews(pageId).GetRecentReviews("No-" + c.Suffix, true).IsSuccess);
+                CommentHandler.Instance.RemoveComment(review);
+            }
+        }
+
+        [Fact]
+        public void AGuestChecksOutTheBasketWithAShippingMethodOfTheMarketAndTheOrderTakesTheStock()
+        {
+            CheckoutMarketTests.DeleteShippingMethods("en-NZ");
+            using (var shop = new Shop(null, "en-NZ"))
+            {
+                var c = shop.Catalog;
+                var cart = new CartController();
+                cart.AddToCart(c.VariationCode, 2);
+                cart.AddToCart(c.CrossSellCode, 1);
+                Guid ground = CheckoutMarketTests.AddShippingMethod(shop.Visitor, "Ground", 5m, true);
+                var invoice = CheckoutMarketTests.SaveInvoiceMethod(shop.Visitor, _suffix);
+                var service = new CheckoutService();
+
+                var options = service.GetShippingOptionsForAddress(CheckoutMarketTests.NewAddress("Home"));
+                Assert.Equal(new[] { "Ground delivery $5.00 True" }, options.DeliveryOptions.Select(o => o.Name + " " + o.Cost + " " + o.IsSelected));
+                Assert.Equal("/Welvoria/CheckOut/AddressStep/ShippingMethodNotFound", service.SubmitAddressForm(true, Guid.NewGuid(), null, Guid.Empty).Message);
+                Assert.True(service.SubmitAddressForm(true, ground, null, Guid.Empty).IsSuccess);
+
+                Assert.Equal("$34.00", service.GetPaymentCost().PaymentCost.SubtotalCostString);
+                var step = service.GetPaymentStepInformation("en-NZ").Result.Items.Single();
+                Assert.Equal("Ground delivery", step.ShippingMethodName);
+                Assert.Equal("$34.00", step.SubtotalCost);
+                Assert.Equal(2, step.LineItems.Count());
+
+                Part007.OrderCommandTests.UseGlobalResources();
+                var placed = new CheckoutController().PlaceOrder(new IPaymentOption[] { new EPiServer.Business.Commerce.Welvoria.CreditOnAccount.PaymentMethod() }, new[] { invoice });
+                Assert.True(placed.IsSuccess, placed.Message);
+                var order = OrderContext.Current.GetPurchaseOrders(shop.Visitor.UserId).Single();
+                Assert.Equal(placed.OrderContent.OrderNumber, order.TrackingNumber);
+                Assert.StartsWith("PO", order.TrackingNumber);
+                Assert.Equal(new[] { c.CrossSellCode + ":1", c.VariationCode + ":2" },
+                    order.OrderForms[0].LineItems.Cast<LineItem>().Select(l => l.Code + ":" + l.Quantity.ToString("0", CultureInfo.InvariantCulture)).OrderBy(l => l));
+                Assert.Equal(c.WarehouseCode, order.OrderForms[0].Shipments[0].WarehouseCode);
+                Assert.True(shop.Cart(Cart.DefaultName).IsEmpty);
+                var stock = shop.Host.Get<IInventoryService>().QueryByEntry(new[] { c.VariationCode, c.CrossSellCode });
+                Assert.Equal(new[] { "22/2", "5/1" }, new[] { c.VariationCode, c.CrossSellCode }.Select(code => stock.Single(r => r.CatalogEntryCode == code)).Select(r => r.PurchaseAvailableQuantity.ToString("0") + "/" + r.PurchaseRequestedQuantity.ToString("0")));
+            }
+        }
+    }
+}
