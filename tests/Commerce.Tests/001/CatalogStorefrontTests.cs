@@ -21,6 +21,8 @@ using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Website;
 using Mediachase.Commerce.Website.Handlers;
 using Mediachase.Commerce.Website.Helpers;
+using Mediachase.Search;
+using Mediachase.Search.Extensions;
 using Xunit;
 using CommentHandler = EPiServer.Common.Comments.CommentHandler;
 using RatingMessage = EPiServer.Business.Commerce.Objects.RatingMessage;
@@ -34,11 +36,15 @@ namespace Commerce.Tests.Part001
     /// it), through the services, controllers, route and units the pages call.
     /// </summary>
     [Collection("ServiceLocator")]
-    public class CatalogStorefrontTests : ILanguageManager
+    public class CatalogStorefrontTests : ILanguageManager, IUriSupport
     {
         private readonly string _suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
 
         public string Translate(string key) => key;
+
+        public string ResolveUrlBySettings(string path) => path;
+
+        public string AbsoluteUrlBySettings(string path) => "http://shop" + path;
 
         /// <summary>A visitor (a member when named) in a market of the language, and the small catalog priced there.</summary>
         private sealed class Shop : IDisposable
@@ -190,6 +196,67 @@ namespace Commerce.Tests.Part001
                 Assert.False(service.IsInCompareList(c.VariationCode).IsSuccess);
                 Assert.True(service.IsInCompareList(c.CrossSellCode).IsSuccess);
                 Assert.False(service.AddToCompareList("No-" + c.Suffix).IsSuccess);
+            }
+        }
+
+        /// <summary>An entry of the catalog as the catalog indexer writes it into the index, under its nodes' outlines.</summary>
+        private static SearchDocument Indexed(SmallCatalog c, int id, string code, params string[] nodeCodes)
+        {
+            var document = new SearchDocument();
+            document.Add(new SearchField("id", id.ToString(CultureInfo.InvariantCulture)));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.Id, id));
+            document.Add(new SearchField("code", code));
+            document.Add(new SearchField("name", code.Replace('-', ' ')));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.Language, "en"));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.Catalog, c.Name));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.Outline, nodeCodes.Select((n, i) => (object)(c.Name + "/" + string.Join("/", nodeCodes.Take(i + 1)))).ToArray()));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.IsActive, true));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.StartDate, new DateTime(2020, 1, 1)));
+            document.Add(new SearchField(BaseCatalogIndexBuilder.FieldConstants.EndDate, new DateTime(2070, 1, 1)));
+            return document;
+        }
+
+        [Fact]
+        public void WinesAreSearchedInANodeAndByKeywordAndSearchAllTakesThemWithReviewsAndPages()
+        {
+            using (var shop = new Shop(null))
+            {
+                var c = shop.Catalog;
+                var options = new SearchOptions { DefaultSearchProvider = "SolrSearchProvider" };
+                options.SearchProviders["SolrSearchProvider"] = new Dictionary<string, string>
+                {
+                    { "type", "Mediachase.Search.Providers.Solr35.SolrSearchProvider, Mediachase.Search.Providers.Solr35" },
+                    { "url", Part018.SolrSearchTests.SolrUrl },
+                    { "queryBuilderType", "Mediachase.Search.Providers.Solr35.SolrSearchQueryBuilder, Mediachase.Search.Providers.Solr35" },
+                    { "shareCores", "false" }
+                };
+                ServiceLocator.SetLocator(new OverridingLocator(ServiceLocator.Current, new Dictionary<Type, object> { { typeof(SearchOptions), options } }));
+                var index = new SearchManager(Mediachase.Commerce.Core.AppContext.Current.ApplicationName);
+                index.RemoveAll(Part018.SolrSearchTests.Scope);
+                index.Index(Part018.SolrSearchTests.Scope, Indexed(c, c.VariationId, c.VariationCode, c.TopNodeCode));
+                index.Index(Part018.SolrSearchTests.Scope, Indexed(c, c.CrossSellId, c.CrossSellCode, c.TopNodeCode, c.SubNodeCode));
+                index.Commit();
+                // (The product, which has no price of its own, is left out: its promotions are looked up at its price.)
+                // The ratings and review counts stand in for the catalog page provider's pages (not in the tree).
+                Func<SearchProductService> products = () => new SearchProductService(new SearchProductController(), CatalogContext.Current, this, this, new DefaultStoreHelper(),
+                    new CompareProductService().IsInCompareList, new EPiServer.Business.Commerce.Welvoria.Helpers.PromotionHelper(), shop.Cart(Cart.DefaultName),
+                    new RatingHelper(code => CatalogContext.Current.GetCatalogEntryDto(code), (pageId, entryId) => new RatingMessage(), code => 0d, code => Guid.Empty),
+                    new ProductHelper(row => Guid.Empty, code => CatalogContext.Current.GetCatalogEntryDto(code), new EPiServer.Business.Commerce.Services.ProductComment().GetCommentList, code => Guid.Empty));
+
+                var byKeyword = products().SearchProductsByKeyword(0, 10, "en", "Tempranillo");
+                Assert.Equal(new[] { c.VariationCode + " $12.50" }, byKeyword.Items.Select(p => p.Code + " " + p.ListPrice));
+
+                var all = new SearchAllController(new SearchProductController(), new SearchReviewController(), new SearchPagesController(keyword => new EPiServer.Core.PageDataCollection(), page => "/"), products())
+                    .Search(0, 10, "en", "Garnacha");
+                Assert.True(all.IsSuccess);
+                Assert.Equal(new[] { c.CrossSellCode }, all.SearchAllItems.Select(i => i.Product.Code));
+                Assert.Equal(1, all.TotalCount);
+
+                // The node search puts its node into the request's query string, where the search helper reads it.
+                var inNode = products().SearchProducts(c.SubNodeCode, 0, 10, "en", null);
+                Assert.Equal(new[] { c.CrossSellCode + " $9.00" }, inNode.Items.Select(p => p.Code + " " + p.ListPrice));
+                Assert.Equal("/Welvoria/Service/NumberOfProducts", inNode.CatalogNodeMessage);
+                Assert.Equal(0, products().SearchProducts("No-" + c.Suffix, 0, 10, "en", null).ProductCount);
             }
         }
 
