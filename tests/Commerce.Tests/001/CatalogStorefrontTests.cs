@@ -68,6 +68,7 @@ namespace Commerce.Tests.Part001
             public void Dispose()
             {
                 ServiceLocator.SetLocator(_hostLocator);
+                Catalog.DeleteWarehouse(Host);
                 Visitor.Dispose();
                 Host.Dispose();
             }

@@ -144,6 +144,13 @@ namespace Commerce.Tests.Part010
             warehouses.Save(cellar);
         }
 
+        /// <summary>Deletes the catalog's warehouse with its stock, so that the warehouses of many catalogs do not pile up.</summary>
+        public void DeleteWarehouse(CommerceDatabaseHost host)
+        {
+            var warehouses = host.Get<IWarehouseRepository>();
+            warehouses.Delete(warehouses.Get(WarehouseCode).WarehouseId.Value);
+        }
+
         private static PriceDetailValue Price(string code, decimal amount, string marketId) => new PriceDetailValue
         {
             CatalogKey = new CatalogKey(code), MarketId = new MarketId(marketId), CustomerPricing = CustomerPricing.AllCustomers,

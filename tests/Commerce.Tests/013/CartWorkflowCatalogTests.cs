@@ -72,6 +72,7 @@ namespace Commerce.Tests.Part013
                 var shipment = basket.OrderForm.Shipments[0];
                 Assert.Equal(catalog.WarehouseCode, shipment.WarehouseCode);
                 Assert.Equal(catalog.WarehouseCode, basket.LineItems.Single().WarehouseCode);
+                catalog.DeleteWarehouse(host);
             }
         }
 
@@ -91,6 +92,7 @@ namespace Commerce.Tests.Part013
                 Assert.Equal(new[] { 2m, 6m }, basket.LineItems.Select(l => l.Quantity));
                 Assert.Contains(results.GetWarningsFromWorkflowResult(), w => w.Contains(catalog.CrossSellCode) && w.Contains("changed to 6"));
                 Assert.Equal(25m + 54m, basket.Cart.SubTotal);
+                catalog.DeleteWarehouse(host);
             }
         }
     }
