@@ -314,7 +314,7 @@ namespace Commerce.Tests.Part001
 
                 var options = service.GetShippingOptionsForAddress(CheckoutMarketTests.NewAddress("Home"));
                 Assert.Equal(new[] { "Ground delivery $5.00 True" }, options.DeliveryOptions.Select(o => o.Name + " " + o.Cost + " " + o.IsSelected));
-                Assert.Equal("/Welvoria/CheckOut/AddressStep/ShippingMethodNotFound", service.SubmitAddressForm(true, Guid.NewGuid(), null, Guid.Empty).Message);
+                Assert.Equal("The shipping method was not found.", service.SubmitAddressForm(true, Guid.NewGuid(), null, Guid.Empty).Message);
                 Assert.True(service.SubmitAddressForm(true, ground, null, Guid.Empty).IsSuccess);
 
                 Assert.Equal("$34.00", service.GetPaymentCost().PaymentCost.SubtotalCostString);
