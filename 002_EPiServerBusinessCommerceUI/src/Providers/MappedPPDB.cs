@@ -15,6 +15,7 @@ namespace EPiServer.Business.Commerce.Providers
         private const char LengthSeparator = ':';
         private static readonly MappedPPDB _instance = new MappedPPDB();
         private readonly ConcurrentDictionary<string, Mapping> _mappings = new ConcurrentDictionary<string, Mapping>();
+        private readonly ConcurrentDictionary<int, Mapping> _ids = new ConcurrentDictionary<int, Mapping>();
         private int _lastId;
 
         /// <summary>
@@ -35,8 +36,38 @@ namespace EPiServer.Business.Commerce.Providers
         public Mapping LoadMapping(string providerName, CatalogEntryDto.CatalogEntryRow entryRow)
         {
             if (entryRow == null) throw new ArgumentNullException("entryRow");
-            string key = BuildKey(providerName, "CatalogEntry", entryRow.CatalogEntryId.ToString(CultureInfo.InvariantCulture));
-            return _mappings.GetOrAdd(key, k => new Mapping(System.Threading.Interlocked.Increment(ref _lastId), k));
+            return LoadMapping(providerName, "CatalogEntry", entryRow.CatalogEntryId);
+        }
+
+        /// <summary>
+        /// Gets the mapping of the provider for a catalog item of the type ("Catalog", "CatalogNode", "CatalogEntry"),
+        /// given out the first time the item is mapped and kept from then on; its key is built of the provider name,
+        /// the type and the item's id.
+        /// </summary>
+        /// <param name="providerName">The name of the page provider.</param>
+        /// <param name="itemType">The type of the catalog item.</param>
+        /// <param name="itemId">The id of the catalog item.</param>
+        /// <returns>The mapping.</returns>
+        public Mapping LoadMapping(string providerName, string itemType, int itemId)
+        {
+            string key = BuildKey(providerName, itemType, itemId.ToString(CultureInfo.InvariantCulture));
+            return _mappings.GetOrAdd(key, k =>
+            {
+                var mapping = new Mapping(System.Threading.Interlocked.Increment(ref _lastId), k);
+                _ids[mapping.Id] = mapping;
+                return mapping;
+            });
+        }
+
+        /// <summary>
+        /// Gets the mapping that gave out the content id; null when none did.
+        /// </summary>
+        /// <param name="id">The content id.</param>
+        /// <returns>The mapping, whose key <see cref="SplitKey"/> splits into its provider name, item type and item id.</returns>
+        public Mapping LoadMapping(int id)
+        {
+            Mapping mapping;
+            return _ids.TryGetValue(id, out mapping) ? mapping : null;
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace EPiServer
     /// root page, the waste basket and the global assets folder. Items are stored as writable clones of
     /// what is saved, so a saved object can be changed without changing the stored item. Only the latest
     /// version of an item is kept, in one language. Links with a provider name are read from the content provider
-    /// mounted under that name in <see cref="ProviderMap"/>.
+    /// mounted under that name in <see cref="ProviderMap"/>, and the children of a provider's entry point from it.
     /// </summary>
     [ServiceConfiguration(ServiceType = typeof(IContentLoader), Lifecycle = ServiceInstanceScope.Singleton)]
     [ServiceConfiguration(ServiceType = typeof(IContentRepository), Lifecycle = ServiceInstanceScope.Singleton)]
@@ -96,6 +96,12 @@ namespace EPiServer
             if (contentLink != null && contentLink.IsExternalProvider)
             {
                 return (GetProvider(contentLink.ProviderName)?.LoadChildren(contentLink) ?? Enumerable.Empty<IContent>()).OfType<T>().ToList();
+            }
+            // The children of the page a provider is mounted at come from the provider.
+            var mounted = ProviderMap.GetProviderAtEntryPoint(contentLink);
+            if (mounted != null)
+            {
+                return mounted.LoadChildren(contentLink).OfType<T>().ToList();
             }
             lock (Sync)
             {

@@ -6,13 +6,20 @@ using System.Linq;
 using System.Web;
 using Commerce.Tests.Part010;
 using Commerce.Tests.Part012;
+using EPiServer;
 using EPiServer.Business.Commerce.DynamicEntities;
+using EPiServer.Business.Commerce.Providers;
 using EPiServer.Business.Commerce.Welvoria.Controllers;
 using EPiServer.Business.Commerce.Welvoria.Helpers;
 using EPiServer.Business.Commerce.Welvoria.Objects;
 using EPiServer.Business.Commerce.Welvoria.Services;
+using EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.PageTypes;
 using EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable;
+using EPiServer.Core;
+using EPiServer.DataAccess;
+using EPiServer.Security;
 using EPiServer.ServiceLocation;
+using EPiServer.Web;
 using Mediachase.Commerce;
 using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Dto;
@@ -25,7 +32,6 @@ using Mediachase.Search;
 using Mediachase.Search.Extensions;
 using Xunit;
 using CommentHandler = EPiServer.Common.Comments.CommentHandler;
-using RatingMessage = EPiServer.Business.Commerce.Objects.RatingMessage;
 
 namespace Commerce.Tests.Part001
 {
@@ -46,13 +52,17 @@ namespace Commerce.Tests.Part001
 
         public string AbsoluteUrlBySettings(string path) => "http://shop" + path;
 
-        /// <summary>A visitor (a member when named) in a market of the language, and the small catalog priced there.</summary>
+        /// <summary>
+        /// A visitor (a member when named) in a market of the language, the small catalog priced there, and the catalog's
+        /// page provider mounted at a page beside the start page, as the storefront's web.config and content file mount it.
+        /// </summary>
         private sealed class Shop : IDisposable
         {
             private readonly IServiceLocator _hostLocator;
             public readonly CommerceDatabaseHost Host = SmallCatalog.StartHost();
             public readonly StorefrontVisitor Visitor;
             public readonly SmallCatalog Catalog;
+            public readonly PageReference Wines;
 
             public Shop(string memberName, string language = "en")
             {
@@ -61,12 +71,22 @@ namespace Commerce.Tests.Part001
                 Catalog.ListWarehouseFirst(Host);
                 _hostLocator = ServiceLocator.Current;
                 ServiceLocator.SetLocator(new OverridingLocator(_hostLocator, new Dictionary<Type, object> { { typeof(ICurrentMarket), new MarketStorage() } }));
+                var wines = DataFactory.Instance.GetDefault<StandardPage>(ContentReference.RootPage);
+                wines.Name = "Wines";
+                Wines = new PageReference(DataFactory.Instance.Save(wines, SaveAction.Publish, AccessLevel.NoAccess));
+                DataFactory.Instance.ProviderMap.AddProvider(new PageProviderWrapper(new CatalogPageProvider { Name = "CatalogPageProvider", EntryPoint = Wines }));
             }
 
             public CartHelper Cart(string name) => new CartHelper(name, Visitor.UserId, Visitor.Market);
 
+            /// <summary>The page of the catalog entry that the catalog's page provider serves.</summary>
+            public PageData Page(int entryId) => DataFactory.Instance.GetPage(new PageReference(
+                MappedPPDB.Instance.LoadMapping("CatalogPageProvider", "CatalogEntry", entryId).Id, "CatalogPageProvider"));
+
             public void Dispose()
             {
+                DataFactory.Instance.ProviderMap.RemoveProvider("CatalogPageProvider");
+                DataFactory.Instance.Delete(Wines, true, AccessLevel.NoAccess);
                 ServiceLocator.SetLocator(_hostLocator);
                 Catalog.DeleteWarehouse(Host);
                 Visitor.Dispose();
@@ -131,13 +151,13 @@ namespace Commerce.Tests.Part001
                 Assert.Equal(Enumerable.Range(1, 12), buy.Quantities);
                 Assert.False(new BuyModuleService().GetBuyModuleInformation("No-" + c.Suffix, "en").IsSuccess);
 
-                // The cross-sells of the product; its ratings stand in for the catalog page provider's (not in the tree).
-                var rating = new RatingHelper(code => CatalogContext.Current.GetCatalogEntryDto(code), (pageId, entryId) => new RatingMessage { AverageValue = 4 }, code => 4d, code => Guid.Empty);
-                var crossSells = new YouMayAlsoLikeController(CatalogContext.Current.GetCatalogEntry, new DefaultStoreHelper(), this, rating, path => path).GetAssociatedProducts(c.ProductCode, 3);
+                // The cross-sells of the product, rated on their pages of the catalog page provider (not yet rated).
+                var crossSells = new YouMayAlsoLikeController(CatalogContext.Current.GetCatalogEntry, new DefaultStoreHelper(), this, new RatingHelper(), path => path).GetAssociatedProducts(c.ProductCode, 3);
                 var crossSell = (YouMayAlsoLikeItem)crossSells.Items.Single();
                 Assert.Equal(c.CrossSellCode, crossSell.ProductCode);
                 Assert.Equal("~/" + c.CrossSellCode.ToLowerInvariant() + ".aspx", crossSell.EntryLink);
-                Assert.Empty(new YouMayAlsoLikeController(CatalogContext.Current.GetCatalogEntry, new DefaultStoreHelper(), this, rating, path => path).GetAssociatedProducts(c.VariationCode, 3).Items);
+                Assert.Equal("00", crossSell.RoundedRating);
+                Assert.Empty(new YouMayAlsoLikeController(CatalogContext.Current.GetCatalogEntry, new DefaultStoreHelper(), this, new RatingHelper(), path => path).GetAssociatedProducts(c.VariationCode, 3).Items);
             }
         }
 
@@ -176,6 +196,8 @@ namespace Commerce.Tests.Part001
                 var wishList = shop.Cart(CartHelper.WishListName);
                 Assert.Equal(new[] { "Garnacha:1" }, Lines(wishList));
                 Assert.Equal("$25.00", new MiniCartService().ObtainMiniCartContent().FormattedSubtotal);
+                var item = new WishListService().GetWishListProducts("en").Items.Single();
+                Assert.Equal(new[] { c.CrossSellCode, "00" }, new[] { item.Code, item.Rating });
                 Assert.True(new WishListService().RemoveProduct(wishList.LineItems.Single().LineItemId, "en").IsSuccess);
                 Assert.Empty(shop.Cart(CartHelper.WishListName).LineItems);
             }
@@ -238,14 +260,13 @@ namespace Commerce.Tests.Part001
                 index.Index(Part018.SolrSearchTests.Scope, Indexed(c, c.CrossSellId, c.CrossSellCode, c.TopNodeCode, c.SubNodeCode));
                 index.Commit();
                 // (The product, which has no price of its own, is left out: its promotions are looked up at its price.)
-                // The ratings and review counts stand in for the catalog page provider's pages (not in the tree).
+                // The ratings and review counts are read on the entries' pages of the catalog page provider.
                 Func<SearchProductService> products = () => new SearchProductService(new SearchProductController(), CatalogContext.Current, this, this, new DefaultStoreHelper(),
                     new CompareProductService().IsInCompareList, new EPiServer.Business.Commerce.Welvoria.Helpers.PromotionHelper(), shop.Cart(Cart.DefaultName),
-                    new RatingHelper(code => CatalogContext.Current.GetCatalogEntryDto(code), (pageId, entryId) => new RatingMessage(), code => 0d, code => Guid.Empty),
-                    new ProductHelper(row => Guid.Empty, code => CatalogContext.Current.GetCatalogEntryDto(code), new EPiServer.Business.Commerce.Services.ProductComment().GetCommentList, code => Guid.Empty));
+                    new RatingHelper(), new ProductHelper());
 
                 var byKeyword = products().SearchProductsByKeyword(0, 10, "en", "Tempranillo");
-                Assert.Equal(new[] { c.VariationCode + " $12.50" }, byKeyword.Items.Select(p => p.Code + " " + p.ListPrice));
+                Assert.Equal(new[] { c.VariationCode + " $12.50 00 0" }, byKeyword.Items.Select(p => p.Code + " " + p.ListPrice + " " + p.Rating + " " + p.NumberOfReview));
 
                 var all = new SearchAllController(new SearchProductController(), new SearchReviewController(), new SearchPagesController(keyword => new EPiServer.Core.PageDataCollection(), page => "/"), products())
                     .Search(0, 10, "en", "Garnacha");
@@ -261,14 +282,6 @@ namespace Commerce.Tests.Part001
             }
         }
 
-        /// <summary>The recent-reviews controller, with the page of the entry that the catalog page provider (not in the tree) would give.</summary>
-        private sealed class Reviews : RecentReviewsController
-        {
-            private readonly Guid _pageId;
-            public Reviews(Guid pageId) { _pageId = pageId; }
-            protected override Guid GetGuid(string productCode) => _pageId;
-        }
-
         [Fact]
         public void AMemberPostsAReviewOfAWineWhichItsRecentReviewsThenShow()
         {
@@ -277,7 +290,8 @@ namespace Commerce.Tests.Part001
                 var c = shop.Catalog;
                 Part007.CustomerMembershipTests.UseCustomerProviders();
                 System.Web.Security.Membership.CreateUser("rita" + _suffix, "secret1", "rita" + _suffix + "@example.com");
-                var pageId = Guid.NewGuid();
+                // The wine's page of the catalog page provider, which the wine's page posts its reviews under.
+                var pageId = shop.Page(c.VariationId).PageGuid;
                 var service = new RecentReviewsService();
                 HttpContext.Current.Request.Cookies.Add(new HttpCookie("AntiForgery", AntiForgeryHelper.Instance.GenerateTokenKey()));
 
@@ -291,10 +305,29 @@ namespace Commerce.Tests.Part001
                     .Single(r => r.CommentedEntity.GetEntity() == ProductEntityHandler.Instance.GetEntity(pageId, c.VariationId));
                 Assert.Equal(EPiServer.Common.EntityStatus.Pending, review.Status);
 
-                var recent = new Reviews(pageId).GetRecentReviews(c.VariationCode, true);
+                var recent = new RecentReviewsController().GetRecentReviews(c.VariationCode, true);
                 Assert.Equal(new[] { "Dark cherry" }, recent.Items.Select(r => r.Header));
-                Assert.False(new Reviews(pageId).GetRecentReviews("No-" + c.Suffix, true).IsSuccess);
+                Assert.False(new RecentReviewsController().GetRecentReviews("No-" + c.Suffix, true).IsSuccess);
+                // Once approved, the review counts for the wine (a pending one does not).
+                Assert.Equal(0, new ProductHelper().GetNumberOfReview(c.VariationCode));
+                ((EPiServer.Common.Comments.Comment)review).Status = EPiServer.Common.EntityStatus.Approved;
+                Assert.Equal(1, new ProductHelper().GetNumberOfReview(c.VariationCode));
                 CommentHandler.Instance.RemoveComment(review);
+            }
+        }
+
+        [Fact]
+        public void AWinesPageOfTheCatalogPageProviderHasItsNodesInItsBreadcrumbs()
+        {
+            using (var shop = new Shop(null))
+            {
+                var c = shop.Catalog;
+                ServiceLocator.SetLocator(new OverridingLocator(ServiceLocator.Current, new Dictionary<Type, object> { { typeof(TemplateResolver), new TemplateResolver() } }));
+                var page = shop.Page(c.CrossSellId);
+                Assert.Equal(CatalogContext.Current.GetCatalogEntryDto(c.CrossSellId).CatalogEntry[0].ContentGuid, page.PageGuid);
+                // The trail leaves out the provider's entry point and the catalogs' pages below it.
+                Func<string, string, string> link = (code, name) => "<a href=\"~/" + code.ToLowerInvariant() + ".aspx\" title='" + name + "'>" + name + "</a> > ";
+                Assert.Equal(link(c.TopNodeCode, "Red") + link(c.SubNodeCode, "Rioja") + c.CrossSellCode, new MenuTests.Crumbs(page).Trail());
             }
         }
 
@@ -314,7 +347,7 @@ namespace Commerce.Tests.Part001
 
                 var options = service.GetShippingOptionsForAddress(CheckoutMarketTests.NewAddress("Home"));
                 Assert.Equal(new[] { "Ground delivery $5.00 True" }, options.DeliveryOptions.Select(o => o.Name + " " + o.Cost + " " + o.IsSelected));
-                Assert.Equal("/Welvoria/CheckOut/AddressStep/ShippingMethodNotFound", service.SubmitAddressForm(true, Guid.NewGuid(), null, Guid.Empty).Message);
+                Assert.Equal("The shipping method was not found.", service.SubmitAddressForm(true, Guid.NewGuid(), null, Guid.Empty).Message);
                 Assert.True(service.SubmitAddressForm(true, ground, null, Guid.Empty).IsSuccess);
 
                 Assert.Equal("$34.00", service.GetPaymentCost().PaymentCost.SubtotalCostString);

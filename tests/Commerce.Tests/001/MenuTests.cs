@@ -154,7 +154,7 @@ namespace Commerce.Tests.Part001
             }
         }
 
-        private sealed class Crumbs : BreadCrumbs
+        internal sealed class Crumbs : BreadCrumbs
         {
             public Crumbs(PageData current) { Page = new PageBase { CurrentPage = current }; EpiBreadCrumps = new PageList(); }
 

@@ -15,7 +15,8 @@ namespace EPiServer.Web.Routing
     /// At the first request, loads ~/App_Data/Content.xml into the content tree: its page types (a name, the class
     /// and the template that shows it, as the host's page type settings hold them) and its pages, nested as in the
     /// tree, with their properties (a property with a page="URL" attribute links to the page of that URL); the page
-    /// marked start="true" becomes the site's start page. A request for a page's URL (its URL segments below the start
+    /// marked start="true" becomes the site's start page; the page providers that web.config names are then mounted at
+    /// their pages. A request for a page's URL (its URL segments below the start
     /// page, "/" for the start page) is then served by the template of its page type, with the page's id in the query.
     /// </summary>
     public class SiteContentModule : IHttpModule
@@ -88,6 +89,16 @@ namespace EPiServer.Web.Routing
                 }
                 // A property that links to a page names the page's URL; it is set once every page has its id.
                 links.ForEach(link => link(pages));
+                // The page providers of web.config: "PageProviders:{name}" names a provider's class (assembly-qualified),
+                // "PageProviders:{name}:entryPoint" the URL of the page of this file whose children it serves.
+                var settings = System.Configuration.ConfigurationManager.AppSettings;
+                foreach (var key in settings.AllKeys.Where(k => k.StartsWith("PageProviders:", StringComparison.Ordinal) && k.LastIndexOf(':') == "PageProviders".Length))
+                {
+                    var provider = (PageProviderBase)Activator.CreateInstance(Type.GetType(settings[key], true));
+                    provider.Name = key.Substring("PageProviders:".Length);
+                    provider.EntryPoint = pages[settings[key + ":entryPoint"]];
+                    DataFactory.Instance.ProviderMap.AddProvider(new PageProviderWrapper(provider));
+                }
                 _templates = templates;
             }
         }
