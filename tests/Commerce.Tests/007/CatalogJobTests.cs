@@ -67,36 +67,37 @@ namespace Commerce.Tests.Part007
 			_host.Dispose();
 		}
 
-		/// <summary>A page of the current request.</summary>
-		private static Page Page()
+		/// <summary>A page (a new one unless given) of the current request.</summary>
+		internal static Page Page(Page page = null)
 		{
-			var page = new Page();
+			page = page ?? new Page();
 			foreach (var field in new[] { "_context", "_request", "_response" })
 				typeof(Page).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, field == "_context" ? HttpContext.Current
 					: field == "_request" ? (object)HttpContext.Current.Request : HttpContext.Current.Response);
 			return page;
 		}
 
-		/// <summary>A control with the controls of its markup, on a page of the current request.</summary>
-		private static T Control<T>() where T : Control, new()
+		/// <summary>A control (or a page) with the controls of its markup, on a page of the current request.</summary>
+		internal static T Control<T>() where T : Control, new()
 		{
-			var control = new T { Page = Page() };
+			var control = new T();
+			control.Page = Page(control as Page);
 			foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				if (typeof(Control).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
 					f.SetValue(control, Activator.CreateInstance(f.FieldType));
 			return control;
 		}
 
-		private static TField Field<TField>(object control, string name)
+		internal static TField Field<TField>(object control, string name)
 		{
 			return (TField)control.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(control);
 		}
 
-		private static object Call(object control, string method, params object[] args)
+		internal static object Call(object control, string method, params object[] args)
 		{
 			try
 			{
-				return control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(control, args);
+				return control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Invoke(control, args);
 			}
 			catch (TargetInvocationException e)
 			{

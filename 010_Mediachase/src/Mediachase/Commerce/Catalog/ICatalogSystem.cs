@@ -455,7 +455,7 @@ namespace Mediachase.Commerce.Catalog
 		#region Objects
 
 		/// <summary>
-		/// Gets the top nodes of the catalog.
+		/// Gets all nodes of the catalog, each with its parent node's id.
 		/// </summary>
 		CatalogNodes GetCatalogNodes(int catalogId);
 

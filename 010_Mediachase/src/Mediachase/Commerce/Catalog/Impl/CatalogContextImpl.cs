@@ -291,11 +291,11 @@ namespace Mediachase.Commerce.Catalog.Impl
         }
 
         /// <summary>
-        /// Gets the top nodes of the catalog.
+        /// Gets all nodes of the catalog, each with its parent node's id.
         /// </summary>
         public CatalogNodes GetCatalogNodes(int catalogId)
         {
-            return ToNodes(GetCatalogNodesDto(catalogId, 0));
+            return ToNodes(GetCatalogNodesDto(catalogId));
         }
 
         /// <summary>
