@@ -202,12 +202,16 @@ namespace WcfWebHosting
     {
         private static readonly object Key = new object();
 
-        /// <summary>Runs the handler of the request, doing on this thread the work that its operations hand back.</summary>
+        /// <summary>
+        /// Runs the handler of the request on a thread of its own, doing on this thread the work that its operations hand
+        /// back. Not on a pool thread: each waiting request holds one already, and a handler queued behind them waited
+        /// for the pool to grow (about a thread a second), so concurrent service requests took many seconds.
+        /// </summary>
         internal static void Serve(HttpContext context, IHttpHandler handler)
         {
             var work = new System.Collections.Concurrent.BlockingCollection<Action>();
             context.Items[Key] = work;
-            var reply = System.Threading.Tasks.Task.Run(() =>
+            var reply = System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 HttpContext.Current = context;
                 try
@@ -218,7 +222,7 @@ namespace WcfWebHosting
                 {
                     work.CompleteAdding();
                 }
-            });
+            }, System.Threading.Tasks.TaskCreationOptions.LongRunning);
             foreach (var action in work.GetConsumingEnumerable())
             {
                 action();
