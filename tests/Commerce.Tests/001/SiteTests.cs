@@ -153,10 +153,12 @@ namespace Commerce.Tests.Part001
             // folder Wines, whose file is red.jpg in the site's blob storage; a path that matches no element is answered empty.
             string library = "Library" + Guid.NewGuid().ToString("N").Substring(0, 8);
             var jpeg = new byte[] { 0xFF, 0xD8, 0xFF };
+            FolderEntity libraryFolder;
             using (new Part010.CommerceDatabaseHost("ReadWrite"))
             {
                 DataContext.Current = new DataContext(Part015.DatabaseHost.ConnectionString);
-                var wines = Part010.AssetFolderTests.AddFolder(Part010.AssetFolderTests.AddFolder(null, library).PrimaryKeyId, "Wines");
+                libraryFolder = Part010.AssetFolderTests.AddFolder(null, library);
+                var wines = Part010.AssetFolderTests.AddFolder(libraryFolder.PrimaryKeyId, "Wines");
                 var red = FolderElementEntity.Create((int)wines.PrimaryKeyId.Value, "red", new MemoryStream(jpeg), Guid.Empty);
                 string file = Path.Combine(_work, "root", "App_Data", "blobs", red.BlobUid.Value.ToString("N"), "red.jpg");
                 Directory.CreateDirectory(Path.GetDirectoryName(file));
@@ -166,6 +168,12 @@ namespace Commerce.Tests.Part001
             Assert.Equal("image/jpeg", image.Content.Headers.ContentType.MediaType);
             Assert.Equal(jpeg, image.Content.ReadAsByteArrayAsync().Result);
             Assert.Empty(_client.GetAsync(library + "/Wines/white.jpg").Result.Content.ReadAsByteArrayAsync().Result);
+            // The asset library keeps one root folder (the importer of part 006 takes the only one).
+            using (new Part010.CommerceDatabaseHost("ReadWrite"))
+            {
+                DataContext.Current = new DataContext(Part015.DatabaseHost.ConnectionString);
+                FolderEntity.DeleteRecursive(libraryFolder);
+            }
 
             // Visitors save their addresses at once, on one database; each write goes through.
             var saves = Enumerable.Range(0, 12).Select(i => System.Threading.Tasks.Task.Run(() =>
