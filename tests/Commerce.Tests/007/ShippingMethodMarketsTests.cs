@@ -81,7 +81,8 @@ namespace Commerce.Tests.Part007
                     .Replace("[ClientParam:ShipmentId]", shipment.ShipmentId.ToString()).Replace("[ClientParam:LineItemId]", shirt.LineItemId.ToString());
                 foreach (string offered in new[] { Get(site, dialog("cmdOrderShippingMethodEdit")), Get(site, dialog("cmdOrderLineItemMove")) })
                 {
-                    Assert.Contains("<option value=\"" + courier + "\">Courier" + s + "</option>", offered);
+                    // The move dialog selects its first method, which the courier is where no other method of the market comes before it.
+                    Assert.Matches("<option (selected=\"selected\" )?value=\"" + courier + "\">Courier" + s + "</option>", offered);
                     Assert.DoesNotContain("Freight" + s, offered);
                 }
 
