@@ -201,12 +201,23 @@ namespace Commerce.Tests.Part007
                     tab + "Email", "ann@example.com", "View$EditSaveControl$SaveButton", "OK").StatusCode);
                 Assert.Equal("Springfield", warehouses.Get("SITE").ContactInformation.City);
                 const string warehouseList = "Apps/Shell/Pages/episerverdefault.aspx?_a=Catalog&_v=WarehouseList";
-                html = _client.GetAsync(warehouseList).Result.Content.ReadAsStringAsync().Result;
+                // The list shows 20 warehouses a page in their sort order, a new one last: its pager's next pages are
+                // looked through until the page shows the warehouse or none is left.
+                Func<string> pageOfSite = () =>
+                {
+                    string page = _client.GetAsync(warehouseList).Result.Content.ReadAsStringAsync().Result;
+                    Match next;
+                    for (int number = 1; !page.Contains("Site warehouse")
+                        && (next = Regex.Match(page, "<span>" + number + "</span>&nbsp;<a href=\"javascript:__doPostBack\\(&#39;([^&]+)&#39;")).Success; number++)
+                        page = PostPage(warehouseList, page, "__EVENTTARGET", next.Groups[1].Value).Content.ReadAsStringAsync().Result;
+                    return page;
+                };
+                html = pageOfSite();
                 Assert.Contains("Site warehouse", html);
                 html = RunCommand(warehouseList, html, "DeleteWarehouse",
                     "View_MyListView_MainListView_checkedItems", warehouses.Get("SITE").WarehouseId + ";");
                 Assert.DoesNotContain("Site warehouse", html);
-                Assert.DoesNotContain("Site warehouse", _client.GetAsync(warehouseList).Result.Content.ReadAsStringAsync().Result);
+                Assert.DoesNotContain("Site warehouse", pageOfSite());
             }
         }
 
