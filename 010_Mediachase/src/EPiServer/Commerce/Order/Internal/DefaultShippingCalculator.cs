@@ -1,14 +1,19 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using EPiServer.ServiceLocation;
 using Mediachase.Commerce;
+using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Orders.Managers;
+using Mediachase.Commerce.Shared;
 
 namespace EPiServer.Commerce.Order.Internal
 {
     /// <summary>
     /// Works out the amounts of one shipment: its items from the line item calculator, its shipping
-    /// cost as kept on the shipment, less the shipment discount, and the taxes. Shipping tax is worked
-    /// out per line item on that item's share (by extended price) of the discounted shipping cost.
+    /// cost from its shipping method's gateway, kept on the shipment, less the shipment discount, and the
+    /// taxes. Shipping tax is worked out per line item on that item's share (by extended price) of the
+    /// discounted shipping cost.
     /// Returned amounts come from the return line item calculator, for the items being returned.
     /// </summary>
     [ServiceConfiguration(typeof(IShippingCalculator), Lifecycle = ServiceInstanceScope.Singleton)]
@@ -26,12 +31,26 @@ namespace EPiServer.Commerce.Order.Internal
         }
 
         /// <summary>
-        /// Gets the shipping cost the shipment keeps (<see cref="IShipmentCalculatedAmount.ShippingCost"/>);
-        /// a shipment that keeps no calculated amounts costs nothing.
+        /// Gets the shipping cost the shipment keeps (<see cref="IShipmentCalculatedAmount.ShippingCost"/>) while it is
+        /// up to date; otherwise the rate of the shipment's shipping method in the market from its gateway (the shipping
+        /// option's class), which the shipment then keeps. A shipment with no method, or whose method gives no rate,
+        /// keeps its cost; a shipment that keeps no calculated amounts costs nothing.
         /// </summary>
         public virtual Money GetShippingCost(IShipment shipment, IMarket market, Currency currency)
         {
             var calculatedAmount = shipment as IShipmentCalculatedAmount;
+            if (calculatedAmount != null && !calculatedAmount.IsShippingCostUpToDate && shipment.ShippingMethodId != Guid.Empty)
+            {
+                var method = ShippingManager.GetShippingMethod(shipment.ShippingMethodId).ShippingMethod.FirstOrDefault();
+                string message = null;
+                var rate = method == null ? null : ((IShippingPlugin)Activator.CreateInstance(Type.GetType(method.ShippingOptionRow.ClassName, true)))
+                    .GetRate(market, shipment.ShippingMethodId, shipment, ref message);
+                if (rate != null)
+                {
+                    calculatedAmount.ShippingCost = (rate.Money.Currency == currency ? rate.Money : CurrencyFormatter.ConvertCurrency(rate.Money, currency)).Amount;
+                    calculatedAmount.IsShippingCostUpToDate = true;
+                }
+            }
             return new Money(currency.Round(calculatedAmount?.ShippingCost ?? decimal.Zero), currency);
         }
 
