@@ -14,6 +14,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Microsoft.Data.Sqlite;
 
 namespace SqlServer
@@ -49,6 +50,9 @@ namespace SqlServer
 
         /// <summary>The column definitions of each table type (CREATE TYPE ... AS TABLE), by name.</summary>
         public readonly ConcurrentDictionary<string, string> TableTypes = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The session whose transaction holds SQLite's write lock, if any.</summary>
+        public volatile Engine WriteHolder;
 
         public Database(string path)
         {
@@ -160,7 +164,14 @@ namespace SqlServer
         };
 
         private readonly Database _db;
-        private readonly SqliteConnection _conn;
+        private SqliteConnection _conn;
+        private readonly SqliteConnection _own;
+        private readonly object _gate = new object();
+        private volatile bool _busy;
+        private DateTime _idleSince = DateTime.UtcNow;
+        private Engine _joined;
+        private long _joinedTransaction;
+        private object _joinedGate;
         private int _doneToken = 0xFD;
         private bool _noCount;
         private long _rowCount;
@@ -179,18 +190,25 @@ namespace SqlServer
         public Engine(Database db)
         {
             _db = db;
-            _conn = db.Open();
+            _conn = _own = db.Open();
         }
 
         public static Dictionary<string, object> NewVars() => new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
-        public void Dispose() => _conn.Dispose();
+        public void Dispose()
+        {
+            if (_db.WriteHolder == this) _db.WriteHolder = null;
+            _own.Dispose();
+        }
 
         #region Requests
 
         /// <summary>Runs one request; an error goes to the client as an ERROR token and ends the request.</summary>
         public void RunRequest(Action action, bool rpc)
         {
+            object gate = (_joined ?? this)._gate;
+            Monitor.Enter(gate);
+            _busy = true;
             try
             {
                 action();
@@ -208,6 +226,11 @@ namespace SqlServer
                 _doneToken = 0xFD;
                 foreach (var table in _tempTables) NonQuery("DROP TABLE IF EXISTS temp." + table);
                 _tempTables.Clear();
+                _idleSince = DateTime.UtcNow;
+                _busy = false;
+                if (_joinedGate != null) Monitor.Exit(_joinedGate);
+                _joinedGate = null;
+                Monitor.Exit(gate);
             }
         }
 
@@ -332,7 +355,9 @@ namespace SqlServer
         {
             if (_tranCount == 0) throw new SqlError(3902, "The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION.");
             if (--_tranCount > 0) return;
-            if (_writeLock) NonQuery("COMMIT");
+            if (_joined != null) Leave("RELEASE joined" + _transaction);
+            else if (_writeLock) NonQuery("COMMIT");
+            if (_db.WriteHolder == this) _db.WriteHolder = null;
             _writeLock = false;
             Out.EnvChange(9, new byte[0], BitConverter.GetBytes(_transaction));
             _transaction = 0;
@@ -342,7 +367,9 @@ namespace SqlServer
         {
             if (_tranCount == 0) throw new SqlError(3903, "The ROLLBACK TRANSACTION request has no corresponding BEGIN TRANSACTION.");
             _tranCount = 0;
-            if (_writeLock) NonQuery("ROLLBACK");
+            if (_joined != null) Leave("ROLLBACK TO joined" + _transaction + "; RELEASE joined" + _transaction);
+            else if (_writeLock) NonQuery("ROLLBACK");
+            if (_db.WriteHolder == this) _db.WriteHolder = null;
             _writeLock = false;
             Out.EnvChange(10, new byte[0], BitConverter.GetBytes(_transaction));
             _transaction = 0;
@@ -357,8 +384,46 @@ namespace SqlServer
         private void BeforeStatement(string sql)
         {
             if (_tranCount == 0 || _writeLock || ReadOnlyStatement.IsMatch(Mask(sql))) return;
-            NonQuery("BEGIN IMMEDIATE");
+            var holder = IdleHolder();
+            if (holder != null)
+            {
+                Monitor.Enter(_joinedGate = holder._gate);
+                _joined = holder;
+                _joinedTransaction = holder._transaction;
+                _conn = holder._conn;
+                NonQuery("SAVEPOINT joined" + _transaction);
+            }
+            else
+            {
+                NonQuery("BEGIN IMMEDIATE");
+                _db.WriteHolder = this;
+            }
             _writeLock = true;
+        }
+
+        /// <summary>
+        /// The session whose transaction holds the write lock when its client has sent nothing for two seconds while this
+        /// session waits for the lock: that client most likely waits on this session (one thread with two connections, the
+        /// second writing rows the first has not locked), which SQL Server's row locks let through. This session's
+        /// transaction then runs inside that one as a savepoint, on its connection. Null once the lock is free.
+        /// </summary>
+        private Engine IdleHolder()
+        {
+            for (int i = 0; i < 600; i++, Thread.Sleep(50))
+            {
+                var holder = _db.WriteHolder;
+                if (holder == null || holder == this) return null;
+                if (!holder._busy && DateTime.UtcNow - holder._idleSince > TimeSpan.FromSeconds(2)) return holder;
+            }
+            return null;
+        }
+
+        /// <summary>Ends this session's savepoint in the transaction it joined, unless that transaction has ended.</summary>
+        private void Leave(string sql)
+        {
+            if (_joined._writeLock && _joined._transaction == _joinedTransaction) NonQuery(sql);
+            _conn = _own;
+            _joined = null;
         }
 
         private static readonly Regex ReadOnlyStatement = new Regex(@"^\s*(SELECT|WITH)\b(?!.*\b(INSERT|UPDATE|DELETE|REPLACE|CREATE|DROP|ALTER)\b)",
