@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Configuration;
 using System.Globalization;
 using System.Linq;
+using System.Net.Configuration;
 using System.Web;
 using Commerce.Tests.Part010;
 using Commerce.Tests.Part012;
@@ -299,36 +301,66 @@ namespace Commerce.Tests.Part001
         }
 
         [Fact]
-        public void AGuestChecksOutTheBasketWithAShippingMethodOfTheMarketAndTheOrderTakesTheStock()
+        public void AMemberChecksOutTheBasketWithAShippingMethodOfTheMarketTheOrderTakesTheStockAndItsMailsAreSent()
         {
             CheckoutMarketTests.DeleteShippingMethods("en-NZ");
-            using (var shop = new Shop(null, "en-NZ"))
+            using (var shop = new Shop("mia" + _suffix, "en-NZ"))
             {
                 var c = shop.Catalog;
+                Part007.CustomerMembershipTests.UseCustomerProviders();
+                System.Web.Security.Membership.CreateUser("mia" + _suffix, "secret1", "mia" + _suffix + "@example.com");
+                var contact = Mediachase.Commerce.Customers.CustomerContext.Current.CurrentContact;
                 var cart = new CartController();
                 cart.AddToCart(c.VariationCode, 2);
                 cart.AddToCart(c.CrossSellCode, 1);
                 Guid ground = CheckoutMarketTests.AddShippingMethod(shop.Visitor, "Ground", 5m, true);
                 var invoice = CheckoutMarketTests.SaveInvoiceMethod(shop.Visitor, _suffix);
                 var service = new CheckoutService();
+                Func<string, string> text = ServiceLocator.Current.GetInstance<EPiServer.Framework.Localization.LocalizationService>().GetString;
 
-                var options = service.GetShippingOptionsForAddress(CheckoutMarketTests.NewAddress("Home"));
+                // The member's saved address is the delivery and the billing address.
+                Guid home = new AddressController().AddAddress(CheckoutMarketTests.NewAddress("Home"), true, true).AddressId;
+                var options = service.GetShippingOptionsByAddressId(home);
                 Assert.Equal(new[] { "Ground delivery $5.00 True" }, options.DeliveryOptions.Select(o => o.Name + " " + o.Cost + " " + o.IsSelected));
-                Assert.Equal("/Welvoria/CheckOut/AddressStep/ShippingMethodNotFound", service.SubmitAddressForm(true, Guid.NewGuid(), null, Guid.Empty).Message);
-                Assert.True(service.SubmitAddressForm(true, ground, null, Guid.Empty).IsSuccess);
+                Assert.True(service.SubmitAddressForm(false, ground, null, home).IsSuccess);
+                Assert.Equal(text("/Welvoria/CheckOut/AddressStep/ShippingMethodNotFound"), service.SubmitAddressForm(false, Guid.NewGuid(), null, home).Message);
 
-                Assert.Equal("$34.00", service.GetPaymentCost().PaymentCost.SubtotalCostString);
-                var step = service.GetPaymentStepInformation("en-NZ").Result.Items.Single();
-                Assert.Equal("Ground delivery", step.ShippingMethodName);
-                Assert.Equal("$34.00", step.SubtotalCost);
-                Assert.Equal(2, step.LineItems.Count());
+                // The shipment's cost is the rate of its method, which the cart-prepare workflow's totals take.
+                var cost = service.GetPaymentCost().PaymentCost;
+                Assert.Equal(new[] { "$34.00", "$5.00", "$39.00" }, new[] { cost.SubtotalCostString, cost.ShippingCostString, cost.TotalCostString });
+                var step = service.GetPaymentStepInformation("en-NZ").Result;
+                Assert.Equal(new[] { "Ground delivery", "$34.00", "$5.00" }, new[] { step.Items.Single().ShippingMethodName, step.Items.Single().SubtotalCost, step.Items.Single().ShippingCost });
+                Assert.Equal("$39.00", step.TotalToPay);
+                Assert.Equal(2, step.Items.Single().LineItems.Count());
 
+                // The confirmation goes to the billing address, the notification to the store, through the SMTP server of
+                // the mail settings (the site's configuration, which the template provider is loaded from too).
                 Part007.OrderCommandTests.UseGlobalResources();
-                var placed = new CheckoutController().PlaceOrder(new IPaymentOption[] { new EPiServer.Business.Commerce.Welvoria.CreditOnAccount.PaymentMethod() }, new[] { invoice });
-                Assert.True(placed.IsSuccess, placed.Message);
-                var order = OrderContext.Current.GetPurchaseOrders(shop.Visitor.UserId).Single();
+                int port = Part007.OrderCommandTests.WithApplicationConfiguration(() => ((SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp")).Network.Port);
+                CheckoutResult placed;
+                using (var smtp = netDumbster.smtp.SimpleSmtpServer.Start(port))
+                {
+                    placed = Part007.OrderCommandTests.WithApplicationConfiguration(() =>
+                        new CheckoutController().PlaceOrder(new IPaymentOption[] { new EPiServer.Business.Commerce.Welvoria.CreditOnAccount.PaymentMethod() }, new[] { invoice }));
+                    Assert.True(placed.IsSuccess, placed.Message);
+                    var mails = smtp.ReceivedEmail.ToDictionary(m => m.ToAddresses.Single().Address);
+                    Assert.Equal(new[] { "ann@example.com", "store@example.com" }, mails.Keys.OrderBy(a => a));
+                    Assert.Equal(string.Format(text("/Welvoria/Checkout/ConfirmationStep/Email/OrderConfirm"), "Ann Lee", "Welvoria"), mails["ann@example.com"].Headers["Subject"]);
+                    Assert.Equal(string.Format(text("/Welvoria/Checkout/ConfirmationStep/Email/OrderNotification"), placed.OrderContent.OrderNumber, "Welvoria"), mails["store@example.com"].Headers["Subject"]);
+                    foreach (var body in mails.Values.Select(m => m.MessageParts.Single().BodyData))
+                    {
+                        Assert.Contains(placed.OrderContent.OrderNumber, body);
+                        Assert.Contains("<td>" + c.VariationCode + " ", body);
+                        Assert.Contains("<td>" + c.CrossSellCode + " ", body);
+                    }
+                }
+                // The order is the member's contact's, whose last order date it sets (through the business foundation's
+                // own connection, inside the order's transaction).
+                var order = OrderContext.Current.GetPurchaseOrders((Guid)contact.PrimaryKeyId.Value).Single();
+                Assert.NotNull(Mediachase.Commerce.Customers.CustomerContext.Current.GetContactById((Guid)contact.PrimaryKeyId.Value).LastOrder);
                 Assert.Equal(placed.OrderContent.OrderNumber, order.TrackingNumber);
                 Assert.StartsWith("PO", order.TrackingNumber);
+                Assert.Equal(new[] { 5m, 39m, 39m }, new[] { order.ShippingTotal, order.Total, order.OrderForms[0].Payments[0].Amount });
                 Assert.Equal(new[] { c.CrossSellCode + ":1", c.VariationCode + ":2" },
                     order.OrderForms[0].LineItems.Cast<LineItem>().Select(l => l.Code + ":" + l.Quantity.ToString("0", CultureInfo.InvariantCulture)).OrderBy(l => l));
                 Assert.Equal(c.WarehouseCode, order.OrderForms[0].Shipments[0].WarehouseCode);
