@@ -230,6 +230,39 @@ GO
 CREATE TABLE [dbo].[OrderFormPayment_Exchange] ([ObjectId] int NOT NULL PRIMARY KEY, [CreatorId] nvarchar(100) NULL, [Created] datetime NULL, [ModifierId] nvarchar(100) NULL, [Modified] datetime NULL)
 GO
 
+-- The order address class's system meta fields: the columns of its storage table OrderGroupAddress (types as in
+-- 015's MetaDataType: 8 Int, 12 NVarChar, 4 DateTime), marked as the class's own by SystemMetaClassId and listed
+-- among its fields, before the user fields that its table OrderGroupAddressEx keeps (CheckoutController.CopyAddress
+-- copies an address by its class's fields).
+DECLARE @ClassId int
+SELECT @ClassId = [MetaClassId] FROM [dbo].[MetaClass] WHERE [Name] = 'OrderGroupAddressEx'
+INSERT INTO [dbo].[MetaField] ([Namespace], [Name], [DataTypeId], [Length], [AllowNulls], [SystemMetaClassId]) VALUES
+    ('Mediachase.Commerce.Orders.OrderAddress', 'OrderGroupAddressId', 8, 4, 0, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'OrderGroupId', 8, 4, 0, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'MetaClassId', 8, 4, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'Name', 12, 64, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'FirstName', 12, 64, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'LastName', 12, 64, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'Organization', 12, 64, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'Line1', 12, 80, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'Line2', 12, 80, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'City', 12, 64, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'State', 12, 64, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'CountryCode', 12, 50, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'CountryName', 12, 50, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'PostalCode', 12, 20, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'RegionCode', 12, 50, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'RegionName', 12, 64, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'DaytimePhoneNumber', 12, 32, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'EveningPhoneNumber', 12, 32, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'FaxNumber', 12, 32, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'Email', 12, 64, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'Created', 4, 8, 1, @ClassId),
+    ('Mediachase.Commerce.Orders.OrderAddress', 'Modified', 4, 8, 1, @ClassId)
+INSERT INTO [dbo].[MetaClassMetaFieldRelation] ([MetaClassId], [MetaFieldId])
+SELECT [SystemMetaClassId], [MetaFieldId] FROM [dbo].[MetaField] WHERE [SystemMetaClassId] = @ClassId
+GO
+
 -- Order notes (OrderGroupNoteDatabase, OrderGroupNote_row) and their types (OrderNotesManager).
 CREATE TABLE [dbo].[OrderGroupNote] (
     [OrderNoteId] int IDENTITY(1,1) NOT NULL PRIMARY KEY,

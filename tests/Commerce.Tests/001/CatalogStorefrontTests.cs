@@ -333,16 +333,22 @@ namespace Commerce.Tests.Part001
             }
         }
 
-        [Fact]
-        public void AMemberChecksOutTheBasketWithAShippingMethodOfTheMarketTheOrderTakesTheStockAndItsMailsAreSent()
+        [Theory]
+        [InlineData("mia")]
+        [InlineData(null)]
+        public void AMemberOrAGuestChecksOutTheBasketWithAShippingMethodOfTheMarketTheOrderTakesTheStockAndItsMailsAreSent(string member)
         {
             CheckoutMarketTests.DeleteShippingMethods("en-NZ");
-            using (var shop = new Shop("mia" + _suffix, "en-NZ"))
+            using (var shop = new Shop(member == null ? null : member + _suffix, "en-NZ"))
             {
                 var c = shop.Catalog;
-                Part007.CustomerMembershipTests.UseCustomerProviders();
-                System.Web.Security.Membership.CreateUser("mia" + _suffix, "secret1", "mia" + _suffix + "@example.com");
-                var contact = Mediachase.Commerce.Customers.CustomerContext.Current.CurrentContact;
+                Mediachase.Commerce.Customers.CustomerContact contact = null;
+                if (member != null)
+                {
+                    Part007.CustomerMembershipTests.UseCustomerProviders();
+                    System.Web.Security.Membership.CreateUser(member + _suffix, "secret1", member + _suffix + "@example.com");
+                    contact = Mediachase.Commerce.Customers.CustomerContext.Current.CurrentContact;
+                }
                 var cart = new CartController();
                 cart.AddToCart(c.VariationCode, 2);
                 cart.AddToCart(c.CrossSellCode, 1);
@@ -351,12 +357,25 @@ namespace Commerce.Tests.Part001
                 var service = new CheckoutService();
                 Func<string, string> text = ServiceLocator.Current.GetInstance<EPiServer.Framework.Localization.LocalizationService>().GetString;
 
-                // The member's saved address is the delivery and the billing address.
-                Guid home = new AddressController().AddAddress(CheckoutMarketTests.NewAddress("Home"), true, true).AddressId;
-                var options = service.GetShippingOptionsByAddressId(home);
+                CheckoutResult options;
+                if (member != null)
+                {
+                    // The member's saved address is the delivery and the billing address.
+                    Guid home = new AddressController().AddAddress(CheckoutMarketTests.NewAddress("Home"), true, true).AddressId;
+                    options = service.GetShippingOptionsByAddressId(home);
+                    Assert.True(service.SubmitAddressForm(false, ground, null, home).IsSuccess);
+                    Assert.Equal(text("/Welvoria/CheckOut/AddressStep/ShippingMethodNotFound"), service.SubmitAddressForm(false, Guid.NewGuid(), null, home).Message);
+                }
+                else
+                {
+                    // The guest's delivery address is used as the billing address too: copied, every field but its name.
+                    options = service.GetShippingOptionsForAddress(CheckoutMarketTests.NewAddress("Home"));
+                    Assert.True(service.SubmitAddressForm(true, ground, null, Guid.Empty).IsSuccess);
+                    var billing = shop.Cart(Cart.DefaultName).FindAddressByName(shop.Cart(Cart.DefaultName).OrderForm.BillingAddressId);
+                    Assert.Equal(new[] { "Billing Address", "Ann Lee", "Home 1 Napa", "ann@example.com" },
+                        new[] { billing.Name, billing.FirstName + " " + billing.LastName, billing.Line1 + " " + billing.City, billing.Email });
+                }
                 Assert.Equal(new[] { "Ground delivery $5.00 True" }, options.DeliveryOptions.Select(o => o.Name + " " + o.Cost + " " + o.IsSelected));
-                Assert.True(service.SubmitAddressForm(false, ground, null, home).IsSuccess);
-                Assert.Equal(text("/Welvoria/CheckOut/AddressStep/ShippingMethodNotFound"), service.SubmitAddressForm(false, Guid.NewGuid(), null, home).Message);
 
                 // The shipment's cost is the rate of its method, which the cart-prepare workflow's totals take.
                 var cost = service.GetPaymentCost().PaymentCost;
@@ -387,10 +406,10 @@ namespace Commerce.Tests.Part001
                         Assert.Contains("<td>" + c.CrossSellCode + " ", body);
                     }
                 }
-                // The order is the member's contact's, whose last order date it sets (through the business foundation's
-                // own connection, inside the order's transaction).
-                var order = OrderContext.Current.GetPurchaseOrders((Guid)contact.PrimaryKeyId.Value).Single();
-                Assert.NotNull(Mediachase.Commerce.Customers.CustomerContext.Current.GetContactById((Guid)contact.PrimaryKeyId.Value).LastOrder);
+                // A member's order is the member's contact's, whose last order date it sets (through the business
+                // foundation's own connection, inside the order's transaction); a guest's is the anonymous id's.
+                var order = OrderContext.Current.GetPurchaseOrders(member == null ? shop.Visitor.UserId : (Guid)contact.PrimaryKeyId.Value).Single();
+                Assert.True(member == null || Mediachase.Commerce.Customers.CustomerContext.Current.GetContactById((Guid)contact.PrimaryKeyId.Value).LastOrder != null);
                 Assert.Equal(placed.OrderContent.OrderNumber, order.TrackingNumber);
                 Assert.StartsWith("PO", order.TrackingNumber);
                 Assert.Equal(new[] { 5m, 39m, 39m }, new[] { order.ShippingTotal, order.Total, order.OrderForms[0].Payments[0].Amount });

@@ -450,9 +450,10 @@ namespace Mediachase.Commerce.Storage
                 return DataService.LoadTable(command).Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
             };
             var columns = _tableColumns.GetOrAdd(table, load);
-            // A meta field added to the class since its table's columns were read is a new column of that table.
+            // A user meta field added to the class since its table's columns were read is a new column of that table
+            // (the system fields are the storage table's columns).
             if (MetaClass != null && table.Equals(MetaClass.TableName, StringComparison.OrdinalIgnoreCase) &&
-                MetaClass.MetaFields.Any(field => !columns.Contains(field.Name, StringComparer.OrdinalIgnoreCase)))
+                MetaClass.GetUserMetaFields().Any(field => !columns.Contains(field.Name, StringComparer.OrdinalIgnoreCase)))
             {
                 columns = _tableColumns[table] = load(table);
             }
