@@ -88,28 +88,14 @@ AS
     DELETE FROM [dbo].[MetaObjectValue] WHERE [MetaKey] = @MetaKey
 GO
 
--- The rows of several objects and languages saved at once, as CatalogContentProperty_Save saves one object's.
+-- The rows of several objects and languages saved at once, as CatalogContentProperty_Save saves one object's (its
+-- rows and content rows say which objects and languages they are).
 CREATE PROCEDURE [dbo].[CatalogContentProperty_SaveBatch]
     @ContentProperty [dbo].[udttCatalogContentProperty] READONLY, @Data [dbo].[udttCatalogContentEx] READONLY, @SyncVersion bit = 1
 AS
 BEGIN
     SET NOCOUNT ON
-    DELETE FROM [dbo].[CatalogContentProperty]
-    WHERE EXISTS (SELECT 1 FROM @ContentProperty P
-        WHERE P.[ObjectId] = [CatalogContentProperty].[ObjectId] AND P.[ObjectTypeId] = [CatalogContentProperty].[ObjectTypeId]
-            AND P.[MetaFieldId] = [CatalogContentProperty].[MetaFieldId]
-            AND (P.[CultureSpecific] = 0 OR P.[LanguageName] = [CatalogContentProperty].[LanguageName]))
-    INSERT INTO [dbo].[CatalogContentProperty] ([ObjectId], [ObjectTypeId], [MetaFieldId], [MetaClassId], [MetaFieldName], [LanguageName], [CultureSpecific],
-        [IsEncrypted], [Boolean], [Number], [FloatNumber], [Money], [Decimal], [Date], [Binary], [String], [LongString], [Guid])
-    SELECT [ObjectId], [ObjectTypeId], [MetaFieldId], [MetaClassId], [MetaFieldName], [LanguageName], ISNULL([CultureSpecific], 0),
-        ISNULL([IsEncrypted], 0), [Boolean], [Number], [FloatNumber], [Money], [Decimal], [Date], [Binary], [String], [LongString], [Guid]
-    FROM @ContentProperty WHERE ISNULL([IsNull], 0) = 0
-    UPDATE [dbo].[CatalogContentEx] SET [ModifiedBy] = (SELECT E.[ModifiedBy] FROM @Data E WHERE E.[ObjectId] = [CatalogContentEx].[ObjectId] AND E.[ObjectTypeId] = [CatalogContentEx].[ObjectTypeId]),
-        [Modified] = (SELECT E.[Modified] FROM @Data E WHERE E.[ObjectId] = [CatalogContentEx].[ObjectId] AND E.[ObjectTypeId] = [CatalogContentEx].[ObjectTypeId])
-    WHERE EXISTS (SELECT 1 FROM @Data E WHERE E.[ObjectId] = [CatalogContentEx].[ObjectId] AND E.[ObjectTypeId] = [CatalogContentEx].[ObjectTypeId])
-    INSERT INTO [dbo].[CatalogContentEx] ([ObjectId], [ObjectTypeId], [CreatedBy], [Created], [ModifiedBy], [Modified])
-    SELECT E.[ObjectId], E.[ObjectTypeId], E.[CreatedBy], E.[Created], E.[ModifiedBy], E.[Modified] FROM @Data E
-    WHERE NOT EXISTS (SELECT 1 FROM [dbo].[CatalogContentEx] X WHERE X.[ObjectId] = E.[ObjectId] AND X.[ObjectTypeId] = E.[ObjectTypeId])
+    EXEC [dbo].[CatalogContentProperty_Save] @ContentProperty, 0, 0, NULL, @Data, @SyncVersion
 END
 GO
 
