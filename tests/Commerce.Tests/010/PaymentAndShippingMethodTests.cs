@@ -81,25 +81,30 @@ namespace Commerce.Tests.Part010
                 ShippingManager.SavePackage(packages);
                 Assert.True(ShippingManager.GetShippingPackageIdByName("Box " + market) > 0);
 
-                // The rate cases: 2.50 from weight 0 and 7.00 from weight 10, in Washington state.
-                using (var connection = new SqlConnection(DatabaseHost.ConnectionString))
-                {
-                    connection.Open();
-                    var command = new SqlCommand(
-                        "insert into JurisdictionGroup (DisplayName, JurisdictionType) values (@Name, 2); declare @g int; set @g = scope_identity(); " +
-                        "insert into Jurisdiction (DisplayName, CountryCode, StateProvinceCode, JurisdictionType) values (@Name, 'USA', 'WA', 2); " +
-                        "insert into JurisdictionRelation (JurisdictionId, JurisdictionGroupId) values (scope_identity(), @g); " +
-                        "insert into ShippingMethodCase (ShippingMethodId, JurisdictionGroupId, Total, Charge) values (@Method, @g, 0, 2.5); " +
-                        "insert into ShippingMethodCase (ShippingMethodId, JurisdictionGroupId, Total, Charge) values (@Method, @g, 10, 7);", connection);
-                    command.Parameters.AddWithValue("@Name", "Washington " + market);
-                    command.Parameters.AddWithValue("@Method", methodId);
-                    command.ExecuteNonQuery();
-                }
+                SaveWashingtonCases(methodId);
 
                 var cases = ShippingManager.GetShippingMethodCases(methodId, "USA", "WA", "98101", null, null, "Seattle", 12m);
                 Assert.Equal(new[] { 2.5, 7.0 }, cases.Rows.Cast<DataRow>().Select(r => Convert.ToDouble(r["Charge"])));
                 Assert.Single(ShippingManager.GetShippingMethodCases(methodId, "USA", "WA", "98101", null, null, "Seattle", 3m).Rows);
                 Assert.Empty(ShippingManager.GetShippingMethodCases(methodId, "USA", "OR", "97201", null, null, "Portland", 12m).Rows);
+            }
+        }
+
+        /// <summary>The method's rate cases: 2.50 from weight 0 and 7.00 from weight 10, in Washington state.</summary>
+        internal static void SaveWashingtonCases(Guid methodId)
+        {
+            using (var connection = new SqlConnection(DatabaseHost.ConnectionString))
+            {
+                connection.Open();
+                var command = new SqlCommand(
+                    "insert into JurisdictionGroup (DisplayName, JurisdictionType) values (@Name, 2); declare @g int; set @g = scope_identity(); " +
+                    "insert into Jurisdiction (DisplayName, CountryCode, StateProvinceCode, JurisdictionType) values (@Name, 'USA', 'WA', 2); " +
+                    "insert into JurisdictionRelation (JurisdictionId, JurisdictionGroupId) values (scope_identity(), @g); " +
+                    "insert into ShippingMethodCase (ShippingMethodId, JurisdictionGroupId, Total, Charge) values (@Method, @g, 0, 2.5); " +
+                    "insert into ShippingMethodCase (ShippingMethodId, JurisdictionGroupId, Total, Charge) values (@Method, @g, 10, 7);", connection);
+                command.Parameters.AddWithValue("@Name", "Washington " + methodId);
+                command.Parameters.AddWithValue("@Method", methodId);
+                command.ExecuteNonQuery();
             }
         }
     }

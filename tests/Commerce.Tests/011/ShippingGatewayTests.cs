@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Data.SqlClient;
 using System.Globalization;
 using System.Linq;
 using Commerce.Tests.Part010;
@@ -36,24 +35,6 @@ namespace Commerce.Tests.Part011
 
         private const string WeightGateway = "Mediachase.Commerce.Plugins.Shipping.WeightJurisdictionGateway, Mediachase.Commerce.Plugins.Shipping";
 
-        /// <summary>The method's rate cases: 2.50 from weight 0 and 7.00 from weight 10, in Washington state.</summary>
-        private static void SaveWashingtonCases(Guid methodId)
-        {
-            using (var connection = new SqlConnection(DatabaseHost.ConnectionString))
-            {
-                connection.Open();
-                var command = new SqlCommand(
-                    "insert into JurisdictionGroup (DisplayName, JurisdictionType) values (@Name, 2); declare @g int; set @g = scope_identity(); " +
-                    "insert into Jurisdiction (DisplayName, CountryCode, StateProvinceCode, JurisdictionType) values (@Name, 'USA', 'WA', 2); " +
-                    "insert into JurisdictionRelation (JurisdictionId, JurisdictionGroupId) values (scope_identity(), @g); " +
-                    "insert into ShippingMethodCase (ShippingMethodId, JurisdictionGroupId, Total, Charge) values (@Method, @g, 0, 2.5); " +
-                    "insert into ShippingMethodCase (ShippingMethodId, JurisdictionGroupId, Total, Charge) values (@Method, @g, 10, 7);", connection);
-                command.Parameters.AddWithValue("@Name", "Washington " + methodId);
-                command.Parameters.AddWithValue("@Method", methodId);
-                command.ExecuteNonQuery();
-            }
-        }
-
         private static ShippingRate Rate(Guid methodId, IMarket market, InMemoryShipment shipment, ref string message)
         {
             // As the storefront's checkout does it: the gateway type from the method's shipping option.
@@ -71,7 +52,7 @@ namespace Commerce.Tests.Part011
                 Guid weighed = SaveMethod(WeightGateway, 5m, language);
                 Guid flat = SaveMethod("Mediachase.Commerce.Plugins.Shipping.Generic.GenericGateway, Mediachase.Commerce.Plugins.Shipping", 4m, language);
 
-                SaveWashingtonCases(weighed);
+                PaymentAndShippingMethodTests.SaveWashingtonCases(weighed);
 
                 // The weight of an entry is read through the catalog context, which no licence lets through.
                 var shipment = new InMemoryShipment { ShippingAddress = new InMemoryOrderAddress { CountryCode = "USA", RegionCode = "WA", City = "Seattle", PostalCode = "98101" } };
@@ -106,7 +87,7 @@ namespace Commerce.Tests.Part011
             {
                 var c = SmallCatalog.Create(host);
                 Guid methodId = SaveMethod(WeightGateway, 5m, "en");
-                SaveWashingtonCases(methodId);
+                PaymentAndShippingMethodTests.SaveWashingtonCases(methodId);
 
                 // A cart as the storefront's checkout rates it: lines of the catalog's entries in its shipment to Seattle.
                 var factory = host.Get<IOrderFactory>();
