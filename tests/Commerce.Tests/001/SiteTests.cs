@@ -96,6 +96,11 @@ namespace Commerce.Tests.Part001
             // page template even where the web server maps it to the root's default document.
             string start = _client.GetStringAsync("").Result;
             Assert.Contains("<h1>Welcome to Welvoria</h1>", start);
+            // ASP.NET's scripts (WebResource.axd) and jQuery, which the master page loads, are no catalog URLs; nor is
+            // a script file that is not there, which is not found.
+            Assert.Contains("function WebForm_", _client.GetStringAsync(WebUtility.HtmlDecode(Regex.Match(start, "/WebResource\\.axd\\?[^\"]+").Value)).Result);
+            Assert.Contains("jQuery", _client.GetStringAsync("node_modules/jquery/dist/jquery.min.js").Result);
+            Assert.Equal(HttpStatusCode.NotFound, _client.GetAsync("Templates/Welvoria/Scripts/jquery.missing.js").Result.StatusCode);
             // The standard page's breadcrumbs leave out the catalogs' pages of the catalog page provider that web.config
             // mounts, which the provider reads from the catalog: the about-us page stops at the catalog's licence check.
             Assert.Contains("No valid licence", _client.GetAsync("about-us/").Result.Content.ReadAsStringAsync().Result);
