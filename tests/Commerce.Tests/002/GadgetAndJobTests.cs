@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web.Mvc;
 using EPiServer.Business.Commerce.UI.Admin.Plugins;
 using EPiServer.Business.Commerce.UI.Controllers;
@@ -17,7 +18,7 @@ namespace Commerce.Tests.Part002
 {
     /// <summary>
     /// The cache-clearing job and the gadgets' settings kept in the dynamic data store, with the host started as
-    /// the program starts it.
+    /// the program starts it, and their texts from part 002's language file.
     /// </summary>
     [Collection("ServiceLocator")]
     public class GadgetAndJobTests : IDisposable
@@ -47,7 +48,7 @@ namespace Commerce.Tests.Part002
             var cache = _engine.Locate.Advanced.GetInstance<ISynchronizedObjectInstanceCache>();
             cache.Insert("catalog-test", new object(), new CacheEvictionPolicy(TimeSpan.FromMinutes(5), CacheTimeoutType.Absolute, null, new[] { MasterCacheKeys.RootKey }));
 
-            Assert.Equal("/Commerce/admin/plugins/removecachejob/successmessage", ClearCommerceCacheJob.Execute());
+            Assert.Equal("The commerce cache was cleared.", ClearCommerceCacheJob.Execute());
             Assert.Null(cache.Get("catalog-test"));
         }
 
@@ -65,7 +66,7 @@ namespace Commerce.Tests.Part002
 
             var refusing = new OrderGadgetController(storeFactory);
             Assert.Equal("Configure", ((ViewResult)refusing.StoreConfiguration(gadgetId, new OrderGadgetSettings { UpdateInterval = 0 })).ViewName);
-            Assert.False(refusing.ModelState.IsValid);
+            Assert.Equal("The update interval must be a whole number of at least 1.", refusing.ModelState["UpdateInterval"].Errors.Single().ErrorMessage);
             Assert.Equal(10, ((OrderGadgetSettings)((ViewResult)controller.Configure(gadgetId)).Model).UpdateInterval);
 
             controller.OnDeleted(gadgetId);
