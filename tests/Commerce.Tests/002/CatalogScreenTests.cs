@@ -11,12 +11,14 @@ using EPiServer;
 using EPiServer.Business.Commerce.Providers;
 using EPiServer.Business.Commerce.UI.Controllers;
 using EPiServer.Business.Commerce.UI.Edit.CatalogNodeBrowser;
+using EPiServer.Business.Commerce.UI.Edit.CatalogNodeBrowser.SpecializedProperties;
 using EPiServer.Business.Commerce.UI.Edit.ProductPicker;
 using EPiServer.Business.Commerce.UI.Edit.ProductPicker.DynamicContent;
 using EPiServer.Business.Commerce.UI.Edit.ProductPicker.ProductLink;
 using EPiServer.Core;
 using EPiServer.DataAccess;
 using EPiServer.Security;
+using EPiServer.Web.PropertyControls;
 using Xunit;
 using static Commerce.Tests.Part007.CatalogJobTests;
 
@@ -25,7 +27,7 @@ namespace Commerce.Tests.Part002
     /// <summary>
     /// Part 002's edit screens from the first code past the catalog's licence check: the catalog system that the start-up
     /// builds for a program that is no web application, over a small catalog, listed by the node browser (from the catalog
-    /// and from the catalog page provider), the product picker's settings, the product link dialog and the product
+    /// and from the catalog page provider) and shown by its property, the product picker's settings, the product link dialog and the product
     /// criterion's editor, each through its own page, control or controller on a request of the edit UI.
     /// </summary>
     [Collection("ServiceLocator")]
@@ -73,6 +75,16 @@ namespace Commerce.Tests.Part002
         {
             Assert.Equal((_catalog.SubNodeCode, _catalog.CatalogId + ";" + _catalog.SubNodeId), Browse(_catalog.Name, "Red", "Rioja"));
             Assert.Equal(string.Empty, Browse(_catalog.Name).Code);
+
+            // The property that the browser's button fills shows its node's name, and saves the code put in its hidden box.
+            var property = new CatalogNodeBrowserProperty { Value = _catalog.TopNodeCode };
+            var control = (PropertyDataControl)property.CreatePropertyControl();
+            control.RenderType = RenderType.EditPanel;
+            control.CreateEditControls();
+            Assert.Equal("Red", Field<System.Web.UI.HtmlControls.HtmlGenericControl>(control, "_nodeCodeTextBox").Attributes["value"]);
+            Field<TextBox>(control, "_hiddenTextBox").Text = _catalog.SubNodeCode;
+            control.ApplyChanges();
+            Assert.Equal(_catalog.SubNodeCode, property.Value);
 
             // With the catalog page provider mounted, the tree is read from its pages.
             var wines = DataFactory.Instance.GetDefault<PageData>(ContentReference.RootPage);

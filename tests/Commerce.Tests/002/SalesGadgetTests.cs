@@ -61,7 +61,7 @@ namespace Commerce.Tests.Part002
         }
 
         /// <summary>A purchase order placed from a cart, then given its currency, totals, status and form date as the order system would have left them.</summary>
-        private static void PlaceOrder(CommerceDatabaseHost host, string currency, decimal subTotal, decimal discount, DateTime created, string status)
+        internal static void PlaceOrder(CommerceDatabaseHost host, string currency, decimal subTotal, decimal discount, DateTime created, string status)
         {
             var repository = host.Get<IOrderRepository>();
             var factory = host.Get<IOrderGroupFactory>();

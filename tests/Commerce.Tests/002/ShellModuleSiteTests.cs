@@ -6,14 +6,16 @@ using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using Commerce.Tests.Part007;
+using Commerce.Tests.Part010;
 using Xunit;
 
 namespace Commerce.Tests.Part002
 {
     /// <summary>
-    /// Part 002's gadgets, REST store, criterion editors and edit pages as the back office running in xsp4 serves them
-    /// (the shell module "Commerce" of its web.config, the pages by their paths), for the administrator, who holds the
-    /// role CmsEditors. The catalog lists stop at the catalog's licence check.
+    /// Part 002's gadgets (on the host's dashboard), REST store, criterion editors and edit pages as the back office running
+    /// in xsp4 serves them (the shell module "Commerce" of its web.config, the pages by their paths), for the administrator,
+    /// who holds the role CmsEditors, with the texts of part 002's language file. The catalog lists stop at the catalog's
+    /// licence check.
     /// </summary>
     [Collection("ServiceLocator")]
     public class ShellModuleSiteTests : IClassFixture<BackOfficeSiteTests>
@@ -30,9 +32,32 @@ namespace Commerce.Tests.Part002
         }
 
         [Fact]
-        public void The_order_gadget_shows_its_settings_and_the_structure_store_lists_the_markets()
+        public void The_dashboard_shows_the_gadgets_the_order_gadget_reports_this_years_sales_and_the_store_lists_the_markets()
         {
-            Assert.Contains("Update interval: 30", BackOfficeSiteTests.Get(_site, "EPiServer/Commerce/OrderGadget/Index" + GadgetId));
+            // A box for each gadget, with its init method and menu; the scripts, styles and icons named are served.
+            string dashboard = BackOfficeSiteTests.Get(_site, "EPiServer/Dashboard");
+            Assert.Equal(new[] { "epi.CmoGadget.init", "epi.orderGadget.init", "" }, Regex.Matches(dashboard, "data-init=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value));
+            Assert.Equal(2, Regex.Matches(dashboard, "data-action=\"Configure\"").Count);
+            var resources = Regex.Matches(dashboard, "(?:src|href)=\"/([^\"]+\\.(?:js|css|png))\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+            Assert.Equal(8, resources.Count);
+            Assert.All(resources, r => Assert.Equal(HttpStatusCode.OK, _site.Client.GetAsync(r).Result.StatusCode));
+
+            // Two completed orders of this year in a currency of their own: their gross and net sales, and the counts.
+            const string order = "EPiServer/Commerce/OrderGadget/";
+            Assert.Contains("Update interval: 30", BackOfficeSiteTests.Get(_site, order + "Index" + GadgetId));
+            string currency = "R" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                SalesGadgetTests.PlaceOrder(host, currency, 100m, 15m, DateTime.UtcNow.AddMinutes(-1), "Completed");
+                SalesGadgetTests.PlaceOrder(host, currency, 50m, 0m, DateTime.UtcNow.AddMinutes(-1), "Completed");
+            }
+            string report = BackOfficeSiteTests.Get(_site, order + "ShowReport" + GadgetId);
+            Assert.Contains("<tr><td>" + currency + "</td><td>150.00</td><td>135.00</td></tr>", report);
+            Assert.True(int.Parse(Regex.Match(report, "Orders today</th>.*?<td>(\\d+)</td>", RegexOptions.Singleline).Groups[1].Value) >= 2);
+
+            // Its settings refuse an interval below one with the language file's text, and save another.
+            Assert.Contains("The update interval must be a whole number of at least 1.", Post(order + "Configure" + GadgetId, order + "StoreConfiguration" + GadgetId, "UpdateInterval", "0").Content);
+            Assert.Contains("data-update-interval=\"5\"", Post(order + "Configure" + GadgetId, order + "StoreConfiguration" + GadgetId, "UpdateInterval", "5").Content);
 
             var store = _site.Client.GetAsync("EPiServer/Commerce/stores/commercestructure/?query=getallmarkets").Result;
             Assert.Equal("application/json", store.Content.Headers.ContentType.MediaType);
@@ -49,7 +74,7 @@ namespace Commerce.Tests.Part002
             Post(cmo + "Add" + GadgetId, cmo + "Add" + GadgetId, "Name", "Shirt views", "Code", "SHIRT", "Type", "View", "ApplicationKey", "k1", "Url", "http://127.0.0.1:9/kpi");
             Assert.Contains("<td>SHOE</td>", Post(cmo + "Add" + GadgetId, cmo + "Add" + GadgetId, "Name", "Shoe orders", "Code", "SHOE", "Type", "Order", "ApplicationKey", "k2", "Url", "http://127.0.0.1:9/kpi").Content);
             // A monitor without a URL, or one like another, gets the add form again with the error.
-            Assert.Contains("validation-summary-errors", Post(cmo + "Add" + GadgetId, cmo + "Add" + GadgetId, "Name", "Hat views", "Code", "HAT", "Type", "View", "ApplicationKey", "k3", "Url", "").Content);
+            Assert.Contains("Enter the URL of the KPI service.", Post(cmo + "Add" + GadgetId, cmo + "Add" + GadgetId, "Name", "Hat views", "Code", "HAT", "Type", "View", "ApplicationKey", "k3", "Url", "").Content);
             Assert.Contains("validation-summary-errors", Post(cmo + "Add" + GadgetId, cmo + "Add" + GadgetId, "Name", "Shoes", "Code", "SHOE", "Type", "Order", "ApplicationKey", "k2", "Url", "http://127.0.0.1:9/kpi").Content);
 
             string list = BackOfficeSiteTests.Get(_site, cmo + "Index" + GadgetId);
@@ -70,7 +95,7 @@ namespace Commerce.Tests.Part002
             // The overview gadget refuses an interval below one and saves another; its counts stop at the licence check.
             const string overview = "EPiServer/Commerce/Overview/";
             Assert.Contains("value=\"30\"", BackOfficeSiteTests.Get(_site, overview + "Configure" + GadgetId));
-            Assert.Contains("validation-summary-errors", Post(overview + "Configure" + GadgetId, overview + "StoreConfiguration" + GadgetId, "RefreshInterval", "0").Content);
+            Assert.Contains("The refresh interval must be greater than zero.", Post(overview + "Configure" + GadgetId, overview + "StoreConfiguration" + GadgetId, "RefreshInterval", "0").Content);
             var saved = Post(overview + "Configure" + GadgetId, overview + "StoreConfiguration" + GadgetId, "RefreshInterval", "15");
             Assert.Contains(Licence, saved.Content);
             Assert.Contains("value=\"15\"", BackOfficeSiteTests.Get(_site, overview + "Configure" + GadgetId));
@@ -149,6 +174,22 @@ namespace Commerce.Tests.Part002
             Assert.Contains(Licence, Read(_site.Client.GetAsync(link + "&url=%2Fviner%2Fmargaux.aspx").Result));
 
             Assert.Contains(Licence, Read(_site.Client.GetAsync("Edit/CatalogNodeBrowser/CatalogNodeBrowser.aspx").Result));
+
+            // An edit page with the node browser property (a page of the test's own): its button opens the browser through
+            // the script it registers, and the code put in its hidden box is what the property saves.
+            File.WriteAllText(Path.Combine(_site.WebRoot, "node-property.aspx"), "<%@ Page Language=\"C#\" %><script runat=\"server\">"
+                + "EPiServer.Core.PropertyString property = new EPiServer.Business.Commerce.UI.Edit.CatalogNodeBrowser.SpecializedProperties.CatalogNodeBrowserProperty();"
+                + "EPiServer.Web.PropertyControls.PropertyDataControl control; protected override void OnInit(EventArgs e) { base.OnInit(e);"
+                + "control = (EPiServer.Web.PropertyControls.PropertyDataControl)property.CreatePropertyControl(); control.ID = \"node\";"
+                + "control.RenderType = EPiServer.Core.RenderType.EditPanel; form1.Controls.Add(control); }"
+                + "protected void Save(object s, EventArgs e) { control.ApplyChanges(); saved.Text = \"Saved: \" + property.Value; }</script>"
+                + "<html><body><form id=\"form1\" runat=\"server\"><asp:Button ID=\"save\" runat=\"server\" Text=\"Save\" OnClick=\"Save\" />"
+                + "<asp:Literal ID=\"saved\" runat=\"server\" /></form></body></html>");
+            html = BackOfficeSiteTests.Get(_site, "node-property.aspx");
+            Assert.Contains("onclick=\"BrowserButtonClick(&#39;/Edit/CatalogNodeBrowser/CatalogNodeBrowser.aspx", html);
+            Assert.Contains("src=\"/ClientResources/CatalogNodeBrowser/CatalogNodeBrowser.js\"", html);
+            Assert.Equal(HttpStatusCode.OK, _site.Client.GetAsync("ClientResources/CatalogNodeBrowser/CatalogNodeBrowser.js").Result.StatusCode);
+            Assert.Contains("Saved: RIOJA", Read(_site.PostForm("node-property.aspx", html, "node$hiddenField", "RIOJA", "save", "Save")));
         }
 
         /// <summary>Posts the values to the MVC action, with the anti-forgery token of the form at <paramref name="formUrl"/> unless null.</summary>

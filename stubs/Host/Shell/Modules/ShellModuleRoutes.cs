@@ -1,7 +1,8 @@
 // Stands in for the CMS host framework: the shell's start, which routes requests to the modules configured for it.
 // Each appSettings key "Shell:Modules:{name}" names a module and its class (a ShellModule, assembly-qualified); the
 // module's MVC controllers (its gadgets) answer under "{RootPath}{name}/{controller}/{action}" and its REST stores
-// under "{RootPath}{name}/stores/{store name}/{id}", with content references bound from their request values.
+// under "{RootPath}{name}/stores/{store name}/{id}", with content references bound from their request values; the
+// dashboard at "{RootPath}Dashboard" shows the modules' gadgets.
 using System;
 using System.Linq;
 using System.Web.Mvc;
@@ -9,6 +10,7 @@ using System.Web.Routing;
 using EPiServer.Core;
 using EPiServer.Framework;
 using EPiServer.Framework.Initialization;
+using EPiServer.Shell.Gadgets;
 using EPiServer.Shell.Services.Rest;
 using EPiServer.Shell.Web.Mvc;
 
@@ -22,6 +24,7 @@ namespace EPiServer.Shell.Modules
 
         public void Initialize(InitializationEngine context)
         {
+            var dashboard = new Dashboard();
             foreach (var entry in context.Configuration.GetSection("Shell:Modules").GetChildren())
             {
                 var type = Type.GetType(entry.Value, true);
@@ -45,7 +48,9 @@ namespace EPiServer.Shell.Modules
                     new MvcRouteHandler()));
                 ControllerBuilder.Current.SetControllerFactory(new ShellControllerFactory());
                 ModelBinders.Binders[typeof(ContentReference)] = new ContentReferenceModelBinder();
+                dashboard.Add(module.RouteBasePath, controllers.Values);
             }
+            RouteTable.Routes.Add(new Route(RootPath + "Dashboard", dashboard));
         }
 
         public void Uninitialize(InitializationEngine context)
