@@ -1,2 +1,2 @@
 <%@ Control Language="C#" AutoEventWireup="false" CodeBehind="SearchResultsModule.ascx.cs" Inherits="EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.SearchResultsModule" %>
-<div class="enoProductList" data-service="<%= ServicePath %>" data-cart="<%= CartServicePath %>" data-compare="<%= CompareServicePath %>" data-compare-page="<%= ProductComparePageLink %>" data-node="<%= CatalogNodeCode %>" data-page-size="<%= ItemPerPage %>"></div>
+<div class="enoProductList" data-service="<%= ServicePath %>" data-cart="<%= CartServicePath %>" data-compare="<%= CompareServicePath %>" data-compare-page="<%= ProductComparePageLink %>" data-node="<%= CatalogNodeCode %>" data-page-size="<%= ItemPerPage %>" data-language="<%= CurrentPage.LanguageBranch %>"></div>

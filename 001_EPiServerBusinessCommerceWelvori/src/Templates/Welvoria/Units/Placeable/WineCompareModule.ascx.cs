@@ -221,6 +221,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
+			// The add-to-basket links' script, which reads their data attributes (see RepeaterProductQuantity_ItemCreated).
+			Page.RegisterClientScriptFile("jquery.addToCartUtil.js", UriSupport.ResolveUrlBySettings("~/Templates/Welvoria/Scripts/jquery.addToCartUtil.js"));
 			Page.RegisterClientScriptFile("jquery.addtowishlist.js", UriSupport.ResolveUrlBySettings("~/Templates/Welvoria/Scripts/jquery.addtowishlist.js"));
 		}
 
