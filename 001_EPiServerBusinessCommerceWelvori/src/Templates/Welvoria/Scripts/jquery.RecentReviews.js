@@ -34,7 +34,7 @@
             var service = tab.data("service");
             var message = $("<p class='enoMessage'/>");
             var reviews = $("<div class='enoReviews'/>");
-            var viewAll = $("<a href='#' class='enoViewAll'/>").text(texts.viewAll);
+            var viewAll = $("<a href='#' class='enoViewAll'/>").text(texts.viewAll).hide();
             var write = $("<a href='#' class='enoWriteReview'/>").text(texts.write).hide();
             tab.empty().append(message, reviews, viewAll, " ", write);
 

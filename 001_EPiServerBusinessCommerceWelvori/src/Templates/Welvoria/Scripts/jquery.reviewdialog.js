@@ -4,11 +4,12 @@
  *                    submit: function (values) { return the service call's promise; } })
  * opens it over the page; its send button hands the fields' values by name to submit, and the dialog closes
  * on the answer's IsSuccess, else shows the answer's message (the language file's text, such as a blank
- * heading or review refused) or the fault's reason of a refused call, and stays open. Cancel closes it.
+ * heading or review refused; a refusal without one is "Not sent.") or the fault's reason of a refused call,
+ * and stays open. Cancel closes it.
  */
 (function ($) {
     $.reviewDialog = function (options) {
-        var settings = $.extend({ title: "", fields: [], sendText: "Send", cancelText: "Cancel", submit: null }, options);
+        var settings = $.extend({ title: "", fields: [], sendText: "Send", cancelText: "Cancel", failedText: "Not sent.", submit: null }, options);
         var dialog = $("<div class='enoReviewDialog' role='dialog'/>").append($("<h3/>").text(settings.title));
         var inputs = {};
         $.each(settings.fields, function (i, field) {
@@ -31,7 +32,7 @@
                     if (result.IsSuccess) {
                         dialog.remove();
                     } else {
-                        message.text(result.Message || "");
+                        message.text(result.Message || settings.failedText);
                     }
                 })
                 .fail(function (xhr) { message.text($.serviceFault(xhr)); })
