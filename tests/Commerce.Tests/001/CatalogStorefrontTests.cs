@@ -267,7 +267,8 @@ namespace Commerce.Tests.Part001
                     new CompareProductService().IsInCompareList, new EPiServer.Business.Commerce.Welvoria.Helpers.PromotionHelper(), shop.Cart(Cart.DefaultName),
                     new RatingHelper(), new ProductHelper());
 
-                var byKeyword = products().SearchProductsByKeyword(0, 10, "en", "Tempranillo");
+                // The product list's calls, with the parameter names its script sends.
+                var byKeyword = products().SearchProductsByKeyword(startingRecord: 0, recordsToRetrieve: 10, languageCode: "en", keyword: "Tempranillo");
                 Assert.Equal(new[] { c.VariationCode + " $12.50 00 0" }, byKeyword.Items.Select(p => p.Code + " " + p.ListPrice + " " + p.Rating + " " + p.NumberOfReview));
 
                 var all = new SearchAllController(new SearchProductController(), new SearchReviewController(), new SearchPagesController(keyword => new EPiServer.Core.PageDataCollection(), page => "/"), products())
@@ -277,9 +278,13 @@ namespace Commerce.Tests.Part001
                 Assert.Equal(1, all.TotalCount);
 
                 // The node search puts its node into the request's query string, where the search helper reads it.
-                var inNode = products().SearchProducts(c.SubNodeCode, 0, 10, "en", null);
+                var inNode = products().SearchProducts(catalogNodeCode: c.SubNodeCode, startingRecord: 0, recordsToRetrieve: 10, languageCode: "en", mappedFilters: "");
                 Assert.Equal(new[] { c.CrossSellCode + " $9.00" }, inNode.Items.Select(p => p.Code + " " + p.ListPrice));
                 Assert.Equal("/Welvoria/Service/NumberOfProducts", inNode.CatalogNodeMessage);
+                // The pager's pages of one wine each: each answer counts the node's two wines.
+                var pages = new[] { 0, 1 }.Select(start => products().SearchProducts(c.TopNodeCode, start, 1, "en", "")).ToArray();
+                Assert.Equal(new[] { 2, 2 }, pages.Select(p => p.ProductCount));
+                Assert.Equal(new[] { c.CrossSellCode, c.VariationCode }.OrderBy(code => code), pages.SelectMany(p => p.Items).Select(p => p.Code).OrderBy(code => code));
                 Assert.Equal(0, products().SearchProducts("No-" + c.Suffix, 0, 10, "en", null).ProductCount);
             }
         }
@@ -297,7 +302,8 @@ namespace Commerce.Tests.Part001
                 var service = new RecentReviewsService();
                 HttpContext.Current.Request.Cookies.Add(new HttpCookie("AntiForgery", AntiForgeryHelper.Instance.GenerateTokenKey()));
 
-                var posted = service.PostComment(c.VariationId.ToString(CultureInfo.InvariantCulture), pageId, "Dark cherry", "Round and long.");
+                // The reviews tab's calls, with the parameter names its script sends.
+                var posted = service.PostComment(entityId: c.VariationId.ToString(CultureInfo.InvariantCulture), pageId: pageId, header: "Dark cherry", body: "Round and long.");
                 Assert.True(posted.IsSuccess);
                 HttpContext.Current.Request.Cookies.Set(new HttpCookie("AntiForgery", posted.TokenKey));
                 Assert.Equal(ServiceLocator.Current.GetInstance<EPiServer.Framework.Localization.LocalizationService>().GetString("/Welvoria/RecentReviews/Error/ProductNotFound"),
@@ -307,14 +313,26 @@ namespace Commerce.Tests.Part001
                     .Single(r => r.CommentedEntity.GetEntity() == ProductEntityHandler.Instance.GetEntity(pageId, c.VariationId));
                 Assert.Equal(EPiServer.Common.EntityStatus.Pending, review.Status);
 
-                var recent = new RecentReviewsController().GetRecentReviews(c.VariationCode, true);
+                var recent = service.GetRecentReviews(productCode: c.VariationCode, viewAllMode: true);
                 Assert.Equal(new[] { "Dark cherry" }, recent.Items.Select(r => r.Header));
+                Assert.False(recent.Items.Single().IsReportFunctionAllowed);
                 Assert.False(new RecentReviewsController().GetRecentReviews("No-" + c.Suffix, true).IsSuccess);
                 // Once approved, the review counts for the wine (a pending one does not).
                 Assert.Equal(0, new ProductHelper().GetNumberOfReview(c.VariationCode));
                 ((EPiServer.Common.Comments.Comment)review).Status = EPiServer.Common.EntityStatus.Approved;
                 Assert.Equal(1, new ProductHelper().GetNumberOfReview(c.VariationCode));
-                CommentHandler.Instance.RemoveComment(review);
+
+                // Another member may report it, behind the session's token.
+                using (new StorefrontVisitor(shop.Host, "sam" + _suffix))
+                {
+                    System.Web.Security.Membership.CreateUser("sam" + _suffix, "secret1", "sam" + _suffix + "@example.com");
+                    var seen = service.GetRecentReviews(productCode: c.VariationCode, viewAllMode: true).Items.Single();
+                    Assert.True(seen.IsReportFunctionAllowed);
+                    HttpContext.Current.Request.Cookies.Add(new HttpCookie("AntiForgery", AntiForgeryHelper.Instance.GenerateTokenKey()));
+                    Assert.True(service.ReportReview(reviewId: seen.Id, reportDescription: "Not about this wine").IsSuccess);
+                    Assert.True(EPiServer.Common.Reporting.ReportHandler.Instance.IsReported((EPiServer.Common.Reporting.IReportableEntity)review));
+                    CommentHandler.Instance.RemoveComment(review);
+                }
             }
         }
 
