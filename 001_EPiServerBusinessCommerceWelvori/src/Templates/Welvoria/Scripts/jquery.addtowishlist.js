@@ -23,9 +23,9 @@
     };
 
     $.showAnswer = $.showAnswer || function (link, text) {
-        var message = link.nextAll(".enoMessage").first();
+        var message = link.next(".enoMessage");
         if (!message.length) {
-            message = $("<span class='enoMessage'/>").insertAfter(link);
+            message = $("<span class='enoMessage'/>").insertAfter(link).before(" ");
         }
         message.text(text);
     };
