@@ -104,6 +104,12 @@ namespace Commerce.Tests.Part001
             // The standard page's breadcrumbs leave out the catalogs' pages of the catalog page provider that web.config
             // mounts, which the provider reads from the catalog: the about-us page stops at the catalog's licence check.
             Assert.Contains("No valid licence", _client.GetAsync("about-us/").Result.Content.ReadAsStringAsync().Result);
+            // The search page's product list and its scripts, which its unit registers.
+            string search = _client.GetStringAsync("search/").Result;
+            Assert.Contains("class=\"enoProductList\" data-service=\"/Services/SearchProductService.svc/\"", search);
+            var scripts = Regex.Matches(search, "Scripts/jquery\\.(productlist|pager|addToCartUtil|compare|addtowishlist)\\.js").Cast<Match>().Select(m => m.Value).ToArray();
+            Assert.Equal(5, scripts.Length);
+            Assert.All(scripts, script => Assert.Contains("jQuery", _client.GetStringAsync("Templates/Welvoria/" + script).Result));
             // The checkout page sends an empty basket to the basket page that the start page's site configuration names.
             var checkout = _client.GetAsync("checkout/").Result;
             Assert.Equal("/basket/", checkout.RequestMessage.RequestUri.AbsolutePath);
