@@ -1,4 +1,12 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.CompanyProfile.CompanyPage.EditCompanyAccount" %>
+<script runat="server">
+    // The language file's texts of the validators.
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        RequiredCompanyText.ErrorMessage = Translate("/Welvoria/validation/required");
+        CompanyNameHtmlAndScriptAreNotAllowed.ErrorMessage = Translate("/Welvoria/validation/htmlandscriptarenotallowed");
+    }
+</script>
 <div class="enoEditCompanyAccount">
     <asp:TextBox ID="CompanyNameText" runat="server" />
     <asp:RequiredFieldValidator ID="RequiredCompanyText" runat="server" ControlToValidate="CompanyNameText" />

@@ -1,4 +1,12 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.MyProfile.MySettings.AccountDetails" %>
+<script runat="server">
+    // The language file's texts of the validators whose code-behind sets none (it sets those of the custom validators).
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        RequiredFirstName.ErrorMessage = RequiredLastName.ErrorMessage = RequiredEmail.ErrorMessage = Translate("/Welvoria/validation/required");
+        FirstNameHtmlAndScriptAreNotAllowed.ErrorMessage = LastNameHtmlAndScriptAreNotAllowed.ErrorMessage = Translate("/Welvoria/validation/htmlandscriptarenotallowed");
+    }
+</script>
 <div class="enoAccountDetails">
     <asp:DropDownList ID="TitleDropDownList" runat="server" />
     <asp:CustomValidator ID="TitleCustomValidator" runat="server" />
