@@ -314,7 +314,21 @@ namespace Commerce.Tests.Part001
                 Assert.Equal(0, new ProductHelper().GetNumberOfReview(c.VariationCode));
                 ((EPiServer.Common.Comments.Comment)review).Status = EPiServer.Common.EntityStatus.Approved;
                 Assert.Equal(1, new ProductHelper().GetNumberOfReview(c.VariationCode));
-                CommentHandler.Instance.RemoveComment(review);
+
+                // My page's reviews tab and the company page's latest reviews (for a member of an organization) list it
+                // with its wine's page, and the tab's delete removes it, behind the token that the page writes.
+                var organization = Mediachase.Commerce.Customers.Organization.CreateInstance();
+                organization.Name = "Vineyard" + _suffix;
+                organization = organization.SaveChanges();
+                var contact = Mediachase.Commerce.Customers.CustomerContext.Current.CurrentContact;
+                contact.OwnerId = organization.PrimaryKeyId;
+                contact.SaveChanges();
+                var mine = service.GetMyProfileReviews(false, "en").Items.Single();
+                Assert.Equal("Dark cherry " + shop.Page(c.VariationId).LinkURL.TrimStart('~'), mine.Header + " " + mine.ProductPageLink);
+                Assert.Equal(mine.Id, service.GetCompanyLatestReviews(false, "en").Items.Single().Id);
+                HttpContext.Current.Request.Cookies.Set(new HttpCookie("AntiForgery", AntiForgeryHelper.Instance.GenerateTokenKey()));
+                Assert.True(service.DeleteReview(mine.Id).IsSuccess);
+                Assert.Empty(service.GetMyProfileReviews(false, "en").Items);
             }
         }
 

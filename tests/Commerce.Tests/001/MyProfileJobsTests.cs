@@ -105,17 +105,18 @@ namespace Commerce.Tests.Part001
             int theirs = PlaceOrder((Guid)colleague.PrimaryKeyId.Value, "white", 2);
             PlaceOrder(Guid.NewGuid(), "rose", 3);
 
-            var result = new CompanyOrderController().GetCompanyOrders(0, 10);
+            // Through the company order service, as the company page's order list asks for a page.
+            var result = new CompanyOrderService().GetCompanyOrders(0, 10);
             Assert.True(result.IsSuccess);
             Assert.Equal(2, result.TotalCount);
             Assert.Equal(new[] { theirs, mine }, result.Items.Select(i => i.OrderGroupId).ToArray());
-            var page = new CompanyOrderController().GetCompanyOrders(1, 1);
+            var page = new CompanyOrderService().GetCompanyOrders(1, 1);
             Assert.Equal(mine, page.Items.Single().OrderGroupId);
-            Assert.Throws<ArgumentOutOfRangeException>(() => new CompanyOrderController().GetCompanyOrders(0, 0));
+            Assert.Throws<ArgumentOutOfRangeException>(() => new CompanyOrderService().GetCompanyOrders(0, 0));
 
             // A customer without a company has none.
             SignIn();
-            var alone = new CompanyOrderController().GetCompanyOrders(0, 10);
+            var alone = new CompanyOrderService().GetCompanyOrders(0, 10);
             Assert.False(alone.IsSuccess);
             Assert.Null(alone.Items);
         }

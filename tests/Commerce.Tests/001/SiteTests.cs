@@ -101,6 +101,10 @@ namespace Commerce.Tests.Part001
             Assert.Contains("function WebForm_", _client.GetStringAsync(WebUtility.HtmlDecode(Regex.Match(start, "/WebResource\\.axd\\?[^\"]+").Value)).Result);
             Assert.Contains("jQuery", _client.GetStringAsync("node_modules/jquery/dist/jquery.min.js").Result);
             Assert.Equal(HttpStatusCode.NotFound, _client.GetAsync("Templates/Welvoria/Scripts/jquery.missing.js").Result.StatusCode);
+            // Each script that the page loads is there; the content file's carousel slides start the carousel's.
+            foreach (Match script in Regex.Matches(start, "<script[^>]* src=\"([^\"]+)\""))
+                Assert.True(_client.GetAsync(script.Groups[1].Value).Result.IsSuccessStatusCode, script.Groups[1].Value);
+            Assert.Contains("CarouselControl_HomeSlide\").carousel({ images: photos, interval: 3 });", start);
             // The standard page's breadcrumbs leave out the catalogs' pages of the catalog page provider that web.config
             // mounts, which the provider reads from the catalog: the about-us page stops at the catalog's licence check.
             Assert.Contains("No valid licence", _client.GetAsync("about-us/").Result.Content.ReadAsStringAsync().Result);
@@ -108,12 +112,15 @@ namespace Commerce.Tests.Part001
             var checkout = _client.GetAsync("checkout/").Result;
             Assert.Equal("/basket/", checkout.RequestMessage.RequestUri.AbsolutePath);
 
-            // The mini-cart of a visitor, in the default market of the profile: an empty cart in its currency.
-            var miniCart = _client.PostAsync("Services/MiniCartService.svc/ObtainMiniCartContent",
-                new StringContent("{}", System.Text.Encoding.UTF8, "application/json")).Result;
+            // The header's mini-cart of a visitor, in the default market of the profile: an empty cart in its currency.
+            var miniCart = _client.GetAsync("Services/MiniCartService.svc/ObtainMiniCartContent").Result;
             string content = miniCart.Content.ReadAsStringAsync().Result;
             Assert.True(miniCart.IsSuccessStatusCode, content);
             Assert.Contains("\"FormattedSubtotal\":\"$0.00\",\"ItemCount\":0", content);
+
+            // The sign-up's call refuses a bad address and a text that is not the captcha image's.
+            Assert.Contains("NewsletterInvalidEmail", Post("NewsletterService.svc/RegisterEmail", "{\"email\":\"not an address\",\"secureText\":\"x\"}"));
+            Assert.Contains("NewsletterInvalidSecureCode", Post("NewsletterService.svc/RegisterEmail", "{\"email\":\"eve@example.com\",\"secureText\":\"x\"}"));
 
             // The recent-reviews feed, written as the RSS document of the formatter that the service returns.
             string feed = _client.GetStringAsync("Services/FeedService.svc/mostrecentcomments/rss").Result;
@@ -196,7 +203,8 @@ namespace Commerce.Tests.Part001
             Assert.All(saves, save => Assert.Contains("\"IsSuccess\":true", save.Result));
 
             // The member logs in on the way to the settings page, saves a change, which is shown again, and an empty
-            // last name is refused. The member's own reviews are read by the member's e-mail address.
+            // last name is refused with its validator's text. The member's own reviews are read by the member's e-mail
+            // address; a member of no company has no company orders.
             var logInPage = _client.GetAsync("my-page/my-settings/").Result;
             var logIn = BackOfficeSiteTests.HiddenFields(logInPage.Content.ReadAsStringAsync().Result);
             logIn.Add(new KeyValuePair<string, string>("LoginControl$UserName", "member"));
@@ -212,16 +220,22 @@ namespace Commerce.Tests.Part001
                 fields.Add(new KeyValuePair<string, string>(unit + "LastNameText", lastName));
                 fields.Add(new KeyValuePair<string, string>(unit + "EmailText", "ann@example.com"));
                 fields.Add(new KeyValuePair<string, string>("ctl00$MainContent$SaveSettings", "Save"));
-                _client.PostAsync("my-page/my-settings/", new FormUrlEncodedContent(fields)).Wait();
-                return _client.GetStringAsync("my-page/my-settings/").Result;
+                return _client.PostAsync("my-page/my-settings/", new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
             };
-            settings = save(settings, "Lee");
+            save(settings, "Lee");
+            settings = _client.GetStringAsync("my-page/my-settings/").Result;
             Assert.Contains("value=\"Lee\"", settings);
             Assert.Contains("value=\"ann@example.com\"", settings);
-            Assert.Contains("value=\"Lee\"", save(settings, ""));
-            var reviews = _client.PostAsync("Services/RecentReviewsService.svc/GetMyProfileReviews",
-                new StringContent("{\"viewAllMode\":true,\"languageCode\":\"en\"}", System.Text.Encoding.UTF8, "application/json")).Result;
-            Assert.Contains("\"IsSuccess\":true", reviews.Content.ReadAsStringAsync().Result);
+            Assert.Matches("_RequiredLastName\" style=\"color:Red;\">Required\\.<", save(settings, ""));
+            Assert.Contains("value=\"Lee\"", _client.GetStringAsync("my-page/my-settings/").Result);
+            Assert.Contains("\"IsSuccess\":true", Post("RecentReviewsService.svc/GetMyProfileReviews", "{\"viewAllMode\":false,\"languageCode\":\"en\"}"));
+            Assert.Contains("\"Items\":null,\"Message\":null,\"TotalCount\":0", Post("CompanyOrderService.svc/GetCompanyOrders", "{\"startingRecord\":0,\"recordsToRetrieve\":5}"));
+        }
+
+        /// <summary>Posts the JSON body to the service operation (Services/Service.svc/Operation), as the pages' scripts do.</summary>
+        private string Post(string operation, string json)
+        {
+            return _client.PostAsync("Services/" + operation, new StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
         }
 
         public void Dispose()
