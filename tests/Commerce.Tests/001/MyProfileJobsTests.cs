@@ -105,8 +105,8 @@ namespace Commerce.Tests.Part001
             int theirs = PlaceOrder((Guid)colleague.PrimaryKeyId.Value, "white", 2);
             PlaceOrder(Guid.NewGuid(), "rose", 3);
 
-            // Through the company order service, as the company page's order list asks for a page.
-            var result = new CompanyOrderService().GetCompanyOrders(0, 10);
+            // Through the company order service, as the company page's order list asks for a page (its parameter names).
+            var result = new CompanyOrderService().GetCompanyOrders(startingRecord: 0, recordsToRetrieve: 10);
             Assert.True(result.IsSuccess);
             Assert.Equal(2, result.TotalCount);
             Assert.Equal(new[] { theirs, mine }, result.Items.Select(i => i.OrderGroupId).ToArray());

@@ -28,7 +28,7 @@ namespace Commerce.Tests.Part001
         private static string SignUp(string email, string captchaShown, string captchaTyped)
         {
             HttpContext.Current.Session["captcha"] = captchaShown;
-            var result = new NewsletterService().RegisterEmail(email, captchaTyped);
+            var result = new NewsletterService().RegisterEmail(email: email, secureText: captchaTyped);
             return result.IsSuccess + " " + result.Message;
         }
 

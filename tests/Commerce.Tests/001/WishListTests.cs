@@ -63,7 +63,7 @@ namespace Commerce.Tests.Part001
                 var ids = wishList.LineItems.Select(l => l.LineItemId).ToArray();
                 Assert.Throws<LicenseException>(() => new WishListService().GetWishListProducts("en"));
                 Assert.Throws<LicenseException>(() => new WishListService().RemoveProduct(ids[0], "en"));
-                var emptied = new WishListService().RemoveProduct(ids[1], "en");
+                var emptied = new WishListService().RemoveProduct(lineItemId: ids[1], languageCode: "en");
                 Assert.True(emptied.IsSuccess);
                 Assert.Empty(emptied.Items);
                 Assert.Empty(new CartHelper(CartHelper.WishListName, visitor.UserId, visitor.Market).LineItems);
