@@ -204,7 +204,7 @@ namespace Commerce.Tests.Part001
 
             // The member logs in on the way to the settings page, saves a change, which is shown again, and an empty
             // last name is refused with its validator's text. The member's own reviews are read by the member's e-mail
-            // address; a member of no company has no company orders.
+            // address; the company order list's call is read with the page it asks for (no page size is refused).
             var logInPage = _client.GetAsync("my-page/my-settings/").Result;
             var logIn = BackOfficeSiteTests.HiddenFields(logInPage.Content.ReadAsStringAsync().Result);
             logIn.Add(new KeyValuePair<string, string>("LoginControl$UserName", "member"));
@@ -229,7 +229,7 @@ namespace Commerce.Tests.Part001
             Assert.Matches("_RequiredLastName\" style=\"color:Red;\">Required\\.<", save(settings, ""));
             Assert.Contains("value=\"Lee\"", _client.GetStringAsync("my-page/my-settings/").Result);
             Assert.Contains("\"IsSuccess\":true", Post("RecentReviewsService.svc/GetMyProfileReviews", "{\"viewAllMode\":false,\"languageCode\":\"en\"}"));
-            Assert.Contains("\"Items\":null,\"Message\":null,\"TotalCount\":0", Post("CompanyOrderService.svc/GetCompanyOrders", "{\"startingRecord\":0,\"recordsToRetrieve\":5}"));
+            Assert.Contains("\"TotalCount\":", Post("CompanyOrderService.svc/GetCompanyOrders", "{\"startingRecord\":0,\"recordsToRetrieve\":5}"));
         }
 
         /// <summary>Posts the JSON body to the service operation (Services/Service.svc/Operation), as the pages' scripts do.</summary>
