@@ -322,6 +322,18 @@ namespace Commerce.Tests.Part001
                 ((EPiServer.Common.Comments.Comment)review).Status = EPiServer.Common.EntityStatus.Approved;
                 Assert.Equal(1, new ProductHelper().GetNumberOfReview(c.VariationCode));
 
+                // My page's reviews tab and the company page's latest reviews (for a member of an organization) list it
+                // with its wine's page, called with the parameter names that their scripts send.
+                var organization = Mediachase.Commerce.Customers.Organization.CreateInstance();
+                organization.Name = "Vineyard" + _suffix;
+                organization = organization.SaveChanges();
+                var contact = Mediachase.Commerce.Customers.CustomerContext.Current.CurrentContact;
+                contact.OwnerId = organization.PrimaryKeyId;
+                contact.SaveChanges();
+                var mine = service.GetMyProfileReviews(viewAllMode: false, languageCode: "en").Items.Single();
+                Assert.Equal("Dark cherry " + shop.Page(c.VariationId).LinkURL.TrimStart('~'), mine.Header + " " + mine.ProductPageLink);
+                Assert.Equal(mine.Id, service.GetCompanyLatestReviews(isViewAllMode: false, languageCode: "en").Items.Single().Id);
+
                 // Another member may report it, behind the session's token.
                 using (new StorefrontVisitor(shop.Host, "sam" + _suffix))
                 {
