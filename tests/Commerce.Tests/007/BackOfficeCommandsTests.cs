@@ -110,8 +110,9 @@ namespace Commerce.Tests.Part007
         }
 
         /// <summary>
-        /// A line item added to a new return in the create-return dialog is deleted by its grid's delete command; a purchase
-        /// order checked in the order search list is deleted by the list's delete command.
+        /// A line item added to a new return in the create-return dialog is deleted by its grid's delete command; the order
+        /// search finds a customer's purchase order, cart and payment plan, each in the list of its type linking its own view
+        /// (a customer matching nothing gives none), and the purchase order checked in the list is deleted by the list's delete command.
         /// </summary>
         [Fact]
         public void AReturnLineItemAndAnOrderAreDeletedFromTheirLists()
@@ -120,8 +121,12 @@ namespace Commerce.Tests.Part007
             using (var host = new CommerceDatabaseHost("ReadWrite"))
             {
                 var repository = host.Get<IOrderRepository>();
-                var order = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId);
+                string customer = "Searched " + Guid.NewGuid().ToString("N");
+                Func<ICart> named = () => { var cart = Cart(host, Guid.NewGuid()); ((OrderGroup)cart).CustomerName = customer; return cart; };
+                var order = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(named()).OrderGroupId);
                 int orderId = order.OrderLink.OrderGroupId;
+                var found = new[] { ("PurchaseOrder", orderId), ("ShoppingCart", repository.Save(named()).OrderGroupId),
+                    ("PaymentPlan", repository.SaveAsPaymentPlan(named()).OrderGroupId) };
                 HttpContext.Current = null;
                 string createReturn = Shell + "OrderCreateReturnForm&id=" + orderId + "&ReturnOrderFormId=&ShipmentId=" +
                     order.GetFirstShipment().ShipmentId + "&GridViewId=ReturnLineItem-List&ReturnCommand=cmd_NeedRebind";
@@ -137,6 +142,18 @@ namespace Commerce.Tests.Part007
                 Assert.DoesNotContain("<td>shirt</td>", html);
 
                 string search = Shell + "OrderSearchList";
+                foreach (var (type, id) in found)
+                {
+                    string list = search + "&class=" + type;
+                    foreach (string keyword in new[] { customer + "x", customer })
+                    {
+                        var response = site.PostForm(list, Get(site, list), "View$CustomerKeyword", keyword, "View$btnSearch", "Search");
+                        html = response.Content.ReadAsStringAsync().Result;
+                        Assert.True(response.IsSuccessStatusCode, html);
+                        Assert.Equal(keyword == customer ? 1 : 0, Regex.Matches(html, "<td>" + customer + "</td>").Count);
+                    }
+                    Assert.Contains("_v=" + type + "-ObjectView&amp;id=" + id + "\"", html);
+                }
                 html = Get(site, search);
                 Assert.Contains("PurchaseOrder-ObjectView&amp;id=" + orderId + "\"", html);
                 RunChecked(site, search, html, "DeleteOrders", CalretecListView.MakePrimaryKeyIdString(orderId.ToString(), order.CustomerId.ToString()));

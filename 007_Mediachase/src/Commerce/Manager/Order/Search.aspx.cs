@@ -380,6 +380,9 @@ namespace Mediachase.Commerce.Manager.Order
 
 			OrderListDataSource.Options.Namespace = "Mediachase.Commerce.Orders";
 
+			// The list's columns are those of the class searched, the place of its view.
+			MyListView.PlaceName = orderClass;
+
 			if (String.Compare(orderClass, "ShoppingCart", StringComparison.OrdinalIgnoreCase) == 0)
 			{
 				MyListView.DataMember = "Carts";
