@@ -9,7 +9,7 @@ namespace Commerce.Tests.Part007
 {
     /// <summary>
     /// The related lists of the order views (Modules/RelatedEntityView) opened in xsp4: a purchase order's, a payment
-    /// plan's and a cart's line items, payments, addresses and notes (and the plan's purchase orders), a list's page size kept in the user's profile, and
+    /// plan's and a cart's line items, payments (quantities and amounts with two places), addresses and notes (and the plan's purchase orders), a list's page size kept in the user's profile, and
     /// the order's notes read again after a command.
     /// </summary>
     [Collection("ServiceLocator")]
@@ -48,13 +48,15 @@ namespace Commerce.Tests.Part007
                     string html = Get(site, url);
                     Assert.Contains(">shirt</td>", html);
                     Assert.Contains(">cap</td>", html);
+                    // Quantities and amounts with two places, as the extended price (not the stored nine).
+                    Assert.Matches("(?s)>shirt</td>.*?>2\\.00</td>.*?>0\\.00</td><td[^>]*>0\\.00</td><td[^>]*>20\\.00</td>", html);
                     if (url.Contains("PaymentPlan"))
                         Assert.Contains(">" + planOrder.OrderNumber + "</td>", html);
                     else
                         Assert.Contains(">" + noteText + "</td>", html);
                     if (!url.Contains("ShoppingCart"))
                     {
-                        Assert.Contains(">Cash</td>", html);
+                        Assert.Contains(">Cash</td><td class=\"serverGridInner\" style=\"width:100px;\">40.00</td>", html);
                         Assert.Contains(">Oslo</td>", html);
                     }
                 }
