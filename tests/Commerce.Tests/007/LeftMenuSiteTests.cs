@@ -62,10 +62,18 @@ namespace Commerce.Tests.Part007
                     Post(site, List, "__EVENTTARGET", "CM", "__EVENTARGUMENT", RowCommand(html, "Markets/MarketList", "cmdCustomizationGridLeftMenuItemDelete"));
                     Assert.Equal("Markets", MenuText(site, "_v=MarketList"));
 
-                    // A business-foundation class's list published under the tab chosen in the tree, then deleted from its row.
-                    Assert.Contains("window.close()", Post(site, Shell + "Customization&_v=Publish&ClassName=Contact",
+                    // A business-foundation class's list published under the tab chosen in the tree, then deleted from its row. The
+                    // tree (part 008's tree panel with its script) shows the left menu from its tree source, a node for each tab
+                    // and link by its full id, the published item too.
+                    string publish = Shell + "Customization&_v=Publish&ClassName=Contact";
+                    Assert.Contains(Regex.Matches(Get(site, publish), "<script src=\"/(WebResource\\.axd[^\"]*)\"").Cast<Match>(),
+                        m => Get(site, WebUtility.HtmlDecode(m.Groups[1].Value)).Contains("Mediachase.JsTreePanel.registerClass"));
+                    const string tree = "Apps/Shell/Pages/TreeSource.aspx?mode=full";
+                    Assert.Contains("\"id\":\"Markets/MarketList\"", Get(site, tree));
+                    Assert.Contains("window.close()", Post(site, publish,
                         "View$NodeIdField", "Markets", "View$ItemText", text, "View$ItemOrder", "50", "__EVENTTARGET", "View$PublishButton"));
                     Assert.Equal(text, MenuText(site, "ChangeBafView(&#39;Contact&#39;, &#39;List&#39;"));
+                    Assert.Matches("\"id\":\"Markets/[0-9a-f]{32}\"[^{}]*\"text\":\"" + text + "\"", Get(site, tree));
                     html = Get(site, List);
                     string added = Regex.Match(html, "value=\"(Markets/[0-9a-f]{32})\"").Groups[1].Value;
                     Assert.Equal(new[] { added, text, "50", "False", "True" }, Row(html, added).Take(5));

@@ -3,6 +3,15 @@
 <%@ Register TagPrefix="upload" Namespace="Mediachase.FileUploader.Web.UI" Assembly="Mediachase.FileUploader" %>
 <mc:JsTreePanel ID="MenuTree" runat="server" />
 <asp:HiddenField ID="NodeIdField" runat="server" />
+<script type="text/javascript">
+	// The tree's script after it shows the menu (its AfterRenderScript): the node chosen is the place of the new item.
+	function InitMenuTree() {
+		$find('<%= MenuTree.ClientID %>').add_nodeClick(function (tree, node) {
+			document.getElementById('<%= NodeIdField.ClientID %>').value = node.id;
+			document.getElementById('<%= SelectedItemLabel.ClientID %>').innerHTML = node.text;
+		});
+	}
+</script>
 <table>
 	<tr><td><asp:Literal ID="Literal1" runat="server" Text="Menu item" /></td><td><asp:Label ID="SelectedItemLabel" runat="server" /></td></tr>
 	<tr>

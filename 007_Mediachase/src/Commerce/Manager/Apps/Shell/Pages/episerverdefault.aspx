@@ -146,6 +146,14 @@
 			// the form keeps the layout it is rendered with.
 			function OptimizeMetaForm() {
 			}
+			// The buttons of a form that posts (the Publish view's publish button): disabled once the click has posted it.
+			function DisableButtons(button) {
+				setTimeout(function () {
+					var buttons = button.form.getElementsByTagName('button');
+					for (var i = 0; i < buttons.length; i++)
+						buttons[i].disabled = true;
+				}, 0);
+			}
 			// The address picker of the line-item move dialog (OrderLineItemMove): the hidden field keeps the address picked
 			// in the list.
 			function initSelector(listId, fieldId, value) {
