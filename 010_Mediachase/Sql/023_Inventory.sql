@@ -107,9 +107,9 @@ CREATE TABLE [dbo].[InventoryService] (
     [PurchaseRequestedQuantity] decimal(38, 9) NOT NULL,
     [PreorderRequestedQuantity] decimal(38, 9) NOT NULL,
     [BackorderRequestedQuantity] decimal(38, 9) NOT NULL,
-    [PurchaseAvailableUtc] datetime NOT NULL,
-    [PreorderAvailableUtc] datetime NOT NULL,
-    [BackorderAvailableUtc] datetime NOT NULL,
+    [PurchaseAvailableUtc] datetime2 NOT NULL,
+    [PreorderAvailableUtc] datetime2 NOT NULL,
+    [BackorderAvailableUtc] datetime2 NOT NULL,
     [AdditionalQuantity] decimal(38, 9) NOT NULL,
     [ReorderMinQuantity] decimal(38, 9) NOT NULL,
     PRIMARY KEY ([CatalogEntryCode], [WarehouseCode])
@@ -120,7 +120,7 @@ CREATE TYPE [dbo].[udttInventory] AS TABLE (
     [PurchaseAvailableQuantity] decimal(38, 9) NOT NULL, [PreorderAvailableQuantity] decimal(38, 9) NOT NULL,
     [BackorderAvailableQuantity] decimal(38, 9) NOT NULL, [PurchaseRequestedQuantity] decimal(38, 9) NOT NULL,
     [PreorderRequestedQuantity] decimal(38, 9) NOT NULL, [BackorderRequestedQuantity] decimal(38, 9) NOT NULL,
-    [PurchaseAvailableUtc] datetime NOT NULL, [PreorderAvailableUtc] datetime NOT NULL, [BackorderAvailableUtc] datetime NOT NULL,
+    [PurchaseAvailableUtc] datetime2 NOT NULL, [PreorderAvailableUtc] datetime2 NOT NULL, [BackorderAvailableUtc] datetime2 NOT NULL,
     [AdditionalQuantity] decimal(38, 9) NOT NULL, [ReorderMinQuantity] decimal(38, 9) NOT NULL
 )
 GO

@@ -1310,7 +1310,8 @@ namespace SqlServer
                     return TypeInfo.Decimal((byte)(args.Count > 0 ? args[0] : 18), (byte)(args.Count > 1 ? args[1] : 0));
                 case "money": case "smallmoney": return TypeInfo.Decimal(19, 4);
                 case "float": case "double": return TypeInfo.Float();
-                case "datetime": case "datetime2": case "smalldatetime": case "date": return TypeInfo.DateTime();
+                case "datetime": case "smalldatetime": case "date": return TypeInfo.DateTime();
+                case "datetime2": return TypeInfo.DateTime2();
                 case "uniqueidentifier": return TypeInfo.Guid();
                 case "varbinary": case "binary": case "image": case "timestamp": case "rowversion":
                     return TypeInfo.VarBinary(longText || baseType == "image" || args.Any(a => a > 8000));

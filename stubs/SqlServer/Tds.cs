@@ -27,6 +27,7 @@ namespace SqlServer
         public static TypeInfo Float() => new TypeInfo { Type = 0x6D, MaxLen = 8 };
         public static TypeInfo Decimal(byte precision, byte scale) => new TypeInfo { Type = 0x6A, MaxLen = 17, Precision = precision, Scale = scale };
         public static TypeInfo DateTime() => new TypeInfo { Type = 0x6F, MaxLen = 8 };
+        public static TypeInfo DateTime2() => new TypeInfo { Type = 0x2A, Scale = 7 };
         public static TypeInfo Guid() => new TypeInfo { Type = 0x24, MaxLen = 16 };
         public static TypeInfo NVarChar(bool max) => new TypeInfo { Type = 0xE7, MaxLen = max ? 0xFFFF : 8000, Collation = DefaultCollation };
         public static TypeInfo VarBinary(bool max) => new TypeInfo { Type = 0xA5, MaxLen = max ? 0xFFFF : 8000 };

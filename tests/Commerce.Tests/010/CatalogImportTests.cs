@@ -122,12 +122,12 @@ namespace Commerce.Tests.Part010
                 string file = Path.Combine(folder, ImportJob.DefaultXmlFileInZip);
                 string Node(string code, string parent) => $@"<Node><Name>{code}</Name><StartDate>2020-01-01 00:00:00Z</StartDate><EndDate>2070-01-01 00:00:00Z</EndDate><IsActive>True</IsActive>
   <Code>{code}{s}</Code>{(parent == null ? "" : $"<ParentNode>{parent}{s}</ParentNode>")}<MetaData><MetaClass><Name>CatalogNodeEx</Name></MetaClass><MetaFields /></MetaData><SeoInfo /></Node>";
-                string Entry(string code, decimal price, int stock, string title) => $@"<Entry><Name>{code}</Name><StartDate>2020-01-01 00:00:00Z</StartDate><EndDate>2070-01-01 00:00:00Z</EndDate>
+                string Entry(string code, decimal price, int stock, string title, bool backorder) => $@"<Entry><Name>{code}</Name><StartDate>2020-01-01 00:00:00Z</StartDate><EndDate>2070-01-01 00:00:00Z</EndDate>
   <IsActive>True</IsActive><Code>{code}{s}</Code><EntryType>Variation</EntryType><MetaData><MetaClass><Name>CatalogEntryEx</Name></MetaClass><MetaFields /></MetaData>
   <VariationInfo><Variation><MinQuantity>1</MinQuantity><MaxQuantity>{stock}</MaxQuantity><TrackInventory>True</TrackInventory></Variation></VariationInfo>
   <Prices><Price><PriceTypeId>0</PriceTypeId><ValidFrom>2020-01-01 00:00:00Z</ValidFrom><UnitPrice>{price}</UnitPrice><CurrencyCode>EUR</CurrencyCode></Price></Prices><SalePrices />
   <WarehouseInventories><WarehouseInventory><WarehouseCode>WH{s}</WarehouseCode><InventoryStatus>Enabled</InventoryStatus><InStockQuantity>{stock}</InStockQuantity><ReservedQuantity>0</ReservedQuantity>
-    <AllowBackorder>True</AllowBackorder><BackorderAvailabilityDate>2020-01-01 00:00:00Z</BackorderAvailabilityDate>
+    <AllowBackorder>{backorder}</AllowBackorder><BackorderAvailabilityDate>2020-01-01 00:00:00Z</BackorderAvailabilityDate>
     <BackorderQuantity>0</BackorderQuantity><AllowPreorder>False</AllowPreorder><PreorderQuantity>0</PreorderQuantity><ReorderMinQuantity>0</ReorderMinQuantity></WarehouseInventory></WarehouseInventories>
   <SeoInfo><Seo><LanguageCode>en</LanguageCode><Uri>{code}{s}.aspx</Uri><UriSegment>{code.ToLowerInvariant()}{s}</UriSegment><Title>{title}</Title></Seo></SeoInfo></Entry>";
                 string Relation(string entry, string node) => $"<NodeEntryRelation><EntryCode>{entry}{s}</EntryCode><NodeCode>{node}{s}</NodeCode><IsPrimary>True</IsPrimary></NodeEntryRelation>";
@@ -138,7 +138,7 @@ namespace Commerce.Tests.Part010
       lengthBase=""cm"" defaultLanguage=""en"" sortOrder=""0"" isActive=""True"" languages=""{languages}"">
     <Guid>{Guid.NewGuid()}</Guid>
     <Nodes>{Node("Red", null)}{Node("Rioja", "Red")}</Nodes>
-    <Entries>{Entry("Merlot", price, stock, title)}{Entry("Garnacha", 9m, 6, "Garnacha")}</Entries>
+    <Entries>{Entry("Merlot", price, stock, title, true)}{Entry("Garnacha", 9m, 6, "Garnacha", false)}</Entries>
     <Relations>{Relation("Merlot", "Red")}{Relation("Garnacha", "Rioja")}</Relations>
   </Catalog>
 </Catalogs>";
@@ -159,6 +159,8 @@ namespace Commerce.Tests.Part010
                     var key = new CatalogKey("Merlot" + s);
                     Assert.Equal(12.5m, host.Get<IPriceService>().GetCatalogEntryPrices(key).Single().UnitPrice.Amount);
                     Assert.Equal(24m, host.Get<IInventoryService>().Get(key.CatalogEntryCode, "WH" + s).PurchaseAvailableQuantity);
+                    // The Merlot allows backorders from 2020; the Garnacha allows none, which is stored as the latest date.
+                    Assert.Equal(new[] { new DateTime(2020, 1, 1), DateTime.MaxValue.Date }, new[] { "Merlot", "Garnacha" }.Select(code => host.Get<IInventoryService>().Get(code + s, "WH" + s).BackorderAvailableUtc.Date));
 
                     // Overwriting, a second run of the file in the same program updates what it holds anew and adds nothing twice.
                     File.WriteAllText(file, Catalog("USD", "en,sv", 11m, 30, "Merlot 2019"));
