@@ -410,7 +410,8 @@ BEGIN
 END
 GO
 -- The search sets of the indexing: the entries of a catalog (of every catalog for 0), numbered from 0, kept under the
--- set's id until the set is started again. Entries keep no modification date, so an incremental set holds them all too.
+-- set's id until the set is started again. An incremental set holds only the entries whose meta data was saved
+-- (CatalogContentEx, ObjectTypeId 0) between the dates given, either left open when null.
 CREATE TABLE [dbo].[CatalogEntrySearchResults] (
     [SearchSetId] uniqueidentifier NOT NULL,
     [ResultIndex] int NOT NULL,
@@ -429,7 +430,9 @@ AS
 BEGIN
     DELETE FROM [dbo].[CatalogEntrySearchResults] WHERE [SearchSetId] = @SearchSetId
     INSERT INTO [dbo].[CatalogEntrySearchResults] ([SearchSetId], [ResultIndex], [CatalogEntryId])
-    SELECT @SearchSetId, ROW_NUMBER() OVER (ORDER BY [CatalogEntryId]) - 1, [CatalogEntryId] FROM [dbo].[CatalogEntry] WHERE @CatalogId = 0 OR [CatalogId] = @CatalogId
+    SELECT @SearchSetId, ROW_NUMBER() OVER (ORDER BY [CatalogEntryId]) - 1, [CatalogEntryId] FROM [dbo].[CatalogEntry] WHERE (@CatalogId = 0 OR [CatalogId] = @CatalogId)
+        AND (@IsIncremental = 0 OR [CatalogEntryId] IN (SELECT [ObjectId] FROM [dbo].[CatalogContentEx] WHERE [ObjectTypeId] = 0
+            AND (@EarliestModifiedDate IS NULL OR [Modified] >= @EarliestModifiedDate) AND (@LatestModifiedDate IS NULL OR [Modified] <= @LatestModifiedDate)))
     SET @RecordCount = (SELECT COUNT(*) FROM [dbo].[CatalogEntrySearchResults] WHERE [SearchSetId] = @SearchSetId)
 END
 GO

@@ -9,6 +9,8 @@ using Mediachase.Commerce;
 using Mediachase.Commerce.Catalog;
 using Mediachase.Commerce.Catalog.Objects;
 using Mediachase.Commerce.Pricing;
+using Mediachase.MetaDataPlus;
+using Mediachase.MetaDataPlus.Configurator;
 using Mediachase.Search;
 using Mediachase.Search.Extensions;
 using Mediachase.Search.Extensions.Indexers;
@@ -113,11 +115,16 @@ namespace Commerce.Tests.Part016
             {
                 var c = SmallCatalog.Create(host);
                 var indexer = new CatalogIndexBuilder(manager, host.Get<ICatalogSystem>(), host.Get<IPriceService>());
-                // So the next build indexes everything; the one after it only what changed since.
-                builder.BuildIndex(false, since => { asked.Add(since); indexer.IndexCatalogs(since); });
-                Assert.Equal(Status.Completed, builder.BuildIndex(false, since => asked.Add(since)).Status);
+                // So the next build indexes everything; the one after it only what changed since: the variation, whose
+                // meta data is saved in between (as the back office's entry edit saves it).
+                var indexed = new List<int>();
+                builder.BuildIndex(false, since => { asked.Add(since); indexed.Add(indexer.IndexCatalogs(since)); });
+                new MetaObject(MetaClass.Load(CatalogContext.MetaDataContext, "CatalogEntryEx"), c.VariationId).AcceptChanges(CatalogContext.MetaDataContext);
+                Assert.Equal(Status.Completed, builder.BuildIndex(false, since => { asked.Add(since); indexed.Add(indexer.IndexCatalogs(since)); }).Status);
                 Assert.Null(asked[0]);
                 Assert.NotNull(asked[1]);
+                Assert.True(indexed[0] >= 3);
+                Assert.Equal(1, indexed[1]);
 
                 Assert.Equal(new[] { c.CrossSellId }, Find(manager, q => q.SearchPhrase = "garnacha", c.Name));
                 Assert.Equal(new[] { c.ProductId, c.VariationId, c.CrossSellId }, Find(manager, q => q.Outlines.Add(c.Name + "/" + c.TopNodeCode), c.Name));
