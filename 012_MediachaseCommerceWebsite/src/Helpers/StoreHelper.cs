@@ -101,7 +101,8 @@ namespace Mediachase.Commerce.Website.Helpers
 
 		/// <summary>
 		/// Gets the entry's lowest price for all customers at the quantity in the market, in the site's currency when
-		/// the market sells in it, else in the market's default currency; null when there is none.
+		/// the market sells in it, else in the market's default currency; zero when there is none (a product, priced
+		/// through its variations), which the storefront's compare view takes as not to be bought.
 		/// </summary>
 		/// <param name="entry">The entry.</param>
 		/// <param name="quantity">The quantity.</param>
@@ -123,13 +124,13 @@ namespace Mediachase.Commerce.Website.Helpers
 				.OrderBy(value => value.UnitPrice.Amount)
 				.FirstOrDefault();
 
-			return price == null ? null : new Price(price.UnitPrice);
+			return new Price(price == null ? new Money(0m, currency) : price.UnitPrice);
 		}
 
 		/// <summary>
 		/// Gets the entry's price for one item in the market less the discounts of the active promotions on entries
 		/// that apply to it (not below zero), coupon promotions left out; its sale price when none applies, null
-		/// when it has none.
+		/// when it has none (a sale price of zero).
 		/// </summary>
 		/// <param name="entry">The entry.</param>
 		/// <param name="catalogName">The names of the catalogs the entry is in, separated by semicolons.</param>
@@ -138,7 +139,7 @@ namespace Mediachase.Commerce.Website.Helpers
 		public static Price GetDiscountPrice(Entry entry, string catalogName, string catalogNodeCode, IMarket market)
 		{
 			Price salePrice = GetSalePrice(entry, 1, market);
-			if (salePrice == null)
+			if (salePrice.Money.Amount == 0)
 				return null;
 
 #pragma warning disable 618 // the legacy promotion system the storefront still runs on

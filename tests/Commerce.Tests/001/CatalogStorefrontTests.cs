@@ -192,16 +192,18 @@ namespace Commerce.Tests.Part001
                 Assert.Equal(3m, mini.ItemCount);
                 Assert.Equal("$34.00", mini.FormattedSubtotal);
 
-                // The basket's line of the wine goes to the wish list with its quantity.
+                // The basket's line of the wine goes to the wish list with its quantity; the product (priced through its
+                // variation, none of its own) joins it.
                 Assert.True(call(() => service.AddToWishList(c.CrossSellCode, 1)).IsSuccess);
+                Assert.True(call(() => service.AddToWishList(c.ProductCode, 1)).IsSuccess);
                 Assert.Equal(new[] { "Tempranillo:2" }, Lines(shop.Cart(Cart.DefaultName)));
                 var wishList = shop.Cart(CartHelper.WishListName);
-                Assert.Equal(new[] { "Garnacha:1" }, Lines(wishList));
+                Assert.Equal(new[] { "Garnacha:1", "Tempranillo:1" }, Lines(wishList));
                 Assert.Equal("$25.00", new MiniCartService().ObtainMiniCartContent().FormattedSubtotal);
-                var item = new WishListService().GetWishListProducts("en").Items.Single();
-                Assert.Equal(new[] { c.CrossSellCode, "00" }, new[] { item.Code, item.Rating });
-                Assert.True(new WishListService().RemoveProduct(wishList.LineItems.Single().LineItemId, "en").IsSuccess);
-                Assert.Empty(shop.Cart(CartHelper.WishListName).LineItems);
+                var items = new WishListService().GetWishListProducts("en").Items;
+                Assert.Equal(new[] { c.CrossSellCode + " $9.00 00", c.ProductCode + "  00" }, items.Select(i => i.Code + " " + i.ListPrice + " " + i.Rating).OrderBy(i => i));
+                Assert.True(new WishListService().RemoveProduct(wishList.LineItems.Single(l => l.Code == c.CrossSellCode).LineItemId, "en").IsSuccess);
+                Assert.Equal(new[] { "Tempranillo:1" }, Lines(shop.Cart(CartHelper.WishListName)));
             }
         }
 
@@ -260,25 +262,25 @@ namespace Commerce.Tests.Part001
                 index.RemoveAll(Part018.SolrSearchTests.Scope);
                 index.Index(Part018.SolrSearchTests.Scope, Indexed(c, c.VariationId, c.VariationCode, c.TopNodeCode));
                 index.Index(Part018.SolrSearchTests.Scope, Indexed(c, c.CrossSellId, c.CrossSellCode, c.TopNodeCode, c.SubNodeCode));
+                index.Index(Part018.SolrSearchTests.Scope, Indexed(c, c.ProductId, c.ProductCode, c.TopNodeCode));
                 index.Commit();
-                // (The product, which has no price of its own, is left out: its promotions are looked up at its price.)
                 // The ratings and review counts are read on the entries' pages of the catalog page provider.
                 Func<SearchProductService> products = () => new SearchProductService(new SearchProductController(), CatalogContext.Current, this, this, new DefaultStoreHelper(),
                     new CompareProductService().IsInCompareList, new EPiServer.Business.Commerce.Welvoria.Helpers.PromotionHelper(), shop.Cart(Cart.DefaultName),
                     new RatingHelper(), new ProductHelper());
 
                 var byKeyword = products().SearchProductsByKeyword(0, 10, "en", "Tempranillo");
-                Assert.Equal(new[] { c.VariationCode + " $12.50 00 0" }, byKeyword.Items.Select(p => p.Code + " " + p.ListPrice + " " + p.Rating + " " + p.NumberOfReview));
+                Assert.Equal(new[] { c.ProductCode + "  00 0", c.VariationCode + " $12.50 00 0" }.OrderBy(p => p), byKeyword.Items.Select(p => p.Code + " " + p.ListPrice + " " + p.Rating + " " + p.NumberOfReview).OrderBy(p => p));
 
                 var all = new SearchAllController(new SearchProductController(), new SearchReviewController(), new SearchPagesController(keyword => new EPiServer.Core.PageDataCollection(), page => "/"), products())
-                    .Search(0, 10, "en", "Garnacha");
+                    .Search(0, 10, "en", "Tempranillo");
                 Assert.True(all.IsSuccess);
-                Assert.Equal(new[] { c.CrossSellCode }, all.SearchAllItems.Select(i => i.Product.Code));
-                Assert.Equal(1, all.TotalCount);
+                Assert.Equal(new[] { c.ProductCode, c.VariationCode }.OrderBy(code => code), all.SearchAllItems.Select(i => i.Product.Code).OrderBy(code => code));
+                Assert.Equal(2, all.TotalCount);
 
                 // The node search puts its node into the request's query string, where the search helper reads it.
-                var inNode = products().SearchProducts(c.SubNodeCode, 0, 10, "en", null);
-                Assert.Equal(new[] { c.CrossSellCode + " $9.00" }, inNode.Items.Select(p => p.Code + " " + p.ListPrice));
+                var inNode = products().SearchProducts(c.TopNodeCode, 0, 10, "en", null);
+                Assert.Equal(new[] { c.CrossSellCode + " $9.00", c.ProductCode + " ", c.VariationCode + " $12.50" }.OrderBy(p => p), inNode.Items.Select(p => p.Code + " " + p.ListPrice).OrderBy(p => p));
                 Assert.Equal("/Welvoria/Service/NumberOfProducts", inNode.CatalogNodeMessage);
                 Assert.Equal(0, products().SearchProducts("No-" + c.Suffix, 0, 10, "en", null).ProductCount);
             }
