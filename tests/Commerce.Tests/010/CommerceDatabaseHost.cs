@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using Commerce.Tests.Part015;
 using EPiServer.Framework.Initialization;
 using Mediachase.BusinessFoundation.Data.Initialization;
@@ -11,9 +13,9 @@ using Microsoft.Extensions.Configuration;
 namespace Commerce.Tests.Part010
 {
     /// <summary>
-    /// Starts the commerce assemblies as the host does, on the database stand-in. As a web application the start-up
-    /// leaves the catalog's meta data alone; the order, payment, shipping and marketing code the tests call reads and
-    /// writes the stand-in's database.
+    /// Starts the commerce assemblies as the host does, on the database stand-in, with the catalog options of the sites'
+    /// web.config (on a fresh database the start-up installs the catalog's meta classes when both sites ask for it); the
+    /// order, payment, shipping and marketing code the tests call reads and writes the stand-in's database.
     /// </summary>
     public sealed class CommerceDatabaseHost : IDisposable
     {
@@ -43,13 +45,23 @@ namespace Commerce.Tests.Part010
                 { "ConnectionStrings:EcfSqlConnection", DatabaseHost.ConnectionString },
                 { "ConnectionStrings:CalretecSqlConnection", DatabaseHost.ConnectionString }
             };
-            if (hostType == HostType.WebApplication)
-                settings.Add("Commerce:CatalogOptions:AutoConfigure", "false");
+            settings.Add("Commerce:CatalogOptions:AutoConfigure", SiteSettings("Commerce:CatalogOptions:AutoConfigure").All(bool.Parse).ToString());
             var configuration = new ConfigurationBuilder().AddInMemoryCollection(settings).Build();
             _engine = new InitializationEngine(new[] { typeof(Mediachase.Data.Provider.DataService).Assembly, typeof(Mediachase.MetaDataPlus.MetaDataContext).Assembly,
                 typeof(CommerceInitialization).Assembly, typeof(TriggerInitialization).Assembly, typeof(CommerceDatabaseHost).Assembly }.Concat(parts),
                 hostType, configuration);
             _engine.Initialize();
+        }
+
+        /// <summary>The values of an application setting in the web.config of the storefront and of the back office.</summary>
+        private static IEnumerable<string> SiteSettings(string key)
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Commerce.sln")))
+                root = Path.GetDirectoryName(root);
+            return new[] { Path.Combine(root, "001_EPiServerBusinessCommerceWelvori", "src"), Path.Combine(root, "007_Mediachase", "src", "Commerce", "Manager") }
+                .Select(site => XDocument.Load(Path.Combine(site, "web.config")).Root.Element("appSettings").Elements("add")
+                    .Single(a => (string)a.Attribute("key") == key).Attribute("value").Value);
         }
 
         public T Get<T>() => _engine.Locate.Advanced.GetInstance<T>();
