@@ -13,9 +13,9 @@ using Microsoft.Extensions.Configuration;
 namespace Commerce.Tests.Part010
 {
     /// <summary>
-    /// Starts the commerce assemblies as the host does, on the database stand-in, with the catalog options of the sites'
-    /// web.config (on a fresh database the start-up installs the catalog's meta classes when both sites ask for it); the
-    /// order, payment, shipping and marketing code the tests call reads and writes the stand-in's database.
+    /// Starts the commerce assemblies as the host does, on the database stand-in, read-write with the catalog option of
+    /// the sites' web.config (on a fresh database the start-up installs the catalog's meta classes when both sites ask
+    /// for it); the order, payment, shipping and marketing code the tests call reads and writes the stand-in's database.
     /// </summary>
     public sealed class CommerceDatabaseHost : IDisposable
     {
@@ -45,7 +45,8 @@ namespace Commerce.Tests.Part010
                 { "ConnectionStrings:EcfSqlConnection", DatabaseHost.ConnectionString },
                 { "ConnectionStrings:CalretecSqlConnection", DatabaseHost.ConnectionString }
             };
-            settings.Add("Commerce:CatalogOptions:AutoConfigure", SiteSettings("Commerce:CatalogOptions:AutoConfigure").All(bool.Parse).ToString());
+            // A host that may write restores the catalog's meta classes on a fresh database as both sites ask for it.
+            settings.Add("Commerce:CatalogOptions:AutoConfigure", (databaseMode == "ReadWrite" && SiteSettings("Commerce:CatalogOptions:AutoConfigure").All(bool.Parse)).ToString());
             var configuration = new ConfigurationBuilder().AddInMemoryCollection(settings).Build();
             _engine = new InitializationEngine(new[] { typeof(Mediachase.Data.Provider.DataService).Assembly, typeof(Mediachase.MetaDataPlus.MetaDataContext).Assembly,
                 typeof(CommerceInitialization).Assembly, typeof(TriggerInitialization).Assembly, typeof(CommerceDatabaseHost).Assembly }.Concat(parts),
