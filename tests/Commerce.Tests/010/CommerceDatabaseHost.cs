@@ -13,9 +13,9 @@ using Microsoft.Extensions.Configuration;
 namespace Commerce.Tests.Part010
 {
     /// <summary>
-    /// Starts the commerce assemblies as the host does, on the database stand-in, read-write with the catalog option of
-    /// the sites' web.config (on a fresh database the start-up installs the catalog's meta classes when both sites ask
-    /// for it); the order, payment, shipping and marketing code the tests call reads and writes the stand-in's database.
+    /// Starts the commerce assemblies as the host does, on the database stand-in; read-write, it takes the catalog option
+    /// of the sites' web.config (on a fresh database the start-up installs the catalog's meta classes when both sites ask
+    /// for it). The order, payment, shipping and marketing code the tests call reads and writes the stand-in's database.
     /// </summary>
     public sealed class CommerceDatabaseHost : IDisposable
     {
