@@ -378,15 +378,16 @@ namespace Commerce.Tests.Part007
 		}
 
 		[Fact]
-		public void The_add_line_item_dialog_finds_an_entry_in_the_catalog_index_and_adds_it_to_an_order()
+		public void The_add_line_item_dialog_finds_an_entry_in_the_catalog_index_and_adds_it_to_an_order_and_two_to_a_cart()
 		{
 			var system = _host.Get<ICatalogSystem>();
 			MarketId market = Market(_host.Get<IMarketService>());
-			_host.Get<IPriceService>().SetCatalogEntryPrices(new CatalogKey(_catalog.VariationCode), new IPriceValue[]
-			{
-				new PriceValue { CatalogKey = new CatalogKey(_catalog.VariationCode), MarketId = market, CustomerPricing = CustomerPricing.AllCustomers,
-					ValidFrom = DateTime.UtcNow.AddDays(-1), MinQuantity = 0, UnitPrice = new Money(11m, new Currency("USD")) }
-			});
+			foreach (var (code, price) in new[] { (_catalog.VariationCode, 11m), (_catalog.CrossSellCode, 8m) })
+				_host.Get<IPriceService>().SetCatalogEntryPrices(new CatalogKey(code), new IPriceValue[]
+				{
+					new PriceValue { CatalogKey = new CatalogKey(code), MarketId = market, CustomerPricing = CustomerPricing.AllCustomers,
+						ValidFrom = DateTime.UtcNow.AddDays(-1), MinQuantity = 0, UnitPrice = new Money(price, new Currency("USD")) }
+				});
 
 			// The catalog's entries in the index of the Solr stand-in that the search options name.
 			var search = new Mediachase.Search.SearchOptions { DefaultSearchProvider = "SolrSearchProvider" };
@@ -410,18 +411,47 @@ namespace Commerce.Tests.Part007
 					.IndexEntries(_catalog.Name, "en", new[] { _catalog.ProductCode, _catalog.VariationCode, _catalog.CrossSellCode }.Select(code => system.GetCatalogEntry(code)), nodes);
 
 				var repository = _host.Get<IOrderRepository>();
+				// The dialog opened on an order group, as its address gives it.
+				Func<string, Mediachase.Commerce.Manager.Apps.Order.Modules.CatalogEntrySearchDialog> open = query =>
+				{
+					OrderCommandTests.Request("_a=Order&_v=CatalogEntrySearch&" + query);
+					var opened = Control<Mediachase.Commerce.Manager.Apps.Order.Modules.CatalogEntrySearchDialog>();
+					// The list's templates, which its view's columns give in the web application, and its pager's list.
+					var list = Field<CalretecListViewControl>(opened, "MyListView").CurrentListView;
+					list.LayoutTemplate = new ViewColumnsTemplate(new List<Mediachase.Web.Console.Config.ViewColumn>(), true);
+					list.ItemTemplate = new ViewColumnsTemplate(new List<Mediachase.Web.Console.Config.ViewColumn>(), false);
+					var pager = Field<CalretecListViewControl>(opened, "MyListView").CurrentPager;
+					typeof(DataPager).GetField("_pageableContainer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(pager, list);
+					Call(opened, "Page_Load", null, EventArgs.Empty);
+					return opened;
+				};
+				// The entry chosen, its entry type's control (EntryTypes/CatalogEntry.ascx, which the dialog loads) offers its
+				// price in the order's market; the quantity given is added.
+				Action<Mediachase.Commerce.Manager.Apps.Order.Modules.CatalogEntrySearchDialog, string, string, string> add = (opened, code, price, quantity) =>
+				{
+					Field<System.Web.UI.HtmlControls.HtmlInputHidden>(opened, "SelectedEntryId").Value = code;
+					Call(opened, "ConfigureButton_Click", null, EventArgs.Empty);
+					Assert.Equal(code, Field<Label>(opened, "SelectedEntryLabel").Text);
+					var entryType = Control<Mediachase.Commerce.Manager.Apps.Order.EntryTypes.CatalogEntry>();
+					Field<DropDownList>(entryType, "DiscountAmountType").Items.AddRange(new[] { new ListItem("%", "1"), new ListItem("Value", "2") });
+					typeof(Mediachase.Commerce.Manager.Apps.Order.EntryTypes.CatalogEntry).GetField("MetaDataTab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(entryType, new MetaDataTabWithoutEditors());
+					Field<Panel>(opened, "ControlPanel").Controls.Add(entryType);
+					Call(entryType, "Page_Init", null, EventArgs.Empty);
+					Call(entryType, "Page_Load", null, EventArgs.Empty);
+					var selected = catalogService.GetCatalogEntry(code,
+						new CatalogEntryResponseGroup(CatalogEntryResponseGroup.ResponseGroup.CatalogEntryInfo | CatalogEntryResponseGroup.ResponseGroup.Children | CatalogEntryResponseGroup.ResponseGroup.Nodes));
+					entryType.LoadContext(new Hashtable { { "SelectedEntry", selected }, { "DoInitialization", true }, { "SelectedCatalog", _catalog.Name } });
+					Assert.Equal(price, Field<TextBox>(entryType, "UnitPrice").Text);
+					Field<TextBox>(entryType, "QuantityValue").Text = quantity;
+					Call(opened, "AddItemButton_Click", null, EventArgs.Empty);
+				};
+				Func<IEnumerable<ILineItem>, IEnumerable<string>> texts = lines =>
+					lines.Select(l => l.Code + "|" + l.Quantity.ToString("0.##", CultureInfo.InvariantCulture) + "|" + l.PlacedPrice.ToString("0.##", CultureInfo.InvariantCulture)).OrderBy(l => l, StringComparer.Ordinal);
+
 				// A purchase order of the market shipped from the catalog's cellar, with the other wine.
 				int orderId = PlaceOrder(market, "Ground", (_catalog.CrossSellCode, 1m, 9m)).OrderGroupId;
 				int shipmentId = repository.Load<IPurchaseOrder>(orderId).GetFirstShipment().ShipmentId;
-				OrderCommandTests.Request("_a=Order&_v=CatalogEntrySearch&id=" + orderId + "&ContainerId=" + shipmentId + "&CommandViewName=PurchaseOrder-ObjectView");
-				var dialog = Control<Mediachase.Commerce.Manager.Apps.Order.Modules.CatalogEntrySearchDialog>();
-				// The list's templates, which its view's columns give in the web application, and its pager's list.
-				var list = Field<CalretecListViewControl>(dialog, "MyListView").CurrentListView;
-				list.LayoutTemplate = new ViewColumnsTemplate(new List<Mediachase.Web.Console.Config.ViewColumn>(), true);
-				list.ItemTemplate = new ViewColumnsTemplate(new List<Mediachase.Web.Console.Config.ViewColumn>(), false);
-				var pager = Field<CalretecListViewControl>(dialog, "MyListView").CurrentPager;
-				typeof(DataPager).GetField("_pageableContainer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(pager, list);
-				Call(dialog, "Page_Load", null, EventArgs.Empty);
+				var dialog = open("id=" + orderId + "&ContainerId=" + shipmentId + "&CommandViewName=PurchaseOrder-ObjectView");
 				var catalogs = Field<DropDownList>(dialog, "ddlCatalogs");
 				Assert.NotNull(catalogs.Items.FindByValue(_catalog.Name));
 
@@ -437,30 +467,26 @@ namespace Commerce.Tests.Part007
 				Assert.Equal(0, find("Merlot").TotalResults);
 				var found = find("Tempranillo");
 				Assert.Equal(new[] { _catalog.ProductCode, _catalog.VariationCode }.OrderBy(c => c, StringComparer.Ordinal), found.CatalogEntriesDto.CatalogEntry.Select(e => e.Code).OrderBy(c => c, StringComparer.Ordinal));
-
-				// The variation chosen, its entry type's control (EntryTypes/CatalogEntry.ascx, which the dialog loads) offers
-				// its price in the order's market; two are added to the shipment.
-				Field<System.Web.UI.HtmlControls.HtmlInputHidden>(dialog, "SelectedEntryId").Value = _catalog.VariationCode;
-				Call(dialog, "ConfigureButton_Click", null, EventArgs.Empty);
-				Assert.Equal(_catalog.VariationCode, Field<Label>(dialog, "SelectedEntryLabel").Text);
-				var entryType = Control<Mediachase.Commerce.Manager.Apps.Order.EntryTypes.CatalogEntry>();
-				Field<DropDownList>(entryType, "DiscountAmountType").Items.AddRange(new[] { new ListItem("%", "1"), new ListItem("Value", "2") });
-				typeof(Mediachase.Commerce.Manager.Apps.Order.EntryTypes.CatalogEntry).GetField("MetaDataTab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(entryType, new MetaDataTabWithoutEditors());
-				Field<Panel>(dialog, "ControlPanel").Controls.Add(entryType);
-				Call(entryType, "Page_Init", null, EventArgs.Empty);
-				Call(entryType, "Page_Load", null, EventArgs.Empty);
-				var selected = catalogService.GetCatalogEntry(_catalog.VariationCode,
-					new CatalogEntryResponseGroup(CatalogEntryResponseGroup.ResponseGroup.CatalogEntryInfo | CatalogEntryResponseGroup.ResponseGroup.Children | CatalogEntryResponseGroup.ResponseGroup.Nodes));
-				entryType.LoadContext(new Hashtable { { "SelectedEntry", selected }, { "DoInitialization", true }, { "SelectedCatalog", _catalog.Name } });
-				Assert.Equal("11.00", Field<TextBox>(entryType, "UnitPrice").Text);
-				Field<TextBox>(entryType, "QuantityValue").Text = "2";
-				Call(dialog, "AddItemButton_Click", null, EventArgs.Empty);
+				add(dialog, _catalog.VariationCode, "11.00", "2");
 
 				// The order, edited in the user's session, is saved by the edit mode's save.
 				Assert.True(OrderCommandTests.Run("Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandlers.SaveChangesHandler"), OrderCommandTests.Messages());
-				var lines = repository.Load<IPurchaseOrder>(orderId).GetFirstShipment().LineItems;
-				Assert.Equal(new[] { _catalog.CrossSellCode + "|1|9", _catalog.VariationCode + "|2|11" },
-					lines.Select(l => l.Code + "|" + l.Quantity.ToString("0.##", CultureInfo.InvariantCulture) + "|" + l.PlacedPrice.ToString("0.##", CultureInfo.InvariantCulture)).OrderBy(l => l, StringComparer.Ordinal));
+				Assert.Equal(new[] { _catalog.CrossSellCode + "|1|9", _catalog.VariationCode + "|2|11" }, texts(repository.Load<IPurchaseOrder>(orderId).GetFirstShipment().LineItems));
+
+				// A cart of the market (the serialized carts feature on, the dialog loads it through the order repository) gets
+				// both wines, one after the other, each saved by the dialog.
+				var cart = repository.Create<ICart>(Guid.NewGuid(), "Default");
+				cart.MarketId = market;
+				cart.Currency = new Currency("USD");
+				var form = _host.Get<IOrderGroupFactory>().CreateOrderForm(cart);
+				cart.Forms.Add(form);
+				var cartShipment = _host.Get<IOrderGroupFactory>().CreateShipment(cart);
+				cartShipment.WarehouseCode = _catalog.WarehouseCode;
+				cart.AddShipment(form, cartShipment);
+				int cartId = repository.Save(cart).OrderGroupId;
+				add(open("id=" + cartId + "&CommandViewName=ShoppingCart-ObjectView"), _catalog.VariationCode, "11.00", "2");
+				add(open("id=" + cartId + "&CommandViewName=ShoppingCart-ObjectView"), _catalog.CrossSellCode, "8.00", "3");
+				Assert.Equal(new[] { _catalog.CrossSellCode + "|3|8", _catalog.VariationCode + "|2|11" }, texts(repository.Load<ICart>(cartId).GetAllLineItems()));
 			}
 			finally
 			{

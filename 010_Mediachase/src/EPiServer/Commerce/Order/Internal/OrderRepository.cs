@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Web;
 using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Orders;
 using Mediachase.Commerce.Orders.Managers;
@@ -125,9 +126,26 @@ namespace EPiServer.Commerce.Order.Internal
         private static OrderGroup Load(Type orderType, int orderGroupId)
         {
             return ForOrderType<OrderGroup>(orderType,
-                () => OrderContext.Current.Get<Cart>(orderGroupId),
+                () => RequestCart(orderGroupId),
                 () => OrderContext.Current.Get<PurchaseOrder>(orderGroupId),
                 () => OrderContext.Current.Get<PaymentPlan>(orderGroupId));
+        }
+
+        /// <summary>
+        /// The cart of the id that a web request shares, loaded once a request and kept in the request's items under the key
+        /// the back office's order helper keeps it (OrderHelper.GetShoppingCartById), so that a line one control adds to it
+        /// is saved by another.
+        /// </summary>
+        private static Cart RequestCart(int orderGroupId)
+        {
+            var items = HttpContext.Current?.Items;
+            string key = "OrderGroup_" + orderGroupId;
+            var cart = items?[key] as Cart ?? OrderContext.Current.Get<Cart>(orderGroupId);
+            if (items != null && cart != null)
+            {
+                items[key] = cart;
+            }
+            return cart;
         }
 
         private static IEnumerable<OrderGroup> LoadByCustomerId(Type orderType, Guid customerId)
