@@ -13,7 +13,7 @@ namespace Commerce.Tests.Part007
 {
     /// <summary>
     /// A shipped and completed purchase order's view in xsp4: its customer and billing blocks, and a return of two of its line
-    /// items made from its shipment's toolbar in the create-return dialog.
+    /// items made from its shipment's toolbar in the create-return dialog, dated the day it was made.
     /// </summary>
     [Collection("ServiceLocator")]
     public class OrderViewReturnTests
@@ -71,6 +71,20 @@ namespace Commerce.Tests.Part007
                 var returnForm = repository.Load<IPurchaseOrder>(orderId).ReturnForms.Single();
                 Assert.Equal("Too small", returnForm.ReturnComment);
                 Assert.Equal(new[] { "cap:2", "shirt:1" }, returnForm.GetAllReturnLineItems().Select(l => l.Code + ":" + l.ReturnQuantity.ToString("0")).OrderBy(l => l));
+
+                // Made today: its date in the view's return details. The returns list lists a return awaiting its stock on an order
+                // with another awaiting completion: once the first one's receipt is acknowledged, a second one of the other shirt.
+                string today = Regex.Escape(DateTime.Now.ToString("d", System.Globalization.CultureInfo.GetCultureInfo("en-US"))) + " ";
+                Assert.Matches("lblCreateDateTime_0\">" + today, Get(site, view));
+                Click(site, view, Get(site, view), "CancelChanges");
+                Click(site, view, Get(site, view), "AcknowledgeReceipt");
+                add = "Apps/Shell/Pages/" + Regex.Match(Get(site, dialog), "\"cmdOrderReturnLineItemAdd\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value;
+                string shirt = Regex.Match(Get(site, add), "<option[^>]*value=\"(-?\\d+)\">shirt</option>").Groups[1].Value;
+                site.PostBackForm(add, "View$OriginalLineItems", shirt, "View$ReturnQuantity", "1", "View$btnSave", "OK");
+                site.PostBackForm(dialog, "__EVENTTARGET", "View$btnSave");
+                Click(site, view, Get(site, view), "SaveChanges");
+                var second = repository.Load<IPurchaseOrder>(orderId).ReturnForms.Single(f => ((OrderForm)f).Status == ReturnFormStatus.AwaitingStockReturn.ToString());
+                Assert.Matches(Regex.Escape(((OrderForm)second).RMANumber) + "<(?:(?!</tr>).)*>" + today, Get(site, Shell + "Return-List"));
             }
         }
     }

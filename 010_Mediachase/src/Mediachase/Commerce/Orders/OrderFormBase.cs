@@ -81,6 +81,7 @@ namespace Mediachase.Commerce.Orders
         {
             Initialize();
             Name = DefaultName;
+            Created = DateTime.UtcNow;
         }
 
         /// <summary>
