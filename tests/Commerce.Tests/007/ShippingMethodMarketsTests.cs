@@ -8,6 +8,7 @@ using System.Web;
 using Commerce.Tests.Part010;
 using EPiServer.Commerce.Order;
 using Mediachase.Commerce.Catalog.ImportExport;
+using Mediachase.Commerce.Inventory;
 using Mediachase.Commerce.InventoryService;
 using Mediachase.Commerce.Orders;
 using Xunit;
@@ -47,8 +48,14 @@ namespace Commerce.Tests.Part007
                 Assert.True(new ImportJob(Path.Combine(folder, ImportJob.DefaultXmlFileInZip), false).Execute(m => { }, CancellationToken.None));
                 Directory.Delete(folder, true);
                 var opens = DateTime.UtcNow.AddDays(-1);
-                host.Get<IInventoryService>().Insert(new[] { "shirt", "cap" }.Select(code =>
-                    new InventoryRecord(code, "FC" + s, true, 10, 0, 0, 0, 0, 0, opens, opens.AddDays(-10), opens, 0, 0)));
+                // A pickup location stocked with the cap, and the fulfilment warehouse (the first by its priority: another test's
+                // one may come before this one) stocked with both items.
+                host.Get<IWarehouseRepository>().Save(new Warehouse { Code = "PU" + s, Name = "Pickup" + s, IsActive = true, IsPickupLocation = true,
+                    ContactInformation = new WarehouseContactInformation { Line1 = "1 Quay", City = "Bergen" + s, CountryCode = "NOR" } });
+                string fulfilment = host.Get<IFulfillmentWarehouseProcessor>().GetFulfillmentWarehouse(null).Code;
+                host.Get<IInventoryService>().Insert(new[] { ("shirt", "FC" + s), ("cap", "FC" + s), ("cap", "PU" + s), ("shirt", fulfilment), ("cap", fulfilment) }
+                    .Distinct().Where(r => host.Get<IInventoryService>().Get(r.Item1, r.Item2) == null)
+                    .Select(r => new InventoryRecord(r.Item1, r.Item2, true, 10, 0, 0, 0, 0, 0, opens, opens.AddDays(-10), opens, 0, 0)));
                 var repository = host.Get<IOrderRepository>();
                 var order = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(OrderCommandTests.Cart(host, Guid.NewGuid())).OrderGroupId);
                 order.GetFirstShipment().OrderShipmentStatus = OrderShipmentStatus.InventoryAssigned;
@@ -60,12 +67,13 @@ namespace Commerce.Tests.Part007
                 HttpContext.Current = null;
                 string edit = Shell + "ShippingMethod-Edit";
                 site.LogInAsAdministrator(edit);
-                foreach (string name in new[] { "Courier" + s, "Freight" + s })
+                // The courier and the pickup (a hand-off method, by its name) are the market's.
+                foreach (string name in new[] { "Courier" + s, "Freight" + s, "In Store Pickup" })
                 {
                     string html = Get(site, edit);
-                    if (name.StartsWith("Courier"))
+                    if (!name.StartsWith("Freight"))
                         html = site.PostPage(edit, html, "View$MarketList$LeftList", "DEFAULT", "View$MarketList$MoveRight", ">").Content.ReadAsStringAsync().Result;
-                    Assert.Equal(name.StartsWith("Courier"), Regex.IsMatch(html, "RightList\"[^>]*>\\s*<option value=\"DEFAULT\">"));
+                    Assert.Equal(!name.StartsWith("Freight"), Regex.IsMatch(html, "RightList\"[^>]*>\\s*<option value=\"DEFAULT\">"));
                     Assert.Equal(HttpStatusCode.Found, site.PostPage(edit, html, "View$MethodName", name, "View$LanguageId", "en", "View$Currency", "USD",
                         "View$BasePrice", "5", "View$IsActive", "on", "View$OptionName", "Generic",
                         "View$OptionClassName", "Mediachase.Commerce.Plugins.Shipping.Generic.GenericGateway, Mediachase.Commerce.Plugins.Shipping",
@@ -77,16 +85,16 @@ namespace Commerce.Tests.Part007
 
                 string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;
                 string page = Get(site, view);
-                Func<string, string> dialog = command => "Apps/Shell/Pages/" + Regex.Match(page, "\"" + command + "\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value
-                    .Replace("[ClientParam:ShipmentId]", shipment.ShipmentId.ToString()).Replace("[ClientParam:LineItemId]", shirt.LineItemId.ToString());
-                foreach (string offered in new[] { Get(site, dialog("cmdOrderShippingMethodEdit")), Get(site, dialog("cmdOrderLineItemMove")) })
+                Func<string, ILineItem, string> dialog = (command, line) => "Apps/Shell/Pages/" + Regex.Match(page, "\"" + command + "\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value
+                    .Replace("[ClientParam:ShipmentId]", shipment.ShipmentId.ToString()).Replace("[ClientParam:LineItemId]", line.LineItemId.ToString());
+                foreach (string offered in new[] { Get(site, dialog("cmdOrderShippingMethodEdit", shirt)), Get(site, dialog("cmdOrderLineItemMove", shirt)) })
                 {
                     // The move dialog selects its first method, which the courier is where no other method of the market comes before it.
                     Assert.Matches("<option (selected=\"selected\" )?value=\"" + courier + "\">Courier" + s + "</option>", offered);
                     Assert.DoesNotContain("Freight" + s, offered);
                 }
 
-                string move = dialog("cmdOrderLineItemMove");
+                string move = dialog("cmdOrderLineItemMove", shirt);
                 string form = Get(site, move);
                 string quantity = Regex.Match(form, "name=\"([^\"]*tbQuantityToMove)\"").Groups[1].Value;
                 string prefix = quantity.Substring(0, quantity.Length - "tbQuantityToMove".Length);
@@ -101,6 +109,32 @@ namespace Commerce.Tests.Part007
                 Assert.Equal(new[] { "cap:2", "shirt:1" }, shipments[0].LineItems.Select(l => l.Code + ":" + l.Quantity.ToString("0")).OrderBy(l => l));
                 Assert.Equal("shirt:1", shipments[1].LineItems.Select(l => l.Code + ":" + l.Quantity.ToString("0")).Single());
                 Assert.Equal(new Guid(courier), shipments[1].ShippingMethodId);
+                // Each shipment ships to the order's address, unchanged, the billing address; the new one's stock is requested
+                // from the fulfilment warehouse.
+                Func<IShipment, string> place = sh => sh.ShippingAddress.Id + ":" + sh.ShippingAddress.City + ":" + sh.ShippingAddress.Email + ":" + sh.WarehouseCode;
+                Assert.Equal(new[] { "Billing:Oslo:ann@example.com:FC" + s, "Billing:Oslo:ann@example.com:" + fulfilment }, shipments.Select(place));
+                Assert.Single(((IShipmentInventory)shipments[1]).GetOperationKeys(shipments[1].LineItems.Single()));
+
+                // One cap moved to a new shipment of the pickup, to the pickup location's address, which choosing the method lists.
+                var cap = shipments[0].LineItems.Single(l => l.Code == "cap");
+                move = dialog("cmdOrderLineItemMove", cap);
+                string pickup = Regex.Match(Get(site, move), "<option value=\"([0-9a-f-]{36})\">In Store Pickup</option>").Groups[1].Value;
+                string chosen = site.PostPage(move, Get(site, move), "__EVENTTARGET", prefix + "ddlNewShippingMethod", prefix + "ddlNewShippingMethod", pickup,
+                    prefix + "rbNewShipment", "rbNewShipment").Content.ReadAsStringAsync().Result;
+                // (Each pickup location's address, new on the order, is listed under the id 0 that a new order address has: the
+                // first of them, in the warehouses' order, is the one chosen.)
+                var location = host.Get<IWarehouseRepository>().List().First(w => w.IsActive && w.IsPickupLocation && host.Get<IInventoryService>().Get("cap", w.Code) != null);
+                address = Regex.Match(chosen, "<option[^>]*value=\"(OA-?\\d+)\">" + location.Name + "<").Groups[1].Value;
+                Assert.True(site.PostPage(move, chosen, "__EVENTTARGET", save, quantity, "1", prefix + "rbNewShipment", "rbNewShipment",
+                    prefix + "ddlNewShippingMethod", pickup, prefix + "ddlNewShippingAddress", address).IsSuccessStatusCode);
+                Click(site, view, Get(site, view), "SaveChanges");
+                shipments = repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Shipments.ToList();
+                Assert.Equal(new[] { "Billing:Oslo:ann@example.com:FC" + s, "Billing:Oslo:ann@example.com:" + fulfilment, location.Name + ":" + location.ContactInformation.City + ":" + location.ContactInformation.Email + ":" + location.Code },
+                    shipments.Select(place));
+                Assert.Equal(new[] { "cap:1", "shirt:1" }, shipments[0].LineItems.Select(l => l.Code + ":" + l.Quantity.ToString("0")).OrderBy(l => l));
+                Assert.Equal("cap:1", shipments[2].LineItems.Select(l => l.Code + ":" + l.Quantity.ToString("0")).Single());
+                Assert.Equal(new Guid(pickup), shipments[2].ShippingMethodId);
+                Assert.Single(((IShipmentInventory)shipments[2]).GetOperationKeys(shipments[2].LineItems.Single()));
             }
         }
     }

@@ -568,12 +568,21 @@ namespace Mediachase.Commerce.Orders
             {
                 _shippingAddress = value;
                 ShippingAddressId = value?.Id;
-                if (value != null && _parent?.Parent != null)
+                // An address that holds nothing but the name of one of the order's addresses (as the back office's
+                // line-item move gives it) points the shipment at that address; any other is saved onto it or added.
+                if (value != null && _parent?.Parent != null && !(HoldsOnlyName(value) && _parent.Parent.OrderAddresses.Any(a => a.Name == value.Id)))
                 {
                     _parent.SaveOrderAddress(value);
                     _shippingAddress = null;
                 }
             }
+        }
+
+        private static bool HoldsOnlyName(IOrderAddress address)
+        {
+            return new[] { address.FirstName, address.LastName, address.Organization, address.Line1, address.Line2, address.City,
+                address.CountryCode, address.CountryName, address.PostalCode, address.RegionCode, address.RegionName,
+                address.DaytimePhoneNumber, address.EveningPhoneNumber, address.FaxNumber, address.Email }.All(string.IsNullOrEmpty);
         }
 
         OrderShipmentStatus IShipment.OrderShipmentStatus

@@ -1,6 +1,8 @@
+using System;
 using System.Web;
 using EPiServer.Commerce.Order;
 using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Orders.Managers;
 
 namespace Mediachase.Commerce.Manager.Apps_Code.Order
 {
@@ -38,12 +40,14 @@ namespace Mediachase.Commerce.Manager.Apps_Code.Order
         }
 
         /// <summary>
-        /// Forgets the order group the session keeps under the id.
+        /// Forgets the order group the session keeps under the id, unless the order group is in edit mode: its copy then
+        /// holds the edits not yet saved (such as a pickup location's address a dialog added), which the next load finds.
         /// </summary>
         public static void ClearOrderGroupObject(int orderGroupId)
         {
             var session = HttpContext.Current == null ? null : HttpContext.Current.Session;
-            if (session != null)
+            Guid? editor;
+            if (session != null && !OrderGroupLockManager.IsOrderGroupLocked(orderGroupId, out editor))
             {
                 session.Remove(GetKey(orderGroupId, 0));
             }

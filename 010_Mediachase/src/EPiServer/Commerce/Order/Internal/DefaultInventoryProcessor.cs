@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using EPiServer.Commerce.Internal;
 using EPiServer.ServiceLocation;
+using Mediachase.Commerce.Inventory;
 using Mediachase.Commerce.InventoryService;
 using Mediachase.Commerce.Orders;
 
@@ -16,16 +17,27 @@ namespace EPiServer.Commerce.Order.Internal
     {
         private readonly IInventoryService _inventoryService;
         private readonly InventoryRequester _inventoryRequester;
+        private readonly IFulfillmentWarehouseProcessor _fulfillmentWarehouseProcessor;
+        private readonly IWarehouseRepository _warehouseRepository;
 
-        public DefaultInventoryProcessor(IInventoryService inventoryService, InventoryRequester inventoryRequester)
+        public DefaultInventoryProcessor(IInventoryService inventoryService, InventoryRequester inventoryRequester,
+            IFulfillmentWarehouseProcessor fulfillmentWarehouseProcessor, IWarehouseRepository warehouseRepository)
         {
             _inventoryService = inventoryService;
             _inventoryRequester = inventoryRequester;
+            _fulfillmentWarehouseProcessor = fulfillmentWarehouseProcessor;
+            _warehouseRepository = warehouseRepository;
         }
 
         /// <inheritdoc />
+        /// <remarks>A shipment with no warehouse (one of a shipping method that is no hand-off method) is given the
+        /// fulfillment warehouse, else the default warehouse, as the back office's order handlers give it.</remarks>
         public void UpdateInventoryOrRemoveLineItem(IShipment shipment, Action<ILineItem, ValidationIssue> onValidationError)
         {
+            if (string.IsNullOrEmpty(shipment.WarehouseCode))
+            {
+                shipment.WarehouseCode = (_fulfillmentWarehouseProcessor.GetFulfillmentWarehouse(shipment) ?? _warehouseRepository.GetDefaultWarehouse())?.Code;
+            }
             foreach (var lineItem in shipment.LineItems.ToList())
             {
                 var record = _inventoryService.Get(lineItem.Code, shipment.WarehouseCode);
