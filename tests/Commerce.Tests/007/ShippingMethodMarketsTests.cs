@@ -121,15 +121,12 @@ namespace Commerce.Tests.Part007
                 string pickup = Regex.Match(Get(site, move), "<option value=\"([0-9a-f-]{36})\">In Store Pickup</option>").Groups[1].Value;
                 string chosen = site.PostPage(move, Get(site, move), "__EVENTTARGET", prefix + "ddlNewShippingMethod", prefix + "ddlNewShippingMethod", pickup,
                     prefix + "rbNewShipment", "rbNewShipment").Content.ReadAsStringAsync().Result;
-                // (Each pickup location's address, new on the order, is listed under the id 0 that a new order address has: the
-                // first of them, in the warehouses' order, is the one chosen.)
-                var location = host.Get<IWarehouseRepository>().List().First(w => w.IsActive && w.IsPickupLocation && host.Get<IInventoryService>().Get("cap", w.Code) != null);
-                address = Regex.Match(chosen, "<option[^>]*value=\"(OA-?\\d+)\">" + location.Name + "<").Groups[1].Value;
+                address = Regex.Match(chosen, "<option[^>]*value=\"(OA-?\\d+)\">Pickup" + s + "<").Groups[1].Value;
                 Assert.True(site.PostPage(move, chosen, "__EVENTTARGET", save, quantity, "1", prefix + "rbNewShipment", "rbNewShipment",
                     prefix + "ddlNewShippingMethod", pickup, prefix + "ddlNewShippingAddress", address).IsSuccessStatusCode);
                 Click(site, view, Get(site, view), "SaveChanges");
                 shipments = repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Shipments.ToList();
-                Assert.Equal(new[] { "Billing:Oslo:ann@example.com:FC" + s, "Billing:Oslo:ann@example.com:" + fulfilment, location.Name + ":" + location.ContactInformation.City + ":" + location.ContactInformation.Email + ":" + location.Code },
+                Assert.Equal(new[] { "Billing:Oslo:ann@example.com:FC" + s, "Billing:Oslo:ann@example.com:" + fulfilment, "Pickup" + s + ":Bergen" + s + "::PU" + s },
                     shipments.Select(place));
                 Assert.Equal(new[] { "cap:1", "shirt:1" }, shipments[0].LineItems.Select(l => l.Code + ":" + l.Quantity.ToString("0")).OrderBy(l => l));
                 Assert.Equal("cap:1", shipments[2].LineItems.Select(l => l.Code + ":" + l.Quantity.ToString("0")).Single());

@@ -19,6 +19,7 @@ namespace Mediachase.Commerce.Orders
         #endregion
 
         private OrderGroup _parent;
+        private static int _newOrderGroupAddressId;
 
         #region Constructors
         /// <summary>
@@ -42,6 +43,7 @@ namespace Mediachase.Commerce.Orders
         /// <param name="metaClass">The meta class.</param>
         protected OrderAddress(MetaClass metaClass) : base(metaClass)
         {
+            this[OrderGroupAddressIdField] = NewOrderGroupAddressId();
         }
 
         /// <summary>
@@ -58,7 +60,8 @@ namespace Mediachase.Commerce.Orders
 
         #region Properties
         /// <summary>
-        /// Gets the address id, 0 until it is saved.
+        /// Gets the address id: until it is saved, a negative id of its own, as the back office's address lists tell the
+        /// new addresses they add to an order apart ("OA" and the id).
         /// </summary>
         public int OrderGroupAddressId
         {
@@ -167,7 +170,12 @@ namespace Mediachase.Commerce.Orders
         internal override void MarkAsNew()
         {
             base.MarkAsNew();
-            this[OrderGroupAddressIdField] = 0;
+            this[OrderGroupAddressIdField] = NewOrderGroupAddressId();
+        }
+
+        private static int NewOrderGroupAddressId()
+        {
+            return System.Threading.Interlocked.Decrement(ref _newOrderGroupAddressId);
         }
 
         /// <summary>
