@@ -18,7 +18,7 @@
 <asp:DropDownList ID="ddlNewShippingAddress" runat="server" />
 <asp:RequiredFieldValidator ID="NewAddressRequiredValidator" runat="server" ControlToValidate="ddlNewShippingAddress" Display="Dynamic" ErrorMessage="*" />
 <asp:Label ID="lblShippingMethod" runat="server" />
-<asp:DropDownList ID="ddlNewShippingMethod" runat="server" DataTextField="Name" DataValueField="ShippingMethodId" OnSelectedIndexChanged="ddlNewShippingMethod_SelectedIndexChanged" />
+<asp:DropDownList ID="ddlNewShippingMethod" runat="server" AutoPostBack="true" DataTextField="Name" DataValueField="ShippingMethodId" OnSelectedIndexChanged="ddlNewShippingMethod_SelectedIndexChanged" />
 <asp:RequiredFieldValidator ID="ShippingMethodRequiredValidator" runat="server" ControlToValidate="ddlNewShippingMethod" Display="Dynamic" ErrorMessage="*" />
 <asp:CheckBox ID="chkboxChargeForFromShipmentChange" runat="server" />
 <asp:Label ID="lblChargeForFromShipment" runat="server" />
