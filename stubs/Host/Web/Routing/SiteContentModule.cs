@@ -18,6 +18,7 @@ namespace EPiServer.Web.Routing
     /// marked start="true" becomes the site's start page; the page providers that web.config names are then mounted at
     /// their pages. A request for a page's URL (its URL segments below the start
     /// page, "/" for the start page) is then served by the template of its page type, with the page's id in the query.
+    /// Each request runs in the culture of its content language (the site's language unless the request sets one).
     /// </summary>
     public class SiteContentModule : IHttpModule
     {
@@ -36,6 +37,7 @@ namespace EPiServer.Web.Routing
         private static void Route(HttpContext context)
         {
             EnsureLoaded(context.Server.MapPath("~/App_Data/Content.xml"), new Uri(context.Request.Url.GetLeftPart(UriPartial.Authority) + "/"));
+            System.Threading.Thread.CurrentThread.CurrentCulture = EPiServer.Globalization.ContentLanguage.PreferredCulture;
             // The URL as asked for: the web server may already have mapped "/" to a default document of the root.
             var path = VirtualPathUtility.ToAppRelative(context.Request.RawUrl.Split('?')[0]).Substring(1).Trim('/');
             if (Path.HasExtension(path) || ContentReference.IsNullOrEmpty(ContentReference.StartPage))
