@@ -333,6 +333,43 @@ namespace Commerce.Tests.Part001
             }
         }
 
+        /// <summary>A template of the controls that <paramref name="controls"/> makes, as a unit's markup gives a list.</summary>
+        private sealed class Template : System.Web.UI.ITemplate
+        {
+            private readonly Func<System.Web.UI.Control[]> _controls;
+            public Template(Func<System.Web.UI.Control[]> controls) { _controls = controls; }
+            public void InstantiateIn(System.Web.UI.Control container) { foreach (var control in _controls()) container.Controls.Add(control); }
+        }
+
+        /// <summary>
+        /// The checkout page's payment and confirmation steps, with their markup's controls, loaded: the payment option
+        /// list of the site language's methods, where the method's option control stands under its keyword (as the list
+        /// loads it from the method's folder).
+        /// </summary>
+        private static (CheckoutPaymentStep, CheckoutConfirmationStep) CheckoutSteps(Mediachase.Commerce.Orders.Dto.PaymentMethodDto.PaymentMethodRow method)
+        {
+            var page = new System.Web.UI.HtmlControls.HtmlGenericControl();
+            var payment = Part007.CatalogJobTests.Control<CheckoutPaymentStep>();
+            var confirmation = Part007.CatalogJobTests.Control<CheckoutConfirmationStep>();
+            confirmation.Visible = false;
+            page.Controls.Add(payment);
+            page.Controls.Add(confirmation);
+            var list = Part007.CatalogJobTests.Control<OptionalPaymentMethodList>();
+            typeof(CheckoutPaymentStep).GetField("PaymentMethodList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(payment, list);
+            var options = Part007.CatalogJobTests.Field<System.Web.UI.WebControls.ListView>(list, "OptionalPaymentOptionList");
+            options.DataKeyNames = new[] { "SystemKeyword" };
+            foreach (var view in new[] { options, Part007.CatalogJobTests.Field<System.Web.UI.WebControls.ListView>(payment, "BasketItemList") })
+            {
+                view.LayoutTemplate = new Template(() => new System.Web.UI.Control[] { new System.Web.UI.WebControls.PlaceHolder { ID = "itemPlaceholder" } });
+                view.ItemTemplate = new Template(() => new System.Web.UI.Control[] { new System.Web.UI.WebControls.CheckBox { ID = "PaymentOptionCheckBox" }, new System.Web.UI.WebControls.PlaceHolder { ID = "PaymentOptionHolder" } });
+            }
+            Part007.CatalogJobTests.Call(payment, "OnInit", EventArgs.Empty);
+            Part007.CatalogJobTests.Call(payment, "OnLoad", EventArgs.Empty);
+            var item = options.Items.Single(i => (string)options.DataKeys[i.DataItemIndex].Value == method.SystemKeyword);
+            item.FindControl("PaymentOptionHolder").Controls.Add(new EPiServer.Business.Commerce.Welvoria.CreditOnAccount.PaymentMethod { ID = method.SystemKeyword });
+            return (payment, confirmation);
+        }
+
         [Theory]
         [InlineData("mia")]
         [InlineData(null)]
@@ -389,19 +426,31 @@ namespace Commerce.Tests.Part001
                 // the mail settings (the site's configuration, which the template provider is loaded from too).
                 Part007.OrderCommandTests.UseGlobalResources();
                 int port = Part007.OrderCommandTests.WithApplicationConfiguration(() => ((SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp")).Network.Port);
-                CheckoutResult placed;
+                const string billingEmail = "ann@example.com";
+                // The checkout page's payment step with the payment options of the site language's methods: with none
+                // chosen the order is refused with the controller's message; with the invoice option chosen it is placed,
+                // and only the confirmation step is shown, with the order's number and e-mail address.
+                var (payment, confirmation) = CheckoutSteps(invoice);
+                Func<object> placeOrder = () => Part007.CatalogJobTests.Call(payment, "PlaceOrder_Click", payment, EventArgs.Empty);
                 using (var smtp = netDumbster.smtp.SimpleSmtpServer.Start(port))
                 {
-                    placed = Part007.OrderCommandTests.WithApplicationConfiguration(() =>
-                        new CheckoutController().PlaceOrder(new IPaymentOption[] { new EPiServer.Business.Commerce.Welvoria.CreditOnAccount.PaymentMethod() }, new[] { invoice }));
-                    Assert.True(placed.IsSuccess, placed.Message);
+                    Part007.OrderCommandTests.WithApplicationConfiguration(placeOrder);
+                    Assert.Equal("Failed to process payment.", Part007.CatalogJobTests.Field<System.Web.UI.WebControls.Label>(payment, "PlaceOrderMessage").Text);
+                    Assert.False(confirmation.Visible);
+                    var list = Part007.CatalogJobTests.Field<OptionalPaymentMethodList>(payment, "PaymentMethodList");
+                    var optionList = Part007.CatalogJobTests.Field<System.Web.UI.WebControls.ListView>(list, "OptionalPaymentOptionList");
+                    ((System.Web.UI.WebControls.CheckBox)optionList.Items.Single(i => (string)optionList.DataKeys[i.DataItemIndex].Value == invoice.SystemKeyword)
+                        .FindControl("PaymentOptionCheckBox")).Checked = true;
+                    Part007.OrderCommandTests.WithApplicationConfiguration(placeOrder);
+                    Assert.True(confirmation.Visible && !payment.Visible, Part007.CatalogJobTests.Field<System.Web.UI.WebControls.Label>(payment, "PlaceOrderMessage").Text);
+                    Assert.Equal(billingEmail, confirmation.EmailAddress);
                     var mails = smtp.ReceivedEmail.ToDictionary(m => m.ToAddresses.Single().Address);
                     Assert.Equal(new[] { "ann@example.com", "store@example.com" }, mails.Keys.OrderBy(a => a));
                     Assert.Equal(string.Format(text("/Welvoria/Checkout/ConfirmationStep/Email/OrderConfirm"), "Ann Lee", "Welvoria"), mails["ann@example.com"].Headers["Subject"]);
-                    Assert.Equal(string.Format(text("/Welvoria/Checkout/ConfirmationStep/Email/OrderNotification"), placed.OrderContent.OrderNumber, "Welvoria"), mails["store@example.com"].Headers["Subject"]);
+                    Assert.Equal(string.Format(text("/Welvoria/Checkout/ConfirmationStep/Email/OrderNotification"), confirmation.OrderNumber, "Welvoria"), mails["store@example.com"].Headers["Subject"]);
                     foreach (var body in mails.Values.Select(m => m.MessageParts.Single().BodyData))
                     {
-                        Assert.Contains(placed.OrderContent.OrderNumber, body);
+                        Assert.Contains(confirmation.OrderNumber, body);
                         Assert.Contains("<td>" + c.VariationCode + " ", body);
                         Assert.Contains("<td>" + c.CrossSellCode + " ", body);
                     }
@@ -410,7 +459,7 @@ namespace Commerce.Tests.Part001
                 // foundation's own connection, inside the order's transaction); a guest's is the anonymous id's.
                 var order = OrderContext.Current.GetPurchaseOrders(member == null ? shop.Visitor.UserId : (Guid)contact.PrimaryKeyId.Value).Single();
                 Assert.True(member == null || Mediachase.Commerce.Customers.CustomerContext.Current.GetContactById((Guid)contact.PrimaryKeyId.Value).LastOrder != null);
-                Assert.Equal(placed.OrderContent.OrderNumber, order.TrackingNumber);
+                Assert.Equal(confirmation.OrderNumber, order.TrackingNumber);
                 Assert.StartsWith("PO", order.TrackingNumber);
                 Assert.Equal(new[] { 5m, 39m, 39m }, new[] { order.ShippingTotal, order.Total, order.OrderForms[0].Payments[0].Amount });
                 Assert.Equal(new[] { c.CrossSellCode + ":1", c.VariationCode + ":2" },

@@ -1,5 +1,5 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.OptionalPaymentMethodList" %>
-<asp:ListView ID="OptionalPaymentOptionList" runat="server" DataKeyNames="SystemKeyword" OnItemDataBound="OptionalPaymentOptionList_ItemDataBound">
+<asp:ListView ID="OptionalPaymentOptionList" runat="server" EnableViewState="false" DataKeyNames="SystemKeyword" OnItemDataBound="OptionalPaymentOptionList_ItemDataBound">
     <LayoutTemplate><ul><asp:PlaceHolder ID="itemPlaceholder" runat="server" /></ul></LayoutTemplate>
     <ItemTemplate>
         <li><asp:CheckBox ID="PaymentOptionCheckBox" runat="server" Text='<%# Eval("Name") %>' />
