@@ -6,16 +6,24 @@
 <%@ Register TagPrefix="Welvoria" TagName="DeliveryAddress" Src="CheckoutAddress/DeliveryAddress.ascx" %>
 <%@ Register TagPrefix="Welvoria" TagName="AddressForm" Src="CheckoutAddress/AddressForm.ascx" %>
 <%@ Register TagPrefix="Welvoria" TagName="MultipleDeliveryOptions" Src="CheckoutAddress/MultipleDeliveryOptions.ascx" %>
-<div id="DeliveryAddressArea" runat="server">
+<%-- jquery.addressController.js: a chosen address's shipping methods, then the address form submitted through the
+     checkout service, which opens the payment step. --%>
+<div class="enoAddressStep" data-service="<%= ResolveUrl("~/Services/CheckoutService.svc/") %>">
+<h3>Delivery address</h3>
+<div id="DeliveryAddressArea" runat="server" class="enoDeliveryArea">
     <Welvoria:PrimaryAddress ID="PrimaryAddress" runat="server" IsShippingAddress="true" />
     <Welvoria:DeliveryAddress ID="DeliveryAddress" runat="server" />
     <Welvoria:AddAddress ID="AddAddressCommand" runat="server" IsShippingAddress="true" />
     <Welvoria:OtherAddresses ID="OtherAddressList" runat="server" IsShippingAddress="true" />
     <Welvoria:DeliveryOptions ID="DeliveryOptions" runat="server" />
 </div>
-<div id="BillingAddressContainer" runat="server">
+<h3>Billing address</h3>
+<label><input type="checkbox" class="enoUseAsDeliveryAddress" checked="checked" /> The same as the delivery address</label>
+<div id="BillingAddressContainer" runat="server" class="enoBillingArea">
     <Welvoria:PrimaryAddress ID="PrimaryBillingAddress" runat="server" />
     <Welvoria:AddressForm ID="EditBillingAddress" runat="server" />
     <Welvoria:AddAddress ID="AddBillingAddressCommand" runat="server" />
     <Welvoria:OtherAddresses ID="OtherBillingAddressList" runat="server" />
+</div>
+<button type="button" class="enoSubmitAddressStep">Continue to payment</button> <span class="enoAddressStepMessage"></span>
 </div>

@@ -1,2 +1,3 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.CheckoutAddress.DeliveryOptions" %>
-<div id="DeliveryOptionContainer" runat="server"></div>
+<%-- The shipping methods of the delivery address, listed by jquery.deliveryOptions.js. --%>
+<div id="DeliveryOptionContainer" runat="server" class="enoDeliveryOptions"></div>

@@ -7,6 +7,7 @@
             <td><%# HttpUtility.HtmlEncode(Eval("Line1")) %></td>
             <td><%# HttpUtility.HtmlEncode(Eval("PostalCode")) %> <%# HttpUtility.HtmlEncode(Eval("City")) %></td>
             <td><%# GetCountryName(Eval("CountryCode")) %></td>
+            <td><a href="?AddressId=<%# Eval("AddressId") %>"><%# Translate("/Welvoria/MyProfile/AddressBook/Edit") %></a></td>
             <td><asp:LinkButton ID="DeleteCommand" runat="server" CommandName="Delete" Text="Delete" /></td>
         </tr>
     </ItemTemplate>
