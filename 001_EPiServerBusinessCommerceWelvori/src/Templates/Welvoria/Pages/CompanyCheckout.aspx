@@ -7,5 +7,5 @@
     <Welvoria:WelcomeStep ID="WelcomeStep" runat="server" />
     <Welvoria:AddressStep ID="AddressStep" runat="server" />
     <Welvoria:PaymentStep ID="PaymentStep" runat="server" />
-    <Welvoria:ConfirmationStep ID="ConfirmationStep" runat="server" />
+    <Welvoria:ConfirmationStep ID="ConfirmationStep" runat="server" Visible="false" />
 </asp:Content>
