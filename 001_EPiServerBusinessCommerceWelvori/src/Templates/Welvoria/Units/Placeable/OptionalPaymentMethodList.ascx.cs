@@ -69,7 +69,9 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
         {
             base.DataBind();
 
-            this.OptionalPaymentOptionList.DataSource = DataSource;
+            // The table binds as the rows of its default view (DataRowView), as ASP.NET binds a DataTable; Mono's list
+            // controls enumerate a typed table's rows instead.
+            this.OptionalPaymentOptionList.DataSource = DataSource == null ? null : DataSource.DefaultView;
             this.OptionalPaymentOptionList.DataBind();
         }
 
