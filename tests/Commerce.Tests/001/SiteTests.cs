@@ -46,6 +46,17 @@ namespace Commerce.Tests.Part001
             File.WriteAllText(Path.Combine(webRoot, "web.config"),
                 Regex.Replace(File.ReadAllText(Path.Combine(site, "web.config")), @"127\.0\.0\.1,\d+", "127.0.0.1," + port));
             Assert.Equal(0, Xsp.Program.Main(new[] { xsp }));
+            // The checkout rates the shipping methods of the site's language and loads the option control of each of its
+            // payment methods from the method's folder: those that other tests saved in it (some of an option whose
+            // gateway is no class here, or of a method with no folder in the site) are removed.
+            CheckoutMarketTests.DeleteShippingMethods("en");
+            using (var connection = new System.Data.SqlClient.SqlConnection(Part015.DatabaseHost.ConnectionString))
+            using (var delete = new System.Data.SqlClient.SqlCommand("DELETE FROM [PaymentMethod] WHERE [LanguageId] = @Language", connection))
+            {
+                delete.Parameters.AddWithValue("@Language", "en");
+                connection.Open();
+                delete.ExecuteNonQuery();
+            }
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -100,6 +111,8 @@ namespace Commerce.Tests.Part001
             // a script file that is not there, which is not found.
             Assert.Contains("function WebForm_", _client.GetStringAsync(WebUtility.HtmlDecode(Regex.Match(start, "/WebResource\\.axd\\?[^\"]+").Value)).Result);
             Assert.Contains("jQuery", _client.GetStringAsync("node_modules/jquery/dist/jquery.min.js").Result);
+            // The scroll plug-in that the checkout's address steps register among the units' scripts is the npm package's.
+            Assert.Contains("$.scrollTo", _client.GetStringAsync("Templates/Welvoria/Scripts/jquery.scrollTo.js").Result);
             Assert.Equal(HttpStatusCode.NotFound, _client.GetAsync("Templates/Welvoria/Scripts/jquery.missing.js").Result.StatusCode);
             // The standard page's breadcrumbs leave out the catalogs' pages of the catalog page provider that web.config
             // mounts, which the provider reads from the catalog: the about-us page stops at the catalog's licence check.
