@@ -9,20 +9,6 @@
  * TokenKey renews. A refused call (a fault, such as the catalog's licence check) shows the fault's reason.
  */
 (function ($) {
-    $.antiForgeryCall = $.antiForgeryCall || function (url, parameters) {
-        return $.ajax({ type: "POST", url: url, contentType: "application/json; charset=utf-8", dataType: "json", data: JSON.stringify(parameters) })
-            .done(function (result) {
-                if (result && result.TokenKey) {
-                    document.cookie = "AntiForgery=" + result.TokenKey + "; path=/";
-                }
-            });
-    };
-
-    $.serviceFault = $.serviceFault || function (xhr) {
-        var reason = /<Text[^>]*>([^<]*)<\/Text>/.exec(xhr.responseText || "");
-        return reason ? $("<div/>").html(reason[1]).text() : xhr.statusText;
-    };
-
     $.fn.recentReviews = function (options) {
         var texts = $.extend({
             none: "No reviews yet.", viewAll: "View all", write: "Write a review", report: "Report", reported: "Reported.",

@@ -8,28 +8,6 @@
  * refused call (a fault, such as the catalog's licence check) shows the fault's reason.
  */
 (function ($) {
-    $.antiForgeryCall = $.antiForgeryCall || function (url, parameters) {
-        return $.ajax({ type: "POST", url: url, contentType: "application/json; charset=utf-8", dataType: "json", data: JSON.stringify(parameters) })
-            .done(function (result) {
-                if (result && result.TokenKey) {
-                    document.cookie = "AntiForgery=" + result.TokenKey + "; path=/";
-                }
-            });
-    };
-
-    $.serviceFault = $.serviceFault || function (xhr) {
-        var reason = /<Text[^>]*>([^<]*)<\/Text>/.exec(xhr.responseText || "");
-        return reason ? $("<div/>").html(reason[1]).text() : xhr.statusText;
-    };
-
-    $.showAnswer = $.showAnswer || function (link, text) {
-        var message = link.next(".enoMessage");
-        if (!message.length) {
-            message = $("<span class='enoMessage'/>").insertAfter(link).before(" ");
-        }
-        message.text(text);
-    };
-
     $(document).on("click", ".enoAddToWishList", function (e) {
         e.preventDefault();
         var link = $(this);

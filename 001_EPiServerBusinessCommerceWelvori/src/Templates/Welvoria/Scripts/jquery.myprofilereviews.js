@@ -1,22 +1,13 @@
 /* The member's reviews on my page (Units/Placeable/MyProfile/MyPage/ReviewsTab.ascx): the reviews service's
    GetMyProfileReviews for the page's language (data-service, data-language), each review with its wine, region,
    date and text and a button that deletes it (DeleteReview, behind the anti-forgery token of the AntiForgery
-   cookie, which the answer's TokenKey replaces); the list is read again after a delete. */
+   cookie, which the answer's TokenKey replaces: $.antiForgeryCall of jquery.services.js); the list is read again after a delete. */
 (function ($) {
-    var post = function (url, parameters) {
-        return $.ajax({
-            url: url,
-            type: "POST",
-            contentType: "application/json; charset=utf-8",
-            dataType: "json",
-            data: JSON.stringify(parameters)
-        });
-    };
     $.fn.myprofilereviews = function () {
         return this.each(function () {
             var unit = $(this), service = unit.data("service");
             var list = function () {
-                post(service + "GetMyProfileReviews", { viewAllMode: false, languageCode: unit.data("language") }).done(function (result) {
+                $.antiForgeryCall(service + "GetMyProfileReviews", { viewAllMode: false, languageCode: unit.data("language") }).done(function (result) {
                     var reviews = $("<ul class='enoReviews'></ul>");
                     $.each(result.Items || [], function (i, review) {
                         var row = $("<li class='enoReview'></li>").appendTo(reviews);
@@ -26,12 +17,7 @@
                         $("<span class='enoReviewDate'></span>").text(review.PostdateString).appendTo(row);
                         $("<p></p>").html(review.HtmlBody).appendTo(row);
                         $("<input type='button' class='enoReviewDelete' />").val(unit.data("delete")).click(function () {
-                            post(service + "DeleteReview", { reviewId: review.Id }).done(function (deleted) {
-                                if (deleted.TokenKey) {
-                                    document.cookie = "AntiForgery=" + deleted.TokenKey + "; path=/";
-                                }
-                                list();
-                            });
+                            $.antiForgeryCall(service + "DeleteReview", { reviewId: review.Id }).done(list);
                         }).appendTo(row);
                     });
                     unit.empty().append(reviews);
