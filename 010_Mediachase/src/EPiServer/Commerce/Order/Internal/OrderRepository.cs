@@ -106,6 +106,8 @@ namespace EPiServer.Commerce.Order.Internal
 
             orderGroup.Delete();
             orderGroup.AcceptChanges();
+            // A deleted cart is no longer the one the request shares.
+            HttpContext.Current?.Items.Remove(RequestCartKey(orderLink.OrderGroupId));
         }
 
         /// <summary>
@@ -139,13 +141,18 @@ namespace EPiServer.Commerce.Order.Internal
         private static Cart RequestCart(int orderGroupId)
         {
             var items = HttpContext.Current?.Items;
-            string key = "OrderGroup_" + orderGroupId;
+            string key = RequestCartKey(orderGroupId);
             var cart = items?[key] as Cart ?? OrderContext.Current.Get<Cart>(orderGroupId);
             if (items != null && cart != null)
             {
                 items[key] = cart;
             }
             return cart;
+        }
+
+        private static string RequestCartKey(int orderGroupId)
+        {
+            return "OrderGroup_" + orderGroupId;
         }
 
         private static IEnumerable<OrderGroup> LoadByCustomerId(Type orderType, Guid customerId)
