@@ -15,7 +15,7 @@
         step.hide();
         payment.show().trigger('welvoria.show');
         if (payment.find('.enoSubtotal').length) {
-            $.welvoriaService(service + 'GetPaymentCost', null, 'GET').done(function (result) {
+            $.antiForgeryCall(service + 'GetPaymentCost', null, 'GET').done(function (result) {
                 if (result.IsSuccess) {
                     var cost = result.PaymentCost;
                     payment.find('.enoSubtotal').text(cost.SubtotalCostString);
@@ -48,7 +48,7 @@
                 var address = $(this);
                 step.find('.enoDeliveryArea .address').removeClass('enoSelected');
                 address.addClass('enoSelected');
-                $.welvoriaService(service + 'GetShippingOptionsByAddressId', { addressId: address.data('address-id') }).done(function (result) {
+                $.antiForgeryCall(service + 'GetShippingOptionsByAddressId', { addressId: address.data('address-id') }).done(function (result) {
                     step.find('.enoDeliveryOptions').deliveryOptions(result.DeliveryOptions || []);
                     message.text(result.IsSuccess ? '' : (result.Message || ''));
                 });
@@ -79,7 +79,7 @@
                     parameters.isMultipleShipment = multiple;
                     parameters.multipleDeliveryInfo = multiple ? step.find('.enoMultipleDelivery').multipleDeliveryInfo() : [];
                 }
-                $.welvoriaService(service + operation, parameters).done(function (result) {
+                $.antiForgeryCall(service + operation, parameters).done(function (result) {
                     if (billingForm.length) {
                         billingForm.addressFormErrors(result.ErrorInBillingAddress ? result.ValidateAddressResults : []);
                     }

@@ -7,22 +7,6 @@
 (function ($) {
     var emptyId = '00000000-0000-0000-0000-000000000000';
 
-    // Posts the operation's parameters (a wrapped JSON request) to a service URL; the anti-forgery token that the
-    // answer carries is kept in the cookie that the next call sends.
-    $.welvoriaService = function (url, parameters, method) {
-        return $.ajax({
-            url: url,
-            type: method || 'POST',
-            contentType: 'application/json; charset=utf-8',
-            dataType: 'json',
-            data: method === 'GET' ? undefined : JSON.stringify(parameters || {})
-        }).done(function (result) {
-            if (result && result.TokenKey) {
-                document.cookie = 'AntiForgery=' + result.TokenKey + '; path=/';
-            }
-        });
-    };
-
     $.welvoriaEmptyId = emptyId;
 
     // With an address, fills the form's fields from it; without, reads the form into an address.
@@ -65,7 +49,7 @@
             form.addressForm(unit.data('default-address') || {});
             if (addressId) {
                 // The address that the edit link names, with its default flags.
-                $.welvoriaService(service + 'GetAddress', { addressId: addressId }).done(function (result) {
+                $.antiForgeryCall(service + 'GetAddress', { addressId: addressId }).done(function (result) {
                     if (result.IsSuccess) {
                         form.addressForm(result.Address);
                         unit.find('.enoDefaultBilling').prop('checked', result.Address.IsDefaultBillingAddress);
@@ -87,7 +71,7 @@
                 if (addressId) {
                     address.AddressId = addressId;
                 }
-                $.welvoriaService(service + (addressId ? 'EditAddress' : 'AddAddress'), parameters).done(function (result) {
+                $.antiForgeryCall(service + (addressId ? 'EditAddress' : 'AddAddress'), parameters).done(function (result) {
                     form.addressFormErrors(result.ValidateAddressResults);
                     if (result.IsSuccess) {
                         // The page lists the saved address again.

@@ -11,7 +11,7 @@
             var step = unit.closest('.enoAddressStep');
             var form = unit.find('fieldset.addressForm');
             unit.find('.enoGetDeliveryOptions').click(function () {
-                $.welvoriaService(step.data('service') + 'GetShippingOptionsForAddress', { address: form.addressForm() }).done(function (result) {
+                $.antiForgeryCall(step.data('service') + 'GetShippingOptionsForAddress', { address: form.addressForm() }).done(function (result) {
                     form.addressFormErrors(result.ValidateAddressResults);
                     step.find('.enoDeliveryOptions').deliveryOptions(result.DeliveryOptions || []);
                 });

@@ -8,7 +8,7 @@
     $(function () {
         $('.enoCompanyPaymentStep').on('welvoria.show', function () {
             var step = $(this);
-            $.welvoriaService(step.data('service') + 'GetPaymentStepInformation', { languageCode: step.data('language') }).done(function (result) {
+            $.antiForgeryCall(step.data('service') + 'GetPaymentStepInformation', { languageCode: step.data('language') }).done(function (result) {
                 if (!result.IsSuccess) {
                     return;
                 }
