@@ -22,7 +22,7 @@ namespace Commerce.Tests.Part004
     /// <summary>
     /// The orders-per-promotion job on the database stand-in: promotions of a running campaign, applied to the forms
     /// of two orders, are counted per promotion into the report table; a disabled promotion is left out. The marketing
-    /// statistics of the campaign and a promotion count the same orders.
+    /// statistics of the campaign and a promotion count the same orders. The job answers its language file's text.
     /// </summary>
     [Collection("ServiceLocator")]
     public class OrderPerPromotionReportTests
@@ -68,7 +68,8 @@ namespace Commerce.Tests.Part004
                 var options = new ReportingOptions();
                 var reporter = new OrderPerPromotionDataReporter(host.Get<IContentLoader>(), new CampaignInfoExtractor(),
                     new OrderPerPromotionDataAccess(options), host.Get<MarketingStatisticRepository>());
-                new CollectOrderPerPromotionReportJob(new LocalizationService(), reporter, options).Execute();
+                Assert.Equal("The number of orders per promotion was collected.",
+                    new CollectOrderPerPromotionReportJob(host.Get<LocalizationService>(), reporter, options).Execute());
 
                 var command = OrderDataHelper.CreateTranDataCommand();
                 command.CommandText = "SELECT PromotionGuid, CampaignGuid, NumberOfOrders FROM OrderPerPromotionReportData WHERE CampaignGuid = @CampaignGuid";

@@ -23,7 +23,8 @@ namespace Commerce.Tests.Part004
 {
     /// <summary>
     /// The order report job on the database stand-in: the report data of two orders is written, exported as a
-    /// zipped CSV under the "CommerceReportings" folder, and replaced by the next run. The orders come from a
+    /// zipped CSV under the "CommerceReportings" folder, and replaced by the next run; the job answers the texts of
+    /// part 004's language file. The orders come from a
     /// generator the test hands in, because the order tables and order search are a "Database" issue's.
     /// </summary>
     [Collection("ServiceLocator")]
@@ -77,7 +78,7 @@ namespace Commerce.Tests.Part004
                 var job = new CollectReportingDataJob(locator.GetInstance<LocalizationService>(), reportingService, new ReportingTimeRangeOptions(), writer);
 
                 job.Execute();
-                job.Execute();
+                Assert.Equal("The order data was collected and the order reports were exported.", job.Execute());
 
                 var contentLoader = locator.GetInstance<IContentLoader>();
                 var reports = contentLoader.GetChildren<ReportingMediaData>(CommerceReportingFolder.ReportingRoot).ToList();
@@ -123,7 +124,7 @@ namespace Commerce.Tests.Part004
             var job = new CollectReportingDataJob(new LocalizationService(), null, options, null);
 
             var error = Assert.Throws<Exception>(() => job.Execute());
-            Assert.Equal("/Commerce/scheduledjobs/collectreportdatajob/incorrectsetting", error.Message);
+            Assert.Equal("No time range is set for the order reports: give TimeRangesInDays at least one number of days.", error.Message);
         }
     }
 }

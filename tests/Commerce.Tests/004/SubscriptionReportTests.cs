@@ -26,7 +26,8 @@ namespace Commerce.Tests.Part004
 {
     /// <summary>
     /// The subscription report job on the database stand-in: the payment plans created in the period are found
-    /// through the order search service and published as a zipped CSV under "SubscriptionReportings".
+    /// through the order search service and published as a zipped CSV under "SubscriptionReportings"; the job answers
+    /// its text from part 004's language file.
     /// </summary>
     [Collection("ServiceLocator")]
     public class SubscriptionReportTests
@@ -67,7 +68,7 @@ namespace Commerce.Tests.Part004
                 }
 
                 var job = new CollectReportingSubscriptionJob(locator.GetInstance<LocalizationService>(), locator.GetInstance<IReportingService>(), new ReportingTimeRangeOptions());
-                job.Execute();
+                Assert.Equal("The subscription reports were exported.", job.Execute());
 
                 var report = locator.GetInstance<IContentLoader>().GetChildren<ReportingMediaData>(CommerceReportingFolder.SubscriptionReportingRoot)
                     .Single(r => r.Name.StartsWith("SubscriptionData-from-" + DateTime.UtcNow.AddDays(-90).Date.ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture)));
