@@ -374,32 +374,45 @@ namespace Commerce.Tests.Part001
         }
 
         /// <summary>
-        /// The checkout page's payment and confirmation steps, with their markup's controls, loaded: the payment option
-        /// list of the site language's methods, where the method's option control stands under its keyword (as the list
-        /// loads it from the method's folder).
+        /// A checkout page's payment step (the checkout's or the company checkout's) beside its confirmation step, with
+        /// the place-order unit of its markup loaded: the payment option list of the site language's methods, where the
+        /// method's option control stands under its keyword (as the list loads it from the method's folder).
         /// </summary>
-        private static (CheckoutPaymentStep, CheckoutConfirmationStep) CheckoutSteps(Mediachase.Commerce.Orders.Dto.PaymentMethodDto.PaymentMethodRow method)
+        private static (TStep, CheckoutPlaceOrder, CheckoutConfirmationStep) CheckoutSteps<TStep>(Mediachase.Commerce.Orders.Dto.PaymentMethodDto.PaymentMethodRow method)
+            where TStep : System.Web.UI.Control, new()
         {
             var page = new System.Web.UI.HtmlControls.HtmlGenericControl();
-            var payment = Part007.CatalogJobTests.Control<CheckoutPaymentStep>();
+            var payment = Part007.CatalogJobTests.Control<TStep>();
             var confirmation = Part007.CatalogJobTests.Control<CheckoutConfirmationStep>();
             confirmation.Visible = false;
             page.Controls.Add(payment);
             page.Controls.Add(confirmation);
+            var placeOrder = Part007.CatalogJobTests.Control<CheckoutPlaceOrder>();
+            payment.Controls.Add(placeOrder);
             var list = Part007.CatalogJobTests.Control<OptionalPaymentMethodList>();
-            typeof(CheckoutPaymentStep).GetField("PaymentMethodList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(payment, list);
+            typeof(CheckoutPlaceOrder).GetField("PaymentMethodList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(placeOrder, list);
             var options = Part007.CatalogJobTests.Field<System.Web.UI.WebControls.ListView>(list, "OptionalPaymentOptionList");
             options.DataKeyNames = new[] { "SystemKeyword" };
-            foreach (var view in new[] { options, Part007.CatalogJobTests.Field<System.Web.UI.WebControls.ListView>(payment, "BasketItemList") })
-            {
-                view.LayoutTemplate = new Template(() => new System.Web.UI.Control[] { new System.Web.UI.WebControls.PlaceHolder { ID = "itemPlaceholder" } });
-                view.ItemTemplate = new Template(() => new System.Web.UI.Control[] { new System.Web.UI.WebControls.CheckBox { ID = "PaymentOptionCheckBox" }, new System.Web.UI.WebControls.PlaceHolder { ID = "PaymentOptionHolder" } });
-            }
-            Part007.CatalogJobTests.Call(payment, "OnInit", EventArgs.Empty);
-            Part007.CatalogJobTests.Call(payment, "OnLoad", EventArgs.Empty);
+            options.LayoutTemplate = new Template(() => new System.Web.UI.Control[] { new System.Web.UI.WebControls.PlaceHolder { ID = "itemPlaceholder" } });
+            options.ItemTemplate = new Template(() => new System.Web.UI.Control[] { new System.Web.UI.WebControls.CheckBox { ID = "PaymentOptionCheckBox" }, new System.Web.UI.WebControls.PlaceHolder { ID = "PaymentOptionHolder" } });
+            Part007.CatalogJobTests.Call(placeOrder, "OnLoad", EventArgs.Empty);
             var item = options.Items.Single(i => (string)options.DataKeys[i.DataItemIndex].Value == method.SystemKeyword);
             item.FindControl("PaymentOptionHolder").Controls.Add(new EPiServer.Business.Commerce.Welvoria.CreditOnAccount.PaymentMethod { ID = method.SystemKeyword });
-            return (payment, confirmation);
+            return (payment, placeOrder, confirmation);
+        }
+
+        /// <summary>The place-order unit's click; with the method's option ticked when asked.</summary>
+        private static string PlaceOrder(CheckoutPlaceOrder placeOrder, string tickedKeyword = null)
+        {
+            if (tickedKeyword != null)
+            {
+                var list = Part007.CatalogJobTests.Field<OptionalPaymentMethodList>(placeOrder, "PaymentMethodList");
+                var optionList = Part007.CatalogJobTests.Field<System.Web.UI.WebControls.ListView>(list, "OptionalPaymentOptionList");
+                ((System.Web.UI.WebControls.CheckBox)optionList.Items.Single(i => (string)optionList.DataKeys[i.DataItemIndex].Value == tickedKeyword)
+                    .FindControl("PaymentOptionCheckBox")).Checked = true;
+            }
+            Part007.OrderCommandTests.WithApplicationConfiguration(() => Part007.CatalogJobTests.Call(placeOrder, "PlaceOrder_Click", placeOrder, EventArgs.Empty));
+            return Part007.CatalogJobTests.Field<System.Web.UI.WebControls.Label>(placeOrder, "PlaceOrderMessage").Text;
         }
 
         [Theory]
@@ -462,19 +475,13 @@ namespace Commerce.Tests.Part001
                 // The checkout page's payment step with the payment options of the site language's methods: with none
                 // chosen the order is refused with the controller's message; with the invoice option chosen it is placed,
                 // and only the confirmation step is shown, with the order's number and e-mail address.
-                var (payment, confirmation) = CheckoutSteps(invoice);
-                Func<object> placeOrder = () => Part007.CatalogJobTests.Call(payment, "PlaceOrder_Click", payment, EventArgs.Empty);
+                var (payment, placeOrder, confirmation) = CheckoutSteps<CheckoutPaymentStep>(invoice);
                 using (var smtp = netDumbster.smtp.SimpleSmtpServer.Start(port))
                 {
-                    Part007.OrderCommandTests.WithApplicationConfiguration(placeOrder);
-                    Assert.Equal("Failed to process payment.", Part007.CatalogJobTests.Field<System.Web.UI.WebControls.Label>(payment, "PlaceOrderMessage").Text);
+                    Assert.Equal("Failed to process payment.", PlaceOrder(placeOrder));
                     Assert.False(confirmation.Visible);
-                    var list = Part007.CatalogJobTests.Field<OptionalPaymentMethodList>(payment, "PaymentMethodList");
-                    var optionList = Part007.CatalogJobTests.Field<System.Web.UI.WebControls.ListView>(list, "OptionalPaymentOptionList");
-                    ((System.Web.UI.WebControls.CheckBox)optionList.Items.Single(i => (string)optionList.DataKeys[i.DataItemIndex].Value == invoice.SystemKeyword)
-                        .FindControl("PaymentOptionCheckBox")).Checked = true;
-                    Part007.OrderCommandTests.WithApplicationConfiguration(placeOrder);
-                    Assert.True(confirmation.Visible && !payment.Visible, Part007.CatalogJobTests.Field<System.Web.UI.WebControls.Label>(payment, "PlaceOrderMessage").Text);
+                    string message = PlaceOrder(placeOrder, invoice.SystemKeyword);
+                    Assert.True(confirmation.Visible && !payment.Visible, message);
                     Assert.Equal(billingEmail, confirmation.EmailAddress);
                     var mails = smtp.ReceivedEmail.ToDictionary(m => m.ToAddresses.Single().Address);
                     Assert.Equal(new[] { "ann@example.com", "store@example.com" }, mails.Keys.OrderBy(a => a));
@@ -500,6 +507,63 @@ namespace Commerce.Tests.Part001
                 Assert.True(shop.Cart(Cart.DefaultName).IsEmpty);
                 var stock = shop.Host.Get<IInventoryService>().QueryByEntry(new[] { c.VariationCode, c.CrossSellCode });
                 Assert.Equal(new[] { "22/2", "5/1" }, new[] { c.VariationCode, c.CrossSellCode }.Select(code => stock.Single(r => r.CatalogEntryCode == code)).Select(r => r.PurchaseAvailableQuantity.ToString("0") + "/" + r.PurchaseRequestedQuantity.ToString("0")));
+            }
+        }
+
+        [Fact]
+        public void AMemberOfAnOrganizationPlacesTheOrderOfTwoEntriesThroughTheCompanyCheckout()
+        {
+            CheckoutMarketTests.DeleteShippingMethods("en-AU");
+            using (var shop = new Shop("olga" + _suffix, "en-AU"))
+            {
+                var c = shop.Catalog;
+                Part007.CustomerMembershipTests.UseCustomerProviders();
+                System.Web.Security.Membership.CreateUser("olga" + _suffix, "secret1", "olga" + _suffix + "@example.com");
+                var organization = Mediachase.Commerce.Customers.Organization.CreateInstance();
+                organization.Name = "Cellar" + _suffix;
+                organization = organization.SaveChanges();
+                var contact = Mediachase.Commerce.Customers.CustomerContext.Current.CurrentContact;
+                contact.OwnerId = organization.PrimaryKeyId;
+                contact.SaveChanges();
+                // A company account, whom the basket and the checkout's welcome step send to the company checkout.
+                Assert.True(ProfileHelper.IsCompanyAccount);
+                var cart = new CartController();
+                cart.AddToCart(c.VariationCode, 2);
+                cart.AddToCart(c.CrossSellCode, 1);
+                Guid ground = CheckoutMarketTests.AddShippingMethod(shop.Visitor, "Ground", 5m, true);
+                var invoice = CheckoutMarketTests.SaveInvoiceMethod(shop.Visitor, _suffix);
+                var addresses = new AddressController();
+                Guid home = addresses.AddAddress(CheckoutMarketTests.NewAddress("Home"), true, true).AddressId;
+                Guid office = addresses.AddAddress(CheckoutMarketTests.NewAddress("Office"), false, false).AddressId;
+
+                // The company address step: the basket delivered home by the method chosen, billed to the office; the
+                // payment step lists the shipment as jquery.paymentstep.js asks for it.
+                var service = new CheckoutService();
+                Assert.True(service.GetShippingOptionsByAddressId(home).IsSuccess);
+                Assert.True(service.SubmitCompanyAddressForm(false, ground, new DeliveryInfo[0], false, null, office).IsSuccess);
+                var step = service.GetPaymentStepInformation("en-AU").Result;
+                Assert.Equal("Home 1 Ground delivery $34.00 $5.00", step.Items.Select(i => i.ShippingAddressContent + " " + i.ShippingMethodName + " " + i.SubtotalCost + " " + i.ShippingCost).Single());
+                Assert.Equal("$39.00", step.TotalToPay);
+
+                // The company payment step places the order as the checkout's does: refused with no option ticked, then
+                // placed with the invoice option, after which only the confirmation step is shown.
+                Part007.OrderCommandTests.UseGlobalResources();
+                int port = Part007.OrderCommandTests.WithApplicationConfiguration(() => ((SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp")).Network.Port);
+                var (payment, placeOrder, confirmation) = CheckoutSteps<CompanyPaymentStep>(invoice);
+                using (netDumbster.smtp.SimpleSmtpServer.Start(port))
+                {
+                    Assert.Equal("Failed to process payment.", PlaceOrder(placeOrder));
+                    Assert.False(confirmation.Visible);
+                    string message = PlaceOrder(placeOrder, invoice.SystemKeyword);
+                    Assert.True(confirmation.Visible && !payment.Visible, message);
+                }
+                Assert.Equal("ann@example.com", confirmation.EmailAddress);
+                var order = OrderContext.Current.GetPurchaseOrders((Guid)contact.PrimaryKeyId.Value).Single();
+                Assert.Equal(confirmation.OrderNumber, order.TrackingNumber);
+                Assert.Equal(new[] { 5m, 39m, 39m }, new[] { order.ShippingTotal, order.Total, order.OrderForms[0].Payments[0].Amount });
+                Assert.Equal(new[] { "Office 1", "Home 1" }, new[] { order.OrderForms[0].BillingAddressId, order.OrderForms[0].Shipments[0].ShippingAddressId }
+                    .Select(name => order.OrderAddresses.Cast<OrderAddress>().Single(a => a.Name == name).Line1));
+                Assert.True(shop.Cart(Cart.DefaultName).IsEmpty);
             }
         }
     }

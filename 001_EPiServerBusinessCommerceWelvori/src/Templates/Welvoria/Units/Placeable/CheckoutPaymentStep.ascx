@@ -1,6 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.CheckoutPaymentStep" %>
 <%@ Register TagPrefix="Welvoria" TagName="EntryQuantityControl" Src="EntryQuantityControl.ascx" %>
-<%@ Register TagPrefix="Welvoria" TagName="OptionalPaymentMethodList" Src="OptionalPaymentMethodList.ascx" %>
+<%@ Register TagPrefix="Welvoria" TagName="PlaceOrder" Src="CheckoutPlaceOrder.ascx" %>
 <%-- Shown by the address step's script once the address form is submitted, and after a place-order postback. --%>
 <div class="enoPaymentStep" data-service="<%= ResolveUrl("~/Services/CheckoutService.svc/") %>"<%= IsPostBack ? "" : " style=\"display:none\"" %>>
 <asp:ListView ID="BasketItemList" runat="server">
@@ -14,7 +14,5 @@
 <p>Subtotal <asp:Label ID="SubTotalCostString" runat="server" CssClass="enoSubtotal" /> Shipping <asp:Label ID="ShippingCostString" runat="server" CssClass="enoShipping" />
 Discount <asp:Label ID="OrderDiscountString" runat="server" CssClass="enoDiscount" /> Total <asp:Label ID="TotalCostString" runat="server" CssClass="enoTotal" /></p>
 <asp:HiddenField ID="TotalCost" runat="server" />
-<Welvoria:OptionalPaymentMethodList ID="PaymentMethodList" runat="server" />
-<asp:Label ID="PlaceOrderMessage" runat="server" CssClass="enoError" />
-<asp:Button ID="PlaceOrder" runat="server" OnClick="PlaceOrder_Click" Text="Place order" />
+<Welvoria:PlaceOrder ID="PlaceOrder" runat="server" />
 </div>

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using EPiServer.Business.Commerce.Welvoria.Controllers;
 using EPiServer.Business.Commerce.Welvoria.Extensions;
 using EPiServer.Business.Commerce.Welvoria.Helpers;
 using EPiServer.Business.Commerce.Extensions;
@@ -34,8 +33,6 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
         protected Label OrderDiscountString;
         protected Label TotalCostString;
         protected HiddenField TotalCost;
-        protected OptionalPaymentMethodList PaymentMethodList;
-        protected Label PlaceOrderMessage;
 
         protected override void OnInit(EventArgs e)
         {
@@ -59,34 +56,6 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
             this._promotionHelper.ApplyCouponCode();
             // Full cart validation runs only on the first load; postbacks rebind without it.
             this.BindShoppingCart(!this.IsPostBack);
-            // The payment options of the site language's methods are bound at every load, so that their controls are
-            // there for the values a place-order postback brings.
-            this.PaymentMethodList.DataSource = this._paymentMethodDto.PaymentMethod;
-            this.PaymentMethodList.DataBind();
-        }
-
-        /// <summary>
-        /// Places the order with the chosen payment options and their payment methods; the checkout then shows only its
-        /// confirmation step, with the order's number and e-mail address. A refusal shows the controller's message.
-        /// </summary>
-        protected void PlaceOrder_Click(object sender, EventArgs e)
-        {
-            var result = new CheckoutController().PlaceOrder(this.PaymentMethodList.GetPaymentOptionControls(), this.PaymentMethodList.GetCheckedPaymentMethods());
-            if (!result.IsSuccess)
-            {
-                this.PlaceOrderMessage.Text = result.Message.ToHtmlEncoded();
-                return;
-            }
-            foreach (var step in this.Parent.Controls.OfType<CheckoutControlBase>())
-            {
-                var confirmation = step as CheckoutConfirmationStep;
-                step.Visible = confirmation != null;
-                if (confirmation != null)
-                {
-                    confirmation.OrderNumber = result.OrderContent.OrderNumber;
-                    confirmation.EmailAddress = result.OrderContent.EmailAddress;
-                }
-            }
         }
 
         private void BasketItemList_ItemCreated(object sender, ListViewItemEventArgs e)
