@@ -25,7 +25,12 @@ namespace Commerce.Tests.Part007
         private readonly Process _server;
         private readonly HttpClient _client;
 
-        public BackOfficeSiteTests()
+        public BackOfficeSiteTests() : this(config => config)
+        {
+        }
+
+        /// <summary>Starts the site with its copy of web.config changed by <paramref name="configure"/> too.</summary>
+        internal BackOfficeSiteTests(Func<string, string> configure)
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "Commerce.sln")))
@@ -41,7 +46,7 @@ namespace Commerce.Tests.Part007
                     Process.Start("ln", $"-s \"{path}\" \"{Path.Combine(webRoot, Path.GetFileName(path))}\"").WaitForExit();
             string port = Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "1433";
             string config = Regex.Replace(File.ReadAllText(Path.Combine(site, "web.config")), @"127\.0\.0\.1,\d+", "127.0.0.1," + port);
-            File.WriteAllText(Path.Combine(webRoot, "web.config"), config);
+            File.WriteAllText(Path.Combine(webRoot, "web.config"), configure(config));
             Assert.Equal(0, Xsp.Program.Main(new[] { xsp }));
 
             var listener = new TcpListener(IPAddress.Loopback, 0);

@@ -1,7 +1,5 @@
 using System;
-using System.Configuration;
 using System.Linq;
-using System.Net.Configuration;
 using System.Web;
 using Commerce.Tests.Part010;
 using EPiServer.Commerce.Order;
@@ -13,7 +11,7 @@ namespace Commerce.Tests.Part007
     /// <summary>
     /// The order views' send-notification command, run in xsp4 as its toolbar button posts it: the mails, written from the
     /// back office's templates (Apps/Order/Templates) by the template provider of its web.config, reach the SMTP server it
-    /// names (a local one, netDumbster, on the port the test configuration names too).
+    /// names (a local one, netDumbster, on a free port of the test's own, which the site's copy of web.config names).
     /// </summary>
     [Collection("ServiceLocator")]
     public class OrderNotificationSiteTests
@@ -22,20 +20,27 @@ namespace Commerce.Tests.Part007
 
         /// <summary>
         /// A purchase order of two line items mails its confirmation to the billing address and its notification to the store,
-        /// each with the order's number and lines, and notes both; a payment plan does the same under its id. An order whose
-        /// billing address has no e-mail address is refused with the handler's message and mails nothing.
+        /// each with the order's number, lines and totals (quantities and amounts with two places), and notes both; a payment
+        /// plan does the same under its id. An order whose billing address has no e-mail address is refused with the
+        /// handler's message and mails nothing.
         /// </summary>
         [Fact]
         public void OrderAndPaymentPlanNotificationsAreMailedWithTheirNumberAndLines()
         {
-            using (var site = new BackOfficeSiteTests())
+            using (var server = netDumbster.smtp.SimpleSmtpServer.Start())
+            using (var site = new BackOfficeSiteTests(config => config.Replace("port=\"2525\"", "port=\"" + server.Configuration.Port + "\"")))
             using (var host = new CommerceDatabaseHost("ReadWrite"))
-            using (var server = netDumbster.smtp.SimpleSmtpServer.Start(WithApplicationConfiguration(() => ((SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp")).Network.Port)))
             {
                 var repository = host.Get<IOrderRepository>();
                 var customerId = (Guid)Contact("ann@example.com").PrimaryKeyId.Value;
                 int orderId = repository.SaveAsPurchaseOrder(Cart(host, customerId)).OrderGroupId;
                 string number = repository.Load<IPurchaseOrder>(orderId).OrderNumber;
+                // The order's totals, as the checkout leaves them.
+                var order = (Mediachase.Commerce.Orders.PurchaseOrder)repository.Load<IPurchaseOrder>(orderId);
+                order.SubTotal = 40m;
+                order.ShippingTotal = 5m;
+                order.Total = 45m;
+                repository.Save(order);
                 int planId = repository.SaveAsPaymentPlan(Cart(host, customerId)).OrderGroupId;
                 var unmailed = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(Cart(host, customerId)).OrderGroupId);
                 unmailed.GetFirstForm().Payments.Single().BillingAddress.Email = null;
@@ -54,8 +59,9 @@ namespace Commerce.Tests.Part007
                 {
                     string body = mail.MessageParts.Single().BodyData;
                     Assert.Contains("order " + number, body, StringComparison.OrdinalIgnoreCase);
-                    Assert.Contains("<td>shirt </td><td>2", body);
-                    Assert.Contains("<td>cap </td><td>2", body);
+                    Assert.Contains("<td>shirt </td><td>2.00</td><td>10.00</td>", body);
+                    Assert.Contains("<td>cap </td><td>2.00</td><td>10.00</td>", body);
+                    Assert.Contains("Subtotal: 40.00, shipping: 5.00, tax: 0.00, total: 45.00 USD", body);
                 }
                 Assert.Equal(new[] { "Send notification: ann@example.com", "Send notification: store@example.com" },
                     repository.Load<IPurchaseOrder>(orderId).Notes.Select(n => n.Detail).OrderBy(d => d));

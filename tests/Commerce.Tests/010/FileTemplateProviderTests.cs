@@ -14,7 +14,8 @@ namespace Commerce.Tests.Part010
     {
         /// <summary>
         /// A template is taken for the culture, else for its neutral culture, else from the folder itself, and filled with
-        /// the context's objects by name (HTML-encoded, numbers in the culture's format); a template of no culture is refused.
+        /// the context's objects by name (HTML-encoded, decimals with two places in the culture's format); a template of no culture
+        /// is refused.
         /// </summary>
         [Fact]
         public void TheTemplateOfTheCultureOrItsParentIsFilledFromTheContext()
@@ -29,8 +30,8 @@ namespace Commerce.Tests.Part010
                 provider.Initialize("files", new NameValueCollection { { "path", folder } });
                 var context = new Dictionary<string, object> { { "Order", new { Number = "<PO1>", Lines = new[] { "shirt", "cap" }, Total = 40.5m } } };
 
-                Assert.Equal("Order &lt;PO1&gt;, 40,5 kr", provider.Process("receipt", new CultureInfo("sv-SE"), context));
-                Assert.Equal("Order &lt;PO1&gt;: shirt cap, 40.5", provider.Process("receipt", new CultureInfo("en-US"), context));
+                Assert.Equal("Order &lt;PO1&gt;, 40,50 kr", provider.Process("receipt", new CultureInfo("sv-SE"), context));
+                Assert.Equal("Order &lt;PO1&gt;: shirt cap, 40.50", provider.Process("receipt", new CultureInfo("en-US"), context));
                 Assert.Throws<ProviderException>(() => provider.Process("invoice", new CultureInfo("sv-SE"), context));
             }
             finally

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Web.Hosting;
 using HandlebarsDotNet;
+using HandlebarsDotNet.IO;
 
 namespace Mediachase.Commerce.Engine.Template
 {
@@ -14,7 +15,8 @@ namespace Mediachase.Commerce.Engine.Template
 	/// "~/...", or physical). The template of a name for a culture is the file "{path}/{culture}/{name}.html", looked up
 	/// for the culture and then its parent cultures down to the neutral one, "{path}/{name}.html". It is filled with the
 	/// context's objects by their names, as Handlebars templates are ("{{OrderGroup.OrderGroupId}}",
-	/// "{{#each OrderGroup.OrderForms}}...{{/each}}"), the values HTML-encoded and formatted for the culture.
+	/// "{{#each OrderGroup.OrderForms}}...{{/each}}"), the values HTML-encoded and formatted for the culture, decimals (the
+	/// orders' quantities and amounts) with two places, as the back office shows them.
 	/// </summary>
 	[Obsolete("The template engine is no longer used. Can use content like page data to accomplish the same goals. Will remain at least until Aug 2020")]
 	public class FileTemplateProvider : TemplateProvider
@@ -61,9 +63,37 @@ namespace Mediachase.Commerce.Engine.Template
 			{
 				string file = Path.Combine(_path, current.Name, template + ".html");
 				if (File.Exists(file))
-					return Handlebars.Create(new HandlebarsConfiguration { FormatProvider = culture }).Compile(File.ReadAllText(file))(context);
+				{
+					var configuration = new HandlebarsConfiguration { FormatProvider = culture };
+					configuration.FormatterProviders.Add(new DecimalFormatter(culture));
+					return Handlebars.Create(configuration).Compile(File.ReadAllText(file))(context);
+				}
 				if (current.Name.Length == 0)
 					throw new ProviderException(String.Format("The template '{0}' was not found for the culture '{1}'.", template, culture));
+			}
+		}
+
+		/// <summary>
+		/// Writes a decimal with two places in the culture's format.
+		/// </summary>
+		private class DecimalFormatter : IFormatterProvider, IFormatter
+		{
+			private readonly CultureInfo _culture;
+
+			public DecimalFormatter(CultureInfo culture)
+			{
+				_culture = culture;
+			}
+
+			public bool TryCreateFormatter(Type type, out IFormatter formatter)
+			{
+				formatter = type == typeof(decimal) ? this : null;
+				return formatter != null;
+			}
+
+			public void Format<T>(T value, in EncodedTextWriter writer)
+			{
+				writer.Write(((decimal)(object)value).ToString("F2", _culture));
 			}
 		}
 	}
