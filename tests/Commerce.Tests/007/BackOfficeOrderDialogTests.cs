@@ -127,5 +127,68 @@ namespace Commerce.Tests.Part007
                 }
             }
         }
+
+        /// <summary>
+        /// On an order of two shipments (the shirt on the first, the cap on the second), the move dialog's choice of a new
+        /// shipment, changed back to the existing one as a browser posts the dialog's radio buttons, moves the shirt to the
+        /// second shipment and makes no new one.
+        /// </summary>
+        [Fact]
+        public void ALineItemIsMovedToTheExistingShipmentChosenAgainAfterANewOne()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new Part010.CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                string code = "W" + Guid.NewGuid().ToString("N").Substring(0, 9);
+                host.Get<Mediachase.Commerce.Inventory.IWarehouseRepository>().Save(new Mediachase.Commerce.Inventory.Warehouse { Code = code, Name = code,
+                    IsActive = true, IsFulfillmentCenter = true, ContactInformation = new Mediachase.Commerce.Inventory.WarehouseContactInformation() });
+                // The warehouse stocks both items, whose stock the move requests anew; the dialog lists a method of the market.
+                var opens = DateTime.UtcNow.AddDays(-1);
+                host.Get<Mediachase.Commerce.InventoryService.IInventoryService>().Insert(new[] { "shirt", "cap" }.Select(c =>
+                    new Mediachase.Commerce.InventoryService.InventoryRecord(c, code, true, 10, 0, 0, 0, 0, 0, opens, opens.AddDays(-10), opens, 0, 0)));
+                var methods = new Mediachase.Commerce.Orders.Dto.ShippingMethodDto();
+                Guid optionId = Guid.NewGuid(), methodId = Guid.NewGuid();
+                methods.ShippingOption.Rows.Add(optionId, "Generic", "Mediachase.Commerce.Plugins.Shipping.Generic.GenericGateway, Mediachase.Commerce.Plugins.Shipping");
+                methods.ShippingMethod.Rows.Add(methodId, optionId, "en", "Post" + code, "Post", 5m, "USD", true, false, 0);
+                methods.MarketShippingMethods.Rows.Add(Mediachase.Commerce.MarketId.Default.Value, methodId);
+                ShippingManager.SaveShipping(methods);
+                int orderId = repository.SaveAsPurchaseOrder(OrderCommandTests.Cart(host, Guid.NewGuid())).OrderGroupId;
+                var order = repository.Load<IPurchaseOrder>(orderId);
+                var form = (OrderForm)order.GetFirstForm();
+                var first = (Shipment)order.GetFirstShipment();
+                var second = (Shipment)host.Get<IOrderGroupFactory>().CreateShipment(order);
+                form.Shipments.Add(second);
+                second.ShippingAddressId = first.ShippingAddressId;
+                int cap = form.LineItems.IndexOf(form.LineItems.Cast<LineItem>().Single(l => l.Code == "cap"));
+                first.RemoveLineItemIndex(cap);
+                second.AddLineItemIndex(cap, 2);
+                foreach (var shipment in new[] { first, second })
+                    (shipment.WarehouseCode, ((IShipment)shipment).OrderShipmentStatus) = (code, OrderShipmentStatus.InventoryAssigned);
+                repository.Save(order);
+                var shipments = repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Shipments.ToList();
+
+                string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;
+                site.LogInAsAdministrator(view);
+                string move = "Apps/Shell/Pages/" + Regex.Match(Get(site, view), "\"cmdOrderLineItemMove\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value
+                    .Replace("[ClientParam:ShipmentId]", shipments[0].ShipmentId.ToString()).Replace("[ClientParam:LineItemId]", shipments[0].LineItems.Single().LineItemId.ToString());
+                string dialog = Get(site, move);
+                // A browser posts, of the radio buttons of one name, the one checked last.
+                var choice = new System.Collections.Generic.Dictionary<string, string>();
+                foreach (string button in new[] { "rbNewShipment", "rbExistingShipment" })
+                {
+                    var radio = Regex.Match(dialog, "<input[^>]*type=\"radio\"[^>]*name=\"([^\"]*)\"[^>]*value=\"(" + button + ")\"");
+                    Assert.True(radio.Success, dialog);
+                    choice[radio.Groups[1].Value] = radio.Groups[2].Value;
+                }
+                string quantity = Regex.Match(dialog, "name=\"([^\"]*tbQuantityToMove)\"").Groups[1].Value;
+                string save = Regex.Match(WebUtility.HtmlDecode(dialog), @"__doPostBack\('([^']*btnSave)'").Groups[1].Value;
+                Assert.True(site.PostBackForm(move, choice.SelectMany(c => new[] { c.Key, c.Value }).Concat(new[] { "__EVENTTARGET", save, quantity, "1",
+                    quantity.Replace("tbQuantityToMove", "ddlShipments"), shipments[1].ShipmentId.ToString() }).ToArray()).IsSuccessStatusCode);
+                OrderViewCommandsTests.Click(site, view, Get(site, view), "SaveChanges");
+                Assert.Equal(new[] { "shirt:1|", "cap:2|shirt:1|" }, repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Shipments
+                    .Select(s => string.Concat(s.LineItems.OrderBy(l => l.Code).Select(l => l.Code + ":" + l.Quantity.ToString("0") + "|"))));
+            }
+        }
     }
 }

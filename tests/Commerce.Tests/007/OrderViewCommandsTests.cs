@@ -69,7 +69,7 @@ namespace Commerce.Tests.Part007
                 string saveMove = Regex.Match(WebUtility.HtmlDecode(dialog), @"__doPostBack\('([^']*btnSave)'").Groups[1].Value;
                 string prefix = quantity.Substring(0, quantity.Length - "tbQuantityToMove".Length);
                 string address = Regex.Match(dialog, "name=\"[^\"]*ddlNewShippingAddress\"[^>]*>\\s*<option[^>]*value=\"([^\"]*)\"").Groups[1].Value;
-                var moved = site.PostBackForm(moveUrl, "__EVENTTARGET", saveMove, quantity, "1", prefix + "rbNewShipment", "rbNewShipment",
+                var moved = site.PostBackForm(moveUrl, "__EVENTTARGET", saveMove, quantity, "1", prefix + "TargetShipment", "rbNewShipment",
                     prefix + "ddlNewShippingMethod", methodId.ToString(), prefix + "ddlNewShippingAddress", address);
                 Assert.True(moved.IsSuccessStatusCode, moved.Content.ReadAsStringAsync().Result);
                 html = Get(site, view);

@@ -101,7 +101,7 @@ namespace Commerce.Tests.Part007
                 string save = Regex.Match(WebUtility.HtmlDecode(form), @"__doPostBack\('([^']*btnSave)'").Groups[1].Value;
                 string address = Regex.Match(form, "name=\"[^\"]*ddlNewShippingAddress\"[^>]*>\\s*<option[^>]*value=\"([^\"]*)\"").Groups[1].Value;
                 foreach (string moved in new[] { "0", "1" })
-                    Assert.True(site.PostBackForm(move, "__EVENTTARGET", save, quantity, moved, prefix + "rbNewShipment", "rbNewShipment",
+                    Assert.True(site.PostBackForm(move, "__EVENTTARGET", save, quantity, moved, prefix + "TargetShipment", "rbNewShipment",
                         prefix + "ddlNewShippingMethod", courier, prefix + "ddlNewShippingAddress", address).IsSuccessStatusCode);
                 page = Click(site, view, Get(site, view), "SaveChanges");
                 var shipments = repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Shipments.ToList();
@@ -120,9 +120,9 @@ namespace Commerce.Tests.Part007
                 move = dialog("cmdOrderLineItemMove", cap);
                 string pickup = Regex.Match(Get(site, move), "<option value=\"([0-9a-f-]{36})\">In Store Pickup</option>").Groups[1].Value;
                 string chosen = site.PostPage(move, Get(site, move), "__EVENTTARGET", prefix + "ddlNewShippingMethod", prefix + "ddlNewShippingMethod", pickup,
-                    prefix + "rbNewShipment", "rbNewShipment").Content.ReadAsStringAsync().Result;
+                    prefix + "TargetShipment", "rbNewShipment").Content.ReadAsStringAsync().Result;
                 address = Regex.Match(chosen, "<option[^>]*value=\"(OA-?\\d+)\">Pickup" + s + "<").Groups[1].Value;
-                Assert.True(site.PostPage(move, chosen, "__EVENTTARGET", save, quantity, "1", prefix + "rbNewShipment", "rbNewShipment",
+                Assert.True(site.PostPage(move, chosen, "__EVENTTARGET", save, quantity, "1", prefix + "TargetShipment", "rbNewShipment",
                     prefix + "ddlNewShippingMethod", pickup, prefix + "ddlNewShippingAddress", address).IsSuccessStatusCode);
                 Click(site, view, Get(site, view), "SaveChanges");
                 shipments = repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Shipments.ToList();

@@ -6,10 +6,10 @@
 <asp:TextBox ID="tbQuantityToMove" runat="server" />
 <asp:RequiredFieldValidator ID="QuantityToMoveRequired" runat="server" ControlToValidate="tbQuantityToMove" Display="Dynamic" ErrorMessage="*" />
 <asp:RangeValidator ID="QuantityToMoveRangeValidator" runat="server" ControlToValidate="tbQuantityToMove" Display="Dynamic" ErrorMessage="*" Type="Integer" MinimumValue="0" MaximumValue="2147483647" />
-<asp:RadioButton ID="rbExistingShipment" runat="server" OnCheckedChanged="rbExistingShipment_CheckedChanged" />
+<asp:RadioButton ID="rbExistingShipment" runat="server" GroupName="TargetShipment" OnCheckedChanged="rbExistingShipment_CheckedChanged" />
 <asp:DropDownList ID="ddlShipments" runat="server" OnSelectedIndexChanged="ddlShipments_SelectedIndexChanged" />
 <asp:RequiredFieldValidator ID="ShipmentRequiredValidator" runat="server" ControlToValidate="ddlShipments" Display="Dynamic" ErrorMessage="*" />
-<asp:RadioButton ID="rbNewShipment" runat="server" OnCheckedChanged="rbNewShipment_CheckedChanged" />
+<asp:RadioButton ID="rbNewShipment" runat="server" GroupName="TargetShipment" OnCheckedChanged="rbNewShipment_CheckedChanged" />
 <asp:Label ID="Label1" runat="server" />
 <table><tr id="NewShippingRow" runat="server"><td></td></tr></table>
 <table id="tblNewShippingDetails" runat="server"></table>
