@@ -70,6 +70,14 @@ namespace Mediachase.Web.Console.Config
 		}
 
 		/// <summary>
+		/// Gets the composite format that the column's value is shown in (as {0:F2}), or null for the value as it is.
+		/// </summary>
+		public string FormatString
+		{
+			get { return _column.formatString; }
+		}
+
+		/// <summary>
 		/// Gets the path of the user control (an <see cref="Mediachase.Web.Console.Interfaces.ICalretecListViewTemplate"/>)
 		/// that renders the column's cell, or null for a data field.
 		/// </summary>

@@ -132,7 +132,7 @@ namespace Mediachase.Web.Console.Controls
 				{
 					object item = DataBinder.GetDataItem(cell.NamingContainer);
 					object value = String.IsNullOrEmpty(field) || item == null ? null : DataBinder.Eval(item, field);
-					string text = HttpUtility.HtmlEncode(Convert.ToString(value));
+					string text = HttpUtility.HtmlEncode(String.IsNullOrEmpty(linked.FormatString) || value == null ? Convert.ToString(value) : String.Format(linked.FormatString, value));
 					// A column with a navigate URL links its text to the URL formatted with the row's fields.
 					if (!String.IsNullOrEmpty(linked.NavigateUrlFormatString) && item != null)
 					{

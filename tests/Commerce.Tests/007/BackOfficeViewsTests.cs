@@ -96,5 +96,51 @@ namespace Commerce.Tests.Part007
                 Assert.Contains("12 " + name + " Street", html);
             }
         }
+
+        /// <summary>
+        /// The lists that show an order's amounts outside the order views' grids give them two places, as those grids do (not
+        /// the stored nine): a shipment's details, a return's lines in the return dialog, a payment plan's purchase orders, a
+        /// contact's orders and the shipping methods.
+        /// </summary>
+        [Fact]
+        public void TheShipmentReturnPlanContactAndShippingMethodListsShowTwoPlaces()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                var contact = Mediachase.Commerce.Customers.CustomerContact.CreateInstance();
+                contact.LastName = "Lund";
+                var contactId = (Guid)contact.SaveChanges().PrimaryKeyId.Value;
+                int orderId = repository.SaveAsPurchaseOrder(Cart(host, contactId)).OrderGroupId;
+                int planId = repository.SaveAsPaymentPlan(Cart(host, Guid.NewGuid())).OrderGroupId;
+                int planOrderId = repository.SaveAsPurchaseOrder(repository.Load<IPaymentPlan>(planId)).OrderGroupId;
+                foreach (var (id, total) in new[] { (orderId, 37.5m), (planOrderId, 47.5m) })
+                {
+                    var legacy = OrderContext.Current.Get<PurchaseOrder>(id);
+                    legacy.Total = total;
+                    if (id == orderId)
+                        Mediachase.Commerce.Orders.Managers.ReturnExchangeManager.AddNewReturnLineItemToReturnForm(Mediachase.Commerce.Orders.Managers.ReturnExchangeManager
+                            .AddNewReturnFormToPurchaseOrder(legacy), legacy.OrderForms[0].LineItems.First(l => l.Code == "shirt"), 1, "Too small");
+                    legacy.AcceptChanges();
+                }
+                var order = repository.Load<IPurchaseOrder>(orderId);
+                var methods = new Mediachase.Commerce.Orders.Dto.ShippingMethodDto();
+                Guid optionId = Guid.NewGuid(), methodId = Guid.NewGuid();
+                methods.ShippingOption.Rows.Add(optionId, "Generic", "Mediachase.Commerce.Plugins.Shipping.Generic.GenericGateway, Mediachase.Commerce.Plugins.Shipping");
+                methods.ShippingMethod.Rows.Add(methodId, optionId, "en", "Post" + methodId.ToString("N"), "Post", 7.25m, "USD", true, false, 0);
+                Mediachase.Commerce.Orders.Managers.ShippingManager.SaveShipping(methods);
+                HttpContext.Current = null;
+
+                string details = Shell + "ShipmentDetails&OrderGroupId=" + orderId + "&ShipmentId=" + order.GetFirstShipment().ShipmentId;
+                site.LogInAsAdministrator(details);
+                Assert.Matches("<td>cap</td><td>[^<]*</td><td>2\\.00</td><td>10\\.00</td>", Get(site, details));
+                Assert.Matches("<td>shirt</td><td>[^<]*</td><td>1\\.00</td><td>Too small</td><td>10\\.00</td>", Get(site, Shell + "OrderCreateReturnForm&id=" + orderId +
+                    "&ReturnOrderFormId=" + order.ReturnForms.Single().OrderFormId + "&GridViewId=ReturnLineItem-List&ReturnCommand=cmd_NeedRebind"));
+                Assert.Matches("(?s)>" + planOrderId + "</td>.*?>47\\.50</td>", Get(site, Shell + "PaymentPlan-ObjectView&id=" + planId));
+                Assert.Matches("(?s)>" + orderId + "</a></td>.*?<td>37\\.50</td>", Get(site, "Apps/Shell/Pages/episerverdefault.aspx?_a=Customer&_v=Contact-Edit&ObjectId=" + contactId));
+                Assert.Matches(">Post" + methodId.ToString("N") + "</a></td><td>Post</td><td>en</td><td>7\\.25</td>", Get(site, Shell + "ShippingMethods-List&lang=en"));
+            }
+        }
     }
 }
