@@ -20,7 +20,7 @@ namespace Commerce.Tests.Part001
     /// database stand-in on SQLSERVER_PORT or 1433, and requests its pages and services as a visitor would.
     /// </summary>
     [Collection("ServiceLocator")]
-    public class SiteTests : IDisposable
+    public partial class SiteTests : IDisposable
     {
         private readonly string _work = Path.Combine(Path.GetTempPath(), "site" + Guid.NewGuid().ToString("N"));
         private readonly Process _server;

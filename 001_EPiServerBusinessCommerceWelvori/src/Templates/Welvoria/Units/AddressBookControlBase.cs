@@ -11,9 +11,15 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units
     /// </summary>
     public class AddressBookControlBase : ControlBase
     {
+        private CustomerContact _currentCustomerContact;
+
+        /// <summary>
+        /// The current customer, read once for the control's request: the customer context answers a new contact on each
+        /// read where the customer cache is off, and the delete handler clears a default on the contact that it saves.
+        /// </summary>
         protected CustomerContact CurrentCustomerContact
         {
-            get { return CustomerContext.Current.CurrentContact; }
+            get { return _currentCustomerContact ?? (_currentCustomerContact = CustomerContext.Current.CurrentContact); }
         }
 
         /// <summary>
