@@ -4,12 +4,15 @@ using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using Commerce.Tests.Part007;
+using Mediachase.BusinessFoundation.Data;
+using Mediachase.Commerce.Customers;
 using Xunit;
 
 namespace Commerce.Tests.Part001
 {
     /// <summary>
-    /// The member's address book in the site that the fixture starts: defaults deleted with their addresses.
+    /// The member's address book and company page in the site that the fixture starts: defaults deleted with their
+    /// addresses, and the company account edited, its form shown by the details' Edit.
     /// </summary>
     public partial class SiteTests
     {
@@ -54,6 +57,88 @@ namespace Commerce.Tests.Part001
             Assert.Contains("No default shipping address is set.", block(book, "enoEditInfoBilling"));
             book = delete(book, "3 Plain St");
             Assert.DoesNotContain(tag, book);
+        }
+
+        [Fact]
+        public void TheCompanysPrimaryContactEditsTheCompanyAccountFromTheDetails()
+        {
+            LogIn("my-page/");
+            // The member's contact, made at the log-in, becomes the primary contact of an organization of its own.
+            string name = "Vineyard " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            PrimaryKeyId? owner;
+            Organization organization;
+            CustomerContact member;
+            using (new Part010.CommerceDatabaseHost("ReadWrite"))
+            {
+                DataContext.Current = new DataContext(Part015.DatabaseHost.ConnectionString);
+                member = CustomerContext.Current.GetContactByUserId("String:member");
+                owner = member.OwnerId;
+                organization = Organization.CreateInstance();
+                organization.Name = name;
+                organization = organization.SaveChanges();
+                organization.PrimaryContactId = member.PrimaryKeyId;
+                organization.SaveChanges();
+                member.OwnerId = organization.PrimaryKeyId;
+                member.SaveChanges();
+            }
+            try
+            {
+                const string unit = "ctl00$MainContent$EditCompanyAccountControl$";
+                Func<string, string, string, string, string> postBack = (page, command, companyName, category) =>
+                {
+                    var fields = BackOfficeSiteTests.HiddenFields(page).Where(f => f.Key != "__EVENTTARGET").ToList();
+                    fields.Add(new KeyValuePair<string, string>("__EVENTTARGET", Regex.Match(page, "[\\w$]+\\$" + command).Value));
+                    if (companyName != null)
+                    {
+                        fields.Add(new KeyValuePair<string, string>(unit + "CompanyNameText", companyName));
+                        fields.Add(new KeyValuePair<string, string>(unit + "BusinessCategoryList", category));
+                    }
+                    return _client.PostAsync("company/", new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
+                };
+                string company = _client.GetStringAsync("company/").Result;
+                Assert.Contains("<h2>" + name + "</h2>", company);
+                Assert.DoesNotContain("enoEditCompanyAccount", company);
+
+                // Edit hides the details and shows the form with the company's name and the enum's categories.
+                string form = postBack(company, "EditSettingsCommand", null, null);
+                Assert.DoesNotContain("enoCompanyDetails", form);
+                Assert.Contains("value=\"" + name + "\"", form);
+                Assert.Contains("<option value=\"Education\">Education</option>", form);
+
+                // An empty name is refused with the language file's text, and the form stays.
+                string refused = postBack(form, "SaveCommand", "", "Education");
+                Assert.Matches("_RequiredCompanyText\"[^>]*>Required\\.<", refused);
+                Assert.DoesNotContain("enoCompanyDetails", refused);
+
+                // A new name and category are saved, and the details show them again.
+                string saved = postBack(refused, "SaveCommand", name + " AB", "Education");
+                Assert.Contains("<h2>" + name + " AB</h2>", saved);
+                Assert.DoesNotContain("enoEditCompanyAccount", saved);
+
+                // Cancel goes back to the details, with nothing changed.
+                form = postBack(saved, "EditSettingsCommand", null, null);
+                Assert.Contains("<option selected=\"selected\" value=\"Education\">Education</option>", form);
+                string cancelled = postBack(form, "CancelCommand", "Other", "Automotive");
+                Assert.Contains("<h2>" + name + " AB</h2>", cancelled);
+                Assert.DoesNotContain("enoEditCompanyAccount", cancelled);
+                using (new Part010.CommerceDatabaseHost("ReadWrite"))
+                {
+                    DataContext.Current = new DataContext(Part015.DatabaseHost.ConnectionString);
+                    var read = CustomerContext.Current.GetOrganizationById(organization.PrimaryKeyId.Value);
+                    Assert.Equal(name + " AB", read.Name);
+                    Assert.Equal("Education", read.BusinessCategory);
+                }
+            }
+            finally
+            {
+                using (new Part010.CommerceDatabaseHost("ReadWrite"))
+                {
+                    DataContext.Current = new DataContext(Part015.DatabaseHost.ConnectionString);
+                    member = CustomerContext.Current.GetContactByUserId("String:member");
+                    member.OwnerId = owner;
+                    member.SaveChanges();
+                }
+            }
         }
 
         /// <summary>Logs the member in on the way to the page (member/wine, web.config's forms credentials) and answers the page.</summary>

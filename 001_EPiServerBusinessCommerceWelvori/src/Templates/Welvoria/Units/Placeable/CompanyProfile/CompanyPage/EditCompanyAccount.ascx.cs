@@ -32,15 +32,17 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
         protected LinkButton SaveCommand;
         protected LinkButton CancelCommand;
 
+        private Mediachase.Commerce.Customers.Organization _companyContact;
+
         /// <summary>
         /// Null when there is no current contact; every method below checks for that before
-        /// touching it.
+        /// touching it. Read once, so the save changes and saves one organization.
         /// </summary>
         private Mediachase.Commerce.Customers.Organization CompanyContact
         {
             get
             {
-                return (CurrentCustomerContact != null) ? CurrentCustomerContact.ContactOrganization : null;
+                return _companyContact ?? (_companyContact = (CurrentCustomerContact != null) ? CurrentCustomerContact.ContactOrganization : null);
             }
         }
 
