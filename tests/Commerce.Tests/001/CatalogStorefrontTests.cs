@@ -510,36 +510,64 @@ namespace Commerce.Tests.Part001
             }
         }
 
+        /// <summary>
+        /// The company checkout's start: a member of an organization (a company account, whom the basket and the
+        /// checkout's welcome step send to the company checkout) with two bottles and one of another entry in the basket,
+        /// the Ground method, the invoice method and the addresses Home and Office.
+        /// </summary>
+        private (Mediachase.Commerce.Customers.CustomerContact, Mediachase.Commerce.Orders.Dto.PaymentMethodDto.PaymentMethodRow, Guid, Guid, Guid) CompanyBasket(Shop shop, string member)
+        {
+            Part007.CustomerMembershipTests.UseCustomerProviders();
+            System.Web.Security.Membership.CreateUser(member, "secret1", member + "@example.com");
+            var organization = Mediachase.Commerce.Customers.Organization.CreateInstance();
+            organization.Name = "Cellar" + _suffix;
+            organization = organization.SaveChanges();
+            var contact = Mediachase.Commerce.Customers.CustomerContext.Current.CurrentContact;
+            contact.OwnerId = organization.PrimaryKeyId;
+            contact.SaveChanges();
+            Assert.True(ProfileHelper.IsCompanyAccount);
+            var cart = new CartController();
+            cart.AddToCart(shop.Catalog.VariationCode, 2);
+            cart.AddToCart(shop.Catalog.CrossSellCode, 1);
+            Guid ground = CheckoutMarketTests.AddShippingMethod(shop.Visitor, "Ground", 5m, true);
+            var invoice = CheckoutMarketTests.SaveInvoiceMethod(shop.Visitor, _suffix);
+            var addresses = new AddressController();
+            Guid home = addresses.AddAddress(CheckoutMarketTests.NewAddress("Home"), true, true).AddressId;
+            Guid office = addresses.AddAddress(CheckoutMarketTests.NewAddress("Office"), false, false).AddressId;
+            Assert.True(new CheckoutService().GetShippingOptionsByAddressId(home).IsSuccess);
+            return (contact, invoice, ground, home, office);
+        }
+
+        /// <summary>The company payment step's place-order click with the invoice option ticked, mailing to a catcher.</summary>
+        private static (CompanyPaymentStep, CheckoutPlaceOrder, CheckoutConfirmationStep) PlaceCompanyOrder(Mediachase.Commerce.Orders.Dto.PaymentMethodDto.PaymentMethodRow invoice, bool refusedFirst)
+        {
+            Part007.OrderCommandTests.UseGlobalResources();
+            int port = Part007.OrderCommandTests.WithApplicationConfiguration(() => ((SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp")).Network.Port);
+            var (payment, placeOrder, confirmation) = CheckoutSteps<CompanyPaymentStep>(invoice);
+            using (netDumbster.smtp.SimpleSmtpServer.Start(port))
+            {
+                if (refusedFirst)
+                {
+                    Assert.Equal("Failed to process payment.", PlaceOrder(placeOrder));
+                    Assert.False(confirmation.Visible);
+                }
+                string message = PlaceOrder(placeOrder, invoice.SystemKeyword);
+                Assert.True(confirmation.Visible && !payment.Visible, message);
+            }
+            return (payment, placeOrder, confirmation);
+        }
+
         [Fact]
         public void AMemberOfAnOrganizationPlacesTheOrderOfTwoEntriesThroughTheCompanyCheckout()
         {
             CheckoutMarketTests.DeleteShippingMethods("en-AU");
             using (var shop = new Shop("olga" + _suffix, "en-AU"))
             {
-                var c = shop.Catalog;
-                Part007.CustomerMembershipTests.UseCustomerProviders();
-                System.Web.Security.Membership.CreateUser("olga" + _suffix, "secret1", "olga" + _suffix + "@example.com");
-                var organization = Mediachase.Commerce.Customers.Organization.CreateInstance();
-                organization.Name = "Cellar" + _suffix;
-                organization = organization.SaveChanges();
-                var contact = Mediachase.Commerce.Customers.CustomerContext.Current.CurrentContact;
-                contact.OwnerId = organization.PrimaryKeyId;
-                contact.SaveChanges();
-                // A company account, whom the basket and the checkout's welcome step send to the company checkout.
-                Assert.True(ProfileHelper.IsCompanyAccount);
-                var cart = new CartController();
-                cart.AddToCart(c.VariationCode, 2);
-                cart.AddToCart(c.CrossSellCode, 1);
-                Guid ground = CheckoutMarketTests.AddShippingMethod(shop.Visitor, "Ground", 5m, true);
-                var invoice = CheckoutMarketTests.SaveInvoiceMethod(shop.Visitor, _suffix);
-                var addresses = new AddressController();
-                Guid home = addresses.AddAddress(CheckoutMarketTests.NewAddress("Home"), true, true).AddressId;
-                Guid office = addresses.AddAddress(CheckoutMarketTests.NewAddress("Office"), false, false).AddressId;
+                var (contact, invoice, ground, home, office) = CompanyBasket(shop, "olga" + _suffix);
 
                 // The company address step: the basket delivered home by the method chosen, billed to the office; the
                 // payment step lists the shipment as jquery.paymentstep.js asks for it.
                 var service = new CheckoutService();
-                Assert.True(service.GetShippingOptionsByAddressId(home).IsSuccess);
                 Assert.True(service.SubmitCompanyAddressForm(false, ground, new DeliveryInfo[0], false, null, office).IsSuccess);
                 var step = service.GetPaymentStepInformation("en-AU").Result;
                 Assert.Equal("Home 1 Ground delivery $34.00 $5.00", step.Items.Select(i => i.ShippingAddressContent + " " + i.ShippingMethodName + " " + i.SubtotalCost + " " + i.ShippingCost).Single());
@@ -547,16 +575,7 @@ namespace Commerce.Tests.Part001
 
                 // The company payment step places the order as the checkout's does: refused with no option ticked, then
                 // placed with the invoice option, after which only the confirmation step is shown.
-                Part007.OrderCommandTests.UseGlobalResources();
-                int port = Part007.OrderCommandTests.WithApplicationConfiguration(() => ((SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp")).Network.Port);
-                var (payment, placeOrder, confirmation) = CheckoutSteps<CompanyPaymentStep>(invoice);
-                using (netDumbster.smtp.SimpleSmtpServer.Start(port))
-                {
-                    Assert.Equal("Failed to process payment.", PlaceOrder(placeOrder));
-                    Assert.False(confirmation.Visible);
-                    string message = PlaceOrder(placeOrder, invoice.SystemKeyword);
-                    Assert.True(confirmation.Visible && !payment.Visible, message);
-                }
+                var (_, _, confirmation) = PlaceCompanyOrder(invoice, true);
                 Assert.Equal("ann@example.com", confirmation.EmailAddress);
                 var order = OrderContext.Current.GetPurchaseOrders((Guid)contact.PrimaryKeyId.Value).Single();
                 Assert.Equal(confirmation.OrderNumber, order.TrackingNumber);
@@ -564,6 +583,43 @@ namespace Commerce.Tests.Part001
                 Assert.Equal(new[] { "Office 1", "Home 1" }, new[] { order.OrderForms[0].BillingAddressId, order.OrderForms[0].Shipments[0].ShippingAddressId }
                     .Select(name => order.OrderAddresses.Cast<OrderAddress>().Single(a => a.Name == name).Line1));
                 Assert.True(shop.Cart(Cart.DefaultName).IsEmpty);
+            }
+        }
+
+        /// <summary>
+        /// Delivery to several addresses: one of the two bottles goes home by Ground, the other with the second entry to
+        /// the office by Express. The basket's line of two bottles is shared by both shipments, each counting the bottle
+        /// it ships; the placed order ships each part on a line of its own, in two shipments that its totals count.
+        /// </summary>
+        [Fact]
+        public void AMemberOfAnOrganizationPlacesTheOrderOfTwoEntriesDeliveredToTwoAddresses()
+        {
+            CheckoutMarketTests.DeleteShippingMethods("en-AU");
+            using (var shop = new Shop("oleg" + _suffix, "en-AU"))
+            {
+                var (contact, invoice, ground, home, office) = CompanyBasket(shop, "oleg" + _suffix);
+                Guid express = CheckoutMarketTests.AddShippingMethod(shop.Visitor, "Express", 15m, false);
+                var deliveries = new[]
+                {
+                    new DeliveryInfo { ProductId = shop.Catalog.VariationCode, Quantity = 1, AddressId = home, ShippingMethodId = ground },
+                    new DeliveryInfo { ProductId = shop.Catalog.VariationCode, Quantity = 1, AddressId = office, ShippingMethodId = express },
+                    new DeliveryInfo { ProductId = shop.Catalog.CrossSellCode, Quantity = 1, AddressId = office, ShippingMethodId = express },
+                };
+                var service = new CheckoutService();
+                var submitted = service.SubmitCompanyAddressForm(true, Guid.Empty, deliveries, false, null, office);
+                Assert.True(submitted.IsSuccess, submitted.Message);
+                var step = service.GetPaymentStepInformation("en-AU").Result;
+                Assert.Equal(new[] { "Home 1 Ground delivery $12.50 $5.00", "Office 1 Express delivery $21.50 $15.00" },
+                    step.Items.Select(i => i.ShippingAddressContent + " " + i.ShippingMethodName + " " + i.SubtotalCost + " " + i.ShippingCost));
+                var basket = shop.Cart(Cart.DefaultName).Cart;
+                Assert.Equal(new[] { 34m, 20m, 54m }, new[] { basket.SubTotal, basket.ShippingTotal, basket.Total });
+                Assert.Equal("$54.00", step.TotalToPay);
+
+                PlaceCompanyOrder(invoice, false);
+                var order = OrderContext.Current.GetPurchaseOrders((Guid)contact.PrimaryKeyId.Value).Single();
+                Assert.Equal(new[] { 34m, 20m, 54m, 54m }, new[] { order.SubTotal, order.ShippingTotal, order.Total, order.OrderForms[0].Payments.Cast<Payment>().Single().Amount });
+                Assert.Equal(new[] { "Home 1 12.5 5", "Office 1 21.5 15" }, order.OrderForms[0].Shipments.Cast<Shipment>().Select(sh =>
+                    order.OrderAddresses.Cast<OrderAddress>().Single(a => a.Name == sh.ShippingAddressId).Line1 + " " + sh.SubTotal.ToString("0.##", CultureInfo.InvariantCulture) + " " + sh.ShippingSubTotal.ToString("0.##", CultureInfo.InvariantCulture)));
             }
         }
     }

@@ -37,7 +37,9 @@ namespace Mediachase.Commerce.Storage
         }
 
         /// <summary>
-        /// Takes the items again from the collection underneath, after it was loaded or saved.
+        /// Takes the items again from the collection underneath, after it was loaded or saved, and at each read: that
+        /// collection tells of no change, and items are added to it directly too (as a split purchase order's new
+        /// shipment, which the order's recalculation must count before the order is saved).
         /// </summary>
         public void Reset()
         {
@@ -49,7 +51,7 @@ namespace Mediachase.Commerce.Storage
         /// </summary>
         public int Count
         {
-            get { return _items.Count; }
+            get { Reset(); return _items.Count; }
         }
 
         /// <summary>
@@ -87,6 +89,7 @@ namespace Mediachase.Commerce.Storage
         /// </summary>
         public bool Contains(TInterface item)
         {
+            Reset();
             return _items.Contains(item);
         }
 
@@ -95,6 +98,7 @@ namespace Mediachase.Commerce.Storage
         /// </summary>
         public void CopyTo(TInterface[] array, int arrayIndex)
         {
+            Reset();
             _items.CopyTo(array, arrayIndex);
         }
 
@@ -103,6 +107,7 @@ namespace Mediachase.Commerce.Storage
         /// </summary>
         public bool Remove(TInterface item)
         {
+            Reset();
             if (!_items.Remove(item))
             {
                 return false;
@@ -116,6 +121,7 @@ namespace Mediachase.Commerce.Storage
         /// </summary>
         public IEnumerator<TInterface> GetEnumerator()
         {
+            Reset();
             return _items.GetEnumerator();
         }
 

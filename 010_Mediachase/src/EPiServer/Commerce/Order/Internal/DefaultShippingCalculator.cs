@@ -61,7 +61,23 @@ namespace EPiServer.Commerce.Order.Internal
 
         public virtual Money GetShippingItemsTotal(IShipment shipment, Currency currency)
         {
-            return Sum(shipment.LineItems.Select(lineItem => _lineItemCalculator.GetExtendedPrice(lineItem, currency)), currency);
+            return Sum(shipment.LineItems.Select(lineItem => GetShippedExtendedPrice(shipment, lineItem, currency)), currency);
+        }
+
+        /// <summary>
+        /// Gets the extended price of the part of a line item that the shipment ships: a line item that other shipments
+        /// of its form ship too (as the storefront's delivery to several addresses splits a line) counts by the quantity
+        /// this shipment ships of it; a line item no other shipment ships counts whole.
+        /// </summary>
+        private Money GetShippedExtendedPrice(IShipment shipment, ILineItem lineItem, Currency currency)
+        {
+            var price = _lineItemCalculator.GetExtendedPrice(lineItem, currency);
+            var formShipment = shipment as Shipment;
+            if (formShipment?.Parent == null || !formShipment.Parent.Shipments.Any(other => other != formShipment && other.LineItems.Contains(lineItem)))
+            {
+                return price;
+            }
+            return new Money(currency.Round(price.Amount * Shipment.GetLineItemQuantity(formShipment, lineItem.LineItemId) / lineItem.Quantity), currency);
         }
 
         public virtual Money GetShippingReturnItemsTotal(IShipment shipment, Currency currency)
@@ -132,7 +148,7 @@ namespace EPiServer.Commerce.Order.Internal
             {
                 // With no item value to share by, the cost is shared equally.
                 var share = itemsTotal != decimal.Zero
-                    ? _lineItemCalculator.GetExtendedPrice(lineItem, currency).Amount / itemsTotal
+                    ? GetShippedExtendedPrice(shipment, lineItem, currency).Amount / itemsTotal
                     : decimal.One / lineItems.Count;
                 shippingTax += _taxCalculator.GetShippingTax(lineItem, market, shipment.ShippingAddress, new Money(shippingAmount.Amount * share, currency));
             }
