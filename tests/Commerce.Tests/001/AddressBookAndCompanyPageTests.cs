@@ -75,9 +75,8 @@ namespace Commerce.Tests.Part001
                 owner = member.OwnerId;
                 organization = Organization.CreateInstance();
                 organization.Name = name;
-                organization = organization.SaveChanges();
                 organization.PrimaryContactId = member.PrimaryKeyId;
-                organization.SaveChanges();
+                organization = organization.SaveChanges();
                 member.OwnerId = organization.PrimaryKeyId;
                 member.SaveChanges();
             }
