@@ -131,7 +131,7 @@ namespace Commerce.Tests.Part007
         /// <summary>
         /// On an order of two shipments (the shirt on the first, the cap on the second), the move dialog's choice of a new
         /// shipment, changed back to the existing one as a browser posts the dialog's radio buttons, moves the shirt to the
-        /// second shipment and makes no new one.
+        /// second shipment and makes no new one; the shipment details then list the quantities each shipment ships.
         /// </summary>
         [Fact]
         public void ALineItemIsMovedToTheExistingShipmentChosenAgainAfterANewOne()
@@ -188,6 +188,9 @@ namespace Commerce.Tests.Part007
                 OrderViewCommandsTests.Click(site, view, Get(site, view), "SaveChanges");
                 Assert.Equal(new[] { "shirt:1|", "cap:2|shirt:1|" }, repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Shipments
                     .Select(s => string.Concat(s.LineItems.OrderBy(l => l.Code).Select(l => l.Code + ":" + l.Quantity.ToString("0") + "|"))));
+                // The shipment details list what each shipment ships now.
+                Assert.Equal(new[] { "shirt:1.00|", "cap:2.00|shirt:1.00|" }, shipments.Select(s => string.Concat(Regex.Matches(Get(site, Shell + "ShipmentDetails&OrderGroupId=" +
+                    orderId + "&ShipmentId=" + s.ShipmentId), "<td>(cap|shirt)</td><td>[^<]*</td><td>([^<]*)</td>").Cast<Match>().Select(m => m.Groups[1].Value + ":" + m.Groups[2].Value + "|"))));
             }
         }
     }

@@ -351,13 +351,7 @@ namespace Mediachase.Commerce.Orders
                 throw new ArgumentNullException("shipment");
             }
             var lineItem = shipment._parent?.LineItems.FindItem(lineItemId);
-            if (lineItem == null)
-            {
-                return 0;
-            }
-            decimal quantity;
-            shipment.GetIndexQuantities().TryGetValue(shipment._parent.LineItems.IndexOf(lineItem), out quantity);
-            return quantity;
+            return shipment.GetLineItems().FirstOrDefault(pair => pair.Key == lineItem).Value;
         }
 
         /// <summary>
@@ -402,9 +396,19 @@ namespace Mediachase.Commerce.Orders
             {
                 if (pair.Key >= 0 && pair.Key < _parent.LineItems.Count)
                 {
-                    yield return new KeyValuePair<LineItem, decimal>(_parent.LineItems[pair.Key], pair.Value);
+                    yield return new KeyValuePair<LineItem, decimal>(_parent.LineItems[pair.Key], GetShippedQuantity(pair.Key, pair.Value));
                 }
             }
+        }
+
+        /// <summary>
+        /// Gets the quantity the shipment ships of the form's line item at the index: the line item's own quantity where no
+        /// other shipment of the form ships it (the order API changes that quantity alone, as the back office's line-item
+        /// move does), else the quantity kept for this shipment (as a line split over several addresses).
+        /// </summary>
+        private decimal GetShippedQuantity(int index, decimal kept)
+        {
+            return _parent.Shipments.Any(other => other != this && other.GetIndexQuantities().ContainsKey(index)) ? kept : _parent.LineItems[index].Quantity;
         }
 
         private SortedDictionary<int, decimal> GetIndexQuantities()
