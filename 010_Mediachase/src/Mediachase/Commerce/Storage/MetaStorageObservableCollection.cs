@@ -16,7 +16,6 @@ namespace Mediachase.Commerce.Storage
         where TImplementation : MetaStorageBase, TInterface
     {
         private readonly MetaStorageCollectionBase<TImplementation> _collection;
-        private List<TInterface> _items;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="MetaStorageObservableCollection{TInterface, TImplementation}"/> class.
@@ -25,7 +24,6 @@ namespace Mediachase.Commerce.Storage
         public MetaStorageObservableCollection(MetaStorageCollectionBase<TImplementation> collection)
         {
             _collection = collection;
-            Reset();
         }
 
         /// <summary>
@@ -37,13 +35,12 @@ namespace Mediachase.Commerce.Storage
         }
 
         /// <summary>
-        /// Takes the items again from the collection underneath, after it was loaded or saved, and at each read: that
-        /// collection tells of no change, and items are added to it directly too (as a split purchase order's new
-        /// shipment, which the order's recalculation must count before the order is saved).
+        /// Called after the collection underneath was loaded or saved; there is nothing to take again, since the view
+        /// reads that collection at each read: it tells of no change, and items are added to it directly too (as a split
+        /// purchase order's new shipment, which the order's recalculation must count before the order is saved).
         /// </summary>
         public void Reset()
         {
-            _items = _collection.Cast<TInterface>().ToList();
         }
 
         /// <summary>
@@ -51,7 +48,7 @@ namespace Mediachase.Commerce.Storage
         /// </summary>
         public int Count
         {
-            get { Reset(); return _items.Count; }
+            get { return _collection.Count; }
         }
 
         /// <summary>
@@ -63,7 +60,7 @@ namespace Mediachase.Commerce.Storage
         }
 
         /// <summary>
-        /// Adds an item, which must be of the stored type, to both collections.
+        /// Adds an item, which must be of the stored type, to the collection underneath.
         /// </summary>
         public void Add(TInterface item)
         {
@@ -72,16 +69,14 @@ namespace Mediachase.Commerce.Storage
                 throw new ArgumentException("The item must be of type " + typeof(TImplementation).FullName, nameof(item));
             }
             _collection.Add(implementation);
-            _items.Add(item);
         }
 
         /// <summary>
-        /// Removes all items from both collections.
+        /// Removes all items from the collection underneath.
         /// </summary>
         public void Clear()
         {
             _collection.Clear();
-            _items.Clear();
         }
 
         /// <summary>
@@ -89,8 +84,7 @@ namespace Mediachase.Commerce.Storage
         /// </summary>
         public bool Contains(TInterface item)
         {
-            Reset();
-            return _items.Contains(item);
+            return item is TImplementation implementation && _collection.Contains(implementation);
         }
 
         /// <summary>
@@ -98,17 +92,15 @@ namespace Mediachase.Commerce.Storage
         /// </summary>
         public void CopyTo(TInterface[] array, int arrayIndex)
         {
-            Reset();
-            _items.CopyTo(array, arrayIndex);
+            _collection.ToArray().CopyTo(array, arrayIndex);
         }
 
         /// <summary>
-        /// Removes an item from both collections.
+        /// Removes an item from the collection underneath.
         /// </summary>
         public bool Remove(TInterface item)
         {
-            Reset();
-            if (!_items.Remove(item))
+            if (!Contains(item))
             {
                 return false;
             }
@@ -121,8 +113,7 @@ namespace Mediachase.Commerce.Storage
         /// </summary>
         public IEnumerator<TInterface> GetEnumerator()
         {
-            Reset();
-            return _items.GetEnumerator();
+            return _collection.ToArray().Cast<TInterface>().GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
