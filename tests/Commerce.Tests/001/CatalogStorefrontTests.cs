@@ -326,12 +326,7 @@ namespace Commerce.Tests.Part001
 
                 // My page's reviews tab and the company page's latest reviews (for a member of an organization) list it
                 // with its wine's page, called with the parameter names that their scripts send.
-                var organization = Mediachase.Commerce.Customers.Organization.CreateInstance();
-                organization.Name = "Vineyard" + _suffix;
-                organization = organization.SaveChanges();
-                var contact = Mediachase.Commerce.Customers.CustomerContext.Current.CurrentContact;
-                contact.OwnerId = organization.PrimaryKeyId;
-                contact.SaveChanges();
+                JoinNewOrganization("Vineyard" + _suffix);
                 var mine = service.GetMyProfileReviews(viewAllMode: false, languageCode: "en").Items.Single();
                 Assert.Equal("Dark cherry " + shop.Page(c.VariationId).LinkURL.TrimStart('~'), mine.Header + " " + mine.ProductPageLink);
                 Assert.Equal(mine.Id, service.GetCompanyLatestReviews(isViewAllMode: false, languageCode: "en").Items.Single().Id);
@@ -519,12 +514,7 @@ namespace Commerce.Tests.Part001
         {
             Part007.CustomerMembershipTests.UseCustomerProviders();
             System.Web.Security.Membership.CreateUser(member, "secret1", member + "@example.com");
-            var organization = Mediachase.Commerce.Customers.Organization.CreateInstance();
-            organization.Name = "Cellar" + _suffix;
-            organization = organization.SaveChanges();
-            var contact = Mediachase.Commerce.Customers.CustomerContext.Current.CurrentContact;
-            contact.OwnerId = organization.PrimaryKeyId;
-            contact.SaveChanges();
+            var contact = JoinNewOrganization("Cellar" + _suffix);
             Assert.True(ProfileHelper.IsCompanyAccount);
             var cart = new CartController();
             cart.AddToCart(shop.Catalog.VariationCode, 2);
@@ -536,6 +526,18 @@ namespace Commerce.Tests.Part001
             Guid office = addresses.AddAddress(CheckoutMarketTests.NewAddress("Office"), false, false).AddressId;
             Assert.True(new CheckoutService().GetShippingOptionsByAddressId(home).IsSuccess);
             return (contact, invoice, ground, home, office);
+        }
+
+        /// <summary>Makes the current member a member of a new organization of the name, and answers the member's contact.</summary>
+        private static Mediachase.Commerce.Customers.CustomerContact JoinNewOrganization(string name)
+        {
+            var organization = Mediachase.Commerce.Customers.Organization.CreateInstance();
+            organization.Name = name;
+            organization = organization.SaveChanges();
+            var contact = Mediachase.Commerce.Customers.CustomerContext.Current.CurrentContact;
+            contact.OwnerId = organization.PrimaryKeyId;
+            contact.SaveChanges();
+            return contact;
         }
 
         /// <summary>The company payment step's place-order click with the invoice option ticked, mailing to a catcher.</summary>

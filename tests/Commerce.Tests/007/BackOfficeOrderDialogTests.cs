@@ -144,28 +144,14 @@ namespace Commerce.Tests.Part007
                 host.Get<Mediachase.Commerce.Inventory.IWarehouseRepository>().Save(new Mediachase.Commerce.Inventory.Warehouse { Code = code, Name = code,
                     IsActive = true, IsFulfillmentCenter = true, ContactInformation = new Mediachase.Commerce.Inventory.WarehouseContactInformation() });
                 // The warehouse stocks both items, whose stock the move requests anew; the dialog lists a method of the market.
-                var opens = DateTime.UtcNow.AddDays(-1);
-                host.Get<Mediachase.Commerce.InventoryService.IInventoryService>().Insert(new[] { "shirt", "cap" }.Select(c =>
-                    new Mediachase.Commerce.InventoryService.InventoryRecord(c, code, true, 10, 0, 0, 0, 0, 0, opens, opens.AddDays(-10), opens, 0, 0)));
+                host.Get<Mediachase.Commerce.InventoryService.IInventoryService>().Insert(new[] { "shirt", "cap" }.Select(c => LineItemMoveTests.Stock(c, code)));
                 var methods = new Mediachase.Commerce.Orders.Dto.ShippingMethodDto();
                 Guid optionId = Guid.NewGuid(), methodId = Guid.NewGuid();
                 methods.ShippingOption.Rows.Add(optionId, "Generic", "Mediachase.Commerce.Plugins.Shipping.Generic.GenericGateway, Mediachase.Commerce.Plugins.Shipping");
                 methods.ShippingMethod.Rows.Add(methodId, optionId, "en", "Post" + code, "Post", 5m, "USD", true, false, 0);
                 methods.MarketShippingMethods.Rows.Add(Mediachase.Commerce.MarketId.Default.Value, methodId);
                 ShippingManager.SaveShipping(methods);
-                int orderId = repository.SaveAsPurchaseOrder(OrderCommandTests.Cart(host, Guid.NewGuid())).OrderGroupId;
-                var order = repository.Load<IPurchaseOrder>(orderId);
-                var form = (OrderForm)order.GetFirstForm();
-                var first = (Shipment)order.GetFirstShipment();
-                var second = (Shipment)host.Get<IOrderGroupFactory>().CreateShipment(order);
-                form.Shipments.Add(second);
-                second.ShippingAddressId = first.ShippingAddressId;
-                int cap = form.LineItems.IndexOf(form.LineItems.Cast<LineItem>().Single(l => l.Code == "cap"));
-                first.RemoveLineItemIndex(cap);
-                second.AddLineItemIndex(cap, 2);
-                foreach (var shipment in new[] { first, second })
-                    (shipment.WarehouseCode, ((IShipment)shipment).OrderShipmentStatus) = (code, OrderShipmentStatus.InventoryAssigned);
-                repository.Save(order);
+                int orderId = LineItemMoveTests.OrderOfTwoShipments(host, code, OrderShipmentStatus.InventoryAssigned);
                 var shipments = repository.Load<IPurchaseOrder>(orderId).GetFirstForm().Shipments.ToList();
 
                 string view = Shell + "PurchaseOrder-ObjectView&id=" + orderId;

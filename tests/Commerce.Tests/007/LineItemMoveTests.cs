@@ -20,10 +20,36 @@ namespace Commerce.Tests.Part007
 	{
 		private const string Handlers = "Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandlers.";
 
-		private static InventoryRecord Stock(string code, string warehouse)
+		internal static InventoryRecord Stock(string code, string warehouse)
 		{
 			var opens = DateTime.UtcNow.AddDays(-1);
 			return new InventoryRecord(code, warehouse, true, 10, 0, 0, 0, 0, 0, opens, opens.AddDays(-10), opens, 0, 0);
+		}
+
+		/// <summary>
+		/// Saves a purchase order of the cart of <see cref="OrderCommandTests.Cart"/> whose cap goes to a second shipment
+		/// of the same address, both shipments of the warehouse and in the status given, and answers its id.
+		/// </summary>
+		internal static int OrderOfTwoShipments(CommerceDatabaseHost host, string warehouse, OrderShipmentStatus status)
+		{
+			var repository = host.Get<IOrderRepository>();
+			var orderId = repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId;
+			var order = repository.Load<IPurchaseOrder>(orderId);
+			var form = (OrderForm)order.GetFirstForm();
+			var first = (Shipment)order.GetFirstShipment();
+			var second = (Shipment)host.Get<IOrderGroupFactory>().CreateShipment(order);
+			form.Shipments.Add(second);
+			second.ShippingAddressId = first.ShippingAddressId;
+			var capIndex = form.LineItems.IndexOf(form.LineItems.Cast<LineItem>().Single(l => l.Code == "cap"));
+			first.RemoveLineItemIndex(capIndex);
+			second.AddLineItemIndex(capIndex, 2);
+			foreach (var shipment in new[] { first, second })
+			{
+				shipment.WarehouseCode = warehouse;
+				((IShipment)shipment).OrderShipmentStatus = status;
+			}
+			repository.Save(order);
+			return orderId;
 		}
 
 		/// <summary>
@@ -36,28 +62,11 @@ namespace Commerce.Tests.Part007
 			using (var host = new CommerceDatabaseHost("ReadWrite"))
 			{
 				var repository = host.Get<IOrderRepository>();
-				var factory = host.Get<IOrderGroupFactory>();
 				var warehouse = "W" + Guid.NewGuid().ToString("N").Substring(0, 8);
 				host.Get<IInventoryService>().Insert(new[] { Stock("shirt", warehouse), Stock("cap", warehouse) });
-				var orderId = repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId;
-
 				// The cap goes to a second shipment of the same address and warehouse.
+				var orderId = OrderOfTwoShipments(host, warehouse, OrderShipmentStatus.AwaitingInventory);
 				var order = repository.Load<IPurchaseOrder>(orderId);
-				var form = (OrderForm)order.GetFirstForm();
-				var first = (Shipment)order.GetFirstShipment();
-				var second = (Shipment)factory.CreateShipment(order);
-				form.Shipments.Add(second);
-				second.ShippingAddressId = first.ShippingAddressId;
-				var capIndex = form.LineItems.IndexOf(form.LineItems.Cast<LineItem>().Single(l => l.Code == "cap"));
-				first.RemoveLineItemIndex(capIndex);
-				second.AddLineItemIndex(capIndex, 2);
-				foreach (var shipment in new[] { first, second })
-				{
-					shipment.WarehouseCode = warehouse;
-					((IShipment)shipment).OrderShipmentStatus = OrderShipmentStatus.AwaitingInventory;
-				}
-				repository.Save(order);
-				order = repository.Load<IPurchaseOrder>(orderId);
 				var firstId = order.GetFirstShipment().ShipmentId.ToString();
 				var secondId = order.GetFirstForm().Shipments.Last().ShipmentId.ToString();
 				var shirtId = order.GetFirstShipment().LineItems.Single().LineItemId.ToString();
