@@ -44,7 +44,7 @@ namespace Commerce.Tests.Part001
     /// it), through the services, controllers, route and units the pages call.
     /// </summary>
     [Collection("ServiceLocator")]
-    public class CatalogStorefrontTests : ILanguageManager, IUriSupport
+    public partial class CatalogStorefrontTests : ILanguageManager, IUriSupport
     {
         private readonly string _suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
 

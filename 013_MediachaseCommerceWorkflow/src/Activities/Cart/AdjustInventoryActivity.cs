@@ -10,7 +10,7 @@ using Mediachase.Commerce.Orders;
 namespace Mediachase.Commerce.Workflow.Activities.Cart
 {
     /// <summary>
-    /// Takes the ordered quantities out of the inventory of each shipment's warehouse, in one request. When the
+    /// Takes the quantities each shipment ships out of the inventory of its warehouse, in one request. When the
     /// inventory cannot supply them all, nothing is taken and each line it cannot supply gets a warning.
     /// </summary>
     public class AdjustInventoryActivity : OrderGroupActivityBase
@@ -26,7 +26,7 @@ namespace Mediachase.Commerce.Workflow.Activities.Cart
                     foreach (LineItem lineItem in shipment.LineItems.Cast<LineItem>())
                     {
                         string warehouseCode = string.IsNullOrEmpty(shipment.WarehouseCode) ? lineItem.WarehouseCode : shipment.WarehouseCode;
-                        requestItems.Add(new InventoryRequestItem(lineItems.Count, InventoryRequestType.Purchase, lineItem.Code, warehouseCode, lineItem.Quantity, null, null));
+                        requestItems.Add(new InventoryRequestItem(lineItems.Count, InventoryRequestType.Purchase, lineItem.Code, warehouseCode, Shipment.GetLineItemQuantity(shipment, lineItem.LineItemId), null, null));
                         lineItems.Add(lineItem);
                     }
                 }
