@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
+using EPiServer.Commerce.Order;
 using Mediachase.Commerce.Inventory;
 using Mediachase.Commerce.InventoryService;
+using Mediachase.Commerce.Orders;
 using Xunit;
 
 namespace Commerce.Tests.Part010
@@ -62,6 +64,44 @@ namespace Commerce.Tests.Part010
                 warehouses.Delete(warehouses.Get(south).WarehouseId.Value);
                 Assert.Null(warehouses.Get(south));
                 Assert.Equal(north, inventory.QueryByEntry(new[] { sku }).Single().WarehouseCode);
+            }
+        }
+
+        /// <summary>
+        /// The order API's stock reservation for a cart's line of two bottles split one and one over two shipments of the
+        /// warehouse: each shipment reserves the bottle it ships, under an operation key of its own.
+        /// </summary>
+        [Fact]
+        public void A_line_split_over_two_shipments_reserves_what_each_shipment_ships()
+        {
+            using (var host = new CommerceDatabaseHost())
+            {
+                var inventory = host.Get<IInventoryService>();
+                var factory = host.Get<IOrderGroupFactory>();
+                string suffix = Guid.NewGuid().ToString("N").Substring(0, 6), warehouse = "W" + suffix, sku = "Cava-" + suffix;
+                inventory.Insert(new[] { new InventoryRecord(sku, warehouse, true, 10, 0, 0, 0, 0, 0, Past, Past, Past, 0, 0) });
+                var cart = host.Get<IOrderRepository>().Create<ICart>(Guid.NewGuid(), Cart.DefaultName);
+                var form = factory.CreateOrderForm(cart);
+                cart.Forms.Add(form);
+                var shipments = new[] { factory.CreateShipment(cart), factory.CreateShipment(cart) };
+                foreach (var shipment in shipments)
+                {
+                    form.Shipments.Add(shipment);
+                    shipment.WarehouseCode = warehouse;
+                }
+                var line = factory.CreateLineItem(sku, cart);
+                line.Quantity = 2;
+                cart.AddLineItem(shipments[0], line);
+                ((Shipment)shipments[0]).SetLineItemQuantity(0, 1);
+                ((Shipment)shipments[1]).AddLineItemIndex(0, 1);
+
+                foreach (var shipment in shipments)
+                {
+                    host.Get<IInventoryProcessor>().AdjustInventoryOrRemoveLineItem(shipment, OrderStatus.InProgress, (l, issue) => Assert.Fail(issue.ToString()));
+                    Assert.Single(((IShipmentInventory)shipment).GetOperationKeys(line));
+                }
+                var record = inventory.Get(sku, warehouse);
+                Assert.Equal(new[] { 8m, 2m }, new[] { record.PurchaseAvailableQuantity, record.PurchaseRequestedQuantity });
             }
         }
     }

@@ -4,6 +4,7 @@ using System.Linq;
 using EPiServer.Commerce.Order;
 using EPiServer.ServiceLocation;
 using Mediachase.Commerce.InventoryService;
+using Mediachase.Commerce.Orders;
 
 namespace EPiServer.Commerce.Internal
 {
@@ -41,7 +42,7 @@ namespace EPiServer.Commerce.Internal
         }
 
         /// <summary>
-        /// Reserves the quantity of each line item of the shipment that holds no reservation yet, and keeps
+        /// Reserves the quantity the shipment ships of each of its line items that holds no reservation yet, and keeps
         /// the operation keys the inventory service hands back.
         /// </summary>
         public void ReserveQuantityForShipment(IShipmentInventory shipmentInventory, IShipment shipment)
@@ -53,7 +54,7 @@ namespace EPiServer.Commerce.Internal
                 RequestType = InventoryRequestType.Purchase,
                 CatalogEntryCode = l.Code,
                 WarehouseCode = shipment.WarehouseCode,
-                Quantity = l.Quantity
+                Quantity = shipment is Shipment formShipment ? Shipment.GetLineItemQuantity(formShipment, l.LineItemId) : l.Quantity
             }).ToList();
             if (items.Count == 0)
             {
