@@ -4,6 +4,7 @@ using System.Net;
 using System.Text.RegularExpressions;
 using Commerce.Tests.Part010;
 using EPiServer.Commerce.Order;
+using Mediachase.BusinessFoundation.Data;
 using Mediachase.BusinessFoundation.Data.Business;
 using Mediachase.Commerce.Customers;
 using Xunit;
@@ -112,6 +113,47 @@ namespace Commerce.Tests.Part007
                 // The contact's own view deletes it and goes back to the contact list.
                 RunListCommand(site, view + "Contact-Edit&ObjectId=" + contact.PrimaryKeyId, "DeleteContact", null);
                 Assert.Null(CustomerContext.Current.GetContactById((Guid)contact.PrimaryKeyId.Value));
+            }
+        }
+
+        /// <summary>
+        /// Two new contacts are put in an organization in the contact's edit view, one of them made its primary contact
+        /// among its contacts in the organization's, and the other taken out again (no organization); the related lists'
+        /// add-items link, the postback target of their selection script, is hidden.
+        /// </summary>
+        [Fact]
+        public void ContactsArePutInAnOrganizationAndOneIsMadeItsPrimaryContact()
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (new CommerceDatabaseHost("ReadWrite"))
+            {
+                string name = "Own" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                string view = "Apps/Shell/Pages/episerverdefault.aspx?_a=Customer&_v=";
+                site.LogInAsAdministrator(view + "Contact-List");
+                var organization = Organization.CreateInstance();
+                organization.Name = name;
+                organization = organization.SaveChanges();
+                Func<string, string, string, EntityObject> save = (url, last, owner) =>
+                {
+                    var saved = site.PostBackForm(url, "View$LastName", last, "View$Email", last + "@example.com",
+                        "View$Owner$ddEntities", owner, "View$EditSaveControl$SaveButton", "OK");
+                    Assert.True(saved.StatusCode == HttpStatusCode.Found, saved.Content.ReadAsStringAsync().Result);
+                    return BusinessManager.List("Contact", new[] { FilterElement.EqualElement("LastName", last) }).Single();
+                };
+                var ann = save(view + "Contact-Edit", "Ann" + name, organization.PrimaryKeyId + "::Organization");
+                var bob = save(view + "Contact-Edit", "Bob" + name, organization.PrimaryKeyId + "::Organization");
+                Assert.Equal(organization.PrimaryKeyId, ann["OwnerId"]);
+                Assert.Equal(organization.PrimaryKeyId, bob["OwnerId"]);
+
+                string edit = view + "Organization-Edit&ObjectId=" + organization.PrimaryKeyId;
+                string html = Get(site, edit);
+                Assert.Contains("<option value=\"" + bob.PrimaryKeyId + "\">Bob" + name + "</option>", html);
+                Assert.Matches("<a id=\"View_ContactList_AddItemsLink\"[^>]*display:none", html);
+                Assert.Equal(HttpStatusCode.Found, site.PostPage(edit, html, "View$OrganizationName", name, "View$PrimaryContact", ann.PrimaryKeyId.ToString(),
+                    "View$EditSaveControl$SaveButton", "OK").StatusCode);
+                Assert.Equal(ann.PrimaryKeyId, BusinessManager.Load("Organization", organization.PrimaryKeyId.Value)["PrimaryContactId"]);
+
+                Assert.Null(save(view + "Contact-Edit&ObjectId=" + bob.PrimaryKeyId, "Bob" + name, "")["OwnerId"]);
             }
         }
 

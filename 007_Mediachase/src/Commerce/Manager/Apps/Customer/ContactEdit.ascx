@@ -4,11 +4,12 @@
 <%@ Import Namespace="Mediachase.Commerce.Customers" %>
 <%@ Register TagPrefix="core" TagName="SaveControl" Src="~/Core/SaveControl.ascx" %>
 <%@ Register TagPrefix="customer" TagName="RelatedEntityView" Src="~/Apps/Customer/Modules/RelatedEntityView.ascx" %>
+<%@ Register TagPrefix="c1" Namespace="Mediachase.Ibn.Web.UI.MetaUIEntity.Modules" Assembly="Mediachase.Commerce.Manager" %>
 <script runat="server">
-	// The contact of the query string's ObjectId (a new one without it): its names and e-mail, saved through the
-	// business manager; a saved one with its addresses, membership account, roles, credit cards, notes, its orders' notes,
-	// orders and the carts of the query string's Tab (ShoppingCarts or WishLists, as the cart list reads it)
-	// (Modules/RelatedEntityView).
+	// The contact of the query string's ObjectId (a new one without it): its names, e-mail and organization (OwnerId, or
+	// none), saved through the business manager; a saved one with its addresses, membership account, roles, credit cards,
+	// notes, its orders' notes, orders and the carts of the query string's Tab (ShoppingCarts or WishLists, as the cart list
+	// reads it) (Modules/RelatedEntityView).
 	ContactEntity Load()
 	{
 		PrimaryKeyId id;
@@ -28,8 +29,11 @@
 			Mediachase.Ibn.Web.UI.CHelper.AddToContext("ObjectId", contact.PrimaryKeyId.Value);
 			cm.AddCommandToButton(DeleteContact, "Contact", "EntityView", String.Empty, "cmdContactDeleteThis", new System.Collections.Generic.Dictionary<string, string>());
 		}
+		if (!IsPostBack)
+			Owner.DataBind();
 		if (!IsPostBack && contact != null)
 		{
+			Owner.ObjectId = contact.OwnerId;
 			FirstName.Text = contact.FirstName;
 			LastName.Text = contact.LastName;
 			FullName.Text = contact.FullName;
@@ -61,6 +65,8 @@
 			contact.LastName = LastName.Text;
 			contact.FullName = FullName.Text.Length > 0 ? FullName.Text : (FirstName.Text + " " + LastName.Text).Trim();
 			contact.Email = Email.Text;
+			PrimaryKeyId owner = (PrimaryKeyId)Owner.ObjectId;
+			contact.OwnerId = owner == PrimaryKeyId.Empty ? (PrimaryKeyId?)null : owner;
 			if (contact.PrimaryKeyId.HasValue)
 				BusinessManager.Update(contact);
 			else
@@ -74,6 +80,7 @@
 <tr><td>Last name:</td><td><asp:TextBox ID="LastName" runat="server" /></td></tr>
 <tr><td>Full name:</td><td><asp:TextBox ID="FullName" runat="server" /></td></tr>
 <tr><td>E-mail:</td><td><asp:TextBox ID="Email" runat="server" /><asp:RequiredFieldValidator ID="EmailRequired" runat="server" ControlToValidate="Email" Display="Dynamic" ErrorMessage="*" /></td></tr>
+<tr><td><%= Mediachase.Ibn.Web.UI.CHelper.GetResFileString("{Customer:Contact_mf_Owner}") %>:</td><td><c1:EntityDropDown ID="Owner" runat="server" ObjectTypes="Organization" ObjectType="Organization" /></td></tr>
 </table>
 <core:SaveControl ID="EditSaveControl" runat="server" />
 <asp:PlaceHolder ID="RelatedLists" runat="server">

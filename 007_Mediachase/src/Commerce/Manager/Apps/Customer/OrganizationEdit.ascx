@@ -4,9 +4,9 @@
 <%@ Register TagPrefix="core" TagName="SaveControl" Src="~/Core/SaveControl.ascx" %>
 <%@ Register TagPrefix="customer" TagName="RelatedEntityView" Src="~/Apps/Customer/Modules/RelatedEntityView.ascx" %>
 <script runat="server">
-	// The organization of the query string's ObjectId (a new one without it): its name and description, saved through the
-	// customer context; a saved one with its contacts, addresses, child organizations and credit cards
-	// (Modules/RelatedEntityView).
+	// The organization of the query string's ObjectId (a new one without it): its name, description and primary contact
+	// (one of its contacts, or none), saved through the customer context; a saved one with its contacts, addresses, child
+	// organizations and credit cards (Modules/RelatedEntityView).
 	Organization Load()
 	{
 		PrimaryKeyId id;
@@ -16,10 +16,15 @@
 	protected void Page_Load(object sender, EventArgs e)
 	{
 		Organization organization = Load();
+		if (!IsPostBack)
+			PrimaryContact.Items.Add(new ListItem(Mediachase.Ibn.Web.UI.CHelper.GetResFileString("{GlobalFieldManageControls:NoValue}"), String.Empty));
 		if (!IsPostBack && organization != null)
 		{
 			OrganizationName.Text = organization.Name;
 			Description.Text = organization.Description;
+			foreach (CustomerContact contact in organization.Contacts)
+				PrimaryContact.Items.Add(new ListItem(contact.FullName, contact.PrimaryKeyId.ToString()));
+			Mediachase.Ibn.Web.UI.CHelper.SafeSelect(PrimaryContact, organization.PrimaryContactId.ToString());
 		}
 	}
 
@@ -39,6 +44,7 @@
 			Organization organization = Load() ?? Organization.CreateInstance();
 			organization.Name = OrganizationName.Text;
 			organization.Description = Description.Text;
+			organization.PrimaryContactId = PrimaryContact.SelectedValue.Length > 0 ? PrimaryKeyId.Parse(PrimaryContact.SelectedValue) : (PrimaryKeyId?)null;
 			organization.SaveChanges();
 			Response.Redirect("~/Apps/Shell/Pages/episerverdefault.aspx?_a=Customer&_v=Organization-List");
 		};
@@ -47,6 +53,7 @@
 <table>
 <tr><td>Name:</td><td><asp:TextBox ID="OrganizationName" runat="server" /><asp:RequiredFieldValidator ID="NameRequired" runat="server" ControlToValidate="OrganizationName" Display="Dynamic" ErrorMessage="*" /></td></tr>
 <tr><td>Description:</td><td><asp:TextBox ID="Description" runat="server" /></td></tr>
+<tr><td><%= Mediachase.Ibn.Web.UI.CHelper.GetResFileString("{Customer:Organization_mf_PrimaryContact}") %>:</td><td><asp:DropDownList ID="PrimaryContact" runat="server" /></td></tr>
 </table>
 <core:SaveControl ID="EditSaveControl" runat="server" />
 <asp:PlaceHolder ID="RelatedLists" runat="server">

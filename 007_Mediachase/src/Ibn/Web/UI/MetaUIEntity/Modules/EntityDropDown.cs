@@ -111,6 +111,8 @@ namespace Mediachase.Ibn.Web.UI.MetaUIEntity.Modules
 		{
 			_list = new DropDownList();
 			_list.ID = "ddEntities";
+			// A choice posted in place of the one set (the empty one too) is the pick: the id set no longer stands.
+			_list.SelectedIndexChanged += delegate { ViewState["ObjectId"] = null; };
 			Controls.Add(_list);
 		}
 
