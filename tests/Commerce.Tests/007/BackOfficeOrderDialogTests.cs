@@ -131,7 +131,8 @@ namespace Commerce.Tests.Part007
         /// <summary>
         /// On an order of two shipments (the shirt on the first, the cap on the second), the move dialog's choice of a new
         /// shipment, changed back to the existing one as a browser posts the dialog's radio buttons, moves the shirt to the
-        /// second shipment and makes no new one; the shipment details then list the quantities each shipment ships.
+        /// second shipment and makes no new one; the shipment details then list the quantities each shipment ships. A cap then
+        /// moved to a new shipment, the order notes give the quantities moved.
         /// </summary>
         [Fact]
         public void ALineItemIsMovedToTheExistingShipmentChosenAgainAfterANewOne()
@@ -177,6 +178,20 @@ namespace Commerce.Tests.Part007
                 // The shipment details list what each shipment ships now.
                 Assert.Equal(new[] { "shirt:1.00|", "cap:2.00|shirt:1.00|" }, shipments.Select(s => string.Concat(Regex.Matches(Get(site, Shell + "ShipmentDetails&OrderGroupId=" +
                     orderId + "&ShipmentId=" + s.ShipmentId), "<td>(cap|shirt)</td><td>[^<]*</td><td>([^<]*)</td>").Cast<Match>().Select(m => m.Groups[1].Value + ":" + m.Groups[2].Value + "|"))));
+
+                // One of the second shipment's caps moved to a new shipment and saved.
+                move = "Apps/Shell/Pages/" + Regex.Match(Get(site, view), "\"cmdOrderLineItemMove\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value
+                    .Replace("[ClientParam:ShipmentId]", shipments[1].ShipmentId.ToString()).Replace("[ClientParam:LineItemId]", shipments[1].LineItems.Single(l => l.Code == "cap").LineItemId.ToString());
+                dialog = Get(site, move);
+                string prefix = quantity.Substring(0, quantity.Length - "tbQuantityToMove".Length);
+                string address = Regex.Match(dialog, "name=\"[^\"]*ddlNewShippingAddress\"[^>]*>\\s*<option[^>]*value=\"([^\"]*)\"").Groups[1].Value;
+                Assert.True(site.PostBackForm(move, "__EVENTTARGET", save, quantity, "1", prefix + "TargetShipment", "rbNewShipment",
+                    prefix + "ddlNewShippingMethod", methodId.ToString(), prefix + "ddlNewShippingAddress", address).IsSuccessStatusCode);
+                OrderViewCommandsTests.Click(site, view, Get(site, view), "SaveChanges");
+                // The notes give the quantities moved: the dialog's, of each line of the shipment moved to, by its number, and the
+                // save's, of the new shipment's line, by its id (0 until saved).
+                Assert.Equal(new[] { "2.00, , 2", "1.00, , 2", "1.00, , 3", "1.00, , 0" }, repository.Load<IPurchaseOrder>(orderId).Notes
+                    .Where(n => n.Detail.StartsWith("Move line item: ")).Select(n => n.Detail.Substring("Move line item: ".Length)));
             }
         }
     }

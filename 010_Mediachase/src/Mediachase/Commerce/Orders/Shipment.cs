@@ -342,7 +342,9 @@ namespace Mediachase.Commerce.Orders
         }
 
         /// <summary>
-        /// Gets the quantity the shipment ships of a line item, or 0.
+        /// Gets the quantity the shipment ships of a line item, or 0. The line item is looked for among the shipment's own:
+        /// until the order is saved, the line item that a move makes in the shipment moved to holds the id of the line moved
+        /// (the move copies its properties, the id too), so the form holds two line items of that id.
         /// </summary>
         public static decimal GetLineItemQuantity(Shipment shipment, int lineItemId)
         {
@@ -350,8 +352,7 @@ namespace Mediachase.Commerce.Orders
             {
                 throw new ArgumentNullException("shipment");
             }
-            var lineItem = shipment._parent?.LineItems.FindItem(lineItemId);
-            return shipment.GetLineItems().FirstOrDefault(pair => pair.Key == lineItem).Value;
+            return shipment.GetLineItems().FirstOrDefault(pair => pair.Key.LineItemId == lineItemId).Value;
         }
 
         /// <summary>
