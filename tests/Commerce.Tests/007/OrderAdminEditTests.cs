@@ -185,11 +185,16 @@ namespace Commerce.Tests.Part007
 				Assert.Equal("Flat" + suffix, Scalar("select o.Name from ShippingOption o join ShippingMethod m on m.ShippingOptionId = o.ShippingOptionId where m.ShippingMethodId = @Id", methodId));
 
 				string edit = shipping + "&ShippingMethodId=" + methodId;
+				Func<string> price = () => Regex.Match(site.Client.GetAsync(edit).Result.Content.ReadAsStringAsync().Result, "value=\"([^\"]*)\" name=\"View\\$BasePrice\"").Groups[1].Value;
 				Assert.Contains("value=\"Flat" + suffix + "\"", site.Client.GetAsync(edit).Result.Content.ReadAsStringAsync().Result);
-				Assert.Equal(HttpStatusCode.Found, PostBack(site, edit, "View$MethodName", "Courier" + suffix, "View$DisplayName", "Express",
-					"View$LanguageId", "en", "View$Currency", "USD", "View$BasePrice", "9", "View$Ordering", "2",
-					"View$OptionName", "Weight" + suffix, "View$OptionClassName", "FlatRate", "View$EditSaveControl$SaveButton", "OK").StatusCode);
-				Assert.Equal(9m, Convert.ToDecimal(Scalar("select BasePrice from ShippingMethod where ShippingMethodId = @Id", methodId)));
+				// The form shows the price with two places, as the methods list does, and a price of more places with them: saved
+				// unchanged, it keeps its price; a price that is no number is refused.
+				Assert.Equal("4.50", price());
+				foreach (var post in new[] { ("9.125", HttpStatusCode.Found), (null, HttpStatusCode.Found), ("nine", HttpStatusCode.OK) })
+					Assert.Equal(post.Item2, PostBack(site, edit, "View$MethodName", "Courier" + suffix, "View$DisplayName", "Express",
+						"View$LanguageId", "en", "View$Currency", "USD", "View$BasePrice", post.Item1 ?? price(), "View$Ordering", "2",
+						"View$OptionName", "Weight" + suffix, "View$OptionClassName", "FlatRate", "View$EditSaveControl$SaveButton", "OK").StatusCode);
+				Assert.Equal(9.125m, Convert.ToDecimal(Scalar("select BasePrice from ShippingMethod where ShippingMethodId = @Id", methodId)));
 				Assert.False(Convert.ToBoolean(Scalar("select IsActive from ShippingMethod where ShippingMethodId = @Id", methodId)));
 				Assert.Equal("Weight" + suffix, Scalar("select o.Name from ShippingOption o join ShippingMethod m on m.ShippingOptionId = o.ShippingOptionId where m.ShippingMethodId = @Id", methodId));
 

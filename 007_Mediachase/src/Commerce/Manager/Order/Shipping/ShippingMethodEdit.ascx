@@ -47,7 +47,9 @@
 			DisplayName.Text = method["DisplayName"] as string;
 			LanguageId.Text = (string)method["LanguageId"];
 			Currency.Text = (string)method["Currency"];
-			BasePrice.Text = ((decimal)method["BasePrice"]).ToString(CultureInfo.InvariantCulture);
+			// Two places, as the methods list shows the price (the column keeps nine), and those of a price that has more, so
+			// that the form saved unchanged keeps the price.
+			BasePrice.Text = ((decimal)method["BasePrice"]).ToString("0.00#######", CultureInfo.InvariantCulture);
 			IsActive.Checked = (bool)method["IsActive"];
 			IsDefault.Checked = (bool)method["IsDefault"];
 			Ordering.Text = method["Ordering"].ToString();
