@@ -160,6 +160,8 @@ namespace Mediachase.Commerce.Website.Helpers
 				{
 					lineItem.MinQuantity = entry.ItemAttributes.MinQuantity;
 					lineItem.MaxQuantity = entry.ItemAttributes.MaxQuantity;
+					// The line is taxed by its own tax category: that of the entry's variation.
+					((EPiServer.Commerce.Order.ILineItem)lineItem).TaxCategoryId = entry.ItemAttributes.TaxCategoryId;
 				}
 				Catalog.Objects.Price price = StoreHelper.GetSalePrice(entry, quantity, _market);
 				if (price != null)

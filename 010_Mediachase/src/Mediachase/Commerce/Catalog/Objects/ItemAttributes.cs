@@ -22,6 +22,11 @@ namespace Mediachase.Commerce.Catalog.Objects
 		public decimal MaxQuantity { get; set; }
 
 		/// <summary>
+		/// Gets or sets the tax category, by which a line of the entry is taxed.
+		/// </summary>
+		public int TaxCategoryId { get; set; }
+
+		/// <summary>
 		/// Gets or sets the images.
 		/// </summary>
 		public Images Images { get; set; }
@@ -56,6 +61,7 @@ namespace Mediachase.Commerce.Catalog.Objects
 		{
 			MinQuantity = variation.MinQuantity;
 			MaxQuantity = variation.MaxQuantity;
+			TaxCategoryId = variation.TaxCategoryId;
 		}
 	}
 }
