@@ -200,6 +200,29 @@ namespace Commerce.Tests.Part010
         }
 
         [Fact]
+        public void ALineThatTwoShipmentsShareCountsInEachThePartItShipsAndItsDiscountOnce()
+        {
+            IOrderGroup group = new StoredOrder();
+            group.Currency = new Currency("USD");
+            var form = new StoredForm();
+            group.Forms.Add(form);
+            Shipment home = new StoredShipment(), office = new StoredShipment();
+            ((IOrderForm)form).Shipments.Add(home);
+            ((IOrderForm)form).Shipments.Add(office);
+            var wine = new StoredLineItem { Code = "wine", PlacedPrice = 10m, Quantity = 2m };
+            wine.SetEntryDiscountValue(2m);
+            ((IShipment)home).LineItems.Add(wine);
+            home.SetLineItemQuantity(0, 1m);
+            office.AddLineItemIndex(0, 1m);
+
+            var totals = new DefaultOrderFormCalculator(new DefaultShippingCalculator(_lineItemCalculator, _returnLineItemCalculator, _tax))
+                .GetOrderFormTotals(form, _markets.Market, group.Currency);
+
+            // The line's 18.00 is shipped 9.00 and 9.00, each taxed 0.90; its 2.00 off counts once.
+            Assert.Equal(new[] { 18m, 1.8m, 2m }, new[] { totals.SubTotal, totals.TaxTotal, totals.DiscountTotal }.Select(m => m.Amount));
+        }
+
+        [Fact]
         public void BuildsAnInMemoryPurchaseOrderThroughTheFactoryAndTotalsItsCopyApart()
         {
             var factory = new EPiServer.Commerce.Orders.Internal.OrderGroupFactory(new IOrderGroupBuilder[] { new InMemoryOrderGroupBuilder() });

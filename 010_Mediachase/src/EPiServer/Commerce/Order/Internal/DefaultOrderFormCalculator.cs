@@ -42,7 +42,8 @@ namespace EPiServer.Commerce.Order.Internal
 
         public virtual Money GetDiscountTotal(IOrderForm orderForm, Currency currency)
         {
-            return Sum(orderForm.Shipments.SelectMany(shipment => shipment.LineItems).Select(lineItem => lineItem.GetDiscountTotal(currency)), currency);
+            // A line item that several shipments ship counts once.
+            return Sum(orderForm.Shipments.SelectMany(shipment => shipment.LineItems).Distinct().Select(lineItem => lineItem.GetDiscountTotal(currency)), currency);
         }
 
         public virtual OrderFormTotals GetOrderFormTotals(IOrderForm orderForm, IMarket market, Currency currency)

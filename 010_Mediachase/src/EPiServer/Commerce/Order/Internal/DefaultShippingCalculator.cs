@@ -72,12 +72,18 @@ namespace EPiServer.Commerce.Order.Internal
         private Money GetShippedExtendedPrice(IShipment shipment, ILineItem lineItem, Currency currency)
         {
             var price = _lineItemCalculator.GetExtendedPrice(lineItem, currency);
-            var formShipment = shipment as Shipment;
-            if (formShipment?.Parent == null || !formShipment.Parent.Shipments.Any(other => other != formShipment && other.LineItems.Contains(lineItem)))
+            if (!IsSharedLineItem(shipment, lineItem))
             {
                 return price;
             }
-            return new Money(currency.Round(price.Amount * Shipment.GetLineItemQuantity(formShipment, lineItem.LineItemId) / lineItem.Quantity), currency);
+            return new Money(currency.Round(price.Amount * Shipment.GetLineItemQuantity((Shipment)shipment, lineItem.LineItemId) / lineItem.Quantity), currency);
+        }
+
+        /// <summary>Gets whether other shipments of the shipment's form ship the line item too.</summary>
+        private static bool IsSharedLineItem(IShipment shipment, ILineItem lineItem)
+        {
+            var formShipment = shipment as Shipment;
+            return formShipment?.Parent != null && formShipment.Parent.Shipments.Any(other => other != formShipment && other.LineItems.Contains(lineItem));
         }
 
         public virtual Money GetShippingReturnItemsTotal(IShipment shipment, Currency currency)
@@ -115,9 +121,16 @@ namespace EPiServer.Commerce.Order.Internal
             return shippingTax;
         }
 
+        /// <summary>
+        /// Gets the sales tax of the shipment's items at its address. A line item that other shipments of its form ship
+        /// too is taxed on the part this shipment ships (<see cref="GetShippedExtendedPrice"/>), and not through the tax
+        /// the line keeps, which is that of the whole line at the address it was worked out for.
+        /// </summary>
         public virtual Money GetSalesTax(IShipment shipment, IMarket market, Currency currency)
         {
-            return _lineItemCalculator.GetSalesTax(shipment.LineItems, market, currency, shipment.ShippingAddress);
+            return Sum(shipment.LineItems.Select(lineItem => IsSharedLineItem(shipment, lineItem)
+                ? _taxCalculator.GetSalesTax(lineItem, market, shipment.ShippingAddress, GetShippedExtendedPrice(shipment, lineItem, currency))
+                : _lineItemCalculator.GetSalesTax(lineItem, market, currency, shipment.ShippingAddress)), currency);
         }
 
         public virtual Money GetReturnShippingTax(IShipment shipment, IMarket market, Currency currency)
