@@ -396,17 +396,15 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
 
         /// <summary>
         /// Coupons are applied before splitting so the split works on discounted line items. Old
-        /// "Shipping_" addresses are then dropped and one address per package is added, named from
-        /// its address id, so shipments and addresses match by name.
+        /// "Shipping_" addresses are dropped and one address per package is added, named from its
+        /// address id, so shipments and addresses match by name; this comes before the split, whose
+        /// totals tax each shipment at its address.
         /// </summary>
         private void UpdateCart(DeliveryInfo[] multipleDeliveryInfo)
         {
             _promotionHelper.ApplyCouponCode();
 
             var newPackages = new ShippingPackage().GetShippingPackages(multipleDeliveryInfo);
-
-            new MultipleShippingController(_cartHelper.Cart).SplitCart(newPackages);
-            HttpContext.Current.Session["ShippingPackage"] = newPackages;
 
             foreach (var shippingAddress in _cartHelper.Cart.OrderAddresses)
             {
@@ -424,6 +422,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                 _cartHelper.Cart.OrderAddresses.Add(orderAddress);
             }
 
+            new MultipleShippingController(_cartHelper.Cart).SplitCart(newPackages);
+            HttpContext.Current.Session["ShippingPackage"] = newPackages;
         }
 
         /// <summary>

@@ -118,9 +118,9 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                         continue;
                     }
 
-                    // Tax is the line's extended price times the rate as a fraction; a 20.00 line
-                    // at 8.5 percent adds 1.70.
-                    taxTotal += new Money((li.ExtendedPrice * ((decimal)tax.Percentage / 100)), currency);
+                    // Tax is the price of the part of the line this shipment ships times the rate as
+                    // a fraction; 20.00 shipped here at 8.5 percent adds 1.70.
+                    taxTotal += new Money((GetShippedPrice(shipment, li) * ((decimal)tax.Percentage / 100)), currency);
                 }
             }
 
@@ -144,10 +144,19 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
             var lineItems = Shipment.GetShipmentLineItems(shipment);
             foreach (var item in lineItems)
             {
-                // A line item with quantity zero makes this a division by zero.
-                subTotal += new Money((item.ExtendedPrice / item.Quantity) * Shipment.GetLineItemQuantity(shipment, item.LineItemId), currency);
+                subTotal += new Money(GetShippedPrice(shipment, item), currency);
             }
             return subTotal;
+        }
+
+        /// <summary>
+        /// The line's unit price (its extended price over its quantity) times the quantity held in
+        /// this shipment.
+        /// </summary>
+        private static decimal GetShippedPrice(Shipment shipment, LineItem item)
+        {
+            // A line item with quantity zero makes this a division by zero.
+            return (item.ExtendedPrice / item.Quantity) * Shipment.GetLineItemQuantity(shipment, item.LineItemId);
         }
 
         /// <summary>
