@@ -410,6 +410,35 @@ namespace Commerce.Tests.Part001
             return Part007.CatalogJobTests.Field<System.Web.UI.WebControls.Label>(placeOrder, "PlaceOrderMessage").Text;
         }
 
+        /// <summary>
+        /// A 10% sales tax in the USA on a new tax category, imported as the back office's tax import reads it, which both
+        /// wines carry (the category found by its name, as the catalog import sets a variation's TaxCategoryName).
+        /// </summary>
+        private void TaxTheWines(Shop shop)
+        {
+            string category = "Wine" + _suffix;
+            var taxCategories = new Mediachase.Commerce.Catalog.Dto.CatalogTaxDto();
+            var row = taxCategories.TaxCategory.NewTaxCategoryRow();
+            row.Name = category;
+            taxCategories.TaxCategory.AddTaxCategoryRow(row);
+            Mediachase.Commerce.Catalog.Managers.CatalogTaxManager.SaveTaxCategory(taxCategories);
+            var system = shop.Host.Get<ICatalogSystem>();
+            foreach (string code in new[] { shop.Catalog.VariationCode, shop.Catalog.CrossSellCode })
+            {
+                var entry = system.GetCatalogEntryDto(code, new Mediachase.Commerce.Catalog.Managers.CatalogEntryResponseGroup(Mediachase.Commerce.Catalog.Managers.CatalogEntryResponseGroup.ResponseGroup.Variations));
+                entry.Variation.Single().TaxCategoryId = Mediachase.Commerce.Catalog.Managers.CatalogTaxManager.GetTaxCategoryByName(category).TaxCategory.Single().TaxCategoryId;
+                system.SaveCatalogEntry(entry);
+            }
+            string file = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllLines(file, new[]
+            {
+                "JurisdictionName,StateProvinceCode,CountryCode,ZipPostalCodeStart,ZipPostalCodeEnd,City,District,County,GeoCode,JurisdictionCode," +
+                    "JurisdictionGroupName,JurisdictionGroupCode,TaxNativeName,TaxName,SortOrder,LanguageCode,TaxCategory,Percentage,EffectiveDate,TaxType",
+                "United States,null,USA,null,null,null,null,null,null,US" + _suffix + ",United States,US" + _suffix + ",Sales tax,US" + _suffix + ",1,en," + category + ",10,2026-01-01 00:00:00,SalesTax"
+            });
+            new Mediachase.Commerce.Orders.ImportExport.TaxImportExport().Import(file);
+        }
+
         [Theory]
         [InlineData("mia")]
         [InlineData(null)]
@@ -419,6 +448,7 @@ namespace Commerce.Tests.Part001
             using (var shop = new Shop(member == null ? null : member + _suffix, "en-NZ"))
             {
                 var c = shop.Catalog;
+                TaxTheWines(shop);
                 Mediachase.Commerce.Customers.CustomerContact contact = null;
                 if (member != null)
                 {
@@ -458,8 +488,9 @@ namespace Commerce.Tests.Part001
                 var cost = service.GetPaymentCost().PaymentCost;
                 Assert.Equal(new[] { "$34.00", "$5.00", "$39.00" }, new[] { cost.SubtotalCostString, cost.ShippingCostString, cost.TotalCostString });
                 var step = service.GetPaymentStepInformation("en-NZ").Result;
-                Assert.Equal(new[] { "Ground delivery", "$34.00", "$5.00" }, new[] { step.Items.Single().ShippingMethodName, step.Items.Single().SubtotalCost, step.Items.Single().ShippingCost });
-                Assert.Equal("$39.00", step.TotalToPay);
+                // The payment step and the order add the 10% tax on the wines delivered in the USA.
+                Assert.Equal(new[] { "Ground delivery", "$34.00", "$5.00", "$3.40" }, new[] { step.Items.Single().ShippingMethodName, step.Items.Single().SubtotalCost, step.Items.Single().ShippingCost, step.Items.Single().ShipmentTax });
+                Assert.Equal("$42.40", step.TotalToPay);
                 Assert.Equal(2, step.Items.Single().LineItems.Count());
 
                 // The confirmation goes to the billing address, the notification to the store, through the SMTP server of
@@ -495,7 +526,7 @@ namespace Commerce.Tests.Part001
                 Assert.True(member == null || Mediachase.Commerce.Customers.CustomerContext.Current.GetContactById((Guid)contact.PrimaryKeyId.Value).LastOrder != null);
                 Assert.Equal(confirmation.OrderNumber, order.TrackingNumber);
                 Assert.StartsWith("PO", order.TrackingNumber);
-                Assert.Equal(new[] { 5m, 39m, 39m }, new[] { order.ShippingTotal, order.Total, order.OrderForms[0].Payments[0].Amount });
+                Assert.Equal(new[] { 5m, 3.4m, 42.4m, 42.4m }, new[] { order.ShippingTotal, order.TaxTotal, order.Total, order.OrderForms[0].Payments[0].Amount });
                 Assert.Equal(new[] { c.CrossSellCode + ":1", c.VariationCode + ":2" },
                     order.OrderForms[0].LineItems.Cast<LineItem>().Select(l => l.Code + ":" + l.Quantity.ToString("0", CultureInfo.InvariantCulture)).OrderBy(l => l));
                 Assert.Equal(c.WarehouseCode, order.OrderForms[0].Shipments[0].WarehouseCode);
@@ -508,14 +539,15 @@ namespace Commerce.Tests.Part001
         /// <summary>
         /// The company checkout's start: a member of an organization (a company account, whom the basket and the
         /// checkout's welcome step send to the company checkout) with two bottles and one of another entry in the basket,
-        /// the Ground method, the invoice method and the addresses Home and Office.
+        /// the Ground method, the invoice method, the addresses Home and Office (in the country given) and the tax.
         /// </summary>
-        private (Mediachase.Commerce.Customers.CustomerContact, Mediachase.Commerce.Orders.Dto.PaymentMethodDto.PaymentMethodRow, Guid, Guid, Guid) CompanyBasket(Shop shop, string member)
+        private (Mediachase.Commerce.Customers.CustomerContact, Mediachase.Commerce.Orders.Dto.PaymentMethodDto.PaymentMethodRow, Guid, Guid, Guid) CompanyBasket(Shop shop, string member, string officeCountry = "USA")
         {
             Part007.CustomerMembershipTests.UseCustomerProviders();
             System.Web.Security.Membership.CreateUser(member, "secret1", member + "@example.com");
             var contact = JoinNewOrganization("Cellar" + _suffix);
             Assert.True(ProfileHelper.IsCompanyAccount);
+            TaxTheWines(shop);
             var cart = new CartController();
             cart.AddToCart(shop.Catalog.VariationCode, 2);
             cart.AddToCart(shop.Catalog.CrossSellCode, 1);
@@ -523,7 +555,9 @@ namespace Commerce.Tests.Part001
             var invoice = CheckoutMarketTests.SaveInvoiceMethod(shop.Visitor, _suffix);
             var addresses = new AddressController();
             Guid home = addresses.AddAddress(CheckoutMarketTests.NewAddress("Home"), true, true).AddressId;
-            Guid office = addresses.AddAddress(CheckoutMarketTests.NewAddress("Office"), false, false).AddressId;
+            var officeAddress = CheckoutMarketTests.NewAddress("Office");
+            officeAddress.CountryCode = officeCountry;
+            Guid office = addresses.AddAddress(officeAddress, false, false).AddressId;
             Assert.True(new CheckoutService().GetShippingOptionsByAddressId(home).IsSuccess);
             return (contact, invoice, ground, home, office);
         }
@@ -572,8 +606,11 @@ namespace Commerce.Tests.Part001
                 var service = new CheckoutService();
                 Assert.True(service.SubmitCompanyAddressForm(false, ground, new DeliveryInfo[0], false, null, office).IsSuccess);
                 var step = service.GetPaymentStepInformation("en-AU").Result;
-                Assert.Equal("Home 1 Ground delivery $34.00 $5.00", step.Items.Select(i => i.ShippingAddressContent + " " + i.ShippingMethodName + " " + i.SubtotalCost + " " + i.ShippingCost).Single());
-                Assert.Equal("$39.00", step.TotalToPay);
+                Assert.Equal("Home 1 Ground delivery $34.00 $5.00 $3.40", step.Items.Select(i => i.ShippingAddressContent + " " + i.ShippingMethodName + " " + i.SubtotalCost + " " + i.ShippingCost + " " + i.ShipmentTax).Single());
+                Assert.Equal("$42.40", step.TotalToPay);
+                // The basket of one shipment keeps the step's totals unsaved; the order API works them out on it.
+                var basket = ServiceLocator.Current.GetInstance<EPiServer.Commerce.Order.IOrderGroupCalculator>().GetOrderGroupTotals(shop.Cart(Cart.DefaultName).Cart);
+                Assert.Equal(new[] { 34m, 5m, 3.4m, 42.4m }, new[] { basket.SubTotal, basket.ShippingTotal, basket.TaxTotal, basket.Total }.Select(m => m.Amount));
 
                 // The company payment step places the order as the checkout's does: refused with no option ticked, then
                 // placed with the invoice option, after which only the confirmation step is shown.
@@ -581,7 +618,7 @@ namespace Commerce.Tests.Part001
                 Assert.Equal("ann@example.com", confirmation.EmailAddress);
                 var order = OrderContext.Current.GetPurchaseOrders((Guid)contact.PrimaryKeyId.Value).Single();
                 Assert.Equal(confirmation.OrderNumber, order.TrackingNumber);
-                Assert.Equal(new[] { 5m, 39m, 39m }, new[] { order.ShippingTotal, order.Total, order.OrderForms[0].Payments[0].Amount });
+                Assert.Equal(new[] { 34m, 5m, 3.4m, 42.4m, 42.4m }, new[] { order.SubTotal, order.ShippingTotal, order.TaxTotal, order.Total, order.OrderForms[0].Payments.Cast<Payment>().Single().Amount });
                 Assert.Equal(new[] { "Office 1", "Home 1" }, new[] { order.OrderForms[0].BillingAddressId, order.OrderForms[0].Shipments[0].ShippingAddressId }
                     .Select(name => order.OrderAddresses.Cast<OrderAddress>().Single(a => a.Name == name).Line1));
                 Assert.True(shop.Cart(Cart.DefaultName).IsEmpty);
@@ -591,15 +628,18 @@ namespace Commerce.Tests.Part001
         /// <summary>
         /// Delivery to several addresses: one of the two bottles goes home by Ground, the other with the second entry to
         /// the office by Express. The basket's line of two bottles is shared by both shipments, each counting the bottle
-        /// it ships; the placed order ships each part on a line of its own, in two shipments that its totals count.
+        /// it ships, in its price and its tax at the shipment's address (none in a country with no tax); the placed order
+        /// ships each part on a line of its own, in two shipments that its totals count.
         /// </summary>
-        [Fact]
-        public void AMemberOfAnOrganizationPlacesTheOrderOfTwoEntriesDeliveredToTwoAddresses()
+        [Theory]
+        [InlineData("USA", "$2.15", 3.4)]
+        [InlineData("CAN", "$0.00", 1.25)]
+        public void AMemberOfAnOrganizationPlacesTheOrderOfTwoEntriesDeliveredToTwoAddresses(string officeCountry, string officeTax, decimal tax)
         {
             CheckoutMarketTests.DeleteShippingMethods("en-AU");
             using (var shop = new Shop("oleg" + _suffix, "en-AU"))
             {
-                var (contact, invoice, ground, home, office) = CompanyBasket(shop, "oleg" + _suffix);
+                var (contact, invoice, ground, home, office) = CompanyBasket(shop, "oleg" + _suffix, officeCountry);
                 Guid express = CheckoutMarketTests.AddShippingMethod(shop.Visitor, "Express", 15m, false);
                 var deliveries = new[]
                 {
@@ -611,15 +651,15 @@ namespace Commerce.Tests.Part001
                 var submitted = service.SubmitCompanyAddressForm(true, Guid.Empty, deliveries, false, null, office);
                 Assert.True(submitted.IsSuccess, submitted.Message);
                 var step = service.GetPaymentStepInformation("en-AU").Result;
-                Assert.Equal(new[] { "Home 1 Ground delivery $12.50 $5.00", "Office 1 Express delivery $21.50 $15.00" },
-                    step.Items.Select(i => i.ShippingAddressContent + " " + i.ShippingMethodName + " " + i.SubtotalCost + " " + i.ShippingCost));
+                Assert.Equal(new[] { "Home 1 Ground delivery $12.50 $5.00 $1.25", "Office 1 Express delivery $21.50 $15.00 " + officeTax },
+                    step.Items.Select(i => i.ShippingAddressContent + " " + i.ShippingMethodName + " " + i.SubtotalCost + " " + i.ShippingCost + " " + i.ShipmentTax));
                 var basket = shop.Cart(Cart.DefaultName).Cart;
-                Assert.Equal(new[] { 34m, 20m, 54m }, new[] { basket.SubTotal, basket.ShippingTotal, basket.Total });
-                Assert.Equal("$54.00", step.TotalToPay);
+                Assert.Equal(new[] { 34m, 20m, tax, 54m + tax }, new[] { basket.SubTotal, basket.ShippingTotal, basket.TaxTotal, basket.Total });
+                Assert.Equal(new Money(54m + tax, "USD").ToString(), step.TotalToPay);
 
                 PlaceCompanyOrder(invoice, false);
                 var order = OrderContext.Current.GetPurchaseOrders((Guid)contact.PrimaryKeyId.Value).Single();
-                Assert.Equal(new[] { 34m, 20m, 54m, 54m }, new[] { order.SubTotal, order.ShippingTotal, order.Total, order.OrderForms[0].Payments.Cast<Payment>().Single().Amount });
+                Assert.Equal(new[] { 34m, 20m, tax, 54m + tax, 54m + tax }, new[] { order.SubTotal, order.ShippingTotal, order.TaxTotal, order.Total, order.OrderForms[0].Payments.Cast<Payment>().Single().Amount });
                 Assert.Equal(new[] { "Home 1 12.5 5", "Office 1 21.5 15" }, order.OrderForms[0].Shipments.Cast<Shipment>().Select(sh =>
                     order.OrderAddresses.Cast<OrderAddress>().Single(a => a.Name == sh.ShippingAddressId).Line1 + " " + sh.SubTotal.ToString("0.##", CultureInfo.InvariantCulture) + " " + sh.ShippingSubTotal.ToString("0.##", CultureInfo.InvariantCulture)));
             }
