@@ -12,7 +12,7 @@ namespace Commerce.Tests.Part010
 {
     public class OrderTotalsTests
     {
-        /// <summary>Stands in for the tax rates kept in the database: 10% sales tax, 20% shipping tax.</summary>
+        /// <summary>Stands in for the tax rates kept in the database: 10% sales tax, 20% shipping tax, no sales tax in Canada.</summary>
         private class TenPercentTax : ITaxCalculator
         {
             public int Calls;
@@ -20,7 +20,7 @@ namespace Commerce.Tests.Part010
             public Money GetSalesTax(ILineItem lineItem, IMarket market, IOrderAddress shippingAddress, Money basePrice)
             {
                 Calls++;
-                return new Money(basePrice.Amount * 0.1m, basePrice.Currency);
+                return new Money(shippingAddress?.CountryCode == "CAN" ? 0m : basePrice.Amount * 0.1m, basePrice.Currency);
             }
 
             public Money GetSalesTax(IEnumerable<ILineItem> lineItems, IMarket market, IOrderAddress shippingAddress, Currency currency)
@@ -168,6 +168,11 @@ namespace Commerce.Tests.Part010
             public StoredLineItem() : base((MetaClass)null) { }
         }
 
+        private class StoredAddress : OrderAddress
+        {
+            public StoredAddress(string name, string country) : base((MetaClass)null) { Name = name; CountryCode = country; }
+        }
+
         [Fact]
         public void TotalsAStoredOrderBuiltThroughTheOrderInterfacesLikeAnInMemoryOne()
         {
@@ -220,6 +225,34 @@ namespace Commerce.Tests.Part010
 
             // The line's 18.00 is shipped 9.00 and 9.00, each taxed 0.90; its 2.00 off counts once.
             Assert.Equal(new[] { 18m, 1.8m, 2m }, new[] { totals.SubTotal, totals.TaxTotal, totals.DiscountTotal }.Select(m => m.Amount));
+        }
+
+        [Fact]
+        public void EachReadOfTheTotalsTaxesEachShipmentAtTheAddressItHasThen()
+        {
+            var order = new StoredOrder();
+            IOrderGroup group = order;
+            group.Currency = new Currency("USD");
+            group.MarketId = _markets.Market.MarketId;
+            var form = new StoredForm();
+            group.Forms.Add(form);
+            Shipment home = new StoredShipment(), office = new StoredShipment();
+            ((IOrderForm)form).Shipments.Add(home);
+            ((IOrderForm)form).Shipments.Add(office);
+            ((IShipment)home).LineItems.Add(new StoredLineItem { Code = "wine", PlacedPrice = 12.5m, Quantity = 2m });
+            ((IShipment)office).LineItems.Add(new StoredLineItem { Code = "cheese", PlacedPrice = 9m, Quantity = 1m });
+            order.OrderAddresses.Add(new StoredAddress("Home", "USA"));
+            order.OrderAddresses.Add(new StoredAddress("Office", "USA"));
+            order.OrderAddresses.Add(new StoredAddress("Toronto", "CAN"));
+
+            home.ShippingAddressId = "Toronto";
+            office.ShippingAddressId = "Toronto";
+            Assert.Equal(0m, _orderGroupCalculator.GetOrderGroupTotals(group).TaxTotal.Amount);
+            home.ShippingAddressId = "Home";
+            office.ShippingAddressId = "Office";
+            Assert.Equal(3.40m, _orderGroupCalculator.GetOrderGroupTotals(group).TaxTotal.Amount);
+            office.ShippingAddressId = "Toronto";
+            Assert.Equal(2.50m, _orderGroupCalculator.GetOrderGroupTotals(group).TaxTotal.Amount);
         }
 
         [Fact]

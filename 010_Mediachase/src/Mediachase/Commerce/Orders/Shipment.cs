@@ -132,12 +132,17 @@ namespace Mediachase.Commerce.Orders
         }
 
         /// <summary>
-        /// Gets or sets the name of the shipping address among the order group's addresses.
+        /// Gets or sets the name of the shipping address among the order group's addresses. Setting it makes the
+        /// shipment's cost and tax and its lines' tax, worked out for the address it had, be worked out again.
         /// </summary>
         public string ShippingAddressId
         {
             get { return GetString(ShippingAddressIdField); }
-            set { this[ShippingAddressIdField] = value; }
+            set
+            {
+                this[ShippingAddressIdField] = value;
+                ((IShipmentCalculatedAmount)this).ResetUpToDateFlags();
+            }
         }
 
         /// <summary>
