@@ -122,10 +122,14 @@ namespace Mediachase.Commerce.Orders
                 "select * from LineItem where OrderGroupId = @OrderGroupId; " +
                 "select * from Shipment where OrderGroupId = @OrderGroupId; " +
                 "select * from OrderFormPayment where OrderGroupId = @OrderGroupId; " +
-                "select * from OrderGroupNote where OrderGroupId = @OrderGroupId order by OrderNoteId;",
+                "select * from OrderGroupNote where OrderGroupId = @OrderGroupId order by OrderNoteId; " +
+                "select p.* from PromotionInformation p inner join OrderForm f on f.OrderFormId = p.OrderFormId where f.OrderGroupId = @OrderGroupId order by p.PromotionInformationId; " +
+                "select e.* from PromotionInformationEntry e inner join PromotionInformation p on p.PromotionInformationId = e.PromotionInformationId inner join OrderForm f on f.OrderFormId = p.OrderFormId where f.OrderGroupId = @OrderGroupId; " +
+                "select s.* from PromotionInformationShipment s inner join PromotionInformation p on p.PromotionInformationId = s.PromotionInformationId inner join OrderForm f on f.OrderFormId = p.OrderFormId where f.OrderGroupId = @OrderGroupId;",
                 instance.MetaClass.TableName);
             command.DataSet = new DataSet();
-            command.TableMapping = Storage.DataHelper.MapTables("OrderGroup", "OrderForm", "OrderGroupAddress", "LineItem", "Shipment", "OrderFormPayment", "OrderGroupNote");
+            command.TableMapping = Storage.DataHelper.MapTables("OrderGroup", "OrderForm", "OrderGroupAddress", "LineItem", "Shipment", "OrderFormPayment", "OrderGroupNote",
+                "PromotionInformation", "PromotionInformationEntry", "PromotionInformationShipment");
 
             var tables = DataService.LoadDataSet(command).DataSet.Tables;
             if (tables["OrderGroup"].Rows.Count == 0)

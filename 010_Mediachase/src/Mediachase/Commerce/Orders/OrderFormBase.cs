@@ -9,6 +9,7 @@ using System.Xml.Linq;
 using System.Xml.Serialization;
 using EPiServer.Commerce.Marketing;
 using EPiServer.Commerce.Order;
+using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Storage;
 using Mediachase.MetaDataPlus;
 using Mediachase.MetaDataPlus.Configurator;
@@ -468,7 +469,7 @@ namespace Mediachase.Commerce.Orders
         }
 
         /// <summary>
-        /// Saves the form, then its line items, shipments and payments.
+        /// Saves the form, then its line items, shipments, payments and promotions.
         /// </summary>
         public override void AcceptChanges()
         {
@@ -478,6 +479,7 @@ namespace Mediachase.Commerce.Orders
                 LineItems.AcceptChanges();
                 Shipments.AcceptChanges();
                 Payments.AcceptChanges();
+                ServiceLocator.Current.GetInstance<PromotionInformationRepository>().Delete(OrderFormId);
                 base.AcceptChanges();
                 return;
             }
@@ -489,12 +491,34 @@ namespace Mediachase.Commerce.Orders
             LineItems.AcceptChanges();
             Shipments.AcceptChanges();
             Payments.AcceptChanges();
+            SavePromotions();
             _observableShipments.Reset();
             _observablePayments.Reset();
         }
 
         /// <summary>
-        /// Loads the line items, shipments and payments of this form from the tables of a loaded order.
+        /// Saves the promotions of the form in place of those stored for it; a return form's are kept apart from the
+        /// redemptions.
+        /// </summary>
+        private void SavePromotions()
+        {
+            var repository = ServiceLocator.Current.GetInstance<PromotionInformationRepository>();
+            if (_promotions.Count == 0)
+            {
+                repository.Delete(OrderFormId);
+                return;
+            }
+            repository.Save(_promotions.Select(promotion =>
+            {
+                var saved = (PromotionInformation)promotion.Clone();
+                saved.OrderFormId = OrderFormId;
+                saved.IsReturnOrderForm = ReturnName.Equals(Name, StringComparison.OrdinalIgnoreCase);
+                return saved;
+            }).ToList());
+        }
+
+        /// <summary>
+        /// Loads the line items, shipments, payments and promotions of this form from the tables of a loaded order.
         /// </summary>
         /// <param name="tables">The tables.</param>
         /// <param name="filter">The filter that selects the rows of the order group.</param>
@@ -534,6 +558,11 @@ namespace Mediachase.Commerce.Orders
                     payment.LoadMetaFields(OrderContext.MetaDataContext);
                     Payments.Add(payment);
                 }
+            }
+
+            if (tables.Contains("PromotionInformation"))
+            {
+                _promotions.AddRange(ServiceLocator.Current.GetInstance<PromotionInformationRepository>().Load(OrderFormId, tables));
             }
 
             _observableShipments.Reset();
