@@ -146,5 +146,32 @@ namespace Commerce.Tests.Part010
                 Assert.Empty(host.Get<PromotionInformationRepository>().GetRedemptions(new[] { coupon }));
             }
         }
+
+        /// <summary>
+        /// A return of all of a line's items takes the line's promotion, invalidated as the back office's return dialog
+        /// does it; saved with the order, the return form holds it, and it counts no second redemption.
+        /// </summary>
+        [Fact]
+        public void A_return_forms_invalidated_promotions_are_no_redemptions()
+        {
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                var coupon = Guid.NewGuid();
+                var cart = CreateCart(host, Guid.NewGuid());
+                var promotion = CheeseCoupon(coupon);
+                promotion.IsRedeemed = true;
+                cart.GetFirstForm().Promotions.Add(promotion);
+                var order = OrderContext.Current.Get<PurchaseOrder>(repository.SaveAsPurchaseOrder(cart).OrderGroupId);
+
+                var returnForm = ReturnExchangeManager.AddNewReturnFormToPurchaseOrder(order);
+                ReturnExchangeManager.AddNewReturnLineItemToReturnForm(returnForm, order.OrderForms[0].LineItems.Single(l => l.Code == "cheese"), 1, "Broken");
+                host.Get<IReturnOrderService>().InvalidatePromotions(order, returnForm);
+                order.AcceptChanges();
+
+                Assert.Equal("Cheese coupon", repository.Load<IPurchaseOrder>(order.OrderGroupId).ReturnForms.Single().Promotions.Single().Name);
+                Assert.Equal(1, host.Get<PromotionInformationRepository>().GetRedemptions(new[] { coupon }).Single().TotalRedemptions);
+            }
+        }
     }
 }
