@@ -25,6 +25,7 @@ namespace Mediachase.Commerce.Workflow.Activities
                 {
                     switch (promotion.DiscountType)
                     {
+                        case DiscountType.Manual:
                         case DiscountType.LineItem:
                             foreach (PromotionInformationEntry entry in promotion.Entries ?? new List<PromotionInformationEntry>())
                             {

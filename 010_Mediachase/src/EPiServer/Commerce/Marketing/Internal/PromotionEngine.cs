@@ -30,6 +30,7 @@ namespace EPiServer.Commerce.Marketing.Internal
                 {
                     switch (promotion.DiscountType)
                     {
+                        case DiscountType.Manual:
                         case DiscountType.LineItem:
                             foreach (var entry in promotion.Entries ?? new List<PromotionInformationEntry>())
                             {

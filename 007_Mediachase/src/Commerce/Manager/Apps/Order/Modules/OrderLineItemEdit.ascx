@@ -15,7 +15,7 @@
 			<asp:TextBox ID="DiscountAmount" runat="server" />
 			<asp:DropDownList ID="DiscountAmountType" runat="server"><asp:ListItem Value="1" Text="%" /><asp:ListItem Value="2" Text="Value" /></asp:DropDownList>
 			<asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="DiscountAmount" Display="Dynamic" ErrorMessage="*" />
-			<asp:CustomValidator ID="DiscountAmountValidator" runat="server" ControlToValidate="DiscountAmount" Display="Dynamic" OnServerValidate="DiscountAmountValidate" /></td></tr>
+			<asp:CustomValidator ID="DiscountAmountValidator" runat="server" ControlToValidate="DiscountAmount" Display="Dynamic" ErrorMessage="*" OnServerValidate="DiscountAmountValidate" /></td></tr>
 	<tr><td><asp:Label ID="Label13" runat="server" /><asp:Label ID="Label5" runat="server" /><asp:Label ID="Label2" runat="server" Text="Quantity:" /></td>
 		<td><asp:TextBox ID="Quantity" runat="server" AutoPostBack="true" />
 			<asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="Quantity" Display="Dynamic" ErrorMessage="*" />
