@@ -736,8 +736,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
 
         private Money OrderDiscount
         {
-            // The discount is the sum of line-item discounts plus the form-level discount.
-            get { return new Money(_cartHelper.LineItems.Sum(item => GetItemDiscount(item)) + _cartHelper.OrderForm.DiscountAmount, SiteContext.Current.Currency); }
+            // The form's discount is the total of its line items' discounts, order-level ones included.
+            get { return new Money(_cartHelper.OrderForm.DiscountAmount, SiteContext.Current.Currency); }
         }
 
         private Money ShippingPrice

@@ -52,9 +52,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Services
             var currency = new Mediachase.Commerce.Currency(_cartHelper.Cart.BillingCurrency);
             // Gross subtotal at list price, for example 2 × 10.00 + 1 × 5.00 = 25.00.
             var subtotal = new Mediachase.Commerce.Money(CartHelper.LineItems.Sum(item => item.ListPrice * item.Quantity), currency);
-            // Null line items count as zero discount. Order-level discount is added to the line
-            // discounts.
-            var discountAmount = new Mediachase.Commerce.Money(CartHelper.LineItems.Sum(item => item == null ? 0 : item.LineItemDiscountAmount) + CartHelper.OrderForm.DiscountAmount, currency);
+            // The form's discount is the total of its line items' discounts, order-level ones included.
+            var discountAmount = new Mediachase.Commerce.Money(CartHelper.OrderForm.DiscountAmount, currency);
             // Net total: with 25.00 gross, 3.00 line discount and 2.00 order discount, the result
             // is 20.00.
             var orderSubtotal = subtotal - discountAmount;

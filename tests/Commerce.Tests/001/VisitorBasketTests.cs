@@ -72,8 +72,10 @@ namespace Commerce.Tests.Part001
             using (var visitor = new StorefrontVisitor(host, "bob" + _suffix))
             {
                 var basket = visitor.Basket(_suffix);
+                // The line's own discount and its share of an order discount; the form's totals its lines' discounts.
                 basket.LineItems.First().LineItemDiscountAmount = 3m;
-                basket.OrderForm.DiscountAmount = 2m;
+                basket.LineItems.First().OrderLevelDiscountAmount = 2m;
+                basket.OrderForm.DiscountAmount = 5m;
                 basket.Cart.AcceptChanges();
 
                 var summary = new Summary();

@@ -45,11 +45,11 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units
         }
 
         /// <summary>
-        /// The line items' discounts plus the order form's discount.
+        /// The order form's discount: the total of its line items' discounts, order-level ones included.
         /// </summary>
         protected Money OrderDiscount
         {
-            get { return new Money(CartHelper.LineItems.Sum(item => GetItemDiscount(item).Amount) + CartHelper.OrderForm.DiscountAmount, BillingCurrency); }
+            get { return new Money(CartHelper.OrderForm.DiscountAmount, BillingCurrency); }
         }
 
         /// <summary>
