@@ -17,6 +17,7 @@ namespace Mediachase.Commerce.Workflow.Activities
     {
         protected override ActivityExecutionStatus Execute(ActivityExecutionContext executionContext)
         {
+            CartPromotionEvaluator.Evaluate(OrderGroup);
             foreach (OrderForm form in OrderGroup.OrderForms)
             {
                 IOrderForm orderForm = form;

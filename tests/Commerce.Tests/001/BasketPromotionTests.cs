@@ -20,7 +20,7 @@ namespace Commerce.Tests.Part001
     {
         private readonly string _suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
 
-        private sealed class Promotion : BasketPromotion
+        internal sealed class Promotion : BasketPromotion
         {
             public Promotion()
             {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Web.UI.WebControls;
 using Mediachase.Commerce.Marketing;
 using Mediachase.Commerce.Orders;
+using Mediachase.Commerce.Orders.Managers;
 using Mediachase.Commerce.Security;
 using Mediachase.Commerce.Website;
 using Mediachase.Commerce.Website.Helpers;
@@ -13,8 +14,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
 {
     /// <summary>
     /// Basket box for entering a promotion code. The code is kept in the marketing context and a
-    /// per-user coupon cookie, and an error is raised when no order-form or line-item discount
-    /// carries it.
+    /// per-user coupon cookie, and an error is raised when no order-form or line-item discount,
+    /// nor any promotion of the form, carries it.
     /// </summary>
     public class BasketPromotion : ShoppingBasketControlBase
     {
@@ -53,6 +54,9 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
                 return;
             }
 
+            // The basket's promotions are worked out with the code entered, as its discount step works them out.
+            EPiServer.Commerce.Marketing.CartPromotionEvaluator.Evaluate(CartHelper.Cart);
+
             // Order-level discounts are searched first. Line-item discounts are searched only when
             // none of them carries the code.
             var discounts = FindPromotionDiscounts(PromotionCode.Text, CartHelper.OrderForm.Discounts);
@@ -64,8 +68,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
             }
 
             // Raising the warning through ErrorManager makes Instance_Error style the box, because
-            // the message equals _promotionWarning.
-            if (discounts.Count() == 0)
+            // the message equals _promotionWarning. The promotions of the form carry the code too.
+            if (discounts.Count() == 0 && !OrderGroupCouponManager.GetActiveCouponCodes(CartHelper.Cart).Contains(PromotionCode.Text, StringComparer.OrdinalIgnoreCase))
             {
                 ErrorManager.GenerateError(_promotionWarning);
             }

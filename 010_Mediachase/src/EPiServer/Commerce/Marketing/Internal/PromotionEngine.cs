@@ -17,6 +17,7 @@ namespace EPiServer.Commerce.Marketing.Internal
         /// <inheritdoc />
         public void Run(IOrderGroup orderGroup, PromotionEngineSettings settings)
         {
+            CartPromotionEvaluator.Evaluate(orderGroup);
             foreach (var orderForm in orderGroup.Forms)
             {
                 var lineItems = orderForm.Shipments.SelectMany(s => s.LineItems).ToList();
