@@ -36,21 +36,22 @@ namespace EPiServer.Commerce.Marketing
                     form.Promotions.Remove(evaluated);
                 }
 
-                var savings = new List<KeyValuePair<string, PromotionItemRecord>>();
+                var contexts = new List<KeyValuePair<string, PromotionContext>>();
                 foreach (ILineItem lineItem in form.GetAllLineItems().Distinct())
                 {
                     // The entry as the product page gives it: no catalog or node names, its price and quantity.
                     var entries = new PromotionEntriesSet();
                     entries.Entries.Add(new PromotionEntry(string.Empty, string.Empty, lineItem.Code, lineItem.PlacedPrice) { Quantity = lineItem.Quantity });
-                    var context = new PromotionContext(orderGroup.MarketId)
+                    contexts.Add(new KeyValuePair<string, PromotionContext>(lineItem.Code, new PromotionContext(orderGroup.MarketId)
                     {
                         TargetGroup = PromotionGroup.GetPromotionGroup(PromotionGroup.PromotionGroupKey.Entry).Key,
                         SourceEntriesSet = entries,
                         TargetEntriesSet = entries
-                    };
-                    MarketingContext.Current.EvaluatePromotions(context, new PromotionFilter { IncludeCoupons = true });
-                    savings.AddRange(context.PromotionResult.PromotionRecords.Select(r => new KeyValuePair<string, PromotionItemRecord>(lineItem.Code, r)));
+                    }));
                 }
+                // One evaluation for all lines, so the market's campaigns and the promotions are read once.
+                MarketingContext.Current.EvaluatePromotions(orderGroup.MarketId, contexts.Select(c => c.Value), new PromotionFilter { IncludeCoupons = true });
+                var savings = contexts.SelectMany(c => c.Value.PromotionResult.PromotionRecords.Select(r => new KeyValuePair<string, PromotionItemRecord>(c.Key, r)));
 
                 foreach (var promotion in savings.GroupBy(s => s.Value.PromotionItem.DataRow.PromotionId))
                 {

@@ -61,12 +61,23 @@ namespace Mediachase.Commerce.Marketing
         /// <param name="filter">The filter.</param>
         public void EvaluatePromotions(PromotionContext context, PromotionFilter filter)
         {
-            HashSet<int> campaigns = new HashSet<int>(CampaignManager.GetCampaignDto(context.MarketId.Value).Campaign.Select(c => c.CampaignId));
+            EvaluatePromotions(context.MarketId, new[] { context }, filter);
+        }
+
+        /// <summary>
+        /// Evaluates each of several contexts of one market as <see cref="EvaluatePromotions(PromotionContext, PromotionFilter)"/>
+        /// does, with the market's campaigns and the promotions read once for all of them.
+        /// </summary>
+        internal void EvaluatePromotions(MarketId marketId, IEnumerable<PromotionContext> contexts, PromotionFilter filter)
+        {
+            HashSet<int> campaigns = new HashSet<int>(CampaignManager.GetCampaignDto(marketId.Value).Campaign.Select(c => c.CampaignId));
             object value;
             IEnumerable<string> coupons = MarketingProfileContext.TryGetValue(ContextConstants.Coupons, out value) ? value as IEnumerable<string> : null;
             DateTime now = DateTime.UtcNow;
+            PromotionDto.PromotionDataTable promotions = PromotionManager.GetPromotionDto().Promotion;
 
-            foreach (PromotionDto.PromotionRow promotion in PromotionManager.GetPromotionDto().Promotion)
+            foreach (PromotionContext context in contexts)
+            foreach (PromotionDto.PromotionRow promotion in promotions)
             {
                 if (promotion.CampaignId == null || !campaigns.Contains(promotion.CampaignId.Value)
                     || !string.Equals(promotion.PromotionGroup, context.TargetGroup, StringComparison.OrdinalIgnoreCase))
