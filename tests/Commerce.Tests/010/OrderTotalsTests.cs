@@ -227,8 +227,8 @@ namespace Commerce.Tests.Part010
             Assert.Equal(new[] { 18m, 1.8m, 2m }, new[] { totals.SubTotal, totals.TaxTotal, totals.DiscountTotal }.Select(m => m.Amount));
         }
 
-        [Fact]
-        public void EachReadOfTheTotalsTaxesEachShipmentAtTheAddressItHasThen()
+        /// <summary>An order of 2 x 12.50 shipped home and 1 x 9.00 to the office, with Home and Office in the USA and Toronto in Canada.</summary>
+        private StoredOrder CreateStoredOrder(out Shipment home, out Shipment office)
         {
             var order = new StoredOrder();
             IOrderGroup group = order;
@@ -236,7 +236,8 @@ namespace Commerce.Tests.Part010
             group.MarketId = _markets.Market.MarketId;
             var form = new StoredForm();
             group.Forms.Add(form);
-            Shipment home = new StoredShipment(), office = new StoredShipment();
+            home = new StoredShipment();
+            office = new StoredShipment();
             ((IOrderForm)form).Shipments.Add(home);
             ((IOrderForm)form).Shipments.Add(office);
             ((IShipment)home).LineItems.Add(new StoredLineItem { Code = "wine", PlacedPrice = 12.5m, Quantity = 2m });
@@ -244,6 +245,13 @@ namespace Commerce.Tests.Part010
             order.OrderAddresses.Add(new StoredAddress("Home", "USA"));
             order.OrderAddresses.Add(new StoredAddress("Office", "USA"));
             order.OrderAddresses.Add(new StoredAddress("Toronto", "CAN"));
+            return order;
+        }
+
+        [Fact]
+        public void EachReadOfTheTotalsTaxesEachShipmentAtTheAddressItHasThen()
+        {
+            IOrderGroup group = CreateStoredOrder(out Shipment home, out Shipment office);
 
             home.ShippingAddressId = "Toronto";
             office.ShippingAddressId = "Toronto";
@@ -253,6 +261,25 @@ namespace Commerce.Tests.Part010
             Assert.Equal(3.40m, _orderGroupCalculator.GetOrderGroupTotals(group).TaxTotal.Amount);
             office.ShippingAddressId = "Toronto";
             Assert.Equal(2.50m, _orderGroupCalculator.GetOrderGroupTotals(group).TaxTotal.Amount);
+        }
+
+        [Fact]
+        public void AnAddressEditedInPlaceTaxesEveryShipmentToItAtItsNewFieldsAndAPhoneNumberChangesNothing()
+        {
+            IOrderGroup group = CreateStoredOrder(out Shipment home, out Shipment office);
+            home.ShippingAddressId = "Home";
+            office.ShippingAddressId = "Home";
+            Assert.Equal(3.40m, _orderGroupCalculator.GetOrderGroupTotals(group).TaxTotal.Amount);
+
+            var address = ((IShipment)office).ShippingAddress;
+            address.CountryCode = "CAN";
+            Assert.Equal(0m, _orderGroupCalculator.GetOrderGroupTotals(group).TaxTotal.Amount);
+            address.CountryCode = "USA";
+            Assert.Equal(3.40m, _orderGroupCalculator.GetOrderGroupTotals(group).TaxTotal.Amount);
+            int calls = _tax.Calls;
+            address.DaytimePhoneNumber = "555 0100";
+            Assert.Equal(3.40m, _orderGroupCalculator.GetOrderGroupTotals(group).TaxTotal.Amount);
+            Assert.Equal(calls, _tax.Calls);
         }
 
         [Fact]

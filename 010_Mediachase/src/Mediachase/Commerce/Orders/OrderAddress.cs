@@ -1,8 +1,10 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using EPiServer.Commerce.Order;
+using EPiServer.Commerce.Order.Internal;
 using Mediachase.MetaDataPlus.Configurator;
 
 namespace Mediachase.Commerce.Orders
@@ -11,7 +13,7 @@ namespace Mediachase.Commerce.Orders
     /// An address of an order group, named so that shipments and payments can refer to it.
     /// </summary>
     [Serializable]
-    public class OrderAddress : OrderStorageBase, IOrderAddress
+    public class OrderAddress : OrderStorageBase, IOrderAddress, IShippingOrderAddress
     {
         #region Field names
         internal const string OrderGroupAddressIdField = "OrderGroupAddressId";
@@ -106,17 +108,17 @@ namespace Mediachase.Commerce.Orders
 
         public string Line2 { get { return GetString("Line2"); } set { this["Line2"] = value; } }
 
-        public string City { get { return GetString("City"); } set { this["City"] = value; } }
+        public string City { get { return GetString("City"); } set { SetTaxField("City", value); } }
 
         public string State { get { return GetString("State"); } set { this["State"] = value; } }
 
-        public string CountryCode { get { return GetString("CountryCode"); } set { this["CountryCode"] = value; } }
+        public string CountryCode { get { return GetString("CountryCode"); } set { SetTaxField("CountryCode", value); } }
 
         public string CountryName { get { return GetString("CountryName"); } set { this["CountryName"] = value; } }
 
-        public string PostalCode { get { return GetString("PostalCode"); } set { this["PostalCode"] = value; } }
+        public string PostalCode { get { return GetString("PostalCode"); } set { SetTaxField("PostalCode", value); } }
 
-        public string RegionCode { get { return GetString("RegionCode"); } set { this["RegionCode"] = value; } }
+        public string RegionCode { get { return GetString("RegionCode"); } set { SetTaxField("RegionCode", value); } }
 
         public string RegionName { get { return GetString("RegionName"); } set { this["RegionName"] = value; } }
 
@@ -173,6 +175,35 @@ namespace Mediachase.Commerce.Orders
             this[OrderGroupAddressIdField] = NewOrderGroupAddressId();
         }
 
+        /// <summary>
+        /// Sets a field that the tax depends on; a change makes the shipments at this address work their amounts out again.
+        /// </summary>
+        private void SetTaxField(string field, string value)
+        {
+            bool changed = GetString(field) != value;
+            this[field] = value;
+            if (changed)
+            {
+                ShippingAddressChanged();
+            }
+        }
+
+        /// <summary>
+        /// Clears the cached amounts of the shipment linked to the address and of each shipment of the order group
+        /// that ships to it.
+        /// </summary>
+        public void ShippingAddressChanged()
+        {
+            ((IShippingOrderAddress)this).Shipment?.ResetUpToDateFlags();
+            foreach (Shipment shipment in _parent?.OrderForms.Cast<OrderForm>().SelectMany(form => form.Shipments.Cast<Shipment>()) ?? Enumerable.Empty<Shipment>())
+            {
+                if (shipment.ShippingAddressId == Name)
+                {
+                    ((IShipmentCalculatedAmount)shipment).ResetUpToDateFlags();
+                }
+            }
+        }
+
         private static int NewOrderGroupAddressId()
         {
             return System.Threading.Interlocked.Decrement(ref _newOrderGroupAddressId);
@@ -197,6 +228,8 @@ namespace Mediachase.Commerce.Orders
             get { return Name; }
             set { Name = value; }
         }
+
+        IShipmentCalculatedAmount IShippingOrderAddress.Shipment { get; set; }
         #endregion
     }
 }

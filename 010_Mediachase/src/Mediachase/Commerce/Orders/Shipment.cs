@@ -577,6 +577,10 @@ namespace Mediachase.Commerce.Orders
             set
             {
                 _shippingAddress = value;
+                if (value is IShippingOrderAddress shippingAddress)
+                {
+                    shippingAddress.Shipment = this;
+                }
                 ShippingAddressId = value?.Id;
                 // An address that holds nothing but the name of one of the order's addresses (as the back office's
                 // line-item move gives it) points the shipment at that address; any other is saved onto it or added.
