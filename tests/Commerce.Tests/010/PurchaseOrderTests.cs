@@ -87,7 +87,8 @@ namespace Commerce.Tests.Part010
         /// <summary>
         /// A cart with a back-office manual discount and a coupon's line-item promotion on its form is checked out and
         /// placed as the storefront places it: the purchase order, loaded again, holds both with their entries and
-        /// saved amounts, and each counts one redemption; deleted, it counts none.
+        /// saved amounts, and each counts one redemption, the coupon's also for its customer and none for another;
+        /// deleted, it counts none.
         /// </summary>
         [Fact]
         public void A_placed_order_keeps_the_promotions_of_its_cart_and_counts_their_redemptions()
@@ -97,7 +98,8 @@ namespace Commerce.Tests.Part010
                 var repository = host.Get<IOrderRepository>();
                 var redemptions = host.Get<PromotionInformationRepository>();
                 var coupon = Guid.NewGuid();
-                var cart = CreateCart(host, Guid.NewGuid());
+                var customer = Guid.NewGuid();
+                var cart = CreateCart(host, customer);
                 var form = cart.GetFirstForm();
                 OrderHelper.AddManualDiscounts(form, "wine", 2.8m, "Loyal customer");
                 form.Promotions.Add(CheeseCoupon(coupon));
@@ -116,6 +118,8 @@ namespace Commerce.Tests.Part010
                 Assert.Equal("CHEESE10", promotions[1].CouponCode);
                 Assert.All(promotions, p => Assert.True(p.IsRedeemed));
                 Assert.Equal(1, redemptions.GetRedemptions(new[] { coupon }).Single().TotalRedemptions);
+                Assert.Equal(1, redemptions.GetRedemptions(new[] { coupon }, customer, null).Single().CustomerRedemptions);
+                Assert.Equal(0, redemptions.GetRedemptions(new[] { coupon }, Guid.NewGuid(), null).Single().CustomerRedemptions);
                 Assert.Equal(manualBefore + 1, redemptions.GetRedemptions(new[] { Guid.Empty }).Single().TotalRedemptions);
 
                 repository.Delete(((IOrderGroup)placed).OrderLink);

@@ -497,8 +497,8 @@ namespace Mediachase.Commerce.Orders
         }
 
         /// <summary>
-        /// Saves the promotions of the form in place of those stored for it; a return form's are kept apart from the
-        /// redemptions.
+        /// Saves the promotions of the form in place of those stored for it, under the order's customer; a return form's
+        /// are kept apart from the redemptions.
         /// </summary>
         private void SavePromotions()
         {
@@ -512,6 +512,7 @@ namespace Mediachase.Commerce.Orders
             {
                 var saved = (PromotionInformation)promotion.Clone();
                 saved.OrderFormId = OrderFormId;
+                saved.CustomerId = _parent?.CustomerId ?? promotion.CustomerId;
                 saved.IsReturnOrderForm = ReturnName.Equals(Name, StringComparison.OrdinalIgnoreCase);
                 return saved;
             }).ToList());
