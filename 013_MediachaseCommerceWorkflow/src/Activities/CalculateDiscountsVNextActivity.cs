@@ -10,8 +10,8 @@ namespace Mediachase.Commerce.Workflow.Activities
 {
     /// <summary>
     /// Calculates the discounts of each form from the promotions applied to it: an entry promotion's saved amounts
-    /// go to the line items of its entries, an order promotion's saving is spread over the lines by their price, and
-    /// a shipping promotion's saving goes to the shipments of its shipping method.
+    /// are spread over the line items of its entries by their quantities, an order promotion's saving over the lines
+    /// by their price, and a shipping promotion's saving goes to the shipments of its shipping method.
     /// </summary>
     public class CalculateDiscountsVNextActivity : OrderGroupActivityBase
     {
@@ -30,15 +30,15 @@ namespace Mediachase.Commerce.Workflow.Activities
                         case DiscountType.LineItem:
                             foreach (PromotionInformationEntry entry in promotion.Entries ?? new List<PromotionInformationEntry>())
                             {
-                                ILineItem lineItem = lineItems.FirstOrDefault(item => item.Code == entry.EntryCode);
-                                if (lineItem == null)
+                                List<ILineItem> entryLineItems = lineItems.Where(item => item.Code == entry.EntryCode).ToList();
+                                if (entryLineItems.Count == 0)
                                 {
                                     AddWarning("PromotionNotApplied-" + promotion.PromotionGuid + "-" + entry.EntryCode,
                                         string.Format("The promotion {0} no longer applies: {1} is not in the order.", promotion.Name, entry.EntryCode));
                                     continue;
                                 }
 
-                                lineItem.SetEntryDiscountValue(lineItem.GetEntryDiscountValue() + entry.SavedAmount);
+                                SpreadEntryDiscount(entryLineItems, entry.SavedAmount);
                             }
 
                             break;
@@ -60,6 +60,20 @@ namespace Mediachase.Commerce.Workflow.Activities
             }
 
             return ActivityExecutionStatus.Closed;
+        }
+
+        /// <summary>Spreads an entry's saving over the lines of its code (one in each shipment of a split order) by their quantities; the last line takes the rounding rest.</summary>
+        private static void SpreadEntryDiscount(List<ILineItem> lineItems, decimal savedAmount)
+        {
+            decimal quantity = lineItems.Sum(item => item.Quantity);
+            decimal rest = savedAmount;
+            for (int i = 0; i < lineItems.Count; i++)
+            {
+                ILineItem lineItem = lineItems[i];
+                decimal share = i == lineItems.Count - 1 || quantity == 0m ? rest : decimal.Round(savedAmount * lineItem.Quantity / quantity, 2);
+                rest -= share;
+                lineItem.SetEntryDiscountValue(lineItem.GetEntryDiscountValue() + share);
+            }
         }
 
         /// <summary>Spreads an order saving over the lines in proportion to their price after entry discounts; the last line takes the rounding rest.</summary>

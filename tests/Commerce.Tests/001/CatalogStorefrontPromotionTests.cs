@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net.Configuration;
 using System.Web;
 using EPiServer.Business.Commerce.Welvoria.Controllers;
+using EPiServer.Business.Commerce.Welvoria.Objects;
 using EPiServer.Business.Commerce.Welvoria.Services;
 using EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable;
 using EPiServer.Commerce.Order;
@@ -25,10 +26,7 @@ namespace Commerce.Tests.Part001
         /// </summary>
         private Mediachase.Commerce.Orders.Dto.PaymentMethodDto.PaymentMethodRow PromotionBasket(Shop shop, decimal percentage, string couponCode)
         {
-            int campaignId = new Random().Next(1, int.MaxValue);
-            Part012.PromotionTests.Execute("insert into Campaign (CampaignId, Name) values (@Campaign, 'Winter'); insert into CampaignMarket (CampaignId, MarketId) values (@Campaign, @Market)",
-                new Dictionary<string, object> { { "@Campaign", campaignId }, { "@Market", shop.Visitor.Market.MarketId.Value } });
-            Part012.PromotionTests.Promotion(campaignId, "Wine off " + _suffix, 1, percentage, shop.Catalog.VariationCode, couponCode: couponCode);
+            WineOff(shop, percentage, couponCode);
             var cart = new CartController();
             cart.AddToCart(shop.Catalog.VariationCode, 2);
             cart.AddToCart(shop.Catalog.CrossSellCode, 1);
@@ -38,6 +36,15 @@ namespace Commerce.Tests.Part001
             service.GetShippingOptionsForAddress(CheckoutMarketTests.NewAddress("Home"));
             Assert.True(service.SubmitAddressForm(true, ground, null, Guid.Empty).IsSuccess);
             return invoice;
+        }
+
+        /// <summary>A promotion of a campaign of the market that takes the percentage off the wine.</summary>
+        private void WineOff(Shop shop, decimal percentage, string couponCode)
+        {
+            int campaignId = new Random().Next(1, int.MaxValue);
+            Part012.PromotionTests.Execute("insert into Campaign (CampaignId, Name) values (@Campaign, 'Winter'); insert into CampaignMarket (CampaignId, MarketId) values (@Campaign, @Market)",
+                new Dictionary<string, object> { { "@Campaign", campaignId }, { "@Market", shop.Visitor.Market.MarketId.Value } });
+            Part012.PromotionTests.Promotion(campaignId, "Wine off " + _suffix, 1, percentage, shop.Catalog.VariationCode, couponCode: couponCode);
         }
 
         /// <summary>The payment step's subtotal, discount, shipping and total.</summary>
@@ -115,6 +122,40 @@ namespace Commerce.Tests.Part001
                 var order = PlaceGuestOrder(shop, invoice);
                 Assert.Equal(new[] { 36.5m, 36.5m }, new[] { order.Total, order.OrderForms[0].Payments[0].Amount });
                 Assert.Equal(code, ((IOrderForm)order.OrderForms[0]).Promotions.Single().CouponCode);
+            }
+        }
+
+        /// <summary>
+        /// The company checkout of the wine in the campaign's promotion (20 % off), one bottle home (taxed), the other with
+        /// the second wine to the office in a country with no tax: each shipment's line of the wine takes its bottle's $2.50
+        /// of the entry's saving, so the placed order, loaded again, its one payment and its mail charge what the payment step showed.
+        /// </summary>
+        [Fact]
+        public void ACompanyOrderOfAPromotedWineSplitOverTwoAddressesGivesEachLineItsShareOfTheSaving()
+        {
+            CheckoutMarketTests.DeleteShippingMethods("en-AU");
+            using (var shop = new Shop("pia" + _suffix, "en-AU"))
+            {
+                WineOff(shop, 20m, null);
+                var (contact, invoice, ground, home, office) = CompanyBasket(shop, "pia" + _suffix, "CAN");
+                Guid express = CheckoutMarketTests.AddShippingMethod(shop.Visitor, "Express", 15m, false);
+                var deliveries = new[]
+                {
+                    new DeliveryInfo { ProductId = shop.Catalog.VariationCode, Quantity = 1, AddressId = home, ShippingMethodId = ground },
+                    new DeliveryInfo { ProductId = shop.Catalog.VariationCode, Quantity = 1, AddressId = office, ShippingMethodId = express },
+                    new DeliveryInfo { ProductId = shop.Catalog.CrossSellCode, Quantity = 1, AddressId = office, ShippingMethodId = express },
+                };
+                Assert.True(new CheckoutService().SubmitCompanyAddressForm(true, Guid.Empty, deliveries, false, null, office).IsSuccess);
+                var step = new CheckoutService().GetPaymentStepInformation("en-AU").Result;
+                Assert.Equal(new[] { "Home 1 $10.00 $1.00", "Office 1 $19.00 $0.00" }, step.Items.Select(i => i.ShippingAddressContent + " " + i.SubtotalCost + " " + i.ShipmentTax));
+                Assert.Equal("$50.00", step.TotalToPay);
+
+                var mails = new List<string>();
+                PlaceCompanyOrder(invoice, false, mails);
+                var order = OrderContext.Current.GetPurchaseOrders((Guid)contact.PrimaryKeyId.Value).Single();
+                Assert.Equal(new[] { 5m, 1m, 50m, 50m }, new[] { order.OrderForms[0].DiscountAmount, order.TaxTotal, order.Total, order.OrderForms[0].Payments.Cast<Payment>().Single().Amount });
+                Assert.Equal(new[] { 10m, 19m }, order.OrderForms[0].Shipments.Cast<Shipment>().Select(sh => sh.SubTotal));
+                Assert.Equal(2, mails.Count(body => body.Contains("total: 50.00 USD")));
             }
         }
     }

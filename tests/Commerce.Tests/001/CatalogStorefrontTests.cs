@@ -574,13 +574,13 @@ namespace Commerce.Tests.Part001
             return contact;
         }
 
-        /// <summary>The company payment step's place-order click with the invoice option ticked, mailing to a catcher.</summary>
-        private static (CompanyPaymentStep, CheckoutPlaceOrder, CheckoutConfirmationStep) PlaceCompanyOrder(Mediachase.Commerce.Orders.Dto.PaymentMethodDto.PaymentMethodRow invoice, bool refusedFirst)
+        /// <summary>The company payment step's place-order click with the invoice option ticked, mailing to a catcher (the mails' bodies added to <paramref name="mails"/>).</summary>
+        private static (CompanyPaymentStep, CheckoutPlaceOrder, CheckoutConfirmationStep) PlaceCompanyOrder(Mediachase.Commerce.Orders.Dto.PaymentMethodDto.PaymentMethodRow invoice, bool refusedFirst, List<string> mails = null)
         {
             Part007.OrderCommandTests.UseGlobalResources();
             int port = Part007.OrderCommandTests.WithApplicationConfiguration(() => ((SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp")).Network.Port);
             var (payment, placeOrder, confirmation) = CheckoutSteps<CompanyPaymentStep>(invoice);
-            using (netDumbster.smtp.SimpleSmtpServer.Start(port))
+            using (var smtp = netDumbster.smtp.SimpleSmtpServer.Start(port))
             {
                 if (refusedFirst)
                 {
@@ -589,6 +589,7 @@ namespace Commerce.Tests.Part001
                 }
                 string message = PlaceOrder(placeOrder, invoice.SystemKeyword);
                 Assert.True(confirmation.Visible && !payment.Visible, message);
+                mails?.AddRange(smtp.ReceivedEmail.Select(m => m.MessageParts.Single().BodyData));
             }
             return (payment, placeOrder, confirmation);
         }

@@ -7,9 +7,10 @@ using EPiServer.ServiceLocation;
 namespace EPiServer.Commerce.Marketing.Internal
 {
     /// <summary>
-    /// Applies the promotions each order form records: clears the line and shipment discounts, then adds each
-    /// line-item saving to its entry's line, spreads an order saving over the lines by their discounted totals
-    /// (the last line takes the rounding rest) and adds each shipping saving to the shipments of its method.
+    /// Applies the promotions each order form records: clears the line and shipment discounts, then spreads each
+    /// line-item saving over its entry's lines by their quantities, spreads an order saving over the lines by their
+    /// discounted totals (in both the last line takes the rounding rest) and adds each shipping saving to the
+    /// shipments of its method.
     /// </summary>
     [ServiceConfiguration(typeof(IPromotionEngine), Lifecycle = ServiceInstanceScope.Singleton)]
     public class PromotionEngine : IPromotionEngine
@@ -35,8 +36,7 @@ namespace EPiServer.Commerce.Marketing.Internal
                         case DiscountType.LineItem:
                             foreach (var entry in promotion.Entries ?? new List<PromotionInformationEntry>())
                             {
-                                var lineItem = lineItems.FirstOrDefault(l => l.Code == entry.EntryCode);
-                                lineItem?.SetEntryDiscountValue(lineItem.GetEntryDiscountValue() + entry.SavedAmount);
+                                SpreadEntryDiscount(lineItems.Where(l => l.Code == entry.EntryCode).ToList(), entry.SavedAmount);
                             }
                             break;
                         case DiscountType.Order:
@@ -53,6 +53,19 @@ namespace EPiServer.Commerce.Marketing.Internal
                             break;
                     }
                 }
+            }
+        }
+
+        private static void SpreadEntryDiscount(List<ILineItem> lineItems, decimal savedAmount)
+        {
+            var quantity = lineItems.Sum(l => l.Quantity);
+            var rest = savedAmount;
+            for (var i = 0; i < lineItems.Count; i++)
+            {
+                var lineItem = lineItems[i];
+                var share = i == lineItems.Count - 1 || quantity == 0m ? rest : decimal.Round(savedAmount * lineItem.Quantity / quantity, 2);
+                rest -= share;
+                lineItem.SetEntryDiscountValue(lineItem.GetEntryDiscountValue() + share);
             }
         }
 
