@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Workflow.ComponentModel;
 using EPiServer.Commerce.Marketing;
+using EPiServer.Commerce.Marketing.Internal;
 using EPiServer.Commerce.Order;
 using EPiServer.Commerce.Order.Internal;
 using Mediachase.Commerce.Orders;
@@ -38,12 +39,12 @@ namespace Mediachase.Commerce.Workflow.Activities
                                     continue;
                                 }
 
-                                SpreadEntryDiscount(entryLineItems, entry.SavedAmount);
+                                PromotionEngine.SpreadEntryDiscount(entryLineItems, entry.SavedAmount);
                             }
 
                             break;
                         case DiscountType.Order:
-                            SpreadOrderDiscount(lineItems, promotion.OrderForm != null ? promotion.OrderForm.SavedAmount : promotion.SavedAmount);
+                            PromotionEngine.SpreadOrderDiscount(lineItems, promotion.OrderForm != null ? promotion.OrderForm.SavedAmount : promotion.SavedAmount);
                             break;
                         case DiscountType.Shipping:
                             foreach (PromotionInformationShipment shipmentSaving in promotion.Shipments ?? new List<PromotionInformationShipment>())
@@ -60,41 +61,6 @@ namespace Mediachase.Commerce.Workflow.Activities
             }
 
             return ActivityExecutionStatus.Closed;
-        }
-
-        /// <summary>Spreads an entry's saving over the lines of its code (one in each shipment of a split order) by their quantities; the last line takes the rounding rest.</summary>
-        private static void SpreadEntryDiscount(List<ILineItem> lineItems, decimal savedAmount)
-        {
-            decimal quantity = lineItems.Sum(item => item.Quantity);
-            decimal rest = savedAmount;
-            for (int i = 0; i < lineItems.Count; i++)
-            {
-                ILineItem lineItem = lineItems[i];
-                decimal share = i == lineItems.Count - 1 || quantity == 0m ? rest : decimal.Round(savedAmount * lineItem.Quantity / quantity, 2);
-                rest -= share;
-                lineItem.SetEntryDiscountValue(lineItem.GetEntryDiscountValue() + share);
-            }
-        }
-
-        /// <summary>Spreads an order saving over the lines in proportion to their price after entry discounts; the last line takes the rounding rest.</summary>
-        private static void SpreadOrderDiscount(List<ILineItem> lineItems, decimal savedAmount)
-        {
-            decimal total = lineItems.Sum(item => item.PlacedPrice * item.Quantity - item.GetEntryDiscountValue());
-            if (total <= 0m || savedAmount == 0m)
-            {
-                return;
-            }
-
-            decimal rest = savedAmount;
-            for (int i = 0; i < lineItems.Count; i++)
-            {
-                ILineItem lineItem = lineItems[i];
-                decimal share = i == lineItems.Count - 1
-                    ? rest
-                    : decimal.Round(savedAmount * (lineItem.PlacedPrice * lineItem.Quantity - lineItem.GetEntryDiscountValue()) / total, 2);
-                rest -= share;
-                lineItem.SetOrderDiscountValue(lineItem.GetOrderDiscountValue() + share);
-            }
         }
     }
 }

@@ -56,7 +56,8 @@ namespace EPiServer.Commerce.Marketing.Internal
             }
         }
 
-        private static void SpreadEntryDiscount(List<ILineItem> lineItems, decimal savedAmount)
+        /// <summary>Spreads an entry's saving over the lines of its code (one in each shipment of a split order) by their quantities; the last line takes the rounding rest.</summary>
+        public static void SpreadEntryDiscount(List<ILineItem> lineItems, decimal savedAmount)
         {
             var quantity = lineItems.Sum(l => l.Quantity);
             var rest = savedAmount;
@@ -69,7 +70,8 @@ namespace EPiServer.Commerce.Marketing.Internal
             }
         }
 
-        private static void SpreadOrderDiscount(List<ILineItem> lineItems, decimal savedAmount)
+        /// <summary>Spreads an order saving over the lines in proportion to their price after entry discounts; the last line takes the rounding rest.</summary>
+        public static void SpreadOrderDiscount(List<ILineItem> lineItems, decimal savedAmount)
         {
             var total = lineItems.Sum(l => l.PlacedPrice * l.Quantity - l.GetEntryDiscountValue());
             if (total <= 0m || savedAmount == 0m)
