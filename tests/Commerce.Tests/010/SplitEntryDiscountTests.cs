@@ -42,5 +42,44 @@ namespace Commerce.Tests.Part010
                 Assert.Equal(new[] { "2 0.67", "1 0.33" }, order.GetFirstForm().GetAllLineItems().Select(l => l.Quantity.ToString("0") + " " + l.GetEntryDiscountValue().ToString("0.00")));
             }
         }
+
+        /// <summary>
+        /// A placed order whose line of 3 bottles two shipments share (home 2, office 1, as a line is moved to a new
+        /// shipment), with a cheese at home and a line of the wine of the office's own: the promotion engine weighs the
+        /// shared line once, as the workflow does, in a manual discount of 4.00 on the wine (3.00 and 1.00, by the lines'
+        /// quantities) and in an order saving of 9.30 (by the lines' prices after it: 34.50, 9.00 and 11.50 of 55.00).
+        /// </summary>
+        [Fact]
+        public void A_line_that_two_shipments_share_is_weighed_once_in_an_entrys_and_an_orders_saving()
+        {
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var factory = host.Get<IOrderGroupFactory>();
+                var cart = host.Get<IOrderRepository>().Create<ICart>(Guid.NewGuid(), Cart.DefaultName);
+                var form = factory.CreateOrderForm(cart);
+                cart.Forms.Add(form);
+                var home = factory.CreateShipment(cart);
+                var office = factory.CreateShipment(cart);
+                cart.AddShipment(form, home);
+                cart.AddShipment(form, office);
+                foreach (var (shipment, code, quantity, price) in new[] { (home, "wine", 3m, 12.50m), (home, "cheese", 1m, 9m), (office, "wine", 1m, 12.50m) })
+                {
+                    var lineItem = factory.CreateLineItem(code, cart);
+                    lineItem.Quantity = quantity;
+                    lineItem.PlacedPrice = price;
+                    cart.AddLineItem(shipment, lineItem);
+                }
+                form.AddManualDiscounts("wine", 4m, "Loyal customer");
+                IOrderGroup order = PurchaseOrderManager.GetNewPurchaseOrderFromCart((Cart)cart);
+                var shipments = order.GetFirstForm().Shipments.Cast<Shipment>().ToList();
+                shipments[0].SetLineItemQuantity(0, 2m);
+                shipments[1].AddLineItemIndex(0, 1m);
+                order.GetFirstForm().Promotions.Add(new PromotionInformation { Name = "Order week", DiscountType = DiscountType.Order, OrderForm = new PromotionInformationOrderForm { SavedAmount = 9.30m } });
+
+                host.Get<IPromotionEngine>().Run(order, new PromotionEngineSettings());
+                Assert.Equal(new[] { "wine 3.00 5.83", "cheese 0.00 1.52", "wine 1.00 1.95" }, order.GetFirstForm().GetAllLineItems().Distinct()
+                    .Select(l => l.Code + " " + l.GetEntryDiscountValue().ToString("0.00") + " " + l.GetOrderDiscountValue().ToString("0.00")));
+            }
+        }
     }
 }
