@@ -140,6 +140,15 @@ namespace Commerce.Tests.Part001
             }
         }
 
+        /// <summary>The log-in page opened with no page to go back to: the member logged in ends on the start page.</summary>
+        [Fact]
+        public void AMemberLoggingInWithNoPageToGoBackToEndsOnTheStartPage()
+        {
+            string start = LogIn("Util/login.aspx");
+            Assert.Contains("<h1>Welcome to Welvoria</h1>", start);
+            Assert.Contains(">Logout</a>", start);
+        }
+
         /// <summary>Logs the member in on the way to the page (member/wine, web.config's forms credentials) and answers the page.</summary>
         private string LogIn(string path)
         {
