@@ -7,10 +7,11 @@
 <%@ Register TagPrefix="order" TagName="PaymentPlanView" Src="~/Apps/Order/Modules/PaymentPlanView.ascx" %>
 <%@ Register TagPrefix="order" TagName="ShipmentInfo" Src="~/Apps/Order/Modules/ShipmentInfo.ascx" %>
 <%@ Register TagPrefix="order" TagName="ShippingInformation" Src="~/Apps/Order/Modules/ShippingInformation.ascx" %>
+<%@ Register TagPrefix="order" TagName="OrderBillingAddress" Src="~/Apps/Order/CustomPrimitives/OrderBillingAddress.ascx" %>
 <%@ Register TagPrefix="order" TagName="RelatedEntityView" Src="~/Apps/Order/Modules/RelatedEntityView.ascx" %>
 <script runat="server">
 	// The payment plan's object view, the plan of the query string's "id" (not found: 404): its status, currency and
-	// customer (Modules/PaymentPlanView), a shipment's information, its shipping information (Modules/ShippingInformation, whose commands are
+	// customer (Modules/PaymentPlanView), its billing address block (CustomPrimitives/OrderBillingAddress, as the purchase order view's), a shipment's information, its shipping information (Modules/ShippingInformation, whose commands are
 	// the OrderAddress-List's, PPOrderAddress-List's for the plan) and its line items for each shipment of its first form,
 	// and its payments, addresses, notes, promotions and purchase orders (Modules/RelatedEntityView, the lists of
 	// Config/View/PaymentPlan-ObjectView.*.xml), bound as the purchase order view binds them: from the plan of the
@@ -46,6 +47,7 @@
 
 	protected void Page_PreRender(object sender, EventArgs e)
 	{
+		BillingEdit.LoadControlValues(OrderHelper.GetPaymentPlanById(OrderGroupId));
 		if (IsPostBack)
 		{
 			OrderHelper.RemoveOrderGroupFromContext(OrderGroupId);
@@ -68,6 +70,7 @@
 	}
 </script>
 <order:PaymentPlanView ID="Plan" runat="server" />
+<order:OrderBillingAddress ID="BillingEdit" runat="server" />
 <asp:Repeater ID="Shipments" runat="server" OnItemDataBound="Shipments_ItemDataBound">
 	<ItemTemplate><order:ShipmentInfo ID="Shipment" runat="server" />
 	<order:ShippingInformation ID="Shipping" runat="server" />

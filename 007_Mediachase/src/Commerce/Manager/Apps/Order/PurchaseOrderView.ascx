@@ -10,13 +10,15 @@
 <%@ Register TagPrefix="order" TagName="ShippingInformation" Src="~/Apps/Order/Modules/ShippingInformation.ascx" %>
 <%@ Register TagPrefix="order" TagName="CustomerInfo" Src="~/Apps/Order/Modules/CustomerInfo.ascx" %>
 <%@ Register TagPrefix="order" TagName="BillingAddress" Src="~/Apps/Order/Modules/BillingAddress.ascx" %>
+<%@ Register TagPrefix="order" TagName="OrderBillingAddress" Src="~/Apps/Order/CustomPrimitives/OrderBillingAddress.ascx" %>
 <%@ Register TagPrefix="order" TagName="EditModeMarker" Src="~/Apps/Order/Modules/EditModeMarker.ascx" %>
 <%@ Register TagPrefix="order" TagName="RelatedEntityView" Src="~/Apps/Order/Modules/RelatedEntityView.ascx" %>
 <%@ Register TagPrefix="order" TagName="ReturnOrderDetails" Src="~/Apps/Order/Modules/ReturnOrderDetails.ascx" %>
 <script runat="server">
 	// The purchase order's object view, the order of the query string's "id" (not found: 404): the edit mode marker (shown
 	// while the order is in edit mode, with its save, cancel and unlock buttons), its short information,
-	// general view, customer and billing address bound to the order, and a shipment's information, its shipping information (Modules/ShippingInformation, whose commands are
+	// general view, customer and billing address bound to the order, the billing address block (CustomPrimitives/OrderBillingAddress, with
+	// its edit, bound to the order being edited, which the address dialog's return to the view changes), and a shipment's information, its shipping information (Modules/ShippingInformation, whose commands are
 	// the OrderAddress-List's, PPOrderAddress-List's for the plan) and its line items for
 	// each shipment of its first form, bound as the order's object repeater binds it (the shipment with its row: its line
 	// items, whose toolbar holds the shipment's commands), then the order's returns (Modules/ReturnOrderDetails for each
@@ -62,6 +64,7 @@
 		Customer.DataBind();
 		Billing.DataItem = order;
 		Billing.DataBind();
+		BillingEdit.LoadControlValues(OrderHelper.GetPurchaseOrderById(OrderGroupId));
 		if (IsPostBack)
 		{
 			OrderHelper.RemoveOrderGroupFromContext(OrderGroupId);
@@ -95,6 +98,7 @@
 <order:GeneralView ID="General" runat="server" />
 <order:CustomerInfo ID="Customer" runat="server" />
 <order:BillingAddress ID="Billing" runat="server" />
+<order:OrderBillingAddress ID="BillingEdit" runat="server" />
 <asp:Repeater ID="Shipments" runat="server" OnItemDataBound="Shipments_ItemDataBound">
 	<ItemTemplate><order:ShipmentInfo ID="Shipment" runat="server" />
 	<order:ShippingInformation ID="Shipping" runat="server" />
