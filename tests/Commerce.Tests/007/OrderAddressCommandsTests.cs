@@ -15,7 +15,7 @@ namespace Commerce.Tests.Part007
 {
     /// <summary>
     /// The commands of the order's addresses (OrderAddress-List): the addresses list's delete, run in xsp4 as its click posts
-    /// it, and the billing address block's edit (its enable rule only).
+    /// it, and the billing address block's edit (its enable rule; its dialog in OrderViewCommandsTests).
     /// </summary>
     [Collection("ServiceLocator")]
     public class OrderAddressCommandsTests
@@ -50,7 +50,7 @@ namespace Commerce.Tests.Part007
                 Click(site, view, html, "SaveChanges");
                 Assert.Equal(new[] { "Billing" }, ((PurchaseOrder)repository.Load<IPurchaseOrder>(orderId)).OrderAddresses.Select(a => a.Name));
 
-                // The billing address block's edit command (OrderBillingAddress, placed in no view of the tree), as its button
+                // The billing address block's edit command (OrderBillingAddress, in the order views), as its button
                 // asks the command's enable rule.
                 Request("id=" + orderId);
                 Assert.True(WithApplicationConfiguration(() =>

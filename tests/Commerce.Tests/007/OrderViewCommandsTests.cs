@@ -366,5 +366,71 @@ namespace Commerce.Tests.Part007
                 Assert.Equal(methodId, repository.Load<IPurchaseOrder>(orderId).GetFirstShipment().ShippingMethodId);
             }
         }
+
+        /// <summary>
+        /// A shipment's "Edit address" and the billing address block's open the address dialog, which offers the order's
+        /// addresses (the one in use selected). Its OK sends the shipment to the address picked in edit mode, and the order
+        /// is recalculated: its lines, of a tax category taxed 10 % in the USA, shipped to Oslo at 40.00 untaxed, are taxed
+        /// 4.00 at the office in the USA; it returns the billing address to the block as the view posts it back. The save
+        /// keeps both, on a purchase order and on a payment plan.
+        /// </summary>
+        [Theory]
+        [InlineData("PurchaseOrder-ObjectView")]
+        [InlineData("PaymentPlan-ObjectView")]
+        public void AShipmentsAndTheBillingAddressAreChangedInTheAddressDialog(string viewName)
+        {
+            using (var site = new BackOfficeSiteTests())
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var repository = host.Get<IOrderRepository>();
+                bool plan = viewName == "PaymentPlan-ObjectView";
+                int orderId = plan ? repository.SaveAsPaymentPlan(Cart(host, Guid.NewGuid())).OrderGroupId : repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId;
+                Func<OrderGroup> load = () => plan ? (OrderGroup)repository.Load<IPaymentPlan>(orderId) : (OrderGroup)repository.Load<IPurchaseOrder>(orderId);
+                var order = load();
+                var office = order.OrderAddresses.AddNew();
+                (office.Name, office.City, office.CountryCode) = ("Office", "Boston", "USA");
+                string category = "Wear" + Guid.NewGuid().ToString("N").Substring(0, 8), file = System.IO.Path.GetTempFileName();
+                var categories = new Mediachase.Commerce.Catalog.Dto.CatalogTaxDto();
+                var row = categories.TaxCategory.NewTaxCategoryRow();
+                row.Name = category;
+                categories.TaxCategory.AddTaxCategoryRow(row);
+                Mediachase.Commerce.Catalog.Managers.CatalogTaxManager.SaveTaxCategory(categories);
+                System.IO.File.WriteAllLines(file, new[] { "JurisdictionName,StateProvinceCode,CountryCode,ZipPostalCodeStart,ZipPostalCodeEnd,City,District,County,GeoCode,JurisdictionCode," +
+                    "JurisdictionGroupName,JurisdictionGroupCode,TaxNativeName,TaxName,SortOrder,LanguageCode,TaxCategory,Percentage,EffectiveDate,TaxType",
+                    "USA,null,USA,null,null,null,null,null,null," + category + ",USA," + category + ",Sales tax," + category + ",1,en," + category + ",10,2026-01-01 00:00:00,SalesTax" });
+                new Mediachase.Commerce.Orders.ImportExport.TaxImportExport().Import(file);
+                foreach (ILineItem lineItem in order.OrderForms[0].LineItems)
+                    lineItem.TaxCategoryId = row.TaxCategoryId;
+                OrderStatusManager.RecalculatePurchaseOrder(order);
+                repository.Save((IOrderGroup)order);
+                // The warehouse the shipment's line items are then served from.
+                host.Get<Mediachase.Commerce.Inventory.IWarehouseRepository>().Save(new Mediachase.Commerce.Inventory.Warehouse { Code = category, Name = category, IsActive = true,
+                    IsPrimary = true, IsFulfillmentCenter = true, ContactInformation = new Mediachase.Commerce.Inventory.WarehouseContactInformation() });
+                HttpContext.Current = null;
+                string view = Shell + viewName + "&id=" + orderId;
+                site.LogInAsAdministrator(view);
+                string html = Get(site, view);
+                foreach (string command in new[] { "cmdShipmentAddressEdit", "cmdOrderAddressEdit" })
+                {
+                    string dialogUrl = "Apps/Shell/Pages/" + Regex.Match(html, "\"" + command + (plan ? "PP" : "") + "\":\\{[^}]*\"url\":\"([^\"]*)\"").Groups[1].Value
+                        .Replace("[ClientParam:ShipmentId]", order.OrderForms[0].Shipments[0].ShipmentId.ToString());
+                    string dialog = Get(site, dialogUrl);
+                    Assert.Contains("<option selected=\"selected\" value=\"Billing\">Billing</option>", dialog);
+                    Assert.Contains("<option value=\"Office\">Office</option>", dialog);
+                    string list = Regex.Match(dialog, "name=\"([^\"]*ddlAddresses)\"").Groups[1].Value;
+                    string save = Regex.Match(WebUtility.HtmlDecode(dialog), @"__doPostBack\('([^']*btnSave)'").Groups[1].Value;
+                    string closed = site.PostBackForm(dialogUrl, "__EVENTTARGET", save, list, "Office").Content.ReadAsStringAsync().Result;
+                    // The dialog's close refreshes the view, posting back what the dialog returns.
+                    string back = Regex.Match(closed, @"window\.parent\.McCommandHandlerRefreshWindow\('([^']*)'\)").Groups[1].Value;
+                    html = site.PostBackForm(view, "__EVENTTARGET", "CM", "__EVENTARGUMENT", back).Content.ReadAsStringAsync().Result;
+                }
+                Assert.Equal("Billing", load().OrderForms[0].BillingAddressId);
+                html = plan ? Command(site, view, html, "cmdSaveChangesPP") : Click(site, view, html, "SaveChanges");
+                var saved = load();
+                var form = saved.OrderForms[0];
+                Assert.Equal(new[] { "Office", "Office", "Office" }, new[] { form.Shipments[0].ShippingAddressId, form.BillingAddressId, form.Payments[0].BillingAddressId });
+                Assert.Equal((0m, 40m, 4m, 44m), (order.TaxTotal, order.Total, saved.TaxTotal, saved.Total));
+            }
+        }
     }
 }
