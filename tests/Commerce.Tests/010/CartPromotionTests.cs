@@ -70,5 +70,35 @@ namespace Commerce.Tests.Part010
                 Assert.Equal(5.6m, wineDiscount(order));
             }
         }
+
+        /// <summary>
+        /// A cart of 3 wines at 14.00 in a market whose campaign takes 12.25 % off the wine: the saving recorded, and taken
+        /// off the line, is the cent-rounded 5.15 (of 5.145), so the line is charged 36.85 and its discount and price add up to 42.00.
+        /// </summary>
+        [Fact]
+        public void A_carts_campaign_saving_is_recorded_and_charged_to_the_cent()
+        {
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+                int campaignId = new Random().Next(1, int.MaxValue);
+                Part012.PromotionTests.Execute("insert into Campaign (CampaignId, Name) values (@Campaign, 'Spring'); insert into CampaignMarket (CampaignId, MarketId) values (@Campaign, @Market)",
+                    new Dictionary<string, object> { { "@Campaign", campaignId }, { "@Market", "C" + suffix } });
+                Part012.PromotionTests.Promotion(campaignId, "Eighth off " + suffix, 1, 12.25m, "wine" + suffix);
+                var factory = host.Get<IOrderGroupFactory>();
+                var cart = host.Get<IOrderRepository>().Create<ICart>(Guid.NewGuid(), Cart.DefaultName);
+                (cart.MarketId, cart.Currency) = (new MarketId("C" + suffix), new Currency("USD"));
+                var form = factory.CreateOrderForm(cart);
+                cart.Forms.Add(form);
+                var shipment = factory.CreateShipment(cart);
+                cart.AddShipment(form, shipment);
+                var lineItem = factory.CreateLineItem("wine" + suffix, cart);
+                (lineItem.Quantity, lineItem.PlacedPrice) = (3m, 14m);
+                cart.AddLineItem(shipment, lineItem);
+
+                host.Get<IPromotionEngine>().Run(cart, new PromotionEngineSettings());
+                Assert.Equal(new[] { 5.15m, 5.15m, 36.85m }, new[] { form.Promotions.Single().SavedAmount, lineItem.GetEntryDiscountValue(), lineItem.GetExtendedPrice(cart.Currency).Amount });
+            }
+        }
     }
 }

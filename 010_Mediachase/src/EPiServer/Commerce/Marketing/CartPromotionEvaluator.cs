@@ -18,7 +18,7 @@ namespace EPiServer.Commerce.Marketing
         /// <summary>
         /// Replaces the promotions that an earlier evaluation recorded on the cart's forms with those that apply now:
         /// one for each promotion that applies to a line, with the saving on each of its lines' entries (the line's
-        /// placed price at its quantity) and its coupon code. A manual discount stays; a placed order, which is no
+        /// placed price at its quantity, rounded to the cart's currency) and its coupon code. A manual discount stays; a placed order, which is no
         /// cart, keeps the promotions it was placed with.
         /// </summary>
         /// <param name="orderGroup">The order group.</param>
@@ -64,7 +64,7 @@ namespace EPiServer.Commerce.Marketing
                         Description = row.Name,
                         DiscountType = DiscountType.LineItem,
                         CouponCode = row.CouponCode,
-                        Entries = promotion.Select(s => new PromotionInformationEntry { EntryCode = s.Key, SavedAmount = s.Value.Amount }).ToList()
+                        Entries = promotion.Select(s => new PromotionInformationEntry { EntryCode = s.Key, SavedAmount = orderGroup.Currency.Round(s.Value.Amount) }).ToList()
                     });
                 }
             }
