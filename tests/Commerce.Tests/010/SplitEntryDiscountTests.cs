@@ -81,5 +81,49 @@ namespace Commerce.Tests.Part010
                     .Select(l => l.Code + " " + l.GetEntryDiscountValue().ToString("0.00") + " " + l.GetOrderDiscountValue().ToString("0.00")));
             }
         }
+
+        /// <summary>
+        /// A placed order whose form holds WINE-001 (2 x 18.00, shared home 1 / office 1), WINE-003 (20.00, the office's
+        /// only) and WINE-002 (2 x 9.00, shared), in that order, with an order saving of 4.02: the promotion engine (the
+        /// back office's validation) and the workflow's recalculation spread it over the form's lines in the form's order,
+        /// 1.96 / 1.09 and the rounding rest 0.97 on WINE-002 (the engine took the shipments' order, the rest on WINE-003).
+        /// </summary>
+        [Fact]
+        public void An_orders_saving_is_spread_over_the_forms_lines_in_the_forms_order_by_the_engine_as_by_the_workflow()
+        {
+            using (var host = new CommerceDatabaseHost("ReadWrite"))
+            {
+                var factory = host.Get<IOrderGroupFactory>();
+                var cart = host.Get<IOrderRepository>().Create<ICart>(Guid.NewGuid(), Cart.DefaultName);
+                cart.MarketId = Mediachase.Commerce.MarketId.Default;
+                var form = factory.CreateOrderForm(cart);
+                cart.Forms.Add(form);
+                var home = factory.CreateShipment(cart);
+                var office = factory.CreateShipment(cart);
+                cart.AddShipment(form, home);
+                cart.AddShipment(form, office);
+                foreach (var (shipment, code, quantity, price) in new[] { (home, "WINE-001", 2m, 18m), (office, "WINE-003", 1m, 20m), (home, "WINE-002", 2m, 9m) })
+                {
+                    var lineItem = factory.CreateLineItem(code, cart);
+                    lineItem.Quantity = quantity;
+                    lineItem.PlacedPrice = price;
+                    cart.AddLineItem(shipment, lineItem);
+                }
+                form.Promotions.Add(new PromotionInformation { Name = "Order week", DiscountType = DiscountType.Order, OrderForm = new PromotionInformationOrderForm { SavedAmount = 4.02m } });
+                var order = PurchaseOrderManager.GetNewPurchaseOrderFromCart((Cart)cart);
+                var shipments = order.OrderForms[0].Shipments.Cast<Shipment>().ToList();
+                foreach (int index in new[] { 0, 2 })
+                {
+                    shipments[0].SetLineItemQuantity(index, 1m);
+                    shipments[1].AddLineItemIndex(index, 1m);
+                }
+                Func<string[]> discounts = () => order.OrderForms[0].LineItems.Cast<ILineItem>().Select(l => l.Code + " " + l.GetOrderDiscountValue().ToString("0.00")).ToArray();
+
+                host.Get<IPromotionEngine>().Run(order, new PromotionEngineSettings());
+                Assert.Equal(new[] { "WINE-001 1.96", "WINE-003 1.09", "WINE-002 0.97" }, discounts());
+                OrderStatusManager.RecalculatePurchaseOrder(order);
+                Assert.Equal(new[] { "WINE-001 1.96", "WINE-003 1.09", "WINE-002 0.97" }, discounts());
+            }
+        }
     }
 }

@@ -7,7 +7,7 @@ using EPiServer.ServiceLocation;
 namespace EPiServer.Commerce.Marketing.Internal
 {
     /// <summary>
-    /// Applies the promotions each order form records to its lines (each once, whatever shipments share it): clears the line and shipment discounts, then spreads each
+    /// Applies the promotions each order form records to its lines in the form's order, as the workflow's discount step does (each once, whatever shipments share it): clears the line and shipment discounts, then spreads each
     /// line-item saving over its entry's lines by their quantities, spreads an order saving over the lines by their
     /// discounted totals (in both the last line takes the rounding rest) and adds each shipping saving to the
     /// shipments of its method.
@@ -21,7 +21,7 @@ namespace EPiServer.Commerce.Marketing.Internal
             CartPromotionEvaluator.Evaluate(orderGroup);
             foreach (var orderForm in orderGroup.Forms)
             {
-                var lineItems = orderForm.GetAllLineItems().Distinct().ToList();
+                var lineItems = (orderForm as Mediachase.Commerce.Orders.OrderForm)?.LineItems.Cast<ILineItem>().ToList() ?? orderForm.GetAllLineItems().Distinct().ToList();
                 lineItems.ForEach(l => { l.SetEntryDiscountValue(0m); l.SetOrderDiscountValue(0m); });
                 foreach (var shipment in orderForm.Shipments)
                 {
