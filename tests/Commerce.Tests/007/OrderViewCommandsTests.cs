@@ -41,6 +41,12 @@ namespace Commerce.Tests.Part007
                 host.Get<Mediachase.Commerce.Inventory.IWarehouseRepository>().Save(new Mediachase.Commerce.Inventory.Warehouse { Code = code, Name = code,
                     IsActive = true, IsFulfillmentCenter = true, ContactInformation = new Mediachase.Commerce.Inventory.WarehouseContactInformation() });
                 placed.GetFirstShipment().WarehouseCode = code;
+                // The move's inventory step keeps the lines that their warehouses stock: this one's, and the new shipment's fulfilment
+                // warehouse (the first by its priority: this one on a fresh database, else another test's).
+                string fulfilment = host.Get<IFulfillmentWarehouseProcessor>().GetFulfillmentWarehouse(null).Code;
+                var inventory = host.Get<Mediachase.Commerce.InventoryService.IInventoryService>();
+                inventory.Insert(new[] { ("shirt", code), ("cap", code), ("shirt", fulfilment), ("cap", fulfilment) }.Distinct()
+                    .Where(r => inventory.Get(r.Item1, r.Item2) == null).Select(r => LineItemMoveTests.Stock(r.Item1, r.Item2)));
                 Guid optionId = Guid.NewGuid(), methodId = Guid.NewGuid();
                 var methods = new Mediachase.Commerce.Orders.Dto.ShippingMethodDto();
                 methods.ShippingOption.Rows.Add(optionId, "Generic", "Mediachase.Commerce.Plugins.Shipping.Generic.GenericGateway, Mediachase.Commerce.Plugins.Shipping");
@@ -76,7 +82,7 @@ namespace Commerce.Tests.Part007
                 Assert.Contains("Shipment #2", html);
                 Click(site, view, html, "SaveChanges");
                 var order = repository.Load<IPurchaseOrder>(orderId);
-                Assert.Equal(1m, order.GetFirstForm().Shipments.Last().LineItems.Single(l => l.Code == "shirt").Quantity);
+                Assert.Equal(new[] { 1m, 1m }, order.GetFirstForm().Shipments.Select(s => s.LineItems.Single(l => l.Code == "shirt").Quantity));
 
                 // Another order's only shipment is cancelled by its cancel command, which cancels the order too.
                 var other = repository.Load<IPurchaseOrder>(repository.SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId);
