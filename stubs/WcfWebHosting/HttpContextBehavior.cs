@@ -4,7 +4,7 @@
 // service has no session (Mono's hosting kept one instance context for all requests, so a service built for its first
 // caller, with that caller's cart, served everyone); a failed request is answered with a fault that Mono can write; a
 // feed is written as the RSS or Atom document of the formatter it returns; a service host's opening leaves no ambient
-// transaction on its thread.
+// transaction on its thread; requests are put into a service's queue one at a time (Mono's handler takes no lock there).
 using System;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
@@ -203,11 +203,12 @@ namespace WcfWebHosting
         private static readonly object Key = new object();
 
         /// <summary>
-        /// Runs the handler of the request on a thread of its own, doing on this thread the work that its operations hand
-        /// back. Not on a pool thread: each waiting request holds one already, and a handler queued behind them waited
-        /// for the pool to grow (about a thread a second), so concurrent service requests took many seconds.
+        /// Serves the request (hands it to its service and waits for the reply) on a thread of its own, doing on this
+        /// thread the work that its operations hand back. Not on a pool thread: each waiting request holds one already,
+        /// and a handler queued behind them waited for the pool to grow (about a thread a second), so concurrent service
+        /// requests took many seconds.
         /// </summary>
-        internal static void Serve(HttpContext context, IHttpHandler handler)
+        internal static void Serve(HttpContext context, Action serve)
         {
             var work = new System.Collections.Concurrent.BlockingCollection<Action>();
             context.Items[Key] = work;
@@ -216,7 +217,7 @@ namespace WcfWebHosting
                 HttpContext.Current = context;
                 try
                 {
-                    handler.ProcessRequest(context);
+                    serve();
                 }
                 finally
                 {
@@ -422,11 +423,14 @@ namespace WcfWebHosting
 
 namespace WcfWebHosting
 {
+    using System.Reflection;
+    using System.Threading;
     using System.Web.SessionState;
 
     /// <summary>
     /// The handler factory of .svc requests (web.config's httpHandlers): Mono's own, whose handlers are wrapped so
-    /// that the request has its session state, as the services' operations read it.
+    /// that the request has its session state, as the services' operations read it, and is handed to its service one
+    /// at a time (<see cref="HandOver"/>).
     /// </summary>
     public class SessionSvcHandlerFactory : IHttpHandlerFactory
     {
@@ -441,6 +445,51 @@ namespace WcfWebHosting
         public void ReleaseHandler(IHttpHandler handler)
         {
             _inner.ReleaseHandler(((SessionHandler)handler).Inner);
+        }
+
+        /// <summary>
+        /// Serves the request as Mono's handler of the service does (SvcHttpHandler.ProcessRequest: the service's host
+        /// opened once, the request put into the queue of the service's channel, the reply waited for), but puts it in
+        /// under a lock: Mono's HttpListenerManager.ProcessNewContext adds to that queue (a Queue&lt;T&gt;, which the
+        /// channel takes from under a lock of its own) under none, so requests that came at once, as those that waited
+        /// for the host to open at the service's first use, were lost, never answered, or taken twice, the second time
+        /// read after their request had ended, which ended xsp4. Only the hand-over waits for another; the replies are
+        /// made side by side.
+        /// </summary>
+        private static void HandOver(IHttpHandler handler, HttpContext context)
+        {
+            var hosting = typeof(ServiceHost).Assembly;
+            var type = handler.GetType();
+            Call(type.GetMethod("EnsureServiceHost", BindingFlags.Instance | BindingFlags.NonPublic), handler);
+            var table = Call(hosting.GetType("System.ServiceModel.Channels.Http.HttpListenerManagerTable", true).GetMethod("GetOrCreate"),
+                null, type.GetProperty("Host").GetValue(handler, null));
+            var manager = Call(table.GetType().GetMethod("GetOrCreateManager"), table, context.Request.Url, null);
+            var wait = new ManualResetEvent(false);
+            ((System.Collections.Concurrent.ConcurrentDictionary<HttpContext, ManualResetEvent>)type.GetField("wcf_wait_handles",
+                BindingFlags.Instance | BindingFlags.NonPublic).GetValue(handler))[context] = wait;
+            var contextInfo = Activator.CreateInstance(hosting.GetType("System.ServiceModel.Channels.Http.AspNetHttpContextInfo", true), handler, context);
+            // The service's listener manager, which holds its channels' queues; nothing of Mono's locks it.
+            lock (manager)
+            {
+                Call(manager.GetType().GetMethod("ProcessNewContext"), manager, contextInfo);
+            }
+            wait.WaitOne();
+        }
+
+        /// <summary>
+        /// Calls a method of Mono's hosting; what it throws is thrown as it is, as from Mono's own handler.
+        /// </summary>
+        private static object Call(MethodInfo method, object target, params object[] arguments)
+        {
+            try
+            {
+                return method.Invoke(target, arguments);
+            }
+            catch (TargetInvocationException e)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
+            }
         }
 
         private class SessionHandler : IHttpHandler, IRequiresSessionState
@@ -459,7 +508,7 @@ namespace WcfWebHosting
 
             public void ProcessRequest(HttpContext context)
             {
-                RequestThread.Serve(context, Inner);
+                RequestThread.Serve(context, () => HandOver(Inner, context));
             }
         }
     }
