@@ -227,6 +227,19 @@ namespace Commerce.Tests.Part010
             Assert.Equal(new[] { 18m, 1.8m, 2m }, new[] { totals.SubTotal, totals.TaxTotal, totals.DiscountTotal }.Select(m => m.Amount));
         }
 
+        [Fact]
+        public void TheShipmentsPartsOfASharedLineAddUpToTheLineWhenItsHalvesFallBetweenCents()
+        {
+            IOrderGroup group = CreateStoredOrder(out Shipment home, out Shipment office);
+            ((IShipment)home).LineItems.Single().SetEntryDiscountValue(0.01m);
+            home.SetLineItemQuantity(0, 1m);
+            office.AddLineItemIndex(0, 1m);
+
+            // The wine's 24.99 is shipped 12.50 home, the first shipment, and the rest, 12.49, to the office with the 9.00 cheese.
+            var totals = _orderGroupCalculator.GetOrderGroupTotals(group)[group.Forms.Single()];
+            Assert.Equal(new[] { 12.5m, 21.49m, 33.99m }, new[] { totals[home].ItemsTotal, totals[office].ItemsTotal, totals.SubTotal }.Select(m => m.Amount));
+        }
+
         /// <summary>An order of 2 x 12.50 shipped home and 1 x 9.00 to the office, with Home and Office in the USA and Toronto in Canada.</summary>
         private StoredOrder CreateStoredOrder(out Shipment home, out Shipment office)
         {

@@ -67,7 +67,8 @@ namespace EPiServer.Commerce.Order.Internal
         /// <summary>
         /// Gets the extended price of the part of a line item that the shipment ships: a line item that other shipments
         /// of its form ship too (as the storefront's delivery to several addresses splits a line) counts by the quantity
-        /// this shipment ships of it; a line item no other shipment ships counts whole.
+        /// this shipment ships of it, rounded from the quantity that the form's shipments up to this one ship, so that the
+        /// parts add up to the line's extended price; a line item no other shipment ships counts whole.
         /// </summary>
         private Money GetShippedExtendedPrice(IShipment shipment, ILineItem lineItem, Currency currency)
         {
@@ -76,7 +77,11 @@ namespace EPiServer.Commerce.Order.Internal
             {
                 return price;
             }
-            return new Money(currency.Round(price.Amount * Shipment.GetLineItemQuantity((Shipment)shipment, lineItem.LineItemId) / lineItem.Quantity), currency);
+            var formShipment = (Shipment)shipment;
+            var shippedBefore = formShipment.Parent.Shipments.Cast<Shipment>().TakeWhile(other => other != formShipment)
+                .Where(other => other.LineItems.Contains(lineItem)).Sum(other => Shipment.GetLineItemQuantity(other, lineItem.LineItemId));
+            var shipped = shippedBefore + Shipment.GetLineItemQuantity(formShipment, lineItem.LineItemId);
+            return new Money(currency.Round(price.Amount * shipped / lineItem.Quantity) - currency.Round(price.Amount * shippedBefore / lineItem.Quantity), currency);
         }
 
         /// <summary>Gets whether other shipments of the shipment's form ship the line item too.</summary>
