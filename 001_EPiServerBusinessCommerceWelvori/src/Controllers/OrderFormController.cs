@@ -150,13 +150,17 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         }
 
         /// <summary>
-        /// The line's unit price (its extended price over its quantity) times the quantity held in
-        /// this shipment.
+        /// The line's extended price for the quantity held in this shipment, rounded from the
+        /// quantity the form's shipments up to this one hold, so the parts of a line split across
+        /// shipments add up to the line, as the order's totals count them.
         /// </summary>
-        private static decimal GetShippedPrice(Shipment shipment, LineItem item)
+        internal static decimal GetShippedPrice(Shipment shipment, LineItem item)
         {
+            var currency = new Currency(shipment.Parent.Parent.BillingCurrency);
+            var shippedBefore = shipment.Parent.Shipments.Cast<Shipment>().TakeWhile(other => other != shipment).Sum(other => Shipment.GetLineItemQuantity(other, item.LineItemId));
+            var shipped = shippedBefore + Shipment.GetLineItemQuantity(shipment, item.LineItemId);
             // A line item with quantity zero makes this a division by zero.
-            return (item.ExtendedPrice / item.Quantity) * Shipment.GetLineItemQuantity(shipment, item.LineItemId);
+            return currency.Round(item.ExtendedPrice * shipped / item.Quantity) - currency.Round(item.ExtendedPrice * shippedBefore / item.Quantity);
         }
 
         /// <summary>

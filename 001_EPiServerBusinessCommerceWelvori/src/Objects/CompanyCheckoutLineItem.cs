@@ -1,3 +1,4 @@
+using EPiServer.Business.Commerce.Welvoria.Controllers;
 using EPiServer.Business.Commerce.Welvoria.Extensions;
 using Mediachase.Commerce;
 using Mediachase.Commerce.Orders;
@@ -30,10 +31,9 @@ namespace EPiServer.Business.Commerce.Welvoria.Objects
             Discount = new Money(item.OrderLevelDiscountAmount + item.LineItemDiscountAmount, SiteContext.Current.Currency).ToString();
             ProductLink = item.GetEntryLink();
 
-			// The shipment's share of the line item. For example, 2 of 6 bottles gives 0.333, so a
-			// 60 extended price shows 20. Throws if the item quantity is zero.
-			decimal weightedPercent = Quantity / item.Quantity;
-			Total = new Money(isMultipleShipment ? item.ExtendedPrice * weightedPercent : item.ExtendedPrice, SiteContext.Current.Currency).ToString();
+			// The shipment's part of the line item, as its subtotal counts it. For example, 2 of 6
+			// bottles of a 60 extended price show 20. Throws if the item quantity is zero.
+			Total = new Money(isMultipleShipment ? OrderFormController.GetShippedPrice(shipment, item) : item.ExtendedPrice, SiteContext.Current.Currency).ToString();
         }
 
         public string ProductLink { get; set; }
