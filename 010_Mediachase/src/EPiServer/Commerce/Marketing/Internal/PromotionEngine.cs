@@ -56,7 +56,7 @@ namespace EPiServer.Commerce.Marketing.Internal
             }
         }
 
-        /// <summary>Spreads an entry's saving over the lines of its code (one in each shipment of a split order) by their quantities; the last line takes the rounding rest.</summary>
+        /// <summary>Spreads an entry's saving over the lines of its code (one in each shipment of a split order) by their quantities, each share rounded to the cent as a currency rounds (half away from zero); the last line takes the rounding rest.</summary>
         public static void SpreadEntryDiscount(List<ILineItem> lineItems, decimal savedAmount)
         {
             var quantity = lineItems.Sum(l => l.Quantity);
@@ -64,13 +64,13 @@ namespace EPiServer.Commerce.Marketing.Internal
             for (var i = 0; i < lineItems.Count; i++)
             {
                 var lineItem = lineItems[i];
-                var share = i == lineItems.Count - 1 || quantity == 0m ? rest : decimal.Round(savedAmount * lineItem.Quantity / quantity, 2);
+                var share = i == lineItems.Count - 1 || quantity == 0m ? rest : decimal.Round(savedAmount * lineItem.Quantity / quantity, 2, System.MidpointRounding.AwayFromZero);
                 rest -= share;
                 lineItem.SetEntryDiscountValue(lineItem.GetEntryDiscountValue() + share);
             }
         }
 
-        /// <summary>Spreads an order saving over the lines in proportion to their price after entry discounts; the last line takes the rounding rest.</summary>
+        /// <summary>Spreads an order saving over the lines in proportion to their price after entry discounts, rounded as an entry's saving; the last line takes the rounding rest.</summary>
         public static void SpreadOrderDiscount(List<ILineItem> lineItems, decimal savedAmount)
         {
             var total = lineItems.Sum(l => l.PlacedPrice * l.Quantity - l.GetEntryDiscountValue());
@@ -85,7 +85,7 @@ namespace EPiServer.Commerce.Marketing.Internal
                 var lineItem = lineItems[i];
                 var share = i == lineItems.Count - 1
                     ? rest
-                    : decimal.Round(savedAmount * (lineItem.PlacedPrice * lineItem.Quantity - lineItem.GetEntryDiscountValue()) / total, 2);
+                    : decimal.Round(savedAmount * (lineItem.PlacedPrice * lineItem.Quantity - lineItem.GetEntryDiscountValue()) / total, 2, System.MidpointRounding.AwayFromZero);
                 rest -= share;
                 lineItem.SetOrderDiscountValue(lineItem.GetOrderDiscountValue() + share);
             }
