@@ -464,8 +464,8 @@ namespace WcfWebHosting
             var host = (ServiceHostBase)type.GetProperty("Host").GetValue(handler, null);
             var table = Call(hosting.GetType("System.ServiceModel.Channels.Http.HttpListenerManagerTable", true).GetMethod("GetOrCreate"), null, host);
             // The manager of the request's address, else of the host's first base address, as Mono's handler finds it.
-            var manager = Call(table.GetType().GetMethod("GetOrCreateManager"), table, context.Request.Url, null)
-                ?? Call(table.GetType().GetMethod("GetOrCreateManager"), table, host.BaseAddresses[0], null);
+            var getOrCreateManager = table.GetType().GetMethod("GetOrCreateManager");
+            var manager = Call(getOrCreateManager, table, context.Request.Url, null) ?? Call(getOrCreateManager, table, host.BaseAddresses[0], null);
             var wait = new ManualResetEvent(false);
             ((System.Collections.Concurrent.ConcurrentDictionary<HttpContext, ManualResetEvent>)type.GetField("wcf_wait_handles",
                 BindingFlags.Instance | BindingFlags.NonPublic).GetValue(handler))[context] = wait;

@@ -156,11 +156,9 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         /// </summary>
         internal static decimal GetShippedPrice(Shipment shipment, LineItem item)
         {
-            var currency = new Currency(shipment.Parent.Parent.BillingCurrency);
-            var shippedBefore = shipment.Parent.Shipments.Cast<Shipment>().TakeWhile(other => other != shipment).Sum(other => Shipment.GetLineItemQuantity(other, item.LineItemId));
-            var shipped = shippedBefore + Shipment.GetLineItemQuantity(shipment, item.LineItemId);
             // A line item with quantity zero makes this a division by zero.
-            return currency.Round(item.ExtendedPrice * shipped / item.Quantity) - currency.Round(item.ExtendedPrice * shippedBefore / item.Quantity);
+            return EPiServer.Commerce.Order.Internal.DefaultShippingCalculator.GetShippedPart(shipment, item, item.ExtendedPrice,
+                new Currency(shipment.Parent.Parent.BillingCurrency));
         }
 
         /// <summary>

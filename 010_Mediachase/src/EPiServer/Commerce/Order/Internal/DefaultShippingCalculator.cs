@@ -67,8 +67,7 @@ namespace EPiServer.Commerce.Order.Internal
         /// <summary>
         /// Gets the extended price of the part of a line item that the shipment ships: a line item that other shipments
         /// of its form ship too (as the storefront's delivery to several addresses splits a line) counts by the quantity
-        /// this shipment ships of it, rounded from the quantity that the form's shipments up to this one ship, so that the
-        /// parts add up to the line's extended price; a line item no other shipment ships counts whole.
+        /// this shipment ships of it (<see cref="GetShippedPart"/>); a line item no other shipment ships counts whole.
         /// </summary>
         private Money GetShippedExtendedPrice(IShipment shipment, ILineItem lineItem, Currency currency)
         {
@@ -77,11 +76,20 @@ namespace EPiServer.Commerce.Order.Internal
             {
                 return price;
             }
-            var formShipment = (Shipment)shipment;
-            var shippedBefore = formShipment.Parent.Shipments.Cast<Shipment>().TakeWhile(other => other != formShipment)
+            return new Money(GetShippedPart((Shipment)shipment, lineItem, price.Amount, currency), currency);
+        }
+
+        /// <summary>
+        /// Gets the part of a line's extended price that the shipment ships, rounded from the quantity that the form's
+        /// shipments up to this one ship, less the part before it, so that the shipments' parts add up to the line (the
+        /// storefront's company payment step counts its shipments so too).
+        /// </summary>
+        public static decimal GetShippedPart(Shipment shipment, ILineItem lineItem, decimal extendedPrice, Currency currency)
+        {
+            var shippedBefore = shipment.Parent.Shipments.Cast<Shipment>().TakeWhile(other => other != shipment)
                 .Where(other => other.LineItems.Contains(lineItem)).Sum(other => Shipment.GetLineItemQuantity(other, lineItem.LineItemId));
-            var shipped = shippedBefore + Shipment.GetLineItemQuantity(formShipment, lineItem.LineItemId);
-            return new Money(currency.Round(price.Amount * shipped / lineItem.Quantity) - currency.Round(price.Amount * shippedBefore / lineItem.Quantity), currency);
+            var shipped = shippedBefore + Shipment.GetLineItemQuantity(shipment, lineItem.LineItemId);
+            return currency.Round(extendedPrice * shipped / lineItem.Quantity) - currency.Round(extendedPrice * shippedBefore / lineItem.Quantity);
         }
 
         /// <summary>Gets whether other shipments of the shipment's form ship the line item too.</summary>
