@@ -72,8 +72,9 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
 
         /// <summary>
         /// Adds up only sales tax for the shipment's line items, using the first variation's tax
-        /// category and the shipping address. A line with no variation is skipped, while a missing
-        /// address or catalog entry returns the total gathered so far.
+        /// category and the shipping address, rounded to the currency as the order's totals round a
+        /// shipment's tax. A line with no variation is skipped, while a missing address or catalog
+        /// entry returns the total gathered so far.
         /// </summary>
         public Money CalculateTaxes(Shipment shipment)
         {
@@ -96,7 +97,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
 
                 if (dto.CatalogEntry.Count <= 0)
                 {
-                    return taxTotal;
+                    return taxTotal.Round();
                 }
 
                 var variation = dto.CatalogEntry[0].GetVariationRows();
@@ -124,7 +125,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                 }
             }
 
-            return taxTotal;
+            return taxTotal.Round();
         }
 
         /// <summary>

@@ -126,10 +126,10 @@ namespace Commerce.Tests.Part001
         }
 
         /// <summary>
-        /// The company checkout of the wine in the campaign's promotion (20.04 % off: 5.01 of 25.00), one bottle home (taxed),
-        /// the other with the second wine to the office in a country with no tax: the line's 19.99 is shipped 10.00 home and
-        /// the rest, 9.99, to the office, in the payment step as in the order, so the placed order, loaded again, its one
-        /// payment and its mail charge what the payment step showed.
+        /// The company checkout of the wine in the campaign's promotion (20.04 % off: 5.01 of 25.00), one bottle home, the
+        /// other with the second wine to the office, both taxed 10 %: the line's 19.99 is shipped 10.00 home and the rest,
+        /// 9.99, to the office, whose tax of 1.899 is rounded to 1.90, in the payment step as in the order, so the placed
+        /// order, loaded again, its one payment and its mail charge what the payment step showed.
         /// </summary>
         [Fact]
         public void ACompanyOrderOfAPromotedWineSplitOverTwoAddressesGivesEachLineItsShareOfTheSaving()
@@ -138,7 +138,7 @@ namespace Commerce.Tests.Part001
             using (var shop = new Shop("pia" + _suffix, "en-AU"))
             {
                 WineOff(shop, 20.04m, null);
-                var (contact, invoice, ground, home, office) = CompanyBasket(shop, "pia" + _suffix, "CAN");
+                var (contact, invoice, ground, home, office) = CompanyBasket(shop, "pia" + _suffix);
                 Guid express = CheckoutMarketTests.AddShippingMethod(shop.Visitor, "Express", 15m, false);
                 var deliveries = new[]
                 {
@@ -148,15 +148,15 @@ namespace Commerce.Tests.Part001
                 };
                 Assert.True(new CheckoutService().SubmitCompanyAddressForm(true, Guid.Empty, deliveries, false, null, office).IsSuccess);
                 var step = new CheckoutService().GetPaymentStepInformation("en-AU").Result;
-                Assert.Equal(new[] { "Home 1 $10.00 $1.00", "Office 1 $18.99 $0.00" }, step.Items.Select(i => i.ShippingAddressContent + " " + i.SubtotalCost + " " + i.ShipmentTax));
-                Assert.Equal("$49.99", step.TotalToPay);
+                Assert.Equal(new[] { "Home 1 $10.00 $1.00", "Office 1 $18.99 $1.90" }, step.Items.Select(i => i.ShippingAddressContent + " " + i.SubtotalCost + " " + i.ShipmentTax));
+                Assert.Equal("$51.89", step.TotalToPay);
 
                 var mails = new List<string>();
                 PlaceCompanyOrder(invoice, false, mails);
                 var order = OrderContext.Current.GetPurchaseOrders((Guid)contact.PrimaryKeyId.Value).Single();
-                Assert.Equal(new[] { 5.01m, 1m, 49.99m, 49.99m }, new[] { order.OrderForms[0].DiscountAmount, order.TaxTotal, order.Total, order.OrderForms[0].Payments.Cast<Payment>().Single().Amount });
+                Assert.Equal(new[] { 5.01m, 2.9m, 51.89m, 51.89m }, new[] { order.OrderForms[0].DiscountAmount, order.TaxTotal, order.Total, order.OrderForms[0].Payments.Cast<Payment>().Single().Amount });
                 Assert.Equal(new[] { 10m, 18.99m }, order.OrderForms[0].Shipments.Cast<Shipment>().Select(sh => sh.SubTotal));
-                Assert.Equal(2, mails.Count(body => body.Contains("total: 49.99 USD")));
+                Assert.Equal(2, mails.Count(body => body.Contains("total: 51.89 USD")));
             }
         }
     }

@@ -63,7 +63,7 @@ namespace EPiServer.Commerce.Order.Internal
             {
                 total += GetSalesTax(lineItem, market, currency, shippingAddress);
             }
-            return total;
+            return new Money(currency.Round(total.Amount), currency);
         }
     }
 }

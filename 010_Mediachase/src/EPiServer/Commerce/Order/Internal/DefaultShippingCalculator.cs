@@ -135,15 +135,16 @@ namespace EPiServer.Commerce.Order.Internal
         }
 
         /// <summary>
-        /// Gets the sales tax of the shipment's items at its address. A line item that other shipments of its form ship
-        /// too is taxed on the part this shipment ships (<see cref="GetShippedExtendedPrice"/>), and not through the tax
-        /// the line keeps, which is that of the whole line at the address it was worked out for.
+        /// Gets the sales tax of the shipment's items at its address, rounded to the currency as its shipping tax is. A
+        /// line item that other shipments of its form ship too is taxed on the part this shipment ships
+        /// (<see cref="GetShippedExtendedPrice"/>), and not through the tax the line keeps, which is that of the whole line
+        /// at the address it was worked out for.
         /// </summary>
         public virtual Money GetSalesTax(IShipment shipment, IMarket market, Currency currency)
         {
             return Sum(shipment.LineItems.Select(lineItem => IsSharedLineItem(shipment, lineItem)
                 ? _taxCalculator.GetSalesTax(lineItem, market, shipment.ShippingAddress, GetShippedExtendedPrice(shipment, lineItem, currency))
-                : _lineItemCalculator.GetSalesTax(lineItem, market, currency, shipment.ShippingAddress)), currency);
+                : _lineItemCalculator.GetSalesTax(lineItem, market, currency, shipment.ShippingAddress)), currency).Round();
         }
 
         public virtual Money GetReturnShippingTax(IShipment shipment, IMarket market, Currency currency)

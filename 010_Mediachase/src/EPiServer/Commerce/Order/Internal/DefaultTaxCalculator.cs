@@ -33,7 +33,7 @@ namespace EPiServer.Commerce.Order.Internal
                 var price = lineItem.PlacedPrice * lineItem.Quantity - lineItem.GetEntryDiscountValue() - lineItem.GetOrderDiscountValue();
                 total += GetSalesTax(lineItem, market, shippingAddress, new Money(price, currency));
             }
-            return total;
+            return new Money(currency.Round(total.Amount), currency);
         }
 
         /// <inheritdoc />
