@@ -11,7 +11,7 @@ namespace Mediachase.Commerce.Workflow.Activities
 {
     /// <summary>
     /// Calculates the discounts of each form from the promotions applied to it: an entry promotion's saved amounts
-    /// are spread over the line items of its entries by their quantities, an order promotion's saving over the lines
+    /// are spread over the line items of its entries by their quantities in their shipments' order, an order promotion's saving over the lines
     /// by their price, and a shipping promotion's saving goes to the shipments of its shipping method.
     /// </summary>
     public class CalculateDiscountsVNextActivity : OrderGroupActivityBase
@@ -39,7 +39,7 @@ namespace Mediachase.Commerce.Workflow.Activities
                                     continue;
                                 }
 
-                                PromotionEngine.SpreadEntryDiscount(entryLineItems, entry.SavedAmount);
+                                PromotionEngine.SpreadEntryDiscount(orderForm, entryLineItems, entry.SavedAmount);
                             }
 
                             break;

@@ -13,33 +13,43 @@ namespace Commerce.Tests.Part010
     public class SplitEntryDiscountTests
     {
         /// <summary>
-        /// A placed order whose wine two shipments ship on lines of their own (2 and 1 bottles), with a back-office manual
-        /// discount of 1.00 on the wine: the promotion engine (the back office's validation) spreads it over both lines by
-        /// their quantities, 0.67 and the rounding rest 0.33 on the last.
+        /// A placed order whose wine (4 x 14.00) three shipments ship on lines of their own, in the form's order as the
+        /// storefront's split leaves them (the last shipment's bottle first, then home's 1 and the office's 2), with a
+        /// back-office manual discount of 6.86 on the wine: the promotion engine (the back office's validation) and the
+        /// workflow's recalculation spread it in the shipments' order, so that the lines cost what the basket's shipments
+        /// count of the line of 49.14: 12.29, 24.57 and 12.28 (the form's order gave 12.28, 24.58 and 12.28).
         /// </summary>
         [Fact]
-        public void An_entrys_saving_is_spread_over_the_lines_that_hold_it_by_their_quantities()
+        public void An_entrys_saving_is_spread_over_a_split_orders_lines_as_the_baskets_shipments_count_them()
         {
             using (var host = new CommerceDatabaseHost("ReadWrite"))
             {
                 var factory = host.Get<IOrderGroupFactory>();
                 var cart = host.Get<IOrderRepository>().Create<ICart>(Guid.NewGuid(), Cart.DefaultName);
+                cart.MarketId = Mediachase.Commerce.MarketId.Default;
                 var form = factory.CreateOrderForm(cart);
                 cart.Forms.Add(form);
-                foreach (var quantity in new[] { 2m, 1m })
+                var shipments = new[] { factory.CreateShipment(cart), factory.CreateShipment(cart), factory.CreateShipment(cart) };
+                foreach (var shipment in shipments)
                 {
-                    var shipment = factory.CreateShipment(cart);
                     cart.AddShipment(form, shipment);
+                }
+                foreach (var (shipment, quantity) in new[] { (shipments[2], 1m), (shipments[0], 1m), (shipments[1], 2m) })
+                {
                     var lineItem = factory.CreateLineItem("wine", cart);
                     lineItem.Quantity = quantity;
                     lineItem.PlacedPrice = 14m;
                     cart.AddLineItem(shipment, lineItem);
                 }
-                form.AddManualDiscounts("wine", 1m, "Loyal customer");
-                IOrderGroup order = PurchaseOrderManager.GetNewPurchaseOrderFromCart((Cart)cart);
+                form.AddManualDiscounts("wine", 6.86m, "Loyal customer");
+                var order = PurchaseOrderManager.GetNewPurchaseOrderFromCart((Cart)cart);
+                Func<string[]> prices = () => ((IOrderGroup)order).GetFirstForm().Shipments.Select(s => s.LineItems.Single())
+                    .Select(l => (l.PlacedPrice * l.Quantity - l.GetEntryDiscountValue()).ToString("0.00")).ToArray();
 
                 host.Get<IPromotionEngine>().Run(order, new PromotionEngineSettings());
-                Assert.Equal(new[] { "2 0.67", "1 0.33" }, order.GetFirstForm().GetAllLineItems().Select(l => l.Quantity.ToString("0") + " " + l.GetEntryDiscountValue().ToString("0.00")));
+                Assert.Equal(new[] { "12.29", "24.57", "12.28" }, prices());
+                OrderStatusManager.RecalculatePurchaseOrder(order);
+                Assert.Equal(new[] { "12.29", "24.57", "12.28" }, prices());
             }
         }
 

@@ -8,7 +8,7 @@ namespace EPiServer.Commerce.Marketing.Internal
 {
     /// <summary>
     /// Applies the promotions each order form records to its lines in the form's order, as the workflow's discount step does (each once, whatever shipments share it): clears the line and shipment discounts, then spreads each
-    /// line-item saving over its entry's lines by their quantities, spreads an order saving over the lines by their
+    /// line-item saving over its entry's lines by their quantities in their shipments' order, spreads an order saving over the lines by their
     /// discounted totals (in both the last line takes the rounding rest) and adds each shipping saving to the
     /// shipments of its method.
     /// </summary>
@@ -36,7 +36,7 @@ namespace EPiServer.Commerce.Marketing.Internal
                         case DiscountType.LineItem:
                             foreach (var entry in promotion.Entries ?? new List<PromotionInformationEntry>())
                             {
-                                SpreadEntryDiscount(lineItems.Where(l => l.Code == entry.EntryCode).ToList(), entry.SavedAmount);
+                                SpreadEntryDiscount(orderForm, lineItems.Where(l => l.Code == entry.EntryCode).ToList(), entry.SavedAmount);
                             }
                             break;
                         case DiscountType.Order:
@@ -56,15 +56,25 @@ namespace EPiServer.Commerce.Marketing.Internal
             }
         }
 
-        /// <summary>Spreads an entry's saving over the lines of its code (one in each shipment of a split order) by their quantities, each share rounded to the cent as a currency rounds (half away from zero); the last line takes the rounding rest.</summary>
-        public static void SpreadEntryDiscount(List<ILineItem> lineItems, decimal savedAmount)
+        /// <summary>
+        /// Spreads an entry's saving over the lines of its code (one in each shipment of a split order) by their quantities,
+        /// in the order of the form's shipments that ship them: the lines up to each one cost the part by quantity of the
+        /// lines' price less the saving, rounded to the cent as a currency rounds (half away from zero), so that each line
+        /// costs the part that the basket's shipments counted of the line they shared
+        /// (<see cref="DefaultShippingCalculator.GetShippedPart"/>); the last line takes the rounding rest.
+        /// </summary>
+        public static void SpreadEntryDiscount(IOrderForm orderForm, List<ILineItem> lineItems, decimal savedAmount)
         {
+            lineItems = lineItems.OrderBy(l => orderForm.Shipments.TakeWhile(s => !s.LineItems.Contains(l)).Count()).ToList();
             var quantity = lineItems.Sum(l => l.Quantity);
-            var rest = savedAmount;
+            decimal rest = savedAmount, shipped = 0m, price = 0m;
             for (var i = 0; i < lineItems.Count; i++)
             {
                 var lineItem = lineItems[i];
-                var share = i == lineItems.Count - 1 || quantity == 0m ? rest : decimal.Round(savedAmount * lineItem.Quantity / quantity, 2, System.MidpointRounding.AwayFromZero);
+                shipped += lineItem.Quantity;
+                price += lineItem.PlacedPrice * lineItem.Quantity - lineItem.GetEntryDiscountValue();
+                var share = i == lineItems.Count - 1 || quantity == 0m ? rest
+                    : price - decimal.Round(price - savedAmount * shipped / quantity, 2, System.MidpointRounding.AwayFromZero) - (savedAmount - rest);
                 rest -= share;
                 lineItem.SetEntryDiscountValue(lineItem.GetEntryDiscountValue() + share);
             }
