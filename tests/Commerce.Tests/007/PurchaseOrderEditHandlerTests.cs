@@ -103,8 +103,8 @@ namespace Commerce.Tests.Part007
 		}
 
 		/// <summary>
-		/// The shipment is sent to another of the order's addresses and by another method, a payment still pending is
-		/// deleted and an address no longer used is deleted, all in the order being edited.
+		/// The shipment is sent to another of the order's addresses and by another method, charged that method's rate, a
+		/// payment still pending is deleted and an address no longer used is deleted, all in the order being edited.
 		/// </summary>
 		[Fact]
 		public void Shipment_address_method_payment_and_address_are_edited()
@@ -113,6 +113,14 @@ namespace Commerce.Tests.Part007
 			{
 				var repository = host.Get<IOrderRepository>();
 				var cart = Cart(host, Guid.NewGuid());
+				// The shipment goes by a courier at 7.50 and is changed to an express at 12.25, both of the generic gateway.
+				Guid optionId = Guid.NewGuid(), courier = Guid.NewGuid(), methodId = Guid.NewGuid();
+				var methods = new Mediachase.Commerce.Orders.Dto.ShippingMethodDto();
+				methods.ShippingOption.Rows.Add(optionId, "Generic", "Mediachase.Commerce.Plugins.Shipping.Generic.GenericGateway, Mediachase.Commerce.Plugins.Shipping");
+				methods.ShippingMethod.Rows.Add(courier, optionId, "en", "Courier" + courier.ToString("N"), "Courier", 7.5m, "USD", true, false, 0);
+				methods.ShippingMethod.Rows.Add(methodId, optionId, "en", "Express" + methodId.ToString("N"), "Express", 12.25m, "USD", true, false, 0);
+				Mediachase.Commerce.Orders.Managers.ShippingManager.SaveShipping(methods);
+				cart.GetFirstShipment().ShippingMethodId = courier;
 				var office = host.Get<IOrderGroupFactory>().CreateOrderAddress(cart);
 				office.Id = "Office";
 				office.City = "Bergen";
@@ -123,7 +131,6 @@ namespace Commerce.Tests.Part007
 				var payment = order.GetFirstForm().Payments.Single();
 				payment.Status = PaymentStatus.Pending.ToString();
 				repository.Save(order);
-				var methodId = Guid.NewGuid();
 				// The warehouse the shipment's line items are then served from.
 				var code = "W" + Guid.NewGuid().ToString("N").Substring(0, 9);
 				host.Get<Mediachase.Commerce.Inventory.IWarehouseRepository>().Save(new Mediachase.Commerce.Inventory.Warehouse { Code = code, Name = code, IsActive = true, IsPrimary = true, IsFulfillmentCenter = true,
@@ -139,6 +146,7 @@ namespace Commerce.Tests.Part007
 				var edited = OrderHelper.GetPurchaseOrderById(orderId);
 				var shipment = ((IOrderGroup)edited).GetFirstShipment();
 				Assert.Equal(("Billing", methodId), (shipment.ShippingAddress.Id, shipment.ShippingMethodId));
+				Assert.Equal((12.25m, 12.25m, 52.25m), (((Shipment)shipment).ShippingSubTotal, edited.ShippingTotal, edited.Total));
 				Assert.NotEmpty(shipment.WarehouseCode);
 				Assert.Empty(((IOrderGroup)edited).GetFirstForm().Payments);
 				Assert.Equal(new[] { "Billing" }, edited.OrderAddresses.Where(a => a.ObjectState != Mediachase.MetaDataPlus.MetaObjectState.Deleted).Select(a => a.Name));

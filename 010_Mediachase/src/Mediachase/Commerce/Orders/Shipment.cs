@@ -114,12 +114,17 @@ namespace Mediachase.Commerce.Orders
         }
 
         /// <summary>
-        /// Gets or sets the shipping method id.
+        /// Gets or sets the shipping method id. Setting it makes the shipment's cost and tax and its lines' tax, worked
+        /// out for the method it had, be worked out again.
         /// </summary>
         public Guid ShippingMethodId
         {
             get { return GetGuid(ShippingMethodIdField); }
-            set { this[ShippingMethodIdField] = value; }
+            set
+            {
+                this[ShippingMethodIdField] = value;
+                ((IShipmentCalculatedAmount)this).ResetUpToDateFlags();
+            }
         }
 
         /// <summary>
