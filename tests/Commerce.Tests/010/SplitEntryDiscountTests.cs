@@ -24,25 +24,8 @@ namespace Commerce.Tests.Part010
         {
             using (var host = new CommerceDatabaseHost("ReadWrite"))
             {
-                var factory = host.Get<IOrderGroupFactory>();
-                var cart = host.Get<IOrderRepository>().Create<ICart>(Guid.NewGuid(), Cart.DefaultName);
-                cart.MarketId = Mediachase.Commerce.MarketId.Default;
-                var form = factory.CreateOrderForm(cart);
-                cart.Forms.Add(form);
-                var shipments = new[] { factory.CreateShipment(cart), factory.CreateShipment(cart), factory.CreateShipment(cart) };
-                foreach (var shipment in shipments)
-                {
-                    cart.AddShipment(form, shipment);
-                }
-                foreach (var (shipment, quantity) in new[] { (shipments[2], 1m), (shipments[0], 1m), (shipments[1], 2m) })
-                {
-                    var lineItem = factory.CreateLineItem("wine", cart);
-                    lineItem.Quantity = quantity;
-                    lineItem.PlacedPrice = 14m;
-                    cart.AddLineItem(shipment, lineItem);
-                }
-                form.AddManualDiscounts("wine", 6.86m, "Loyal customer");
-                var order = PurchaseOrderManager.GetNewPurchaseOrderFromCart((Cart)cart);
+                var order = PlacedOrder(host, 3, new[] { (2, "wine", 1m, 14m), (0, "wine", 1m, 14m), (1, "wine", 2m, 14m) },
+                    form => form.AddManualDiscounts("wine", 6.86m, "Loyal customer"));
                 Func<string[]> prices = () => ((IOrderGroup)order).GetFirstForm().Shipments.Select(s => s.LineItems.Single())
                     .Select(l => (l.PlacedPrice * l.Quantity - l.GetEntryDiscountValue()).ToString("0.00")).ToArray();
 
@@ -64,23 +47,8 @@ namespace Commerce.Tests.Part010
         {
             using (var host = new CommerceDatabaseHost("ReadWrite"))
             {
-                var factory = host.Get<IOrderGroupFactory>();
-                var cart = host.Get<IOrderRepository>().Create<ICart>(Guid.NewGuid(), Cart.DefaultName);
-                var form = factory.CreateOrderForm(cart);
-                cart.Forms.Add(form);
-                var home = factory.CreateShipment(cart);
-                var office = factory.CreateShipment(cart);
-                cart.AddShipment(form, home);
-                cart.AddShipment(form, office);
-                foreach (var (shipment, code, quantity, price) in new[] { (home, "wine", 3m, 12.50m), (home, "cheese", 1m, 9m), (office, "wine", 1m, 12.50m) })
-                {
-                    var lineItem = factory.CreateLineItem(code, cart);
-                    lineItem.Quantity = quantity;
-                    lineItem.PlacedPrice = price;
-                    cart.AddLineItem(shipment, lineItem);
-                }
-                form.AddManualDiscounts("wine", 4m, "Loyal customer");
-                IOrderGroup order = PurchaseOrderManager.GetNewPurchaseOrderFromCart((Cart)cart);
+                IOrderGroup order = PlacedOrder(host, 2, new[] { (0, "wine", 3m, 12.50m), (0, "cheese", 1m, 9m), (1, "wine", 1m, 12.50m) },
+                    form => form.AddManualDiscounts("wine", 4m, "Loyal customer"));
                 var shipments = order.GetFirstForm().Shipments.Cast<Shipment>().ToList();
                 shipments[0].SetLineItemQuantity(0, 2m);
                 shipments[1].AddLineItemIndex(0, 1m);
@@ -103,24 +71,8 @@ namespace Commerce.Tests.Part010
         {
             using (var host = new CommerceDatabaseHost("ReadWrite"))
             {
-                var factory = host.Get<IOrderGroupFactory>();
-                var cart = host.Get<IOrderRepository>().Create<ICart>(Guid.NewGuid(), Cart.DefaultName);
-                cart.MarketId = Mediachase.Commerce.MarketId.Default;
-                var form = factory.CreateOrderForm(cart);
-                cart.Forms.Add(form);
-                var home = factory.CreateShipment(cart);
-                var office = factory.CreateShipment(cart);
-                cart.AddShipment(form, home);
-                cart.AddShipment(form, office);
-                foreach (var (shipment, code, quantity, price) in new[] { (home, "WINE-001", 2m, 18m), (office, "WINE-003", 1m, 20m), (home, "WINE-002", 2m, 9m) })
-                {
-                    var lineItem = factory.CreateLineItem(code, cart);
-                    lineItem.Quantity = quantity;
-                    lineItem.PlacedPrice = price;
-                    cart.AddLineItem(shipment, lineItem);
-                }
-                form.Promotions.Add(new PromotionInformation { Name = "Order week", DiscountType = DiscountType.Order, OrderForm = new PromotionInformationOrderForm { SavedAmount = 4.02m } });
-                var order = PurchaseOrderManager.GetNewPurchaseOrderFromCart((Cart)cart);
+                var order = PlacedOrder(host, 2, new[] { (0, "WINE-001", 2m, 18m), (1, "WINE-003", 1m, 20m), (0, "WINE-002", 2m, 9m) },
+                    form => form.Promotions.Add(new PromotionInformation { Name = "Order week", DiscountType = DiscountType.Order, OrderForm = new PromotionInformationOrderForm { SavedAmount = 4.02m } }));
                 var shipments = order.OrderForms[0].Shipments.Cast<Shipment>().ToList();
                 foreach (int index in new[] { 0, 2 })
                 {
@@ -134,6 +86,30 @@ namespace Commerce.Tests.Part010
                 OrderStatusManager.RecalculatePurchaseOrder(order);
                 Assert.Equal(new[] { "WINE-001 1.96", "WINE-003 1.09", "WINE-002 0.97" }, discounts());
             }
+        }
+
+        /// <summary>
+        /// The purchase order placed from a cart of one form with the number of shipments and the lines (the index of
+        /// their shipment, code, quantity and price), whose form is given its saving first.
+        /// </summary>
+        private static PurchaseOrder PlacedOrder(CommerceDatabaseHost host, int shipmentCount, (int, string, decimal, decimal)[] lines, Action<IOrderForm> saving)
+        {
+            var factory = host.Get<IOrderGroupFactory>();
+            var cart = host.Get<IOrderRepository>().Create<ICart>(Guid.NewGuid(), Cart.DefaultName);
+            cart.MarketId = Mediachase.Commerce.MarketId.Default;
+            var form = factory.CreateOrderForm(cart);
+            cart.Forms.Add(form);
+            var shipments = Enumerable.Range(0, shipmentCount).Select(i => factory.CreateShipment(cart)).ToList();
+            shipments.ForEach(shipment => cart.AddShipment(form, shipment));
+            foreach (var (shipment, code, quantity, price) in lines)
+            {
+                var lineItem = factory.CreateLineItem(code, cart);
+                lineItem.Quantity = quantity;
+                lineItem.PlacedPrice = price;
+                cart.AddLineItem(shipments[shipment], lineItem);
+            }
+            saving(form);
+            return PurchaseOrderManager.GetNewPurchaseOrderFromCart((Cart)cart);
         }
     }
 }
