@@ -1,11 +1,14 @@
 using System;
 using System.Linq;
 using System.Security.Principal;
+using System.Web.UI;
+using System.Web.UI.WebControls;
 using Commerce.Tests.Part010;
 using EPiServer.Business.Commerce.Welvoria.Controllers;
 using EPiServer.Business.Commerce.Welvoria.Helpers;
 using EPiServer.Business.Commerce.Welvoria.Objects;
 using EPiServer.Business.Commerce.Welvoria.Services;
+using EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeable.MyProfile.MyOrders;
 using EPiServer.Commerce.Order;
 using EPiServer.Security;
 using Mediachase.Commerce;
@@ -16,7 +19,7 @@ using Xunit;
 namespace Commerce.Tests.Part001
 {
     // The jobs behind the My-profile and company pages, on the database stand-in: the address book of the signed-in
-    // customer, the orders of the customer's company, and an earlier order put in the cart again.
+    // customer, the orders of the customer's company, and a member's orders listed and one put in his basket again.
     [Collection("ServiceLocator")]
     public class MyProfileJobsTests : IDisposable
     {
@@ -121,27 +124,53 @@ namespace Commerce.Tests.Part001
             Assert.Null(alone.Items);
         }
 
-        [Fact]
-        public void AnEarlierOrderIsPutInTheCartAgainAddingToTheSameLines()
+        /// <summary>The My orders unit on the request's response, with its list's placeholder and the basket page's link.</summary>
+        private sealed class MyOrders : OrdersHistory
         {
-            var customerId = Guid.NewGuid();
-            PlaceOrder(customerId, "red", 2);
-            PurchaseOrder order = OrderContext.Current.GetPurchaseOrders(customerId).Single();
-
-            for (int i = 0; i < 2; i++)
+            public MyOrders()
             {
-                var cart = OrderContext.Current.GetCart(Cart.DefaultName, customerId);
-                cart.BillingCurrency = order.BillingCurrency;
-                cart.Add(order, true);
-                cart.AcceptChanges();
+                Page = new Page();
+                typeof(Page).GetField("_response", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Page, System.Web.HttpContext.Current.Response);
+                OrderListView = new ListView { LayoutTemplate = new CompiledTemplateBuilder(c => c.Controls.Add(new PlaceHolder { ID = "itemPlaceholder" })), ItemTemplate = new CompiledTemplateBuilder(c => { }) };
             }
 
-            var saved = OrderContext.Current.GetCart(Cart.DefaultName, customerId);
-            var line = saved.OrderForms.Cast<OrderForm>().SelectMany(f => f.LineItems.Cast<LineItem>()).Single();
-            Assert.Equal("red", line.Code);
-            Assert.Equal(4m, line.Quantity);
-            Assert.Equal("USD", saved.BillingCurrency);
-            Assert.Empty(saved.OrderAddresses.Cast<OrderAddress>());
+            public int[] Listed()
+            {
+                Page_Load(this, EventArgs.Empty);
+                return ((PurchaseOrder[])OrderListView.DataSource).Select(o => o.OrderGroupId).ToArray();
+            }
+
+            public void Reorder(int orderGroupId) => ReoderLink_Command(this, new CommandEventArgs("Reorder", orderGroupId.ToString()));
+
+            protected override string GetPageLinkValueFromStartPage(string propertyName) => "/basket/";
+        }
+
+        [Fact]
+        public void MyOrdersListsTheMembersOrdersNewestFirstAndReorderAddsOnesLinesToTheSameLinesOfHisBasket()
+        {
+            using (new StorefrontVisitor(_host, "shopper" + Guid.NewGuid().ToString("N")))
+            {
+                Assert.Empty(new MyOrders().Listed());
+                Guid contactId = CustomerContext.Current.CurrentContactId;
+                int older = PlaceOrder(contactId, "red", 2);
+                int newer = PlaceOrder(contactId, "white", 1);
+                PlaceOrder(Guid.NewGuid(), "rose", 3);
+                Assert.Equal(new[] { newer, older }, new MyOrders().Listed());
+
+                for (int i = 0; i < 2; i++)
+                {
+                    new MyOrders().Reorder(older);
+                }
+                Assert.Equal("/basket/", System.Web.HttpContext.Current.Response.RedirectLocation);
+
+                // The basket that the site's basket, mini-cart and checkout read for the member.
+                var saved = OrderContext.Current.GetCart(Cart.DefaultName, contactId);
+                var line = saved.OrderForms.Cast<OrderForm>().SelectMany(f => f.LineItems.Cast<LineItem>()).Single();
+                Assert.Equal("red", line.Code);
+                Assert.Equal(4m, line.Quantity);
+                Assert.Equal("USD", saved.BillingCurrency);
+                Assert.Empty(saved.OrderAddresses.Cast<OrderAddress>());
+            }
         }
 
         [Fact]

@@ -33,7 +33,11 @@ namespace Commerce.Tests.Part001
         private readonly CultureInfo _culture = System.Threading.Thread.CurrentThread.CurrentCulture;
 
         public IMarket Market { get; }
-        public Guid UserId { get; } = Guid.NewGuid();
+        private readonly Guid _key = Guid.NewGuid();
+        private readonly bool _member;
+
+        /// <summary>The current user's id: a guest's anonymous id, a member's contact's id.</summary>
+        public Guid UserId => _member ? PrincipalInfo.CurrentPrincipal.GetContactId() : _key;
         public ProfileBase Profile { get; }
 
         public StorefrontVisitor(CommerceDatabaseHost host, string memberName = null, string currency = "USD", string language = "en")
@@ -50,16 +54,17 @@ namespace Commerce.Tests.Part001
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
             SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current,
                 new HttpSessionStateContainer("visitor", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            _member = memberName != null;
             if (memberName == null)
             {
                 // A guest's anonymous id, which the anonymous identification of the site's web.config gives the request.
-                typeof(HttpRequest).GetProperty("AnonymousID").GetSetMethod(true).Invoke(HttpContext.Current.Request, new object[] { UserId.ToString() });
+                typeof(HttpRequest).GetProperty("AnonymousID").GetSetMethod(true).Invoke(HttpContext.Current.Request, new object[] { _key.ToString() });
             }
             var principal = new GenericPrincipal(memberName == null ? new GenericIdentity("") : new GenericIdentity(memberName, "Forms"), new string[0]);
             HttpContext.Current.User = principal;
             PrincipalInfo.CurrentPrincipal = principal;
-            SecurityContext.Current = new SecurityContext(new Environment(memberName == null ? null : new Member(memberName, UserId)), (ISecurityProvider)SecurityContext.Current.SecurityManagerInstance);
-            Profile = new VisitorProfile(memberName ?? UserId.ToString(), memberName != null);
+            SecurityContext.Current = new SecurityContext(new Environment(memberName == null ? null : new Member(memberName, _key)), (ISecurityProvider)SecurityContext.Current.SecurityManagerInstance);
+            Profile = new VisitorProfile(memberName ?? _key.ToString(), memberName != null);
             typeof(HttpContext).GetProperty("Profile").SetValue(HttpContext.Current, Profile);
             Profile["MarketId"] = (string)marketId;
             SiteContext.Current.LanguageName = language;
@@ -68,7 +73,7 @@ namespace Commerce.Tests.Part001
 
         /// <summary>
         /// Saves the visitor's basket in the visitor's market: red 2 x 10 and white 1 x 20 (codes with the suffix), both
-        /// in the cart's one shipment, under the current user's id (a guest's is the request's anonymous id).
+        /// in the cart's one shipment, under the current user's id (a guest's is the request's anonymous id, a member's his contact's id).
         /// </summary>
         public CartHelper Basket(string suffix)
         {

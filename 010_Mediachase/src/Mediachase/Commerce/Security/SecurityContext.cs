@@ -429,8 +429,9 @@ namespace Mediachase.Commerce.Security
         }
 
         /// <summary>
-        /// Gets the provider key of the current user; for a visitor who is not signed in, the anonymous id that
-        /// System.Web's anonymous identification gives the request, or <see cref="Guid.Empty"/> without one.
+        /// Gets the id of the current user: for a signed-in user, the id of his customer contact, as
+        /// <see cref="CustomerContext.CurrentContactId"/> gives it; for a visitor who is not signed in, the anonymous id
+        /// that System.Web's anonymous identification gives the request, or <see cref="Guid.Empty"/> without one.
         /// </summary>
         public Guid CurrentUserId
         {
@@ -441,7 +442,7 @@ namespace Mediachase.Commerce.Security
                 {
                     return Guid.TryParse(HttpContext.Current?.Request.AnonymousID, out Guid anonymousId) ? anonymousId : Guid.Empty;
                 }
-                return user.ProviderUserKey is Guid ? (Guid)user.ProviderUserKey : Guid.Empty;
+                return PrincipalInfo.CurrentPrincipal.GetContactId();
             }
         }
 

@@ -3,7 +3,7 @@
     <LayoutTemplate><table class="enoOrderHistory"><tr id="itemPlaceholder" runat="server" /></table></LayoutTemplate>
     <ItemTemplate>
         <tr>
-            <td><%# HttpUtility.HtmlEncode(Eval("TrackingNumber")) %></td>
+            <td><a href="<%# GetPageLinkValueFromStartPage("OrderDetailPage") %>?OrderId=<%# Eval("OrderGroupId") %>"><%# HttpUtility.HtmlEncode(Eval("TrackingNumber")) %></a></td>
             <td><%# HttpUtility.HtmlEncode(Eval("Created")) %></td>
             <td><%# GetBillingAddressFullNameHtmlEncoded((Mediachase.Commerce.Orders.PurchaseOrder)Container.DataItem) %></td>
             <td><%# HttpUtility.HtmlEncode(Eval("Total")) %> <%# HttpUtility.HtmlEncode(Eval("BillingCurrency")) %></td>
