@@ -129,8 +129,7 @@ namespace Commerce.Tests.Part001
         {
             public MyOrders()
             {
-                Page = new Page();
-                typeof(Page).GetField("_response", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Page, System.Web.HttpContext.Current.Response);
+                Page = Part007.CatalogJobTests.Page();
                 OrderListView = new ListView { LayoutTemplate = new CompiledTemplateBuilder(c => c.Controls.Add(new PlaceHolder { ID = "itemPlaceholder" })), ItemTemplate = new CompiledTemplateBuilder(c => { }) };
             }
 

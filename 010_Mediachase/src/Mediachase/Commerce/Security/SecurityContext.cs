@@ -442,7 +442,7 @@ namespace Mediachase.Commerce.Security
                 {
                     return Guid.TryParse(HttpContext.Current?.Request.AnonymousID, out Guid anonymousId) ? anonymousId : Guid.Empty;
                 }
-                return PrincipalInfo.CurrentPrincipal.GetContactId();
+                return CustomerContext.Current.CurrentContactId;
             }
         }
 
