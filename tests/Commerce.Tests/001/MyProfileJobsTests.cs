@@ -145,7 +145,7 @@ namespace Commerce.Tests.Part001
         }
 
         [Fact]
-        public void MyOrdersListsTheMembersOrdersNewestFirstAndReorderAddsOnesLinesToTheSameLinesOfHisBasket()
+        public void MyOrdersListsTheMembersOrdersNewestFirstAndReorderAddsOnesLinesToTheSameShippedLinesOfHisBasket()
         {
             using (new StorefrontVisitor(_host, "shopper" + Guid.NewGuid().ToString("N")))
             {
@@ -153,13 +153,14 @@ namespace Commerce.Tests.Part001
                 Guid contactId = CustomerContext.Current.CurrentContactId;
                 int older = PlaceOrder(contactId, "red", 2);
                 int newer = PlaceOrder(contactId, "white", 1);
-                PlaceOrder(Guid.NewGuid(), "rose", 3);
+                int others = PlaceOrder(Guid.NewGuid(), "rose", 3);
                 Assert.Equal(new[] { newer, older }, new MyOrders().Listed());
 
                 for (int i = 0; i < 2; i++)
                 {
                     new MyOrders().Reorder(older);
                 }
+                new MyOrders().Reorder(others);
                 Assert.Equal("/basket/", System.Web.HttpContext.Current.Response.RedirectLocation);
 
                 // The basket that the site's basket, mini-cart and checkout read for the member.
@@ -167,6 +168,8 @@ namespace Commerce.Tests.Part001
                 var line = saved.OrderForms.Cast<OrderForm>().SelectMany(f => f.LineItems.Cast<LineItem>()).Single();
                 Assert.Equal("red", line.Code);
                 Assert.Equal(4m, line.Quantity);
+                // Shipped in the form's first shipment, as a line added from a product page, so the checkout rates and prices it.
+                Assert.Same(line, ((IShipment)saved.OrderForms[0].Shipments.Cast<Shipment>().Single()).LineItems.Single());
                 Assert.Equal("USD", saved.BillingCurrency);
                 Assert.Empty(saved.OrderAddresses.Cast<OrderAddress>());
             }

@@ -6,7 +6,8 @@ namespace Mediachase.Commerce.Orders
     {
         /// <summary>
         /// Adds copies of another order group's line items to the cart's first form, such as an earlier order's
-        /// items being ordered again; a line of the same code adds to the quantity of the cart's line.
+        /// items being ordered again; a line of the same code adds to the quantity of the cart's line, and a new line
+        /// is shipped in the form's first shipment.
         /// </summary>
         /// <param name="orderGroup">The order group whose items are added.</param>
         /// <param name="lineItemsOnly">true to add the line items alone; false to add copies of its addresses too.</param>
@@ -24,7 +25,13 @@ namespace Mediachase.Commerce.Orders
                 {
                     var copy = (LineItem)item.DeepClone();
                     copy.MarkAsNew();
-                    form.LineItems.Add(copy, true);
+                    // A new line is shipped in the form's first shipment, made when there is none, as the product
+                    // pages add a line: the checkout rates, prices and ships the cart by its shipments.
+                    if (form.LineItems[form.LineItems.Add(copy, true)] == copy)
+                    {
+                        Shipment shipment = form.Shipments.Count > 0 ? form.Shipments[0] : form.Shipments.AddNew();
+                        shipment.LineItems.Add(copy);
+                    }
                 }
             }
 
