@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using EPiServer.Commerce.Order;
 using EPiServer.Security;
 using EPiServer.ServiceLocation;
 using Mediachase.Commerce.Catalog.Objects;
@@ -172,8 +173,7 @@ namespace Mediachase.Commerce.Website.Helpers
 				lineItem.Quantity = quantity;
 				// A new line is shipped in the form's first shipment, made with the first line: the checkout
 				// rates, prices and ships the basket by its shipments.
-				Shipment shipment = form.Shipments.Count > 0 ? form.Shipments[0] : form.Shipments.AddNew();
-				shipment.LineItems.Add(lineItem);
+				((IOrderGroup)Cart).AddLineItem(form, lineItem);
 			}
 			else
 			{

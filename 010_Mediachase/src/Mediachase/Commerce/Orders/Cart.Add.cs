@@ -1,4 +1,5 @@
 using System;
+using EPiServer.Commerce.Order;
 
 namespace Mediachase.Commerce.Orders
 {
@@ -29,8 +30,7 @@ namespace Mediachase.Commerce.Orders
                     // pages add a line: the checkout rates, prices and ships the cart by its shipments.
                     if (form.LineItems[form.LineItems.Add(copy, true)] == copy)
                     {
-                        Shipment shipment = form.Shipments.Count > 0 ? form.Shipments[0] : form.Shipments.AddNew();
-                        shipment.LineItems.Add(copy);
+                        ((IOrderGroup)this).AddLineItem(form, copy);
                     }
                 }
             }
