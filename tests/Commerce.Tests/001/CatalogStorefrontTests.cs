@@ -665,5 +665,52 @@ namespace Commerce.Tests.Part001
                     order.OrderAddresses.Cast<OrderAddress>().Single(a => a.Name == sh.ShippingAddressId).Line1 + " " + sh.SubTotal.ToString("0.##", CultureInfo.InvariantCulture) + " " + sh.ShippingSubTotal.ToString("0.##", CultureInfo.InvariantCulture)));
             }
         }
+
+        /// <summary>
+        /// Back from several addresses to one: the address step has the checkout service reset the shipping address before
+        /// it asks the chosen address's shipping options (jquery.addressController.js), so the split basket, with the two
+        /// bottles added from a product page since, is one shipment that ships every line, rated and paid once.
+        /// </summary>
+        [Fact]
+        public void AMemberOfAnOrganizationWhoGoesBackFromSeveralAddressesToOneHasEveryLineShippedOnceToIt()
+        {
+            CheckoutMarketTests.DeleteShippingMethods("en-AU");
+            using (var shop = new Shop("oona" + _suffix, "en-AU"))
+            {
+                var (contact, invoice, ground, home, office) = CompanyBasket(shop, "oona" + _suffix);
+                Guid express = CheckoutMarketTests.AddShippingMethod(shop.Visitor, "Express", 15m, false);
+                string red = shop.Catalog.VariationCode, white = shop.Catalog.CrossSellCode;
+                DeliveryInfo[] Rows(decimal officeRed) => new[]
+                {
+                    new DeliveryInfo { ProductId = red, Quantity = 1, AddressId = home, ShippingMethodId = ground },
+                    new DeliveryInfo { ProductId = red, Quantity = officeRed, AddressId = office, ShippingMethodId = express },
+                    new DeliveryInfo { ProductId = white, Quantity = 1, AddressId = office, ShippingMethodId = express },
+                };
+                string Shipments() => string.Join(", ", new CheckoutService().GetPaymentStepInformation("en-AU").Result.Items.Select(i => i.ShippingAddressContent + " " + i.ShippingMethodName + " " + i.SubtotalCost));
+                Assert.True(new CheckoutService().SubmitCompanyAddressForm(true, Guid.Empty, Rows(1), false, null, office).IsSuccess);
+                new CartController().AddToCart(red, 2);
+
+                // Rows that leave out the added bottles are refused; rows that ship them split the basket again.
+                var refused = new CheckoutService().SubmitCompanyAddressForm(true, Guid.Empty, Rows(1), false, null, office);
+                Assert.True(refused.ErrorInMultipleShipment);
+                Assert.StartsWith(red + ": 2 to deliver, ", refused.Message);
+                Assert.True(new CheckoutService().SubmitCompanyAddressForm(true, Guid.Empty, Rows(3), false, null, office).IsSuccess);
+                Assert.Equal("Home 1 Ground delivery $12.50, Office 1 Express delivery $46.50", Shipments());
+
+                // One delivery address, as the address step asks it of a service of each request.
+                Assert.True(new CheckoutService().ResetShippingAddress().IsSuccess);
+                Assert.True(new CheckoutService().GetShippingOptionsByAddressId(home).IsSuccess);
+                Assert.True(new CheckoutService().SubmitCompanyAddressForm(false, ground, new DeliveryInfo[0], false, null, office).IsSuccess);
+                Assert.Equal("Home 1 Ground delivery $59.00", Shipments());
+                Assert.Equal("$69.90", new CheckoutService().GetPaymentStepInformation("en-AU").Result.TotalToPay);
+                var mails = new List<string>();
+                PlaceCompanyOrder(invoice, false, mails);
+                var order = OrderContext.Current.GetPurchaseOrders((Guid)contact.PrimaryKeyId.Value).Single();
+                Assert.Equal(new[] { 59m, 5m, 5.9m, 69.9m, 69.9m }, new[] { order.SubTotal, order.ShippingTotal, order.TaxTotal, order.Total, order.OrderForms[0].Payments.Cast<Payment>().Single().Amount });
+                var shipment = order.OrderForms[0].Shipments.Cast<Shipment>().Single();
+                Assert.Equal("4 1", string.Join(" ", Shipment.GetShipmentLineItems(shipment).Select(l => Shipment.GetLineItemQuantity(shipment, l.LineItemId).ToString("0", CultureInfo.InvariantCulture))));
+                Assert.Equal(2, mails.Count(m => m.Contains("total: 69.90 USD")));
+            }
+        }
     }
 }

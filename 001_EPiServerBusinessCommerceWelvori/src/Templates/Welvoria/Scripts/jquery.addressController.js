@@ -1,10 +1,11 @@
 /*
  * The checkout's address step (CheckoutAddressStep.ascx, CompanyCheckoutAddressStep.ascx, the enoAddressStep block):
- * a click on a delivery address (the units' .address blocks, data-address-id) asks the checkout service for its
- * shipping methods, which jquery.deliveryOptions.js lists; a click on a billing address chooses it; "Continue to
- * payment" submits the delivery method and the billing address (SubmitAddressForm, or SubmitCompanyAddressForm for
- * the company checkout, with the rows of jquery.multipleDeliveryOptions.js when the lines go to several addresses)
- * and then shows the payment step (.enoPaymentStep) with the basket's totals (GetPaymentCost), scrolled to.
+ * a click on a delivery address (the units' .address blocks, data-address-id) has the checkout service reset the
+ * basket's shipping addresses and merge its shipments, then asks for the address's shipping methods, which
+ * jquery.deliveryOptions.js lists; a click on a billing address chooses it; "Continue to payment" submits the
+ * delivery method and the billing address (SubmitAddressForm, or SubmitCompanyAddressForm for the company checkout,
+ * with the rows of jquery.multipleDeliveryOptions.js when the lines go to several addresses) and then shows the
+ * payment step (.enoPaymentStep) with the basket's totals (GetPaymentCost), scrolled to.
  */
 (function ($) {
     var emptyId = '00000000-0000-0000-0000-000000000000';
@@ -48,7 +49,11 @@
                 var address = $(this);
                 step.find('.enoDeliveryArea .address').removeClass('enoSelected');
                 address.addClass('enoSelected');
-                $.antiForgeryCall(service + 'GetShippingOptionsByAddressId', { addressId: address.data('address-id') }).done(function (result) {
+                // One delivery address: the basket's shipments, split by an earlier delivery to several addresses, are
+                // merged into one that ships every line before the address's shipping methods are asked.
+                $.antiForgeryCall(service + 'ResetShippingAddress').then(function () {
+                    return $.antiForgeryCall(service + 'GetShippingOptionsByAddressId', { addressId: address.data('address-id') });
+                }).done(function (result) {
                     step.find('.enoDeliveryOptions').deliveryOptions(result.DeliveryOptions || []);
                     message.text(result.IsSuccess ? '' : (result.Message || ''));
                 });
