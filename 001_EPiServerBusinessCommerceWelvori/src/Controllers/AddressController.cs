@@ -184,9 +184,11 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         {
             if (customerContact == null) return null;
 
-            // The lookup result is wrapped before any null check, so the check below never sees
-            // null; an unknown id depends on how Address handles a null source.
-            var address = new Address(customerContact.ContactAddresses.FirstOrDefault(x => x.PrimaryKeyId == addressId));
+            // The lookup result is checked before it is wrapped, so an id that matches none of the
+            // contact's addresses returns null.
+            var customerAddress = customerContact.ContactAddresses.FirstOrDefault(x => x.PrimaryKeyId == addressId);
+            if (customerAddress == null) return null;
+            var address = new Address(customerAddress);
 
             if (address == null) return null;
 
