@@ -2,6 +2,7 @@ using EPiServer.Business.Commerce.Welvoria.Extensions;
 using EPiServer.Core;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.Text;
 
 namespace EPiServer.Business.Commerce.Welvoria.Controllers
 {
@@ -58,10 +59,36 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
 
         private static string BuildImageScript(Carousel ci)
         {
-            // Values are inserted without escaping, so a quote in a caption or title ends the
-            // string inside the generated script.
-            return string.Format(CultureInfo.CurrentCulture, IMAGE_INFO, UriSupport.ResolveUrlBySettings(ci.ImagePath), ci.TabName.StripPreviewText(30), ci.Caption, UriSupport.ResolveUrlBySettings(ci.PromotionLink), ci.Title, ci.TabName,
+            // Values are escaped so they stay inside the string literals of the generated script.
+            return string.Format(CultureInfo.CurrentCulture, IMAGE_INFO, EscapeScriptString(UriSupport.ResolveUrlBySettings(ci.ImagePath)), EscapeScriptString(ci.TabName.StripPreviewText(30)), EscapeScriptString(ci.Caption), EscapeScriptString(UriSupport.ResolveUrlBySettings(ci.PromotionLink)), EscapeScriptString(ci.Title), EscapeScriptString(ci.TabName),
                 "{", "}");
+        }
+
+        private static string EscapeScriptString(string value)
+        {
+            if (value == null)
+            {
+                return string.Empty;
+            }
+
+            StringBuilder sb = new StringBuilder(value.Length);
+            foreach (char c in value)
+            {
+                if (c == '\\')
+                {
+                    sb.Append("\\\\");
+                }
+                else if (c < 0x20 || c == '"' || c == '\u2028' || c == '\u2029')
+                {
+                    sb.AppendFormat(CultureInfo.InvariantCulture, "\\u{0:x4}", (int)c);
+                }
+                else
+                {
+                    sb.Append(c);
+                }
+            }
+
+            return sb.ToString();
         }
     }
 }
