@@ -76,8 +76,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
             }
             catch (BooleanQuery.TooManyClausesException ex)
             {
-                // A null criteria is guarded here, but a null SearchPhrase would still throw.
-                _log.Error(String.Format(CultureInfo.CurrentUICulture, "Error when searching products, keyword was '{0}'", criteria == null ? string.Empty : criteria.SearchPhrase.ToString()), ex);
+                // A null criteria or a null SearchPhrase is guarded here.
+                _log.Error(String.Format(CultureInfo.CurrentUICulture, "Error when searching products, keyword was '{0}'", (criteria == null || criteria.SearchPhrase == null) ? string.Empty : criteria.SearchPhrase.ToString()), ex);
                 return default(Entries);
             }
         }
