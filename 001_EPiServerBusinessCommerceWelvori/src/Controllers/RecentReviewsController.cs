@@ -285,9 +285,13 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
             foreach (IComment c in commentCollection)
             {
                 po = _getProductOverview(c);
-
                 // The product overview from _getProductOverview can be null when the product
-                // cannot be resolved.
+                // cannot be resolved; such a review is left out.
+                if (po == null)
+                {
+                    continue;
+                }
+
                 review = new Review(_getCommentSerializable(c), UriSupport.ResolveUrlBySettings(po.ProductPageLink), _productHelper.GetRegionPageLink(po.Code, languageCode), _productHelper.GetRegionDisplayName(po.Code));
                 review.PostdateString = string.Format(CultureInfo.CurrentCulture, "{0:dddd d MMMM yyyy}", review.Postdate);
                 result.Add(review);
@@ -590,7 +594,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         /// <returns></returns>
         public virtual RecentReviewsResult PostComment(string entityId, Guid pageId, string header, string body)
         {
-            RecentReviewsResult result = new RecentReviewsResult { IsSuccess = true };
+            RecentReviewsResult result = new RecentReviewsResult { IsSuccess = false };
             RecentReviewsResult invalidResult = new RecentReviewsResult { IsSuccess = false, Message = LocalizationService.GetString("/Welvoria/RecentReviews/Error/HeaderOrBodyIsBlank") };
             // Header and body are both required. A null, an empty string and whitespace alone are
             // all rejected with the same blank-field message.
@@ -641,6 +645,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                 QueryHandler.Instance.RemoveQueryResultCache(ReviewHelper.CreateCommentQuery(currentUser.EMail));
 
                 CommentQueryCacheController.Instance.RemovePendingQuery(currentUser.EMail, catalogNodeId.ToString(CultureInfo.InvariantCulture), (string)marketId);
+                result.IsSuccess = true;
             }
 
             return result;
