@@ -157,10 +157,10 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
             var salePrice = _storeHelper.GetDiscountPrice(entry, listPrice);
             item.DiscountPrice = salePrice != null ? salePrice.Money.ToString() : string.Empty;
 
-            if (salePrice != null)
+            if (salePrice != null && listPrice != null && listPrice.Money.Amount != 0)
             {
                 // Percentage saved compared with the list price, rounded. A list price of 40.00
-                // and a sale price of 30.00 give 25. A null or zero list price would fail here.
+                // and a sale price of 30.00 give 25. A null or zero list price gives no save information.
                 item.SaveInformation = String.Format(CultureInfo.InvariantCulture, LocalizationService.GetString("/Welvoria/Service/saveinformation"),
                     Decimal.Round((listPrice.Money.Amount - salePrice.Money.Amount) / listPrice.Money.Amount * 100));
             }
