@@ -53,7 +53,7 @@ namespace EPiServer.Business.Commerce.Welvoria.CreditOnAccount
                 return false;
             }
 
-            decimal balance = (decimal)organization.Properties["Amount"].Value - otherPayment.Amount;
+            decimal balance = (decimal)(organization.Properties["Amount"].Value ?? 0m) - otherPayment.Amount;
             if (organization.Properties["LimitDebtAmount"].Value != null &&
                 (decimal)organization.Properties["LimitDebtAmount"].Value + balance < 0)
             {

@@ -93,6 +93,13 @@ namespace Commerce.Tests.Part001
             Assert.NotNull(message);
             Assert.Equal(-60m, (decimal)CustomerContext.Current.GetOrganizationById(organization.PrimaryKeyId.ToString()).Properties["Amount"].Value);
 
+            // A company with no amount recorded yet pays from nothing, within its limit.
+            var unrecorded = CustomerContext.Current.GetOrganizationById(organization.PrimaryKeyId.ToString());
+            unrecorded["Amount"] = null;
+            unrecorded.SaveChanges();
+            Assert.True(gateway.ProcessPayment(new OtherPayment { Amount = 40m }, ref message));
+            Assert.Equal(-40m, (decimal)CustomerContext.Current.GetOrganizationById(organization.PrimaryKeyId.ToString()).Properties["Amount"].Value);
+
             // Nobody signed in.
             PrincipalInfo.CurrentPrincipal = null;
             string signedOut = null;
