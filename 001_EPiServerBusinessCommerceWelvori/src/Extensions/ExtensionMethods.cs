@@ -79,9 +79,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Extensions
             // Make collection writable
             reseter.SetValue(queryString, false, null);
 
-            // Add appends rather than replaces, so a query string that already holds "nc" ends up
-            // with both values joined by commas when read back.
-            queryString.Add("nc", catalogNodeCode);
+            // The indexer replaces any "nc" value the query string already holds.
+            queryString["nc"] = catalogNodeCode;
             Dictionary<string, string> maps = mappedFilters.ParseJsonToDictionary();
             if (maps != null)
             {
