@@ -111,7 +111,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units
 
         /// <summary>
         /// Returns an empty string for a null code. Any other code is looked up, and the first
-        /// row's Name is HTML-encoded for direct output.
+        /// row's Name is HTML-encoded for direct output; a code with no row gives an empty string.
         /// </summary>
         protected string GetCountryName(object countryCode)
         {
@@ -120,8 +120,14 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units
                 return string.Empty; 
             }
 
-            return CountryManager.GetCountry(countryCode.ToString(), false)
-                .Country[0]["Name"]
+            var countryTable = CountryManager.GetCountry(countryCode.ToString(), false).Country;
+
+            if (countryTable.Rows.Count == 0)
+            {
+                return string.Empty;
+            }
+
+            return countryTable[0]["Name"]
                 .ToString()
                 .ToHtmlEncoded();
         }
