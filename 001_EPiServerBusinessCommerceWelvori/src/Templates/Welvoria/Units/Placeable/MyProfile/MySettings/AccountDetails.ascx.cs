@@ -275,7 +275,12 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
 			if (ChangePasswordOption.Checked
 				&& !CurrentPasswordText.Text.Equals(PasswordText.Text, StringComparison.CurrentCulture))
 			{
-			    user.ChangePassword(CurrentPasswordText.Text, PasswordText.Text);
+			    if (!user.ChangePassword(CurrentPasswordText.Text, PasswordText.Text))
+			    {
+			        PasswordCustomValidator.IsValid = false;
+			        PasswordCustomValidator.ErrorMessage = string.Format(Translate("/Welvoria/register/invalidpasswordformat"), Membership.MinRequiredPasswordLength, PasswordMaxLength);
+			        return;
+			    }
 			}
 
 			Membership.UpdateUser(user);
