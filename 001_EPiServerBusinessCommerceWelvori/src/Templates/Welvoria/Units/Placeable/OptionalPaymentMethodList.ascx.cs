@@ -105,13 +105,12 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
         }
 
         /// <summary>
-        /// Returns at most one row: the last checked box wins, since keyword is overwritten on each
-        /// checked item.
+        /// Returns one row for each checked box whose keyword is found in DataSource.
         /// </summary>
         public IEnumerable<PaymentMethodDto.PaymentMethodRow> GetCheckedPaymentMethods()
         {
             List<PaymentMethodDto.PaymentMethodRow> checkedMethod = new List<PaymentMethodDto.PaymentMethodRow>();
-            string keyword = string.Empty;
+            List<string> keywords = new List<string>();
             
             foreach (ListViewDataItem item in OptionalPaymentOptionList.Items)
             {
@@ -119,20 +118,23 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
                 {
                     // DataKeys is indexed by DataItemIndex, which matches the item's position only
                     // while the list is not paged.
-                    keyword = OptionalPaymentOptionList.DataKeys[item.DataItemIndex].Value.ToString();
+                    keywords.Add(OptionalPaymentOptionList.DataKeys[item.DataItemIndex].Value.ToString());
                 }
             }
 
             if (DataSource != null)
             {
-                foreach (PaymentMethodDto.PaymentMethodRow row in DataSource)
+                foreach (string keyword in keywords)
                 {
-                    // The match ignores case, and the break keeps a duplicate keyword in
-                    // DataSource from adding a second row.
-                    if (string.Compare(row.SystemKeyword, keyword, StringComparison.OrdinalIgnoreCase) == 0)
+                    foreach (PaymentMethodDto.PaymentMethodRow row in DataSource)
                     {
-                        checkedMethod.Add(row);
-                        break;
+                        // The match ignores case, and the break keeps a duplicate keyword in
+                        // DataSource from adding a second row.
+                        if (string.Compare(row.SystemKeyword, keyword, StringComparison.OrdinalIgnoreCase) == 0)
+                        {
+                            checkedMethod.Add(row);
+                            break;
+                        }
                     }
                 }
             }
