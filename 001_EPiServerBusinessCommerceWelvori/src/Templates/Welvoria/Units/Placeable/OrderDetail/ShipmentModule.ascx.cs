@@ -38,6 +38,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
             // this is not a very good way to do this since we are going to the database here
             // should probably at some point come up with better way to do this.
             var smr = sms.ShippingMethod.Where(c => c.ShippingMethodId.Equals(shipment.ShippingMethodId)).FirstOrDefault();
+            if (smr == null)
+                return new Money(shipment.ShippingSubTotal - shipment.ShippingDiscountAmount, SiteContext.Current.Currency);
             // The gateway type comes from the class name stored on the shipping option row; a name
             // that cannot be resolved throws.
             Type type = System.Type.GetType(smr.ShippingOptionRow.ClassName);
