@@ -149,9 +149,11 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Static
                 /*set the sub menu items*/
                 HtmlGenericControl divSub = (HtmlGenericControl)e.Item.FindControl(MainMenu.DivSubID);
                 var columnContainer = divSub.FindControl("ColumnContainer") as Repeater;
-                // GetChildren from the base control is used here, so the visibility and access
-                // filtering applied at other levels is not repeated.
-                var nextLevelTreebranches = GetChildren(pageDataItem.PageLink);
+                // GetChildren from the base control is used here, with the same visibility and
+                // access filtering applied at other levels.
+                var nextLevelTreebranches = GetChildren(pageDataItem.PageLink)
+                                        .Where(p => p.VisibleInMenu && p.GetSecurityDescriptor().HasAccess(PrincipalInfo.CurrentPrincipal, AccessLevel.Read))
+                                        .ToList();
                 // divSub stays in its markup default state when the item has no children.
                 if (nextLevelTreebranches.Count > 0) /** Show the sub menu items by employing a nested repeater **/
                 {
