@@ -112,7 +112,8 @@ namespace EPiServer.Business.Commerce.UI.Edit.CatalogNodeBrowser.SpecializedProp
             if (!string.IsNullOrEmpty(propertyValue))
             {
                 // Shows the node's name for the stored code.
-                var nodeName = Mediachase.Commerce.Catalog.CatalogContext.Current.GetCatalogNode(propertyValue).Name;
+                var node = Mediachase.Commerce.Catalog.CatalogContext.Current.GetCatalogNode(propertyValue);
+                var nodeName = node == null ? propertyValue : node.Name;
 
                 _nodeCodeTextBox.Attributes["value"] = nodeName;
                 _hiddenTextBox.Attributes["value"] = propertyValue;
@@ -130,7 +131,7 @@ namespace EPiServer.Business.Commerce.UI.Edit.CatalogNodeBrowser.SpecializedProp
             var browserAddress = VirtualPathUtility.ToAbsolute("~/Edit/CatalogNodeBrowser/CatalogNodeBrowser.aspx");
             // Passes the dialog address, the current code and the client IDs of both inputs, so
             // the script can write the chosen name and code back.
-            buttonControl.Attributes.Add("onclick", "BrowserButtonClick('" + browserAddress + " ', '" + propertyValue + "', '" + _nodeCodeTextBox.ClientID + "', '" + _hiddenTextBox.ClientID + "')");
+            buttonControl.Attributes.Add("onclick", "BrowserButtonClick('" + browserAddress + " ', '" + HttpUtility.JavaScriptStringEncode(propertyValue) + "', '" + _nodeCodeTextBox.ClientID + "', '" + _hiddenTextBox.ClientID + "')");
         }
     }
 }
