@@ -40,15 +40,14 @@ namespace EPiServer.Business.Commerce.UI.Edit.ProductPicker.DynamicContent
                         this.dropDownDisplayPath.DataSource = displayTemplates;
                         this.dropDownDisplayPath.DataBind();
 
-                        if (!string.IsNullOrEmpty(savedDisplayTemplatePath))
+                        if (!string.IsNullOrEmpty(savedDisplayTemplatePath) && this.dropDownDisplayPath.Items.FindByValue(savedDisplayTemplatePath) != null)
                         {
-                            // Setting a value that is not in the list makes the drop-down throw,
-                            // for example after the configuration changes.
                             this.dropDownDisplayPath.SelectedValue = savedDisplayTemplatePath;
                         }
                         else
                         {
-                            // Defaults to the first configured template.
+                            // Defaults to the first configured template, also when the saved one is
+                            // no longer in the list, for example after the configuration changes.
                             this.dropDownDisplayPath.SelectedIndex = 0;
                         }
                     }
