@@ -62,7 +62,7 @@ namespace EPiServer.Commerce.Reporting.Order.Internal
 
             // Parameters are bound as the DataParameter values DBHelper takes, and the dates are
             // compared against PO.Created as given.
-            var reader = DBHelper.ExecuteReader(OrderContext.MetaDataContext, CommandType.Text, selectSqlStatementFromOrderGroup,
+            using var reader = DBHelper.ExecuteReader(OrderContext.MetaDataContext, CommandType.Text, selectSqlStatementFromOrderGroup,
                 new DataParameter("FromDate", fromDate), new DataParameter("ToDate", toDate)).DataReader;
             while (reader.Read())
             {
@@ -116,7 +116,7 @@ namespace EPiServer.Commerce.Reporting.Order.Internal
                   INNER JOIN [dbo].[OrderGroup_PurchaseOrder] PO on O.OrderGroupId = PO.ObjectId
                   WHERE PO.Created BETWEEN @FromDate AND @ToDate";
 
-            var reader = DBHelper.ExecuteReader(OrderContext.MetaDataContext, CommandType.Text, selectSqlStatementFromLineItem,
+            using var reader = DBHelper.ExecuteReader(OrderContext.MetaDataContext, CommandType.Text, selectSqlStatementFromLineItem,
                 new DataParameter("FromDate", fromDate), new DataParameter("ToDate", toDate)).DataReader;
             while (reader.Read())
             {
