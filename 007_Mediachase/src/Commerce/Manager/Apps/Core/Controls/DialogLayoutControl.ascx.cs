@@ -246,6 +246,11 @@ namespace Mediachase.Commerce.Manager.Apps.Core.Controls
 			catch (Exception ex)
 			{
 				CommandHandlerHelper.AddErrorMessageToCommandParameters(this._cp, ex.Message);
+				if (string.IsNullOrEmpty(ReturnCommandName))
+				{
+					this.Page.ClientScript.RegisterStartupScript(this.GetType(), "SaveError", string.Format("alert('{0}');", HttpUtility.JavaScriptStringEncode(ex.Message)), true);
+					return;
+				}
 			}
 			string returnScript = string.Empty;
 			if (!string.IsNullOrEmpty(ReturnCommandName))
