@@ -226,7 +226,7 @@ namespace Mediachase.Commerce.Manager.Apps.Core.MetaData.Admin
 							case MetaDataType.EnumMultiValue:
 								var dictItems = (MetaDictionaryItem[])oValue;
 								// Multi-value items are stacked one per line, in array order.
-								string text = string.Join("<br>", dictItems.AsEnumerable().Select(x => x.Value).ToArray());
+								string text = string.Join("<br>", dictItems.AsEnumerable().Select(x => Server.HtmlEncode(x.Value)).ToArray());
 								row[_ValueColumnKey] = text;
 								break;
 
@@ -340,6 +340,16 @@ namespace Mediachase.Commerce.Manager.Apps.Core.MetaData.Admin
 
 									target.Controls.Add(img);
 								}
+							}
+							break;
+						case MetaDataType.DictionaryMultiValue:
+						case MetaDataType.EnumMultiValue:
+							{
+								Label label = new Label();
+								// Each item was encoded when the row was built, so only the line
+								// breaks between items are markup.
+								label.Text = (row[_ValueColumnKey] != null) ? row[_ValueColumnKey].ToString() : "&nbsp;";
+								target.Controls.Add(label);
 							}
 							break;
 						default:
