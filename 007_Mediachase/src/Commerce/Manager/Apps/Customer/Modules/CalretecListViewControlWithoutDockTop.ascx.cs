@@ -253,9 +253,9 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 
 			// Check security for current view
 			AdminView calretecView = null;
-			// A non-empty ClassName takes the system-view lookup, and an empty one takes the
+			// An empty ClassName takes the system-view lookup, and a non-empty one takes the
 			// Business Foundation lookup.
-			if (!string.IsNullOrEmpty(this.ClassName))
+			if (string.IsNullOrEmpty(this.ClassName))
 			{
 				// Sytem view
 				calretecView = ManagementContext.Current.FindView(AppId, ViewId, PlaceName);
