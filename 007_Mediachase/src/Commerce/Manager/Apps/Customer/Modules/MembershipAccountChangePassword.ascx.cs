@@ -236,9 +236,9 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 			args.IsValid = false;
 			string password = TbNewPassword.Text.Trim();
 			// Which text is checked depends on which form is shown. In the standard form it comes
-			// from the control's CurrentPassword box.
+			// from the control's NewPassword box.
 			if (!AllowChangePasswordWithoutCurrentOne)
-				password = (aspChangePassword.ChangePasswordTemplateContainer.FindControl("CurrentPassword") as TextBox).Text.Trim();
+				password = (aspChangePassword.ChangePasswordTemplateContainer.FindControl("NewPassword") as TextBox).Text.Trim();
 			if (SecurityContext.ValidateMembershipUserPassword(password) != UserPasswordValidationResult.PasswordOk)
 			{
 				// The message mentions a non-alphanumeric count only when the policy requires at
