@@ -179,8 +179,8 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 				var contact = CustomerContext.Current.GetContactById(ContactId);
 				if (contact != null)
 				{
-					// HTML-encoded contact e-mail, used only as a starting value for a new login.
-					tbEmailText.Text = contact.GetHtmlEncodedEmail();
+					// Contact e-mail, used only as a starting value for a new login.
+					tbEmailText.Text = contact.Email;
 				}
 			}
 		}
@@ -254,7 +254,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 
 			user.Comment = tbDescription.Text;
 			// A change that differs only in letter case keeps the stored address.
-			if (!user.Email.Equals(tbEmailText.Text, StringComparison.OrdinalIgnoreCase))
+			if (!String.Equals(user.Email, tbEmailText.Text, StringComparison.OrdinalIgnoreCase))
 			{
 				user.Email = tbEmailText.Text;
 			}
