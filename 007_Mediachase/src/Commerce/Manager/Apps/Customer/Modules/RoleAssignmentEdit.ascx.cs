@@ -291,9 +291,9 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 
 					SecurityScope orgScope = null;
 
-					// A selected organization takes precedence over the owner-only checkbox and
+					// The owner-only checkbox takes precedence; otherwise a selected organization
 					// yields a scoped assignment.
-					if (this.SelectedOrg != Mediachase.BusinessFoundation.Data.PrimaryKeyId.Empty)
+					if (!this.chkbOnlyForOwner.Checked && this.SelectedOrg != Mediachase.BusinessFoundation.Data.PrimaryKeyId.Empty)
 						orgScope = new Mediachase.Commerce.Customers.Security.CustomerSecurityScope(this.SelectedOrg);
 
 					Principal principal = SecurityContext.Current.GetPrincipalByUser(mu);
