@@ -129,6 +129,15 @@ namespace Commerce.Tests.Part007
 			saved = CustomerContext.Current.GetContactCreditCards(contact).Single();
 			Assert.Equal<int?>(2019, saved.ExpirationYear);
 			Assert.Equal<int?>(3, saved.ExpirationMonth);
+
+			// A form whose month is left at no value stores no month, not month 0.
+			month = Primitive<Integer_Edit_CreditCard_ExpirationMonth>("ObjectId=" + id, CreditCard.ClassName, "ExpirationMonth");
+			month.AllowNulls = true;
+			month.BindData(DataContext.Current.GetMetaClass(CreditCard.ClassName).Fields["ExpirationMonth"]);
+			changed = BusinessManager.Load(CreditCard.ClassName, id);
+			changed["ExpirationMonth"] = month.Value;
+			BusinessManager.Update(changed);
+			Assert.Null(CustomerContext.Current.GetContactCreditCards(contact).Single().ExpirationMonth);
 		}
 	}
 }

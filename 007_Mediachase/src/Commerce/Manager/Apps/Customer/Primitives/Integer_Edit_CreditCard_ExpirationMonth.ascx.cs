@@ -25,8 +25,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Primitives
 
         #region IEditControl Members
         /// <summary>
-        /// The no-value entry reads as 0, not null, because Convert.ToInt32 turns a null string
-        /// into 0. Any other selection reads as 1 to 12.
+        /// The no-value entry reads as null. Any other selection reads as 1 to 12.
         /// </summary>
         public object Value
         {
@@ -35,7 +34,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Primitives
                 string val = ddlValue.SelectedValue;
 
                 if (string.IsNullOrEmpty(val))
-                    val = null;
+                    return null;
 
                 object retVal = Convert.ToInt32(val);
                 return retVal;
