@@ -28,8 +28,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Primitives
 
         #region IEditControl Members
         /// <summary>
-        /// The no-value entry reads as 0, not null, because Convert.ToInt32 turns a null string
-        /// into 0.
+        /// The no-value entry reads as null.
         /// </summary>
         public object Value
         {
@@ -40,7 +39,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Primitives
                 if (string.IsNullOrEmpty(val))
                     val = null;
 
-                object retVal = Convert.ToInt32(val);
+                object retVal = val == null ? null : (object)Convert.ToInt32(val);
                 return retVal;
             }
             set
