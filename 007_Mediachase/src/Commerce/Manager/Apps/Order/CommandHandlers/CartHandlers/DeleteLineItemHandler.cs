@@ -41,12 +41,12 @@ namespace Mediachase.Commerce.Manager.Apps.Order.CommandHandlers.CartHandlers
                     ILineItem lineItem = form.GetAllLineItems().FirstOrDefault(l => l.LineItemId == lineItemId);
                     if (lineItem != null)
                     {
-                        // When shipments exist, only the first shipment is searched for the line
-                        // item. Without shipments, the item is deleted directly, and only if it is
+                        // When shipments exist, the line item is removed from the shipment that
+                        // holds it. Without shipments, the item is deleted directly, and only if it is
                         // a LineItem.
                         if (form.Shipments.Any())
                         {
-                            form.Shipments.First().LineItems.Remove(lineItem);
+                            form.Shipments.First(s => s.LineItems.Contains(lineItem)).LineItems.Remove(lineItem);
                         }
                         else if (lineItem is LineItem)
                         {
