@@ -92,7 +92,8 @@ namespace Mediachase.Commerce.Manager.Apps.Order.CommandHandlers.PurchaseOrderHa
 			message.IsBodyHtml = true;
 
 			//generate customer name
-			string customerName = CustomerContext.Current.GetContactById(order.CustomerId).FullName;
+			var contact = CustomerContext.Current.GetContactById(order.CustomerId);
+			string customerName = contact != null ? contact.FullName : string.Empty;
 			//subject
 			message.Subject = string.Format("{0}: Order Confirmation for {1}", storeTitle, customerName);
 
