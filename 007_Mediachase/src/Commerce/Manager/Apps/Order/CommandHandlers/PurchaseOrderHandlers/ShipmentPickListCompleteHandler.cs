@@ -55,8 +55,10 @@ namespace Mediachase.Commerce.Manager.Apps.Order.CommandHandlers.PurchaseOrderHa
 					}
 				}
 
-				// With no selection or no parsable keys the string is empty and Substring(0, -1)
-				// throws.
+				// With no selection or no parsable keys the string is empty and there is nothing
+				// to complete.
+				if (orderIds.Length == 0)
+					return;
 				cmdParamList.Add("OrderGroupId", orderIds.Substring(0, orderIds.Length - 1));
 				cmdParamList.Add("ShipmentId", shipmentIds.Substring(0, shipmentIds.Length - 1));
 				cmdParamList.Add("CustomerId", customerIds.Substring(0, customerIds.Length - 1));
