@@ -286,9 +286,12 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
             UnitPrice.Enabled = IsCustomUnitPriceEnabled();
             // Clears the placeholder text on click in the browser.
             DiscountDescr.Attributes.Add("onclick", String.Format("clickclear(this, '{0}')", "enter description"));
-            // Discount inputs reset on every load, including postbacks.
-            DiscountAmount.Text = "0";
-            DiscountDescr.Text = "enter description";
+            // Discount inputs reset on the first load only, so posted values are kept.
+            if (!IsPostBack)
+            {
+                DiscountAmount.Text = "0";
+                DiscountDescr.Text = "enter description";
+            }
             // Cached here because later handlers and PreRender read the field rather than the
             // property.
             _currentOrderGroup = CurrentOrderGroup;
@@ -450,10 +453,9 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
             }
             else
             {
-                // The lookup here matches on Code only, not on IsGift. If the shipment holds a
-                // gift line with the same code ahead of the regular line, FirstOrDefault can
-                // return the gift line.
-                lineItem = shipment.LineItems.FirstOrDefault(l => l.Code == variationEntry.ID);
+                // The lookup here matches the non-gift line with this code, so gift lines with
+                // the same code are skipped.
+                lineItem = shipment.LineItems.FirstOrDefault(l => ExistNonGiftItem(l, variationEntry.ID));
                 // reset allocation quantity when user adds the same line item
                 lineItem.IsInventoryAllocated = false;
                 // Adds the new quantity to the current one, for example 3 already in the shipment
@@ -574,7 +576,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
                     // The child quantity scales by the bundle quantity. For example, 2 of a child
                     // per bundle times 3 bundles gives a price lookup and a line quantity of 6.
                     bundleItemPriceFilter.Quantity = bundleItem.RelationInfo.Quantity * quantity;
-                    var bundleItemPrice = _priceService.Service.GetPrices(_currentOrderGroup.MarketId, FrameworkContext.Current.CurrentDateTime, catalogKey, bundleItemPriceFilter).SingleOrDefault();
+                    var bundleItemPrice = _priceService.Service.GetPrices(_currentOrderGroup.MarketId, FrameworkContext.Current.CurrentDateTime, catalogKey, bundleItemPriceFilter).OrderBy(p => p.UnitPrice.Amount).FirstOrDefault();
 
                     if (bundleItemPrice != null)
                     {
@@ -589,8 +591,9 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
                     lineItem.Quantity = bundleItem.RelationInfo.Quantity * quantity;
 
                     IShipment shipment = null;
-                    // Same shipment choice as for variations, except no shipment is created. When
-                    // none is found, the line item is created but never added.
+                    // Same shipment choice as for variations, including creating a first shipment
+                    // on an empty form. When a target shipment is not found, the line item is
+                    // created but never added.
                     if (OrderGroupId <= 0 || ContainerId == 0)
                     {
                         //For new shipment we must retrieve first IShipment 
@@ -600,7 +603,8 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
                         }
                         else
                         {
-                            shipment = _currentOrderGroup.GetFirstForm().Shipments.FirstOrDefault(s => s.ShipmentId == ContainerId);
+                            _currentOrderGroup.GetFirstForm().Shipments.Add(_currentOrderGroup.CreateShipment());
+                            shipment = _currentOrderGroup.GetFirstShipment();
                         }
                     }
                     else
@@ -719,10 +723,9 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
             else if (EntryIsProduct(entry))
             {
                 InitializeVariationList(entry);
-                // Throws when the product has no variation children, since the selected value is
-                // then empty.
-                var variationId = DecodeVariationListItem(VariationList.SelectedValue);
-                var variation = LoadVariationWithChildren(variationId);
+                // No variation is loaded when the product has no variation children, since the
+                // selected value is then empty.
+                var variation = string.IsNullOrEmpty(VariationList.SelectedValue) ? null : LoadVariationWithChildren(DecodeVariationListItem(VariationList.SelectedValue));
 
                 if (variation != null)
                 {
