@@ -931,7 +931,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
             }
             else
             {
-                if (ParentOrderGroupId > 0 && ReturnFormId <= 0)
+                if (ParentOrderGroupId > 0)
                 {
                     orderGroup = OrderSessionManager.GetNewOrderGroupObject(this.ParentOrderGroupId, this.ReturnFormId);
                 }
