@@ -42,7 +42,11 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
     public class OrderLineItemEdit : CartBaseUserControl, Mediachase.Web.Console.Interfaces.IFrameFormControl
     {
         private IOrderGroup _currentOrderGroup;
-        private static decimal _currentListPrice = 0;
+        private decimal _currentListPrice
+        {
+            get { return ViewState["CurrentListPrice"] as decimal? ?? 0; }
+            set { ViewState["CurrentListPrice"] = value; }
+        }
 
         protected Label lblErrorInfo;
         protected Label Label7;
@@ -261,7 +265,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
                     decimal lineItemEntryDiscountPerQty = lineItem.GetEntryDiscountValue() / existingQuantity;
                     lineItem.PlacedPrice = placedPrice;
                     lineItem.ListPrice = _currentListPrice;
-                    if (totalDiscountAmountToAddedOnEntry != decimal.Zero)
+                    if (totalDiscountAmountToAddedOnEntry != decimal.Zero && !ReferenceEquals(lineItem, CurrentLineItem))
                     {
                         lineItem.SetEntryDiscountValue(lineItemEntryDiscountPerQty * CurrentLineItem.Quantity + totalDiscountAmountToAddedOnEntry);
                     }
