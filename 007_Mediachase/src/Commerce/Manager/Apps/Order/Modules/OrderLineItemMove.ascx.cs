@@ -293,11 +293,14 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
                     this.ddlNewShippingMethod.DataSource = shippingMethods.ShippingMethod.Where(x => (x.Name.Equals("In Store Pickup")));
                 }                
             }
-            // BindAddressBasedOnShippingMethod reads SelectedItem.Text straight away, so the
-            // method list must not be empty at this point.
+            // BindAddressBasedOnShippingMethod reads SelectedItem.Text straight away, so it is
+            // called only when the method list is not empty.
             this.ddlNewShippingMethod.DataBind();
 
-            this.BindAddressBasedOnShippingMethod();
+            if (this.ddlNewShippingMethod.Items.Count > 0)
+            {
+                this.BindAddressBasedOnShippingMethod();
+            }
             // Only the validators for the chosen target are enabled: an existing shipment needs a
             // shipment chosen, and a new shipment needs an address and a method.
             this.ShipmentRequiredValidator.Enabled = this.rbExistingShipment.Checked;
