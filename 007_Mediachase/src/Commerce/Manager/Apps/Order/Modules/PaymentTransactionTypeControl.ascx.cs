@@ -234,7 +234,8 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 			// Runs on both branches so the payment list always matches SelectedTransactionType,
 			// which comes from the first drop-down item when nothing is fixed.
 			BindData();
-			RaiseBubbleEvent(this, new NewPaymentEventArgs(this.SelectedTransactionType, PaymentId));
+			if (CurrentTransactionType.HasValue || ddlTransactionType.Items.Count > 0)
+				RaiseBubbleEvent(this, new NewPaymentEventArgs(this.SelectedTransactionType, PaymentId));
 		}
 
 		/// <summary>
