@@ -578,9 +578,9 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 			foreach (var note in orderGroup.Notes.OrderBy(d => d.Created))
 			{
 				var dr = dataTable.NewRow();
-				// This reads .Value, so every note is expected to have an id once saved. A note
-				// without one throws here.
-				dr["OrderNoteId"] = note.OrderNoteId.Value;
+				// A note without an id, such as one on a serialized cart, leaves the column
+				// empty.
+				dr["OrderNoteId"] = (object)note.OrderNoteId ?? DBNull.Value;
 				dr["CustomerId"] = note.CustomerId;
 				dr["UserName"] = Mediachase.Web.Console.Common.ManagementHelper.GetContactName(note.CustomerId);
 				dr["Created"] = note.Created;
