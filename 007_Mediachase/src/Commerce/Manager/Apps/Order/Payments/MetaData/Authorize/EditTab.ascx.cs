@@ -117,9 +117,10 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Payments.MetaData.Authorize
 			DateTime expireDate = new DateTime(int.Parse(creditCardExpireYear.SelectedValue == null ? "0" : creditCardExpireYear.SelectedValue), int.Parse(creditCardExpireMonth.SelectedValue == null ? "0" : creditCardExpireMonth.SelectedValue), 1);
 
 			cc.CustomerName				= creditCardName.Text;
-			// The text box value is saved exactly as entered, so submitting without retyping
-			// writes the masked form back.
-			cc.CreditCardNumber			= creditCardNumber.Text;
+			// The text box value is saved exactly as entered, unless it is still the masked form,
+			// in which case the stored number is kept.
+			if (!creditCardNumber.Text.StartsWith("*"))
+				cc.CreditCardNumber			= creditCardNumber.Text;
 			cc.ExpirationMonth			= expireDate.Month;
 			cc.ExpirationYear			= expireDate.Year;
 			cc.CreditCardSecurityCode	= creditCardCSC.Text;
