@@ -20,7 +20,7 @@ namespace Mediachase.Commerce.Manager.Apps.Reporting
         private void LoadFilter()
             {
             string fltValue = Request.QueryString["_f"];
-            if (!String.IsNullOrEmpty(fltValue))
+            if (!String.IsNullOrEmpty(fltValue) && fltValue.IndexOfAny(new char[] { '/', '\\', '.', ':', '~' }) < 0)
                 {
                 ReportFilter.Controls.Clear();
                 Control filterControl = this.LoadControl(String.Format("Filters/{0}.ascx", fltValue));
