@@ -80,9 +80,13 @@ namespace Mediachase.Commerce.Manager.Catalog.Tabs
 		/// <param name="context">The context.</param>
 		public void SaveChanges(IDictionary context)
 		{
-			for (int i = 0; i < _mappingRelationDto.NodeEntryRelation.Count; i++)
+			for (int i = _mappingRelationDto.NodeEntryRelation.Count - 1; i >= 0; i--)
 			{
 				CatalogRelationDto.NodeEntryRelationRow relation = _mappingRelationDto.NodeEntryRelation[i];
+				if (relation.RowState == DataRowState.Deleted)
+				{
+					continue;
+				}
 
 				foreach (GridItem removedItem in _removedItems)
 				{
