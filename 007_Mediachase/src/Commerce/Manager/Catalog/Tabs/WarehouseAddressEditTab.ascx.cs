@@ -36,7 +36,7 @@ namespace Mediachase.Commerce.Manager.Catalog.Tabs
         {
             // The form is filled only when the query string carries a positive id and LoadContext
             // has supplied a warehouse. Otherwise it stays blank, as for a new warehouse.
-            if (WarehouseId > 0 && _Warehouse != null)
+            if (WarehouseId > 0 && _Warehouse != null && _Warehouse.ContactInformation != null)
             {
                 IWarehouseContactInformation warehouse = _Warehouse.ContactInformation;
                 FirstName.Text = warehouse.FirstName;
