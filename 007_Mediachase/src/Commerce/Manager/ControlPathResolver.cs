@@ -149,7 +149,7 @@ namespace Mediachase.Commerce.Manager
 					foreach (string path in dirs)
 					{
 						string name = Path.GetFileName(path);
-						List<CacheItem> items = LoadCacheItemList(virtualFolderPath, Path.Combine(phisicalPath, name));
+						List<CacheItem> items = LoadCacheItemList(virtualFolderPath.TrimEnd('/') + "/" + name, Path.Combine(phisicalPath, name));
 						// Empty subfolders get no entry, so their locale falls straight back to
 						// "@".
 						if (items.Count > 0)
