@@ -87,8 +87,11 @@ namespace Mediachase.Commerce.Manager
             {
                 // The provider instance is shared by all requests. The application is set on it
                 // before validating, so the check runs against that application.
-                Membership.Provider.ApplicationName = applicationName;
-                isValid = Membership.ValidateUser(userName, password);
+                lock (Membership.Provider)
+                {
+                    Membership.Provider.ApplicationName = applicationName;
+                    isValid = Membership.ValidateUser(userName, password);
+                }
             }
 
             if (applicationName == null)
