@@ -43,9 +43,9 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
                 {
                     int paymentId = System.Convert.ToInt32(cp.CommandArguments["PaymentId"]);
                     Payment payment = order.GetFirstForm().Payments.FirstOrDefault(x => x.PaymentId == paymentId) as Payment;
-                    // The payment comes from FirstOrDefault and is not null-checked before its
-                    // Status is read.
-                    result = result && (string.IsNullOrEmpty(payment.Status) || payment.Status.Equals("Pending"));
+                    // The payment comes from FirstOrDefault and may be null; a missing payment
+                    // disables the command.
+                    result = result && payment != null && (string.IsNullOrEmpty(payment.Status) || payment.Status.Equals("Pending"));
                 }
             }
 
