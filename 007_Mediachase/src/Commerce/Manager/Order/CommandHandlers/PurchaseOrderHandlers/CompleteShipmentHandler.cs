@@ -27,11 +27,11 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandler
 		{
 			bool result = base.IsCommandEnable(order,cp);
 
-			// When permission checks are on, this result replaces the lock-check result, so a
-			// permitted user can re-enable a command the edit lock had blocked.
+			// When permission checks are on, the permission result is combined with the lock-check
+			// result, so a command the edit lock had blocked stays disabled.
 			if (SecurityContext.Current.IsPermissionCheckEnable)
 			{
-				result = PrincipalInfo.Current.IsAnyPermitted(x => new[] { x.Order.ShipmentComplete });
+				result = result && PrincipalInfo.Current.IsAnyPermitted(x => new[] { x.Order.ShipmentComplete });
 			}
 
 			if (result)
