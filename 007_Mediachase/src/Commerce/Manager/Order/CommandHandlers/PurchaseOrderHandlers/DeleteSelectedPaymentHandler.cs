@@ -35,12 +35,17 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandler
 			{
 				var paymentId = Convert.ToInt32(cp.CommandArguments[PaymentIdParameterKey]);
 				var payment = order.GetFirstForm().Payments.FirstOrDefault(x => x.PaymentId == paymentId);
+				// A payment id that is not on the form disables the command.
+				if (payment == null)
+				{
+					return false;
+				}
 				// On an on-hold order, or once a payment has any status, only a payment still
 				// marked Pending may be deleted; a payment with no status on an order that is not
 				// on hold can always be deleted.
 				if (order.OrderStatus == OrderStatus.OnHold || !string.IsNullOrEmpty(payment.Status))
 				{
-					return payment.Status.Equals(PaymentStatus.Pending.ToString());
+					return string.Equals(payment.Status, PaymentStatus.Pending.ToString());
 				}
 				else
 				{
