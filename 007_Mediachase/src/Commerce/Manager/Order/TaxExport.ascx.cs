@@ -8,7 +8,7 @@ using Mediachase.Web.Console.BaseClasses;
 namespace Mediachase.Commerce.Manager.Order
 {
 	/// <summary>
-	/// Tax export page; its load handler does no work.
+	/// Tax export page; its load handler checks the permission to view taxes, which the export lists.
 	/// </summary>
 	public class TaxExport : CatalogBaseUserControl
 	{
@@ -16,6 +16,7 @@ namespace Mediachase.Commerce.Manager.Order
 
 		protected void Page_Load(object sender, EventArgs e)
 		{
+			ValidatePermission(x => x.Order.TaxesView);
 		}
 	}
 }
