@@ -44,7 +44,8 @@ namespace Mediachase.Ibn.Web.UI.Customer.CommandHandlers
 						badCount++;
 					}
 					//after delete finish commit
-					scope.Commit();
+					if (badCount == 0)
+						scope.Commit();
 				}
 				// The user is redirected to the contact list only after a successful delete.
 				if (badCount > 0)
