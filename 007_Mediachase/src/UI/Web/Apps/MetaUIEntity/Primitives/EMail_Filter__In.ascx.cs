@@ -39,9 +39,9 @@ namespace Mediachase.UI.Web.Apps.MetaUIEntity.Primitives
         {
             container.Style.Add(HtmlTextWriterStyle.Display, "none");
 
-            // Lines are kept as typed, so with "\r\n" line breaks each item keeps its trailing
+            // Lines are split on both "\r\n" and "\n" line breaks, so no item keeps a trailing
             // "\r".
-            string[] val = taText.Value.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] val = taText.Value.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
 
             Value = val;
             BindFromValue();
