@@ -264,14 +264,22 @@ namespace Mediachase.BusinessFoundation.Blob
 		/// <param name="tableName">Name of the table.</param>
 		public static void Deactivate(string tableName)
 		{
+			// The catalog is looked up before the table index is removed. An empty name means no
+			// catalog, so nothing is dropped. The shared default catalog is kept for other tables.
+			string catalogName = GetAssociatedCatalog(tableName);
+
 			SqlHelper.ExecuteNonQuery(SqlContext.Current, CommandType.StoredProcedure, "sp_fulltext_table",
 								SqlHelper.SqlParameter("@tabname", SqlDbType.NVarChar, tableName),
 								SqlHelper.SqlParameter("@action", SqlDbType.VarChar, "Deactivate"));
 
-			// The catalog is looked up after the table is deactivated but before the drop. An
-			// empty name means no catalog, so nothing is dropped.
-			string catalogName = GetAssociatedCatalog(tableName);
 			if (catalogName != String.Empty)
+			{
+				SqlHelper.ExecuteNonQuery(SqlContext.Current, CommandType.StoredProcedure, "sp_fulltext_table",
+								SqlHelper.SqlParameter("@tabname", SqlDbType.NVarChar, tableName),
+								SqlHelper.SqlParameter("@action", SqlDbType.VarChar, "Drop"));
+			}
+
+			if (catalogName != String.Empty && catalogName != _defaultFullTextCatalog)
 			{
 				SqlHelper.ExecuteNonQuery(SqlContext.Current, CommandType.StoredProcedure, "sp_fulltext_catalog",
 								SqlHelper.SqlParameter("@ftcat", SqlDbType.NVarChar, catalogName),
