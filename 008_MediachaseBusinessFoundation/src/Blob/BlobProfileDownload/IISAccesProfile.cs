@@ -82,12 +82,11 @@ namespace Mediachase.BusinessFoundation.Blob.BlobProfileDownload
                 redirectUrl = String.Format("{0}://{1}", context.Request.Url.Scheme, context.Request.Url.Authority);
             }
 
-            // An application at the site root has ApplicationPath "/", and adding it would double
-            // the slash.
-            if (context.Request.ApplicationPath != "/")
-                redirectUrl += context.Request.ApplicationPath;
+            // The application path ends in exactly one slash ("/" at the site root), and the
+            // virtual path follows it without its leading "~" or "/".
+            redirectUrl += context.Request.ApplicationPath.TrimEnd('/') + "/";
 
-            redirectUrl += _virtualPath + PublicDiskStorageProvider.GetRedirectUrl(this._blobInfo);
+            redirectUrl += _virtualPath.TrimStart('~', '/') + PublicDiskStorageProvider.GetRedirectUrl(this._blobInfo);
 
             context.Response.Redirect(redirectUrl);
         }
