@@ -15,6 +15,8 @@ namespace Mediachase.BusinessFoundation.Blob
 		private string[] _patterns;
 		private int _bufferSize;			
 		private Encoding _encoding = Encoding.UTF8;
+		private long _position;
+		private bool _ended;
 
 		/// <summary>
 		/// Initializes the search to be performed
@@ -71,7 +73,7 @@ namespace Mediachase.BusinessFoundation.Blob
 			InitBuffer(builder);
 			if (!bFound)
 			{
-				while (!bFound && _stream.Length != _stream.Position)
+				while (!bFound && !AtEnd())
 				{
 					// Get the next buffer
 					MoveBuffer(builder, _bufferSize);
@@ -94,10 +96,17 @@ namespace Mediachase.BusinessFoundation.Blob
 		{
 			if (_stream.CanSeek)
 				_stream.Seek(0, SeekOrigin.Begin);
+			_position = 0;
+			_ended = false;
+		}
+
+		private bool AtEnd()
+		{
+			return _stream.CanSeek ? _stream.Length == _stream.Position : _ended;
 		}
 
 		/// <summary>
-		/// Each pass drops up to byteCount characters from the front of the builder before
+		/// Each pass drops characters from the front of the builder, keeping at most byteCount, before
 		/// appending the next block, so a match that straddles two blocks can still be found while
 		/// the text is still held.
 		/// </summary>
@@ -109,10 +118,12 @@ namespace Mediachase.BusinessFoundation.Blob
 		
 			// Set how much of the array we're searching in this pass
 			if (builder.Length > 0)
-				builder.Remove(0, Math.Min(byteCount, builder.Length));
+				builder.Remove(0, Math.Max(0, builder.Length - byteCount));
 		
 			// Bytes we need to read are length in total of the doc is less than the
 			// bytecount we've set
+			if (_stream.CanSeek)
+			{
 			iBytesToRead = _stream.Length < byteCount ? (int) _stream.Length : byteCount;
 
 			// Make sure we don't read past the end of the file					
@@ -120,15 +131,19 @@ namespace Mediachase.BusinessFoundation.Blob
 			{
 				iBytesToRead = (int) (_stream.Length - _stream.Position);
 			}
+			}
 		
 			// Get a new array
 			bFileBuffer	= new byte[iBytesToRead];
 
 			// Read into the array
-			_stream.Read(bFileBuffer, 0, iBytesToRead);
+			int iBytesRead = _stream.Read(bFileBuffer, 0, iBytesToRead);
+			if (iBytesRead == 0)
+				_ended = true;
+			_position += iBytesRead;
 
 			// Convert file data to a string
-			sFileBuffer = _encoding.GetString(bFileBuffer);
+			sFileBuffer = _encoding.GetString(bFileBuffer, 0, iBytesRead);
 
 			builder.Append(sFileBuffer);
 		}
@@ -151,7 +166,7 @@ namespace Mediachase.BusinessFoundation.Blob
 					// The position is the stream offset of the builder's start plus the match
 					// index plus one, giving a 1-based offset. It assumes one character per byte,
 					// so it drifts when characters take several bytes.
-					positionEnd	= _stream.Position - builder.Length + m.Index + 1;
+					positionEnd	= _position - builder.Length + m.Index + 1;
 					break;
 				}
 			}
@@ -177,7 +192,7 @@ namespace Mediachase.BusinessFoundation.Blob
 					// When you get a match, you want the position in the stream from where the 
 					//  beginning of this buffer is (Position - Length) + the position within this buffer
 					//  that the match was found
-					positionEnd	= _stream.Position - builder.Length + positionEnd + 1;
+					positionEnd	= _position - builder.Length + positionEnd + 1;
 					break;
 				}
 			}

@@ -24,6 +24,15 @@ namespace Commerce.Tests.Part008
         }
 
         [Fact]
+        public void FindsAPatternThatStraddlesTwoBuffers()
+        {
+            var search = new StreamSearchExpression(Text("aaaaaa<script>"), new[] { "<script>" }, Encoding.ASCII, 8);
+
+            Assert.True(search.Check(out string pattern, out long position));
+            Assert.Equal(7, position);
+        }
+
+        [Fact]
         public void RegexCheckReportsThePatternThatMatched()
         {
             var search = new StreamSearchExpression(Text("header\r\nX-Virus: EICAR"), new[] { @"x-virus:\s*\w+" }, Encoding.ASCII, 64);
