@@ -106,8 +106,9 @@ namespace Mediachase.BusinessFoundation.Configuration
                 {
                     if (this._fileReolverProviders == null)
                     {
-                        this._fileReolverProviders = new ProviderCollection();
-                        ProvidersHelper.InstantiateProviders(FileResolverProviderElements, this._fileReolverProviders, typeof(FileProvider));
+                        ProviderCollection providerCollection = new ProviderCollection();
+                        ProvidersHelper.InstantiateProviders(FileResolverProviderElements, providerCollection, typeof(FileProvider));
+                        this._fileReolverProviders = providerCollection;
                     }
                 }
             }
