@@ -165,7 +165,7 @@ namespace Mediachase.BusinessFoundation.Core
 
                     // Each subfolder name is taken as a locale. Keys are lowered so they match the
                     // lowered Locale from CheckInParam.
-                    List<CacheItem> localeCacheList = LoadCacheItemList(virtualFolderPath, Path.Combine(path, directoryName));
+                    List<CacheItem> localeCacheList = LoadCacheItemList(Path.Combine(virtualFolderPath, directoryName), Path.Combine(path, directoryName));
 
 
                     // Empty subfolders add no key, so their locale falls straight back to '@'.
@@ -212,8 +212,8 @@ namespace Mediachase.BusinessFoundation.Core
                 // The trailing ".*" lines up with the trailing '.' that Resolve adds from the
                 // empty sixth join item.
                 string cacheKey = filePath.Replace(ControlPathResolver.AnySign, "*") + ".*";
-                // The path always uses the root virtual folder, even for files found in locale
-                // subfolders.
+                // The path uses the virtual folder passed in, which includes the locale subfolder
+                // for files found there.
                 string ctrlPath = Path.Combine(virtualFolderPath, Path.GetFileName(fullPath));
 
                 objList.Add(new CacheItem(FriendlyName, cacheKey, ctrlPath));
@@ -257,7 +257,7 @@ namespace Mediachase.BusinessFoundation.Core
 
             // Each given value has to appear literally in the matched key, or the result is
             // rejected. This is a substring test, so "task" also matches inside "tasklist".
-            if (Locale != AnySign && !resPath.Key.Contains(MetaTypeName))
+            if (MetaTypeName != AnySign && !resPath.Key.Contains(MetaTypeName))
                 return null;
 
             if (Mode != AnySign && !resPath.Key.Contains(Mode))
