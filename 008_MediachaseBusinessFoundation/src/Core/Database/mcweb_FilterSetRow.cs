@@ -404,8 +404,8 @@ namespace Mediachase.BusinessFoundation.Core.Database
 			}
 			else if (_state == DataRowState.Added)
 			{
-				// The generated key is stored back into the row. The state is not reset, so
-				// calling Update again inserts another row.
+				// The generated key is stored back into the row, and the row is then Unchanged,
+				// so calling Update again inserts no second row.
 				_FilterSetId = (int)DataHelper.Insert("mcweb_FilterSet", "FilterSetId",
 					SqlHelper.SqlParameter("@FilterSetId", SqlDbType.Int, this._FilterSetId),
 					SqlHelper.SqlParameter("@UserId", SqlDbType.Int, this._UserId),
@@ -413,6 +413,7 @@ namespace Mediachase.BusinessFoundation.Core.Database
 					SqlHelper.SqlParameter("@Id", SqlDbType.NVarChar, 50, this._Id),
 					SqlHelper.SqlParameter("@Name", SqlDbType.NVarChar, 250, this._Name),
 					SqlHelper.SqlParameter("@XSFilters", SqlDbType.NText, this._XSFilters));
+				_state = DataRowState.Unchanged;
 			}
 		}
 

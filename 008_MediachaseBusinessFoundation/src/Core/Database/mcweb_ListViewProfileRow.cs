@@ -363,8 +363,8 @@ namespace Mediachase.BusinessFoundation.Core.Database
 		#region Instance Methods
 		/// <summary>
 		/// Writes only when the row is Modified or Added; an Unchanged or Deleted row makes no
-		/// database call. After an insert or update the state is not reset, so a second call on an
-		/// Added row inserts again and a Modified row is written again.
+		/// database call. An inserted row becomes Unchanged, so a second call does not insert it
+		/// again; after an update the state is not reset, so a Modified row is written again.
 		/// </summary>
 		public virtual void Update()
 		{
@@ -400,6 +400,7 @@ namespace Mediachase.BusinessFoundation.Core.Database
 					SqlHelper.SqlParameter(@"@XSListViewProfile", SqlDbType.NText, _XSListViewProfile),
 					SqlHelper.SqlParameter(@"@UserUid", SqlDbType.UniqueIdentifier, _UserUid)
 				});
+				_state = DataRowState.Unchanged;
 			}
 		}
 

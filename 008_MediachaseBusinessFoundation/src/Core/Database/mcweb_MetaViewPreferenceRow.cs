@@ -273,6 +273,7 @@ namespace Mediachase.BusinessFoundation.Core.Database
 							SqlHelper.SqlParameter("@PrincipalId", SqlDbType.Int, _PrincipalId),
 							SqlHelper.SqlParameter("@XSMetaViewPreference", SqlDbType.NText, _XSMetaViewPreference)
 						});
+				_state = DataRowState.Unchanged;
 			}
 
 		}
