@@ -392,10 +392,9 @@ namespace Mediachase.BusinessFoundation.Core
 					profile.IsSystem = true;
 					profile.IsPublic = true;
 					profiles.Add(profile);
-					// Dictionary.Add throws on a duplicate key, so two system rows with the same
-					// ViewName for this class (possible when placeName is empty and rows from
-					// several places match) make the whole lookup fail.
-					existingProfileIdHash.Add(profile.Id, null);
+					// Two system rows with the same ViewName for this class (possible when
+					// placeName is empty and rows from several places match) share one key here.
+					existingProfileIdHash[profile.Id] = null;
 				}
 
 				// Load profiles from file
@@ -514,7 +513,7 @@ namespace Mediachase.BusinessFoundation.Core
 
 			// Load System Profile
 			foreach (ListViewProfile prof in GetSystemProfiles(className, placeName))
-				if (prof.Id == (viewName.Contains("{") ? viewName : "{" + viewName + "}"))
+				if (prof.Id == viewName || prof.Id == (viewName.Contains("{") ? viewName : "{" + viewName + "}"))
 					return prof;
 
 			// Load Custom Profile

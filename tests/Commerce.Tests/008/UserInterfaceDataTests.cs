@@ -48,6 +48,20 @@ namespace Commerce.Tests.Part008
         }
 
         [Fact]
+        public void A_system_list_view_profile_loads_back_as_a_system_profile()
+        {
+            using (new DatabaseHost())
+            {
+                DataContext.Current = new DataContext(DatabaseHost.ConnectionString);
+                string className = "Asset" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+                ListViewProfile.SaveSystemProfile(className, "List", 7, new ListViewProfile { Id = "general", Name = "General", IsPublic = true });
+
+                Assert.True(ListViewProfile.Load(className, "general", "List").IsSystem);
+            }
+        }
+
+        [Fact]
         public void A_users_meta_view_preference_is_saved_and_loaded_back()
         {
             using (new DatabaseHost(typeof(DataContext)))
