@@ -173,7 +173,7 @@ namespace Mediachase.BusinessFoundation.Core
 				// If perference is not found for this user, load the default
 				if (pref != null)
 					pref.MetaView = metaView;
-				else
+				else if (loadDefaultIfNull)
 					pref = LoadDefault(metaView);
 
 				if (pref != null)
@@ -228,6 +228,8 @@ namespace Mediachase.BusinessFoundation.Core
 
 			row.XSMetaViewPreference = McXmlSerializer.GetString(ViewPreference);
 			row.Update();
+
+			Cache.Remove(String.Format("{0}::{1}::{2}", HttpRuntime.AppDomainAppId, ViewPreference.MetaView.Name, PrincipalId));
 		}
 
 		/// <summary>
@@ -243,6 +245,8 @@ namespace Mediachase.BusinessFoundation.Core
 
 			if (row != null)
 				row.Delete();
+
+			Cache.Remove(String.Format("{0}::{1}::{2}", HttpRuntime.AppDomainAppId, MetaViewName, PrincipalId));
 		}
 
 		/// <summary>
