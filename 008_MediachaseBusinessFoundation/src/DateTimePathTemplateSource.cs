@@ -34,13 +34,13 @@ namespace Mediachase.BusinessFoundation
 
 					case "ThisWeek":
 					case "ThisWeekStart":
-						// The week starts on Monday: DayOfWeek counts Sunday as 0, so on a
-						// Wednesday (3) this goes back 2 days, and on a Sunday it goes forward 1
-						// day.
-						return DateTime.Today.AddDays(1 - (int)DateTime.Now.DayOfWeek);
+						// The week starts on Monday: DayOfWeek counts Sunday as 0, so it is shifted
+						// to count from Monday; on a Wednesday (3) this goes back 2 days, and on a
+						// Sunday it goes back 6 days.
+						return DateTime.Today.AddDays(-(((int)DateTime.Now.DayOfWeek + 6) % 7));
 					case "LastWeek":
 					case "LastWeekStart":
-						return DateTime.Today.AddDays(1 - (int)DateTime.Now.DayOfWeek - 7);
+						return DateTime.Today.AddDays(-(((int)DateTime.Now.DayOfWeek + 6) % 7) - 7);
 
 					case "ThisMonth":
 					case "ThisMonthStart":
@@ -70,7 +70,7 @@ namespace Mediachase.BusinessFoundation
 					case "ThisWeekEnd":
 						return DateTime.Today.AddDays(1);
 					case "LastWeekEnd":
-						return DateTime.Today.AddDays(1 - (int)DateTime.Now.DayOfWeek);
+						return DateTime.Today.AddDays(-(((int)DateTime.Now.DayOfWeek + 6) % 7));
 
 					case "ThisMonthEnd":
 						return DateTime.Today.AddDays(1);
