@@ -199,6 +199,7 @@ namespace Mediachase.BusinessFoundation
 		#region OnPreRender
 		protected override void OnPreRender(EventArgs e)
 		{
+			base.OnPreRender(e);
 			// The block is registered once per page, so with several builders on one page only the
 			// first one's mainDiv gets the event hookup.
 			if (!this.Page.ClientScript.IsClientScriptBlockRegistered(scriptKey + "_block"))
