@@ -294,6 +294,7 @@ namespace Mediachase.BusinessFoundation
                     {
                         if (matrix[row - 1, col - 1] != Guid.Empty)
                         {
+                            row = maxRow;
                             break;
                         }
                         else if (col == fItem.CellIndex + fItem.ColSpan - 1)
@@ -1692,7 +1693,6 @@ namespace Mediachase.BusinessFoundation
                 if (metaUITypeId == ShortViewFormType && mf.Name != mc.TitleFieldName)
                 { }
                 else if (
-				    mf.Name != mc.TitleFieldName ||
 					mf.IsAggregation ||
 					mf.IsLink ||
 					mf.IsBackReference ||
@@ -1795,7 +1795,7 @@ namespace Mediachase.BusinessFoundation
                             break;
                         }
 
-                if (mfResult.IsAggregation)
+                if (mfResult != null && mfResult.IsAggregation)
                 {
                     string mcName = mfResult.Attributes["MetaClassName"].ToString();
                     mcDisplayableClass = MetaDataWrapper.GetMetaClassByName(mcName);
