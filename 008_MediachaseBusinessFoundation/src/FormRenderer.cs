@@ -489,16 +489,17 @@ namespace Mediachase.BusinessFoundation
 			if (currentSection == null) return;
 
 			// init section props
-			if (SectionHeaderTemplate == null || currentSection.BorderType == (int)BorderType.None)
+			ITemplate headerTemplate = SectionHeaderTemplate;
+			if (headerTemplate == null || currentSection.BorderType == (int)BorderType.None)
 			{
 				// create group header
 				if (TableLayoutMode == TableLayoutModeType.Designer)
-					SectionHeaderTemplate = new TableLayoutHeaderDesignerTemplate(); // Designer text
+					headerTemplate = new TableLayoutHeaderDesignerTemplate(); // Designer text
 				else
-					SectionHeaderTemplate = new TableLayoutHeaderDefaultTemplate(); //No text
+					headerTemplate = new TableLayoutHeaderDefaultTemplate(); //No text
 			}
 
-			SectionHeaderTemplate.InstantiateIn(e.Item);
+			headerTemplate.InstantiateIn(e.Item);
 
 			// A section without a control still gets its header but no nested layout.
 			if (currentSection.Control == null) return;
