@@ -49,17 +49,18 @@ namespace Mediachase.BusinessFoundation
 		{
 			get
 			{
-				// A non-null thread-static value is returned as it is, without consulting
-				// HttpContext.Items.
-				if (_current == null && HttpContext.Current != null)
+				// With an HTTP context the value comes only from HttpContext.Items; the
+				// thread-static value is used only when there is no HTTP context.
+				if (HttpContext.Current != null)
 				{
 					// The type's full name is the single key shared by the getter and the setter.
-					_current = HttpContext.Current.Items[typeof(GlobalContext).FullName] as GlobalContext;
-					if (_current == null)
+					GlobalContext context = HttpContext.Current.Items[typeof(GlobalContext).FullName] as GlobalContext;
+					if (context == null)
 					{
-						_current = InitializeGlobalContext();
-						HttpContext.Current.Items[typeof(GlobalContext).FullName] = _current;
+						context = InitializeGlobalContext();
+						HttpContext.Current.Items[typeof(GlobalContext).FullName] = context;
 					}
+					return context;
 				}
 
 				return _current;
