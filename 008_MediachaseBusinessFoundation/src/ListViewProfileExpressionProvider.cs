@@ -756,6 +756,9 @@ namespace Mediachase.BusinessFoundation
 
 			MetaClass metaClass = DataContext.Current.GetMetaClass(className);
 			ListViewProfile profile = ListViewProfile.Load(className, viewName, placeName);
+			// A view with no stored profile has nothing to save the filters into.
+			if (profile == null)
+				return;
 
 			profile.Filters = ConvertNodeToElement(metaClass, filters);
 
