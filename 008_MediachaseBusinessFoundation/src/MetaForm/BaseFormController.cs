@@ -299,10 +299,13 @@ namespace Mediachase.BusinessFoundation.MetaForm
 				{
 					for (j = fItem.CellIndex; j < fItem.CellIndex + fItem.ColSpan; j++)
 					{
-						// This break only leaves the column loop, so the check goes on with the
-						// next row.
+						// Setting i to numRows before this break also ends the row loop, so the
+						// count stops at the first occupied row.
 						if (arr[i - 1, j - 1] != Guid.Empty)
+						{
+							i = numRows;
 							break;
+						}
 						else if (j == fItem.CellIndex + fItem.ColSpan - 1)
 						{
 							maxRowSpan++;
@@ -398,8 +401,8 @@ namespace Mediachase.BusinessFoundation.MetaForm
 			{
 				foreach (FormCell cell in row.Cells)
 				{
-					// Starts at 1, so the new ItemIndex is at least 2 even in an empty cell.
-					int itemIndex = 1;
+					// Starts at 0, so the new ItemIndex is 1 in an empty cell.
+					int itemIndex = 0;
 					foreach (FormSection formsec in cell.Sections)
 					{
 						if (formsec.ItemIndex > itemIndex)
@@ -439,7 +442,7 @@ namespace Mediachase.BusinessFoundation.MetaForm
 		/// <param name="itemCell">The item cell.</param>
 		protected void AddSection(FormSection sec, FormCell itemCell)
 		{
-			int itemIndex = 1;
+			int itemIndex = 0;
 			foreach (FormSection formsec in itemCell.Sections)
 			{
 				if (formsec.ItemIndex > itemIndex)
@@ -1353,10 +1356,9 @@ namespace Mediachase.BusinessFoundation.MetaForm
 													break;
 											}
 											// moveCount is how far rows from the neighbour's top
-											// down must shift to make room; it is negative when
-											// there are more free cells than needed and is only
-											// applied when it is positive.
-											int moveCount = fItem4 - emptyCount;
+											// down must shift to make room; it is 0 when there
+											// are enough free cells already.
+											int moveCount = Math.Max(fItem4 - emptyCount, 0);
 											if (emptyCount >= fItem4)
 											{
 												fItem.RowIndex = upFItem.RowIndex - fItem.RowSpan;

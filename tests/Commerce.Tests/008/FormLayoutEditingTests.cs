@@ -67,6 +67,15 @@ namespace Commerce.Tests.Part008
         }
 
         [Fact]
+        public void ASectionAddedAfterTheFirstFollowsIt()
+        {
+            FormSection next = FormController.CreateSectionSTL(BorderType.TemplateBorder, true, "Details", Unit.Percentage(100), "50%;50%", 5);
+            _controller.AddSectionAfter(next, new Guid(_section.Uid));
+
+            Assert.Equal(new[] { _section, next }, _document.FormTable.Rows[0].Cells[0].Sections);
+        }
+
+        [Fact]
         public void RemovesItemsAndSections()
         {
             FormItem first = AddItem("FirstName");
