@@ -707,9 +707,9 @@ namespace Mediachase.BusinessFoundation.MetaForm
 					}
 				}
 
-				// Only the title field passes this check, so generated forms list the title field
-				// alone, whatever the form type.
-				if (r.Name == mc.TitleFieldName && (
+				// Links, references, multi-references and fields prefixed "mc_" are left out of
+				// generated layouts.
+				if ((
 					!r.IsAggregation && !r.IsLink &&
 					!r.IsBackReference &&
 					!r.IsReferencedField &&
