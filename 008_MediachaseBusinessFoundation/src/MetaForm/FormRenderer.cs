@@ -496,20 +496,21 @@ namespace Mediachase.BusinessFoundation.MetaForm
 
 
             // Initialize Header Template for section
-            if (this.SectionHeaderTemplate == null || section.BorderType == 0)
+            ITemplate headerTemplate = this.SectionHeaderTemplate;
+            if (headerTemplate == null || section.BorderType == 0)
             {
                 if (this.TableLayoutMode == TableLayoutModeType.Designer)
                 {
-                    this.SectionHeaderTemplate = new TableLayoutHeaderDesignerTemplate();
+                    headerTemplate = new TableLayoutHeaderDesignerTemplate();
                 }
                 else
                 {
-                    this.SectionHeaderTemplate = new TableLayoutHeaderDefaultTemplate();
+                    headerTemplate = new TableLayoutHeaderDefaultTemplate();
                 }
             }
 
             // Instantiate template in section
-            this.SectionHeaderTemplate.InstantiateIn(e.Item);
+            headerTemplate.InstantiateIn(e.Item);
 
             if (section.Control == null)
                 return;
