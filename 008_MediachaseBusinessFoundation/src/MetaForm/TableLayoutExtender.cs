@@ -9,6 +9,7 @@ using Mediachase.BusinessFoundation.Data;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
 using AjaxControlToolkit;
 using System.Collections.Specialized;
+using System.Web;
 
 namespace Mediachase.BusinessFoundation.MetaForm
 {
@@ -177,12 +178,11 @@ namespace Mediachase.BusinessFoundation.MetaForm
 		private void div_DataBinding(object sender, EventArgs e)
 		{
 			HtmlGenericControl div = (HtmlGenericControl)sender;
-			// Binds only inside a data item container; the Title is written as raw HTML without
-			// encoding.
+			// Binds only inside a data item container; the Title is written HTML-encoded.
 			if (div.NamingContainer is IDataItemContainer)
 			{
 				IDataItemContainer container = (IDataItemContainer)div.NamingContainer;
-				div.InnerHtml = DataBinder.Eval(container.DataItem, "Title").ToString();
+				div.InnerHtml = HttpUtility.HtmlEncode(DataBinder.Eval(container.DataItem, "Title").ToString());
 			}
 		}
 
@@ -229,7 +229,7 @@ namespace Mediachase.BusinessFoundation.MetaForm
 				}
 				else
 				{
-					div.InnerHtml = String.Format("&lt;{0}&gt;", DataBinder.Eval(container.DataItem, "Title").ToString());
+					div.InnerHtml = String.Format("&lt;{0}&gt;", HttpUtility.HtmlEncode(DataBinder.Eval(container.DataItem, "Title").ToString()));
 				}
 			}
 		}
