@@ -459,7 +459,7 @@ namespace Mediachase.BusinessFoundation
 													break;
 											}
 
-											int extensionOfNextRow = rowSpan - freeSpaceLength;
+											int extensionOfNextRow = Math.Max(0, rowSpan - freeSpaceLength);
 
 											if (freeSpaceLength >= rowSpan)
 											{
