@@ -1027,7 +1027,7 @@ namespace Mediachase.BusinessFoundation
 				{
 					// Если прошли просмотр всех
 					if (!isVisible)
-						foreach (Placeholder ph in currentFormLayout.GetAllPlaceHolders())
+						foreach (Placeholder ph in block.GetAllPlaceHolders())
 						{
 							if (ph.Control != null)
 							{
