@@ -293,6 +293,8 @@ namespace Mediachase.BusinessFoundation.XmlObjectModel {
         
         private bool isDefaultField = true;
         
+        private bool isDefaultFieldSpecified = true;
+        
         private string dataNavigateUrlFieldsField;
         
         private string dataNavigateUrlFormatStringField;
@@ -513,10 +515,10 @@ namespace Mediachase.BusinessFoundation.XmlObjectModel {
         [XmlIgnoreAttribute()]
         public bool isDefaultSpecified {
             get {
-                return this.isDefaultField;
+                return this.isDefaultFieldSpecified;
             }
             set {
-                this.isDefaultField = value;
+                this.isDefaultFieldSpecified = value;
             }
         }
 
