@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Commerce.Tests.Part010;
 using Commerce.Tests.Part015;
 using Mediachase.BusinessFoundation.Data;
 using Mediachase.BusinessFoundation.Data.Business;
 using Mediachase.BusinessFoundation.Data.Business.Configuration;
 using Mediachase.BusinessFoundation.Data.Meta.Management;
+using Mediachase.Commerce.Core.RecentReferenceHistory;
+using Mediachase.Commerce.Customers;
 using Microsoft.Extensions.Options;
 using Xunit;
 
@@ -57,6 +61,36 @@ namespace Commerce.Tests.Part009
                 // The first is the initialize request's, which only the plug-in for every method ("*") answers.
                 Assert.Equal(new[] { "Audit PostMainOperation", "Stamp PreMainOperation", "Audit PreMainOperation", "Audit PostMainOperationInsideTranasaction", "Audit PostMainOperation" }, Ran);
                 Assert.Equal("Draft (stamped)", BusinessManager.Load(className, id)["Title"]);
+            }
+        }
+
+        [Fact]
+        public void The_default_plugins_keep_a_users_recent_reference_and_remove_it_with_the_referenced_object()
+        {
+            using (new CommerceDatabaseHost("ReadWrite"))
+            {
+                var organization = Organization.CreateInstance();
+                organization.Name = "Recent";
+                organization = organization.SaveChanges();
+                Guid user = Guid.NewGuid();
+                FilterElement[] byUser = { FilterElement.EqualElement(RecentReferenceManager.FieldUserId, user.ToString()) };
+                DataContext.Current.CurrentUserId = user;
+                try
+                {
+                    var contact = CustomerContact.CreateInstance();
+                    contact.LastName = "Berg";
+                    contact.OwnerId = organization.PrimaryKeyId;
+                    contact = contact.SaveChanges();
+                    Assert.Equal("Organization", BusinessManager.List(RecentReferenceManager.RecentReferenceMetaClassName, byUser).Single()[RecentReferenceManager.FieldMetaClassName]);
+
+                    contact.DeleteWithAllDependents();
+                    organization.DeleteOrganizationOnly();
+                    Assert.Empty(BusinessManager.List(RecentReferenceManager.RecentReferenceMetaClassName, byUser));
+                }
+                finally
+                {
+                    DataContext.Current.CurrentUserId = null;
+                }
             }
         }
     }

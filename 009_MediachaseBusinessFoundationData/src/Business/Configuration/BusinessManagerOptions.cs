@@ -126,29 +126,29 @@ namespace Mediachase.BusinessFoundation.Data.Business.Configuration
 			},
 			new RequestPlugin
 			{
-				MetaClass = "Create",
-				Method = "*",
+				MetaClass = "*",
+				Method = "Create",
 				EventStage = EventPipeLineStage.PreMainOperation,
 				TypeName = "Mediachase.Commerce.Core.RecentReferenceHistory.RecentReferenceDetectPlugin, Mediachase.Commerce"
 			},
 			new RequestPlugin
 			{
-				MetaClass = "Update",
-				Method = "*",
+				MetaClass = "*",
+				Method = "Update",
 				EventStage = EventPipeLineStage.PreMainOperation,
 				TypeName = "Mediachase.Commerce.Core.RecentReferenceHistory.RecentReferenceDetectPlugin, Mediachase.Commerce"
 			},
 			new RequestPlugin
 			{
-				MetaClass = "Delete",
-				Method = "*",
+				MetaClass = "*",
+				Method = "Delete",
 				EventStage = EventPipeLineStage.PreMainOperation,
 				TypeName = "Mediachase.Commerce.Core.RecentReferenceHistory.RecentReferenceCleanupPlugin, Mediachase.Commerce"
 			},
 			new RequestPlugin
 			{
-				MetaClass = "Delete",
-				Method = "*",
+				MetaClass = "*",
+				Method = "Delete",
 				EventStage = EventPipeLineStage.PreMainOperation,
 				TypeName = "Mediachase.Commerce.Core.CleanupBridgeElementPlugin, Mediachase.Commerce"
 			},

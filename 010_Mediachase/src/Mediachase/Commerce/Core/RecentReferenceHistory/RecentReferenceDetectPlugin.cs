@@ -78,6 +78,10 @@ namespace Mediachase.Commerce.Core.RecentReferenceHistory
 			if (!ModuleManager.IsModuleInstalled(RecentReferenceManager.ModuleName))
 				return;
 
+			// Recent references are kept per user, so with no current user there is none to keep.
+			if (DataContext.Current.CurrentUserId == null)
+				return;
+
 			// Get tagted meta class.
 			string targetMetaClass = context.GetTargetMetaClassName();
 
