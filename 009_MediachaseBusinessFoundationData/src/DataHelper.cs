@@ -1032,7 +1032,7 @@ namespace Mediachase.BusinessFoundation.Data
                     // cache for this connection string while this one waited for the lock.
                     if (InnerCache == null)
                     {
-                        InnerCache = Hashtable.Synchronized(new Hashtable());
+                        Hashtable cache = Hashtable.Synchronized(new Hashtable());
 
                         using (IDataReader reader = SqlHelper.ExecuteReader(SqlContext.Current, CommandType.StoredProcedure, "mc_tempsp_List"))
                         {
@@ -1041,9 +1041,11 @@ namespace Mediachase.BusinessFoundation.Data
                                 // Names already on the server are cached with a null value. Only
                                 // the key matters, and a later ContainsKey returns true without
                                 // running the create script.
-                                InnerCache.Add((string)reader["name"], null);
+                                cache.Add((string)reader["name"], null);
                             }
                         }
+
+                        InnerCache = cache;
                     }
                 }
             }
