@@ -47,8 +47,9 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 			if (typeName == null)
 				throw new ArgumentNullException("typeName");
 
-			// The type is loaded but never added to Instances.
+			// The type is loaded and registered under the given name.
 			Type type = AssemblyUtil.LoadType(typeName);
+			AddInstance(name, type);
 		}
 
 		/// <summary>
