@@ -143,9 +143,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta
             object val = null;
             object value = rowSource[columnName];
 
-            // References are wrapped only for rows that already exist; a new row always yields
-            // null, even when the column has a value.
-            if (rowSource.PrimaryKeyId.HasValue && value != null)
+            // A reference column value is wrapped as a key; a null column yields null.
+            if (value != null)
             {
                 if (value is int)
                     val = new PrimaryKeyId((int)value);
