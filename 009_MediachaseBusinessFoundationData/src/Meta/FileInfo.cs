@@ -73,8 +73,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 			get
 			{
 				// Resolved once and cached. The query matches rows for this extension or for an
-				// empty extension; a row with a non-empty ContentTypeString replaces an earlier
-				// one, so an empty catch-all string is used only if nothing else is found.
+				// empty extension; a row for this extension wins over the empty-extension default.
 				if (_contentTypeString == null) 
 				{
 					// Path.GetExtension gives "" when the name has no extension, so only the
@@ -88,7 +87,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 						FilterElement.EqualElement("Extension", string.Empty))
 						)) 
 					{
-						if (_contentTypeString == null || row.ContentTypeString != string.Empty) 
+						if (_contentTypeString == null || row.Extension != string.Empty) 
 						{
 							_contentTypeString = row.ContentTypeString;
 						}

@@ -178,7 +178,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 				{
 					// Same content-type rule as FileInfo.ContentType: a non-empty match wins over
 					// the empty-extension default.
-					if (contentTypeString == null || contentTypeRow.ContentTypeString != string.Empty) 
+					if (contentTypeString == null || contentTypeRow.Extension != string.Empty) 
 					{
 						contentTypeString = contentTypeRow.ContentTypeString;
 					}
