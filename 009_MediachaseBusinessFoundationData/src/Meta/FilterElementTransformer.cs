@@ -232,14 +232,14 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 					break;
 				case "[DateTimeThisWeek]":
 					// DayOfWeek counts Sunday as 0, so weeks start on Monday: on Wednesday (3),
-					// start is today minus 2 days. On Sunday the start becomes the next day, after
-					// today. This week ends at midnight tomorrow, not at 23:59:59.
-					start = DateTime.Today.AddDays(1 - (int)DateTime.Now.DayOfWeek);
+					// start is today minus 2 days. On Sunday the start is the Monday six days
+					// before. This week ends at midnight tomorrow, not at 23:59:59.
+					start = DateTime.Today.AddDays(-(((int)DateTime.Now.DayOfWeek + 6) % 7));
 					finish = DateTime.Today.AddDays(1);
 					break;
 				case "[DateTimeLastWeek]":
-					start = DateTime.Today.AddDays(1 - (int)DateTime.Now.DayOfWeek - 7);
-					finish = DateTime.Today.AddDays(1 - (int)DateTime.Now.DayOfWeek).AddSeconds(-1);
+					start = DateTime.Today.AddDays(-(((int)DateTime.Now.DayOfWeek + 6) % 7) - 7);
+					finish = DateTime.Today.AddDays(-(((int)DateTime.Now.DayOfWeek + 6) % 7)).AddSeconds(-1);
 					break;
 				case "[DateTimeThisMonth]":
 					// On 15 March this is 1 March, and the end is 1 April minus one second.
