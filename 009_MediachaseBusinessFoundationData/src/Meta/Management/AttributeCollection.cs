@@ -71,6 +71,20 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 		{
 
 		} 
+
+		/// <summary>
+		/// Completes deserialization and rebuilds the names table from the restored entries.
+		/// </summary>
+		/// <param name="sender">The source of the deserialization event.</param>
+		public override void OnDeserialization(object sender)
+		{
+			base.OnDeserialization(sender);
+			foreach (string key in BaseGetAllKeys())
+			{
+				if (!keysCache.ContainsKey(key))
+					keysCache.Add(key, null);
+			}
+		}
 		#endregion
 
 		#region AddRange
@@ -356,7 +370,11 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 		/// </param>
 		private void ReadXml(XmlReader reader)
 		{
-			if (reader.IsEmptyElement) return;
+			if (reader.IsEmptyElement)
+			{
+				reader.Read();
+				return;
+			}
 			// Fields are read by position with unnamed ReadStartElement calls, so Name, then Type,
 			// then an optional Value must come in exactly the order WriteXml writes them.
 			while ((reader.NodeType != XmlNodeType.EndElement && reader.NodeType != XmlNodeType.None))
