@@ -5,8 +5,8 @@ using System.Collections.Generic;
 namespace Mediachase.BusinessFoundation.Data.Meta.Management
 {
     /// <summary>
-    /// A list of meta classes with a lazily built name-to-position index. Only the Add and Remove
-    /// methods declared here clear that index. Any other change to the underlying list leaves stale
+    /// A list of meta classes with a lazily built name-to-position index. The Add and Remove
+    /// methods declared here, and the inherited Clear and RemoveAt, clear that index. Any other change to the underlying list leaves stale
     /// positions behind.
     /// </summary>
     [Serializable]
@@ -54,6 +54,26 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
                 this.List.RemoveAt(idx);
                 this._PropertyNameIndex = null;
             }
+        }
+
+        /// <summary>
+        /// Clears the name index after the list has been cleared.
+        /// </summary>
+        protected override void OnClearComplete()
+        {
+            base.OnClearComplete();
+            this._PropertyNameIndex = null;
+        }
+
+        /// <summary>
+        /// Clears the name index after an element has been removed.
+        /// </summary>
+        /// <param name="index">The index.</param>
+        /// <param name="value">The value.</param>
+        protected override void OnRemoveComplete(int index, object value)
+        {
+            base.OnRemoveComplete(index, value);
+            this._PropertyNameIndex = null;
         }
 
 
