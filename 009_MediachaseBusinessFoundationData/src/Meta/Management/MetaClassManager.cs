@@ -72,7 +72,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 				if (permissions.All(x => x.EntityType != SecurityEntityType.Role))
                 {
 					PermissionRepository.Service.SavePermissionsAsync(permissionType,
-                                                new[] { new SecurityEntity("Administrators", SecurityEntityType.Role) }).Wait();
+                                                permissions.Concat(new[] { new SecurityEntity("Administrators", SecurityEntityType.Role) }).ToArray()).Wait();
                 }
             }
         }
