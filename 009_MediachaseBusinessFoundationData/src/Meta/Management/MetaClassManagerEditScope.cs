@@ -203,9 +203,16 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 				}
 				finally
 				{
-					// Transaction is nulled even on failure. A later Dispose therefore skips
-					// disposing it, and SaveChanges cannot be retried.
-					Transaction = null;
+					// Transaction is disposed and nulled even on failure. A later Dispose therefore
+					// does nothing, and SaveChanges cannot be retried.
+					try
+					{
+						((IDisposable)Transaction).Dispose();
+					}
+					finally
+					{
+						Transaction = null;
+					}
 				}
 			}
 		}
