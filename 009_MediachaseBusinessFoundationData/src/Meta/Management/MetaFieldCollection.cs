@@ -206,6 +206,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 		protected override void OnRemoveComplete(int index, Object value)
 		{
 			((MetaField)value).MetaClass = null;
+			_PropertyNameIndex = null;
 			SetChanged();
 		}
 
@@ -217,6 +218,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 			{
 				((MetaField)List[i]).MetaClass = null;
 			}
+			_PropertyNameIndex = null;
 			SetChanged();
 		}
 		#endregion
