@@ -45,6 +45,18 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 				_PropertyNameIndex = null;
 			}
 		}
+
+		protected override void OnRemoveComplete(int index, object value)
+		{
+			base.OnRemoveComplete(index, value);
+			_PropertyNameIndex = null;
+		}
+
+		protected override void OnClearComplete()
+		{
+			base.OnClearComplete();
+			_PropertyNameIndex = null;
+		}
 		#endregion
 
 		#region Indexer
