@@ -234,7 +234,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 				{
 					// Classes already reached on this path are skipped. This prevents infinite
 					// recursion on cyclic references, but the source class itself is not checked.
-					if (!DetectRecursion(path, refClass))
+					if (!DetectRecursion(path.GetRange(0, path.Count - 1), refClass))
 					{
                         InnerFindAllAvailableReferencesTo(refClass, destMetaClass, path, foundItems);
 					}
