@@ -121,8 +121,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 		/// Per type name these caches hold a loaded Type, or string.Empty when the configured entry
 		/// names no installer or binder.
 		/// </summary>
-		private static Hashtable _binderTypeCache = null;
-		private static Hashtable _installerTypeCache = null;
+		private static volatile Hashtable _binderTypeCache = null;
+		private static volatile Hashtable _installerTypeCache = null;
 
 		public static IMetaFieldInstaller GetInstaller(string typeName)
 		{
@@ -148,17 +148,18 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 				{
 					if (_installerTypeCache == null)
 					{
-						_installerTypeCache = new Hashtable();
+						Hashtable cache = new Hashtable();
 						if (_metaObjectOptions.Service.Value != null)
 						{
 							foreach (MetaObjectType metaObjectType in _metaObjectOptions.Service.Value.Types)
 							{
 								if (!string.IsNullOrEmpty(metaObjectType.Installer))
-									_installerTypeCache.Add(metaObjectType.Name, AssemblyUtil.LoadType(metaObjectType.Installer));
+									cache.Add(metaObjectType.Name, AssemblyUtil.LoadType(metaObjectType.Installer));
 								else
-									_installerTypeCache.Add(metaObjectType.Name, string.Empty);
+									cache.Add(metaObjectType.Name, string.Empty);
 							}
 						}
+						_installerTypeCache = cache;
 					}
 				}
 			}
@@ -213,17 +214,18 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 				{
 					if (_binderTypeCache == null)
 					{
-						_binderTypeCache = new Hashtable();
+						Hashtable cache = new Hashtable();
 						if (_metaObjectOptions.Service.Value != null)
 						{
 							foreach (MetaObjectType metaObjectType in _metaObjectOptions.Service.Value.Types)
 							{
 								if (!string.IsNullOrEmpty(metaObjectType.Binder))
-									_binderTypeCache.Add(metaObjectType.Name, AssemblyUtil.LoadType(metaObjectType.Binder));
+									cache.Add(metaObjectType.Name, AssemblyUtil.LoadType(metaObjectType.Binder));
 								else
-									_binderTypeCache.Add(metaObjectType.Name, string.Empty);
+									cache.Add(metaObjectType.Name, string.Empty);
 							}
 						}
+						_binderTypeCache = cache;
 					}
 				}
 			}
