@@ -93,5 +93,15 @@ namespace Commerce.Tests.Part009
             Assert.Equal(PrimaryKeyIdValueType.Guid, key.InnerType);
             Assert.False(PrimaryKeyId.TryParse("not a key", out key));
         }
+
+        [Fact]
+        public void CombinedSortingTakesTheLaterDirectionAndLeavesTheViewsSortingAlone()
+        {
+            var view = new SortingElementCollection { SortingElement.Ascending("Title"), SortingElement.Ascending("Quantity") };
+            var combined = MetaView.CombineSorting(view, new SortingElementCollection { SortingElement.Descending("Quantity") });
+
+            Assert.Equal(SortingElementType.Desc, combined[1].Type);
+            Assert.Equal(SortingElementType.Asc, view[1].Type);
+        }
     }
 }

@@ -440,9 +440,9 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 							{
 								if (sources[sourcesCounter][sortingIndex].Source == retVal[retValSortingIndex].Source)
 								{
-									// This assigns to the element object itself, so it can change
-									// the Type of an element that belongs to sources[0].
-									retVal[retValSortingIndex].Type = sources[sourcesCounter][sortingIndex].Type;
+									// The element is replaced in retVal only, so the elements that
+									// belong to sources[0] keep their Type.
+									retVal[retValSortingIndex] = sources[sourcesCounter][sortingIndex];
 									retValContainSortingItem = false;
 									break;
 								}
@@ -737,10 +737,10 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 						{
 							if (this.SecondaryGroupBy.IsPostGroupObjectVisible)
 							{
-								// The footer gets the key of the group that is closing, but its
-								// field values and primary key come from the first record of the
+								// The footer gets the key and primary key of the group that is
+								// closing, but its field values come from the first record of the
 								// next group.
-								secondaryPostObject = CreateGroupObject(this.SecondaryGroupBy.PostGroupObjectFields, eachObject, MetaViewGroupByType.Secondary, MetaViewGroupByScope.End, secondaryKey, eachPrimaryKey);
+								secondaryPostObject = CreateGroupObject(this.SecondaryGroupBy.PostGroupObjectFields, eachObject, MetaViewGroupByType.Secondary, MetaViewGroupByScope.End, secondaryKey, primaryKey);
 								retVal.Add(secondaryPostObject);
 							}
 
@@ -956,7 +956,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 		/// <summary>
 		/// Builds a synthetic group row of the view's class. The system fields MetaViewGroupByType,
 		/// MetaViewGroupByScope, MetaViewGroupByKey and MetaViewGroupByPrimaryKey tell a group row
-		/// apart from a record. The key is stored with ToString, so a null group key throws here.
+		/// apart from a record. The key is stored as a string; a null group key is stored as an empty string.
 		/// </summary>
 		private MetaObject CreateGroupObject(List<GroupByObjectField> groupObjectFields, MetaObject metaObject, MetaViewGroupByType groupByType, MetaViewGroupByScope groupByScope, Object key, Object primaryKey)
 		{
@@ -968,7 +968,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 			//Create system fields
 			retVal.Properties.Add(new MetaObjectProperty(retVal, new MetaField("MetaViewGroupByType", "MetaViewGroupByType"), groupByType));
 			retVal.Properties.Add(new MetaObjectProperty(retVal, new MetaField("MetaViewGroupByScope", "MetaViewGroupByScope"), groupByScope));
-			retVal.Properties.Add(new MetaObjectProperty(retVal, new MetaField("MetaViewGroupByKey", "MetaViewGroupByKey"), key.ToString()));
+			retVal.Properties.Add(new MetaObjectProperty(retVal, new MetaField("MetaViewGroupByKey", "MetaViewGroupByKey"), Convert.ToString(key)));
 
 			if (primaryKey != null)
 				retVal.Properties.Add(new MetaObjectProperty(retVal, new MetaField("MetaViewGroupByPrimaryKey", "MetaViewGroupByPrimaryKey"), primaryKey.ToString()));
