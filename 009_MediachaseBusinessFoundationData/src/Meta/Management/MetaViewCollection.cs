@@ -22,6 +22,18 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 		}
 		#endregion
 
+		protected override void OnRemoveComplete(int index, object value)
+		{
+			base.OnRemoveComplete(index, value);
+			_PropertyNameIndex = null;
+		}
+
+		protected override void OnClearComplete()
+		{
+			base.OnClearComplete();
+			_PropertyNameIndex = null;
+		}
+
 		#region Public Methods
 		/// <summary>
 		/// Adds the specified meta field.
