@@ -382,6 +382,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 
 			row.MetaClassId = metaClassId;
 			row.Name = mcView.Name;
+			row.Owner = mcView.Owner;
+			row.AccessLevel = (int)mcView.AccessLevel;
 			// An empty string stands for no card. The loader turns an empty value back into null.
 			row.Card = mcView.Card == null ? string.Empty : mcView.Card.Name;
 			row.FriendlyName = mcView.FriendlyName;
