@@ -231,8 +231,9 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
           SqlHelper.SqlParameter("@Name", SqlDbType.NVarChar, 50, _Name),
           SqlHelper.SqlParameter("@XSAttributes", SqlDbType.NText, _XSAttributes)
         });
-        // The state is not reset after the insert, so another Update call inserts again.
+        // The state is reset after the insert, so another Update call does not insert again.
         _ModuleId = (int) result;
+        _state = DataRowState.Unchanged;
       }
     }
 
