@@ -137,7 +137,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 				if (!_isTargetLoaded)
 				{
 					TryLoadTarget();
-					_isTargetLoaded = false;
+					_isTargetLoaded = true;
 				}
 
 				return _target;
@@ -145,6 +145,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 			set
 			{
 				_target = value;
+				_isTargetLoaded = true;
 				if (_target != null)
 				{
 					// These setters flag a change only when a value differs. Uid is not touched by
