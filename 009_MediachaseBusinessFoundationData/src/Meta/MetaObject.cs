@@ -51,6 +51,7 @@ public class MetaObject : IMetaObjectChangeTracking, IChangeTracking, IMetaObjec
 	{
 		ObjectState = MetaObjectState.Created;
 		_metaType = metaType;
+		_options = options;
 		Init();
 		Load();
 	}
@@ -61,6 +62,7 @@ public class MetaObject : IMetaObjectChangeTracking, IChangeTracking, IMetaObjec
 	{
 		_metaType = metaType;
 		PrimaryKeyId = primaryKeyId;
+		_options = options;
 		Init();
 		Load();
 	}
@@ -79,6 +81,7 @@ public class MetaObject : IMetaObjectChangeTracking, IChangeTracking, IMetaObjec
 
 		_metaType = metaType;
 		PrimaryKeyId = row.PrimaryKeyId;
+		_options = options;
 		// A row without a key is a new record, so the object starts as Created.
 		if (!PrimaryKeyId.HasValue)
 		{
@@ -1203,7 +1206,7 @@ public class MetaObject : IMetaObjectChangeTracking, IChangeTracking, IMetaObjec
 			writer.WriteEndElement();
 
 			writer.WriteStartElement("OV");
-			WriteObjectToXml(writer, property.Value);
+			WriteObjectToXml(writer, property.OriginalValue);
 			writer.WriteEndElement();
 
 			writer.WriteEndElement();
