@@ -129,9 +129,9 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 						// throws InvalidCastException partway through the loop.
 						foreach (int val in (IEnumerable)objValue)
 						{
-							// Each value is wrapped as "<int>N<int>" with no closing slash. For
-							// example {1, 2} gives "<int>1<int><int>2<int>".
-							sb.AppendFormat("<int>{0}<int>", val);
+							// Each value is wrapped as "<int>N</int>". For
+							// example {1, 2} gives "<int>1</int><int>2</int>".
+							sb.AppendFormat("<int>{0}</int>", val);
 						}
 						result = sb.ToString();
 					}
@@ -224,19 +224,18 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 				case McDataType.Complex:
 					throw new NotImplementedException();
 				case McDataType.Currency:
-					// These Parse calls use the current thread culture, while ConvertToString
-					// writes with the invariant culture. Under a culture that uses ',' as the
-					// decimal separator, "1234.5" is therefore read differently or rejected.
-					obj = decimal.Parse(strVal);
+					// These Parse calls use the invariant culture, as ConvertToString does when
+					// writing, so "1234.5" is read the same whatever the thread culture is.
+					obj = decimal.Parse(strVal, CultureInfo.InvariantCulture);
 					break;
 				case McDataType.DateTime:
 					obj = DateTime.Parse(strVal);
 					break;
 				case McDataType.Decimal:
-					obj = decimal.Parse(strVal);
+					obj = decimal.Parse(strVal, CultureInfo.InvariantCulture);
 					break;
 				case McDataType.Double:
-					obj = double.Parse(strVal);
+					obj = double.Parse(strVal, CultureInfo.InvariantCulture);
 					break;
 				case McDataType.Enum:
 					throw new NotImplementedException();
