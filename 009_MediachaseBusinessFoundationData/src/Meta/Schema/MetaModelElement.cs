@@ -296,9 +296,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Schema
 		///   </returns>
 		public override int GetHashCode()
 		{
-			// The hash includes Owner and AccessLevel, which Equals ignores. Two elements that are
-			// equal by Equals but differ in those parts can therefore hash differently.
-			return this.ToString().GetHashCode();
+			// The hash uses only the parent keys, ContainerId and Name, the same parts that Equals compares.
+			return (string.Join(MetaModelElement.ParentSeparator, this.ParentKeys ?? new string[0]) + MetaModelElement.Separator + this.ContainerId + MetaModelElement.Separator + this.Name).GetHashCode();
 		}
 		#endregion
 
@@ -337,10 +336,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Schema
 
 			try
 			{
-				// A "*" in the level part is not an AccessLevel name, so Enum.Parse throws here
-				// and TryParse returns false. Strings that ToString wrote with the default level
-				// cannot be parsed back.
-				AccessLevel level = (AccessLevel)Enum.Parse(typeof(AccessLevel), parts[1]);
+				// A "*" in the level part stands for the default access level, as ToString writes it.
+				AccessLevel level = parts[1] == MetaModelElement.SelectAll ? default(AccessLevel) : (AccessLevel)Enum.Parse(typeof(AccessLevel), parts[1]);
 				string[] pk = parts[2].Split(new string[] { MetaModelElement.ParentSeparator }, StringSplitOptions.None);
 				element = new MetaModelElement(parts[0], level, pk, parts[3], parts[4]);
 			}
