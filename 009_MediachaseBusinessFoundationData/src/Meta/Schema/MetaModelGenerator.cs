@@ -201,7 +201,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Schema
 					{
 						// Module elements are always written, even when they are not selected, so
 						// module entries never depend on the selection.
-						if (this.SelectedElements.Contains(mmElement) || mmElement.ContainerId == "Module")
+						if (this.SelectedElements == null || this.SelectedElements.Contains(mmElement) || mmElement.ContainerId == "Module")
 						{
 							// Opens any deferred ancestors first, so this element lands inside its
 							// parents in the XML.
