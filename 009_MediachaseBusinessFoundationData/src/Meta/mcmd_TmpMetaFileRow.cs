@@ -326,6 +326,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 				SqlParameter[] parms = new SqlParameter[]{
 SqlHelper.SqlParameter("@TmpFileId", SqlDbType.Int, _TmpFileId), SqlHelper.SqlParameter("@FileUID", SqlDbType.UniqueIdentifier, _FileUID), SqlHelper.SqlParameter("@FileName", SqlDbType.NVarChar, 255, _FileName)};
 				_TmpFileId = (int) DataHelper.Insert ("mcmd_TmpMetaFile", "TmpFileId", parms);
+				_state = DataRowState.Unchanged;
 			}
 		}
 
