@@ -86,7 +86,7 @@ namespace Mediachase.BusinessFoundation.Data.Modules
             {
                 // Only fields accepted by IsSupportedField exist in the history class, so other
                 // fields must be skipped here.
-                if (HistoryManager.IsSupportedField(field))
+                if (HistoryManager.IsSupportedField(field) && Owner.Properties.Contains(field.Name))
                 {
                     historyEntity[field.Name] = Owner.Properties[field.Name].OriginalValue;
                 }
