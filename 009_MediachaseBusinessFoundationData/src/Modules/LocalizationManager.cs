@@ -598,8 +598,8 @@ namespace Mediachase.BusinessFoundation.Data.Modules
 				string localizedFieldName = LocalizationManager.GetLanguageFieldName(
 					LocalizationManager.CurrentCulture, fieldName);
 
-				// Copied only when both properties are present on the entity being updated.
-				if (entity.Properties.Contains(fieldName) && entity.Properties.Contains(localizedFieldName))
+				// Copied whenever the neutral property is present on the entity being updated.
+				if (entity.Properties.Contains(fieldName))
 					entity[localizedFieldName] = entity[fieldName];
 
 				// remove original fields property
