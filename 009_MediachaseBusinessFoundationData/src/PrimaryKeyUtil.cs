@@ -134,16 +134,17 @@ namespace Mediachase.BusinessFoundation.Data
             StringBuilder sql = new StringBuilder();
             // Rows whose old foreign key matches no key row are not updated, so their new column
             // keeps its default or null.
-            sql.AppendFormat(CultureInfo.InvariantCulture, "UPDATE [{0}] SET [{0}].[{2}] = [{1}].[{3}] ", tableFk.Name, tablePk.Name, fkColumnTmp.Name, pkKeyColumnTemp.Name);
-            sql.AppendFormat(CultureInfo.InvariantCulture, "FROM [{0}] INNER JOIN [{1}] ON ([{1}].[{2}] = [{0}].[{3}])", tablePk.Name, tableFk.Name, fkColumnOld.Name, pkKeyColumnOld.Name);
+            sql.AppendFormat(CultureInfo.InvariantCulture, "UPDATE [fkt] SET [fkt].[{2}] = [pkt].[{3}] ", tableFk.Name, tablePk.Name, fkColumnTmp.Name, pkKeyColumnTemp.Name);
+            sql.AppendFormat(CultureInfo.InvariantCulture, "FROM [{0}] AS [pkt] INNER JOIN [{1}] AS [fkt] ON ([fkt].[{2}] = [pkt].[{3}])", tablePk.Name, tableFk.Name, fkColumnOld.Name, pkKeyColumnOld.Name);
 
             SqlHelper.ExecuteNonQuery(SqlContext.Current, System.Data.CommandType.Text, sql.ToString());
 
-            // An index on the column would block dropping it. The index is dropped first and
+            // Any index on the column would block dropping it. Such indexes are dropped first and
             // rebuilt after the rename. Primary key indexes are left to SetColumnAsPrimaryKey.
-            TableIndex indexForRebuild = FindIndexByColumn(tableFk.Name, fkColumnOld.Name);
-            if (indexForRebuild != null && !indexForRebuild.IsPrimaryKeyIndex)
-                indexForRebuild.DropIndex();
+            List<TableIndex> indexesForRebuild = FindIndexByColumn(tableFk.Name, fkColumnOld.Name);
+            foreach (TableIndex indexForRebuild in indexesForRebuild)
+                if (!indexForRebuild.IsPrimaryKeyIndex)
+                    indexForRebuild.DropIndex();
             tableFk.DropColumn(fkColumnOld);
 
             RenameColumn(tableFk.Name, tableFk.Name, fkColumnTmp.Name, fkColumnOld.Name);
@@ -155,8 +156,9 @@ namespace Mediachase.BusinessFoundation.Data
 
             tableFk.RefreshColumns();
            
-            if (indexForRebuild != null && !indexForRebuild.IsPrimaryKeyIndex)
-                indexForRebuild.CreateIndex();
+            foreach (TableIndex indexForRebuild in indexesForRebuild)
+                if (!indexForRebuild.IsPrimaryKeyIndex)
+                    indexForRebuild.CreateIndex();
 
             return mc;
         }
@@ -222,11 +224,11 @@ namespace Mediachase.BusinessFoundation.Data
         }
 
         /// <summary>
-        /// Returns the last index that contains the column anywhere in its keys, or null.
+        /// Returns every index that contains the column anywhere in its keys.
         /// </summary>
-        private static TableIndex FindIndexByColumn(string tableName, string column)
+        private static List<TableIndex> FindIndexByColumn(string tableName, string column)
         {
-            TableIndex returnIndex = null;
+            List<TableIndex> returnIndex = new List<TableIndex>();
 
             foreach (TableIndex tableIndex in TableIndex.GetTableIndex(tableName))
             {
@@ -234,7 +236,7 @@ namespace Mediachase.BusinessFoundation.Data
                 {
                     if (cell == column)
                     {
-                        returnIndex = tableIndex;
+                        returnIndex.Add(tableIndex);
                         break;
                     }
                 }
