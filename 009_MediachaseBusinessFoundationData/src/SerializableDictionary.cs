@@ -88,6 +88,7 @@ namespace Mediachase.BusinessFoundation.Data
                 reader.MoveToContent();
             }
             reader.ReadEndElement();
+            reader.ReadEndElement();
         }
 
         /// <summary>
