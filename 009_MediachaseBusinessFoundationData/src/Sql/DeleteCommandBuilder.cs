@@ -67,8 +67,7 @@ namespace Mediachase.BusinessFoundation.Data.Sql
             }
 
             // write core table
-            if (TableConfig.Primary.Columns.Count > 1)
-                WritePrimaryTableDelete();
+            WritePrimaryTableDelete();
         }
 
         /// <summary>
