@@ -296,30 +296,30 @@ namespace Mediachase.BusinessFoundation.Data.Sql.Management {
 		public static string GenerateTableSPCleanScript( Table table ) {
 			StringBuilder buf = new StringBuilder();
 			buf.Append( "IF EXISTS (SELECT * FROM dbo.sysobjects WHERE id = object_id (N'[dbo].[mc_" );
-			buf.Append( table.Name );
+			buf.Append( EscapeLiteral( EscapeIdentifier( table.Name ) ) );
 			buf.Append( "Insert]') AND OBJECTPROPERTY(id, N'IsProcedure') = 1) DROP PROCEDURE [dbo].[mc_" );
-			buf.Append( table.Name );
+			buf.Append( EscapeIdentifier( table.Name ) );
 			buf.AppendLine( "Insert]" );
 			buf.AppendLine( "GO" );
 
 			buf.Append( "IF EXISTS (SELECT * FROM dbo.sysobjects WHERE id = object_id (N'[dbo].[mc_" );
-			buf.Append( table.Name );
+			buf.Append( EscapeLiteral( EscapeIdentifier( table.Name ) ) );
 			buf.Append( "Update]') AND OBJECTPROPERTY(id, N'IsProcedure') = 1) DROP PROCEDURE [dbo].[mc_" );
-			buf.Append( table.Name );
+			buf.Append( EscapeIdentifier( table.Name ) );
 			buf.AppendLine( "Update]" );
 			buf.AppendLine( "GO" );
 
 			buf.Append( "IF EXISTS (SELECT * FROM dbo.sysobjects WHERE id = object_id (N'[dbo].[mc_" );
-			buf.Append( table.Name );
+			buf.Append( EscapeLiteral( EscapeIdentifier( table.Name ) ) );
 			buf.Append( "Delete]') AND OBJECTPROPERTY(id, N'IsProcedure') = 1) DROP PROCEDURE [dbo].[mc_" );
-			buf.Append( table.Name );
+			buf.Append( EscapeIdentifier( table.Name ) );
 			buf.AppendLine( "Delete]" );
 			buf.AppendLine( "GO " );
 
 			buf.Append( "IF EXISTS (SELECT * FROM dbo.sysobjects WHERE id = object_id (N'[dbo].[mc_" );
-			buf.Append( table.Name );
+			buf.Append( EscapeLiteral( EscapeIdentifier( table.Name ) ) );
 			buf.Append( "Select]') AND OBJECTPROPERTY(id, N'IsProcedure') = 1) DROP PROCEDURE [dbo].[mc_" );
-			buf.Append( table.Name );
+			buf.Append( EscapeIdentifier( table.Name ) );
 			buf.AppendLine( "Select]" );
 			buf.AppendLine( "GO" );
 
@@ -512,7 +512,8 @@ namespace Mediachase.BusinessFoundation.Data.Sql.Management {
 				}
 				else {
 					foreach( Relationship r in primaryTable.GetRelationships() ) {
-						if( r.ForeignKeyTable == foreignTable.Name ) {
+						if( r.ForeignKeyTable == foreignTable.Name && r.ForeignKeyColumns.Length == 1
+							&& string.Compare( r.ForeignKeyColumns[0], foreignColumn, true ) == 0 ) {
 							relation = r;
 							break;
 						}
