@@ -213,6 +213,7 @@ namespace Mediachase.BusinessFoundation.Data.Sql.Management
 				case SqlDbType.SmallInt:
 					return typeof(short);
 				case SqlDbType.Float:
+					return typeof(double);
 				case SqlDbType.Real:
 					return typeof(float);
 				case SqlDbType.DateTime:
@@ -266,8 +267,8 @@ namespace Mediachase.BusinessFoundation.Data.Sql.Management
 				case 7: // Real
 					return SqlDbType.Real;
 				case 3: // Decimal
-					// The decimal code is mapped to Money, so decimal columns are read as money.
-					return SqlDbType.Money;
+					// The decimal code is mapped to Decimal, so decimal columns are read as decimal.
+					return SqlDbType.Decimal;
 				case 4: // Int
 					return SqlDbType.Int;
 				case 5: // SmallInt
