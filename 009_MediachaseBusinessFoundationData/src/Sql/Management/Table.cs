@@ -276,7 +276,7 @@ namespace Mediachase.BusinessFoundation.Data.Sql.Management
                     bool isNullable = ( ( short )reader["NULLABLE"] == 1 );
                     int length = ( int )reader["LENGTH"];
                     string defaultValue = ( string )SqlHelper.DBNull2Null( reader["COLUMN_DEF"] );
-                    Column column = new Column( table, name, dataType, isNullable, length, defaultValue, false, false, ( ( short )reader["PRECISION"] ), ( ( short )reader["SCALE"] ) );
+                    Column column = new Column( table, name, dataType, isNullable, length, defaultValue, false, false, ( ( short )( int )reader["PRECISION"] ), ( ( short )reader["SCALE"] ) );
                     columns.AddInternal( column );
                 }
             }
@@ -293,6 +293,17 @@ namespace Mediachase.BusinessFoundation.Data.Sql.Management
                 if( this._columns != null )
                 {
                     _ukColumns = new UniqueKeyCollection();
+                    if( _pkColumn == null )
+                    {
+                        using( IDataReader reader = SystemStoredProcedure.ExecuteSpPKeys( this.Name ) )
+                        {
+                            if( reader.Read() && _columns.Contains( ( string )reader["COLUMN_NAME"] ) )
+                            {
+                                _pkColumn = _columns[( string )reader["COLUMN_NAME"]];
+                                _pkColumn.SetPrimaryKeyFlag( true );
+                            }
+                        }
+                    }
                     foreach( Column column in _columns )
                     {
                         UniqueKey uk;
@@ -452,8 +463,11 @@ namespace Mediachase.BusinessFoundation.Data.Sql.Management
                     return SqlDbType.Timestamp;
                 case "nchar":
                     return SqlDbType.NChar;
+                case "decimal":
                 case "numeric":
                     return SqlDbType.Decimal;
+                case "real":
+                    return SqlDbType.Real;
                 case "float":
                     return SqlDbType.Float;
                 case "smalldatetime":
@@ -642,8 +656,8 @@ namespace Mediachase.BusinessFoundation.Data.Sql.Management
                 case SqlDbType.Xml:
                     {
                         builder.Append( ConvertSqlDbTypeToString( type ) );
-                        // Only VarBinary, VarChar and NVarChar take a length that may be max. Char
-                        // and NChar take a plain length, and Binary is written bare.
+                        // Only VarBinary, VarChar and NVarChar take a length that may be max. Char,
+                        // NChar and Binary take a plain length.
                         if( ( ( type == SqlDbType.VarBinary ) || ( type == SqlDbType.VarChar ) ) || ( type == SqlDbType.NVarChar ) )
                         {
                             int length = column.Length;
@@ -670,7 +684,7 @@ namespace Mediachase.BusinessFoundation.Data.Sql.Management
                             builder.Append( ")" );
                             return;
                         }
-                        if( ( type == SqlDbType.Char ) || ( type == SqlDbType.NChar ) )
+                        if( ( type == SqlDbType.Char ) || ( type == SqlDbType.NChar ) || ( type == SqlDbType.Binary ) )
                         {
                             builder.Append( "(" );
                             builder.Append( column.Length );
