@@ -162,8 +162,8 @@ namespace Mediachase.BusinessFoundation.Data.Sql
 			if (Transaction != null)
 			{
                 // Captured first because SqlTransaction.Connection is null once the transaction is
-                // committed. The finally still closes the connection if Commit throws, and
-                // Transaction then stays set.
+                // committed. The finally still closes the connection and clears Transaction if
+                // Commit throws.
                 SqlConnection con = Transaction.Connection;
                 try
                 {
@@ -174,6 +174,7 @@ namespace Mediachase.BusinessFoundation.Data.Sql
                 }
                 finally
                 {
+                    Transaction = null;
                     con.Close();
                 }
             }
@@ -183,8 +184,8 @@ namespace Mediachase.BusinessFoundation.Data.Sql
 		{
 			if (Transaction != null)
 			{
-                // As in commit, the connection is kept for the finally and is closed even if
-                // Rollback fails.
+                // As in commit, the connection is kept for the finally and is closed, and
+                // Transaction cleared, even if Rollback fails.
                 SqlConnection con = Transaction.Connection;
                 try
                 {
@@ -194,6 +195,7 @@ namespace Mediachase.BusinessFoundation.Data.Sql
                 }
                 finally
                 {
+                    Transaction = null;
                     con.Close();
                 }
             }
