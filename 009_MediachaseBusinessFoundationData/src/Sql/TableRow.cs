@@ -151,6 +151,7 @@ namespace Mediachase.BusinessFoundation.Data.Sql
 				string pk = Table.PrimaryKey.Name;
 				// The key returned by the insert is written back into the row.
 				this[pk] = DataHelper.Insert(Table.Name, pk, CreateParameterList());
+				_state = DataRowState.Unchanged;
 			}
 		}
 
