@@ -46,6 +46,25 @@ namespace Mediachase.BusinessFoundation.Data.Sql
 			{
 				WritePrimaryTableUpdate();
 			}
+			else
+			{
+				// The extended statements still reference the primary key parameter.
+				Column pk = TableConfig.Primary.PrimaryKey;
+				object pkValue = null;
+				if (Values.ContainsKey(pk.Name))
+				{
+					pkValue = SqlHelper.Null2DBNull(Values[pk.Name]);
+				}
+				if (pk.SqlDbType == System.Data.SqlDbType.VarChar || pk.SqlDbType == System.Data.SqlDbType.NVarChar ||
+					pk.SqlDbType == System.Data.SqlDbType.Char || pk.SqlDbType == System.Data.SqlDbType.NChar)
+				{
+					Script.AddParameter("@" + pk.Name, pk.SqlDbType, pk.Length, pkValue);
+				}
+				else
+				{
+					Script.AddParameter("@" + pk.Name, pk.SqlDbType, pkValue);
+				}
+			}
 			foreach (Table extTable in TableConfig.Extended)
 			{
 				// The existence check decides between insert and update, so an extended row is
