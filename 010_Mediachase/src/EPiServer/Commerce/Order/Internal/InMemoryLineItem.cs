@@ -150,7 +150,7 @@ namespace EPiServer.Commerce.Order.Internal
                 if (_placedPrice != value)
                 {
                     _placedPrice = value;
-                    OnTaxAffectedPropertyChanged(true, true, true);
+                    OnTaxAffectedPropertyChanged(true, true);
                 }
             }
         }
@@ -169,7 +169,7 @@ namespace EPiServer.Commerce.Order.Internal
                     // A changed quantity means any earlier inventory allocation no longer matches,
                     // so it is cleared.
                     IsInventoryAllocated = false;
-                    OnTaxAffectedPropertyChanged(true, true, true);
+                    OnTaxAffectedPropertyChanged(true, true);
                 }
             }
         }
