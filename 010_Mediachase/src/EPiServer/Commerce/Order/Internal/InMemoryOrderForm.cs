@@ -41,9 +41,9 @@ namespace EPiServer.Commerce.Order.Internal
             AuthorizedPaymentTotal = orderForm.AuthorizedPaymentTotal;
             CapturedPaymentTotal = orderForm.CapturedPaymentTotal;
             HandlingTotal = orderForm.HandlingTotal;
-            // The coupon collection is shared with the source form and not copied, so changes show
-            // in both forms.
-            CouponCodes = orderForm.CouponCodes;
+            // The coupon collection is copied from the source form, so changes show only in this
+            // form.
+            CouponCodes = new List<string>(orderForm.CouponCodes);
             OrderFormId = orderForm.OrderFormId;
             Name = orderForm.Name;
             PricesIncludeTax = orderForm.PricesIncludeTax;
