@@ -51,6 +51,7 @@ namespace EPiServer.Commerce.Order.Internal
         {
             Currency = currency;
             Properties = new Hashtable();
+            Notes = new List<IOrderNote>();
             MarketId = market.MarketId;
             MarketName = market.MarketName;
             PricesIncludeTax = market.PricesIncludeTax;
