@@ -144,12 +144,12 @@ namespace Mediachase.Commerce.Assets.ImportExport
         private string BuildAssetPath(MediaData imageAsset)
         {
             var assetPath = new List<string>();
-            var parentFolder = _contentLoader.Get<ContentFolder>(imageAsset.ParentLink);
+            var parentFolder = _contentLoader.Get<IContent>(imageAsset.ParentLink) as ContentFolder;
 
-            while (!parentFolder.ContentLink.Equals(_assetsRootFolder))
+            while (parentFolder != null && !parentFolder.ContentLink.Equals(_assetsRootFolder))
             {
                 assetPath.Insert(0, parentFolder.Name);
-                parentFolder = _contentLoader.Get<ContentFolder>(parentFolder.ParentLink);
+                parentFolder = _contentLoader.Get<IContent>(parentFolder.ParentLink) as ContentFolder;
             }
 
             if (assetPath.Count > 0)
@@ -537,6 +537,7 @@ namespace Mediachase.Commerce.Assets.ImportExport
                 // A row matches only when both the media key and the node id are equal. The same
                 // file linked to two nodes gives two rows.
                 var assetRow = catalogNodeDto.CatalogItemAsset.FirstOrDefault(x => x.AssetKey == assetKey && x.CatalogNodeId == nodeId);
+                isNewAsset = assetRow == null;
                 if (assetRow == null)
                 {
                     assetRow = catalogNodeDto.CatalogItemAsset.NewCatalogItemAssetRow();
@@ -547,7 +548,7 @@ namespace Mediachase.Commerce.Assets.ImportExport
                     AddMessage(new TaskWarningMessage(
                         string.Format("Catalog item asset '{0}'already exists; skipping since OverwriteOptionsEnum has the None flag.", assetFullPath),
                         _assetImportTaskStageName, 0, 1, processedCount, assetCount, null));
-                    return;
+                    continue;
                 }
 
                 assetRow.CatalogNodeId = nodeId;
@@ -616,6 +617,7 @@ namespace Mediachase.Commerce.Assets.ImportExport
                 // A row matches only when both the media key and the entry id are equal. The same
                 // file linked to two entries gives two rows.
                 var assetRow = catalogEntryDto.CatalogItemAsset.FirstOrDefault(x => x.AssetKey == assetKey && x.CatalogEntryId == entryId);
+                isNewAsset = assetRow == null;
                 if (assetRow == null)
                 {
                     assetRow = catalogEntryDto.CatalogItemAsset.NewCatalogItemAssetRow();
@@ -626,7 +628,7 @@ namespace Mediachase.Commerce.Assets.ImportExport
                     AddMessage(new TaskWarningMessage(
                         "Catalog item asset '" + assetFullPath + "' already exists; skipping since OverwriteOptionsEnum has the None flag.",
                         _assetImportTaskStageName, 0, 1, processedCount, assetCount, null));
-                    return;
+                    continue;
                 }
 
                 assetRow.CatalogEntryId = entryId;
@@ -708,7 +710,7 @@ namespace Mediachase.Commerce.Assets.ImportExport
             }
 
             //else, get it from the filename
-            return GetAssetType(_mimeTypeResolver.GetMimeMapping(catalogItemAsset.AssetPath));
+            return GetAssetType(_mimeTypeResolver.GetMimeMapping(catalogItemAsset.AssetName));
         }
 
         /// <summary>
