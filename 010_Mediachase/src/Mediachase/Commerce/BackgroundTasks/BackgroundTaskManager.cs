@@ -137,8 +137,8 @@ namespace Mediachase.Commerce.BackgroundTasks
         public virtual IBackgroundTaskMessage GetProgress(Guid taskId)
         {
             BackgroundTaskState taskState;
-            // Lookups here read the dictionary without taking _lock.
-            if (!_taskWrappersById.TryGetValue(taskId, out taskState))
+            // Lookups here read the dictionary under _lock.
+            if (!TryGetTaskState(taskId, out taskState))
             {
                 throw new ArgumentException("The specified task was not found.", "taskId");
             }
@@ -154,7 +154,7 @@ namespace Mediachase.Commerce.BackgroundTasks
         public virtual IList<IBackgroundTaskMessage> GetMessages(Guid taskId)
         {
             BackgroundTaskState taskState;
-            if (!_taskWrappersById.TryGetValue(taskId, out taskState))
+            if (!TryGetTaskState(taskId, out taskState))
             {
                 throw new ArgumentException("The specified task was not found.", "taskId");
             }
@@ -172,7 +172,7 @@ namespace Mediachase.Commerce.BackgroundTasks
         public virtual IList<IBackgroundTaskMessage> GetMessages(Guid taskId, int offset, int count, out int totalCount, IEnumerable<BackgroundTaskMessageType> messageTypeFilter = null)
         {
             BackgroundTaskState taskState;
-            if (!_taskWrappersById.TryGetValue(taskId, out taskState))
+            if (!TryGetTaskState(taskId, out taskState))
             {
                 throw new ArgumentException("The specified task was not found.", "taskId");
             }
@@ -236,6 +236,14 @@ namespace Mediachase.Commerce.BackgroundTasks
 
             // Call the waiter outside of the lock on _lock; with no running task there is nothing to wait for.
             stopWaiter?.Invoke();
+        }
+
+        private bool TryGetTaskState(Guid taskId, out BackgroundTaskState taskState)
+        {
+            lock (_lock)
+            {
+                return _taskWrappersById.TryGetValue(taskId, out taskState);
+            }
         }
 
         private void TryStartExecution()
