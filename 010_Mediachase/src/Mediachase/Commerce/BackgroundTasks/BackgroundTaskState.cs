@@ -43,10 +43,13 @@ namespace Mediachase.Commerce.BackgroundTasks
             // Consecutive progress messages collapse into one: a new message replaces the last
             // entry when that entry is progress, so the log keeps only the latest progress between
             // other messages.
-            if (_messages.Count == 0 || _messages[_messages.Count - 1].MessageType != BackgroundTaskMessageType.Progress)
-                _messages.Add(message);
-            else
-                _messages[_messages.Count - 1] = message;
+            lock (_messages)
+            {
+                if (_messages.Count == 0 || _messages[_messages.Count - 1].MessageType != BackgroundTaskMessageType.Progress)
+                    _messages.Add(message);
+                else
+                    _messages[_messages.Count - 1] = message;
+            }
         }
 
         /// <summary>
@@ -66,14 +69,16 @@ namespace Mediachase.Commerce.BackgroundTasks
         {
             // Take(Count) fixes the length at the time of enumeration, so messages added later are
             // not included in this enumeration.
-            return _messages.Take(_messages.Count);
+            lock (_messages)
+                return _messages.Take(_messages.Count).ToList();
         }
 
         internal IEnumerable<IBackgroundTaskMessage> GetMessages(IEnumerable<BackgroundTaskMessageType> messageTypeFilter)
         {
             var filter = new HashSet<BackgroundTaskMessageType>(messageTypeFilter);
-            return _messages.Take(_messages.Count)
-                .Where(msg => filter.Contains(msg.MessageType));
+            lock (_messages)
+                return _messages.Take(_messages.Count).ToList()
+                    .Where(msg => filter.Contains(msg.MessageType));
         }
 
         /// <summary>
