@@ -130,16 +130,16 @@ namespace Mediachase.Commerce.Catalog.CSVImport
 					IGrouping<int, IPriceValue> minDistanceGroup = oldValue
 						.GroupBy(p => newValue.GetDistance(p))
 						.OrderBy(g => g.Key)
-						.First();
+						.FirstOrDefault();
 
 					string id = string.Format("(CatalogEntryCode=\"{0}\", MarketId=\"{1}\", PriceTypeId={2}, PriceCode=\"{3}\", ValidFrom=\"{4}\", ValidUntil=\"{5}\", MinQuantity=\"{6}\", Currency=\"{7}\")", updatingValue.CatalogKey.CatalogEntryCode, updatingValue.MarketId, updatingValue.CustomerPricing.PriceTypeId, updatingValue.CustomerPricing.PriceCode, updatingValue.ValidFrom.ToString("u"), updatingValue.ValidUntil == null ? "<null>" : updatingValue.ValidUntil.Value.ToString("u"), updatingValue.MinQuantity.ToString(CultureInfo.InvariantCulture), updatingValue.UnitPrice.Currency);
 					// More than one stored price at the lowest distance makes the target
 					// ambiguous, so the row fails rather than changing an arbitrary price.
-					if (minDistanceGroup.Count() > 1)
+					if (minDistanceGroup != null && minDistanceGroup.Count() > 1)
 					{
 						throw new MDPImportException("Cannot uniquely identify the row that needs to be updated" + id);
 					}
-					else if (minDistanceGroup.Key == 16) // there is no column on which all these rows match
+					else if (minDistanceGroup == null || minDistanceGroup.Key == 16) // there is no column on which all these rows match
 					{
 						throw new MDPImportException("A matching price value does not exist " + id);
 					}
@@ -349,7 +349,11 @@ namespace Mediachase.Commerce.Catalog.CSVImport
 						// definition. A non-numeric one is tried first as an enum name, ignoring
 						// case, and then as a configured sale price type key. Anything else fails
 						// the row.
-						if (int.TryParse(stringValue, out parsedInt))
+						if (stringValue == null)
+						{
+							handled = true;
+						}
+						else if (int.TryParse(stringValue, out parsedInt))
 						{
 							if (PriceTypeConfiguration.Instance.PriceTypeDefinitions.Keys.Any(p => (int)p == parsedInt))
 							{
