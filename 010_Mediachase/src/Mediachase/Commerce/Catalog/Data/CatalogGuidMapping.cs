@@ -8,6 +8,7 @@ using EPiServer.Core;
 
 using Mediachase.Data.Provider;
 using EPiServer.Framework.Cache;
+using EPiServer.ServiceLocation;
 
 using Mediachase.Commerce.Catalog.Managers;
 
@@ -58,6 +59,7 @@ namespace Mediachase.Commerce.Catalog.Data
         public CatalogGuidMapping(ReferenceConverter referenceConverter)
         {
             this._referenceConverter = referenceConverter;
+            this._synchronizedObjectInstanceCache = ServiceLocator.Current.GetInstance<ISynchronizedObjectInstanceCache>();
             this._contentGuidAdmin = new ContentGuidAdmin(this._referenceConverter);
         }
 
