@@ -374,19 +374,19 @@ namespace Mediachase.Commerce.Catalog.ImportExport
             using (var subTreeReader = reader.ReadSubtree())
             {   
                 subTreeReader.Read();
-                // The outer reader is advanced from inside the subtree, so the first list item is
+                // The subtree reader is advanced within the list, so the first list item is
                 // read here and the rest with ReadToNextSibling; items with any other name are
                 // passed over.
-                if(reader.Read() && !reader.EOF)
+                if(subTreeReader.Read() && !subTreeReader.EOF)
                 {
-                    if(reader.IsStartElement(elementName))
+                    if(subTreeReader.IsStartElement(elementName))
                     {
-                        value.Add(reader.ReadString());
+                        value.Add(subTreeReader.ReadString());
                     }
 
-                    while(reader.ReadToNextSibling(elementName))
+                    while(subTreeReader.ReadToNextSibling(elementName))
                     {
-                        value.Add(reader.ReadString());
+                        value.Add(subTreeReader.ReadString());
                     }
                 }
             }
