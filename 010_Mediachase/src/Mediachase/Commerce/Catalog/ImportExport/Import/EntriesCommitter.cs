@@ -230,9 +230,9 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
             // New groups get sort orders after the existing count; with 3 existing, two new groups
             // get 4 and 5.
             var startSortOrderValue = existingContactGroupIds.Count();
-            // Codes are taken from every price value with customer pricing, not only price-group
-            // ones; duplicates collapse in the set.
-            var newContactGroupIds = new HashSet<string>(priceGroupValues.Where(priceValue => priceValue.CustomerPricing != null).Select(priceValue => priceValue.CustomerPricing.PriceCode));
+            // Codes are taken only from price values with price-group customer pricing;
+            // duplicates collapse in the set.
+            var newContactGroupIds = new HashSet<string>(priceGroupValues.Where(priceValue => priceValue.CustomerPricing != null && priceValue.CustomerPricing.PriceTypeId == CustomerPricing.PriceType.PriceGroup).Select(priceValue => priceValue.CustomerPricing.PriceCode));
             newContactGroupIds.ExceptWith(existingContactGroupIds);
 
             if (!newContactGroupIds.Any())
