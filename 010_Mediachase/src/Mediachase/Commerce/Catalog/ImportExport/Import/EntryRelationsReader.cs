@@ -68,7 +68,8 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
                         // A copy is also recorded in preexistingDto, so a later element in the
                         // same import with the same key is treated as existing instead of inserted
                         // twice.
-                        preexistingDto.CatalogEntryRelation.ImportRow(importRow);
+                        preexistingDto.CatalogEntryRelation.Rows.Add(importRow);
+                        importRow.AcceptChanges();
                         relationsProcessed++;
                     }
                     else if (_context.Overwrite)
