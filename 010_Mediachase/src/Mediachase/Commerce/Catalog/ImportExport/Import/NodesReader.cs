@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Xml.Linq;
 using Mediachase.Commerce.Catalog.Dto;
@@ -82,6 +83,8 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
 
                 // if node already exists then update row
                 nodeRow = AddNewOrUpdateExistingRow(nodeRow, nodeUpdateGuid, workingDto);
+                if (nodeRow.RowState == DataRowState.Detached)
+                    continue;
 
                 if (xNode.Element("ParentNode") != null)
                 {
@@ -158,8 +161,7 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
                 Save(workingDto);
                 _metaDataReader.AcceptChanges(metaObjects);
                 // Clearing after AcceptChanges keeps each batch from saving rows of the previous
-                // batch again.
-                workingDto.Clear();
+                // batch again; the working DTO is cleared once its URI segments are recorded.
                 metaObjects.Clear();
 
                 scope.Complete();
@@ -175,13 +177,15 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
                 if (row.UriSegment == current)
                     continue;
 
-                if (NodesWithChangedUriSegment.CatalogNode.FindByCatalogNodeId(row.CatalogEntryId) == null)
+                if (NodesWithChangedUriSegment.CatalogNode.FindByCatalogNodeId(row.CatalogNodeId) == null)
                     NodesWithChangedUriSegment.CatalogNode.ImportRow(row.CatalogNodeRow);
 
                 NodesWithChangedUriSegment.CatalogItemSeo.ImportRow(row);
                 // The copied row keeps the previous segment, not the new one.
                 NodesWithChangedUriSegment.CatalogItemSeo[NodesWithChangedUriSegment.CatalogItemSeo.Count - 1].UriSegment = current;
             }
+
+            workingDto.Clear();
         }
 
         public virtual CatalogNodeDto.CatalogNodeRow ReadRow(XElement xNode, CatalogNodeDto dto)
