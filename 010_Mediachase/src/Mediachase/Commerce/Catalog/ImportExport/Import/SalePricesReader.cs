@@ -22,7 +22,7 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
             foreach (var xSalePrice in xSalePrices.Elements("SalePrice"))
             {
                 var priceValue = new PriceValue();
-                // SaleType takes precedence when both SaleType and SaleCode are present; with
+                // SaleType and SaleCode are both applied when both are present; with
                 // neither, CustomerPricing is left unset.
                 if (xSalePrice.Element("SaleType") != null)
                 {
@@ -30,7 +30,7 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
                     var typeName = priceValue.CustomerPricing == null ? string.Empty : priceValue.CustomerPricing.PriceCode;
                     priceValue.CustomerPricing = new CustomerPricing((PriceType)xSalePrice.GetIntOrDefault("SaleType"), typeName);
                 }
-                else if (xSalePrice.Element("SaleCode") != null)
+                if (xSalePrice.Element("SaleCode") != null)
                 {
                     // On a fresh PriceValue this yields PriceType.AllCustomers.
                     var priceType = priceValue.CustomerPricing == null ? PriceType.AllCustomers : priceValue.CustomerPricing.PriceTypeId;
