@@ -31,9 +31,9 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
 
         public override int GetHashCode()
         {
-            // Hashes are case-sensitive while Equals is not, so "A" and "a" can land in different
-            // buckets of a dictionary.
-            return ((Code != null ? Code.GetHashCode() : 0) * 397) ^ (Language != null ? Language.GetHashCode() : 0);
+            // Hashes ignore case, matching Equals, so "A" and "a" land in the same
+            // bucket of a dictionary.
+            return ((Code != null ? StringComparer.OrdinalIgnoreCase.GetHashCode(Code) : 0) * 397) ^ (Language != null ? StringComparer.OrdinalIgnoreCase.GetHashCode(Language) : 0);
         }
     }
 }
