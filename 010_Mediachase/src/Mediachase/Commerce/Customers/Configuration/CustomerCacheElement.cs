@@ -57,9 +57,9 @@ namespace Mediachase.Commerce.Customers.Configuration
 			}
 			set
 			{
-				// The value is stored as TimeSpan text, for example 90 minutes becomes "01:30:00".
+				// The value is stored as a TimeSpan, matching the type the getter reads back.
 				// The other timeout setters store it the same way.
-				this["contactCollectionTimeout"] = value.ToString();
+				this["contactCollectionTimeout"] = value;
 			}
 		}
 
@@ -76,7 +76,7 @@ namespace Mediachase.Commerce.Customers.Configuration
 			}
 			set
 			{
-				this["contactTimeout"] = value.ToString();
+				this["contactTimeout"] = value;
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace Mediachase.Commerce.Customers.Configuration
 			}
 			set
 			{
-				this["addressCollectionTimeout"] = value.ToString();
+				this["addressCollectionTimeout"] = value;
 			}
 		}
 
@@ -110,7 +110,7 @@ namespace Mediachase.Commerce.Customers.Configuration
 			}
 			set
 			{
-				this["addressTimeout"] = value.ToString();
+				this["addressTimeout"] = value;
 			}
 		}
 
@@ -127,7 +127,7 @@ namespace Mediachase.Commerce.Customers.Configuration
 			}
 			set
 			{
-				this["creditCardCollectionTimeout"] = value.ToString();
+				this["creditCardCollectionTimeout"] = value;
 			}
 		}
 
@@ -144,7 +144,7 @@ namespace Mediachase.Commerce.Customers.Configuration
 			}
 			set
 			{
-				this["creditCardTimeout"] = value.ToString();
+				this["creditCardTimeout"] = value;
 			}
 		}
 
@@ -161,7 +161,7 @@ namespace Mediachase.Commerce.Customers.Configuration
 			}
 			set
 			{
-				this["organizationCollectionTimeout"] = value.ToString();
+				this["organizationCollectionTimeout"] = value;
 			}
 		}
 
@@ -178,7 +178,7 @@ namespace Mediachase.Commerce.Customers.Configuration
 			}
 			set
 			{
-				this["organizationTimeout"] = value.ToString();
+				this["organizationTimeout"] = value;
 			}
 		}
 		#endregion
