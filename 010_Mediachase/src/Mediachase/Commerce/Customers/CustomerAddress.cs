@@ -119,13 +119,13 @@ namespace Mediachase.Commerce.Customers
                 GetSafeHashCode(this.CountryCode)) * 37 + GetSafeHashCode(this.DaytimePhoneNumber)) * 37 +
                 GetSafeHashCode(this.EveningPhoneNumber)) * 37 + GetSafeHashCode(this.FirstName)) * 37 +
                 GetSafeHashCode(this.LastName)) * 37 + GetSafeHashCode(this.Line1)) * 37 + GetSafeHashCode(this.Line2)) * 37 +
-                GetSafeHashCode(this.PostalCode)) * 37 + GetSafeHashCode(this.RegionCode)) * 37 + GetSafeHashCode(this.Email);
+                GetSafeHashCode(this.PostalCode)) * 37 + GetSafeHashCode(this.RegionCode)) * 37 + GetSafeHashCode(this.RegionName);
         }
 
         private int GetSafeHashCode(string s)
         {
-            // A null field contributes 0, so missing values do not throw.
-            return (s == null) ? 0 : s.GetHashCode();
+            // A null or empty field contributes 0, so missing values do not throw, and case is ignored.
+            return String.IsNullOrEmpty(s) ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(s);
         }
 
         public static CustomerAddress CreateForApplication()
