@@ -22,8 +22,8 @@ namespace Mediachase.Commerce.Customers.Handlers
 		}
 
 		/// <summary>
-		/// Records of these classes are deleted outright along with the contact, keyed by class
-		/// name with the field that holds the contact id.
+		/// Records of these classes are deleted along with the contact in Delete mode, keyed by
+		/// class name with the field that holds the contact id.
 		/// </summary>
 		private static readonly Dictionary<string, string> ContactRelatedEntitysInfo = new()
 		{
@@ -93,9 +93,12 @@ namespace Mediachase.Commerce.Customers.Handlers
 				}
 			}
 
-			foreach (var entity in ContactRelatedEntitysInfo.SelectMany(x => EntityObjectDefaultRequestHandler.GetRelatedEntities(contactPk, x.Key, x.Value)))
+			if (mode == eRelatedEntityDeleteMode.Delete)
 			{
-				BusinessManager.Delete(entity);
+				foreach (var entity in ContactRelatedEntitysInfo.SelectMany(x => EntityObjectDefaultRequestHandler.GetRelatedEntities(contactPk, x.Key, x.Value)))
+				{
+					BusinessManager.Delete(entity);
+				}
 			}
 
 			foreach (var entity in EntityObjectDefaultRequestHandler.GetRelatedEntities(contactPk, "ContactNote", "ContactId"))
@@ -105,13 +108,16 @@ namespace Mediachase.Commerce.Customers.Handlers
 
 			var references = DataContext.Current.GetMetaClass("Contact").FindReferencesTo(true);
 			// These pairs were already deleted above, so they are left out of the generic
-			// reference sweep.
+			// reference sweep; in other modes the sweep detaches addresses and credit cards.
 			var referenceExceptList = new Dictionary<string, string>
 			{
 				{ "ContactNote", "ContactId" },
-				{ "Address", "ContactId" },
-				{ "CreditCard", "ContactId" },
 			};
+			if (mode == eRelatedEntityDeleteMode.Delete)
+			{
+				referenceExceptList.Add("Address", "ContactId");
+				referenceExceptList.Add("CreditCard", "ContactId");
+			}
 			var result = references.Where(r => !(referenceExceptList.ContainsKey(r.MetaClass.Name) && referenceExceptList[r.MetaClass.Name] == r.Name)).ToList();
 
 			var _isException = false;
