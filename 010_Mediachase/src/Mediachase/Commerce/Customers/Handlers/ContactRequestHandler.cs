@@ -64,6 +64,8 @@ namespace Mediachase.Commerce.Customers.Handlers
 
 		protected override void PreDelete(BusinessContext context)
 		{
+			base.PreDelete(context);
+
 			var contactPk = context.Request.Target.PrimaryKeyId.Value;
 
 			// With no mode parameter the contact's addresses are treated as deletable, unlike the

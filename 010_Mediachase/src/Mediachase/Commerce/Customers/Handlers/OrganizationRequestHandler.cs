@@ -65,6 +65,8 @@ namespace Mediachase.Commerce.Customers.Handlers
 
 		protected override void PreDelete(BusinessContext context)
 		{
+			base.PreDelete(context);
+
 			var orgPk = context.Request.Target.PrimaryKeyId.Value;
 			// The default is None, so child organizations and owned contacts are only detached
 			// unless Delete is asked for explicitly.
