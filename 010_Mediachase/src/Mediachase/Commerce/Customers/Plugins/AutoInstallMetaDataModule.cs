@@ -58,7 +58,7 @@ namespace Mediachase.Commerce.Customers.Plugins
 			lock (_lockObject)
 			{
 				// Full install only when at least one registered class is missing and AutoInstall
-				// is on; every other start goes to the upgrade branch, which adds only the pieces
+				// is on; when all registered classes exist, the upgrade branch adds only the pieces
 				// an older schema lacks.
 				if (CheckNeedInstall(this.MetaDataConnectionString) && _customerOptions.Service.Value.AutoInstall)
 				{
@@ -67,7 +67,7 @@ namespace Mediachase.Commerce.Customers.Plugins
 					if (_customerOptions.Service.Value.DemoInstall)
 						InstallCustomersDemoData();
 				}
-				else
+				else if (!CheckNeedInstall(this.MetaDataConnectionString))
 				{
 					// Prevent this installation when custoemr module install first time there is not access to mataclass manager.
 					// Fix #15524, 15498
