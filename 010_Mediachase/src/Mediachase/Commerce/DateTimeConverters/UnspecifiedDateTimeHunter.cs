@@ -134,9 +134,9 @@ namespace Mediachase.Commerce.DateTimeConverters
                 return;
 
             var stackTrace = new StackTrace();
-            // The exception is raised only when some frame's method or source line is in the
-            // registered sets. With both sets empty, nothing is thrown.
-            var shouldThrow = stackTrace.GetFrames().Any(f =>
+            // The exception is raised unless some frame's method or source line is in the
+            // registered exclusions. With both sets empty, every unspecified value throws.
+            var shouldThrow = !stackTrace.GetFrames().Any(f =>
                 _excludedMethods.Contains(f.GetMethod()) ||
                 _excludedLines.Contains(new Line(f)));
 
