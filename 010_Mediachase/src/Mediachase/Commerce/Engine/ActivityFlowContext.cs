@@ -84,10 +84,10 @@ namespace Mediachase.Commerce.Engine
             }
             else
             {
-                var existingType = Properties[name].GetType();
-                // A repeated registration is accepted when the types match or are related by
-                // inheritance in either direction.
-                if (existingType != type && // to avoid exception when the properties were registered for several times
+                var existingType = Properties[name]?.GetType();
+                // A repeated registration is accepted when the stored value is null, or the types
+                // match or are related by inheritance in either direction.
+                if (existingType != null && existingType != type && // to avoid exception when the properties were registered for several times
                     !existingType.IsSubclassOf(type) && !existingType.IsAssignableFrom(type))
                 {
                     throw new DuplicatedPropertyException(name, existingType, type);
