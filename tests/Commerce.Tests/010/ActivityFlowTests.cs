@@ -189,6 +189,10 @@ namespace Commerce.Tests.Part010
             Assert.Throws<InvalidOperationException>(() => new ActivityFlowRunner().Else());
             var openBranch = new ActivityFlowRunner().If(() => true).Do<DoubleActivity>();
             Assert.Throws<InvalidOperationException>(() => openBranch.Execute());
+            // An If left open at the end of the flow needs no EndIf.
+            var trailingIf = new ActivityFlowRunner(new ActivityFlowContext(new Dictionary<string, object> { { "Total", 2m } }));
+            trailingIf.If(() => true).Do<DoubleActivity>();
+            Assert.True(trailingIf.Execute());
         }
 
         [Fact]

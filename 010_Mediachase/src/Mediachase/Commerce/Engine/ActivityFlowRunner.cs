@@ -70,7 +70,7 @@ namespace Mediachase.Commerce.Engine
             // If needs no EndIf.
             if (_condition != null)
             {
-                CloseConditional();
+                _endIfFlow = CloseConditional();
             }
 
             foreach (var step in _steps)
@@ -216,6 +216,7 @@ namespace Mediachase.Commerce.Engine
 
             // reset the conditional exit flows
             _condition = null;
+            _elseFlow = null;
             _endIfFlow = null;
 
             // A false condition with no Else counts as success.
