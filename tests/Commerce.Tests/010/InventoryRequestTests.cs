@@ -107,6 +107,8 @@ namespace Commerce.Tests.Part010
 
             Assert.Equal(InventoryResponseType.NotEnough,
                 Process(new[] { Record("SKU-1", "WH1", 0) }, Item(0, InventoryRequestType.Backorder, "SKU-1", "WH1", 1)).Response.Items[0].ResponseType);
+            Assert.Equal(InventoryResponseType.NotEnough,
+                Process(new[] { Record("SKU-1", "WH1", 0, backorder: 2) }, Item(0, InventoryRequestType.Backorder, "SKU-1", "WH1", 3)).Response.Items[0].ResponseType);
             Assert.Equal(InventoryResponseType.ItemIsUntracked,
                 Process(new[] { Record("SKU-1", "WH1", 0, backorder: 2, tracked: false) }, Item(0, InventoryRequestType.Backorder, "SKU-1", "WH1", 1)).Response.Items[0].ResponseType);
         }

@@ -68,9 +68,10 @@ namespace Mediachase.Commerce.InventoryService.BusinessLogic
         {
             if (_responseType == InventoryResponseType.Success)
             {
-                // Only a non-positive available backorder quantity is refused; a request larger
-                // than what remains is still accepted and can drive the figure negative.
-                if (_recordState.ChangedRecord.BackorderAvailableQuantity <= 0)
+                // A non-positive available backorder quantity, or one smaller than the request,
+                // is refused.
+                if (_recordState.ChangedRecord.BackorderAvailableQuantity <= 0 ||
+                    _recordState.ChangedRecord.BackorderAvailableQuantity < _requestItem.Quantity)
                 {
                     _responseType = InventoryResponseType.NotEnough;
                     return false;
