@@ -112,7 +112,7 @@ namespace Mediachase.Commerce.InventoryService.Storage
 			if (cacheKey == null)
 				returnValue = reader();
 			else if (!SkipCacheOnRead && useCache)
-				returnValue = _cache.ReadThrough(cacheKey, reader);
+				returnValue = _cache.ReadThrough(cacheKey, reader, _getEvictionPolicy);
 			else
 			{
 				// With SkipCacheOnRead set, the reader always runs, but its fresh result still
