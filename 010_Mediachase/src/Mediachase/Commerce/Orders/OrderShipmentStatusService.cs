@@ -18,7 +18,7 @@ namespace Mediachase.Commerce.Orders
         public virtual bool IsCancellable(OrderShipmentStatus status)
         {
             // A null status counts as cancellable, because it matches neither excluded status.
-            return status != OrderShipmentStatus.Shipped && status != OrderShipmentStatus.OnHold;
+            return status != OrderShipmentStatus.Shipped && status != OrderShipmentStatus.Cancelled;
         }
 
         public virtual bool IsEditable(OrderShipmentStatus status)
