@@ -16,7 +16,7 @@ namespace Mediachase.Commerce.Orders
 	[Serializable]
 	public class LineItemCollection : MetaStorageCollectionBase<LineItem>
 	{
-		private readonly OrderForm _Parent;
+		private OrderForm _Parent;
 		/// <summary>
 		/// Both attributes are needed so that neither Newtonsoft.Json nor System.Text.Json writes
 		/// the parent back-reference.
@@ -32,11 +32,11 @@ namespace Mediachase.Commerce.Orders
 		}
 
 		/// <summary>
-		/// Only the items receive the form. The collection's own Parent stays as set in the
-		/// constructor because _Parent is readonly.
+		/// The items receive the form, and the collection records it for later adds.
 		/// </summary>
 		internal void SetParent(OrderForm form)
 		{
+			_Parent = form;
 			foreach (LineItem li in this)
 			{
 				li.SetParent(form);
@@ -72,7 +72,7 @@ namespace Mediachase.Commerce.Orders
 			}
 
 			// The item takes this collection's parent before insertion. With the parameterless
-			// constructor, that parent is null.
+			// constructor, that parent is null until SetParent is called.
 			value.SetParent(_Parent);
 			return base.Add(value);
 		}

@@ -12,7 +12,7 @@ namespace Mediachase.Commerce.Orders
 	[Serializable]
 	public class PaymentCollection : MetaStorageCollectionBase<Payment>
 	{
-		private readonly OrderForm _Parent;
+		private OrderForm _Parent;
 
 		/// <summary>
 		/// Gets the form that payments are regarded to.
@@ -44,8 +44,8 @@ namespace Mediachase.Commerce.Orders
 		/// <returns></returns>
 		public override int Add(Payment value)
 		{
-			// Sets the payment's parent to the form given at construction; with the parameterless
-			// constructor this is null.
+			// Sets the payment's parent to the form given at construction or by SetParent; with the
+			// parameterless constructor this is null until SetParent is called.
 			value.SetParent(_Parent);
 			return base.Add(value);
 		}
@@ -56,8 +56,8 @@ namespace Mediachase.Commerce.Orders
 		/// <param name="form">The form.</param>
 		internal void SetParent(OrderForm form)
 		{
-			// Re-points only the payments already held; Add keeps using the constructor's form,
-			// since _Parent is readonly and is not changed here.
+			// Re-points the payments already held and records the form for later adds.
+			_Parent = form;
 			foreach (Payment payment in this)
 			{
 				payment.SetParent(form);
@@ -74,7 +74,7 @@ namespace Mediachase.Commerce.Orders
 			// otherwise this throws.
 			Payment payment = (Payment)Activator.CreateInstance(paymentType);
 			Add(payment);
-			// Needs a collection built with a parent form, otherwise Parent is null here.
+			// Needs a parent form, from construction or SetParent, otherwise Parent is null here.
 			Parent.ResetPayments();
 
 			return payment;
