@@ -94,9 +94,9 @@ namespace Mediachase.Commerce.Orders
 					//Integer
 					else if (propertyType == JTokenType.Integer)
 					{
-						// Throws OverflowException for values beyond the int range, such as
-						// 3000000000.
-						paymentInfo.Properties[property.Name] = (int)jObject[property.Name];
+						// Values beyond the int range, such as 3000000000, are kept as long.
+						var integerValue = (long)jObject[property.Name];
+						paymentInfo.Properties[property.Name] = integerValue >= int.MinValue && integerValue <= int.MaxValue ? (object)(int)integerValue : integerValue;
 					}
 					//String
 					else if (propertyType == JTokenType.String)
