@@ -68,6 +68,18 @@ namespace Commerce.Tests.Part010
         }
 
         [Fact]
+        public void AQuantityBreakThatEndsLeavesTheLaterPeriodOpenForAllQuantities()
+        {
+            var prices = new IPriceValue[] { Price(10m, 0, Start), Price(8m, 10, Start, SaleStart) };
+            var expected = new[] { "10 0-10 " + Start + "-" + SaleStart, "10 0- " + SaleStart + "-", "8 10- " + Start + "-" + SaleStart };
+
+            Assert.Equal(expected.OrderBy(x => x), new DefaultPriceOptimizer().OptimizePrices(prices)
+                .Select(p => Describe(p.UnitPrice.Amount, p.MinQuantity, p.MaxQuantity, p.ValidFrom, p.ValidUntil)).OrderBy(x => x));
+            Assert.Equal(expected.OrderBy(x => x), PriceGroupOptimizer.Instance.OptimizePrices(prices)
+                .Select(p => Describe(p.UnitPrice.Amount, p.MinQuantity, p.MaxQuantity, p.ValidFrom, p.ValidUntil)).OrderBy(x => x));
+        }
+
+        [Fact]
         public void PricesOfOtherMarketsDoNotCompete()
         {
             var optimized = new DefaultPriceOptimizer().OptimizePrices(new IPriceValue[] { Price(10m, 0, Start), Price(1m, 0, Start, market: "OTHER") }).ToList();

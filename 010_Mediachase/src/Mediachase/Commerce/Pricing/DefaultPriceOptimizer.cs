@@ -36,10 +36,10 @@ namespace Mediachase.Commerce.Pricing
 
                 // Remove dublicate optimized prices
                 foreach (var dubplicateRemovalGroup in
-                     optimizedGroup.GroupBy(p => new { p.MinQuantity, p.UnitPrice.Amount})
+                     optimizedGroup.GroupBy(p => new { p.MinQuantity, p.MaxQuantity, p.UnitPrice.Amount})
                          .Select(g => g.OrderBy(p => p.ValidFrom).ToList()))
                 {
-                    // Within a run of equal MinQuantity and amount, sorted by ValidFrom, a run is
+                    // Within a run of equal quantity range and amount, sorted by ValidFrom, a run is
                     // only extended when its ValidUntil equals the next ValidFrom exactly. An
                     // open-ended ValidUntil (null) never joins with a later price.
                     OptimizedPriceValue current = null;

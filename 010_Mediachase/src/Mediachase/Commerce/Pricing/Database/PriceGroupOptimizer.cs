@@ -20,10 +20,10 @@ namespace Mediachase.Commerce.Pricing.Database
             foreach (var optimizationGroup in priceGroup.GroupBy(p => p, GroupingComparer.Instance).Select(g => g.OrderBy(p => p.UnitPrice.Amount).ToList()))
             {
                 var optimized = OptimizePriceGroup(optimizationGroup);
-                // Second pass: slices with the same minimum quantity and price are joined when one
+                // Second pass: slices with the same minimum and maximum quantity and price are joined when one
                 // ends exactly where the next begins, so [Jan 1, Feb 1) and [Feb 1, Mar 1) become
                 // [Jan 1, Mar 1).
-                foreach (var group in optimized.GroupBy(p => new { p.MinQuantity, UnitPrice = p.UnitPrice.Amount }).Select(g => g.OrderBy(p => p.ValidFrom).ToList()))
+                foreach (var group in optimized.GroupBy(p => new { p.MinQuantity, p.MaxQuantity, UnitPrice = p.UnitPrice.Amount }).Select(g => g.OrderBy(p => p.ValidFrom).ToList()))
                 {
                     OptimizedPriceValue last = null;
                     foreach (var optimizedPriceValue in group)
