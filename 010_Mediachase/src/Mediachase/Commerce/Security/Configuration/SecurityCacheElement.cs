@@ -43,15 +43,15 @@ namespace Mediachase.Commerce.Security.Configuration
 		public TimeSpan UserCollectionTimeout
 		{
 			get { return (TimeSpan)this["userCollectionTimeout"]; }
-			// Stored as the TimeSpan string form, for example 00:10:00 for ten minutes.
-			set { this["userCollectionTimeout"] = value.ToString(); }
+			// Stored as a TimeSpan, the type the getter reads back.
+			set { this["userCollectionTimeout"] = value; }
 		}
 
 		[ConfigurationProperty("userTimeout", IsRequired = true)]
 		public TimeSpan UserTimeout
 		{
 			get { return (TimeSpan)this["userTimeout"]; }
-			set { this["userTimeout"] = value.ToString(); }
+			set { this["userTimeout"] = value; }
 		}
 
 		#region ConfigurationElement properties & members
