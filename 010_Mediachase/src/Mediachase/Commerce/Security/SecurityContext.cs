@@ -292,12 +292,13 @@ namespace Mediachase.Commerce.Security
         public ProfileBase GetProfileByUserProviderKey(Guid userProviderKey)
         {
             // Returns null when no membership user has this key. The profile is created for the
-            // user name found in the profile store, with isAuthenticated set to false.
+            // user name found in the profile store, or for the membership user name when no
+            // profile is stored yet, with isAuthenticated set to false.
             return Membership.GetUser(userProviderKey) is MembershipUser membershipUser
                     ? ProfileBase.Create(ProfileManager.FindProfilesByUserName(ProfileAuthenticationOption.All, membershipUser.UserName)
                 .Cast<ProfileInfo>()
                 .FirstOrDefault()
-                .UserName, false) : null;
+                ?.UserName ?? membershipUser.UserName, false) : null;
         }
 
         public void DeleteUserAndAllRelatedData(MembershipUser user)
