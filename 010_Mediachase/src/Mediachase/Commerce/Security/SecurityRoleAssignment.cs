@@ -38,11 +38,11 @@ namespace Mediachase.Commerce.Security
 
         public override int GetHashCode()
         {
-            // Starts from the reference-based base hash, so two equal assignments held in
-            // different objects usually hash differently.
-            int hashCode = base.GetHashCode() ^ IsOnlyForOwner.GetHashCode();
-            if (Principal != null)
-                hashCode ^= Principal.GetHashCode();
+            // Built only from the fields that Equals compares, so equal assignments hash alike.
+            int hashCode = IsOnlyForOwner.GetHashCode();
+            object identity = Principal != null ? (object)Principal.Identity : null;
+            if (identity != null)
+                hashCode ^= identity.GetHashCode();
             if (RoleName != null)
                 hashCode ^= RoleName.GetHashCode();
             if (Scope != null)
