@@ -33,9 +33,9 @@ namespace Mediachase.Commerce.Security
 
         public override int GetHashCode()
         {
-            // Mixes in the reference-based base hash, so equal scopes from separate instances
-            // generally hash differently.
-            int hashCode = base.GetHashCode();
+            // Derived only from ScopeIdentity, so equal scopes from separate instances
+            // hash alike.
+            int hashCode = 0;
             if (ScopeIdentity != null)
                 hashCode ^= ScopeIdentity.GetHashCode();
             return hashCode;
