@@ -38,7 +38,9 @@ namespace Mediachase.FileUploader
 				// Process image
 				if (!args.Processed)
 				{
-					Image image = Image.FromStream(TempFileStorage.Provider.GetStream(StreamUid));
+					using (System.IO.Stream imageStream = TempFileStorage.Provider.GetStream(StreamUid))
+					{
+					Image image = Image.FromStream(imageStream);
 					if (image != null)
 					{
 						using (image)
@@ -67,6 +69,7 @@ namespace Mediachase.FileUploader
 								context.Response.OutputStream.Flush();
 							}
 						}
+					}
 					}
 				}
 			}
