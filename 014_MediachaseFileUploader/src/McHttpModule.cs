@@ -81,6 +81,8 @@ namespace Mediachase.FileUploader
 					{
 						application.Context.Response.BufferOutput = true;
 						application.Context.Response.Redirect(httpPostRedirect, false);
+						application.CompleteRequest();
+						return;
 					}
 					else
 					{
