@@ -28,7 +28,7 @@ namespace Mediachase.FileUploader
 			int j = 0;
 			int i = 0;
 
-			while (j < szSource.Length && szMask[i] != '*')
+			while (j < Source.Length && szMask[i] != '*')
 			{
 				if (szMask[i] != szSource[j] && szMask[i] != '?')
 				{
