@@ -92,6 +92,8 @@ namespace Mediachase.FileUploader.Web
 					// end; Dispose below also closes it.
 					FileUploaderContext.Current.OpenStreams.Add(new OpenStreamInfo(this._extrenalStream, ticket.Uid));
 				}
+				else
+					this._httpPostedFile.InputStream.Position = 0;
 			}
 		}
 
@@ -139,6 +141,9 @@ namespace Mediachase.FileUploader.Web
 		//  Save to SQL
 		public void SaveAs(string ConnectionString, string TableName, string ColumnName, params SqlParameter[] PrimaryKeys)
 		{
+
+			if (InputStream.Length > 0)
+				InputStream.Position = 0;
 
 			using (SqlBlobStream stream = new SqlBlobStream(ConnectionString, TableName, ColumnName, SqlBlobAccess.Write, PrimaryKeys))
 			{
