@@ -219,7 +219,7 @@ namespace Mediachase.BusinessFoundation.Blob
 
 		#region AddIn support
 		private static bool _enabled = true;
-		private static BlobStorageProviderCollection _providers;
+		private static volatile BlobStorageProviderCollection _providers;
 		private static BlobStorageProvider _defaultProvider;
 
 		internal static void Initialize()
@@ -235,12 +235,13 @@ namespace Mediachase.BusinessFoundation.Blob
 					if (_providers == null)
 					{
 						_enabled = true;
-                        _providers = BusinessFoundationConfigurationSection.Instance.BlobConfiguration.BlobStorageProviders;
+                        BlobStorageProviderCollection providers = BusinessFoundationConfigurationSection.Instance.BlobConfiguration.BlobStorageProviders;
                         _defaultProvider = BusinessFoundationConfigurationSection.Instance.BlobConfiguration.DefaultStorageProvider;
 
 						// Made read-only so callers of Providers cannot change the shared
-						// collection.
-						_providers.SetReadOnly();
+						// collection; published last, so no thread sees it before the default.
+						providers.SetReadOnly();
+						_providers = providers;
 					}
 				}
 			}

@@ -87,7 +87,7 @@ namespace Mediachase.FileUploader.Web
 		/// </summary>
 		private static bool _enabled = true;
 		private static TempFileStorageProvider _provider = null;
-		private static TempFileStorageProviderCollection _providers = null;
+		private static volatile TempFileStorageProviderCollection _providers = null;
 		private static int _timeout = 60;
 
 		internal static void Initialize()
@@ -106,8 +106,8 @@ namespace Mediachase.FileUploader.Web
 						// default provider, so Provider returns null.
 						if (config == null)
 						{
-							_providers = new TempFileStorageProviderCollection();
 							_enabled = false;
+							_providers = new TempFileStorageProviderCollection();
 						}
 						else
 						{
@@ -117,11 +117,12 @@ namespace Mediachase.FileUploader.Web
 							// instead of leaving a null default in place.
 							config.ValidateDefaultProvider();
 
-							_providers = config.TempFileStorageProviders;
-							_provider = _providers[config.DefaultProvider];
+							TempFileStorageProviderCollection providers = config.TempFileStorageProviders;
+							_provider = providers[config.DefaultProvider];
 							// Frozen after loading so providers cannot be added once the static
 							// state is shared across requests.
-							_providers.SetReadOnly();
+							providers.SetReadOnly();
+							_providers = providers;
 						}
 					}
 				}

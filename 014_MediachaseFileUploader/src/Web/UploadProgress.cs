@@ -78,7 +78,7 @@ namespace Mediachase.FileUploader.Web
 	public static class UploadProgress
 	{
 		private static UploadProgressProvider _provider = null;
-		private static UploadProgressProviderCollection _providers = null;
+		private static volatile UploadProgressProviderCollection _providers = null;
 		private static int _timeout = 60;
 		private static bool _enabled = true;
 
@@ -97,8 +97,8 @@ namespace Mediachase.FileUploader.Web
 						// With no section the feature is disabled and Provider stays null.
 						if (config == null)
 						{
-							_providers = new UploadProgressProviderCollection();
 							_enabled = false;
+							_providers = new UploadProgressProviderCollection();
 						}
 						else
 						{
@@ -106,12 +106,13 @@ namespace Mediachase.FileUploader.Web
 							_enabled = config.Enabled;
 							config.ValidateDefaultProvider();
 
-							_providers = config.ProgressStateProviders;
+							UploadProgressProviderCollection providers = config.ProgressStateProviders;
 							// The default provider is chosen only after the configuration has
 							// validated that name.
-							_provider = _providers[config.DefaultProvider];
+							_provider = providers[config.DefaultProvider];
 							// Made read-only so the shared collection cannot change after loading.
-							_providers.SetReadOnly();
+							providers.SetReadOnly();
+							_providers = providers;
 						}
 					}
 				}
