@@ -383,6 +383,8 @@ namespace Mediachase.FileUploader.Web.UI
             {
                 case FileUploadControlMode.Embedded:
                     // First, find the page form tag, and check if it has "enctype" attribute.
+                    if (this.Page.Form != null && this.Page.Form.Enctype.Length == 0)
+                        this.Page.Form.Enctype = "multipart/form-data";
                     foreach (System.Web.UI.Control item in this.Page.Controls)
                     {
                         if (item is System.Web.UI.HtmlControls.HtmlForm)
@@ -467,8 +469,8 @@ namespace Mediachase.FileUploader.Web.UI
                     {
                         // The statement runs on form submit. When files are still pending and the
                         // user confirms, it starts the upload and returns false to cancel this
-                        // submit. The question is placed inside single quotes without escaping.
-                        functionscript = "if(MCFU_Array['" + this.ClientID + "']!=null && MCFU_Array['" + this.ClientID + "'].FilesNotUploaded()==true){ if(confirm('" + this.FilesNotUploadedQuestion + "')==true){ try{MCFU_Array['" + this.ClientID + "'].Upload(); return false;} catch(e){}}}";
+                        // submit. The question is placed inside single quotes with backslashes and apostrophes escaped.
+                        functionscript = "if(MCFU_Array['" + this.ClientID + "']!=null && MCFU_Array['" + this.ClientID + "'].FilesNotUploaded()==true){ if(confirm('" + this.FilesNotUploadedQuestion.Replace("\\", "\\\\").Replace("'", "\\'") + "')==true){ try{MCFU_Array['" + this.ClientID + "'].Upload(); return false;} catch(e){}}}";
                         ClientScript.RegisterOnSubmitStatement(this.Page, this.GetType(), functionscript);
                     }
                     break;
