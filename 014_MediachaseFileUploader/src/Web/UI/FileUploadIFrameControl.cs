@@ -252,6 +252,14 @@ namespace Mediachase.FileUploader.Web.UI
         #region Helper Methods
 
         /// <summary>
+        /// Escapes a value for use inside a single-quoted client script string.
+        /// </summary>
+        private static string EscapeJsString(string value)
+        {
+            return value.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "\\r").Replace("\n", "\\n");
+        }
+
+        /// <summary>
         /// Determines whether this control in design mode
         /// </summary>
         /// <returns>true if control in design mode, otherwise false.</returns>
@@ -334,8 +342,8 @@ namespace Mediachase.FileUploader.Web.UI
             if (this.FilesNotUploadedQuestion != string.Empty)
             {
                 // Returning false cancels this submit after the pending upload starts. The
-                // question is placed inside single quotes without escaping.
-                functionscript = "if(MCFU_Array['" + this.ClientID + "']!=null && MCFU_Array['" + this.ClientID + "'].FilesNotUploaded()==true){ if(confirm('" + this.FilesNotUploadedQuestion + "')==true){ try{MCFU_Array['" + this.ClientID + "'].Upload(); return false;} catch(e){}}}";
+                // question is escaped and placed inside single quotes.
+                functionscript = "if(MCFU_Array['" + this.ClientID + "']!=null && MCFU_Array['" + this.ClientID + "'].FilesNotUploaded()==true){ if(confirm('" + EscapeJsString(this.FilesNotUploadedQuestion) + "')==true){ try{MCFU_Array['" + this.ClientID + "'].Upload(); return false;} catch(e){}}}";
 
                 ClientScript.RegisterOnSubmitStatement(this.Page, this.GetType(), functionscript);
             }
