@@ -419,24 +419,8 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
 
             var form = _currentOrderGroup.GetFirstForm();
 
-            IShipment shipment = null;
-
-            // No existing order or no target shipment: use the first shipment, creating one on an
-            // empty form. Otherwise the shipment is the one whose id equals ContainerId. That can
-            // be null, and the code below dereferences it when adding.
-            if (OrderGroupId <= 0 || ContainerId == 0)
-            {
-                //For new shipment need to create first IShipment 
-                if (!form.Shipments.Any())
-                {
-                    form.Shipments.Add(_currentOrderGroup.CreateShipment());
-                }
-                shipment = _currentOrderGroup.GetFirstShipment();
-            }
-            else
-            {
-                shipment = form.Shipments.FirstOrDefault(s => s.ShipmentId == ContainerId);
-            }
+            // The target shipment can be null, and the code below dereferences it when adding.
+            IShipment shipment = GetTargetShipment();
 
             ILineItem lineItem = null;
 
@@ -504,6 +488,25 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
                 var mainLineItem = ((OrderGroup)_currentOrderGroup).OrderForms[0].LineItems.FirstOrDefault(li => li.LineItemId == lineItem.LineItemId);
                 MetaDataTab.SaveChanges(mainLineItem);
             }
+        }
+
+        /// <summary>
+        /// No existing order or no target shipment: the first shipment, created on an empty form.
+        /// Otherwise the shipment whose id equals ContainerId, or null when there is none.
+        /// </summary>
+        private IShipment GetTargetShipment()
+        {
+            var form = _currentOrderGroup.GetFirstForm();
+            if (OrderGroupId <= 0 || ContainerId == 0)
+            {
+                //For new shipment need to create first IShipment 
+                if (!form.Shipments.Any())
+                {
+                    form.Shipments.Add(_currentOrderGroup.CreateShipment());
+                }
+                return _currentOrderGroup.GetFirstShipment();
+            }
+            return form.Shipments.FirstOrDefault(s => s.ShipmentId == ContainerId);
         }
 
         static bool ExistNonGiftItem(ILineItem lineItem, string code)
@@ -590,27 +593,9 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
 
                     lineItem.Quantity = bundleItem.RelationInfo.Quantity * quantity;
 
-                    IShipment shipment = null;
-                    // Same shipment choice as for variations, including creating a first shipment
-                    // on an empty form. When a target shipment is not found, the line item is
-                    // created but never added.
-                    if (OrderGroupId <= 0 || ContainerId == 0)
-                    {
-                        //For new shipment we must retrieve first IShipment 
-                        if (_currentOrderGroup.GetFirstShipment() != null)
-                        {
-                            shipment = _currentOrderGroup.GetFirstShipment();
-                        }
-                        else
-                        {
-                            _currentOrderGroup.GetFirstForm().Shipments.Add(_currentOrderGroup.CreateShipment());
-                            shipment = _currentOrderGroup.GetFirstShipment();
-                        }
-                    }
-                    else
-                    {
-                        shipment = _currentOrderGroup.GetFirstForm().Shipments.FirstOrDefault(s => s.ShipmentId == ContainerId);
-                    }
+                    // Same shipment choice as for variations. When a target shipment is not found,
+                    // the line item is created but never added.
+                    IShipment shipment = GetTargetShipment();
 
                     if (shipment != null)
                     {
