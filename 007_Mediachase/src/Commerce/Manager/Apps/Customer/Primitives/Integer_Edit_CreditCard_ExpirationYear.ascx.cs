@@ -37,9 +37,9 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Primitives
                 string val = ddlValue.SelectedValue;
 
                 if (string.IsNullOrEmpty(val))
-                    val = null;
+                    return null;
 
-                object retVal = val == null ? null : (object)Convert.ToInt32(val);
+                object retVal = Convert.ToInt32(val);
                 return retVal;
             }
             set
