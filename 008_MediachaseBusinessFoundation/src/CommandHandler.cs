@@ -529,7 +529,7 @@ namespace Mediachase.BusinessFoundation
 					sbResult.AppendFormat("if(!{0}(params)){{ return;}}", currentXmlCommand.BeforeClientScript);
 
 				if (!String.IsNullOrEmpty(currentXmlCommand.ConfirmationText))
-					sbResult.Append("if (confirm('" + UtilHelper.GetResFileString(currentXmlCommand.ConfirmationText).Replace("\\", "\\\\").Replace("'", "\\'") + "')){ ");
+					sbResult.Append("if (confirm('" + HttpUtility.JavaScriptStringEncode(UtilHelper.GetResFileString(currentXmlCommand.ConfirmationText)) + "')){ ");
 
 				sbResult.Append(script);
 				sbResult.Append(";");

@@ -469,8 +469,8 @@ namespace Mediachase.FileUploader.Web.UI
                     {
                         // The statement runs on form submit. When files are still pending and the
                         // user confirms, it starts the upload and returns false to cancel this
-                        // submit. The question is placed inside single quotes with backslashes and apostrophes escaped.
-                        functionscript = "if(MCFU_Array['" + this.ClientID + "']!=null && MCFU_Array['" + this.ClientID + "'].FilesNotUploaded()==true){ if(confirm('" + this.FilesNotUploadedQuestion.Replace("\\", "\\\\").Replace("'", "\\'") + "')==true){ try{MCFU_Array['" + this.ClientID + "'].Upload(); return false;} catch(e){}}}";
+                        // submit. The question is escaped and placed inside single quotes.
+                        functionscript = "if(MCFU_Array['" + this.ClientID + "']!=null && MCFU_Array['" + this.ClientID + "'].FilesNotUploaded()==true){ if(confirm('" + System.Web.HttpUtility.JavaScriptStringEncode(this.FilesNotUploadedQuestion) + "')==true){ try{MCFU_Array['" + this.ClientID + "'].Upload(); return false;} catch(e){}}}";
                         ClientScript.RegisterOnSubmitStatement(this.Page, this.GetType(), functionscript);
                     }
                     break;

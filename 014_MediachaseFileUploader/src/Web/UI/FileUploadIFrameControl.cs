@@ -252,14 +252,6 @@ namespace Mediachase.FileUploader.Web.UI
         #region Helper Methods
 
         /// <summary>
-        /// Escapes a value for use inside a single-quoted client script string.
-        /// </summary>
-        private static string EscapeJsString(string value)
-        {
-            return value.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "\\r").Replace("\n", "\\n");
-        }
-
-        /// <summary>
         /// Determines whether this control in design mode
         /// </summary>
         /// <returns>true if control in design mode, otherwise false.</returns>
@@ -343,7 +335,7 @@ namespace Mediachase.FileUploader.Web.UI
             {
                 // Returning false cancels this submit after the pending upload starts. The
                 // question is escaped and placed inside single quotes.
-                functionscript = "if(MCFU_Array['" + this.ClientID + "']!=null && MCFU_Array['" + this.ClientID + "'].FilesNotUploaded()==true){ if(confirm('" + EscapeJsString(this.FilesNotUploadedQuestion) + "')==true){ try{MCFU_Array['" + this.ClientID + "'].Upload(); return false;} catch(e){}}}";
+                functionscript = "if(MCFU_Array['" + this.ClientID + "']!=null && MCFU_Array['" + this.ClientID + "'].FilesNotUploaded()==true){ if(confirm('" + System.Web.HttpUtility.JavaScriptStringEncode(this.FilesNotUploadedQuestion) + "')==true){ try{MCFU_Array['" + this.ClientID + "'].Upload(); return false;} catch(e){}}}";
 
                 ClientScript.RegisterOnSubmitStatement(this.Page, this.GetType(), functionscript);
             }

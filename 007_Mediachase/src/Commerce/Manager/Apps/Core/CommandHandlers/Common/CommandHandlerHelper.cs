@@ -44,9 +44,9 @@ namespace Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common
         {
             if (manager != null)
             {
-                // Escapes backslashes, quotes, line breaks and closing tags so the text fits inside
-                // the single-quoted script literal built below, e.g. it's becomes it\'s.
-                message = message.Replace(@"\", @"\\").Replace("'", @"\'").Replace(Environment.NewLine, @"\n").Replace("\r", @"\r").Replace("\n", @"\n").Replace("</", @"<\/");
+                // Each line break is one new line, and the text is escaped so it fits inside the
+                // single-quoted script literal built below, e.g. it's becomes it\'s.
+                message = System.Web.HttpUtility.JavaScriptStringEncode(message.Replace(Environment.NewLine, "\n"));
                 // A new key per call gives each message its own script key, so several messages in
                 // one request do not share one.
                 ClientScript.RegisterStartupScript(manager.Page, manager.Page.GetType(), Guid.NewGuid().ToString("N"), String.Format("CSManagementClient.SetSaveStatus('{0}');", message), true);
