@@ -183,9 +183,9 @@ namespace Mediachase.FileUploader.Web.Util
 
 			if (!Control.Page.ClientScript.IsClientScriptBlockRegistered(typeof(ClientScript), scriptKey))
 			{
-				// UserAgent can be null, and IndexOf would then throw. Any browser whose agent
+				// A missing UserAgent is treated as an empty string. Any browser whose agent
 				// string lacks "MSIE" gets the insertAdjacent shims.
-				if (System.Web.HttpContext.Current.Request.UserAgent.IndexOf("MSIE")==-1)
+				if ((System.Web.HttpContext.Current.Request.UserAgent ?? string.Empty).IndexOf("MSIE")==-1)
 				{
 					RegisterFixNonIE(Control);
 				}
