@@ -175,6 +175,8 @@ namespace Mediachase.FileUploader.Web.Util
 					intermediate = Details.GetValue(intermediate, mi);
 				else if(null != pd)
 					intermediate = pd.GetValue(intermediate);
+				if(null == intermediate)
+					break;
 
 				string property = properties[i];
 				mi = Details.FindMember(intermediate, property, 
