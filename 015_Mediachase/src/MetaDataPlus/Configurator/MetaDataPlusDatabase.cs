@@ -362,9 +362,9 @@ namespace Mediachase.MetaDataPlus.Configurator
 			// inside its constructor.
 			using (IDataReader reader = proc.ExecuteReader(context).DataReader)
 			{
-				// The owner type passed here is always MetaField, whatever ownerType was used for
+				// The owner type passed here is the same ownerType that was used for
 				// the query.
-				metaAttributes = new MetaAttributeCollection(context, metaSomethingId, MetaAttributeOwnerType.MetaField, reader);
+				metaAttributes = new MetaAttributeCollection(context, metaSomethingId, ownerType, reader);
 			}
 			return metaAttributes;
 		}
