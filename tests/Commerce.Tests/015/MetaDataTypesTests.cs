@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Mediachase.MetaDataPlus;
 using Mediachase.MetaDataPlus.Configurator;
 using Xunit;
@@ -47,6 +48,22 @@ namespace Commerce.Tests.Part015
         public void RefusesADatabaseIntegerWithDecimals()
         {
             Assert.Throws<ArgumentException>(() => MetaDataTypes.GetDatabaseValue(Context, null, Field(MetaDataType.Int), "4.2"));
+        }
+
+        [Fact]
+        public void GivesTheDatabaseTheSameNumberFromADoubleOrFloatUnderACommaCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal(1.5m, MetaDataTypes.GetDatabaseValue(Context, null, Field(MetaDataType.Decimal), 1.5d));
+                Assert.Equal(1.5d, MetaDataTypes.GetDatabaseValue(Context, null, Field(MetaDataType.Float), 1.5f));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -646,7 +646,7 @@ namespace Mediachase.MetaDataPlus.Configurator
 
             // Non-double input is accepted if its invariant-culture text parses as a double. For
             // example, the float 1.5f or the string "2.5" is accepted.
-            if (double.TryParse(value.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out var doubleValue))
+            if (double.TryParse(Convert.ToString(value, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out var doubleValue))
             {
                 return doubleValue;
             }
@@ -668,7 +668,7 @@ namespace Mediachase.MetaDataPlus.Configurator
 
             // A string that is not an invariant-culture decimal is still passed through unchanged,
             // not rejected. Only non-string, non-numeric values reach the exception.
-            if (decimal.TryParse(value.ToString(), NumberStyles.Number, CultureInfo.InvariantCulture, out var decimalValue))
+            if (decimal.TryParse(Convert.ToString(value, CultureInfo.InvariantCulture), NumberStyles.Number, CultureInfo.InvariantCulture, out var decimalValue))
             {
                 return decimalValue;
             }
