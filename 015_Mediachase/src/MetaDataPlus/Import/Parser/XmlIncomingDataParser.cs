@@ -68,8 +68,9 @@ namespace Mediachase.MetaDataPlus.Import.Parser
 		public bool CanParse(string FileName, Stream stream)
 		{
 			// A full parse is run and its result discarded, so any failure, whether I/O or
-			// malformed XML, reports false. The parse reads the stream forward, so a following
-			// Parse call on the same stream starts from where this one stopped.
+			// malformed XML, reports false. A seekable stream is returned to its starting
+			// position afterwards, so a following Parse call on the same stream reads the same data.
+			long startPosition = (stream != null && stream.CanSeek) ? stream.Position : 0;
 			try
 			{
 				DataSet dsXml = Parse(FileName, stream);
@@ -78,6 +79,11 @@ namespace Mediachase.MetaDataPlus.Import.Parser
 			catch (Exception)
 			{
 				return false;
+			}
+			finally
+			{
+				if (stream != null && stream.CanSeek)
+					stream.Position = startPosition;
 			}
 		}
 		#endregion
