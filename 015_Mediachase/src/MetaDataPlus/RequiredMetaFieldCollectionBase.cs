@@ -95,19 +95,17 @@ namespace Mediachase.MetaDataPlus
 
         private IEnumerable<IRequiredMetaField> DoGetRequiredFields(MetaClass metaClass)
         {
-            // The first lookup is made without the lock; the second, made under the lock, stops
-            // two threads from both adding the same class id.
-            if (!_fieldsByClass.TryGetValue(metaClass.Id, out IRequiredMetaField[] metaClassFields))
+            // The lookup is made under the lock, which stops two threads from both adding the same
+            // class id.
+            IRequiredMetaField[] metaClassFields;
+            lock (_lock)
             {
-                lock (_lock)
+                if (!_fieldsByClass.TryGetValue(metaClass.Id, out metaClassFields))
                 {
-                    if (!_fieldsByClass.TryGetValue(metaClass.Id, out metaClassFields))
-                    {
-                        // The result is fixed when it is first computed; later changes to what
-                        // IsRequiredForMetaClass returns are not seen for that class id.
-                        metaClassFields = _fields.Values.Where(f => f.IsRequiredForMetaClass(metaClass)).ToArray();
-                        _fieldsByClass.Add(metaClass.Id, metaClassFields);
-                    }
+                    // The result is fixed when it is first computed; later changes to what
+                    // IsRequiredForMetaClass returns are not seen for that class id.
+                    metaClassFields = _fields.Values.Where(f => f.IsRequiredForMetaClass(metaClass)).ToArray();
+                    _fieldsByClass.Add(metaClass.Id, metaClassFields);
                 }
             }
 
