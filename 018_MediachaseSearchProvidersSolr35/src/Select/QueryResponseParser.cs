@@ -76,6 +76,7 @@ namespace Mediachase.Search.Providers.Solr35.Select
                     results.Suggestions =
                        subList.Elements("lst")
                         .Select(lst => lst.FirstChildOrDefault("arr", "suggestion"))
+                        .Where(arr => arr != null)
                         .SelectMany(arr => arr.Elements("str").Select(str => str.Value))
                         .ToArray();
                 }
