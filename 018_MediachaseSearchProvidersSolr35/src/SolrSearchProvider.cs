@@ -371,8 +371,7 @@ namespace Mediachase.Search.Providers.Solr35
         }
 
         /// <summary>
-        /// Uses double-checked creation; reads happen outside the lock, so concurrent Dictionary
-        /// writes and reads can overlap.
+        /// All reads and writes of the Dictionaries happen under the lock.
         /// </summary>
         private UpdateBatch GetBatch(string applicationName, string scope, bool createIfNecessary)
         {
@@ -385,31 +384,22 @@ namespace Mediachase.Search.Providers.Solr35
                 applicationName = string.Empty;
             }
 
-            if (!this.updateBatches.TryGetValue(applicationName, out applicationBatches) && createIfNecessary)
+            lock (updateBatchesLock)
             {
-                lock (updateBatchesLock)
+                if (!this.updateBatches.TryGetValue(applicationName, out applicationBatches) && createIfNecessary)
                 {
-                    if (!this.updateBatches.TryGetValue(applicationName, out applicationBatches))
-                    {
-                        applicationBatches = new Dictionary<string, UpdateBatch>();
-                        // The first batch is created together with its application dictionary,
-                        // which skips the second lookup below.
-                        batch = new UpdateBatch();
-                        applicationBatches.Add(scope, batch);
-                        this.updateBatches.Add(applicationName, applicationBatches);
-                    }
+                    applicationBatches = new Dictionary<string, UpdateBatch>();
+                    // The first batch is created together with its application dictionary,
+                    // which skips the second lookup below.
+                    batch = new UpdateBatch();
+                    applicationBatches.Add(scope, batch);
+                    this.updateBatches.Add(applicationName, applicationBatches);
                 }
-            }
 
-            if (applicationBatches != null && batch == null && !applicationBatches.TryGetValue(scope, out batch) && createIfNecessary)
-            {
-                lock (updateBatchesLock)
+                if (applicationBatches != null && batch == null && !applicationBatches.TryGetValue(scope, out batch) && createIfNecessary)
                 {
-                    if (!applicationBatches.TryGetValue(scope, out batch))
-                    {
-                        batch = new UpdateBatch();
-                        applicationBatches.Add(scope, batch);
-                    }
+                    batch = new UpdateBatch();
+                    applicationBatches.Add(scope, batch);
                 }
             }
 
