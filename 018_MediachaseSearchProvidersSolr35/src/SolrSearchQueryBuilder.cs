@@ -183,19 +183,19 @@ namespace Mediachase.Search.Providers.Solr35
                     // FieldQuery or the server accepting that capitalisation.
                     sbRangeQuery.Append(new FieldQuery(BaseCatalogIndexBuilder.FieldConstants.AllowPreorder, catalogCriteria.IncludePreorderEntry.ToString()));
                     sbRangeQuery.Append(" AND ");
-                    sbRangeQuery.Append(new RangeQuery(BaseCatalogIndexBuilder.FieldConstants.PreorderAvailableDate, MinDateTimeString, catalogCriteria.StartDate.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'")));
+                    sbRangeQuery.Append(new RangeQuery(BaseCatalogIndexBuilder.FieldConstants.PreorderAvailableDate, MinDateTimeString, catalogCriteria.StartDate.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture)));
                     sbRangeQuery.Append(")");
 
                     sbRangeQuery.Append(" OR ");
 
-                    sbRangeQuery.Append(new RangeQuery(BaseCatalogIndexBuilder.FieldConstants.StartDate, MinDateTimeString, catalogCriteria.StartDate.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'")));
+                    sbRangeQuery.Append(new RangeQuery(BaseCatalogIndexBuilder.FieldConstants.StartDate, MinDateTimeString, catalogCriteria.StartDate.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture)));
                     sbRangeQuery.Append(")");
 
                     VerbatimQuery dateFilter = new VerbatimQuery(sbRangeQuery.ToString());
                     queries.Add(dateFilter);
 
                     //// Create query to enddate
-                    queries.Add(new RangeQuery(BaseCatalogIndexBuilder.FieldConstants.EndDate, catalogCriteria.EndDate.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'"), MaxDateTimeString));
+                    queries.Add(new RangeQuery(BaseCatalogIndexBuilder.FieldConstants.EndDate, catalogCriteria.EndDate.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture), MaxDateTimeString));
                 }
 
                 // The leading "-" negates the clause, so entries whose excluded-markets field
@@ -391,10 +391,10 @@ namespace Mediachase.Search.Providers.Solr35
             DateTime min = DateTime.MinValue;
             // MinValue gives "0001-01-01T00:00:00Z" and MaxValue gives "9999-12-31T23:59:59Z".
             // These serve as open ends for the date ranges.
-            MinDateTimeString = min.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'");
+            MinDateTimeString = min.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
 
             DateTime max = DateTime.MaxValue;
-            MaxDateTimeString = max.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'");
+            MaxDateTimeString = max.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
         }
     }
 }

@@ -75,7 +75,7 @@ namespace Mediachase.Search.Extensions
 
 		protected AbstractSolrQuery BuildSolrQuery(string field, DateTime from, DateTime to)
 		{
-			return new SolrQuery(string.Format("{0}:[{1} TO {2}]", field, from.ToString(SolrDateFormat), to.ToString(SolrDateFormat)));
+			return new SolrQuery(string.Format("{0}:[{1} TO {2}]", field, from.ToString(SolrDateFormat, System.Globalization.CultureInfo.InvariantCulture), to.ToString(SolrDateFormat, System.Globalization.CultureInfo.InvariantCulture)));
 		}
 
 		private const string SolrDateFormat = "yyyy-MM-dd'T'HH:mm:ss'Z'";

@@ -124,7 +124,7 @@ namespace Mediachase.Search.Providers.Solr35.Update
                 {
                     // The time is written as-is with a "Z" suffix and is not converted to UTC
                     // first, so the caller must pass UTC times.
-                    text = ((DateTime)value).ToString("yyyy-MM-dd'T'HH:mm:ss'Z'");
+                    text = ((DateTime)value).ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else if (underlyingType == typeof(bool))
                 {

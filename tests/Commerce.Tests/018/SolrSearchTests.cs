@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using EPiServer.Framework.Initialization;
 using Mediachase.Search;
@@ -173,6 +174,32 @@ namespace Commerce.Tests.Part018
             }
             finally
             {
+                engine.Uninitialize();
+            }
+        }
+
+        [Fact]
+        public void Under_a_culture_with_another_calendar_dates_are_indexed_filtered_and_read_back_as_given()
+        {
+            var engine = StartWithSolr35();
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                // Thai: the Buddhist calendar, in which 2020 is the year 2563.
+                CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+                var manager = new SearchManager("shop");
+                IndexThreeEntries(manager);
+                manager.Index(Scope, Entry(4, "Red Silk Shirt", "Red", 45, 2098));
+                manager.Commit();
+
+                ISearchResults shirts = manager.Search(Criteria("shirt"));
+
+                Assert.Equal(new[] { 1, 2 }, shirts.GetKeyFieldValues<int>().OrderBy(i => i));
+                Assert.Equal(new DateTime(2020, 1, 1), shirts.Documents[0][BaseCatalogIndexBuilder.FieldConstants.StartDate].Value);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
                 engine.Uninitialize();
             }
         }
