@@ -336,7 +336,7 @@ namespace Mediachase.Search.Providers.Solr
 		public override int Remove(string applicationName, string scope, string key, string value)
 		{
 			Core core = GetCore(applicationName, scope, true);
-			core.Remove(key, value);
+			core.Remove(key, SpecialChars.Replace(value, @"\$1"));
 			TryAutoCommit(applicationName);
 			return 0;
 		}

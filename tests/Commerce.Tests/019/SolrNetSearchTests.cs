@@ -35,6 +35,26 @@ namespace Commerce.Tests.Part019
         }
 
         [Fact]
+        public void Removing_by_a_value_with_spaces_removes_only_that_entry()
+        {
+            var engine = StartWithSolrNet();
+            try
+            {
+                var manager = new SearchManager("shop");
+                SolrSearchTests.IndexThreeEntries(manager);
+
+                manager.Remove(SolrSearchTests.Scope, "name", "Red Oxford Shirt");
+                manager.Commit();
+
+                Assert.Equal(new[] { 2, 3 }, manager.Search(SolrSearchTests.Criteria(null)).GetKeyFieldValues<int>().OrderBy(i => i));
+            }
+            finally
+            {
+                engine.Uninitialize();
+            }
+        }
+
+        [Fact]
         public void A_search_the_server_cannot_answer_raises_a_search_exception()
         {
             var engine = SolrSearchTests.StartWith("Mediachase.Search.Providers.Solr.SolrSearchProvider, Mediachase.Search.Providers.Solr",
