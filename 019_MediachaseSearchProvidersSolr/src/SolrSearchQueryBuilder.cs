@@ -64,7 +64,7 @@ namespace Mediachase.Search.Providers.Solr
 					{
 						// generating fuzzy search tokens
 						string fuzzyToken = string.Empty;
-						string[] tokens = catalogCriteria.SearchPhrase.Split(' ');
+						string[] tokens = catalogCriteria.SearchPhrase.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
 						foreach (string token in tokens)
 						{
