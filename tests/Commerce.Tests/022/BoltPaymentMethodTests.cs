@@ -2,12 +2,14 @@ using System;
 using System.Globalization;
 using Commerce.Tests.Part010;
 using EPiServer.Commerce.Bolt;
+using EPiServer.Commerce.Order;
 using EPiServer.Core;
 using EPiServer.Globalization;
 using Mediachase.Commerce;
 using Mediachase.Commerce.Markets;
 using Mediachase.Commerce.Orders.Dto;
 using Mediachase.Commerce.Orders.Managers;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace Commerce.Tests.Part022
@@ -16,13 +18,13 @@ namespace Commerce.Tests.Part022
     [Collection("ServiceLocator")]
     public class BoltPaymentMethodTests
     {
-        /// <summary>The visitor's market, a market of the test's own.</summary>
+        /// <summary>The visitor's market, a market of the test's own, which the visitor can change.</summary>
         private class VisitorMarket : ICurrentMarket
         {
-            private readonly string _marketId;
+            private string _marketId;
             public VisitorMarket(string marketId) { _marketId = marketId; }
             public IMarket GetCurrentMarket() => new MarketImpl(new MarketId(_marketId));
-            public void SetCurrentMarket(MarketId marketId) => throw new NotSupportedException();
+            public void SetCurrentMarket(MarketId marketId) => _marketId = marketId.Value;
         }
 
         private static Guid SaveBoltMethod(string marketId, string language)
@@ -56,6 +58,35 @@ namespace Commerce.Tests.Part022
                     var elsewhere = new BoltPaymentMethod(new ContentLanguageAccessor(), new VisitorMarket("N" + market));
                     Assert.Equal(Guid.Empty, elsewhere.PaymentMethodId);
                     Assert.Equal("", elsewhere.Name);
+                }
+                finally
+                {
+                    ContentLanguage.PreferredCulture = previous;
+                }
+            }
+        }
+
+        [Fact]
+        public void The_method_AddBolt_registers_is_read_for_the_market_the_visitor_is_in_when_it_is_resolved()
+        {
+            var previous = ContentLanguage.PreferredCulture;
+            using (new CommerceDatabaseHost())
+            {
+                try
+                {
+                    ContentLanguage.PreferredCulture = new CultureInfo("fi");
+                    var market = "B" + Guid.NewGuid().ToString("N").Substring(0, 6);
+                    var id = SaveBoltMethod(market, "fi");
+                    var otherId = SaveBoltMethod("O" + market, "fi");
+                    var visitor = new VisitorMarket(market);
+                    var services = new ServiceCollection();
+                    services.AddSingleton<ICurrentMarket>(visitor);
+                    services.AddSingleton<IContentLanguageAccessor, ContentLanguageAccessor>();
+                    var provider = services.AddBolt().BuildServiceProvider();
+
+                    Assert.Equal(id, provider.GetRequiredService<IPaymentMethod>().PaymentMethodId);
+                    visitor.SetCurrentMarket(new MarketId("O" + market));
+                    Assert.Equal(otherId, provider.GetRequiredService<IPaymentMethod>().PaymentMethodId);
                 }
                 finally
                 {

@@ -13,7 +13,7 @@ namespace Microsoft.Extensions.DependencyInjection
         public static IServiceCollection AddBolt(this IServiceCollection services)
         {
             services.TryAddEnumerable(
-                ServiceDescriptor.Singleton<IPaymentMethod, BoltPaymentMethod>());
+                ServiceDescriptor.Transient<IPaymentMethod, BoltPaymentMethod>());
             services.AddSingleton<IApiService, ApiService>();
             // ApiService takes the options and the named "Bolt" client, so both are registered here.
             services.AddOptions<BoltOptions>();
