@@ -106,15 +106,16 @@ namespace EPiServer.Commerce.ODP.Internal
                     while (true)
                     {
                         var rawProducts = GetChangedProducts(catalog.CatalogId, catalog.MasterLanguage, fromDate, toDate, start, BatchSize);
+                        var pageProducts = rawProducts;
                         if (!_options.IncludeProducts)
                         {
                             // The type filter applies after paging, so a page can come back empty
-                            // while later pages still hold variants; the loop stops at the first
-                            // empty page.
-                            rawProducts = rawProducts.Where(x => x is VariationContent || x is PackageContent);
+                            // while later pages still hold variants; the loop stops only when the
+                            // unfiltered page is empty.
+                            pageProducts = rawProducts.Where(x => x is VariationContent || x is PackageContent);
                         }
 
-                        entryContents.AddRange(rawProducts);
+                        entryContents.AddRange(pageProducts);
                         if (entryContents.Count >= MaxFileLines)
                         {
                             SendDataToS3(entryContents, marketKey, catalog.MasterLanguage, uiNotifier);
