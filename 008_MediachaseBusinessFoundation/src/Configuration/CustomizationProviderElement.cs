@@ -32,7 +32,7 @@ namespace Mediachase.BusinessFoundation.Configuration
 			}
 			set
 			{
-				base[_name] = (string)value;
+				base[_name] = value;
 			}
 		}
 	}

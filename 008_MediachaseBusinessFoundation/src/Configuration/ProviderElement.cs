@@ -31,7 +31,7 @@ namespace Mediachase.BusinessFoundation.Configuration
 			}
 			set
 			{
-				base[_name] = (string)value;
+				base[_name] = value;
 			}
 		}
 	}

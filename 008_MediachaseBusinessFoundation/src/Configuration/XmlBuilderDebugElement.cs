@@ -33,7 +33,7 @@ namespace Mediachase.BusinessFoundation.Configuration
 			}
 			set
 			{
-				base[_saveFiles] = (bool)value;
+				base[_saveFiles] = value;
 			}
 		}
 
@@ -52,7 +52,7 @@ namespace Mediachase.BusinessFoundation.Configuration
 			}
 			set
 			{
-				base[_directoryPath] = (string)value;
+				base[_directoryPath] = value;
 			}
 		}
 	}

@@ -202,7 +202,7 @@ namespace Mediachase.BusinessFoundation.Core.Database
 		{
 			ArrayList list = new ArrayList();
 
-			using (IDataReader reader = (IDataReader)DataHelper.List("mcweb_FilterSet"))
+			using (IDataReader reader = DataHelper.List("mcweb_FilterSet"))
 			{
 				while (reader.Read())
 					list.Add(new mcweb_FilterSetRow(reader));
@@ -220,7 +220,7 @@ namespace Mediachase.BusinessFoundation.Core.Database
 		{
 			ArrayList list = new ArrayList();
 
-			using (IDataReader reader = (IDataReader)DataHelper.List("mcweb_FilterSet", sorting))
+			using (IDataReader reader = DataHelper.List("mcweb_FilterSet", sorting))
 			{
 				while (reader.Read())
 					list.Add(new mcweb_FilterSetRow(reader));
@@ -238,7 +238,7 @@ namespace Mediachase.BusinessFoundation.Core.Database
 		{
 			ArrayList list = new ArrayList();
 
-			using (IDataReader reader = (IDataReader)DataHelper.List("mcweb_FilterSet", filters))
+			using (IDataReader reader = DataHelper.List("mcweb_FilterSet", filters))
 			{
 				while (reader.Read())
 					list.Add(new mcweb_FilterSetRow(reader));
@@ -257,7 +257,7 @@ namespace Mediachase.BusinessFoundation.Core.Database
 		{
 			ArrayList list = new ArrayList();
 
-			using (IDataReader reader = (IDataReader)DataHelper.List("mcweb_FilterSet", filters, sorting))
+			using (IDataReader reader = DataHelper.List("mcweb_FilterSet", filters, sorting))
 			{
 				while (reader.Read())
 					list.Add(new mcweb_FilterSetRow(reader));
@@ -278,7 +278,7 @@ namespace Mediachase.BusinessFoundation.Core.Database
 		{
 			ArrayList list = new ArrayList();
 
-			using (IDataReader reader = (IDataReader)DataHelper.List("mcweb_FilterSet", filters, sorting))
+			using (IDataReader reader = DataHelper.List("mcweb_FilterSet", filters, sorting))
 			{
 				// Paging is done on the client. The first start rows are read and skipped, then up
 				// to count rows are kept. Example: start=20 and count=10 reads 30 rows and returns
@@ -309,7 +309,7 @@ namespace Mediachase.BusinessFoundation.Core.Database
 		{
 			ArrayList list = new ArrayList();
 
-			using (IDataReader reader = (IDataReader)DataHelper.List("mcweb_FilterSet", sorting.ToArray()))
+			using (IDataReader reader = DataHelper.List("mcweb_FilterSet", sorting.ToArray()))
 			{
 				while (reader.Read() && count > 0)
 				{
@@ -343,7 +343,7 @@ namespace Mediachase.BusinessFoundation.Core.Database
 		public static IDataReader GetReader()
 		{
 			// The caller owns the returned reader and must dispose it.
-			return (IDataReader)DataHelper.List("mcweb_FilterSet");
+			return DataHelper.List("mcweb_FilterSet");
 		}
 
 		/// <summary>
@@ -353,7 +353,7 @@ namespace Mediachase.BusinessFoundation.Core.Database
 		/// <returns></returns>
 		public static IDataReader GetReader(params FilterElement[] filters)
 		{
-			return (IDataReader)DataHelper.List("mcweb_FilterSet", filters);
+			return DataHelper.List("mcweb_FilterSet", filters);
 		}
 
 		/// <summary>
@@ -364,7 +364,7 @@ namespace Mediachase.BusinessFoundation.Core.Database
 		/// <returns></returns>
 		public static IDataReader GetReader(FilterElementCollection filters, SortingElementCollection sorting)
 		{
-			return (IDataReader)DataHelper.List("mcweb_FilterSet", filters, sorting);
+			return DataHelper.List("mcweb_FilterSet", filters, sorting);
 		}
 
 		/// <summary>

@@ -112,7 +112,7 @@ namespace Mediachase.BusinessFoundation.Core.Database
 		{
 			ArrayList list = new ArrayList();
 
-			using (IDataReader reader = (IDataReader)DataHelper.List("mcweb_FormDocument", filters))
+			using (IDataReader reader = DataHelper.List("mcweb_FormDocument", filters))
 			{
 				while (reader.Read())
 					list.Add(new mcweb_FormDocumentRow(reader));
