@@ -561,7 +561,7 @@ namespace Mediachase.BusinessFoundation.Data
             SqlParameter param = FindParam("@" + keyName, parameters);
             // A Guid key that is still DBNull gets a client-side value. An Int key becomes an
             // output parameter, so the stored procedure must assign it.
-            if (param.SqlDbType == SqlDbType.UniqueIdentifier && param.Value == (object)DBNull.Value)
+            if (param.SqlDbType == SqlDbType.UniqueIdentifier && param.Value == DBNull.Value)
                 param.Value = Guid.NewGuid();
             else if (param.SqlDbType == SqlDbType.Int)
                 param.Direction = ParameterDirection.Output;

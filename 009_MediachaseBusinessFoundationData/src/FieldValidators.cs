@@ -35,7 +35,7 @@ namespace Mediachase.BusinessFoundation.Data
 
             // A key is held as a PrimaryKeyId; the field's type is checked against its inner Guid or int.
             if (value is PrimaryKeyId key)
-                value = key.InnerType == PrimaryKeyIdValueType.Guid ? (object)(Guid)key : (int)key;
+                value = key.InnerType == PrimaryKeyIdValueType.Guid ? (Guid)key : (int)key;
 
             if (!(value is T))
             {

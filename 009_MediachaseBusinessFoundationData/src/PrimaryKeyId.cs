@@ -155,7 +155,7 @@ namespace Mediachase.BusinessFoundation.Data
 		/// <returns>The result of the operator.</returns>
 		public static explicit operator PrimaryKeyId(Guid value)
 		{
-			return new PrimaryKeyId((Guid)value);
+			return new PrimaryKeyId(value);
 		}
 
 		/// <summary>
@@ -303,14 +303,14 @@ namespace Mediachase.BusinessFoundation.Data
 		decimal IConvertible.ToDecimal(IFormatProvider provider)
 		{
 			if (_id != null)
-				return (decimal)_id.Value;
+				return _id.Value;
 			throw new InvalidCastException();
 		}
 
 		double IConvertible.ToDouble(IFormatProvider provider)
 		{
 			if (_id != null)
-				return (double)_id.Value;
+				return _id.Value;
 			throw new InvalidCastException();
 		}
 
@@ -353,21 +353,21 @@ namespace Mediachase.BusinessFoundation.Data
 		float IConvertible.ToSingle(IFormatProvider provider)
 		{
 			if (_id != null)
-				return (float)_id.Value;
+				return _id.Value;
 			throw new InvalidCastException();
 		}
 
 		int IConvertible.ToInt32(IFormatProvider provider)
 		{
 			if (_id != null)
-				return (int)_id.Value;
+				return _id.Value;
 			throw new InvalidCastException();
 		}
 
 		long IConvertible.ToInt64(IFormatProvider provider)
 		{
 			if (_id != null)
-				return (long)_id.Value;
+				return _id.Value;
 			throw new InvalidCastException();
 		}
 

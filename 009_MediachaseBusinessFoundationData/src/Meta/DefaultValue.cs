@@ -45,7 +45,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 
 		private static object EvaluateDecimal(Management.MetaField field)
 		{
-			if ((string)field.DefaultValue != string.Empty)
+			if (field.DefaultValue != string.Empty)
 			{
 				decimal value;
 				// The current culture is tried first, then the invariant culture, so both "1,5"
@@ -75,7 +75,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
             if (attr.ContainsKey("MultiValue") && attr.GetValue<bool>("MultiValue"))
 			{
 				List<int> resultList = new List<int>();
-				if ((string)field.DefaultValue != string.Empty)
+				if (field.DefaultValue != string.Empty)
 				{
 					string[] values = field.DefaultValue.Split(new char[] { ',', ';', '|' }, StringSplitOptions.RemoveEmptyEntries);
 					foreach (string v in values)
@@ -87,7 +87,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 				}
 				return resultList.ToArray();
 			}
-			else if ((string)field.DefaultValue != string.Empty) 
+			else if (field.DefaultValue != string.Empty) 
 				return int.Parse(field.DefaultValue);
 			else
 				return null;
@@ -95,7 +95,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 
 		static object EvaluateString(Management.MetaField field) 
 		{
-			if ((string)field.DefaultValue != string.Empty) 
+			if (field.DefaultValue != string.Empty) 
 			{
 				//check on N'...'
 				int firstIndex = field.DefaultValue.IndexOf('\'');
@@ -113,7 +113,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 
 		static object EvaluateInteger(Management.MetaField field) 
 		{
-			if ((string)field.DefaultValue != string.Empty) 
+			if (field.DefaultValue != string.Empty) 
 			{
 				int val;
 				if (int.TryParse(field.DefaultValue, out val))
@@ -127,14 +127,14 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 
 		static object EvaluateGuid(Management.MetaField field) 
 		{
-			if ((string)field.DefaultValue != string.Empty) 
+			if (field.DefaultValue != string.Empty) 
 			{
 				// The SQL function text NEWID() gives a fresh Guid on every call; any other text
 				// must be a valid Guid string or the constructor throws.
 				if (string.Compare(field.DefaultValue, "NEWID()", StringComparison.InvariantCultureIgnoreCase) == 0)
 					return Guid.NewGuid();
 
-				if ((string)field.DefaultValue != string.Empty)
+				if (field.DefaultValue != string.Empty)
 					return new Guid(field.DefaultValue);
 				else
 					return Guid.Empty;
@@ -145,7 +145,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 
 		static object EvaluateDouble(Management.MetaField field)
 		{
-			if ((string)field.DefaultValue != string.Empty) 
+			if (field.DefaultValue != string.Empty) 
 			{
 				double value;
 				if (double.TryParse(field.DefaultValue, out value))
@@ -160,7 +160,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 
 		static object EvaluateDateTime(Management.MetaField field) 
 		{
-			if ((string)field.DefaultValue != string.Empty) 
+			if (field.DefaultValue != string.Empty) 
 			{
 				// GETDATE() and GETUTCDATE() map to local and UTC now; text that will not parse in
 				// either culture also falls back to local now.
@@ -169,7 +169,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 				if (string.Compare(field.DefaultValue, "GETUTCDATE()", true) == 0)
 					return DateTime.UtcNow;
 
-                if ((string)field.DefaultValue != string.Empty)
+                if (field.DefaultValue != string.Empty)
 				{
 					DateTime value;
 					if (DateTime.TryParse(field.DefaultValue, out value))
@@ -185,7 +185,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 
 		static object EvaluateCurrency(Management.MetaField field)
 		{
-			if ((string)field.DefaultValue != string.Empty) 
+			if (field.DefaultValue != string.Empty) 
 			{
 				decimal value;
 				if (decimal.TryParse(field.DefaultValue, out value))
@@ -200,7 +200,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 
 		static object EvaluateBoolean(Management.MetaField field) 
 		{
-			if ((string)field.DefaultValue != string.Empty) 
+			if (field.DefaultValue != string.Empty) 
 			{
 				int value;
 				bool boolVal;

@@ -85,7 +85,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
                 // Assigned only after every configured factory is in the list, because a non-null
                 // value lets other threads skip the lock and read the list.
                 _defaultFactory = defaultFactory;
-                _factoryList.Add((IMetaObjectFactory)_defaultFactory);
+                _factoryList.Add(_defaultFactory);
             }
         }
 
@@ -416,7 +416,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
                 // Only newly built instances are inserted; an instance taken from the cache keeps
                 // its current expiration.
                 if (_useCashe)
-                   InsertToCache((MetaObject)instance);
+                   InsertToCache(instance);
             }
 
             return instance;

@@ -216,7 +216,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 				// Compared by reference identity, so metaClass has to be the same instance that
 				// the field refers to; if no field matches, every field is cleared and HasValue
 				// becomes false.
-				if ((object)reference.ReferenceToMetaClass != (object)metaClass)
+				if (reference.ReferenceToMetaClass != metaClass)
 					ownerObject.Properties[reference.Name].Value = null;
 				else
                 {

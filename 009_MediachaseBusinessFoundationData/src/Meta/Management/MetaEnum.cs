@@ -55,9 +55,9 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 			{
 				foreach (MetaField field in mc.Fields)
 				{
-					// The cast to object forces a reference comparison, so only this exact
+					// MetaFieldType has no == of its own, so this is a reference comparison: only this exact
 					// instance counts as a use, not an equal or same-named type.
-					if ((object)field.GetMetaType() == (object)type)
+					if (field.GetMetaType() == type)
 						return true;
 				}
 			}

@@ -614,7 +614,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 		/// <returns></returns>
 		public MetaObject[] List(IMetaViewPreference preference)
 		{
-			return List(preference, (ControlPropertyDelegate)null);
+			return List(preference, null);
 		}
 
 		/// <summary>

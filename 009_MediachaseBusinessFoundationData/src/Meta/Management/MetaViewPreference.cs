@@ -201,7 +201,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 		/// <returns></returns>
 		public object GetAttribute(string fieldName, string attributeName)
 		{
-			return this.GetAttribute(fieldName, attributeName, (object)null);
+			return this.GetAttribute(fieldName, attributeName, null);
 		}
 
 		/// <summary>

@@ -33,7 +33,7 @@ namespace Mediachase.BusinessFoundation.Data.Sql.Management
 		{
 			get
 			{
-				return ((byte)_indexProperties["type"] == (byte)1);
+				return ((byte)_indexProperties["type"] == 1);
 			}
 		}
 

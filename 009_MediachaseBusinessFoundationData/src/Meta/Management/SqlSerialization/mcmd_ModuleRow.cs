@@ -232,7 +232,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
           SqlHelper.SqlParameter("@XSAttributes", SqlDbType.NText, _XSAttributes)
         });
         // The state is reset after the insert, so another Update call does not insert again.
-        _ModuleId = (int) result;
+        _ModuleId = result;
         _state = DataRowState.Unchanged;
       }
     }
