@@ -94,7 +94,7 @@ namespace Mediachase.FileUploader
 										   progressInfo.LastModified.ToString("hh:mm:ss"),
 										   progressInfo.CurrentFileName,
 										   progressInfo.ErrorMessage,
-										   ((int)progressInfo.Progress).ToString(),
+										   progressInfo.Progress.ToString(),
 										   CommonHelper.FormatBytes((long)progressInfo.TransferRate) + "/s",
 										   progressInfo.EstimatedTime.ToString().Substring(3, 5),
 										   progressInfo.TimeRemaining.ToString().Substring(0, 8).StartsWith("-") ? "00:00" : progressInfo.TimeRemaining.ToString().Substring(3, 5)

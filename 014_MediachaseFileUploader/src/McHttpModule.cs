@@ -181,7 +181,7 @@ namespace Mediachase.FileUploader
 					if (requestType.FullName == "Apache.Web.WorkerRequest")
 					{
 						requestType.GetField("seen_eos", flags).SetValue(wr, 1);
-						requestType.GetField("bytes_read", flags).SetValue(wr, (long)finalStream.Length);
+						requestType.GetField("bytes_read", flags).SetValue(wr, finalStream.Length);
 						requestType.GetField("preread_body", flags).SetValue(wr, finalStream.GetBuffer());
 						((string[])requestType.GetField("known_req_header_value", flags).GetValue(wr))[HttpWorkerRequest.HeaderContentLength] = finalStream.Length.ToString();
 					}

@@ -66,7 +66,7 @@ namespace Mediachase.FileUploader.Web
 				if (_pos > 1 && _data[_pos - 1] == 0xa && _data[_pos - 2] == 0xd)
 					lineSkipBytes = 2;
 
-				int bytesToWrite = (int)(_pos - _lastGoodPos - (long)lineSkipBytes);
+				int bytesToWrite = (int)(_pos - _lastGoodPos - lineSkipBytes);
 
 				if (bytesToWrite > 0)
 				{

@@ -130,7 +130,7 @@ namespace Mediachase.FileUploader.Web
 						info.LastModified = (DateTime)reader["LastModified"];
 					}
 					info.ErrorMessage = reader["ErrorMessage"].ToString();
-					if (reader["UploadResult"] != (object)DBNull.Value)
+					if (reader["UploadResult"] != DBNull.Value)
 					{
 						info.Result = (UploadResult)int.Parse(reader["UploadResult"].ToString());
 					}
@@ -157,11 +157,11 @@ namespace Mediachase.FileUploader.Web
 				new SqlParameter("@BytesTotal", info.BytesTotal),
 				new SqlParameter("@CurrentFileName", info.CurrentFileName),
 
-				new SqlParameter("@EndUpload", (info.EndUpload == DateTime.MinValue) ? (object)DBNull.Value : (object)info.EndUpload),
+				new SqlParameter("@EndUpload", (info.EndUpload == DateTime.MinValue) ? DBNull.Value : (object)info.EndUpload),
 				new SqlParameter("@ErrorMessage", info.ErrorMessage),
-				new SqlParameter("@LastModified", (info.LastModified == DateTime.MinValue) ? (object)DBNull.Value : (object)info.LastModified),
+				new SqlParameter("@LastModified", (info.LastModified == DateTime.MinValue) ? DBNull.Value : (object)info.LastModified),
 				new SqlParameter("@ProgressUid", info.ProgressUid),
-				new SqlParameter("@StartUpload", (info.StartUpload == DateTime.MinValue) ? (object)DBNull.Value : (object)info.StartUpload),
+				new SqlParameter("@StartUpload", (info.StartUpload == DateTime.MinValue) ? DBNull.Value : (object)info.StartUpload),
 				new SqlParameter("@Result", (int)info.Result)
 			);
 		}

@@ -385,7 +385,7 @@ namespace Mediachase.FileUploader.Web.UI
 				}
 				catch (Exception ex)
 				{
-					Trace.WriteLine((object)ex);
+					Trace.WriteLine(ex);
 				}
 			}
 		}

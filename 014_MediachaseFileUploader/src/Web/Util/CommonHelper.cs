@@ -160,8 +160,8 @@ namespace Mediachase.FileUploader.Web.Util
             if (bytes <= 999d * 1024 * 1024 * 1024 * 1024 * 1024 * 1024)
                 return ThreeNonZeroDigits((double)bytes / (1024L * 1024 * 1024 * 1024 * 1024 * 1024)) + " EB";
             if (bytes <= 999d * 1024 * 1024 * 1024 * 1024 * 1024 * 1024 * 1024)
-                return ThreeNonZeroDigits((double)bytes / (1024d * 1024 * 1024 * 1024 * 1024 * 1024 * 1024)) + " ZB";
-            return ThreeNonZeroDigits((double)bytes / (1024d * 1024 * 1024 * 1024 * 1024 * 1024 * 1024 * 1024)) + " YB";
+                return ThreeNonZeroDigits(bytes / (1024d * 1024 * 1024 * 1024 * 1024 * 1024 * 1024)) + " ZB";
+            return ThreeNonZeroDigits(bytes / (1024d * 1024 * 1024 * 1024 * 1024 * 1024 * 1024 * 1024)) + " YB";
 
         }
         /// <summary>
