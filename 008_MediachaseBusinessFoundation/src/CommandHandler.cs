@@ -165,8 +165,7 @@ namespace Mediachase.BusinessFoundation
 
 			HtmlGenericControl spanLabel = new HtmlGenericControl("span");
 			spanLabel.ID = _frameTitleSpanId;
-			string header = _modalPopupDefaultHeader;
-			spanLabel.InnerText = header;
+			spanLabel.InnerText = _modalPopupDefaultHeader;
 			divHeader.Controls.Add(spanLabel);
 
 			FrameModalPopupContainer frameContainer = new FrameModalPopupContainer();
@@ -889,9 +888,8 @@ namespace Mediachase.BusinessFoundation
             // handler runs the confirm script.
             parameters.Add("confirmation", UtilHelper.GetResFileString(currentXmlCommand.ConfirmationText));
             parameters.Add("beforeClientScript", currentXmlCommand.BeforeClientScript);
-			ClientCommand cc = new ClientCommand(handler, parameters);
 
-			return cc;
+			return new ClientCommand(handler, parameters);
 		}
 
 		#endregion

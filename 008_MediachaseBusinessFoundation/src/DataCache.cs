@@ -247,12 +247,10 @@ namespace Mediachase.BusinessFoundation
 
 		private static DataCacheStorageProvider[] GetProviders()
 		{
-			DataCacheStorageProvider[] result = new DataCacheStorageProvider[] 
+			return new DataCacheStorageProvider[] 
 			{
 				_tempProvider
 			};
-
-			return result;		
 		}
 		#endregion
 	}

@@ -375,8 +375,7 @@ namespace Mediachase.BusinessFoundation
 				newAttributes = new NameValueCollection(this._attributes);
 			// Children, parent, Method and ReadOnly are not copied: the clone is a detached single
 			// node with an empty child collection if it is not an element.
-			FilterExpressionNode crossModuleNodeInstance = new FilterExpressionNode(NodeType, Key, Name, Condition, Value, Description, newAttributes);
-			return crossModuleNodeInstance;
+			return new FilterExpressionNode(NodeType, Key, Name, Condition, Value, Description, newAttributes);
 		}
 
 		/// <summary>

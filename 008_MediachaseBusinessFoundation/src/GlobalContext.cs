@@ -33,8 +33,7 @@ namespace Mediachase.BusinessFoundation
 			string modulesDirectoryPath = "~/Apps/";
 			// ModulesDirectoryPath ends up as the physical folder, while ModulesVirtualPath keeps
 			// the app-relative "~/Apps/".
-			string sitePath = HostingEnvironment.MapPath(modulesDirectoryPath);
-			context.ModulesDirectoryPath = sitePath;
+			context.ModulesDirectoryPath = HostingEnvironment.MapPath(modulesDirectoryPath);
 			context.ModulesVirtualPath = modulesDirectoryPath;
 			return context;
 		}

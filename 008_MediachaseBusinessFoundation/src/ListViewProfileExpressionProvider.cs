@@ -651,8 +651,7 @@ namespace Mediachase.BusinessFoundation
 			{
 				// Every condition gets a localized name from "{GlobalMetaInfo:<Key>}", e.g.
 				// "{GlobalMetaInfo:Equal}".
-				string resourceName = GlobalResource.GetString("{GlobalMetaInfo:" + item.Key + "}");
-				item.Name = resourceName;
+				item.Name = GlobalResource.GetString("{GlobalMetaInfo:" + item.Key + "}");
 
 				if (item.Type == ConditionElementType.Custom)
 				{

@@ -65,9 +65,8 @@ namespace Mediachase.BusinessFoundation
         {
             List<string> retVal = new List<string>();
 
-            global::System.Web.Caching.Cache cache = InnerCache;
 
-            foreach (System.Collections.DictionaryEntry cachedObject in cache)
+            foreach (System.Collections.DictionaryEntry cachedObject in InnerCache)
             {
                 retVal.Add((string)cachedObject.Key);
             }

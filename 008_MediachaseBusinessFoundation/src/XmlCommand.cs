@@ -119,9 +119,8 @@ namespace Mediachase.BusinessFoundation
 				cmdType = (XmlCommandType)Enum.Parse(typeof (XmlCommandType), cmd.CommandType);
 			}
 
-			var newCmd = new XmlCommand(commandName, cmdType, url, textconf, width, height, left, top, bscroll, brsz, bdrag, popupTitle,
+			return new XmlCommand(commandName, cmdType, url, textconf, width, height, left, top, bscroll, brsz, bdrag, popupTitle,
 				 refreshMethod, handlerType, enableHandlerType, list, javaScriptClient, target, javaScriptBefore, strParams, dependCommand, hParams, ehParams, autoHeightResize);
-			return newCmd;
         }
 
         /// <summary>

@@ -302,8 +302,7 @@ namespace Mediachase.BusinessFoundation.Core
             if (className == null)
                 throw new ArgumentNullException("className");
 
-            FilterSetInfo[] inl = GetInfoList(className);
-            foreach (FilterSetInfo si in inl)
+            foreach (FilterSetInfo si in GetInfoList(className))
             {
                 if (si.Id == id)
                     return true;

@@ -98,11 +98,10 @@ using System.Xml.Serialization;
 				// relative to it; the prefix is bound again because the new document has its own
 				// name table.
 				xDoc.LoadXml(nav.SelectSingleNode("ns:View/ns:DebugInfo", nsmgr1).OuterXml);
-				XmlNodeList files = xDoc.DocumentElement.SelectNodes("ns:File", nsmgr2);
 
 				// Files with an empty Path attribute are skipped. A File element with no Path
 				// attribute at all would throw here, as the indexer returns null.
-				foreach (XmlNode xFile in files)
+				foreach (XmlNode xFile in xDoc.DocumentElement.SelectNodes("ns:File", nsmgr2))
 					if (!string.IsNullOrEmpty(xFile.Attributes["Path"].Value))
 						ret.Add(xFile.Attributes["Path"].Value);
 			}
