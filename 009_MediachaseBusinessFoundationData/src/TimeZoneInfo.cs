@@ -38,8 +38,7 @@ namespace Mediachase.BusinessFoundation.Data
             GCHandle hand = GCHandle.Alloc(rawData, GCHandleType.Pinned);
             try
             {
-                TimeZoneInfo result = (TimeZoneInfo)Marshal.PtrToStructure(hand.AddrOfPinnedObject(), typeof(TimeZoneInfo));
-                return result;
+                return (TimeZoneInfo)Marshal.PtrToStructure(hand.AddrOfPinnedObject(), typeof(TimeZoneInfo));
             }
             finally
             {

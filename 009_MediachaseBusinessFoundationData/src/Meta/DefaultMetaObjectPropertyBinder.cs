@@ -708,9 +708,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta
             else if (value is string[])
             {
                 List<int> list = new List<int>();
-                string[] values = (string[])value;
 
-                foreach (string item in values)
+                foreach (string item in (string[])value)
                 {
                     bool found = false;
                     foreach (MetaEnumItem enumItem in MetaEnum.GetItems(field.GetMetaType()))
@@ -928,8 +927,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 
             if (field.GetOriginalMetaType().McDataType == McDataType.Card)
             {
-                IEnumerable<MetaClass> cards = field.MetaClass.GetCards();
-                foreach (MetaClass cardMetaClass in cards)
+                foreach (MetaClass cardMetaClass in field.MetaClass.GetCards())
                 {
                     string cardAlias = "card" + cardMetaClass.Name;
                     // Get PK

@@ -569,8 +569,7 @@ namespace Mediachase.BusinessFoundation.Data.Modules
 
 			// Reads the list stored for the entity's class; names whose properties are absent on
 			// this entity are skipped below.
-			string[] localizableFields = LocalizationManager.GetLocalizableFields(entity.MetaClassName);
-			foreach (string fieldName in localizableFields)
+			foreach (string fieldName in LocalizationManager.GetLocalizableFields(entity.MetaClassName))
 			{
 				string localizedFieldName = LocalizationManager.GetLanguageFieldName(
 					LocalizationManager.CurrentCulture, fieldName);
@@ -592,8 +591,7 @@ namespace Mediachase.BusinessFoundation.Data.Modules
 			if (String.IsNullOrEmpty(LocalizationManager.CurrentCulture))
 				return;
 
-			string[] localizableFields = LocalizationManager.GetLocalizableFields(entity.MetaClassName);
-			foreach (string fieldName in localizableFields)
+			foreach (string fieldName in LocalizationManager.GetLocalizableFields(entity.MetaClassName))
 			{
 				string localizedFieldName = LocalizationManager.GetLanguageFieldName(
 					LocalizationManager.CurrentCulture, fieldName);
@@ -820,8 +818,7 @@ namespace Mediachase.BusinessFoundation.Data.Modules
 
 		void Mediachase.BusinessFoundation.Data.Meta.Schema.ISchemaElementHandler.WriteStartElement(System.Xml.XmlWriter writer, Mediachase.BusinessFoundation.Data.Meta.Schema.MetaModelElement element)
 		{
-			string containerId = element.ContainerId;
-			switch (containerId)
+			switch (element.ContainerId)
 			{
 				case LocalizationManager.LocalizableFieldContainerName:
 					writer.WriteStartElement(LocalizationManager.LocalizableFieldContainerName);
@@ -838,8 +835,7 @@ namespace Mediachase.BusinessFoundation.Data.Modules
 
 		void Mediachase.BusinessFoundation.Data.Meta.Schema.ISchemaElementHandler.WriteEndElement(System.Xml.XmlWriter writer, Mediachase.BusinessFoundation.Data.Meta.Schema.MetaModelElement element)
 		{
-			string containerId = element.ContainerId;
-			switch (containerId)
+			switch (element.ContainerId)
 			{
 				case LocalizationManager.LocalizableFieldContainerName:
 				case LocalizationManager.LanguageContainerName:

@@ -147,11 +147,10 @@ namespace Mediachase.BusinessFoundation.Data.WebServices
                 else if (item is XmlSchemaElement)
                 {
                     XmlSchemaElement element = (XmlSchemaElement)item;
-                    string elementName = element.Name;
                     // Each case replaces the element's generated inline type with a new sequence.
                     // Parameter and result names must match the web method signatures, or clients
                     // will send or expect the wrong element names.
-                    switch (elementName)
+                    switch (element.Name)
                     {
                         // Execute takes a single optional Request, the type built in
                         // GenerateDefaultRequestResponse.
@@ -500,9 +499,8 @@ namespace Mediachase.BusinessFoundation.Data.WebServices
 
             // One type is generated for each meta class in the current data context, so the
             // description depends on the model at the time it is generated.
-            MetaClassCollection af = GetAvailableMetaClass();
             // create default entitys
-            foreach (MetaClass metaClass in af)
+            foreach (MetaClass metaClass in GetAvailableMetaClass())
             {
                 XmlSchemaComplexType ct2 = new XmlSchemaComplexType();
                 // The type name is the class name plus "Entity". Example: a class named Contact
@@ -551,8 +549,7 @@ namespace Mediachase.BusinessFoundation.Data.WebServices
                     element.MaxOccurs = 1;
                     element.Name = metaField.Name;
 
-                    XmlQualifiedName xmlQName = PropertyValueUtil.GetXmlQualifiedName(metaField);
-                    element.SchemaTypeName = xmlQName;
+                    element.SchemaTypeName = PropertyValueUtil.GetXmlQualifiedName(metaField);
 
                     seq2.Items.Add(element);
                 }

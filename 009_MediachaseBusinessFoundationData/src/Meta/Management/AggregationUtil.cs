@@ -112,8 +112,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
             // the container. Its name gives the reference field on the element class.
             MetaClass elementMetaClass = AggregationUtil.GetElementMetaClass(aggregation);
             string containerReferenceIdFieldName = AggregationUtil.GetContainerReferenceIdFieldName(aggregation.MetaClass);
-            MetaObject[] metaObjectArray = MetaObject.List(elementMetaClass, new FilterElement[] { FilterElement.EqualElement(containerReferenceIdFieldName, primaryKeyId) });
-            return metaObjectArray;
+            return MetaObject.List(elementMetaClass, new FilterElement[] { FilterElement.EqualElement(containerReferenceIdFieldName, primaryKeyId) });
         }
 
         /// <summary>

@@ -302,9 +302,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 				// field's reference type is kept.
 				if (_metaFieldType.McDataType == McDataType.Reference)
 				{
-					PrimaryKeyIdValueType pkType = field.ReferenceToMetaClass.PrimaryKeyType;
 
-					switch (pkType)
+					switch (field.ReferenceToMetaClass.PrimaryKeyType)
 					{
 						case PrimaryKeyIdValueType.Guid:
 							_metaFieldType = DataContext.Current.MetaModel.RegisteredTypes["Guid"];

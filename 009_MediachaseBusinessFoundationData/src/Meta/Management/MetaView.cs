@@ -266,9 +266,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 			{
 				// The lookup is a linear search by exact, case-sensitive name. It returns null
 				// when the field is not among the available fields.
-				MetaField[] fields = AvailableFields.ToArray();
 
-				foreach (MetaField field in fields)
+				foreach (MetaField field in AvailableFields.ToArray())
 				{
 					if (field.Name == MetaFieldName)
 						return field;

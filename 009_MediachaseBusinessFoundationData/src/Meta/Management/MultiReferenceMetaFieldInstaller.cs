@@ -69,9 +69,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 		protected virtual void OnRemoveDataSource(MetaClass owner, MetaField field)
 		{
 			//Get multi reference items
-			MultiReferenceItem[] items = MultiReferenceType.GetMultiReferenceItems(field.GetMetaType());
 
-			foreach (MultiReferenceItem eachItem in items)
+			foreach (MultiReferenceItem eachItem in MultiReferenceType.GetMultiReferenceItems(field.GetMetaType()))
 			{
 				// This finds each generated reference through GetReference by field name and item,
 				// the reverse of the naming used when the references were created.

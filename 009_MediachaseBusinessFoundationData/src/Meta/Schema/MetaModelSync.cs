@@ -63,8 +63,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Schema
 				SchemaContainer schemaContainer = element as SchemaContainer;
 				if (schemaContainer != null)
 				{
-					XmlNodeList srcNodeList = srcRootNode.SelectNodes(element.Path);
-					foreach (XmlNode srcNode in srcNodeList)
+					foreach (XmlNode srcNode in srcRootNode.SelectNodes(element.Path))
 					{
 						string keyValue = GetKeyFromNode(srcNode, element.Key);
 						keys.Push(keyValue);
@@ -230,8 +229,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Schema
 				// Find ADD commands
 				SchemaContainer schemaContainer = element as SchemaContainer;
 
-				XmlNodeList srcNodeList = srcRootNode.SelectNodes(element.Path);
-				foreach (XmlNode srcNode in srcNodeList)
+				foreach (XmlNode srcNode in srcRootNode.SelectNodes(element.Path))
 				{
 					// Skip deferred elements
 					if (srcNode.Attributes != null && (srcNode.Attributes["Deferred"] != null))

@@ -194,8 +194,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Schema
                     {
                         if (_handler == null)
                         {
-                            ISchemaElementHandler ic = AssemblyUtil.LoadObject<ISchemaElementHandler>(HandlerTypeName);
-                            _handler = ic;
+                            _handler = AssemblyUtil.LoadObject<ISchemaElementHandler>(HandlerTypeName);
                         }
                     }
                 }

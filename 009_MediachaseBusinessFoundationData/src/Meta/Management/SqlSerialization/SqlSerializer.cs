@@ -620,9 +620,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 				currentClass = referenceField.MetaClass;
 			}
 
-			List<string[]> elements = McXmlSerializer.GetObject<List<string[]>>(mapRow.XSElements);
 			// Elements whose source or destination field no longer exists are skipped silently.
-			foreach (string[] el in elements)
+			foreach (string[] el in McXmlSerializer.GetObject<List<string[]>>(mapRow.XSElements))
 			{
 				MetaFieldMapElement mapElement = new MetaFieldMapElement();
 				mapElement.SourceMetaField = map.SourceMetaClass.Fields[el[0]];
@@ -809,8 +808,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 
 			if (viewRow.XSAvailableFields != null)
 			{
-				List<string> fieldNames = McXmlSerializer.GetObject<List<string>>(viewRow.XSAvailableFields);
-				foreach (string fName in fieldNames)
+				foreach (string fName in McXmlSerializer.GetObject<List<string>>(viewRow.XSAvailableFields))
 				{
 					// A name is looked up in the class fields first and then in the card fields.
 					// Names found in neither are dropped.
