@@ -336,8 +336,7 @@ namespace Mediachase.FileUploader.Web.Util
 				object obj, string member_name, Type[] signature,
 				MemberTypes mt, BindingFlags bf)
 			{
-				MemberInfo[] mis = FindMembers(obj, member_name, mt, bf);
-				foreach(MemberInfo m in mis)
+				foreach(MemberInfo m in FindMembers(obj, member_name, mt, bf))
 				{
 					if(m is MethodInfo && CompareSignature(signature, 
 						(m as MethodInfo).GetParameters()))
