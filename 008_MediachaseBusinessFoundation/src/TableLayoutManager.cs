@@ -147,7 +147,7 @@ namespace Mediachase.BusinessFoundation
 			 * Increment and decrement item index
 			 * 
 			 ***************************************************/
-			foreach (TableLayoutDataItem item1 in _dataItems)
+			foreach (TableLayoutDataItem loopItem in _dataItems)
 			{
 				switch (direction)
 				{
@@ -159,9 +159,9 @@ namespace Mediachase.BusinessFoundation
 						{
 							needToOffset = true;
 
-							if (item1.RowIndex == 2 && item1.CellIndex == 1 && item1.ItemIndex > itemI)
+							if (loopItem.RowIndex == 2 && loopItem.CellIndex == 1 && loopItem.ItemIndex > itemI)
 							{
-								item1.ItemIndex--;
+								loopItem.ItemIndex--;
 							}
 						}
 
@@ -172,9 +172,9 @@ namespace Mediachase.BusinessFoundation
 						{
 							needToOffset = true;
 
-							if (item1.RowIndex == 2 && item1.CellIndex == 2 && item1.ItemIndex > itemI)
+							if (loopItem.RowIndex == 2 && loopItem.CellIndex == 2 && loopItem.ItemIndex > itemI)
 							{
-								item1.ItemIndex--;
+								loopItem.ItemIndex--;
 							}
 						}
 
@@ -195,9 +195,9 @@ namespace Mediachase.BusinessFoundation
 								int r = rowI + 1;
 								int c = 1;
 
-								if (item1.RowIndex == r && item1.CellIndex == c)
+								if (loopItem.RowIndex == r && loopItem.CellIndex == c)
 								{
-									item1.ItemIndex++;
+									loopItem.ItemIndex++;
 								}
 							}
 						}
@@ -205,9 +205,9 @@ namespace Mediachase.BusinessFoundation
 						{
 							// Swap with the next item: the neighbour takes the old index here, and
 							// the moved item gets itemI + 1 below.
-							if (item1.RowIndex == rowI && item1.CellIndex == cellI && item1.ItemIndex == itemI + 1)
+							if (loopItem.RowIndex == rowI && loopItem.CellIndex == cellI && loopItem.ItemIndex == itemI + 1)
 							{
-								item1.ItemIndex = itemI;
+								loopItem.ItemIndex = itemI;
 								needToOffset = true;
 							}
 						}
@@ -226,9 +226,9 @@ namespace Mediachase.BusinessFoundation
 								needToOffset = true;
 								needToIncrementAllGlobally = true;
 
-								if (item1.RowIndex == rowI && item1.CellIndex == cellI)
+								if (loopItem.RowIndex == rowI && loopItem.CellIndex == cellI)
 								{
-									item1.ItemIndex--;
+									loopItem.ItemIndex--;
 								}
 							}
 						}
@@ -236,9 +236,9 @@ namespace Mediachase.BusinessFoundation
 						{
 							// Swap with the previous item: the neighbour takes the old index here,
 							// and the moved item gets itemI - 1 below.
-							if (item1.RowIndex == rowI && item1.CellIndex == cellI && item1.ItemIndex == itemI - 1)
+							if (loopItem.RowIndex == rowI && loopItem.CellIndex == cellI && loopItem.ItemIndex == itemI - 1)
 							{
-								item1.ItemIndex = itemI;
+								loopItem.ItemIndex = itemI;
 								needToOffset = true;
 							}
 						}

@@ -31,7 +31,7 @@ namespace Mediachase.BusinessFoundation.Configuration
         private static volatile BusinessFoundationConfigurationSection _instance;
 		private static object _lockObject = new object();
 
-        private ProviderCollection _fileReolverProviders;
+        private ProviderCollection _fileResolverProviders;
 		private ProviderCollection _filterExpressionProviders;
 
         public BusinessFoundationConfigurationSection()
@@ -100,22 +100,22 @@ namespace Mediachase.BusinessFoundation.Configuration
             #region Load Providers Into _fileResolverProvider
             // Providers are built once per section instance, under a double-checked lock shared
             // with Instance.
-            if (this._fileReolverProviders == null)
+            if (this._fileResolverProviders == null)
             {
                 lock (_lockObject)
                 {
-                    if (this._fileReolverProviders == null)
+                    if (this._fileResolverProviders == null)
                     {
                         ProviderCollection providerCollection = new ProviderCollection();
                         ProvidersHelper.InstantiateProviders(FileResolverProviderElements, providerCollection, typeof(FileProvider));
-                        this._fileReolverProviders = providerCollection;
+                        this._fileResolverProviders = providerCollection;
                     }
                 }
             }
             #endregion
 
             #region Choose grouping
-            List<FileProvider> tmp = new List<FileProvider>();
+            List<FileProvider> providers = new List<FileProvider>();
             // An empty group name falls back to the configured default group. If that is also
             // empty, every provider is returned in config order.
             if (String.IsNullOrEmpty(groupName))
@@ -125,11 +125,11 @@ namespace Mediachase.BusinessFoundation.Configuration
             {
                 foreach (ProviderSettings provider in FileResolverProviderElements)
                 {
-                    FileProvider obj = this._fileReolverProviders[provider.Name] as FileProvider;
+                    FileProvider obj = this._fileResolverProviders[provider.Name] as FileProvider;
                     // Providers whose instance is missing or is not a FileProvider are skipped
                     // silently.
                     if (obj != null)
-                        tmp.Add(obj);
+                        providers.Add(obj);
                 }
             }
             else
@@ -140,9 +140,9 @@ namespace Mediachase.BusinessFoundation.Configuration
                     {
                         foreach (ProviderElement pElement in groupSlot.ProviderElements)
                         {
-                            FileProvider fp = this._fileReolverProviders[pElement.Name] as FileProvider;
+                            FileProvider fp = this._fileResolverProviders[pElement.Name] as FileProvider;
                             if (fp != null)
-                                tmp.Add(fp);
+                                providers.Add(fp);
                         }
                         // Only the first group with a matching name is used. An unknown name
                         // returns an empty array.
@@ -151,7 +151,7 @@ namespace Mediachase.BusinessFoundation.Configuration
                 }
             }
             #endregion
-            return tmp.ToArray();
+            return providers.ToArray();
         }
 
         /// <summary>

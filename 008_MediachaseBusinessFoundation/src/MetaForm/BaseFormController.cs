@@ -666,14 +666,14 @@ namespace Mediachase.BusinessFoundation.MetaForm
 					case "down":
 						if (cell.Sections.IndexOf(item) < cell.Sections.Count - 1)
 						{
-							FormSection item2 = cell.Sections[cell.Sections.IndexOf(item) + 1];
+							FormSection nextSection = cell.Sections[cell.Sections.IndexOf(item) + 1];
 							// Swaps ItemIndex with the next section and then repositions the list
 							// entry so the order matches the new indexes.
-							int x = item2.ItemIndex;
-							item2.ItemIndex = item.ItemIndex;
-							item.ItemIndex = x;
+							int newIndex = nextSection.ItemIndex;
+							nextSection.ItemIndex = item.ItemIndex;
+							item.ItemIndex = newIndex;
 							cell.Sections.Remove(item);
-							cell.Sections.Insert(x - 1, item);
+							cell.Sections.Insert(newIndex - 1, item);
 						}
 						else if (this.FTable.Rows.IndexOf(row) < this.FTable.Rows.Count - 1)
 						{
@@ -692,12 +692,12 @@ namespace Mediachase.BusinessFoundation.MetaForm
 					case "up":
 						if (cell.Sections.IndexOf(item) > 0)
 						{
-							FormSection item2 = cell.Sections[cell.Sections.IndexOf(item) - 1];
-							int x = item2.ItemIndex;
-							item2.ItemIndex = item.ItemIndex;
-							item.ItemIndex = x;
+							FormSection previousSection = cell.Sections[cell.Sections.IndexOf(item) - 1];
+							int newIndex = previousSection.ItemIndex;
+							previousSection.ItemIndex = item.ItemIndex;
+							item.ItemIndex = newIndex;
 							cell.Sections.Remove(item);
-							cell.Sections.Insert(x - 1, item);
+							cell.Sections.Insert(newIndex - 1, item);
 						}
 						else if (this.FTable.Rows.IndexOf(row) > 0)
 						{
