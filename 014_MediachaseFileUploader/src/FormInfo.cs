@@ -260,18 +260,18 @@ namespace Mediachase.FileUploader
 		{
 			get
 			{
-				ArrayList tmp = new ArrayList();
+				ArrayList files = new ArrayList();
 				foreach(FormFieldInfo cur in _Fields)
 				{
 					if(!cur.IsFile)
 						continue;
-					tmp.Add(cur);
+					files.Add(cur);
 				}
 
-				FormFieldInfo[]	ret = new FormFieldInfo[tmp.Count];
-				for(int cur=0; cur<tmp.Count; cur++)
+				FormFieldInfo[]	ret = new FormFieldInfo[files.Count];
+				for(int cur=0; cur<files.Count; cur++)
 				{
-					ret[cur] = (FormFieldInfo)tmp[cur];
+					ret[cur] = (FormFieldInfo)files[cur];
 				}
 				return ret;
 			}

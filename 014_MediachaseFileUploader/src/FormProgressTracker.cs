@@ -44,10 +44,10 @@ namespace Mediachase.FileUploader
 			{
 				if(this._InProcessForms.ContainsKey(MediachaseFormID))
 				{
-                    FormInfo tmp	= (FormInfo)this._InProcessForms[MediachaseFormID];
+                    FormInfo form	= (FormInfo)this._InProcessForms[MediachaseFormID];
 					// Callers get a read-only copy made under the lock. The result is null for an
 					// unknown ID.
-					current = FormInfo.CreateReadOnly(tmp);
+					current = FormInfo.CreateReadOnly(form);
 				}
 			}
 			return current;

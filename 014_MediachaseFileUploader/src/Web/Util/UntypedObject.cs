@@ -44,27 +44,27 @@ namespace Mediachase.FileUploader.Web.Util
 			// empty segment.
 			string[] properties = expression.Trim().Split('.');
 			object intermediate = data;
-			object temp = null;
+			object segmentValue = null;
 			// The loop stops early once a segment resolves to null, so a missing member anywhere
 			// in the chain returns null instead of throwing.
 			for(int i = 0; i < properties.Length && null != intermediate; 
-				intermediate = temp, i++)
+				intermediate = segmentValue, i++)
 			{
-				temp = null;
+				segmentValue = null;
 				string property = properties[i];
-				temp = GetData(intermediate, binding_flags, property);
+				segmentValue = GetData(intermediate, binding_flags, property);
 				// Reflection lookup is tried first. Dictionary keys are consulted only when no
 				// field or property of that name gives a non-null value.
-				if(null == temp && intermediate is IDictionary)
-					temp = (intermediate as IDictionary)[property];
+				if(null == segmentValue && intermediate is IDictionary)
+					segmentValue = (intermediate as IDictionary)[property];
 				
-				if(null == temp)
+				if(null == segmentValue)
 				{
 					try
 					{
 						// This is the last fallback for each segment. Any exception from
-						// DataBinder.Eval is swallowed, leaving temp null, which ends the walk.
-						temp = System.Web.UI.DataBinder.Eval(intermediate, 
+						// DataBinder.Eval is swallowed, leaving segmentValue null, which ends the walk.
+						segmentValue = System.Web.UI.DataBinder.Eval(intermediate, 
 							property);
 					}
 					catch {}
