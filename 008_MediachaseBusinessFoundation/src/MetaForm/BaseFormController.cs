@@ -1015,10 +1015,10 @@ namespace Mediachase.BusinessFoundation.MetaForm
 				if (c == null || !c.Type.Equals(SmartTableLayoutType))
 					return;
 
-				int fItem1 = fItem.CellIndex;
-				int fItem2 = fItem.RowIndex;
-				int fItem3 = fItem.ColSpan;
-				int fItem4 = fItem.RowSpan;
+				int cellIndex = fItem.CellIndex;
+				int rowIndex = fItem.RowIndex;
+				int colSpan = fItem.ColSpan;
+				int rowSpan = fItem.RowSpan;
 				int i;
 				int j;
 				int numRows = 0;
@@ -1043,18 +1043,17 @@ namespace Mediachase.BusinessFoundation.MetaForm
 				}
 				// Every move below works on the occupancy grid built before any index changes, so
 				// the grid does not reflect earlier steps of the same move; each case reads only
-				// the cached values fItem1 (CellIndex), fItem2 (RowIndex), fItem3 (ColSpan) and
-				// fItem4 (RowSpan).
+				// the cached values cellIndex, rowIndex, colSpan and rowSpan.
 				switch (direction)
 				{
 					case "right":
 
 						// Right moves only a one-column item standing in column 1 of a layout with
 						// more than one column; anything else is left where it is.
-						if (fItem1 == 1 && fItem3 == 1 && numCols > 1)
+						if (cellIndex == 1 && colSpan == 1 && numCols > 1)
 						{
-							int topRow = fItem2;
-							int bottomRow = fItem2 + fItem4 - 1;
+							int topRow = rowIndex;
+							int bottomRow = rowIndex + rowSpan - 1;
 							bool lineEnabled = true;
 							// If the column-2 item beside the top row also occupies the row above,
 							// it straddles the item's edge and cannot simply swap sides, so the
@@ -1103,10 +1102,10 @@ namespace Mediachase.BusinessFoundation.MetaForm
 
 						// Left is the mirror of right: only a one-column item in column 2 moves,
 						// swapping with whatever sits in column 1 on its rows.
-						if (fItem1 == 2 && fItem3 == 1)
+						if (cellIndex == 2 && colSpan == 1)
 						{
-							int topRow = fItem2;
-							int bottomRow = fItem2 + fItem4 - 1;
+							int topRow = rowIndex;
+							int bottomRow = rowIndex + rowSpan - 1;
 							bool lineEnabled = true;
 							if (topRow > 1 && arr[topRow - 1, 0] != Guid.Empty)
 							{
@@ -1144,15 +1143,15 @@ namespace Mediachase.BusinessFoundation.MetaForm
 						break;
 					case "down":
 
-						// The item's bottom row is fItem2 + fItem4 - 1; a move down within the
+						// The item's bottom row is rowIndex + rowSpan - 1; a move down within the
 						// grid is only possible when that row is above numRows.
-						if (fItem2 + fItem4 - 1 < numRows)
+						if (rowIndex + rowSpan - 1 < numRows)
 						{
-							if (fItem3 == 1)
+							if (colSpan == 1)
 							{
-								// The grid is zero-based, so index fItem2 + fItem4 - 1 is the row
+								// The grid is zero-based, so index rowIndex + rowSpan - 1 is the row
 								// just below the item's bottom row.
-								Guid downUid = arr[fItem2 + fItem4 - 1, fItem1 - 1];
+								Guid downUid = arr[rowIndex + rowSpan - 1, cellIndex - 1];
 								if (downUid == Guid.Empty)
 								{
 									fItem.RowIndex++;
@@ -1162,9 +1161,9 @@ namespace Mediachase.BusinessFoundation.MetaForm
 									if (arr.GetUpperBound(1) == 1)
 									{
 										Guid[,] matrix = arr;
-										int row = fItem2 - 1;
+										int row = rowIndex - 1;
 										int col;
-										if (fItem1 == 1)
+										if (cellIndex == 1)
 											col = 1;
 										else
 											col = 0;
@@ -1172,7 +1171,7 @@ namespace Mediachase.BusinessFoundation.MetaForm
 										{
 											foreach (FormItem item in c.Items)
 											{
-												if (item.RowIndex > fItem2)
+												if (item.RowIndex > rowIndex)
 													item.RowIndex--;
 											}
 										}
@@ -1186,18 +1185,18 @@ namespace Mediachase.BusinessFoundation.MetaForm
 									// it.
 									if (downFItem.ColSpan == 1)
 									{
-										fItem.RowIndex = fItem2 + downFItem.RowSpan;
-										downFItem.RowIndex = fItem2;
+										fItem.RowIndex = rowIndex + downFItem.RowSpan;
+										downFItem.RowIndex = rowIndex;
 									}
 									else
 									{
 										bool lineEnabled = true;
-										for (i = fItem2; i < fItem2 + fItem4; i++)
+										for (i = rowIndex; i < rowIndex + rowSpan; i++)
 										{
 											// The neighbour below spans both columns; a plain swap
 											// is only allowed when the other column beside the
 											// item is empty on all of its rows.
-											if (arr[i - 1, (fItem1 == 1) ? 1 : 0] != Guid.Empty)
+											if (arr[i - 1, (cellIndex == 1) ? 1 : 0] != Guid.Empty)
 											{
 												lineEnabled = false;
 												break;
@@ -1205,8 +1204,8 @@ namespace Mediachase.BusinessFoundation.MetaForm
 										}
 										if (lineEnabled)
 										{
-											fItem.RowIndex = fItem2 + downFItem.RowSpan;
-											downFItem.RowIndex = fItem2;
+											fItem.RowIndex = rowIndex + downFItem.RowSpan;
+											downFItem.RowIndex = rowIndex;
 										}
 										else
 										{
@@ -1222,13 +1221,13 @@ namespace Mediachase.BusinessFoundation.MetaForm
 												else
 													break;
 											}
-											if (emptyCount >= fItem4)
+											if (emptyCount >= rowSpan)
 											{
 												fItem.RowIndex = downFItem.RowIndex + downFItem.RowSpan;
 											}
 											else
 											{
-												int moveCount = fItem4 - emptyCount;
+												int moveCount = rowSpan - emptyCount;
 												int downRowIndex = downFItem.RowIndex + downFItem.RowSpan;
 												foreach (FormItem item in c.Items)
 												{
@@ -1240,9 +1239,9 @@ namespace Mediachase.BusinessFoundation.MetaForm
 											// Rows the item leaves behind that are blank in the
 											// other column are closed up, working bottom to top so
 											// the shifts do not disturb rows still to be checked.
-											for (i = fItem2 + fItem4 - 1; i >= fItem2; i--)
+											for (i = rowIndex + rowSpan - 1; i >= rowIndex; i--)
 											{
-												if (arr[i - 1, (fItem1 == 1) ? 1 : 0] == Guid.Empty)
+												if (arr[i - 1, (cellIndex == 1) ? 1 : 0] == Guid.Empty)
 												{
 													foreach (FormItem item in c.Items)
 													{
@@ -1262,8 +1261,8 @@ namespace Mediachase.BusinessFoundation.MetaForm
 								// A wide item moving down swaps with the next block of rows that
 								// no item crosses into from above or below; moveShift is that
 								// block's height.
-								int moveRowStart = fItem2 + fItem4;
-								int moveRowEnd = fItem2 + fItem4;
+								int moveRowStart = rowIndex + rowSpan;
+								int moveRowEnd = rowIndex + rowSpan;
 								for (i = moveRowEnd; i <= numRows; i++)
 								{
 									if (IsFullBlock(arr, moveRowStart, i))
@@ -1276,35 +1275,35 @@ namespace Mediachase.BusinessFoundation.MetaForm
 								foreach (FormItem item in c.Items)
 								{
 									if (item.Uid == fItem.Uid)
-										item.RowIndex = fItem2 + moveShift;
+										item.RowIndex = rowIndex + moveShift;
 									else if (item.RowIndex >= moveRowStart && item.RowIndex <= moveRowEnd)
-										item.RowIndex = fItem2 + item.RowIndex - moveRowStart;
+										item.RowIndex = rowIndex + item.RowIndex - moveRowStart;
 								}
 							}
 						}
-						else if (fItem2 + fItem4 - 1 == numRows)
+						else if (rowIndex + rowSpan - 1 == numRows)
 						{
 							fItem.RowIndex++;
 						}
 						break;
 					case "up":
 
-						// Up mirrors down, using the row above the item's top row (index fItem2 -
+						// Up mirrors down, using the row above the item's top row (index rowIndex -
 						// 2 in the zero-based grid).
-						if (fItem2 > 1)
+						if (rowIndex > 1)
 						{
-							if (fItem3 == 1)
+							if (colSpan == 1)
 							{
-								Guid upUid = arr[fItem2 - 2, fItem1 - 1];
+								Guid upUid = arr[rowIndex - 2, cellIndex - 1];
 								if (upUid == Guid.Empty)
 								{
 									fItem.RowIndex--;
 									if (arr.GetUpperBound(1) == 1)
 									{
 										Guid[,] matrix = arr;
-										int row = fItem2 - 1;
+										int row = rowIndex - 1;
 										int col;
-										if (fItem1 == 1)
+										if (cellIndex == 1)
 											col = 1;
 										else
 											col = 0;
@@ -1312,7 +1311,7 @@ namespace Mediachase.BusinessFoundation.MetaForm
 										{
 											foreach (FormItem item in c.Items)
 											{
-												if (item.RowIndex > fItem2)
+												if (item.RowIndex > rowIndex)
 													item.RowIndex--;
 											}
 										}
@@ -1326,13 +1325,13 @@ namespace Mediachase.BusinessFoundation.MetaForm
 										fItem.RowIndex = upFItem.RowIndex;
 										// The one-column neighbour above moves down by the item's
 										// full row span so the two do not overlap.
-										upFItem.RowIndex += fItem4;
+										upFItem.RowIndex += rowSpan;
 									}
 									else
 									{
 										int emptyCellIndex = (fItem.CellIndex == 1) ? 2 : 1;
 										bool lineEnabled = true;
-										for (i = fItem2; i < fItem2 + fItem4; i++)
+										for (i = rowIndex; i < rowIndex + rowSpan; i++)
 										{
 											if (arr[i - 1, emptyCellIndex - 1] != Guid.Empty)
 											{
@@ -1343,7 +1342,7 @@ namespace Mediachase.BusinessFoundation.MetaForm
 										if (lineEnabled)
 										{
 											fItem.RowIndex = upFItem.RowIndex;
-											upFItem.RowIndex += fItem4;
+											upFItem.RowIndex += rowSpan;
 										}
 										else
 										{
@@ -1358,8 +1357,8 @@ namespace Mediachase.BusinessFoundation.MetaForm
 											// moveCount is how far rows from the neighbour's top
 											// down must shift to make room; it is 0 when there
 											// are enough free cells already.
-											int moveCount = Math.Max(fItem4 - emptyCount, 0);
-											if (emptyCount >= fItem4)
+											int moveCount = Math.Max(rowSpan - emptyCount, 0);
+											if (emptyCount >= rowSpan)
 											{
 												fItem.RowIndex = upFItem.RowIndex - fItem.RowSpan;
 											}
@@ -1373,9 +1372,9 @@ namespace Mediachase.BusinessFoundation.MetaForm
 												}
 												fItem.RowIndex = upFItem.RowIndex - fItem.RowSpan;
 											}
-											for (i = fItem2 + fItem4 - 1; i >= fItem2; i--)
+											for (i = rowIndex + rowSpan - 1; i >= rowIndex; i--)
 											{
-												if (arr[i - 1, (fItem1 == 1) ? 1 : 0] == Guid.Empty)
+												if (arr[i - 1, (cellIndex == 1) ? 1 : 0] == Guid.Empty)
 												{
 													foreach (FormItem item in c.Items)
 													{
@@ -1398,8 +1397,8 @@ namespace Mediachase.BusinessFoundation.MetaForm
 								// A wide item moving up jumps above the nearest block of rows
 								// ending just above it that no item crosses; the items in that
 								// block drop by the item's row span.
-								int upStart = fItem2 - 1;
-								int upFinish = fItem2 - 1;
+								int upStart = rowIndex - 1;
+								int upFinish = rowIndex - 1;
 								for (i = upStart; i >= 1; i--)
 								{
 									if (IsFullBlock(arr, i, upFinish))
@@ -1417,7 +1416,7 @@ namespace Mediachase.BusinessFoundation.MetaForm
 								}
 							}
 						}
-						else if (fItem2 == 1)
+						else if (rowIndex == 1)
 						{
 							// An item already on row 1 stays put and every other item moves down
 							// one row, which leaves the item alone on the top line.
