@@ -97,16 +97,16 @@ namespace Mediachase.BusinessFoundation.MetaForm
 				return LoadDefault(metaClassName, formName);
 
 			// Document exists only in database.
-			string xml1 = FixFormDocumentRootProble(rows[0].FormDocumentXml);
+			string xml = FixFormDocumentRootProblem(rows[0].FormDocumentXml);
 			// The stored XML does not carry the identity fields, so they are set from the row's
 			// columns.
-			FormDocument doc1 = FormDocument.LoadFromString(xml1);
-			doc1.Id = rows[0].FormDocumentId;
-			doc1.Owner = rows[0].MetaClassName;
-			doc1.Name = rows[0].FormDocumentName;
-			doc1.DocumentType = rows[0].MetaUITypeId;
+			FormDocument doc = FormDocument.LoadFromString(xml);
+			doc.Id = rows[0].FormDocumentId;
+			doc.Owner = rows[0].MetaClassName;
+			doc.Name = rows[0].FormDocumentName;
+			doc.DocumentType = rows[0].MetaUITypeId;
 
-			return doc1;
+			return doc;
 		}
 
 		/// <summary>
@@ -164,7 +164,7 @@ namespace Mediachase.BusinessFoundation.MetaForm
 
 
 			// Load document from database only (internal use).
-			string xml = FixFormDocumentRootProble(rows.FormDocumentXml);
+			string xml = FixFormDocumentRootProblem(rows.FormDocumentXml);
 			FormDocument doc = FormDocument.LoadFromString(xml);
 			doc.Id = rows.FormDocumentId;
 			doc.Owner = rows.MetaClassName;
@@ -178,7 +178,7 @@ namespace Mediachase.BusinessFoundation.MetaForm
 		/// Makes sure the Table element sits under a FormDocument root, building one around it when
 		/// it does not; XML already in that shape is returned unchanged.
 		/// </summary>
-		private static string FixFormDocumentRootProble(string xmlString)
+		private static string FixFormDocumentRootProblem(string xmlString)
 		{
 			XmlDocument xmlDoc = new XmlDocument()
 			{
@@ -259,7 +259,7 @@ namespace Mediachase.BusinessFoundation.MetaForm
 			if (rows.Length == 0)
 				throw new ArgumentOutOfRangeException(String.Format(System.Globalization.CultureInfo.InvariantCulture, "Cannot load FormDocument(metaClassName = '{0}', formName = '{1}')", metaClassName, formName));
 
-			return FixFormDocumentRootProble(rows[0].FormDocumentXml);
+			return FixFormDocumentRootProblem(rows[0].FormDocumentXml);
 		}
 
 		/// <summary>
