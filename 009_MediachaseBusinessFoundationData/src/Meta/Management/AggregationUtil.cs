@@ -140,13 +140,13 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
             {
                 throw new ArgumentNullException("aggregation");
             }
-            MetaClass metaClass1 = AggregationUtil.GetElementMetaClass(aggregation);
-            string isDefaultElementFieldName1 = AggregationUtil.GetIsDefaultElementFieldName(aggregation.MetaClass);
+            MetaClass elementMetaClass = AggregationUtil.GetElementMetaClass(aggregation);
+            string isDefaultElementFieldName = AggregationUtil.GetIsDefaultElementFieldName(aggregation.MetaClass);
             string containerReferenceIdFieldName = AggregationUtil.GetContainerReferenceIdFieldName(aggregation.MetaClass);
             // Both filters must match. Nothing here enforces a single default, so if several
             // elements are flagged, only the first returned is used, and null means none is
             // flagged.
-            MetaObject[] metaObjectArray = MetaObject.List(metaClass1, new FilterElement[] { FilterElement.EqualElement(containerReferenceIdFieldName, primaryKeyId), FilterElement.EqualElement(isDefaultElementFieldName1, true) });
+            MetaObject[] metaObjectArray = MetaObject.List(elementMetaClass, new FilterElement[] { FilterElement.EqualElement(containerReferenceIdFieldName, primaryKeyId), FilterElement.EqualElement(isDefaultElementFieldName, true) });
             if (metaObjectArray.Length == 0)
             {
                 return null;

@@ -628,12 +628,12 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 			// any group rows.
 			if (this.PrimaryGroupBy == null)
 			{
-				MetaObject[] retVal1 = MetaObject.List(this.MetaClass, CombineFilters(this, preference.GetFilters(), Filters), CombineSorting(Sorting, preference.GetSorting()));
+				MetaObject[] flatList = MetaObject.List(this.MetaClass, CombineFilters(this, preference.GetFilters(), Filters), CombineSorting(Sorting, preference.GetSorting()));
 
 				if (controlDelegate != null)
-					ControlMetaObjects(retVal1, controlDelegate);
+					ControlMetaObjects(flatList, controlDelegate);
 
-				return retVal1;
+				return flatList;
 			}
 
 			//Create a unordered list

@@ -86,10 +86,10 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Schema
 
 				#region ModuleContainerName
 				case ModuleContainerName:
-					ModuleManifest[] mmManifests2 = ModuleManager.GetInstalledModules();
-					for (int i = 0; i < mmManifests2.Length; i++)
+					ModuleManifest[] installedManifests = ModuleManager.GetInstalledModules();
+					for (int i = 0; i < installedManifests.Length; i++)
 					{
-						ModuleManifest mmManifest = mmManifests2[i];
+						ModuleManifest mmManifest = installedManifests[i];
 						MetaModelElement element = new MetaModelElement("System", AccessLevel.System, parentKeys, containerId, mmManifest.Name, mmManifest.FriendlyName);
 						elements.Add(element);
 					}
