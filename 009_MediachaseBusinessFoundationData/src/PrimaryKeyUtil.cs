@@ -60,7 +60,7 @@ namespace Mediachase.BusinessFoundation.Data
                 {
                     // May return null when no meta class uses the referencing table. Its relation
                     // is still recreated below.
-                    MetaClass mcReferenceToCurrent = ConvertByRealtionship(rel);
+                    MetaClass mcReferenceToCurrent = ConvertByRelationship(rel);
 
                     if (mcReferenceToCurrent != null)
                         metaClassForRebuild.Add(mcReferenceToCurrent);
@@ -112,7 +112,7 @@ namespace Mediachase.BusinessFoundation.Data
         /// Retypes one foreign key column to match the temporary key, copying values through a join
         /// on the old key. Returns the meta class owning the foreign key table, or null.
         /// </summary>
-        private static MetaClass ConvertByRealtionship(Relationship relation)
+        private static MetaClass ConvertByRelationship(Relationship relation)
         {
             Table tablePk = DataContext.Current.SqlContext.GetTable(relation.PrimaryKeyTable);
             Table tableFk = DataContext.Current.SqlContext.GetTable(relation.ForeignKeyTable);

@@ -22,7 +22,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
         /// Read once by Initialize from the options and then only by the primary key overloads,
         /// which insert every newly built instance into the data context cache when this is true.
         /// </summary>
-        private static bool _useCashe = false;
+        private static bool _useCache = false;
         /// <summary>
         /// Lifetime in seconds given to items that InsertToCache adds without an explicit
         /// expiration; 30 means an item expires thirty seconds after it is inserted.
@@ -64,7 +64,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
                 // empty default factory is registered.
                 if (_metaObjectOptions.Service.Value != null)
                 {
-                    _useCashe = _metaObjectOptions.Service.Value.UseCache;
+                    _useCache = _metaObjectOptions.Service.Value.UseCache;
                     _cacheItemExpiration = _metaObjectOptions.Service.Value.CacheItemExpiration;
 
                     // Mapping metaObjects and Instances
@@ -415,7 +415,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 
                 // Only newly built instances are inserted; an instance taken from the cache keeps
                 // its current expiration.
-                if (_useCashe)
+                if (_useCache)
                    InsertToCache(instance);
             }
 

@@ -168,10 +168,10 @@ namespace Mediachase.BusinessFoundation.Data.Business.Mapping
 
 		/// <summary>
 		/// The attribute text goes inside the opening tag as is, for example "&lt;TD
-		/// valign=top&gt;". When xmlConvertion is false the value is also written raw, so it must
+		/// valign=top&gt;". When xmlConversion is false the value is also written raw, so it must
 		/// already be encoded or be markup such as "&amp;nbsp;".
 		/// </summary>
-		private static void AppendTag(StringBuilder output, string tag, string attribute, string value, bool xmlConvertion)
+		private static void AppendTag(StringBuilder output, string tag, string attribute, string value, bool xmlConversion)
 		{
 			output.Append( "<" );
 			output.Append( tag );
@@ -179,7 +179,7 @@ namespace Mediachase.BusinessFoundation.Data.Business.Mapping
 			output.Append( attribute );
 			output.Append( ">" );
 
-			if (xmlConvertion)
+			if (xmlConversion)
 			{
 				// The writers wrap the same builder, so the escaped text lands directly in output.
 				// Disposing them flushes any pending characters before the closing tag is

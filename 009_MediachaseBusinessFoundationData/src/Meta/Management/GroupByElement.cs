@@ -313,11 +313,11 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
         {
             // Unlike the other functions, this counts every record, including those whose value is
             // null. For example, values 5, null and 7 give 3.
-            object countObjet = this.InnerValues[fieldName];
+            object countObject = this.InnerValues[fieldName];
 
-            if (countObjet != null)
+            if (countObject != null)
             {
-                this.InnerValues[fieldName] = ((int)countObjet + 1);
+                this.InnerValues[fieldName] = ((int)countObject + 1);
             }
             else
             {

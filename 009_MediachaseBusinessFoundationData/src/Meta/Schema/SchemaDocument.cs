@@ -217,12 +217,12 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Schema
 
 			// Loading appends to existing elements and exceptions, so calling it twice duplicates
 			// entries.
-			SchemaDocument dumy = McXmlSerializer.GetObject<SchemaDocument>(schemaRoot.OuterXml);
-			foreach (IgnoreElement element in dumy.Exceptions)
+			SchemaDocument loadedDocument = McXmlSerializer.GetObject<SchemaDocument>(schemaRoot.OuterXml);
+			foreach (IgnoreElement element in loadedDocument.Exceptions)
 			{
 				this.Exceptions.Add(element);
 			}
-			foreach (SchemaElement element in dumy.ChildElements)
+			foreach (SchemaElement element in loadedDocument.ChildElements)
 			{
 				this.ChildElements.Add(element);
 			}

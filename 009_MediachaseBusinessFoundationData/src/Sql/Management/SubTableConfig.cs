@@ -12,7 +12,7 @@ namespace Mediachase.BusinessFoundation.Data.Sql.Management
 		/// <summary>
 		/// Null means no extra condition is attached to the join.
 		/// </summary>
-		private string _additonalJoinCondition = null;
+		private string _additionalJoinCondition = null;
 
 
 		/// <summary>
@@ -69,8 +69,8 @@ namespace Mediachase.BusinessFoundation.Data.Sql.Management
 		/// <value>The additional join condition.</value>
 		public string AdditionalJoinCondition
 		{
-			get { return _additonalJoinCondition; }
-			set { _additonalJoinCondition = value; }
+			get { return _additionalJoinCondition; }
+			set { _additionalJoinCondition = value; }
 		}
 	}
 }
