@@ -46,10 +46,10 @@ namespace Mediachase.FileUploader
 			// Execute code only if there is need for this.
 			if ( context.Request.QueryString["key"] != null )
 			{
-				string strReaquestType = context.Request.QueryString["key"];
-				if (strReaquestType != null) 
+				string strRequestType = context.Request.QueryString["key"];
+				if (strRequestType != null) 
 				{
-					switch (strReaquestType) 
+					switch (strRequestType) 
 					{
 						case "progress":
 							{

@@ -268,7 +268,7 @@ namespace Mediachase.FileUploader.Web
 		/// Only quoted values are recognised; a missing closing quote yields null and an empty pair
 		/// of quotes yields an empty string.
 		/// </summary>
-		private string ExractValueFromContentDispositionHeader(string l, int pos, string name)
+		private string ExtractValueFromContentDispositionHeader(string l, int pos, string name)
 		{
 			string pattern = name + "=\"";
 			int index = l.IndexOf(pattern, pos);
@@ -314,8 +314,8 @@ namespace Mediachase.FileUploader.Web
 					string headerName = headerString.Substring(0, colon);
 					if (String.Compare(headerName, "Content-Disposition", true, CultureInfo.InvariantCulture) == 0)
 					{
-						_partName = ExractValueFromContentDispositionHeader(headerString, colon + 1, "name");
-						_partFilename = ExractValueFromContentDispositionHeader(headerString, colon + 1, "filename");
+						_partName = ExtractValueFromContentDispositionHeader(headerString, colon + 1, "name");
+						_partFilename = ExtractValueFromContentDispositionHeader(headerString, colon + 1, "filename");
 
 						if (_partFilename != null)
 						{

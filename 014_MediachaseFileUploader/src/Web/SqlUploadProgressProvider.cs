@@ -62,7 +62,7 @@ namespace Mediachase.FileUploader.Web
 
 			base.Initialize(name, config);
 
-			StartCleaunUpTimer();
+			StartCleanUpTimer();
 		}
 
 		/// <summary>
@@ -84,7 +84,7 @@ namespace Mediachase.FileUploader.Web
 			}
 		}
 
-		private void StartCleaunUpTimer()
+		private void StartCleanUpTimer()
 		{
 			// The first cleanup runs one minute (60 * 1000 ms) after initialization and then
 			// repeats every minute.

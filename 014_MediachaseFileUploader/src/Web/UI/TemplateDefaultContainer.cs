@@ -75,14 +75,14 @@ namespace Mediachase.FileUploader.Web.UI
 		/// <summary>
 		/// The field name is spelled as it stands. Only the property name is visible to templates.
 		/// </summary>
-		private string ulpoadEndUpload = string.Empty;
+		private string uploadEndUpload = string.Empty;
 		/// <summary>
 		/// the date when uploading finish...
 		/// </summary>
 		public string UploadEndUpload
 		{
-			get { return ulpoadEndUpload; }
-			set { ulpoadEndUpload = value; }
+			get { return uploadEndUpload; }
+			set { uploadEndUpload = value; }
 		}
 		
 		private string uploadResult = string.Empty;
