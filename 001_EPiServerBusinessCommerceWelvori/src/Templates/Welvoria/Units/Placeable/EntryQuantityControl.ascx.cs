@@ -17,7 +17,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
             get
             {
                 decimal quantity;
-                return decimal.TryParse(QuantityText.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out quantity) ? quantity : (decimal?)null;
+                return decimal.TryParse(QuantityText.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out quantity) ? quantity : null;
             }
             set
             {
