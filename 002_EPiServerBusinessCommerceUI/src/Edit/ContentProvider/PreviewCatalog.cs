@@ -25,7 +25,7 @@ namespace EPiServer.Business.Commerce.UI.Edit.ContentProvider
             {
                 // Catalog content exposes its display name through the ProductName property rather
                 // than the content Name.
-                contentName.Text = ((CommerceContent)CurrentContent).Property["ProductName"].ToWebString();
+                contentName.Text = CurrentContent.Property["ProductName"].ToWebString();
             }
         }
     }

@@ -26,7 +26,7 @@ namespace EPiServer.Business.Commerce.UI.Edit.ContentProvider
             {
                 // Nodes store their display name under the same ProductName property as catalogs
                 // and entries.
-                contentName.Text = ((CommerceContent)CurrentContent).Property["ProductName"].ToWebString();
+                contentName.Text = CurrentContent.Property["ProductName"].ToWebString();
             }
         }
     }

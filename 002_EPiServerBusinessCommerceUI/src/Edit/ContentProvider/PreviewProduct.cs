@@ -26,7 +26,7 @@ namespace EPiServer.Business.Commerce.UI.Edit.ContentProvider
             {
                 // Entries expose their display name through the ProductName property rather than
                 // the content Name.
-                contentName.Text = ((CommerceContent)CurrentContent).Property["ProductName"].ToWebString();
+                contentName.Text = CurrentContent.Property["ProductName"].ToWebString();
             }
         }		
     }

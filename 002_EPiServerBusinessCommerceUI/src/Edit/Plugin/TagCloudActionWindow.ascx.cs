@@ -132,7 +132,7 @@ namespace EPiServer.Business.Commerce.UI.Edit.Plugin
             }
             set
             {
-                this.ViewState["SortExpression"] = (string)value;
+                this.ViewState["SortExpression"] = value;
             }
         }
 
