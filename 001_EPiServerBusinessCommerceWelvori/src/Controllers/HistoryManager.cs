@@ -26,8 +26,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
             if (string.IsNullOrEmpty(values)) return;
             try
             {
-                string[] vs = MappedPPDB.SplitKey(values);
-                foreach (string value in vs)
+                foreach (string value in MappedPPDB.SplitKey(values))
                 {
                     // Empty strings and duplicates are skipped, and anything past the limit is
                     // dropped, so the first occurrence wins.

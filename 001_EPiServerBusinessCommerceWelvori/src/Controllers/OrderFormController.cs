@@ -142,8 +142,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                 return subTotal;
             }
 
-            var lineItems = Shipment.GetShipmentLineItems(shipment);
-            foreach (var item in lineItems)
+            foreach (var item in Shipment.GetShipmentLineItems(shipment))
             {
                 subTotal += new Money(GetShippedPrice(shipment, item), currency);
             }

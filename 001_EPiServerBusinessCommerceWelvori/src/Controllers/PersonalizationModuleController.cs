@@ -28,7 +28,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
 
             var entry = association.Entry;
 
-            var wouldLike = new WouldLikeItem
+            return new WouldLikeItem
                          {
                              ProductCode = entry.ID,
                              EntryLink = GetFriendlyLink(StoreHelper.GetEntryPath(entry)),
@@ -41,8 +41,6 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                                                   CultureInfo.CurrentCulture).StripPreviewText(
                                                       200).StripHtmlTagsButSkipBRTag(),
                          };
-
-            return wouldLike;
         }
     }
 }

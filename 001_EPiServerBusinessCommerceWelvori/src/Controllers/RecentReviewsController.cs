@@ -580,8 +580,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         static ProductEntity GetProductEntity(IComment comment)
         {
             var entityReference = comment.CommentedEntity;
-            var entity = ProductEntityHandler.Instance.GetEntity(entityReference.GetEntity().UniqueID, entityReference.ID);
-            return entity;
+            return ProductEntityHandler.Instance.GetEntity(entityReference.GetEntity().UniqueID, entityReference.ID);
         }
 
         /// <summary>

@@ -29,8 +29,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Services
         /// </returns>
         public string GetEntryPath(Entry entry)
         {
-            string productLink = StoreHelper.GetEntryUrl(entry);
-            return productLink;
+            return StoreHelper.GetEntryUrl(entry);
         }
 
         /// <summary>

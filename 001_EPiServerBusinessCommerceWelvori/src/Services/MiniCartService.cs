@@ -58,15 +58,12 @@ namespace EPiServer.Business.Commerce.Welvoria.Services
             // is 20.00.
             var orderSubtotal = subtotal - discountAmount;
    
-            var miniCartViewModel = new MiniCartContent
+            return new MiniCartContent
             {
                 ItemCount = CartHelper.GetTotalItemCount(),
                 Subtotal = orderSubtotal,
                 FormattedSubtotal = orderSubtotal.ToString()
             };
-
-            
-            return miniCartViewModel;
         }
     }
 }

@@ -26,10 +26,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
             var assetController = new AssetController(Entry);
 
             //get only 4 the first assets for the demo purpose.
-            var externalResources = assetController.GetAllFullPath(AssetGroup.ExternalResourceAssetGroup)
+            externalResource.DataSource = assetController.GetAllFullPath(AssetGroup.ExternalResourceAssetGroup)
                 .Take(MaximumDisplayResource);
-
-            externalResource.DataSource = externalResources;
 
             DataBind();
         }

@@ -86,11 +86,9 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
 
             var ch = new CartHelper(Cart.DefaultName, Mediachase.Commerce.Security.SecurityContext.Current.CurrentUserId, new MarketStorage().GetCurrentMarket());
 
-            var paymentOptions = GetPaymentOptionControls();
-
             // With nothing checked the loop is skipped, so covered shows zero and remaining equals
             // the full total.
-            foreach (IPaymentOption option in paymentOptions)
+            foreach (IPaymentOption option in GetPaymentOptionControls())
             {
                 Payment fakePayment = option.PreProcess(ch.OrderForm);
                 initCost += new Money(fakePayment.Amount, SiteContext.Current.Currency);

@@ -174,9 +174,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
         void BindData()
         {
             Entry[] products = ProductsToCompare;
-            string[] metaClassNames = CommonHelper.GetCompareMetaClasses();
 
-            CompareGroupsRepeater.DataSource = metaClassNames;
+            CompareGroupsRepeater.DataSource = CommonHelper.GetCompareMetaClasses();
             CompareGroupsRepeater.DataBind();
 
             RepeaterProductSummary.DataSource = products;

@@ -27,9 +27,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Static
             // is still added.
             if (footerContainerPageRef != null && !PageReference.IsNullOrEmpty(footerContainerPageRef))
             {
-                var footerBlocks = DataFactory.Instance.GetChildren(footerContainerPageRef);
-
-                foreach (var footer in footerBlocks)
+                foreach (var footer in DataFactory.Instance.GetChildren(footerContainerPageRef))
                 {
                     var footerPageList = (FooterPageList)LoadControl("~/Templates/Welvoria/Units/Placeable/FooterPageList.ascx");
                     // Each child page becomes the container for its own list, so the footer gets
