@@ -182,8 +182,7 @@ namespace EPiServer.Business.Commerce.UI.Controllers
             // Each property key is appended to this path, for example
             // ".../customerpropertiescriterion/birthdate".
             const string Route = "/Commerce/visitorgroups/customerpropertiescriterion/";
-            var result = LocalizationService.Current.GetString(Route + key);
-            return result;
+            return LocalizationService.Current.GetString(Route + key);
         }
     }
 }

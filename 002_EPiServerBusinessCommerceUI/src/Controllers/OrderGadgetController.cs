@@ -118,7 +118,7 @@ namespace EPiServer.Business.Commerce.UI.Controllers
             var ordersThisMonth = purchaseOrders.Where(o => o.Modified >= new DateTime(dateTimeNow.Year, dateTimeNow.Month, 1));
             var ordersThisYear = purchaseOrders.Where(o => o.Modified >= new DateTime(dateTimeNow.Year, 1, 1));
                        
-            Sales sales = new Sales()
+            return new Sales()
             {
                 SalesSource = salesSource,
                 SalesMonthlySource = salesMonthlySource,
@@ -128,8 +128,6 @@ namespace EPiServer.Business.Commerce.UI.Controllers
                 NumberOfOrdersThisMonth = ordersThisMonth.Count(),
                 NumberOfOrdersThisYear = ordersThisYear.Count()
             };
-
-            return sales;
         }
 
         public ActionResult ShowReport()

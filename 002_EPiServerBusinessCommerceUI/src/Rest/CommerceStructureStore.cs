@@ -121,8 +121,7 @@ namespace EPiServer.Business.Commerce.UI.Rest
             }
 
             var items = children.Select(child => CreateStoreModel(child)).ToList();
-            var list = base.Rest(items);
-            return list;
+            return base.Rest(items);
         }
 
         private CommerceStoreModel CreateStoreModel(IContent content)
@@ -156,9 +155,7 @@ namespace EPiServer.Business.Commerce.UI.Rest
         private RestResult ProcessQuery(string query, string[] contentClasses)
         {
             // Query names are matched case-insensitively, so "getAllMarkets" also matches.
-            var nameOfTheQuery = query.ToUpperInvariant();
-
-            switch (nameOfTheQuery)
+            switch (query.ToUpperInvariant())
             {
                 case "GETALLMARKETS":
                     return this.GetAllMarkets();

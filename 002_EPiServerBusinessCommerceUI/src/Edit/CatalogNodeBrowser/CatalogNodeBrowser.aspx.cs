@@ -199,10 +199,9 @@ namespace EPiServer.Business.Commerce.UI.Edit.CatalogNodeBrowser
         {
             StringWriter stringWriter = new StringWriter();
             _xmlDoc.Save(stringWriter);
-            string xmlView = stringWriter.ToString();
             // The whole tree is serialized into view state after every change, so its size grows
             // with each populated branch.
-            ViewState[_KeyXml] = xmlView;
+            ViewState[_KeyXml] = stringWriter.ToString();
         }
         #endregion
 

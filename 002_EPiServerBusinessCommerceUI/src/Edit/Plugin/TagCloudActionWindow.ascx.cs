@@ -637,8 +637,7 @@ namespace EPiServer.Business.Commerce.UI.Edit.Plugin
 
         protected void button_Click(object sender, EventArgs e)
         {
-            string text = this.text.Text;
-            this.ViewState["SearchPhrase"] = text;
+            this.ViewState["SearchPhrase"] = this.text.Text;
             this.BindTagCloudData();
         }
 
@@ -658,8 +657,7 @@ namespace EPiServer.Business.Commerce.UI.Edit.Plugin
 
         protected void searchBox_TextChanged(object sender, EventArgs e)
         {
-            string text = this.searchBox.Text;
-            this.ViewState["SearchPhrase"] = text;
+            this.ViewState["SearchPhrase"] = this.searchBox.Text;
             BindTagCloudData();
         }
     }

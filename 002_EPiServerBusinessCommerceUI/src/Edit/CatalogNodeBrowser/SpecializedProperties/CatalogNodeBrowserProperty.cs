@@ -113,9 +113,8 @@ namespace EPiServer.Business.Commerce.UI.Edit.CatalogNodeBrowser.SpecializedProp
             {
                 // Shows the node's name for the stored code.
                 var node = Mediachase.Commerce.Catalog.CatalogContext.Current.GetCatalogNode(propertyValue);
-                var nodeName = node == null ? propertyValue : node.Name;
 
-                _nodeCodeTextBox.Attributes["value"] = nodeName;
+                _nodeCodeTextBox.Attributes["value"] = node == null ? propertyValue : node.Name;
                 _hiddenTextBox.Attributes["value"] = propertyValue;
             }
             else
