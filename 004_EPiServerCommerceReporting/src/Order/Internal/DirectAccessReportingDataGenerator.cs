@@ -120,7 +120,7 @@ namespace EPiServer.Commerce.Reporting.Order.Internal
                 new DataParameter("FromDate", fromDate), new DataParameter("ToDate", toDate)).DataReader;
             while (reader.Read())
             {
-                var lineItemStoreModel = new LineItemStoreModel()
+                yield return new LineItemStoreModel()
                 {
                     LineItemId = GetValueOrDefault<int>(reader, LineItemIdColumn),
                     LineItemCode = GetValueOrDefault<string>(reader, LineItemCodeColumn),
@@ -133,8 +133,6 @@ namespace EPiServer.Commerce.Reporting.Order.Internal
                     OrderGroupId = GetValueOrDefault<int>(reader, OrderGroupIdColumn),
                     OrderCreated = GetValueOrDefault<DateTime>(reader, OrderCreatedColumn)
                 };
-
-                yield return lineItemStoreModel;
             }
         }
 

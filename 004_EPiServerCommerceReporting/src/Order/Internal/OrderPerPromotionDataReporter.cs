@@ -33,8 +33,7 @@ namespace EPiServer.Commerce.Reporting.Order.Internal
         {
             // Only direct children of the campaign root are visited; the statistics cache is
             // cleared once, after every campaign has been written.
-            var campaignItems = _contentLoader.GetChildren<SalesCampaign>(SalesCampaignFolder.CampaignRoot);
-            foreach (var campaignItem in campaignItems)
+            foreach (var campaignItem in _contentLoader.GetChildren<SalesCampaign>(SalesCampaignFolder.CampaignRoot))
             {
                 SaveOrderPerPromotionDataData(campaignItem, reportForInactive);
             }
