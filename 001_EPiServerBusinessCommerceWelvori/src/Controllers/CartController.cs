@@ -78,17 +78,17 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
             }
 
             // check if added product is existed on the cart or not
-            bool productIsExisted = false;
+            bool productInCart = false;
             // Every line item with this entry ID has its quantity raised, not only the first one.
             foreach (LineItem item in _cartHelper.LineItems.Where(item => item.CatalogEntryId.Equals(entry.ID)))
             {
                 // found added product, update its quantity 
-                productIsExisted = true;
+                productInCart = true;
                 item.Quantity += quantity;
             }
 
             // added product is not existed on the cart, add new line item to the cart
-            if (!productIsExisted)
+            if (!productInCart)
             {
                 _cartHelper.AddEntry(entry, quantity, false, _cartHelperToRemove);
             }

@@ -509,8 +509,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
             _cartHelper.Cart.AcceptChanges();
 
             //In case this is the Single Shipping mode, Merge all the shipments in 1 new shipment
-            var mul = new MultipleShippingController(_cartHelper.Cart);
-            mul.MergeShipment();
+            var multipleShippingController = new MultipleShippingController(_cartHelper.Cart);
+            multipleShippingController.MergeShipment();
 
             return new CheckoutResult { IsSuccess = true };
         }
@@ -829,8 +829,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                     // cart's address object.
                     if (String.IsNullOrEmpty(shippingAddress.CountryName))
                     {
-                        var lok = CountryManager.GetCountries().Country;
-                        CountryDto.CountryRow countryRow = lok.FirstOrDefault(c => c.Code.Equals(shippingAddress.CountryCode, StringComparison.OrdinalIgnoreCase));
+                        var countries = CountryManager.GetCountries().Country;
+                        CountryDto.CountryRow countryRow = countries.FirstOrDefault(c => c.Code.Equals(shippingAddress.CountryCode, StringComparison.OrdinalIgnoreCase));
                         shippingAddress.CountryName = countryRow == null ? String.Empty : countryRow.Name;
                     }
                     companyShipment.CountryName = shippingAddress.CountryName;
@@ -877,8 +877,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         /// </summary>
         protected static string GetShippingCostForShipment(Shipment shipment, string languageCode)
         {
-            var lshippingMethodsResult = ShippingManager.GetShippingMethods(languageCode);
-            var shippingMethodDto = lshippingMethodsResult.ShippingMethod.Where(c => c.ShippingMethodId.Equals(shipment.ShippingMethodId)).FirstOrDefault();
+            var shippingMethods = ShippingManager.GetShippingMethods(languageCode);
+            var shippingMethodDto = shippingMethods.ShippingMethod.Where(c => c.ShippingMethodId.Equals(shipment.ShippingMethodId)).FirstOrDefault();
             var shippingType = Type.GetType(shippingMethodDto.ShippingOptionRow.ClassName);
 
             if (shippingType == null)
@@ -1179,12 +1179,12 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         {
             // The UI culture is switched to the site language only for the lookup and restored
             // afterwards; an exception in between leaves it switched.
-            var temp = System.Threading.Thread.CurrentThread.CurrentUICulture;
+            var originalUICulture = System.Threading.Thread.CurrentThread.CurrentUICulture;
             System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo(SiteContext.Current.LanguageName);
             var entry = CatalogContext.Current.GetCatalogEntry(item.CatalogEntryId, new CatalogEntryResponseGroup(CatalogEntryResponseGroup.ResponseGroup.CatalogEntryFull));
             // A maxSize of zero or below falls back to 100.
             string result = entry != null ? StoreHelper.GetEntryDisplayName(entry).StripPreviewText(maxSize <= 0 ? 100 : maxSize) : item.DisplayName.StripPreviewText(maxSize <= 0 ? 100 : maxSize);
-            System.Threading.Thread.CurrentThread.CurrentUICulture = temp;
+            System.Threading.Thread.CurrentThread.CurrentUICulture = originalUICulture;
             return result;
         }
 

@@ -57,16 +57,16 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
         {
             get
             {
-                var ordertotalDiscout = new Money(0, _orderForm.Parent.BillingCurrency);
+                var orderTotalDiscount = new Money(0, _orderForm.Parent.BillingCurrency);
                 if (_orderForm != null)
                 {
                     foreach (var li in _orderForm.LineItems)
                     {
-                        ordertotalDiscout += new Money(li.LineItemDiscountAmount + li.OrderLevelDiscountAmount, _orderForm.Parent.BillingCurrency);
+                        orderTotalDiscount += new Money(li.LineItemDiscountAmount + li.OrderLevelDiscountAmount, _orderForm.Parent.BillingCurrency);
                     }
                 }
 
-                return ordertotalDiscout;
+                return orderTotalDiscount;
             }
         }
 

@@ -87,12 +87,12 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
             string marketTagName = (new MarketTag(marketId)).Name;
             // The market filter runs before Take, so up to the limit of market-matching reviews
             // remain.
-            var latestTenComments = comments.Where(c => c.EntityTags.ContainsTag(marketTagName)).Take(limit);
-            var reveiws = latestTenComments.Select(item => new ProductReview(item.ToSerializable()){ProductPageLink = _reviewHelper.GetProductPageLink(item)}).ToList();
+            var latestComments = comments.Where(c => c.EntityTags.ContainsTag(marketTagName)).Take(limit);
+            var reviews = latestComments.Select(item => new ProductReview(item.ToSerializable()){ProductPageLink = _reviewHelper.GetProductPageLink(item)}).ToList();
             // Each body is cut to 150 characters for display.
-            reveiws.ForEach(c => c.HtmlBody = c.HtmlBody.ToShorten(CommentLengthLimit, false));
+            reviews.ForEach(c => c.HtmlBody = c.HtmlBody.ToShorten(CommentLengthLimit, false));
 
-            result.Items = reveiws;
+            result.Items = reviews;
             return true;
         }
     }

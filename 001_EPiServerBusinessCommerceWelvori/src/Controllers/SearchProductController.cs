@@ -85,12 +85,12 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
             }
 
             // Trim and reduce multiple spaces to only one.
-            string st = Regex.Replace(keyword.Trim(), @"\s+", " ");
+            string trimmedKeyword = Regex.Replace(keyword.Trim(), @"\s+", " ");
 
-            CatalogEntrySearchCriteria searchCritetia = _searchFilterHelper.CreateSearchCriteria(st, null);
+            CatalogEntrySearchCriteria searchCriteria = _searchFilterHelper.CreateSearchCriteria(trimmedKeyword, null);
 
             // Catalog names are added from available catalogs only when the helper supplied none.
-            if (searchCritetia.CatalogNames.Count == 0)
+            if (searchCriteria.CatalogNames.Count == 0)
             {
                 CatalogDto cat = CatalogContext.Current.GetCatalogDto();
 
@@ -100,25 +100,25 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                     {
                         if (row.IsAvailable())
                         {
-                            searchCritetia.CatalogNames.Add(row.Name);
+                            searchCriteria.CatalogNames.Add(row.Name);
                         }
                     }
                 }
             }
 
-            searchCritetia.StartingRecord = startingRecord;
-            searchCritetia.RecordsToRetrieve = recordsToRetrieve;
+            searchCriteria.StartingRecord = startingRecord;
+            searchCriteria.RecordsToRetrieve = recordsToRetrieve;
 
             Entries search;
             try
             {
-                search = _searchFilterHelper.SearchEntries(searchCritetia, new CatalogEntryResponseGroup(CatalogEntryResponseGroup.ResponseGroup.CatalogEntryFull), true,
+                search = _searchFilterHelper.SearchEntries(searchCriteria, new CatalogEntryResponseGroup(CatalogEntryResponseGroup.ResponseGroup.CatalogEntryFull), true,
                                                                 new TimeSpan(0, 10, 0));
             }
             catch (SearchException ex)
             {
                 _log.Error(string.Format(CultureInfo.CurrentUICulture,
-                                         "Error when searching products, keyword was '{0}'", st), ex);
+                                         "Error when searching products, keyword was '{0}'", trimmedKeyword), ex);
 
                 search = _emptyEntries;
             }
@@ -141,20 +141,20 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
 
         private CatalogEntrySearchCriteria CreateSearchCriteria(string keyword, string catalogNodeCode, int startingRecord, int recordsToRetrieve)
         {
-            CatalogEntrySearchCriteria searchCritetia = _searchFilterHelper.CreateSearchCriteria(keyword, CatalogEntrySearchCriteria.DefaultSortOrder);
+            CatalogEntrySearchCriteria searchCriteria = _searchFilterHelper.CreateSearchCriteria(keyword, CatalogEntrySearchCriteria.DefaultSortOrder);
 
-            searchCritetia.StartingRecord = startingRecord;
-            searchCritetia.RecordsToRetrieve = recordsToRetrieve;
+            searchCriteria.StartingRecord = startingRecord;
+            searchCriteria.RecordsToRetrieve = recordsToRetrieve;
 
             foreach (CatalogDto.CatalogRow row in _catalogContext.GetCatalogDto().Catalog)
             {
                 if (row.IsAvailable())
                 {
-                    searchCritetia.CatalogNames.Add(row.Name);
+                    searchCriteria.CatalogNames.Add(row.Name);
                 }
             }
 
-            return searchCritetia;
+            return searchCriteria;
         }
     }
 }

@@ -59,14 +59,14 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
             Association[] associations = entry.Associations;
             if (associations != null)
             {
-                foreach (Association asso in associations)
+                foreach (Association association in associations)
                 {
                     // The tab shows only when some cross-sell association points to an entry that
                     // still resolves as available; an association list that is present but empty
                     // is skipped.
-                    if (asso.EntryAssociations != null && asso.Name == "CrossSell" && asso.EntryAssociations.Association.Length > 0)
+                    if (association.EntryAssociations != null && association.Name == "CrossSell" && association.EntryAssociations.Association.Length > 0)
                     {
-                        if (asso.EntryAssociations.Association.Any(e => e.Entry.IsAvailable()))
+                        if (association.EntryAssociations.Association.Any(e => e.Entry.IsAvailable()))
                         {
                             return true;
                         }

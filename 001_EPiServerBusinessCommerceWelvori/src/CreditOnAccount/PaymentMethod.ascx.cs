@@ -18,7 +18,7 @@ namespace EPiServer.Business.Commerce.Welvoria.CreditOnAccount
 {
     public partial class PaymentMethod : BaseStoreUserControl, IPaymentOption
     {
-        private IUser _curentUser = DefaultSecurity.CurrentUser;
+        private IUser _currentUser = DefaultSecurity.CurrentUser;
 
         #region IPaymentOption Members
 
@@ -26,7 +26,7 @@ namespace EPiServer.Business.Commerce.Welvoria.CreditOnAccount
         {            
             Page.Validate(ID);
 
-            if (null == _curentUser)
+            if (null == _currentUser)
             {
                 return false;
             }
@@ -53,11 +53,11 @@ namespace EPiServer.Business.Commerce.Welvoria.CreditOnAccount
                 throw new ArgumentNullException("form");
             }
 
-            Currency currentCurency = GetDefaultCurrency();
+            Currency defaultCurrency = GetDefaultCurrency();
 
             OtherPayment payment = new OtherPayment();
             payment.BillingAddressId = form.BillingAddressId;
-            payment.Amount = CurrencyFormatter.ConvertCurrency(new Money(form.Total, SiteContext.Current.Currency), currentCurency).Amount;
+            payment.Amount = CurrencyFormatter.ConvertCurrency(new Money(form.Total, SiteContext.Current.Currency), defaultCurrency).Amount;
             
             return payment;
         }

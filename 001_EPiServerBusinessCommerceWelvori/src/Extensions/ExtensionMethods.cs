@@ -73,11 +73,11 @@ namespace EPiServer.Business.Commerce.Welvoria.Extensions
             // NameValueCollection has no public way to clear its read-only flag, so its non-public
             // IsReadOnly property is set through reflection; a request query string would
             // otherwise throw on Add and Remove.
-            var reseter = typeof(NameValueCollection).GetProperty("IsReadOnly",
+            var isReadOnlyProperty = typeof(NameValueCollection).GetProperty("IsReadOnly",
                 System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 
             // Make collection writable
-            reseter.SetValue(queryString, false, null);
+            isReadOnlyProperty.SetValue(queryString, false, null);
 
             // The indexer replaces any "nc" value the query string already holds.
             queryString["nc"] = catalogNodeCode;
@@ -100,7 +100,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Extensions
             }
 
             // Make collection readonly again
-            reseter.SetValue(queryString, true, null);
+            isReadOnlyProperty.SetValue(queryString, true, null);
         }
 
         public static void RegisterStartupClientScriptFile(this System.Web.UI.Page page, string key, string rootRelativePath)

@@ -31,10 +31,10 @@ namespace EPiServer.Business.Commerce.Welvoria.Helpers
 
         public virtual string GenerateTokenKey()
         {
-            string tempToken = RandomString();
-            HttpContext.Current.Session[TokenKey] = tempToken;
+            string newToken = RandomString();
+            HttpContext.Current.Session[TokenKey] = newToken;
 
-            return tempToken;
+            return newToken;
         }
 
         private string RandomString()

@@ -531,8 +531,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Helpers
 				{
 					if (cat[i] != null)
 					{
-						MetaClass cur = Mediachase.Commerce.Storage.MetaHelper.LoadMetaClassCached(Mediachase.Commerce.Catalog.CatalogContext.MetaDataContext, cat[i].MetaClassId);
-						if (cur.Name.Equals("Region", StringComparison.OrdinalIgnoreCase))
+						MetaClass metaClass = Mediachase.Commerce.Storage.MetaHelper.LoadMetaClassCached(Mediachase.Commerce.Catalog.CatalogContext.MetaDataContext, cat[i].MetaClassId);
+						if (metaClass.Name.Equals("Region", StringComparison.OrdinalIgnoreCase))
 						{
 							return node;
 						}

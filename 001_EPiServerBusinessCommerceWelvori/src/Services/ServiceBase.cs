@@ -38,14 +38,14 @@ namespace EPiServer.Business.Commerce.Welvoria.Services
                 return String.Empty;
             }
 
-            HttpCookie tokenKeyert = HttpContext.Current.Request.Cookies["AntiForgery"];
+            HttpCookie tokenCookie = HttpContext.Current.Request.Cookies["AntiForgery"];
 
-            if (tokenKeyert == null)
+            if (tokenCookie == null)
             {
                 return String.Empty;
             }
 
-            return ExecuteWithAntiForgery(serviceMethod, generateNewTokenKey, tokenKeyert.Value);
+            return ExecuteWithAntiForgery(serviceMethod, generateNewTokenKey, tokenCookie.Value);
         }
 
         protected virtual string ExecuteWithAntiForgery(Action serviceMethod, bool generateNewTokenKey, string tokenKey)

@@ -111,8 +111,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Pages
             string contentID = "Template" + this.ID;
             // The control id is built from this page's ID; if a control with that id already
             // exists in the holder, nothing is loaded again.
-            Control ctr = ProductInfoHolder.FindControl(contentID);
-            if (ctr == null)
+            Control control = ProductInfoHolder.FindControl(contentID);
+            if (control == null)
             {
                 string path = detailController.GetTemplatePath(CurrentCatalogEntry.CatalogEntry[0].TemplateName);
                 if (string.IsNullOrEmpty(path))
@@ -124,8 +124,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Pages
                 }
                 try
                 {
-                    ctr = LoadControl(path);
-                    DetailPageRenderController.LoadContextToControl(ctr, Code);
+                    control = LoadControl(path);
+                    DetailPageRenderController.LoadContextToControl(control, Code);
                 }
                 catch (HttpException ex)
                 {
@@ -137,7 +137,7 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Pages
                         throw;
                 }
                 
-                ProductInfoHolder.Controls.Add(ctr);
+                ProductInfoHolder.Controls.Add(control);
                 // Browse history is recorded only after the template has loaded and been added.
                 new RecentlyViewedController().AddBrowseHistory(Code);
             }

@@ -24,14 +24,14 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units
             {
                 // The as-cast yields null when the property is unset or has another type, and both
                 // cases fall through to the start page link.
-                var myPageLinkRef = StartPageData["MyWishListPageLink"] as PageReference;
+                var wishListPageLink = StartPageData["MyWishListPageLink"] as PageReference;
 
-                if (myPageLinkRef == null)
+                if (wishListPageLink == null)
                 {
                     return ContentReference.StartPage.GetFriendlyPageLink();
                 }
 
-                return myPageLinkRef.GetFriendlyPageLink();
+                return wishListPageLink.GetFriendlyPageLink();
             }
         }
 
@@ -56,16 +56,16 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units
             {
                 // An unset link gives null from the as-cast, so the check below must cover both
                 // null and empty references.
-                var pr = StartPageData == null ? PageReference.EmptyReference : StartPageData["LoginPageLink"] as PageReference;
+                var loginPageLink = StartPageData == null ? PageReference.EmptyReference : StartPageData["LoginPageLink"] as PageReference;
                 string loginPath;
 
-                if (PageReference.IsNullOrEmpty(pr))
+                if (PageReference.IsNullOrEmpty(loginPageLink))
                 {
                     loginPath = FormsAuthentication.LoginUrl;
                 }
                 else
                 {
-                    var page = DataFactory.Instance.GetPage(pr);
+                    var page = DataFactory.Instance.GetPage(loginPageLink);
                     // If no page comes back, the path is empty, and only the ReturnUrl query is
                     // produced.
                     loginPath = page == null ? string.Empty : page.LinkURL;

@@ -29,13 +29,13 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Static
             // the user's selection.
             if (!IsPostBack)
             {
-                foreach (var mk in new MarketStorage().GetAvailableMarkets())
+                foreach (var market in new MarketStorage().GetAvailableMarkets())
                 {
-                    string marketName = mk.MarketName;
+                    string marketName = market.MarketName;
                     // A market without a name is shown by its ID.
-                    marketName = string.IsNullOrWhiteSpace(marketName) ? mk.MarketId.ToString() : marketName;
+                    marketName = string.IsNullOrWhiteSpace(marketName) ? market.MarketId.ToString() : marketName;
 
-                    MarketList.Items.Add(new System.Web.UI.WebControls.ListItem(marketName, mk.MarketId.ToString()));
+                    MarketList.Items.Add(new System.Web.UI.WebControls.ListItem(marketName, market.MarketId.ToString()));
                 }
 
                 // If the current market is not among the available ones, setting SelectedValue

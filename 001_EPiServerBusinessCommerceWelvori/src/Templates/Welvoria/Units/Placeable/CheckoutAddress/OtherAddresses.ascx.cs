@@ -55,12 +55,12 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
             {
                 // The preferred address for this role is shown by PrimaryAddress, so it is left
                 // out of the list here; a null preferred address keeps every address.
-                CustomerAddress defaulAddress = IsShippingAddress ?
+                CustomerAddress defaultAddress = IsShippingAddress ?
                     customerContact.PreferredShippingAddress : customerContact.PreferredBillingAddress;
 
                 // The query is deferred and runs again on each Count() and on DataBind.
                 this._otherAddresses = customerContact.ContactAddresses
-                    .Where(contact => (defaulAddress == null || defaulAddress.AddressId != contact.AddressId))
+                    .Where(contact => (defaultAddress == null || defaultAddress.AddressId != contact.AddressId))
                     .Select(contact => new Address(contact) { CountryName = this.GetCountryName(contact.CountryCode) });
 
                 if (this._otherAddresses.Count() > 0)

@@ -34,17 +34,17 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
         /// </summary>
         protected Money CalculateShippingCost(Shipment shipment)
         {
-            var sms = ShippingManager.GetShippingMethods(this.CurrentPage.LanguageID);
+            var shippingMethods = ShippingManager.GetShippingMethods(this.CurrentPage.LanguageID);
             // this is not a very good way to do this since we are going to the database here
             // should probably at some point come up with better way to do this.
-            var smr = sms.ShippingMethod.Where(c => c.ShippingMethodId.Equals(shipment.ShippingMethodId)).FirstOrDefault();
-            if (smr == null)
+            var shippingMethod = shippingMethods.ShippingMethod.Where(c => c.ShippingMethodId.Equals(shipment.ShippingMethodId)).FirstOrDefault();
+            if (shippingMethod == null)
                 return new Money(shipment.ShippingSubTotal - shipment.ShippingDiscountAmount, SiteContext.Current.Currency);
             // The gateway type comes from the class name stored on the shipping option row; a name
             // that cannot be resolved throws.
-            Type type = System.Type.GetType(smr.ShippingOptionRow.ClassName);
+            Type type = System.Type.GetType(shippingMethod.ShippingOptionRow.ClassName);
             if (type == null)
-                throw new TypeInitializationException(smr.ShippingOptionRow.ClassName, null);
+                throw new TypeInitializationException(shippingMethod.ShippingOptionRow.ClassName, null);
             string message = String.Empty;
             IShippingGateway shippingGateway = (IShippingGateway)Activator.CreateInstance(type);
             Money shipCost = shippingGateway.GetRate(new MarketStorage().GetCurrentMarket(), shipment.ShippingMethodId, shipment, ref message).Money;
