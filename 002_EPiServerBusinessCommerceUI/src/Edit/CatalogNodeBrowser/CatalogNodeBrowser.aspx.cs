@@ -23,7 +23,7 @@ namespace EPiServer.Business.Commerce.UI.Edit.CatalogNodeBrowser
         #region Consts
         private const string _KeyXml = "EPiServer.Business.Commerce.CatalogNodeBrowser::Xml";
         private const string _KeyNodes = "EPiServer.Business.Commerce.CatalogNodeBrowser::Nodes";
-        private const Char _Seperatetor = ';';
+        private const Char _Separator = ';';
         #endregion
 
         #region Fields
@@ -265,8 +265,8 @@ namespace EPiServer.Business.Commerce.UI.Edit.CatalogNodeBrowser
                     }
                     else if (e.Node.Depth > 1)
                     {
-                        parentId = int.Parse(e.Node.Value.Split(_Seperatetor)[0]);
-                        catalogNodeId = int.Parse(e.Node.Value.Split(_Seperatetor)[1]);
+                        parentId = int.Parse(e.Node.Value.Split(_Separator)[0]);
+                        catalogNodeId = int.Parse(e.Node.Value.Split(_Separator)[1]);
                         try
                         {
                             // A missing entry yields null rather than an exception, and the catch
@@ -291,13 +291,13 @@ namespace EPiServer.Business.Commerce.UI.Edit.CatalogNodeBrowser
                         // catalogNodeId stays 0, which selects its top level nodes.
                         nodes.Where(node => node.ParentNodeId == catalogNodeId).ToList().ForEach(delegate(CatalogNode catalogNode)
                         {
-                            TreeNode node = new TreeNode(catalogNode.Name, catalogNode.CatalogId.ToString() + _Seperatetor + catalogNode.CatalogNodeId.ToString());
+                            TreeNode node = new TreeNode(catalogNode.Name, catalogNode.CatalogId.ToString() + _Separator + catalogNode.CatalogNodeId.ToString());
                             node.PopulateOnDemand = true;
                             node.SelectAction = TreeNodeSelectAction.Select;
                             e.Node.ChildNodes.Add(node);
                             // The XML gets the same name and value as the TreeView child so
                             // FindXmlNode can match it on later postbacks.
-                            xmlNode.AppendChild(CreateXmlNode(catalogNode.Name, catalogNode.CatalogId.ToString() + _Seperatetor + catalogNode.CatalogNodeId.ToString(), false, true));
+                            xmlNode.AppendChild(CreateXmlNode(catalogNode.Name, catalogNode.CatalogId.ToString() + _Separator + catalogNode.CatalogNodeId.ToString(), false, true));
                         });
                         catalogTree.ExpandDepth = e.Node.Depth + 1;
                         // The expand depth is stored on the root element so it is restored with
@@ -397,7 +397,7 @@ namespace EPiServer.Business.Commerce.UI.Edit.CatalogNodeBrowser
                 if (provider == null)
                 {
                     // The second part of "catalogId;catalogNodeId" is the catalog node id.
-                    string catalogNodeId = catalogTree.SelectedNode.Value.Split(_Seperatetor)[1];
+                    string catalogNodeId = catalogTree.SelectedNode.Value.Split(_Separator)[1];
                     return CatalogContext.Current.GetCatalogNode(int.Parse(catalogNodeId)).ID;
                 }
                 else
