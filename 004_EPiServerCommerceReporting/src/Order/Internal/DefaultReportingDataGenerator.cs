@@ -177,8 +177,8 @@ namespace EPiServer.Commerce.Reporting.Order.Internal
 
             // Seeded at 1 so the first page is always fetched; it is then replaced by the reported
             // total.
-            var totalOrdersCountCount = 1;
-            while (totalCount < totalOrdersCountCount)
+            var totalOrdersCount = 1;
+            while (totalCount < totalOrdersCount)
             {
                 orderFilter.StartingIndex = totalCount;
                 var searchResults = Commerce.Order.IOrderSearchServiceExtensions.FindPurchaseOrders(_orderSearchService, orderFilter);
@@ -192,7 +192,7 @@ namespace EPiServer.Commerce.Reporting.Order.Internal
 
                 // An empty page ends the search even when the reported total is higher, so the
                 // same request is not repeated for ever.
-                totalOrdersCountCount = pageCount == 0 ? totalCount : searchResults.TotalRecords;
+                totalOrdersCount = pageCount == 0 ? totalCount : searchResults.TotalRecords;
             }
         }
 
