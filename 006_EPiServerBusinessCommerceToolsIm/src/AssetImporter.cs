@@ -322,16 +322,16 @@ namespace EPiServer.Business.Commerce.Tools.ImportAsset
                 var targetProductFolder = packageFolder.GetOrCreateFolderEntity(mapping.ProductCode);
 
                 // original images directory, joined with this platform's separator
-                var sourceImavePathSmall = Path.Combine(sourceImageDirectory, Constants.SMALL, mapping.ImageName);
-                var sourceImavePathMedium = Path.Combine(sourceImageDirectory, Constants.MEDIUM, mapping.ImageName);
+                var sourceImagePathSmall = Path.Combine(sourceImageDirectory, Constants.SMALL, mapping.ImageName);
+                var sourceImagePathMedium = Path.Combine(sourceImageDirectory, Constants.MEDIUM, mapping.ImageName);
 
                 // parent asset folder
                 var productFolderSmall = targetProductFolder.GetOrCreateFolderEntity(Constants.SMALL);
                 var productFolderMedium = targetProductFolder.GetOrCreateFolderEntity(Constants.MEDIUM);
 
                 // actual file
-                var assetSmallElementEntity = productFolderSmall.GetOrCreateElementEntity(mapping.ImageName, sourceImavePathSmall);
-                var assetMediumElementEntity = productFolderMedium.GetOrCreateElementEntity(mapping.ImageName, sourceImavePathMedium);
+                var assetSmallElementEntity = productFolderSmall.GetOrCreateElementEntity(mapping.ImageName, sourceImagePathSmall);
+                var assetMediumElementEntity = productFolderMedium.GetOrCreateElementEntity(mapping.ImageName, sourceImagePathMedium);
                 #endregion
 
                 #region add assets to the product

@@ -124,13 +124,13 @@ namespace EPiServer.Business.Commerce.Tools.ImportAsset
         /// <returns></returns>
         public static FolderElementEntity GetOrCreateElementEntity(this FolderEntity parentFolderEntity, string assetName, string filePath)
         {
-            var elementEntityFirstOrDefault = FolderEntity.GetChildElements(parentFolderEntity.PrimaryKeyId.Value)
+            var elementEntity = FolderEntity.GetChildElements(parentFolderEntity.PrimaryKeyId.Value)
                                                                      .FirstOrDefault(e => e.Name.Equals(assetName, StringComparison.OrdinalIgnoreCase));
-            if (elementEntityFirstOrDefault == null)
+            if (elementEntity == null)
             {
-                elementEntityFirstOrDefault = CreateElementEntityFromImageFile(parentFolderEntity.PrimaryKeyId.Value, assetName, filePath);
+                elementEntity = CreateElementEntityFromImageFile(parentFolderEntity.PrimaryKeyId.Value, assetName, filePath);
             }
-            return elementEntityFirstOrDefault;
+            return elementEntity;
         }
 
         /// <summary>
