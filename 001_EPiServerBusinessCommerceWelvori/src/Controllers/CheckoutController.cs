@@ -584,11 +584,11 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
                 countryId = countryResultDto.Country[0].CountryId;
 
             //Retrieve the list of state/province
-            CountryDto cDto = CountryManager.GetCountries(true);
-            if (cDto.StateProvince != null && cDto.StateProvince.Count > 0)
+            CountryDto countryDto = CountryManager.GetCountries(true);
+            if (countryDto.StateProvince != null && countryDto.StateProvince.Count > 0)
             {
                 // Find the region id
-                foreach (CountryDto.StateProvinceRow state in cDto.StateProvince)
+                foreach (CountryDto.StateProvinceRow state in countryDto.StateProvince)
                 {
                     // The region is matched by name against either State or RegionCode, and the
                     // first state with that name in any country is taken.
@@ -1194,12 +1194,12 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
             return _cartHelper.FindAddressByName(addressId);
         }
 
-        private static void AddNoteToPurchaseOrder(string noteDetaisPatternName, PurchaseOrder purchaseOrder, params string[] parmeters)
+        private static void AddNoteToPurchaseOrder(string noteDetailsPatternName, PurchaseOrder purchaseOrder, params string[] parameters)
         {
             var resManager = new StoreResourceManager();
-            string detail = resManager.GetString(noteDetaisPatternName);
+            string detail = resManager.GetString(noteDetailsPatternName);
             // The note pattern is formatted with the user name and "Public site", in that order.
-            string noteDetails = String.Format(CultureInfo.InvariantCulture, detail, parmeters);
+            string noteDetails = String.Format(CultureInfo.InvariantCulture, detail, parameters);
             OrderNotesManager.AddNoteToPurchaseOrder(purchaseOrder, noteDetails, OrderNoteTypes.System, SecurityContext.Current.CurrentUserId);
         }
 
@@ -1230,16 +1230,16 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
 
             try
             {
-                var mc = new MailController(enableSsl, true);
+                var mailController = new MailController(enableSsl, true);
                 // The confirmation goes to the customer; the notification below goes to the store
                 // address, both sent from the store address.
                 var msg = String.Format(CultureInfo.InvariantCulture, _languageManager.Translate("/Welvoria/Checkout/ConfirmationStep/Email/OrderConfirm"), order.CustomerName, storeTitle);
                 var templateContent = TemplateService.Process("order-purchaseorder-confirm", System.Threading.Thread.CurrentThread.CurrentCulture, dic);
-                mc.SendMail(from, to, msg, templateContent);
+                mailController.SendMail(from, to, msg, templateContent);
 
                 msg = String.Format(CultureInfo.InvariantCulture, _languageManager.Translate("/Welvoria/Checkout/ConfirmationStep/Email/OrderNotification"), order.TrackingNumber, storeTitle);
                 templateContent = TemplateService.Process("order-purchaseorder-notify", System.Threading.Thread.CurrentThread.CurrentCulture, dic);
-                mc.SendMail(from, adminEmailAddress, msg, templateContent);
+                mailController.SendMail(from, adminEmailAddress, msg, templateContent);
             }
             catch (FormatException fex)
             {

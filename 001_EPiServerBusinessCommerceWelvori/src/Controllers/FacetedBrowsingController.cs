@@ -128,9 +128,9 @@ namespace EPiServer.Business.Commerce.Welvoria.Controllers
 
             // Results the helper has already produced are reused; a new search runs only when
             // there are none.
-            ISearchResults s = _searchFilterHelper.Results;
+            ISearchResults existingResults = _searchFilterHelper.Results;
 
-            ISearchFacetGroup[] result = s != null ? s.FacetGroups : _searchFilterHelper.SearchEntries(criteria).FacetGroups;
+            ISearchFacetGroup[] result = existingResults != null ? existingResults.FacetGroups : _searchFilterHelper.SearchEntries(criteria).FacetGroups;
 
             // The key stays empty when caching is off, and then nothing is stored.
             if (!string.IsNullOrEmpty(cacheKey))

@@ -84,13 +84,13 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
         {
             Money initCost = new Money(0m, SiteContext.Current.Currency);
 
-            var ch = new CartHelper(Cart.DefaultName, Mediachase.Commerce.Security.SecurityContext.Current.CurrentUserId, new MarketStorage().GetCurrentMarket());
+            var cartHelper = new CartHelper(Cart.DefaultName, Mediachase.Commerce.Security.SecurityContext.Current.CurrentUserId, new MarketStorage().GetCurrentMarket());
 
             // With nothing checked the loop is skipped, so covered shows zero and remaining equals
             // the full total.
             foreach (IPaymentOption option in GetPaymentOptionControls())
             {
-                Payment fakePayment = option.PreProcess(ch.OrderForm);
+                Payment fakePayment = option.PreProcess(cartHelper.OrderForm);
                 initCost += new Money(fakePayment.Amount, SiteContext.Current.Currency);
             }
 

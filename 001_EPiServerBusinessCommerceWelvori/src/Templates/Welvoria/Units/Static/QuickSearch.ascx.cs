@@ -65,14 +65,14 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Static
             // rebinding would reset it before SelectedIndexChanged reads it.
             if (!IsPostBack)
             {
-                BindPopulatSearches();
+                BindPopularSearches();
             }
         }
 
         //--------------------------------------------------------------
         //  Description // Bind the popular search phrases onto dropdown list control.
         //-------------------------------------------------------------
-        private void BindPopulatSearches()
+        private void BindPopularSearches()
         {
             // Requests at most MaxNumberOfItem phrases, or 15 when it is unset, before the default
             // entry is put first.

@@ -64,15 +64,15 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
 
             if (purchaseOrder != null)
             {
-                CartHelper ch = new CartHelper(Cart.DefaultName, SecurityContext.Current.CurrentUserId,
+                CartHelper cartHelper = new CartHelper(Cart.DefaultName, SecurityContext.Current.CurrentUserId,
                     new EPiServer.Business.Commerce.Welvoria.Helpers.MarketStorage().GetCurrentMarket());
                 // The currency is copied before the lines are added so the basket prices in the
                 // original order's currency.
-                ch.Cart.BillingCurrency = purchaseOrder.BillingCurrency;
-                ch.Cart.Add(purchaseOrder, true);
+                cartHelper.Cart.BillingCurrency = purchaseOrder.BillingCurrency;
+                cartHelper.Cart.Add(purchaseOrder, true);
 
                 // Persists the basket before redirecting; without it the added lines are lost.
-                ch.Cart.AcceptChanges();
+                cartHelper.Cart.AcceptChanges();
 
                 Response.Redirect(GetPageLinkValueFromStartPage("ShoppingBasketPage"));
             }
