@@ -111,7 +111,7 @@ namespace EPiServer.Business.Commerce.UI.Controllers
             DateTime dateTimeNow = DateTime.UtcNow;
             // An order falls in a period by its Modified time, compared with UTC midnight
             // boundaries.
-            var ordersToDay = purchaseOrders.Where(o => o.Modified >= new DateTime(dateTimeNow.Year, dateTimeNow.Month, dateTimeNow.Day));
+            var ordersToday = purchaseOrders.Where(o => o.Modified >= new DateTime(dateTimeNow.Year, dateTimeNow.Month, dateTimeNow.Day));
             // The weekday number counts from Sunday as 0, so the week starts Sunday at midnight.
             // On a Wednesday the cutoff is three days back.
             var ordersThisWeek = purchaseOrders.Where(o => o.Modified >= dateTimeNow.Date.AddDays(-dateTimeNow.DayOfWeek.GetHashCode()));
@@ -123,7 +123,7 @@ namespace EPiServer.Business.Commerce.UI.Controllers
                 SalesSource = salesSource,
                 SalesMonthlySource = salesMonthlySource,
                 NumberOfOrdersAll = purchaseOrders.Count(),
-                NumberOfOrdersToday = ordersToDay.Count(),
+                NumberOfOrdersToday = ordersToday.Count(),
                 NumberOfOrdersThisWeek = ordersThisWeek.Count(),
                 NumberOfOrdersThisMonth = ordersThisMonth.Count(),
                 NumberOfOrdersThisYear = ordersThisYear.Count()
