@@ -46,11 +46,11 @@ public class Module_Editors_CuteEditor_EditorControl : System.Web.UI.UserControl
         get
         {
             // Cast to WebControl so Height and Width go through the base sizing properties.
-            return ((WebControl)HtmlTextBoxCtrl).Height;
+            return HtmlTextBoxCtrl.Height;
         }
         set
         {
-            ((WebControl)HtmlTextBoxCtrl).Height = value; 
+            HtmlTextBoxCtrl.Height = value; 
         }
     }
 
@@ -58,11 +58,11 @@ public class Module_Editors_CuteEditor_EditorControl : System.Web.UI.UserControl
     {
         get
         {
-            return ((WebControl)HtmlTextBoxCtrl).Width;
+            return HtmlTextBoxCtrl.Width;
         }
         set
         {
-            ((WebControl)HtmlTextBoxCtrl).Width = value; 
+            HtmlTextBoxCtrl.Width = value; 
         }
     }
 

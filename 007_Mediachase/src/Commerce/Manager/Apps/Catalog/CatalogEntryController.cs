@@ -47,9 +47,9 @@ namespace Mediachase.Commerce.Manager.Apps.Catalog
         {            
             // Edits go to Copy() of each DataSet, so the objects returned by the catalog system
             // are not changed until a save.
-            var catalogEntryDto = ((CatalogEntryDto)_catalogSystem.GetCatalogEntryDto(catalogEntryId, new CatalogEntryResponseGroup(CatalogEntryResponseGroup.ResponseGroup.CatalogEntryFull))).Copy();
-            var catalogAssociationDto = ((CatalogAssociationDto)_catalogSystem.GetCatalogAssociationDtoByEntryId(catalogEntryId)).Copy();
-            var catalogRelationDto = ((CatalogRelationDto)_catalogSystem.GetCatalogRelationDto(0, 0, catalogEntryId, string.Empty, new CatalogRelationResponseGroup(CatalogRelationResponseGroup.ResponseGroup.NodeEntry))).Copy();
+            var catalogEntryDto = _catalogSystem.GetCatalogEntryDto(catalogEntryId, new CatalogEntryResponseGroup(CatalogEntryResponseGroup.ResponseGroup.CatalogEntryFull)).Copy();
+            var catalogAssociationDto = _catalogSystem.GetCatalogAssociationDtoByEntryId(catalogEntryId).Copy();
+            var catalogRelationDto = _catalogSystem.GetCatalogRelationDto(0, 0, catalogEntryId, string.Empty, new CatalogRelationResponseGroup(CatalogRelationResponseGroup.ResponseGroup.NodeEntry)).Copy();
             var priceValues = LoadPriceValues(catalogEntryDto);
             // Queries stock for the code of every entry row; with no row the list is empty.
             var inventories = _inventoryService.QueryByEntry(catalogEntryDto.CatalogEntry.Cast<CatalogEntryDto.CatalogEntryRow>().Select(c => c.Code)).ToList();
@@ -64,7 +64,7 @@ namespace Mediachase.Commerce.Manager.Apps.Catalog
             // Only an existing entry has relations to load; a new one starts with an empty DTO.
             if (catalogEntryId > 0)
             {
-                catalogNodeDto = ((CatalogRelationDto)_catalogSystem.GetCatalogRelationDto(parentCatalogId, parentCatalogNodeId, catalogEntryId, string.Empty, new CatalogRelationResponseGroup(CatalogRelationResponseGroup.ResponseGroup.CatalogEntry | CatalogRelationResponseGroup.ResponseGroup.NodeEntry))).Copy();
+                catalogNodeDto = _catalogSystem.GetCatalogRelationDto(parentCatalogId, parentCatalogNodeId, catalogEntryId, string.Empty, new CatalogRelationResponseGroup(CatalogRelationResponseGroup.ResponseGroup.CatalogEntry | CatalogRelationResponseGroup.ResponseGroup.NodeEntry)).Copy();
             }
             else
             {

@@ -38,7 +38,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order
         /// </summary>
         protected void Page_Load(object sender, System.EventArgs e)
 		{
-            ((ListView)this.MyListView.CurrentListView).Sorting += new EventHandler<ListViewSortEventArgs>(this.CurrentListView_Sorting);            
+            this.MyListView.CurrentListView.Sorting += new EventHandler<ListViewSortEventArgs>(this.CurrentListView_Sorting);            
             BindData();
         }
 

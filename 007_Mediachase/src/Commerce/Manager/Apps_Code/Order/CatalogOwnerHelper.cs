@@ -59,7 +59,7 @@ namespace Mediachase.Commerce.Manager.Apps_Code.Order
                 CalretecListView ctrl = ManagementHelper.GetControlFromCollection<CalretecListView>(((Control)sender).Page.Controls, gridId);
                 if (ctrl != null)
                 {
-                    string catalogId = ((Control)ctrl).Page.Request.QueryString["catalogid"];
+                    string catalogId = ctrl.Page.Request.QueryString["catalogid"];
                     if (!String.IsNullOrEmpty(catalogId))
                     {
                         ownerId = GetCatalogOwner(Convert.ToInt32(catalogId));

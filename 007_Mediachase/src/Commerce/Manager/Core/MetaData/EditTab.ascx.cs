@@ -119,7 +119,7 @@ namespace Mediachase.Commerce.Manager.Core.MetaData
 							_metaObjects.TryGetValue(language, out metaObject);
 						editor.MetaObject = metaObject;
 						if (control is MetaControls.ExtendedPropertyControlBase)
-							((MetaControls.ExtendedPropertyControlBase)control).ExtendedItem = Item as IExtendedProperties;
+							((MetaControls.ExtendedPropertyControlBase)control).ExtendedItem = Item;
 						((BaseUserControl)control).MDContext = MDContext;
 						Controls.Add(control);
 					}
@@ -176,7 +176,7 @@ namespace Mediachase.Commerce.Manager.Core.MetaData
 		{
 			foreach (IMetaControl editor in MetaControls)
 			{
-				((IExtendedProperties)lineItem).Properties[editor.MetaField.Name] = GetValue(editor);
+				lineItem.Properties[editor.MetaField.Name] = GetValue(editor);
 			}
 		}
 

@@ -42,7 +42,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers
 			{
 				// Tax jurisdictions need the tax delete permission, all other types the shipping
 				// jurisdiction delete permission.
-				flag = ((JurisdictionType == JurisdictionManager.JurisdictionType.TaxJurisdiction) ? PrincipalInfoExtensions.IsPermitted(PrincipalInfo.Current, (Func<Permissions, PermissionType>)((Permissions x) => x.Order.TaxesDelete)) : PrincipalInfoExtensions.IsPermitted(PrincipalInfo.Current, (Func<Permissions, PermissionType>)((Permissions x) => x.Order.ShippingJurDelete)));
+				flag = ((JurisdictionType == JurisdictionManager.JurisdictionType.TaxJurisdiction) ? PrincipalInfoExtensions.IsPermitted(PrincipalInfo.Current, (Permissions x) => x.Order.TaxesDelete) : PrincipalInfoExtensions.IsPermitted(PrincipalInfo.Current, (Permissions x) => x.Order.ShippingJurDelete));
 			}
 			return flag;
 		}

@@ -114,7 +114,7 @@ namespace Mediachase.Commerce.Manager.Order.Tabs
 				return;
 
 			if (_returnreason.ReturnReasonDictionary.Count > 0)
-				row = (ReturnReasonsDto.ReturnReasonDictionaryRow)_returnreason.ReturnReasonDictionary[0];
+				row = _returnreason.ReturnReasonDictionary[0];
 			else
 				row = _returnreason.ReturnReasonDictionary.NewReturnReasonDictionaryRow();
 

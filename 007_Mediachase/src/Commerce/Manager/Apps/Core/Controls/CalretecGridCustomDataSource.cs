@@ -503,7 +503,7 @@ namespace Mediachase.Commerce.Manager.Apps.Core.Controls
 			if ((grid != null) && (grid.Columns != null)) {
 				foreach (Column column in grid.Columns[0].Column) {
 					if (column.columnType == ColumnType.Action.ToString()) {
-						foreach (object o in (object[])column.Items) {
+						foreach (object o in column.Items) {
 							if (o is Item) {
 								Item item = o as Item;
 
@@ -612,7 +612,7 @@ namespace Mediachase.Commerce.Manager.Apps.Core.Controls
 					continue;
 
 				if (info.Type == ColumnType.Template.ToString()) {
-					Control container = (Control)Page.LoadControl("~/Apps/Core/Controls/GridTemplates/CustomGridTemplateHandler.ascx");
+					Control container = Page.LoadControl("~/Apps/Core/Controls/GridTemplates/CustomGridTemplateHandler.ascx");
 
 					if (container != null) {
 						TemplateField templateField = new TemplateField();

@@ -22,7 +22,7 @@ namespace Mediachase.Commerce.Manager.Apps.Core.Uploader
                 // of the last file processed is the one sent.
                 foreach (string file in context.Request.Files)
                 {
-                    HttpPostedFile hpf = context.Request.Files[file] as HttpPostedFile;
+                    HttpPostedFile hpf = context.Request.Files[file];
                     var fileExtension = System.IO.Path.GetExtension(hpf.FileName);
                     var dataType = GetDataType(context);
                     string savePath = GetSavePath(dataType, fileExtension);

@@ -248,7 +248,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
                 {
                     // Names are compared without regard to case, so "wishlist" also counts as a
                     // wish list.
-                    var wishList = carts.Where(c => ((IOrderGroup)c).Name.Equals(wishListName, StringComparison.OrdinalIgnoreCase));
+                    var wishList = carts.Where(c => c.Name.Equals(wishListName, StringComparison.OrdinalIgnoreCase));
                     foreach (ICart cart in wishList)
                     {
                         yield return cart;
@@ -256,7 +256,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
                 }
                 else if (String.Compare(tab, "ShoppingCarts", StringComparison.OrdinalIgnoreCase) == 0)
                 {
-                    var shoppingCarts = carts.Where(c => !((IOrderGroup)c).Name.Equals(wishListName, StringComparison.OrdinalIgnoreCase));
+                    var shoppingCarts = carts.Where(c => !c.Name.Equals(wishListName, StringComparison.OrdinalIgnoreCase));
                     foreach (ICart cart in shoppingCarts)
                     {
                         yield return cart;
@@ -619,8 +619,8 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
                     return (sortOrder.ToLowerInvariant() == "ascending") ? list.OrderBy(p => p.CreditCardTypeFriendlyName)
                                           : list.OrderByDescending(p => p.CreditCardTypeFriendlyName);
                 case "lastfourdigits":
-                    return (sortOrder.ToLowerInvariant() == "ascending") ? list.OrderBy(p => ((CreditCardEntity)p).LastFourDigits.ToString())
-                                          : list.OrderByDescending(p => ((CreditCardEntity)p).LastFourDigits.ToString());
+                    return (sortOrder.ToLowerInvariant() == "ascending") ? list.OrderBy(p => p.LastFourDigits.ToString())
+                                          : list.OrderByDescending(p => p.LastFourDigits.ToString());
             }
             return null;
         }

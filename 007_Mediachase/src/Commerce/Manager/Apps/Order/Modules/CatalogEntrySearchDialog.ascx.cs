@@ -600,11 +600,11 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
                     ddlLanguages.SelectedValue = languageValueSave;
                     ddlEntryTypes.SelectedValue = entryTypesSave;
                     
-                    lblErrorInfo.Text = (string)UtilHelper.GetResFileString("{OrderStrings:Order_Search_FailAndRetry}");
+                    lblErrorInfo.Text = UtilHelper.GetResFileString("{OrderStrings:Order_Search_FailAndRetry}");
                 }
                 else
                 {
-                    lblErrorInfo.Text = (string)UtilHelper.GetResFileString("{OrderStrings:Order_Search_Fail}");
+                    lblErrorInfo.Text = UtilHelper.GetResFileString("{OrderStrings:Order_Search_Fail}");
                 }
                 lblErrorInfo.Visible = true;
             }

@@ -67,7 +67,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 			{
 				// Assumes a user id comes back whenever the order is reported in edit mode, and
 				// that the contact lookup returns a ContactEntity.
-				retVal = ((Customers.ContactEntity)CustomerContext.Current.GetContactById(userId.Value)).FullName;
+				retVal = CustomerContext.Current.GetContactById(userId.Value).FullName;
 			}
 
 			return retVal;

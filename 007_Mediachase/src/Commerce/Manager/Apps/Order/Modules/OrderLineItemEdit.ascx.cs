@@ -281,7 +281,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
                     var mos = (MetaObjectSerialized)edd["MetaObjectSerialized"];
                     foreach (DictionaryEntry prop in mos.GetValues(this.MetaDataTab.Languages[0]))
                     {
-                        ((IExtendedProperties)CurrentLineItem).Properties[prop.Key.ToString()] = prop.Value;
+                        CurrentLineItem.Properties[prop.Key.ToString()] = prop.Value;
                         if (lineItem != null)
                         {
                             ((IExtendedProperties)lineItem).Properties[prop.Key.ToString()] = prop.Value;

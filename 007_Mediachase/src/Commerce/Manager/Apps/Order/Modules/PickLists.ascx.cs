@@ -64,7 +64,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 		/// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
 		protected void Page_Load(object sender, EventArgs e)
 		{
-			((ListView)MyListView.CurrentListView).Sorting += this.CurrentListViewSorting;
+			MyListView.CurrentListView.Sorting += this.CurrentListViewSorting;
 
 			// The warehouse drop-down is bound once; the pick lists are rebound on every request
 			// because the list view does not keep its data across postbacks.
@@ -188,7 +188,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 
 			this.MyListView.CurrentListView.PrimaryKeyId = CalretecListView.MakePrimaryKeyIdString(new[] { "PickListId" });
 			this.MyListView.DataSource = view;
-			((Control)this.MyListView).DataBind();
+			this.MyListView.DataBind();
 		}
 
 		/// <summary>

@@ -230,7 +230,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 				            {"ShipmentId", ShipmentId.ToString() }
 				};
 
-			return retVal as System.Collections.Generic.IDictionary<string, string>;
+			return retVal;
 		}
 		#endregion
 	}

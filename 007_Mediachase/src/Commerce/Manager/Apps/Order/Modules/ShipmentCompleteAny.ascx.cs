@@ -124,10 +124,10 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
                                 OrderStatusManager.GetOrderShipmentStatus(shipment) == OrderShipmentStatus.Packing)
                             {
                                 DataRow row = table.NewRow();
-                                var address = ((OrderGroup)order).OrderAddresses.ToArray().FirstOrDefault(x => String.Compare(x.Name, shipment.ShippingAddressId, StringComparison.OrdinalIgnoreCase) == 0);
+                                var address = order.OrderAddresses.ToArray().FirstOrDefault(x => String.Compare(x.Name, shipment.ShippingAddressId, StringComparison.OrdinalIgnoreCase) == 0);
 
                                 row["ShipmentId"] = shipment.ShipmentId;
-                                row["CustomerName"] = ((OrderGroup)order).CustomerName;
+                                row["CustomerName"] = order.CustomerName;
                                 // Shows "undef" when no order address has the shipment's address
                                 // name.
                                 row["ShippingAddress"] = address != null

@@ -100,7 +100,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 		/// </summary>
 		protected override void OnInit(EventArgs e)
 		{
-			((ListView)MyListView.CurrentListView).PagePropertiesChanged += new EventHandler(CurrentListView_PagePropertiesChanged);
+			MyListView.CurrentListView.PagePropertiesChanged += new EventHandler(CurrentListView_PagePropertiesChanged);
 
 			// Set metaclass
 			MyListView.AppId = ManagementHelper.GetAppIdFromQueryString();

@@ -26,7 +26,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
             if (retVal)
             {
                 // Status equal to 'Awaiting Exchange' signifies that the order has been modified and the lock is required, as in case of OnHold.
-                var status = OrderStatusManager.GetOrderGroupStatus((EPiServer.Commerce.Order.IOrderGroup)(IPaymentPlan)order);
+                var status = OrderStatusManager.GetOrderGroupStatus((IPaymentPlan)order);
                 // Notes are refused for orders on hold or awaiting exchange, even for the lock
                 // holder.
                 retVal = status != OrderStatus.OnHold && status != OrderStatus.AwaitingExchange;

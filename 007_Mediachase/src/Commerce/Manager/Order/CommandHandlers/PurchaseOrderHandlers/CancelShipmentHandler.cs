@@ -65,7 +65,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandler
 			// Only the first order form's shipments are checked.
 			foreach (IShipment s in po.GetFirstForm().Shipments)
 			{
-				if (!((Mediachase.Commerce.Orders.OrderShipmentStatus)s.OrderShipmentStatus).Equals(Mediachase.Commerce.Orders.OrderShipmentStatus.Cancelled))
+				if (!s.OrderShipmentStatus.Equals(Mediachase.Commerce.Orders.OrderShipmentStatus.Cancelled))
 				{
 					allShipmentCanceled = false;
 					break;

@@ -84,7 +84,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandler
             else
             {
                 // Reads from a copy of the data set, so the lookup does not change the shared one.
-                pickList = PickListManager.GetPickListById((PickListDto)((DataSet)PickListManager.GetDto()).Copy(), pickListId);
+                pickList = PickListManager.GetPickListById((PickListDto)PickListManager.GetDto().Copy(), pickListId);
             }
 
             Dictionary<IPurchaseOrder, IEnumerable<IShipment>> purchases = GetSelectedShipments(itemsValue);
