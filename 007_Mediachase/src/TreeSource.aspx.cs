@@ -32,8 +32,7 @@ public class Apps_Markets_Tree_TreeSource : Mediachase.Web.Console.BaseClasses.B
 	{
 		var mRes = new List<Mediachase.BusinessFoundation.JsonTreeNode>();
 
-		var markets = ServiceLocator.Current.GetInstance<IMarketService>().GetAllMarkets();
-		foreach (IMarket obj in markets)
+		foreach (IMarket obj in ServiceLocator.Current.GetInstance<IMarketService>().GetAllMarkets())
 		{
 			// Node ids carry the module prefix, e.g. market "US" becomes "Markets_US"; only the
 			// label is HTML-encoded.

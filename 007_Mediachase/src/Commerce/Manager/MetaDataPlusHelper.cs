@@ -23,9 +23,7 @@ namespace Mediachase.Commerce.Manager
 			dataSource.Columns.Add(new DataColumn("Search", typeof(bool)));
             dataSource.Columns.Add(new DataColumn("FriendlyName", typeof(string)));
 
-            MetaField[] metafields = MetaField.GetList(context, namespaces);
-
-			foreach (MetaField field in metafields) {
+			foreach (MetaField field in MetaField.GetList(context, namespaces)) {
 
 				// A missing UseInComparing attribute counts as false. A value bool.Parse cannot
 				// read, such as "yes", throws FormatException.

@@ -1128,8 +1128,7 @@ public class MetaDataWrapper
         Mediachase.BusinessFoundation.Core.ListViewProfile viewProfile = new Mediachase.BusinessFoundation.Core.ListViewProfile();
         // Each call makes a fresh GUID id, so calling this again for the same class does not reuse
         // an earlier id.
-        string profileId = Guid.NewGuid().ToString();
-        viewProfile.Id = profileId;
+        viewProfile.Id = Guid.NewGuid().ToString();
         // A resource key rather than literal text, to be resolved at display time.
         viewProfile.Name = "{GlobalMetaInfo:GeneralView}";
         viewProfile.IsSystem = true;

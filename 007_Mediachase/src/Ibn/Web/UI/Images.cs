@@ -72,8 +72,7 @@ namespace  Mediachase.Ibn.Web.UI
 				var myEncoderParameters = new EncoderParameters(1);
 
 				// Save the bitmap as a JPEG file with quality level 100.
-				var myEncoderParameter = new EncoderParameter(myEncoder, 100L);
-				myEncoderParameters.Param[0] = myEncoderParameter;
+				myEncoderParameters.Param[0] = new EncoderParameter(myEncoder, 100L);
 
 				CorrectImageSize(maxWidth, maxHeight, img).Save(ms, codec, myEncoderParameters);
 				// The image is reloaded from the encoded stream so the caller gets the JPEG

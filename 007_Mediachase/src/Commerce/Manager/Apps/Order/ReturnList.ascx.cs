@@ -72,9 +72,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order
             tbl.Columns.Add(new DataColumn("Created", typeof(DateTime)) { DateTimeMode = DataSetDateTime.Local });
             tbl.Columns.Add(new DataColumn("TrackingNumber", typeof(String)));
 
-            PurchaseOrder[] results = FindReturnPurchaseOrder();
-          
-            foreach (PurchaseOrder po in results)
+            foreach (PurchaseOrder po in FindReturnPurchaseOrder())
             {
                 foreach (OrderForm form in po.ReturnOrderForms)
                 {

@@ -69,8 +69,7 @@ public partial class SalesReport : ReportingBaseClass
 
         ReportDataSource reportDataSource = new ReportDataSource();
         reportDataSource.Name = "SalesReport";
-        SalesDataSet.SalesReportDataTable reportDataTable = ((SalesDataSet)ds.DataSet).SalesReport;
-        reportDataSource.Value = reportDataTable;
+        reportDataSource.Value = ((SalesDataSet)ds.DataSet).SalesReport;
 
         // Clear existing data sources
         this.MyReportViewer.LocalReport.DataSources.Clear();

@@ -103,8 +103,7 @@ namespace Mediachase.Commerce.Manager.Apps.Reporting
                 var billingAddress = purchaseOrder.OrderAddresses.ToArray().FirstOrDefault(x => x.Name == parentOrderForm.BillingAddressId);
                 if (shipment != null)
                 {
-                    LineItem[] lineItems = Shipment.GetClonedLineItemsForShipment(shipment).ToArray();
-                    foreach (LineItem item in lineItems)
+                    foreach (LineItem item in Shipment.GetClonedLineItemsForShipment(shipment).ToArray())
                     {
                         // Find shipping address
                         OrderAddress shippingAddress = purchaseOrder.OrderAddresses.ToArray().FirstOrDefault(x => x.Name == shipment.ShippingAddressId);

@@ -38,8 +38,7 @@ namespace Mediachase.Commerce.Manager.Apps_Code.Order
             string gridId = ((CommandParameters)element).CommandArguments["GridId"];
             // Each checked row key is resolved to its catalog owner; rows whose key gives no items
             // are skipped.
-            string[] arr = CalretecListView.GetCheckedCollection(((Control)sender).Page, gridId);
-            foreach (string item in arr)
+            foreach (string item in CalretecListView.GetCheckedCollection(((Control)sender).Page, gridId))
             {
                 string[] keyValues = CalretecListView.GetPrimaryKeyIdStringItems(item);
                 if (keyValues != null)

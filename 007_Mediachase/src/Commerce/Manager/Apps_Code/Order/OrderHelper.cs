@@ -468,7 +468,7 @@ namespace Mediachase.Commerce.Manager.Apps_Code.Order
         /// </summary>
         public static OrderAddress ConvertWarehouseContactInfoToOrderAddress(IWarehouse warehouse)
         {
-            OrderAddress warehouseAddress = new OrderAddress()
+            return new OrderAddress()
             {
                 City = warehouse.ContactInformation.City,
                 CountryCode = warehouse.ContactInformation.CountryCode,
@@ -486,7 +486,6 @@ namespace Mediachase.Commerce.Manager.Apps_Code.Order
                 RegionCode = warehouse.ContactInformation.RegionCode,
                 State = warehouse.ContactInformation.State
             };
-            return warehouseAddress;
         }
 
         /// <summary>

@@ -74,8 +74,7 @@ namespace Mediachase.Commerce.Manager.Apps.Catalog.Modules
             // twice would duplicate the entries.
             if (CustomerGroupList.Items.Count == 0)
             {
-                MetaEnumItem[] enumItems = MetaDataWrapper.GetEnumByName("ContactGroup").EnumItems;
-                foreach (MetaEnumItem enumItem in enumItems)
+                foreach (MetaEnumItem enumItem in MetaDataWrapper.GetEnumByName("ContactGroup").EnumItems)
                 {
                     // Text and value are both the enum item's name, so selecting by sale code
                     // matches the name, ignoring case.

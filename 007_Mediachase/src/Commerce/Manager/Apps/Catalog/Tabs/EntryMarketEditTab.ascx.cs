@@ -119,9 +119,7 @@ namespace Mediachase.Commerce.Manager.Apps.Catalog.Tabs
             enabledMarketItems = new List<ListItem>();
             disabledMarketItems = new List<ListItem>();
 
-            var allMarkets = GetSortedMarkets(marketService);
-
-            foreach (var market in allMarkets)
+            foreach (var market in GetSortedMarkets(marketService))
             {
                 ListItem item;
                 if (!itemsByMarketId.TryGetValue(market.MarketId, out item))

@@ -461,9 +461,7 @@ namespace Mediachase.Commerce.Manager.Apps.Core.Controls
 			// Action buttons are built per data row and are always placed in the second cell. This
 			// assumes the action column sits at that position.
 			if (e.Row.RowType == DataControlRowType.DataRow && isActionColumnExist) {
-				List<Control> controlContainer = this.CreateColumnAction(e.Row.DataItem);
-
-				foreach (Control cont in controlContainer) {
+				foreach (Control cont in this.CreateColumnAction(e.Row.DataItem)) {
 					e.Row.Cells[1].Controls.Add(cont);
 				}
 			}

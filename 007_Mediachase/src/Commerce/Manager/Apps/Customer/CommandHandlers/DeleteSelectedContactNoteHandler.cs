@@ -24,8 +24,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.CommandHandlers
                         fec.Add(fe);
                     }
 
-                    EntityObject[] eoCol = BusinessManager.List("ContactNote", fec.ToArray());
-                    foreach (EntityObject eo in eoCol)
+                    foreach (EntityObject eo in BusinessManager.List("ContactNote", fec.ToArray()))
                     {
                         BusinessManager.Delete(eo);
                     }

@@ -627,8 +627,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 
         List<object> SortByInfo(List<object> currentDataSource)
         {
-            var sortedList = new List<object>();
-            return sortedList;
+            return new List<object>();
         }
 
         /// <summary>

@@ -36,8 +36,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Primitives
                 if (string.IsNullOrEmpty(val))
                     return null;
 
-                object retVal = Convert.ToInt32(val);
-                return retVal;
+                return Convert.ToInt32(val);
             }
             set
             {

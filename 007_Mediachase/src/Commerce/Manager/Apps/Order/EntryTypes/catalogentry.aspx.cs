@@ -656,8 +656,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
         {
             var catalogService = ServiceLocator.Current.GetInstance<CatalogService>();
             var responseGroup = new CatalogEntryResponseGroup(CatalogEntryResponseGroup.ResponseGroup.CatalogEntry);
-            var catalogEntry = catalogService.GetCatalogEntry(catalogEntryId, responseGroup);
-            return catalogEntry;
+            return catalogService.GetCatalogEntry(catalogEntryId, responseGroup);
         }
 
         private Entry LoadCatalogEntryWithChildren(int catalogEntryId)
@@ -671,8 +670,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
         private Entry LoadCatalogEntryWithChildren(int catalogEntryId, CatalogEntryResponseGroup responseGroup)
         {
             var catalogService = ServiceLocator.Current.GetInstance<CatalogService>();
-            var catalogEntry = catalogService.GetCatalogEntry(catalogEntryId, responseGroup);
-            return catalogEntry;
+            return catalogService.GetCatalogEntry(catalogEntryId, responseGroup);
         }
 
         private void InitializeForm(Entry entry)
@@ -745,8 +743,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
             var utcNow = FrameworkContext.Current.CurrentDateTime;
             // Only active pickup or delivery warehouses holding an inventory record for this entry
             // are listed.
-            var showWarehouseList = warehouses.Where(IsValidFulfillmentOption);
-            foreach (var warehouse in showWarehouseList)
+            foreach (var warehouse in warehouses.Where(IsValidFulfillmentOption))
             {
                 var inventory = _inventoryService.Service.Get(entry.ID, warehouse.Code);
                 if (inventory != null)
@@ -1346,8 +1343,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
             variationTable.Columns.Add(new DataColumn("ListPrice", typeof(string)));
             variationTable.Columns.Add(new DataColumn("InStock", typeof(string)));
             variationTable.Columns.Add(new DataColumn("Reserved", typeof(string)));
-            var variationList = variations.ToList();
-            foreach (var variation in variationList)
+            foreach (var variation in variations.ToList())
             {
                 IPriceValue price;
                 prices.TryGetValue(new CatalogKey(variation.ID), out price);

@@ -89,9 +89,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 				var availableCurrencies = market.Currencies.Select(c => c.CurrencyCode);
 				// Keeps only the catalog currencies the market supports, so a market with no
 				// currencies gives an empty list.
-				var filterCurrency = currency.Currency.ToList().Where(c => availableCurrencies.Contains(c.CurrencyCode));
-
-				ddOrderCurrencyList.DataSource = filterCurrency;
+				ddOrderCurrencyList.DataSource = currency.Currency.ToList().Where(c => availableCurrencies.Contains(c.CurrencyCode));
 			}
 			ddOrderCurrencyList.DataBind();
 

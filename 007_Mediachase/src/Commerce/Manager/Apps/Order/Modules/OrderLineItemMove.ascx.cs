@@ -143,8 +143,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
         {
             get
             {
-                LineItem item = CurrentOrderGroup.OrderForms[0].LineItems.FindItem(this.LineItemId);
-                return item;
+                return CurrentOrderGroup.OrderForms[0].LineItems.FindItem(this.LineItemId);
             }
         }
 

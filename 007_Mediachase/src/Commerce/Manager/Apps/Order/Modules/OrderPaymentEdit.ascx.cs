@@ -93,8 +93,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 					// A throwaway instance of each Payment subclass is created only to read its
 					// meta class; the first one whose meta class matches the selection is used.
 					// Null means no subclass matches.
-					Type[] types = ReflectionHelper.GetInheritedClasses(typeof(Commerce.Orders.Payment));
-					foreach (Type t in types)
+					foreach (Type t in ReflectionHelper.GetInheritedClasses(typeof(Commerce.Orders.Payment)))
 					{
 						Payment dummy = new ClassInfo(t).CreateInstance() as Payment;
 						if (dummy.MetaClass.Id == meta.Id)

@@ -539,8 +539,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 
 			// Sorting by DiscountType groups the promotions, for example all entry discounts
 			// together.
-			var promotionItems = orderGroup.GetFirstForm().Promotions.OrderBy(d => d.DiscountType);
-			foreach (var item in promotionItems)
+			foreach (var item in orderGroup.GetFirstForm().Promotions.OrderBy(d => d.DiscountType))
 			{
 				// The group name picks a resource key such as "PromotionGroup_Entry". Shipping
 				// promotions ignore the resource and show the enum name.

@@ -125,8 +125,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
                 // Sums placed price times return quantity, before discount; e.g. 2 items at 10.00
                 // and 1 at 5.00 give 25.00.
                 decimal itemsTotal = 0;
-                var returnItems = CurrentOrderForm.GetAllReturnLineItems();
-                foreach (var item in returnItems)
+                foreach (var item in CurrentOrderForm.GetAllReturnLineItems())
                 {
                     itemsTotal += item.PlacedPrice * item.ReturnQuantity;
                 }

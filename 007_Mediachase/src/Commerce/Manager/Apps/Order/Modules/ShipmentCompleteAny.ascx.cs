@@ -97,8 +97,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
             foreach (string id in str)
             {
                 GetDataSource(id, table);
-                DataView view = table.DefaultView;
-                this.Shipments.DataSource = view;
+                this.Shipments.DataSource = table.DefaultView;
                 this.Shipments.DataBind();
             }
 		}
@@ -106,9 +105,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 		private void GetDataSource(string shipmentId, DataTable table)
 		{
 			// Duplicate order ids are removed so the same order is not scanned twice.
-			string[] orderIds = OrderGroupId.Split(':').Distinct().ToArray();
-
-			foreach (string id in orderIds)
+			foreach (string id in OrderGroupId.Split(':').Distinct().ToArray())
 			{
 				PurchaseOrder order = Mediachase.Commerce.Orders.OrderContext.Current.Get<PurchaseOrder>(Convert.ToInt32(id));
                 if (order != null)
@@ -151,9 +148,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 		{
 			try
 			{
-				string[] shipIds = ShipmentId.Split(':');
-
-				foreach (string id in shipIds)
+				foreach (string id in ShipmentId.Split(':'))
 				{
 					SaveShipments(id);
 				}

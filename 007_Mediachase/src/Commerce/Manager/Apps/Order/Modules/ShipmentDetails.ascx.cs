@@ -120,10 +120,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 			BindData();
 
             // Lists cloned line items for the shipment rather than the order's own items.
-            var lineItems = Shipment.GetClonedLineItemsForShipment(CurrentShipment).Cast<LineItem>();
-
-
-			MyListView.DataSource = lineItems;
+			MyListView.DataSource = Shipment.GetClonedLineItemsForShipment(CurrentShipment).Cast<LineItem>();
 			MyListView.CurrentListView.PrimaryKeyId = Mediachase.Web.Console.Controls.CalretecListView.MakePrimaryKeyIdString("LineItemId");
 			this.MyListView.DataBind();
 		}

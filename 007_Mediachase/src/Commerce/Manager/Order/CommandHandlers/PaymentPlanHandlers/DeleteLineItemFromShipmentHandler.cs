@@ -40,9 +40,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
             PaymentPlan orderGroup = (PaymentPlan)order;
             base.DoCommand(order, cp);
 
-            string[] items = CommandHandlerHelper.GetCalretecListViewSelectedItems(cp, this.CommandManager).ToArray();
-
-            foreach (string item in items)
+            foreach (string item in CommandHandlerHelper.GetCalretecListViewSelectedItems(cp, this.CommandManager).ToArray())
             {
                 string[] keyFields = CalretecListView.GetPrimaryKeyIdStringItems(item);
                 // Keys with fewer than two fields are skipped; Int32.Parse throws on non-numeric

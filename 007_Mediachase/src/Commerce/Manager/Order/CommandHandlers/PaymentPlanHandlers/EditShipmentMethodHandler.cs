@@ -50,8 +50,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
             {
                 // With no parameter the method becomes Guid.Empty; the value is written without
                 // checking it.
-                Guid shippingMethodId = CommandHandlerHelper.GetValueFromCommandParameter(cp, ShippingMethodIdParameterKey, Guid.Empty);
-                shipment.ShippingMethodId = shippingMethodId;
+                shipment.ShippingMethodId = CommandHandlerHelper.GetValueFromCommandParameter(cp, ShippingMethodIdParameterKey, Guid.Empty);
 
                 //Recalculate order
                 OrderStatusManager.RecalculatePurchaseOrder(po);

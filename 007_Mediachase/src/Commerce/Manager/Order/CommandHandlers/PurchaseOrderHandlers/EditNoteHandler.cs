@@ -9,8 +9,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandler
 		protected override bool IsCommandEnable(IOrderGroup order, CommandParameters commandParameters)
 		{
 			// Both the general editability check and the note-specific check must pass.
-			bool result = base.IsCommandEnable(order, commandParameters) && IsOrderNoteCommandEnable(order, commandParameters);
-			return result;
+			return base.IsCommandEnable(order, commandParameters) && IsOrderNoteCommandEnable(order, commandParameters);
 		}
 
 		protected override void DoCommand(IOrderGroup order, CommandParameters commandParameters)

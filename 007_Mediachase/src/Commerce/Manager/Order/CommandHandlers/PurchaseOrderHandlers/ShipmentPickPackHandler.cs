@@ -92,8 +92,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandler
             {
                 // Only shipments from the pick list's warehouse that can be packed are added; all
                 // others are skipped silently.
-                IEnumerable<IShipment> shipments = purchases[purchaseOrder].Where(x => x.WarehouseCode == warehouseCode && x.CanBePacked());
-                foreach (IShipment shipment in shipments)
+                foreach (IShipment shipment in purchases[purchaseOrder].Where(x => x.WarehouseCode == warehouseCode && x.CanBePacked()))
                 {
                     Guid? editorContactId;
                     // Orders locked by another user are skipped, the same as in the

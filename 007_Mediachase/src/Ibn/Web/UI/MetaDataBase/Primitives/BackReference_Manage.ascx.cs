@@ -41,9 +41,7 @@ namespace Mediachase.Ibn.Web.UI.MetaDataBase.Primitives
         public void BindData(MetaClass mc, string FieldType)
         {
             // Only references that have no back reference yet are offered as targets.
-            var backRefs = mc.FindReferencesWithoutBack();
-
-            foreach (var field in backRefs)
+            foreach (var field in mc.FindReferencesWithoutBack())
             {
                 var metaClassName = field.MetaClass.Name;
                 var metaFieldName = field.Name;

@@ -55,9 +55,7 @@ namespace Mediachase.UI.Web.Apps.MetaUIEntity.Primitives
 
             // Convert.ToInt32 throws on text that is not a whole number within Int32 range; only
             // an empty box becomes zero.
-            int[] ret = new int[] { string.IsNullOrEmpty(tbText1.Text) ? 0 : Convert.ToInt32(tbText1.Text), string.IsNullOrEmpty(tbText2.Text) ? 0 : Convert.ToInt32(tbText2.Text) };
-
-            Value = ret;
+            Value = new int[] { string.IsNullOrEmpty(tbText1.Text) ? 0 : Convert.ToInt32(tbText1.Text), string.IsNullOrEmpty(tbText2.Text) ? 0 : Convert.ToInt32(tbText2.Text) };
             BindFromValue();
         }
 

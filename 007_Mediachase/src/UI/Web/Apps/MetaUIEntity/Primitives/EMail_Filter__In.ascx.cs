@@ -41,9 +41,7 @@ namespace Mediachase.UI.Web.Apps.MetaUIEntity.Primitives
 
             // Lines are split on both "\r\n" and "\n" line breaks, so no item keeps a trailing
             // "\r".
-            string[] val = taText.Value.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
-
-            Value = val;
+            Value = taText.Value.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
             BindFromValue();
         }
 

@@ -226,8 +226,7 @@ namespace Mediachase.Commerce.Manager.Apps.Core.MetaData.Admin
 							case MetaDataType.EnumMultiValue:
 								var dictItems = (MetaDictionaryItem[])oValue;
 								// Multi-value items are stacked one per line, in array order.
-								string text = string.Join("<br>", dictItems.AsEnumerable().Select(x => Server.HtmlEncode(x.Value)).ToArray());
-								row[_ValueColumnKey] = text;
+								row[_ValueColumnKey] = string.Join("<br>", dictItems.AsEnumerable().Select(x => Server.HtmlEncode(x.Value)).ToArray());
 								break;
 
 							case MetaDataType.StringDictionary:

@@ -83,8 +83,7 @@ namespace Mediachase.Commerce.Manager.Apps.MetaDataBase.MetaUI.Primitives
 				if (value != null)
 				{
 					PrimaryKeyId id = PrimaryKeyId.Parse(value.ToString());
-					string typeName = this.ViewState["ReferencedClass"].ToString();
-					this.refObjects.ObjectType = typeName;
+					this.refObjects.ObjectType = this.ViewState["ReferencedClass"].ToString();
 					this.refObjects.ObjectId = id;
 				}
 			}
