@@ -310,11 +310,11 @@ namespace Mediachase.Commerce.Manager.Order
 			// setup other filters
 			StringBuilder builder = new StringBuilder("(1=1)");
 			string metaFilter = string.Empty;
-			int num;
-			if (int.TryParse(OrderNumber.Text, out num) && num > 0 && ClassType.SelectedValue != "PurchaseOrder")
+			int orderGroupId;
+			if (int.TryParse(OrderNumber.Text, out orderGroupId) && orderGroupId > 0 && ClassType.SelectedValue != "PurchaseOrder")
 			{
-				builder.AppendFormat(" AND (OrderGroupId = {0})", num);
-				OrderListDataSource.OrderGroupId = num;
+				builder.AppendFormat(" AND (OrderGroupId = {0})", orderGroupId);
+				OrderListDataSource.OrderGroupId = orderGroupId;
 			}
 			else if (!String.IsNullOrEmpty(OrderNumber.Text.Trim()) && ClassType.SelectedValue == "PurchaseOrder")
 			{

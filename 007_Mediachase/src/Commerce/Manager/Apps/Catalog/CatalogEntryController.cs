@@ -72,7 +72,7 @@ namespace Mediachase.Commerce.Manager.Apps.Catalog
             }
             var catalogDto = CatalogManager.GetCatalogDto(parentCatalogId, new CatalogResponseGroup(CatalogResponseGroup.ResponseGroup.CatalogInfo));
             var catalogRow = catalogDto.Catalog.Single();
-            var parentCatalogId1 = catalogRow.CatalogId;
+            var catalogId = catalogRow.CatalogId;
             var languages = catalogDto.CatalogLanguage.Select(l => l.LanguageCode).ToList();
 
             var defaultCurrency = new Currency(catalogRow.DefaultCurrency);
@@ -99,7 +99,7 @@ namespace Mediachase.Commerce.Manager.Apps.Catalog
             {
                 metaObjects = LoadMetaObjectCollection(catalogEntryRow.CatalogEntryId, catalogEntryRow.MetaClassId, languages);
             }
-            return new CatalogEntryModel(parentCatalogId1, parentCatalogNodeId1, catalogEntryDto, catalogNodeDto, catalogAssociationDto, catalogRelationDto, priceValues, inventories, defaultCurrency, languages, metaObjects);
+            return new CatalogEntryModel(catalogId, parentCatalogNodeId1, catalogEntryDto, catalogNodeDto, catalogAssociationDto, catalogRelationDto, priceValues, inventories, defaultCurrency, languages, metaObjects);
         }
 
         public void UpdateMetaData(CatalogEntryModel model, int metaClassId)

@@ -23,11 +23,11 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers
 					string[] primaryKeyIdStringItems = CalretecListView.GetPrimaryKeyIdStringItems(items[i]);
 					if (primaryKeyIdStringItems != null)
 					{
-						int num = int.Parse(primaryKeyIdStringItems[0], NumberStyles.Integer, CultureInfo.InvariantCulture);
-						PickListDto.PickListRow pickListById = PickListManager.GetPickListById(pickListDto, num);
+						int pickListId = int.Parse(primaryKeyIdStringItems[0], NumberStyles.Integer, CultureInfo.InvariantCulture);
+						PickListDto.PickListRow pickListById = PickListManager.GetPickListById(pickListDto, pickListId);
 						// A pick list that still has packing shipments is skipped silently and
 						// stays in place.
-						if (pickListById != null && PickListManager.GetPackingShipmentsCount(num) == 0)
+						if (pickListById != null && PickListManager.GetPackingShipmentsCount(pickListId) == 0)
 						{
 							list.Add(pickListById);
 						}

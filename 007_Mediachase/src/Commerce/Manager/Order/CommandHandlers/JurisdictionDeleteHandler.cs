@@ -37,14 +37,14 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers
 
 		public override bool IsEnable(object sender, object element)
 		{
-			bool flag = base.IsEnable(sender, element);
-			if (flag)
+			bool isEnabled = base.IsEnable(sender, element);
+			if (isEnabled)
 			{
 				// Tax jurisdictions need the tax delete permission, all other types the shipping
 				// jurisdiction delete permission.
-				flag = ((JurisdictionType == JurisdictionManager.JurisdictionType.TaxJurisdiction) ? PrincipalInfoExtensions.IsPermitted(PrincipalInfo.Current, (Permissions x) => x.Order.TaxesDelete) : PrincipalInfoExtensions.IsPermitted(PrincipalInfo.Current, (Permissions x) => x.Order.ShippingJurDelete));
+				isEnabled = ((JurisdictionType == JurisdictionManager.JurisdictionType.TaxJurisdiction) ? PrincipalInfoExtensions.IsPermitted(PrincipalInfo.Current, (Permissions x) => x.Order.TaxesDelete) : PrincipalInfoExtensions.IsPermitted(PrincipalInfo.Current, (Permissions x) => x.Order.ShippingJurDelete));
 			}
-			return flag;
+			return isEnabled;
 		}
 
 		protected override void ProcessSelectedItems(string[] items)

@@ -30,23 +30,23 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers
 				string[] primaryKeyIdStringItems = CalretecListView.GetPrimaryKeyIdStringItems(items[i]);
 				if (primaryKeyIdStringItems != null)
 				{
-					int num = int.Parse(primaryKeyIdStringItems[0]);
+					int orderGroupId = int.Parse(primaryKeyIdStringItems[0]);
 					if (OrderType == "ShoppingCart")
 					{
 						// Carts are deleted by reference alone; the second key part must be a
 						// Guid, or the constructor throws.
-						_orderRepository.Service.Delete(new OrderReference(num, Cart.DefaultName, new Guid(primaryKeyIdStringItems[1]), typeof(ICart)));
+						_orderRepository.Service.Delete(new OrderReference(orderGroupId, Cart.DefaultName, new Guid(primaryKeyIdStringItems[1]), typeof(ICart)));
 					}
 					else
 					{
 						IOrderGroup orderGroup = null;
 						if (OrderType == "PaymentPlan")
 						{
-							orderGroup = _orderRepository.Service.Load<IPaymentPlan>(num);
+							orderGroup = _orderRepository.Service.Load<IPaymentPlan>(orderGroupId);
 						}
 						else
 						{
-							orderGroup = _orderRepository.Service.Load<IPurchaseOrder>(num);
+							orderGroup = _orderRepository.Service.Load<IPurchaseOrder>(orderGroupId);
 							// Purchase orders are cancelled before they are deleted.
 							PurchaseOrderProcessor.CancelOrder((IPurchaseOrder)(object)orderGroup);
 						}

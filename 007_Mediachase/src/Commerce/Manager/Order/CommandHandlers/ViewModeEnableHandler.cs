@@ -11,8 +11,8 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers
 	{
 		public override bool IsEnable(object sender, object element)
 		{
-			bool flag = base.IsEnable(sender, element);
-			if (flag)
+			bool isEnabled = base.IsEnable(sender, element);
+			if (isEnabled)
 			{
 				int intFromQueryString = ManagementHelper.GetIntFromQueryString("id");
 				PrincipalExtensions.GetContactId(EPiServer.Security.PrincipalInfo.CurrentPrincipal);
@@ -21,10 +21,10 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers
 				// already in edit mode.
 				if (intFromQueryString == 0 || OrderHelper.IsPurchaseOrderInEditMode(intFromQueryString, out enteredBy))
 				{
-					flag = false;
+					isEnabled = false;
 				}
 			}
-			return flag;
+			return isEnabled;
 		}
 	}
 }

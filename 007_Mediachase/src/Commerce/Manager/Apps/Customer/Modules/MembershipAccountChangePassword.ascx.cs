@@ -193,15 +193,15 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 			btnCancel.Attributes.Add("onclick", CommandHandler.GetCloseOpenedFrameScript(this.Page, String.Empty, false, true));
 
 			// Bind Security Buttons.
-			Button button1 = aspChangePassword.ChangePasswordTemplateContainer.FindControl("btnRealChangePassword") as Button;
+			Button realChangePasswordButton = aspChangePassword.ChangePasswordTemplateContainer.FindControl("btnRealChangePassword") as Button;
 			// The real submit button is hidden. The styled button posts back through it and
 			// returns false, so only that one postback happens.
-			button1.Style.Add(HtmlTextWriterStyle.Display, "none");
+			realChangePasswordButton.Style.Add(HtmlTextWriterStyle.Display, "none");
 
 			IMButton m_change = aspChangePassword.ChangePasswordTemplateContainer.FindControl("ChangePasswordPushButton") as IMButton;
 			m_change.Text = (String)GetGlobalResourceObject("Common", "btnOK");
 			m_change.CustomImage = this.Page.ResolveUrl("~/Apps/MetaDataBase/images/ok-button.gif");
-			m_change.Attributes.Add("onclick", String.Format("{0};return false;", this.Page.ClientScript.GetPostBackEventReference(button1, String.Empty)));
+			m_change.Attributes.Add("onclick", String.Format("{0};return false;", this.Page.ClientScript.GetPostBackEventReference(realChangePasswordButton, String.Empty)));
 
 			IMButton m_cancel = aspChangePassword.ChangePasswordTemplateContainer.FindControl("CancelPushButton") as IMButton;
 			m_cancel.Text = (String)GetGlobalResourceObject("Common", "btnCancel");

@@ -407,14 +407,14 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
             {
                 objects.Add(language, payment);
             }
-            IDictionary cntx0 = new ListDictionary();
-            cntx0.Add("MetaObjectsContext", objects);
+            IDictionary context = new ListDictionary();
+            context.Add("MetaObjectsContext", objects);
 
             // Load Custom Meta Editor
 
             if (MetaPlaceHolder.Controls.Count == 0)
             {
-                MetaDataTab.LoadContext(cntx0);
+                MetaDataTab.LoadContext(context);
                 MetaDataTab.DataBind();
                 MetaDataTab.Visible = true;
             }

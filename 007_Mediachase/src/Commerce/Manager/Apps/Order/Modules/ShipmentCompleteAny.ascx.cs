@@ -85,7 +85,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 		/// </summary>
 		private void BindShipments()
 		{
-			string[] str = ShipmentId.Split(':');
+			string[] shipmentIds = ShipmentId.Split(':');
 
 			DataTable table = new DataTable();
 			table.Locale = System.Globalization.CultureInfo.InvariantCulture;
@@ -94,7 +94,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
 			table.Columns.Add(new DataColumn("ShippingAddress", typeof(String)));
 			table.Columns.Add(new DataColumn("ShippingMethodName", typeof(String)));
 
-            foreach (string id in str)
+            foreach (string id in shipmentIds)
             {
                 GetDataSource(id, table);
                 this.Shipments.DataSource = table.DefaultView;

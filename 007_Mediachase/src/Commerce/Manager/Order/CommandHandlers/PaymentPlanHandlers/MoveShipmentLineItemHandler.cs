@@ -161,16 +161,16 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
                     if (!chargeToShipment)
                         newShipmentNew.AddSkipCalculatingShippingRateFlag();
 
-                    var form2 = order.GetFirstForm();
+                    var firstForm = order.GetFirstForm();
 
                     // Write warning info message if manual discount is applied and item is moved in separate shipment
-                    var manualDiscount = OrderHelper.GetManualDiscount(form2, lineItem.Code);
+                    var manualDiscount = OrderHelper.GetManualDiscount(firstForm, lineItem.Code);
                     // After the move the item exists in both shipments, so a manual discount is
                     // removed to avoid applying it twice.
                     var hasMultipleShipments = Enumerable.Count(order.GetAllLineItems(), li => li.Code == lineItem.Code) > 1;
                     if (manualDiscount != null && hasMultipleShipments)
                     {
-                        form2.Promotions.Remove(manualDiscount);
+                        firstForm.Promotions.Remove(manualDiscount);
                         CommandHandlerHelper.ShowInfoMessage("Manual discount for line item '" + lineItem.Code + "' will be removed in both source and destination shipments.", this.CommandManager);
                     }
 

@@ -108,10 +108,10 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandler
 		private int GetIntFromHttpContext(string key)
 		{
 			int result = 0;
-			object obj2 = HttpContext.Current.Items[key];
-			if (obj2 != null)
+			object itemValue = HttpContext.Current.Items[key];
+			if (itemValue != null)
 			{
-				Int32.TryParse(obj2.ToString(), out result);
+				Int32.TryParse(itemValue.ToString(), out result);
 			}
 			return result;
 		}

@@ -12,13 +12,13 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.ReturnFormHandlers
 	{
 		protected override bool IsReturnCommandEnable(OrderForm returnForm, CommandParameters cp)
 		{
-			var flag = base.IsReturnCommandEnable(returnForm, cp);
-			if (flag)
+			var isEnabled = base.IsReturnCommandEnable(returnForm, cp);
+			if (isEnabled)
 			{
-				flag = returnForm.IsAwaitingCompletion();
+				isEnabled = returnForm.IsAwaitingCompletion();
 			}
 
-			return flag;
+			return isEnabled;
 		}
 
 		protected override void DoReturnCommand(OrderForm returnForm, CommandParameters cp)

@@ -49,13 +49,13 @@ namespace Mediachase.UI.Web.Apps.MetaUIEntity.Primitives
 
             List<int> ret = new List<int>();
 
-            int tmpVal = 0;
+            int parsedValue = 0;
             foreach (string v in val)
             {
                 // One bad line sets the error marker, and the whole list is then discarded, not
                 // only that line.
-                if (int.TryParse(v, out tmpVal))
-                    ret.Add(tmpVal);
+                if (int.TryParse(v, out parsedValue))
+                    ret.Add(parsedValue);
                 else
                     lblError.Text = "*";
             }

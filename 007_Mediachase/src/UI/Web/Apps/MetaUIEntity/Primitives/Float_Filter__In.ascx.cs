@@ -93,7 +93,7 @@ namespace Mediachase.UI.Web.Apps.MetaUIEntity.Primitives
             string[] val = taText.Value.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
 
             List<double> ret = new List<double>();
-            double regExVal = 0;
+            double parsedValue = 0;
 
             foreach (string v in val)
             {
@@ -107,8 +107,8 @@ namespace Mediachase.UI.Web.Apps.MetaUIEntity.Primitives
                 }
                 // Any line that does not parse sets the error marker, and the whole list is then
                 // discarded.
-                if (double.TryParse(vv, out regExVal))
-                    ret.Add(regExVal);
+                if (double.TryParse(vv, out parsedValue))
+                    ret.Add(parsedValue);
                 else
                     lblError.Text = "*";
             }
@@ -141,10 +141,10 @@ namespace Mediachase.UI.Web.Apps.MetaUIEntity.Primitives
             }
             else if (val.Length >= 1)
             {
-                double tmpVal = (double)val.GetValue(0);
+                double firstValue = (double)val.GetValue(0);
                 // The first value is shown with exactly Scale decimals; with Scale 2, 5 is shown
                 // as "5.00".
-                lblText.Text = tmpVal.ToString(string.Format("F{0}", Scale), CultureInfo.CurrentCulture);
+                lblText.Text = firstValue.ToString(string.Format("F{0}", Scale), CultureInfo.CurrentCulture);
                 taText.Value = lblText.Text;
             }
             if (val.Length > 1)

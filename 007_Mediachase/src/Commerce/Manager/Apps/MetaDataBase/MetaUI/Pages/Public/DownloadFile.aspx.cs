@@ -63,7 +63,7 @@ namespace Mediachase.Commerce.Manager.Apps.MetaDataBase.MetaUI.Pages.Public
 			int bufferSize = 1000;
 			byte[] buffer = new byte[bufferSize];
 
-			int num;
+			int bytesRead;
 
 			using (Stream inputStream = fi.OpenRead())
 			{
@@ -73,10 +73,10 @@ namespace Mediachase.Commerce.Manager.Apps.MetaDataBase.MetaUI.Pages.Public
 				{
 					// The loop stops after a read returns 0. That final zero-length write adds
 					// nothing.
-					num = inputStream.Read(buffer, 0, bufferSize);
-					os.Write(buffer, 0, num);
+					bytesRead = inputStream.Read(buffer, 0, bufferSize);
+					os.Write(buffer, 0, bytesRead);
 				}
-				while (num > 0);
+				while (bytesRead > 0);
 			}
 		}
 	}
