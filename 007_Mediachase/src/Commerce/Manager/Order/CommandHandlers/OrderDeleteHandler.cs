@@ -48,7 +48,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers
 						{
 							orderGroup = _orderRepository.Service.Load<IPurchaseOrder>(orderGroupId);
 							// Purchase orders are cancelled before they are deleted.
-							PurchaseOrderProcessor.CancelOrder((IPurchaseOrder)(object)orderGroup);
+							PurchaseOrderProcessor.CancelOrder((IPurchaseOrder)orderGroup);
 						}
 						// A payment plan or order that fails to load is not deleted.
 						if (orderGroup != null)
