@@ -76,7 +76,6 @@ namespace Mediachase.Commerce.Manager.Apps.Catalog
             var languages = catalogDto.CatalogLanguage.Select(l => l.LanguageCode).ToList();
 
             var defaultCurrency = new Currency(catalogRow.DefaultCurrency);
-            var parentCatalogNodeId1 = parentCatalogNodeId;
             var catalogEntryRow = entryRow;
             Dictionary<string, MetaObject> metaObjects;
             if (catalogEntryRow == null)
@@ -99,7 +98,7 @@ namespace Mediachase.Commerce.Manager.Apps.Catalog
             {
                 metaObjects = LoadMetaObjectCollection(catalogEntryRow.CatalogEntryId, catalogEntryRow.MetaClassId, languages);
             }
-            return new CatalogEntryModel(catalogId, parentCatalogNodeId1, catalogEntryDto, catalogNodeDto, catalogAssociationDto, catalogRelationDto, priceValues, inventories, defaultCurrency, languages, metaObjects);
+            return new CatalogEntryModel(catalogId, parentCatalogNodeId, catalogEntryDto, catalogNodeDto, catalogAssociationDto, catalogRelationDto, priceValues, inventories, defaultCurrency, languages, metaObjects);
         }
 
         public void UpdateMetaData(CatalogEntryModel model, int metaClassId)

@@ -554,11 +554,9 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
             variationPriceFilter.CustomerPricing = new[] { CustomerPricing.AllCustomers };
             variationPriceFilter.Quantity = 0;
 
-            var filter = variationPriceFilter;
-
             var bundleItemPriceFilter = new PriceFilter
                 {
-                    Currencies = filter.Currencies,
+                    Currencies = variationPriceFilter.Currencies,
                     CustomerPricing = customerPricings,
                 };
 
@@ -574,7 +572,7 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
                     var catalogKey = new CatalogKey(bundleItem.ID);
 
                     // This all-customers price is fetched but never used for the placed price.
-                    var price = _priceService.Service.GetPrices(_currentOrderGroup.MarketId, FrameworkContext.Current.CurrentDateTime, catalogKey, filter).SingleOrDefault();
+                    var price = _priceService.Service.GetPrices(_currentOrderGroup.MarketId, FrameworkContext.Current.CurrentDateTime, catalogKey, variationPriceFilter).SingleOrDefault();
 
                     // The child quantity scales by the bundle quantity. For example, 2 of a child
                     // per bundle times 3 bundles gives a price lookup and a line quantity of 6.
@@ -1329,10 +1327,9 @@ namespace Mediachase.Commerce.Manager.Apps.Order.EntryTypes
             variationPriceFilter.CustomerPricing = new[] { CustomerPricing.AllCustomers };
             variationPriceFilter.Quantity = 0;
 
-            var filter = variationPriceFilter;
             // Fetches all-customers prices at quantity 0 for all children in one call, keyed by
             // catalog key. A duplicate key from the service would make ToDictionary throw.
-            var prices = priceService.GetPrices(_currentOrderGroup.MarketId, FrameworkContext.Current.CurrentDateTime, (variations.Select(e => new CatalogKey(e.ID))), filter)
+            var prices = priceService.GetPrices(_currentOrderGroup.MarketId, FrameworkContext.Current.CurrentDateTime, (variations.Select(e => new CatalogKey(e.ID))), variationPriceFilter)
                                         .ToDictionary(p => p.CatalogKey);
 
             var variationTable = new DataTable();

@@ -196,7 +196,6 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
                 var po = OrderHelper.GetPurchaseOrderById(Convert.ToInt32(id));
                 if (po == null)
                     continue;
-                var orderGroup = po;
                 foreach (OrderForm f in po.OrderForms)
                 {
                     foreach (Orders.Shipment shipment in f.Shipments)
@@ -207,9 +206,9 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
                             shipment.ShipmentTrackingNumber = trackingNumber;
                             // The tracking number is set before completing, and the note is added
                             // before AcceptChanges, so all three are persisted together.
-                            _shipmentProcessor.Value.CompleteShipment(orderGroup, shipment);
+                            _shipmentProcessor.Value.CompleteShipment(po, shipment);
                             string statusNote = "OrderNote_ChangeShipmentStatusPattern";
-                            AddNoteToPurchaseOrder(statusNote, orderGroup, shipment.ShipmentId.ToString(),shipment.Status);
+                            AddNoteToPurchaseOrder(statusNote, po, shipment.ShipmentId.ToString(),shipment.Status);
                             po.AcceptChanges();
                         }
                     }

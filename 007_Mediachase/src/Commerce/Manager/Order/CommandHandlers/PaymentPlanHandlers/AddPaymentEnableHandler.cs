@@ -22,12 +22,11 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
 
         protected override bool IsCommandEnable(IOrderGroup order, Mediachase.BusinessFoundation.CommandParameters cp)
         {
-            IOrderGroup orderGroup = order;
             bool result = base.IsCommandEnable(order, cp);
 
             if (result)
             {
-                OrderStatus orderStatus = OrderStatusManager.GetOrderGroupStatus(orderGroup);
+                OrderStatus orderStatus = OrderStatusManager.GetOrderGroupStatus(order);
                 // On hold, completed and cancelled plans take no new payments.
                 result = orderStatus != OrderStatus.OnHold && orderStatus != OrderStatus.Completed && !(orderStatus == OrderStatus.Cancelled);
             }
@@ -37,8 +36,8 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers.PaymentPlanHandlers
                 // Only authorized plus captured amounts count as paid. Example: total 100,
                 // authorized 30, captured 50 leaves 20 owed, so the command stays enabled; at 100
                 // paid it turns off.
-                result = orderGroup.GetTotal().Amount > orderGroup.GetFirstForm().AuthorizedPaymentTotal +
-                    orderGroup.GetFirstForm().CapturedPaymentTotal;
+                result = order.GetTotal().Amount > order.GetFirstForm().AuthorizedPaymentTotal +
+                    order.GetFirstForm().CapturedPaymentTotal;
             }
 
             return result;
