@@ -17,7 +17,7 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers
 			PickListDto pickListDto = PickListManager.GetDto().Copy() as PickListDto;
 			if (items != null && pickListDto != null)
 			{
-				List<PickListDto.PickListRow> list = new List<PickListDto.PickListRow>();
+				List<PickListDto.PickListRow> pickListsToDelete = new List<PickListDto.PickListRow>();
 				for (int i = 0; i < items.Length; i++)
 				{
 					string[] primaryKeyIdStringItems = CalretecListView.GetPrimaryKeyIdStringItems(items[i]);
@@ -29,13 +29,13 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers
 						// stays in place.
 						if (pickListById != null && PickListManager.GetPackingShipmentsCount(pickListId) == 0)
 						{
-							list.Add(pickListById);
+							pickListsToDelete.Add(pickListById);
 						}
 					}
 				}
 				// Rows are collected first and deleted after the loop, so lookups in the loop
 				// never see rows already marked deleted.
-				foreach (PickListDto.PickListRow item in list)
+				foreach (PickListDto.PickListRow item in pickListsToDelete)
 				{
 					item.Delete();
 				}

@@ -24,10 +24,10 @@ namespace Mediachase.Commerce.Manager.Order.CommandHandlers
 					if (primaryKeyIdStringItems != null)
 					{
 						Guid shippingOptionId = new Guid(primaryKeyIdStringItems[0]);
-						ShippingMethodDto.ShippingOptionRow[] array = (ShippingMethodDto.ShippingOptionRow[])shippingMethodDto.ShippingOption.Select(string.Format("ShippingOptionId='{0}'", shippingOptionId));
-						if (array != null && array.Length != 0)
+						ShippingMethodDto.ShippingOptionRow[] optionRows = (ShippingMethodDto.ShippingOptionRow[])shippingMethodDto.ShippingOption.Select(string.Format("ShippingOptionId='{0}'", shippingOptionId));
+						if (optionRows != null && optionRows.Length != 0)
 						{
-							array[0].Delete();
+							optionRows[0].Delete();
 						}
 					}
 				}

@@ -34,13 +34,13 @@ namespace Mediachase.Commerce.Manager.Apps.Order.GridTemplates
 		{
 			base.DataBind();
 
-			var obj = DataItem as OrderGroup;
+			var orderGroup = DataItem as OrderGroup;
 			decimal amount = 0;
 			Currency currency = Currency.Empty;
-			if (obj != null)
+			if (orderGroup != null)
 			{
-				currency = new Currency(obj.BillingCurrency);
-				amount = obj.Total;
+				currency = new Currency(orderGroup.BillingCurrency);
+				amount = orderGroup.Total;
 			}
 			var money = Money.CreateMoneyWithDefaultCurrencyFallback(amount, currency);
 

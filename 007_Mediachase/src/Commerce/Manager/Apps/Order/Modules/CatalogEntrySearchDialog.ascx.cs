@@ -892,8 +892,8 @@ namespace Mediachase.Commerce.Manager.Apps.Order.Modules
             {
                 // Quotes and newlines are escaped so the message can sit inside a single-quoted
                 // JavaScript string literal.
-                string str = ex.Message.Replace("'", "\\'").Replace(Environment.NewLine, "\\n");
-                ClientScript.RegisterStartupScript(Page, GetType(), "__AddNewLineItemError", string.Format("alert('{0}{1}');", "Operation failed.\\nError: ", str), true);
+                string escapedMessage = ex.Message.Replace("'", "\\'").Replace(Environment.NewLine, "\\n");
+                ClientScript.RegisterStartupScript(Page, GetType(), "__AddNewLineItemError", string.Format("alert('{0}{1}');", "Operation failed.\\nError: ", escapedMessage), true);
             }
         }
 

@@ -55,12 +55,12 @@ namespace Mediachase.Ibn.Web.UI.MetaUIEntity.CommandHandlers
 							fec.Add(FilterElement.EqualElement(field2Name, field2Value));
 
 							// find
-							EntityObject[] list = BusinessManager.List(bridgeClassName, fec.ToArray());
+							EntityObject[] bridgeObjects = BusinessManager.List(bridgeClassName, fec.ToArray());
 							// Every matching bridge row is deleted, so duplicate links between the
 							// same pair all go.
-							if (list.Length > 0)
+							if (bridgeObjects.Length > 0)
 							{
-								foreach (EntityObject m in list)
+								foreach (EntityObject m in bridgeObjects)
 								{
 									try
 									{
