@@ -173,7 +173,7 @@ namespace Mediachase.Commerce.Website.Helpers
 				lineItem.Quantity = quantity;
 				// A new line is shipped in the form's first shipment, made with the first line: the checkout
 				// rates, prices and ships the basket by its shipments.
-				((IOrderGroup)Cart).AddLineItem(form, lineItem);
+				Cart.AddLineItem(form, lineItem);
 			}
 			else
 			{

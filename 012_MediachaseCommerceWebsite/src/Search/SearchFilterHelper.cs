@@ -16,7 +16,7 @@ namespace Mediachase.Commerce.Website.Search
 			var nodeName = nodeCode;
 
 			var outlines = new StringCollection();
-			var nodeId = ((CatalogIdentityResolver)_nodeIdentityResolver.Service).GetIdsByCodes(new[] { nodeCode }).Values.FirstOrDefault();
+			var nodeId = _nodeIdentityResolver.Service.GetIdsByCodes(new[] { nodeCode }).Values.FirstOrDefault();
 			// An unknown code resolves to zero, and then the empty collection is returned.
 			if (nodeId == 0)
 			{
