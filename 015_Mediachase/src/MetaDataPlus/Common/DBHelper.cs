@@ -182,7 +182,7 @@ namespace Mediachase.MetaDataPlus.Common
 		{
 			// The cast passes a null array rather than an array holding one null element, so
 			// PrepareCommand attaches no parameters.
-			return ExecuteNonQuery(context, commandType, commandText, (DataParameter[])null);
+			return ExecuteNonQuery(context, commandType, commandText, null);
 		}
 
 		/// <summary>
@@ -237,7 +237,7 @@ namespace Mediachase.MetaDataPlus.Common
 		/// <returns>An int representing the number of rows affected by the command</returns>
 		public static DataResult ExecuteNonQuery(string connectionString, CommandType commandType, string commandText)
 		{
-			return ExecuteNonQuery(connectionString, commandType, commandText, (DataParameter[])null);
+			return ExecuteNonQuery(connectionString, commandType, commandText, null);
 		}
 
 		/// <summary>
@@ -301,7 +301,7 @@ namespace Mediachase.MetaDataPlus.Common
 		/// <returns>A DataResult containing a SqlDataReader</returns>
 		public static DataResult ExecuteReader(MetaDataContext context, CommandType commandType, string commandText)
 		{
-			return ExecuteReader(context, commandType, commandText, (DataParameter[])null);
+			return ExecuteReader(context, commandType, commandText, null);
 		}
 
 		/// <summary>
@@ -349,7 +349,7 @@ namespace Mediachase.MetaDataPlus.Common
 
 		public static DataTable ExecuteDataTable(MetaDataContext context, CommandType commandType, string commandText)
 		{
-			return ExecuteDataTable(context, commandType, commandText, (DataParameter[])null);
+			return ExecuteDataTable(context, commandType, commandText, null);
 		}
 
 		public static DataTable ExecuteDataTable(MetaDataContext context, CommandType commandType, string commandText, params DataParameter[] commandParameters)
@@ -410,7 +410,7 @@ namespace Mediachase.MetaDataPlus.Common
 		/// <returns>An object that should be converted to the expected type using Convert.To{Type}</returns>
 		public static DataResult ExecuteScalar(string connectionString, CommandType commandType, string commandText)
 		{
-			return ExecuteScalar(connectionString, commandType, commandText, (DataParameter[])null);
+			return ExecuteScalar(connectionString, commandType, commandText, null);
 		}
 
 		/// <summary>
@@ -449,7 +449,7 @@ namespace Mediachase.MetaDataPlus.Common
 		/// <returns>A DataResult containing a DataSet</returns>
 		public static DataResult ExecuteDataSet(MetaDataContext context, CommandType commandType, string commandText)
 		{
-			return ExecuteDataSet(context, commandType, commandText, (DataParameter[])null);
+			return ExecuteDataSet(context, commandType, commandText, null);
 		}
 
 		/// <summary>

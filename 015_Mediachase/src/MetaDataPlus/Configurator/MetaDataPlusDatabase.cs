@@ -673,7 +673,7 @@ namespace Mediachase.MetaDataPlus.Configurator
             var proc = new StoredProcedure("SPAT_TABLE_Get",
                 metaClass.TableName,
                 new DataParameter("ObjectId", metaObjectId),
-                new DataParameter("Language", (string.IsNullOrEmpty(context.Language))?DBNull.Value:(object)context.Language));
+                new DataParameter("Language", (string.IsNullOrEmpty(context.Language))?DBNull.Value:context.Language));
 
 			return(proc.ExecuteDataTable(context));
 		}
@@ -692,7 +692,7 @@ namespace Mediachase.MetaDataPlus.Configurator
 			        new DataParameter("Created", created),
 			        new DataParameter("ModifierId", (object)modifierId ?? DBNull.Value),
 			        new DataParameter("Modified", modified),
-                    new DataParameter("Language", (string.IsNullOrEmpty(context.Language))?DBNull.Value:(object)context.Language),
+                    new DataParameter("Language", (string.IsNullOrEmpty(context.Language))?DBNull.Value:context.Language),
 			        retVal
 			    };
 

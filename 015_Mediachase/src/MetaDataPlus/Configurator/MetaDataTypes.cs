@@ -335,7 +335,7 @@ namespace Mediachase.MetaDataPlus.Configurator
                 // A missing or empty result becomes null, which the cache receives as the loaded
                 // value.
                 return metaStringDictionary == null || metaStringDictionary.Rows == null || metaStringDictionary.Rows.Count == 0
-                    ? (MetaStringDictionary)null : new MetaStringDictionary(metaStringDictionary);
+                    ? null : new MetaStringDictionary(metaStringDictionary);
             });
         }
 

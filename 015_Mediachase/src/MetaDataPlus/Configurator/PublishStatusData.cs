@@ -30,7 +30,7 @@ namespace Mediachase.MetaDataPlus.Configurator
         /// </summary>
         public PublishStatusData(DataRow row)
         {
-            _isPublished = row.IsNull(IsPublishedField) ? (bool?)null : (bool)row[IsPublishedField];
+            _isPublished = row.IsNull(IsPublishedField) ? null : (bool)row[IsPublishedField];
             _startPublish = row.GetDateTimeUtc(StartPublishField);
             _stopPublish = row.GetDateTimeUtc(StopPublishField);
         }
