@@ -36,7 +36,7 @@ namespace Mediachase.Search
         public Build BuildIndex(bool rebuild, Action<DateTime?> index)
         {
             Build build = ReadConfig();
-            DateTime? changedSince = rebuild || build.Status != Status.Completed ? (DateTime?)null : build.LastBuildDate;
+            DateTime? changedSince = rebuild || build.Status != Status.Completed ? null : build.LastBuildDate;
             DateTime started = DateTime.UtcNow;
 
             build.Status = Status.Started;
