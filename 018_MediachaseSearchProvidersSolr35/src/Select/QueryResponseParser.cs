@@ -160,13 +160,13 @@ namespace Mediachase.Search.Providers.Solr35.Select
             if (valueType == "int")
             {
                 int result;
-                return (int.TryParse(value, out result)) ? result : (object)null;
+                return (int.TryParse(value, out result)) ? result : null;
             }
 
             if (valueType == "bool")
             {
                 bool result;
-                return (bool.TryParse(value, out result)) ? result : (object)null;
+                return (bool.TryParse(value, out result)) ? result : null;
             }
 
             if (valueType == "date")
@@ -174,14 +174,14 @@ namespace Mediachase.Search.Providers.Solr35.Select
                 DateTime result;
                 // The format must match exactly, with a trailing Z. Fractional seconds fail and
                 // give null. The resulting Kind is Unspecified, not Utc.
-                return (DateTime.TryParseExact(value, "yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture, DateTimeStyles.None, out result)) ? result : (object)null;
+                return (DateTime.TryParseExact(value, "yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture, DateTimeStyles.None, out result)) ? result : null;
             }
 
             if (valueType == "float")
             {
                 double result;
                 // Read as double with the invariant culture, so "." is the decimal separator.
-                return (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result)) ? result : (object)null;
+                return (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result)) ? result : null;
             }
 
             return null;
