@@ -38,7 +38,7 @@ namespace Mediachase.Search.Providers.Solr
 			 * allows standard search uses without qualifying the query.
 			 */
 			StringBuilder sb = new StringBuilder();
-			foreach (var stringValue in Fields.Where(f => f.Name != "_id" && f.Values != null).SelectMany(f => (object[])f.Values).Where(v => v is string).Cast<string>().Distinct())
+			foreach (var stringValue in Fields.Where(f => f.Name != "_id" && f.Values != null).SelectMany(f => f.Values).Where(v => v is string).Cast<string>().Distinct())
 			{
 				sb.Append(stringValue).Append(" ");
 			}

@@ -209,7 +209,7 @@ namespace Mediachase.Search.Providers.Solr
 			if (ShareCores)
 			{
 				var abstractQuery = (AbstractSolrQuery)solrq;
-				solrq = abstractQuery && (AbstractSolrQuery)new SolrQuery(string.Format("_appname:{0}", QuoteApplicationName(applicationName)));
+				solrq = abstractQuery && new SolrQuery(string.Format("_appname:{0}", QuoteApplicationName(applicationName)));
 			}
 
 			ISolrQueryResults<SolrIndexDocument> results = null;
