@@ -16,7 +16,7 @@ namespace Mediachase.Data.Provider.Internal.Extensions
 		public static DateTime? GetDateTimeUtc(this DataRow row, string columnName)
 		{
 			object value = row[columnName];
-			return value == DBNull.Value ? (DateTime?)null : DateTime.SpecifyKind((DateTime)value, DateTimeKind.Utc);
+			return value == DBNull.Value ? null : DateTime.SpecifyKind((DateTime)value, DateTimeKind.Utc);
 		}
 	}
 }
