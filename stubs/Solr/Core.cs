@@ -490,7 +490,7 @@ namespace Solr
             private static double? ToNumber(string text)
             {
                 double value;
-                return text != null && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : (double?)null;
+                return text != null && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : null;
             }
         }
 
