@@ -31,7 +31,7 @@ namespace Commerce.Tests.Part001
             HttpContext.Current = new HttpContext(request);
             SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current,
                 new HttpSessionStateContainer("captcha", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
-            ((IHttpHandler)new Captcha()).ProcessRequest(HttpContext.Current);
+            new Captcha().ProcessRequest(HttpContext.Current);
             Assert.Equal("image/GIF", HttpContext.Current.Response.ContentType);
             HttpContext.Current.Response.Flush();
             image = new Bitmap(new MemoryStream(request.Body.ToArray()));

@@ -339,7 +339,7 @@ namespace Commerce.Tests.Part001
                     Assert.True(seen.IsReportFunctionAllowed);
                     HttpContext.Current.Request.Cookies.Add(new HttpCookie("AntiForgery", AntiForgeryHelper.Instance.GenerateTokenKey()));
                     Assert.True(service.ReportReview(reviewId: seen.Id, reportDescription: "Not about this wine").IsSuccess);
-                    Assert.True(EPiServer.Common.Reporting.ReportHandler.Instance.IsReported((EPiServer.Common.Reporting.IReportableEntity)review));
+                    Assert.True(EPiServer.Common.Reporting.ReportHandler.Instance.IsReported(review));
                     CommentHandler.Instance.RemoveComment(review);
                 }
             }

@@ -155,7 +155,7 @@ namespace Commerce.Tests.Part001
         /// <summary>A payment of no meta class, so that no meta-data database is needed.</summary>
         private class TestPayment : Payment
         {
-            public TestPayment() : base((Mediachase.MetaDataPlus.Configurator.MetaClass)null) { }
+            public TestPayment() : base(null) { }
         }
 
         [Fact]

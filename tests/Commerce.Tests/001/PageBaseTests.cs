@@ -25,7 +25,7 @@ namespace Commerce.Tests.Part001
         {
             HttpContext.Current = new HttpContext(new SimpleWorkerRequest("my-page/", query, new StringWriter()));
             HttpContext.Current.User = new GenericPrincipal(new GenericIdentity(user, user.Length == 0 ? "" : "Forms"), new string[0]);
-            ((IHttpHandler)new AuthorizedPageBase()).ProcessRequest(HttpContext.Current);
+            new AuthorizedPageBase().ProcessRequest(HttpContext.Current);
             return HttpContext.Current.Response.RedirectLocation;
         }
 

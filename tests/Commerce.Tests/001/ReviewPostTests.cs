@@ -83,9 +83,9 @@ namespace Commerce.Tests.Part001
                 };
 
                 Assert.True(call(() => service.ReportReview(reviews[1].ID, "Spam")));
-                Assert.True(ReportHandler.Instance.IsReported((IReportableEntity)reviews[1]));
+                Assert.True(ReportHandler.Instance.IsReported(reviews[1]));
                 Assert.False(call(() => service.ReportReview(reviews[0].ID, "Mine")));
-                Assert.False(ReportHandler.Instance.IsReported((IReportableEntity)reviews[0]));
+                Assert.False(ReportHandler.Instance.IsReported(reviews[0]));
 
                 Assert.False(call(() => service.DeleteReview(reviews[1].ID)));
                 Assert.NotNull(CommentHandler.Instance.GetComment(reviews[1].ID));

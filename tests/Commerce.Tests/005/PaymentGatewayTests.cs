@@ -14,17 +14,17 @@ namespace Commerce.Tests.Part005
         /// <summary>An order, form and payment of no meta class, so that no meta-data database is needed.</summary>
         private class TestOrder : OrderGroup
         {
-            public TestOrder() : base(Guid.NewGuid(), (MetaClass)null) { }
+            public TestOrder() : base(Guid.NewGuid(), null) { }
         }
 
         private class TestForm : OrderForm
         {
-            public TestForm() : base((MetaClass)null) { }
+            public TestForm() : base(null) { }
         }
 
         private class TestPayment : Payment
         {
-            public TestPayment() : base((MetaClass)null) { }
+            public TestPayment() : base(null) { }
         }
 
         [Fact]

@@ -60,7 +60,7 @@ namespace Commerce.Tests.Part007
 		public void FloatFieldSettingsAreReadBackAndTextThatIsNoNumberIsRefused()
 		{
 			Float_Manage manage = Primitive<Float_Manage>();
-			manage.BindData((Mediachase.BusinessFoundation.Data.Meta.Management.MetaClass)null, "Float");
+			manage.BindData(null, "Float");
 			Assert.Equal(-1000000000000d, manage.FieldAttributes["MinValue"]);
 			Assert.Equal(1000000000000d, manage.FieldAttributes["MaxValue"]);
 			Assert.Equal("0", manage.GetDefaultValue(true));

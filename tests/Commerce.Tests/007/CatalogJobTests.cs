@@ -73,7 +73,7 @@ namespace Commerce.Tests.Part007
 			page = page ?? new Page();
 			foreach (var field in new[] { "_context", "_request", "_response" })
 				typeof(Page).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, field == "_context" ? HttpContext.Current
-					: field == "_request" ? (object)HttpContext.Current.Request : HttpContext.Current.Response);
+					: field == "_request" ? HttpContext.Current.Request : HttpContext.Current.Response);
 			return page;
 		}
 

@@ -122,7 +122,7 @@ namespace Commerce.Tests.Part007
                 Func<HttpSessionStateContainer> newSession = () => new HttpSessionStateContainer("s", new SessionStateItemCollection(), new HttpStaticObjectsCollection(),
                     20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
                 var session = newSession();
-                Func<IOrderGroup> load = () => purchaseOrder ? (IOrderGroup)repository.Load<IPurchaseOrder>(id) : repository.Load<ICart>(id);
+                Func<IOrderGroup> load = () => purchaseOrder ? repository.Load<IPurchaseOrder>(id) : repository.Load<ICart>(id);
                 Action saveOrder = () => { if (purchaseOrder) Assert.True(Run("Mediachase.Commerce.Manager.Order.CommandHandlers.PurchaseOrderHandlers.SaveChangesHandler"), Messages()); };
                 Action<decimal, decimal, decimal> saved = (total, first, second) =>
                 {

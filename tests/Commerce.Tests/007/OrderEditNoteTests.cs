@@ -153,7 +153,7 @@ namespace Commerce.Tests.Part007
 				var returnForm = factory.CreateReturnOrderForm(edited);
 				returnForm.ReturnComment = "#UnsavedReturnForm#";
 				((IPurchaseOrder)edited).ReturnForms.Add(returnForm);
-				returnForm.Shipments.Add(factory.CreateReturnShipment(((IPurchaseOrder)edited).GetFirstShipment()));
+				returnForm.Shipments.Add(factory.CreateReturnShipment(edited.GetFirstShipment()));
 
 				var shirt = shipment.LineItems.Single(l => l.Code == "shirt").LineItemId.ToString();
 				var dialog = OrderEditModuleTests.Module<ReturnOrderLineItemEdit>(("OriginalLineItems", new DropDownList { Items = { new ListItem("shirt", shirt) { Selected = true } } }),

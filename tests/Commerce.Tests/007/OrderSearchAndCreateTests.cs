@@ -70,7 +70,7 @@ namespace Commerce.Tests.Part007
 			var page = (Page)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Page));
 			foreach (var field in typeof(Page).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
 				if (field.FieldType == typeof(HttpContext) || field.FieldType == typeof(HttpRequest) || field.FieldType == typeof(HtmlForm))
-					field.SetValue(page, field.FieldType == typeof(HttpContext) ? HttpContext.Current : field.FieldType == typeof(HtmlForm) ? new HtmlForm() : (object)HttpContext.Current.Request);
+					field.SetValue(page, field.FieldType == typeof(HttpContext) ? HttpContext.Current : field.FieldType == typeof(HtmlForm) ? new HtmlForm() : HttpContext.Current.Request);
 			typeof(Page).GetField("scriptManager", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page,
 				Activator.CreateInstance(typeof(ClientScriptManager), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { page }, null));
 			page.AppRelativeTemplateSourceDirectory = "~/Apps/Shell/Pages/";

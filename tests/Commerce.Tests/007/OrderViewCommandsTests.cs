@@ -408,7 +408,7 @@ namespace Commerce.Tests.Part007
                 foreach (ILineItem lineItem in order.OrderForms[0].LineItems)
                     lineItem.TaxCategoryId = row.TaxCategoryId;
                 OrderStatusManager.RecalculatePurchaseOrder(order);
-                repository.Save((IOrderGroup)order);
+                repository.Save(order);
                 // The warehouse the shipment's line items are then served from.
                 host.Get<Mediachase.Commerce.Inventory.IWarehouseRepository>().Save(new Mediachase.Commerce.Inventory.Warehouse { Code = category, Name = category, IsActive = true,
                     IsPrimary = true, IsFulfillmentCenter = true, ContactInformation = new Mediachase.Commerce.Inventory.WarehouseContactInformation() });

@@ -39,7 +39,7 @@ namespace Commerce.Tests.Part007
 				Assert.True(Run(Handlers + "EditShipmentMethodHandler", "ShipmentId", shipmentId, "ShippingMethodId", methodId.ToString()), Messages());
 				Assert.True(Run(Handlers + "DeleteSelectedPaymentHandler", "PaymentId", paymentId, "GridId", "lv", "GridSelectedItems", paymentId + ";"), Messages());
 				var edited = (PaymentPlan)OrderHelper.GetPaymentPlanById(planId);
-				Assert.Equal(methodId, ((IOrderGroup)edited).GetFirstShipment().ShippingMethodId);
+				Assert.Equal(methodId, edited.GetFirstShipment().ShippingMethodId);
 				Assert.Equal(Mediachase.MetaDataPlus.MetaObjectState.Deleted, edited.OrderForms[0].Payments[0].ObjectState);
 				Assert.False(Run(Handlers + "UnlockHandler"));
 

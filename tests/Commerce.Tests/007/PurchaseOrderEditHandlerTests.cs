@@ -95,8 +95,8 @@ namespace Commerce.Tests.Part007
 				Request("id=" + orderId);
 				Assert.Throws<System.ComponentModel.LicenseException>(() => Run(Handlers + "DeleteLineItemFromShipmentHandler",
 					"GridId", "lv", "GridSelectedItems", CalretecListView.MakePrimaryKeyIdString(cap.LineItemId.ToString(), shipment.ShipmentId.ToString()) + ";"));
-				Assert.Equal(new[] { "shirt" }, ((IOrderGroup)OrderHelper.GetPurchaseOrderById(orderId)).GetFirstShipment().LineItems.Select(l => l.Code));
-				var shirt = ((IOrderGroup)OrderHelper.GetPurchaseOrderById(orderId)).GetFirstShipment().LineItems.Single();
+				Assert.Equal(new[] { "shirt" }, OrderHelper.GetPurchaseOrderById(orderId).GetFirstShipment().LineItems.Select(l => l.Code));
+				var shirt = OrderHelper.GetPurchaseOrderById(orderId).GetFirstShipment().LineItems.Single();
 				Assert.Throws<System.ComponentModel.LicenseException>(() => Run(Handlers + "EditShipmentLineItemHandler",
 					"ShipmentId", shipment.ShipmentId.ToString(), "LineItemId", shirt.LineItemId.ToString(), "Quantity", "1"));
 			}
@@ -144,11 +144,11 @@ namespace Commerce.Tests.Part007
 				Assert.True(Run(Handlers + "DeleteSelectedAddressHandler", "GridId", "lv", "GridSelectedItems", officeId + ";"), Messages());
 
 				var edited = OrderHelper.GetPurchaseOrderById(orderId);
-				var shipment = ((IOrderGroup)edited).GetFirstShipment();
+				var shipment = edited.GetFirstShipment();
 				Assert.Equal(("Billing", methodId), (shipment.ShippingAddress.Id, shipment.ShippingMethodId));
 				Assert.Equal((12.25m, 12.25m, 52.25m), (((Shipment)shipment).ShippingSubTotal, edited.ShippingTotal, edited.Total));
 				Assert.NotEmpty(shipment.WarehouseCode);
-				Assert.Empty(((IOrderGroup)edited).GetFirstForm().Payments);
+				Assert.Empty(edited.GetFirstForm().Payments);
 				Assert.Equal(new[] { "Billing" }, edited.OrderAddresses.Where(a => a.ObjectState != Mediachase.MetaDataPlus.MetaObjectState.Deleted).Select(a => a.Name));
 			}
 		}

@@ -101,7 +101,7 @@ namespace Commerce.Tests.Part007
 				Assert.True(Run(Handlers + "DeleteReturnLineItemHandler", "GridId", "lv", "GridSelectedItems", returnLine.LineItemId + ";"), Messages());
 
 				var edited = (OrderForm)((IPurchaseOrder)OrderHelper.GetPurchaseOrderById(orderId)).ReturnForms.Single();
-				Assert.Equal(new[] { "shirt" }, ((IOrderForm)edited).GetAllLineItems().Select(l => l.Code));
+				Assert.Equal(new[] { "shirt" }, edited.GetAllLineItems().Select(l => l.Code));
 				Guid? editor;
 				Assert.True(OrderHelper.IsPurchaseOrderInEditMode(orderId, out editor));
 				Assert.True(Run("Mediachase.Commerce.Manager.Apps.Order.CommandHandlers.ReturnFormHandlers.CreateReturnLineItemHandler"));

@@ -47,7 +47,7 @@ namespace Commerce.Tests.Part010
             Assert.Equal("sek", code);
             Assert.Equal(new Currency("SEK"), currency);
             Assert.Equal(new Currency("SEK").GetHashCode(), currency.GetHashCode());
-            Assert.True(((Currency)(string)null).IsEmpty);
+            Assert.True(((Currency)null).IsEmpty);
             Assert.Equal(Currency.Empty, default(Currency));
             Assert.Equal("12.50", new Money(12.5m, "USD").ToString("#0.00", CultureInfo.InvariantCulture));
         }

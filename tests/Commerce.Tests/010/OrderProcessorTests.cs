@@ -18,7 +18,7 @@ namespace Commerce.Tests.Part010
         /// <summary>A stored purchase order with no meta class, so that no meta-data database is needed.</summary>
         private class StoredPurchaseOrder : OrderGroup, IPurchaseOrder
         {
-            public StoredPurchaseOrder() : base(Guid.NewGuid(), (MetaClass)null) { }
+            public StoredPurchaseOrder() : base(Guid.NewGuid(), null) { }
             public string OrderNumber { get; set; }
             public DateTime? ExpirationDate { get; set; }
             public ICollection<IReturnOrderForm> ReturnForms { get; } = new List<IReturnOrderForm>();
@@ -26,17 +26,17 @@ namespace Commerce.Tests.Part010
 
         private class StoredForm : OrderForm
         {
-            public StoredForm() : base((MetaClass)null) { }
+            public StoredForm() : base(null) { }
         }
 
         private class StoredShipment : Shipment
         {
-            public StoredShipment() : base((MetaClass)null) { }
+            public StoredShipment() : base(null) { }
         }
 
         private class StoredLineItem : LineItem
         {
-            public StoredLineItem() : base((MetaClass)null) { }
+            public StoredLineItem() : base(null) { }
         }
 
         private static IPurchaseOrder CreateOrder(int shipments)

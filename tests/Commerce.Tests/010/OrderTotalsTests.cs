@@ -150,22 +150,22 @@ namespace Commerce.Tests.Part010
         /// <summary>The stored order classes with no meta class, so that no meta-data database is needed.</summary>
         private class StoredOrder : OrderGroup
         {
-            public StoredOrder() : base(System.Guid.NewGuid(), (MetaClass)null) { }
+            public StoredOrder() : base(System.Guid.NewGuid(), null) { }
         }
 
         private class StoredForm : OrderForm
         {
-            public StoredForm() : base((MetaClass)null) { }
+            public StoredForm() : base(null) { }
         }
 
         private class StoredShipment : Shipment
         {
-            public StoredShipment() : base((MetaClass)null) { }
+            public StoredShipment() : base(null) { }
         }
 
         private class StoredLineItem : LineItem
         {
-            public StoredLineItem() : base((MetaClass)null) { }
+            public StoredLineItem() : base(null) { }
         }
 
         private class StoredAddress : OrderAddress

@@ -16,12 +16,12 @@ namespace Commerce.Tests.Part010
         /// <summary>A payment and a form of no meta class, so that no meta-data database is needed.</summary>
         private class TestPayment : Payment
         {
-            public TestPayment() : base((MetaClass)null) { }
+            public TestPayment() : base(null) { }
         }
 
         private class TestForm : OrderForm
         {
-            public TestForm() : base((MetaClass)null) { }
+            public TestForm() : base(null) { }
         }
 
         private static TestPayment AddPayment(OrderForm form, TransactionType type, string transactionId, PaymentStatus status)
@@ -48,7 +48,7 @@ namespace Commerce.Tests.Part010
         public void UnknownStatusReadsAsPendingAndNullPaymentsAreRejected()
         {
             Assert.Equal(PaymentStatus.Pending, PaymentStatusManager.GetPaymentStatus(new TestPayment { Status = "Whatever" }));
-            Assert.Throws<ArgumentNullException>(() => PaymentStatusManager.ProcessPayment((Payment)null));
+            Assert.Throws<ArgumentNullException>(() => PaymentStatusManager.ProcessPayment(null));
         }
 
         [Fact]

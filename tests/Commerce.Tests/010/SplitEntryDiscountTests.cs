@@ -26,7 +26,7 @@ namespace Commerce.Tests.Part010
             {
                 var order = PlacedOrder(host, 3, new[] { (2, "wine", 1m, 14m), (0, "wine", 1m, 14m), (1, "wine", 2m, 14m) },
                     form => form.AddManualDiscounts("wine", 6.86m, "Loyal customer"));
-                Func<string[]> prices = () => ((IOrderGroup)order).GetFirstForm().Shipments.Select(s => s.LineItems.Single())
+                Func<string[]> prices = () => order.GetFirstForm().Shipments.Select(s => s.LineItems.Single())
                     .Select(l => (l.PlacedPrice * l.Quantity - l.GetEntryDiscountValue()).ToString("0.00")).ToArray();
 
                 host.Get<IPromotionEngine>().Run(order, new PromotionEngineSettings());

@@ -108,22 +108,22 @@ namespace Commerce.Tests.Part013
 
         private class StoredOrder : OrderGroup
         {
-            public StoredOrder() : base(Guid.NewGuid(), (MetaClass)null) { }
+            public StoredOrder() : base(Guid.NewGuid(), null) { }
         }
 
         private class StoredForm : OrderForm
         {
-            public StoredForm() : base((MetaClass)null) { }
+            public StoredForm() : base(null) { }
         }
 
         private class StoredShipment : Shipment
         {
-            public StoredShipment() : base((MetaClass)null) { }
+            public StoredShipment() : base(null) { }
         }
 
         private class StoredLineItem : LineItem
         {
-            public StoredLineItem() : base((MetaClass)null) { }
+            public StoredLineItem() : base(null) { }
         }
 
         private readonly IServiceLocator _previous = ServiceLocator.Current;
