@@ -129,8 +129,7 @@ namespace Mediachase.MetaDataPlus
 				// GetBuffer returns the whole internal buffer, so the array can be longer than the
 				// data written and end in unused zero bytes; ToArray would trim it to the written
 				// length.
-				var bytes = ms.GetBuffer();
-				return bytes;
+				return ms.GetBuffer();
 			}
 		}
 	}

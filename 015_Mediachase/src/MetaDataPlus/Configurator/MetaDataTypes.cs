@@ -445,22 +445,19 @@ namespace Mediachase.MetaDataPlus.Configurator
                     {
                         // DateTime values are normalized to UTC, but Date values below are kept as
                         // parsed in the current thread culture.
-                        var valueDateTime = ParseToUtc(value);
-                        return valueDateTime;
+                        return ParseToUtc(value);
                     }
 
                 case MetaDataType.Date:
                     {
-                        var valueDate = DateTime.Parse(value);
-                        return valueDate;
+                        return DateTime.Parse(value);
                     }
 
                 case MetaDataType.UniqueIdentifier:
                     {
                         // The Guid constructor throws FormatException for malformed input; no
                         // fallback is tried.
-                        var valueGuid = new Guid(value);
-                        return valueGuid;
+                        return new Guid(value);
                     }
 
                 case MetaDataType.Decimal:
@@ -508,8 +505,7 @@ namespace Mediachase.MetaDataPlus.Configurator
                     {
                         // bool.Parse accepts only "True" or "False", ignoring case and surrounding
                         // white space. Values such as "1" throw.
-                        var valueBoolean = bool.Parse(value);
-                        return valueBoolean;
+                        return bool.Parse(value);
                     }
 
                 case MetaDataType.NChar:

@@ -136,8 +136,7 @@ namespace Mediachase.MetaDataPlus.Internal
             if (noCachedItems.Count > 0)
             {
                 // Load MetaObject from database and put in cache
-                var loadedValueCollection = DoLoadFromDb(objectId, metaClass, noCachedItems);
-                foreach (var loadedValue in loadedValueCollection)
+                foreach (var loadedValue in DoLoadFromDb(objectId, metaClass, noCachedItems))
                 {
                     var cacheKey = ConstructCacheKey(objectId, metaClassId, loadedValue.Key);
                     var newMetaObject = loadedValue.Value != null ? ObjectWrapper.Create(loadedValue.Value) : ObjectWrapper.Empty<MetaObject>();
@@ -229,8 +228,7 @@ namespace Mediachase.MetaDataPlus.Internal
         /// </summary>
         protected virtual MetaClass LoadMetaClass(MetaDataContext context, int metaClassId)
         {
-            var metaClass = MetaClass.Load(context, metaClassId);
-            return metaClass;
+            return MetaClass.Load(context, metaClassId);
         }
 
         /// <summary>
@@ -276,9 +274,7 @@ namespace Mediachase.MetaDataPlus.Internal
             // method returns nothing in that case.
             if (metaClassesWithRemainingObjectIds.Count > 0)
             {
-                var metaObjects = DoLoadFromDb(context, metaClassesWithRemainingObjectIds).ToList();
-
-                foreach (var metaObject in metaObjects)
+                foreach (var metaObject in DoLoadFromDb(context, metaClassesWithRemainingObjectIds).ToList())
                 {
                     var wrapper = ObjectWrapper.Create(metaObject);
 
@@ -298,9 +294,7 @@ namespace Mediachase.MetaDataPlus.Internal
             foreach (var classItems in allItems)
             {
                 var metaClass = classItems.Key;
-                var items = classItems.Value;
-
-                foreach (var item in items)
+                foreach (var item in classItems.Value)
                 {
                     var metaObjectId = item.Key;
                     var metaObjectWrapper = item.Value;
@@ -403,8 +397,7 @@ namespace Mediachase.MetaDataPlus.Internal
                 yield break;
             }
 
-            var allDbResults = MetaObjectDB.LoadBatchOfMetaObjectData(context, allMetaClassStructures);
-            foreach (var batch in allDbResults)
+            foreach (var batch in MetaObjectDB.LoadBatchOfMetaObjectData(context, allMetaClassStructures))
             {
                 var metaClass = batch.Key;
                 var fieldValuesByObjectId = batch.Value;
