@@ -39,8 +39,7 @@ namespace Mediachase.Search.Providers.Solr35.Update
 
                 // Names are lowercased to match the lowercased names used in queries and sorting.
                 var name = new XAttribute("name", field.Name.ToLowerInvariant());
-                var values = GetValues(field);
-                foreach (object value in values)
+                foreach (object value in GetValues(field))
                 {
                     var text = SerializeValue(value);
                     serializedDocument.Add(new XElement("field", name, text));
