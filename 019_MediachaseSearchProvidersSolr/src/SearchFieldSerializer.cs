@@ -24,8 +24,7 @@ namespace Mediachase.Search.Providers.Solr
 		{
 			var field = (SearchField)obj;
 			var name = field.Name;
-			var nodes = this.valueSerializer.Serialize(field.Values);
-			foreach (var node in nodes)
+			foreach (var node in this.valueSerializer.Serialize(field.Values))
 			{
 				yield return new PropertyNode
 				{

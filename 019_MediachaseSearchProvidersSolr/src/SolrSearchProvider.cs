@@ -353,8 +353,7 @@ namespace Mediachase.Search.Providers.Solr
 
 		public override void Commit(string applicationName)
 		{
-			var cores = GetApplicationCores(applicationName);
-			foreach (Core core in cores)
+			foreach (Core core in GetApplicationCores(applicationName))
 			{
 				core.Commit();
 			}
@@ -441,8 +440,7 @@ namespace Mediachase.Search.Providers.Solr
 			if (AutoCommit)
 			{
 				int operationCount = 0;
-				var cores = GetApplicationCores(applicationName);
-				foreach (Core core in cores)
+				foreach (Core core in GetApplicationCores(applicationName))
 				{
 					operationCount += core.PendingOperationCount;
 				}
