@@ -63,7 +63,7 @@ namespace EPiServer.Commerce.Bolt
         public IPayment CreatePayment(decimal amount, IOrderGroup orderGroup)
         {
             var contact = CustomerContext.Current.GetContactById(orderGroup.CustomerId);
-            var payment = new BoltPayment
+            return new BoltPayment
             {
                 PaymentMethodId = PaymentMethodId,
                 PaymentMethodName = Keyword,
@@ -72,8 +72,6 @@ namespace EPiServer.Commerce.Bolt
                 Status = PaymentStatus.Pending.ToString(),
                 TransactionType = TransactionType.Authorization.ToString()
             };
-
-            return payment;
         }
 
         /// <summary>
