@@ -65,8 +65,7 @@ namespace EPiServer.Commerce.ODP
             _marketKeyConfigurations = new List<MarketKeyConfiguration>();
 
             // Add instance for each personalization setting group found in the config.
-            var scopes = GetScopes();
-            foreach (var scope in scopes)
+            foreach (var scope in GetScopes())
             {
                 _marketKeyConfigurations.Add(ParseConfiguration(scope));
             }

@@ -42,11 +42,10 @@ namespace EPiServer.Commerce.ODP.Internal
             {
                 while (dataReader.Read())
                 {
-                    var item = new CatalogEntryChangeModel
+                    yield return new CatalogEntryChangeModel
                     {
                         EntryId = GetValueOrDefault<int>(dataReader, EntryIdColumn),
                     };
-                    yield return item;
                 }
             }
         }

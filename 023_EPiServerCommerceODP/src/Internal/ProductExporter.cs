@@ -241,8 +241,7 @@ namespace EPiServer.Commerce.ODP.Internal
             ref List<EntryContentBase> batch)
             where T : EntryContentBase
         {
-            var nodes = _contentLoader.GetChildren<NodeContent>(parentLink);
-            foreach (var node in nodes)
+            foreach (var node in _contentLoader.GetChildren<NodeContent>(parentLink))
             {
                 ExportDescendants<T>(node.ContentLink,
                     marketKey,
