@@ -28,7 +28,7 @@ namespace Mediachase.Commerce.Website.Controls
 			int fItem = 1;
 			int sTotal = 0;
 			int sDoubleTotal = 0;
-			String s1, s2;
+			String tensDigit, onesDigit;
 
 			char[] digits = input.ToCharArray();
 
@@ -59,9 +59,9 @@ namespace Mediachase.Commerce.Website.Controls
 						{
 							// A doubled digit is at most 18, so splitting its two characters sums
 							// its digits, e.g. 7 doubles to 14, giving 1 + 4 = 5.
-							s1 = (check + check).ToString().Substring(0, 1);
-							s2 = (check + check).ToString().Substring(1, 1);
-							sDoubleTotal = sDoubleTotal + Convert.ToInt32(s1) + Convert.ToInt32(s2);
+							tensDigit = (check + check).ToString().Substring(0, 1);
+							onesDigit = (check + check).ToString().Substring(1, 1);
+							sDoubleTotal = sDoubleTotal + Convert.ToInt32(tensDigit) + Convert.ToInt32(onesDigit);
 						}
 						else
 						{
