@@ -18,7 +18,7 @@ using Mediachase.Commerce.Workflow.Activities.PurchaseOrderActivities;
 
 namespace Mediachase.Commerce.Workflow
 {
-	#region Section A. VNext Workflows for Cart/PO/Shiopment validation
+	#region Section A. VNext Workflows for Cart/PO/Shipment validation
 
 	/// <summary>
 	/// This workflow uses update totals activity to find out total amounts and warnings
