@@ -140,13 +140,13 @@ namespace Mediachase.MetaDataPlus.Common
                         fMoreText = false;
                     else
                     {
-                        string line2 = line.Trim();
+                        string trimmedLine = line.Trim();
                         // Whitespace-only lines are skipped before the GO test and never reach the
                         // batch.
-                        if (String.IsNullOrEmpty(line2)) continue;
+                        if (String.IsNullOrEmpty(trimmedLine)) continue;
                         // With ignoreCase true, String.Compare uses the current culture's
                         // comparison rules.
-                        if (String.Compare(line2, "GO", true) != 0)
+                        if (String.Compare(trimmedLine, "GO", true) != 0)
                         {
                             lineText.Append(line);
                             lineText.Append("\r\n");

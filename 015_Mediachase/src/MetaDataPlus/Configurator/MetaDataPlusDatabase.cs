@@ -351,10 +351,10 @@ namespace Mediachase.MetaDataPlus.Configurator
 
 		#region MetaAttribute
 
-		internal static MetaAttributeCollection LoadMetaAttributes(MetaDataContext context, int metaSomethingId, MetaAttributeOwnerType ownerType)
+		internal static MetaAttributeCollection LoadMetaAttributes(MetaDataContext context, int ownerId, MetaAttributeOwnerType ownerType)
 		{
 			var proc = new StoredProcedure("SP_LoadMetaAttributes",
-					new DataParameter("AttrOwnerId", metaSomethingId, DataParameterType.Int, 4),
+					new DataParameter("AttrOwnerId", ownerId, DataParameterType.Int, 4),
 					new DataParameter("AttrOwnerType", (int)ownerType, DataParameterType.Int, 4));
 
 			MetaAttributeCollection metaAttributes;
@@ -364,7 +364,7 @@ namespace Mediachase.MetaDataPlus.Configurator
 			{
 				// The owner type passed here is the same ownerType that was used for
 				// the query.
-				metaAttributes = new MetaAttributeCollection(context, metaSomethingId, ownerType, reader);
+				metaAttributes = new MetaAttributeCollection(context, ownerId, ownerType, reader);
 			}
 			return metaAttributes;
 		}

@@ -183,10 +183,10 @@ namespace Mediachase.MetaDataPlus.Configurator
                         metaObjectInfos.Add(metaObjectId, new MetaObjectInfo(metaObject));
                     }
 
-                    foreach (var x2 in GetUpdateParameters(context, metaObject))
+                    foreach (var updateParameter in GetUpdateParameters(context, metaObject))
                     {
-                        var metaField = x2.Key;
-                        var value = x2.Value;
+                        var metaField = updateParameter.Key;
+                        var value = updateParameter.Value;
 
                         // Both null and DBNull count as null.
                         var isNull = value == null || value == DBNull.Value;

@@ -8,7 +8,7 @@ namespace Mediachase.MetaDataPlus.Helpers
 {
 	public static class MetaObjectHelper
 	{
-		private static Injected<CatalogMetaObjectRepository> _respository;
+		private static Injected<CatalogMetaObjectRepository> _repository;
 
 		[Obsolete("Use CatalogMetaObjectRepository.UpdateBatch() instead. Will remain at least until July 2018.")]
 		public static void UpdateBatchOfMetaObject(MetaDataContext context, IEnumerable<Dictionary<string, MetaObject>> metaObjectsByLanguages)
@@ -20,7 +20,7 @@ namespace Mediachase.MetaDataPlus.Helpers
 				.GroupBy(x => x.Key)
 				.ToDictionary(x => x.Key, x => x.Select(y => y.Value));
 
-			_respository.Service.UpdateBatch(batch);
+			_repository.Service.UpdateBatch(batch);
 		}
 	}
 }
