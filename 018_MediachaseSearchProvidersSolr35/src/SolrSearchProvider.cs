@@ -174,11 +174,11 @@ namespace Mediachase.Search.Providers.Solr35
 
             StringBuilder queryParams = new StringBuilder();
 
-            foreach (KeyValuePair<string, string> paramater in query.Parameters)
+            foreach (KeyValuePair<string, string> parameter in query.Parameters)
             {
                 if (queryParams.Length > 0)
                     queryParams.Append('&');
-                queryParams.Append(HttpUtility.UrlEncode(paramater.Key)).Append('=').Append(HttpUtility.UrlEncode(paramater.Value));
+                queryParams.Append(HttpUtility.UrlEncode(parameter.Key)).Append('=').Append(HttpUtility.UrlEncode(parameter.Value));
             }
 
             if (query.Faceting != null)
