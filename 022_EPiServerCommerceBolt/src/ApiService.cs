@@ -66,11 +66,11 @@ namespace EPiServer.Commerce.Bolt
                 if (response.IsSuccessStatusCode)
                     return JsonSerializer.Deserialize<Address>(res);
 
-                // Non-success bodies are logged raw before GetErrror parses them. If that body is
-                // not the expected error JSON, GetErrror throws and the catch returns the parse
+                // Non-success bodies are logged raw before GetError parses them. If that body is
+                // not the expected error JSON, GetError throws and the catch returns the parse
                 // exception message instead.
                 _logger.LogError(res);
-                return new Address { ErrorMessage = GetErrror(res) };
+                return new Address { ErrorMessage = GetError(res) };
             }
             catch (Exception ex)
             {
@@ -97,7 +97,7 @@ namespace EPiServer.Commerce.Bolt
                     return JsonSerializer.Deserialize<PaymentMethod>(res);
 
                 _logger.LogError(res);
-                return new PaymentMethod { ErrorMessage = GetErrror(res) };
+                return new PaymentMethod { ErrorMessage = GetError(res) };
             }
             catch (Exception ex)
             {
@@ -128,7 +128,7 @@ namespace EPiServer.Commerce.Bolt
                     return JsonSerializer.Deserialize<AuthorizeResponse>(res);
 
                 _logger.LogError(res);
-                return new AuthorizeResponse { ErrorMessage = GetErrror(res) };
+                return new AuthorizeResponse { ErrorMessage = GetError(res) };
             }
             catch (Exception ex)
             {
@@ -158,7 +158,7 @@ namespace EPiServer.Commerce.Bolt
                     return JsonSerializer.Deserialize<Transaction>(res);
 
                 _logger.LogError(res);
-                return new Transaction { ErrorMessage = GetErrror(res) };
+                return new Transaction { ErrorMessage = GetError(res) };
             }
             catch (Exception ex)
             {
@@ -182,7 +182,7 @@ namespace EPiServer.Commerce.Bolt
                     return JsonSerializer.Deserialize<Account>(res);
 
                 _logger.LogError(res);
-                return new Account { ErrorMessage = GetErrror(res) };
+                return new Account { ErrorMessage = GetError(res) };
             }
             catch (Exception ex)
             {
@@ -214,7 +214,7 @@ namespace EPiServer.Commerce.Bolt
                     return string.Empty;
 
                 _logger.LogError(res);
-                return GetErrror(res);
+                return GetError(res);
             }
             catch (Exception ex)
             {
@@ -240,7 +240,7 @@ namespace EPiServer.Commerce.Bolt
                     return string.Empty;
 
                 _logger.LogError(res);
-                return GetErrror(res);
+                return GetError(res);
             }
             catch (Exception ex)
             {
@@ -264,7 +264,7 @@ namespace EPiServer.Commerce.Bolt
                     return JsonSerializer.Deserialize<Account>(res);
 
                 _logger.LogError(res);
-                return new Account { ErrorMessage = GetErrror(res) };
+                return new Account { ErrorMessage = GetError(res) };
             }
             catch (Exception ex)
             {
@@ -292,7 +292,7 @@ namespace EPiServer.Commerce.Bolt
                     return JsonSerializer.Deserialize<Address>(res);
 
                 _logger.LogError(res);
-                return new Address { ErrorMessage = GetErrror(res) };
+                return new Address { ErrorMessage = GetError(res) };
             }
             catch (Exception ex)
             {
@@ -321,7 +321,7 @@ namespace EPiServer.Commerce.Bolt
                     return JsonSerializer.Deserialize<Account>(res);
 
                 _logger.LogError(res);
-                return new Account { ErrorMessage = GetErrror(res) };
+                return new Account { ErrorMessage = GetError(res) };
             }
             catch (Exception ex)
             {
@@ -355,7 +355,7 @@ namespace EPiServer.Commerce.Bolt
                     return JsonSerializer.Deserialize<Token>(res);
 
                 _logger.LogError(res);
-                return new Token { ErrorMessage = GetErrror(res) };
+                return new Token { ErrorMessage = GetError(res) };
             }
             catch (Exception ex)
             {
@@ -382,7 +382,7 @@ namespace EPiServer.Commerce.Bolt
                     return JsonSerializer.Deserialize<Transaction>(res);
 
                 _logger.LogError(res);
-                return new Transaction { ErrorMessage = GetErrror(res) };
+                return new Transaction { ErrorMessage = GetError(res) };
             }
             catch (Exception ex)
             {
@@ -414,7 +414,7 @@ namespace EPiServer.Commerce.Bolt
                     return JsonSerializer.Deserialize<AuthorizeResponse>(res);
 
                 _logger.LogError(res);
-                return new AuthorizeResponse { ErrorMessage = GetErrror(res) };
+                return new AuthorizeResponse { ErrorMessage = GetError(res) };
             }
             catch (Exception ex)
             {
@@ -440,7 +440,7 @@ namespace EPiServer.Commerce.Bolt
                     return JsonSerializer.Deserialize<Transaction>(res);
 
                 _logger.LogError(res);
-                return new Transaction { ErrorMessage = GetErrror(res) };
+                return new Transaction { ErrorMessage = GetError(res) };
             }
             catch (Exception ex)
             {
@@ -462,7 +462,7 @@ namespace EPiServer.Commerce.Bolt
         /// Joins every error message with newlines, e.g. two errors "a" and "b" give "a\nb". Throws
         /// if the body is not JSON or "errors" is missing, and callers catch that.
         /// </summary>
-        private string GetErrror(string error)
+        private string GetError(string error)
         {
             var e = JsonSerializer.Deserialize<ErrorResponse>(error, _serializerOptions);
             return string.Join("\n", e.Errors.Select(x => x.Message));
