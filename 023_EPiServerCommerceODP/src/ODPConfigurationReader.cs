@@ -31,7 +31,7 @@ namespace EPiServer.Commerce.ODP
         /// <summary>
         /// Returns key/value collections for all unscoped configurations.
         /// </summary>
-        public IEnumerable<string> ReadScoplessConfigurations()
+        public IEnumerable<string> ReadScopelessConfigurations()
         {
             // Keys such as "episerver:odp.AccessKey.<scope>" belong to a scope and are left out,
             // so that "episerver:odp.<market>.AccessKey" is treated only as a per-market key.

@@ -30,7 +30,7 @@ namespace EPiServer.Commerce.ODP
             settings.CustomerBatchSize = configReader.ReadInt($"{ODPConfigurationReader.ODPSettingPrefix}CustomerBatchSize") ?? 50;
 
 
-            var scopelessConfigKeys = configReader.ReadScoplessConfigurations();
+            var scopelessConfigKeys = configReader.ReadScopelessConfigurations();
 
 
             var dict = new Dictionary<string, MarketKey>();

@@ -330,8 +330,8 @@ namespace EPiServer.Commerce.ODP.Internal
             {
                 // A failed or empty read is treated as no existing fields, so every field is then
                 // requested for creation.
-                var getFields = httpClient.GetFields(uiNotifier, _logger, "products", out var errorCouunt) ?? new List<SchemaObjectField>();
-                errorCount += errorCouunt;
+                var getFields = httpClient.GetFields(uiNotifier, _logger, "products", out var readErrorCount) ?? new List<SchemaObjectField>();
+                errorCount += readErrorCount;
                 var createFields = _customFieldsHandler.CreateFields() ?? new List<SchemaObjectCreateField>();
                 foreach (var field in createFields)
                 {
@@ -341,8 +341,8 @@ namespace EPiServer.Commerce.ODP.Internal
                     {
                         continue;
                     }
-                    httpClient.CreateField(field, uiNotifier, _logger, "products", out var errorCouunt1);
-                    errorCount += errorCouunt1;
+                    httpClient.CreateField(field, uiNotifier, _logger, "products", out var createErrorCount);
+                    errorCount += createErrorCount;
                 }
             }
         uiNotifier?.Invoke(string.Format(
