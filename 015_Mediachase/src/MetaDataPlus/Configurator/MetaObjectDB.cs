@@ -631,7 +631,7 @@ namespace Mediachase.MetaDataPlus.Configurator
         /// </summary>
         private static int GetObjectTypeId(MetaClass metaClass)
         {
-            return metaClass.IsCatalogEntryMetaClass ? 0 : 1;
+            return metaClass.IsCatalogEntryMetaClass ? (int)CatalogMetaObjectType.CatalogEntry : (int)CatalogMetaObjectType.Node;
         }
 
         private static bool IsDisableVersionSync()

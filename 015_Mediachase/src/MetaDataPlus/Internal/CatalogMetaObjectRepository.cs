@@ -516,8 +516,8 @@ namespace Mediachase.MetaDataPlus.Internal
         {
             // ObjectTypeId 0 is an entry and 1 is a node. Other values are not reported. Both
             // notifier calls always run, even with empty arrays.
-            var catalogEntryIds = objectInfos.Where(x => x.ObjectTypeId == 0).Select(x => x.ObjectId);
-            var catalogNodeIds = objectInfos.Where(x => x.ObjectTypeId == 1).Select(x => x.ObjectId);
+            var catalogEntryIds = objectInfos.Where(x => x.ObjectTypeId == (int)CatalogMetaObjectType.CatalogEntry).Select(x => x.ObjectId);
+            var catalogNodeIds = objectInfos.Where(x => x.ObjectTypeId == (int)CatalogMetaObjectType.Node).Select(x => x.ObjectId);
 
             _updateNotifier.EntriesUpdated(catalogEntryIds.ToArray());
             _updateNotifier.NodesUpdated(catalogNodeIds.ToArray());
