@@ -549,37 +549,37 @@ namespace Mediachase.MetaDataPlus.Configurator
             // language.
             var objectFields = GetFieldData(table.Select("CultureSpecific = 0"));
 
-            var resultStr = new Dictionary<string, Dictionary<string, object>>();
+            var fieldsByLanguage = new Dictionary<string, Dictionary<string, object>>();
 
             foreach (var language in languages)
             {
                 // Single quotes are doubled so the language can sit inside a DataTable filter
                 // literal, e.g. it's becomes 'it''s'.
-                var s = GetFieldData(table.Select("LanguageName = '" + language?.Replace("'", "''") + "'"));
+                var languageFields = GetFieldData(table.Select("LanguageName = '" + language?.Replace("'", "''") + "'"));
 
                 // Shared values are applied after the language-specific ones, so they win when a
                 // field name appears in both.
                 foreach (var x in objectFields)
                 {
-                    s[x.Key] = x.Value;
+                    languageFields[x.Key] = x.Value;
                 }
 
                 // Every language dictionary gets the same audit details; with several rows the
                 // last one wins.
                 foreach (DataRow dataRow in staticInfoTable.Rows)
                 {
-                    s["ObjectId"] = dataRow[objectIdColumn];
-                    s["CreatorId"] = dataRow[createdByColumn];
-                    s["Created"] = dataRow[createdColumn];
-                    s["ModifierId"] = dataRow[modifiedByColumn];
-                    s["Modified"] = dataRow[modifiedColumn];
+                    languageFields["ObjectId"] = dataRow[objectIdColumn];
+                    languageFields["CreatorId"] = dataRow[createdByColumn];
+                    languageFields["Created"] = dataRow[createdColumn];
+                    languageFields["ModifierId"] = dataRow[modifiedByColumn];
+                    languageFields["Modified"] = dataRow[modifiedColumn];
                 }
 
                 // Dictionary.Add throws if the same language is requested twice.
-                resultStr.Add(language, s);
+                fieldsByLanguage.Add(language, languageFields);
             }
 
-            return resultStr;
+            return fieldsByLanguage;
         }
 
         /// <summary>
