@@ -25,7 +25,7 @@ namespace Commerce.Tests.Part004
     /// The order report job on the database stand-in: the report data of two orders is written, exported as a
     /// zipped CSV under the "CommerceReportings" folder, and replaced by the next run; the job answers the texts of
     /// part 004's language file. The orders come from a
-    /// generator the test hands in, because the order tables and order search are a "Database" issue's.
+    /// generator the test hands in, so the job is tested apart from the order tables and order search.
     /// </summary>
     [Collection("ServiceLocator")]
     public class ReportingJobTests
