@@ -62,7 +62,7 @@ namespace Mediachase.Commerce.BackgroundTasks
                 ? new TaskInfoMessage("The task is queued.", "Queued", 0, 1, 0, 0)
                 : _messages.Count == 0
                 ? new TaskInfoMessage("The task has started.", "Start", 0, 1, 0, 0)
-                : (IBackgroundTaskMessage)_messages[_messages.Count - 1];
+                : _messages[_messages.Count - 1];
         }
 
         internal IEnumerable<IBackgroundTaskMessage> GetMessages()

@@ -8,7 +8,7 @@ namespace Mediachase.Commerce.BackgroundTasks
 		/// Progress message with zero counters, labelled "Queued".
 		/// </summary>
 		public TaskQueuedMessage(string message)
-			: base(DateTime.UtcNow, BackgroundTaskMessageType.Progress, message, "Queued", 0, 0, 0, 0, (Exception)null, (string)null, (string)null)
+			: base(DateTime.UtcNow, BackgroundTaskMessageType.Progress, message, "Queued", 0, 0, 0, 0, null, null, null)
 		{
 		}
 	}

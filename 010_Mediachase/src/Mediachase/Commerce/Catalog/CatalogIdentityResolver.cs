@@ -161,7 +161,7 @@ namespace Mediachase.Commerce.Catalog
         {
             int value;
             var dictionary = GetIdsByCodes(new[] { code });
-            return dictionary.TryGetValue(code, out value) ? value : (int?)null;
+            return dictionary.TryGetValue(code, out value) ? value : null;
         }
 
         /// <summary>

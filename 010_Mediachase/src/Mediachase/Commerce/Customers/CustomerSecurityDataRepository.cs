@@ -54,7 +54,7 @@ namespace Mediachase.Commerce.Customers
 				RoleParticipant = new Guid(roleAssignment.Principal.Identity), // principal identity should be guid for customer principal
 				Role = roleAssignment.RoleName,
 				Scope = roleAssignment.Scope == null ? null : roleAssignment.Scope.ScopeIdentity,
-				CheckMode = roleAssignment.CheckMode == null ? (int?)null : (int)roleAssignment.CheckMode,
+				CheckMode = roleAssignment.CheckMode == null ? null : (int)roleAssignment.CheckMode,
 				IsOnlyForOwner = roleAssignment.IsOnlyForOwner
 			};
 			return assignerRow;

@@ -34,7 +34,7 @@ namespace Mediachase.Commerce.Extensions
         public static TRow Set<TValue>(TRow row, Expression<Func<TRow, TValue>> property, TValue value, bool isNull)
         {
             var column = GetColumn(row, property);
-            row[column] = isNull ? DBNull.Value : (object)value;
+            row[column] = isNull ? DBNull.Value : value;
             return row;
         }
 

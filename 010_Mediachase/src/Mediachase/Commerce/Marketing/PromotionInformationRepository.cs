@@ -164,9 +164,9 @@ namespace Mediachase.Commerce.Marketing
             DataSet promotionInformationDataSet = this.CreatePromotionInformationDataSet(promotionInformations);
 
             DataCommand command = this.GetDataCommand("PromotionInformationSave");
-            command.Parameters.Add(new DataParameter(PromotionInformationTable, (object)promotionInformationDataSet.Tables[PromotionInformationTable]));
-            command.Parameters.Add(new DataParameter(PromotionInformationEntryTable, (object)promotionInformationDataSet.Tables[PromotionInformationEntryTable]));
-            command.Parameters.Add(new DataParameter(PromotionInformationShipmentTable, (object)promotionInformationDataSet.Tables[PromotionInformationShipmentTable]));
+            command.Parameters.Add(new DataParameter(PromotionInformationTable, promotionInformationDataSet.Tables[PromotionInformationTable]));
+            command.Parameters.Add(new DataParameter(PromotionInformationEntryTable, promotionInformationDataSet.Tables[PromotionInformationEntryTable]));
+            command.Parameters.Add(new DataParameter(PromotionInformationShipmentTable, promotionInformationDataSet.Tables[PromotionInformationShipmentTable]));
             // The three tables are passed together to the one stored procedure.
             DataService.Run(command);
 

@@ -30,7 +30,7 @@ namespace Mediachase.Commerce.Orders
                     // pages add a line: the checkout rates, prices and ships the cart by its shipments.
                     if (form.LineItems[form.LineItems.Add(copy, true)] == copy)
                     {
-                        ((IOrderGroup)this).AddLineItem(form, copy);
+                        this.AddLineItem(form, copy);
                     }
                 }
             }

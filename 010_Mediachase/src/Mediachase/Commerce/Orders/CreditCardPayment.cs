@@ -42,7 +42,7 @@ namespace Mediachase.Commerce.Orders
 
         private static object GetDefaultValue(string fieldName)
         {
-            return PaymentTypeField.Equals(fieldName) ? (object)PaymentType.CreditCard : null;
+            return PaymentTypeField.Equals(fieldName) ? PaymentType.CreditCard : null;
         }
 
         public string CardType { get { return GetString(CardTypeField); } set { this[CardTypeField] = value; } }

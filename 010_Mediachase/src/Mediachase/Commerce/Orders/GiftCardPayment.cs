@@ -36,7 +36,7 @@ namespace Mediachase.Commerce.Orders
 
         private static object GetDefaultValue(string fieldName)
         {
-            return PaymentTypeField.Equals(fieldName) ? (object)PaymentType.Other : null;
+            return PaymentTypeField.Equals(fieldName) ? PaymentType.Other : null;
         }
 
         public string GiftCardNumber { get { return GetString(GiftCardNumberField); } set { this[GiftCardNumberField] = value; } }

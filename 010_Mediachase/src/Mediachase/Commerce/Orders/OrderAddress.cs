@@ -199,7 +199,7 @@ namespace Mediachase.Commerce.Orders
             {
                 if (shipment.ShippingAddressId == Name)
                 {
-                    ((IShipmentCalculatedAmount)shipment).ResetUpToDateFlags();
+                    shipment.ResetUpToDateFlags();
                 }
             }
         }

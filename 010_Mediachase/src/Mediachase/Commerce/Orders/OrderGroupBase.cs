@@ -625,7 +625,7 @@ namespace Mediachase.Commerce.Orders
             get
             {
                 Guid organization;
-                return Guid.TryParse(OwnerOrg, out organization) ? organization : (Guid?)null;
+                return Guid.TryParse(OwnerOrg, out organization) ? organization : null;
             }
             set { OwnerOrg = value?.ToString(); }
         }

@@ -123,7 +123,7 @@ namespace Mediachase.Commerce.Orders
             set
             {
                 this[ShippingMethodIdField] = value;
-                ((IShipmentCalculatedAmount)this).ResetUpToDateFlags();
+                this.ResetUpToDateFlags();
             }
         }
 
@@ -146,7 +146,7 @@ namespace Mediachase.Commerce.Orders
             set
             {
                 this[ShippingAddressIdField] = value;
-                ((IShipmentCalculatedAmount)this).ResetUpToDateFlags();
+                this.ResetUpToDateFlags();
             }
         }
 

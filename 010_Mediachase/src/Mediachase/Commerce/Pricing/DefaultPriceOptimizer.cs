@@ -182,7 +182,7 @@ namespace Mediachase.Commerce.Pricing
                     decimal minQuantity = quantities[quantityIndex];
                     // The highest quantity boundary has no upper limit, so MaxQuantity is null
                     // there.
-                    decimal? maxQuantity = (quantityIndex != quantities.Count - 1) ? (decimal?) quantities[quantityIndex + 1] : null;
+                    decimal? maxQuantity = (quantityIndex != quantities.Count - 1) ? quantities[quantityIndex + 1] : null;
 
                     // Find price value matching the current range, if any
                     var bestMatchingPrice =

@@ -271,7 +271,7 @@ namespace Mediachase.Commerce.Security
 						(ulong)(source[sourceIndex + 1]) << 24 |
 						(ulong)(source[sourceIndex + 2]) << 16 |
 						(ulong)(source[sourceIndex + 3]) <<  8 |
-						(ulong)(source[sourceIndex + 4]);
+						source[sourceIndex + 4];
 
                 bitCount -= 40;
                 for ( int remCounter = 0; remCounter < rem; remCounter += 5 )

@@ -219,7 +219,7 @@ namespace Mediachase.Commerce.Storage
         protected int? GetNullableInt(string name)
         {
             var value = this[name];
-            return value == null ? (int?)null : Convert.ToInt32(value, CultureInfo.InvariantCulture);
+            return value == null ? null : Convert.ToInt32(value, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -228,7 +228,7 @@ namespace Mediachase.Commerce.Storage
         protected DateTime? GetNullableDateTime(string name)
         {
             var value = this[name];
-            return value == null ? (DateTime?)null : Convert.ToDateTime(value, CultureInfo.InvariantCulture);
+            return value == null ? null : Convert.ToDateTime(value, CultureInfo.InvariantCulture);
         }
         #endregion
 

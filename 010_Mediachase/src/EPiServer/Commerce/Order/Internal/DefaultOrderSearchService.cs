@@ -126,7 +126,7 @@ namespace EPiServer.Commerce.Order.Internal
         {
             var context = OrderContext.Current;
             return typeof(Cart).IsAssignableFrom(type) ? context.Get<Cart>(orderGroupId)
-                : typeof(PaymentPlan).IsAssignableFrom(type) ? (OrderGroup)context.Get<PaymentPlan>(orderGroupId)
+                : typeof(PaymentPlan).IsAssignableFrom(type) ? context.Get<PaymentPlan>(orderGroupId)
                 : context.Get<PurchaseOrder>(orderGroupId);
         }
 

@@ -398,7 +398,7 @@ namespace Mediachase.Commerce.Assets.ImportExport
             // The expected root element name is the class name. Files written by ExportXml use
             // that same name by default.
             XmlSerializer serializer = new XmlSerializer(typeof(CatalogItemAssetCollection), xmlRoot);
-            CatalogItemAssetCollection itemAssetCollection = (CatalogItemAssetCollection)serializer.Deserialize((XmlReader)reader);
+            CatalogItemAssetCollection itemAssetCollection = (CatalogItemAssetCollection)serializer.Deserialize(reader);
             return ProcessCatalogItemAssets(itemAssetCollection, overwriteOptions);
         }
 
@@ -593,7 +593,7 @@ namespace Mediachase.Commerce.Assets.ImportExport
             bool isNewAsset = false;
             // Works on a copy of the DTO returned for this chunk's entry ids. Rows are matched,
             // added and edited on that copy, which is saved once at the end of the chunk.
-            var catalogEntryDto = (CatalogEntryDto)_catalogSystem.GetCatalogEntriesDto(idsByCodes.Values.ToArray(), _entryResponseGroup).Copy();
+            var catalogEntryDto = _catalogSystem.GetCatalogEntriesDto(idsByCodes.Values.ToArray(), _entryResponseGroup).Copy();
             foreach (var catalogItemAsset in catalogItemAssets)
             {
                 var assetFullPath = GetAssetFullPath(catalogItemAsset).ToLowerInvariant();

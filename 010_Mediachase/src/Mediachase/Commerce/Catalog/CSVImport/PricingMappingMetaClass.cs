@@ -403,11 +403,11 @@ namespace Mediachase.Commerce.Catalog.CSVImport
 					{
 						// Dates are stored in UTC so that they compare equal to stored prices when
 						// matching.
-						ValidFrom = (va == null ? null : (DateTime?)((DateTime)va).ToUniversalTime());
+						ValidFrom = (va == null ? null : ((DateTime)va).ToUniversalTime());
 					}
 					else if (descriptor.Name == "ValidUntil")
 					{
-						ValidUntil = (va == null ? null : (DateTime?)((DateTime)va).ToUniversalTime());
+						ValidUntil = (va == null ? null : ((DateTime)va).ToUniversalTime());
 					}
 					else
 					{

@@ -62,7 +62,7 @@ namespace Mediachase.Commerce.Catalog.DataSources
                 {
                     arguments.TotalRowCount = _owner.TotalResults;
                 }
-                return _owner.CatalogEntriesDto == null ? new object[0] : (IEnumerable)_owner.CatalogEntriesDto.CatalogEntry.DefaultView;
+                return _owner.CatalogEntriesDto == null ? new object[0] : _owner.CatalogEntriesDto.CatalogEntry.DefaultView;
             }
         }
     }

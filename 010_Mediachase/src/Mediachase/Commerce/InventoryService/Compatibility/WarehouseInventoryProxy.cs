@@ -309,7 +309,7 @@ namespace Mediachase.Commerce.InventoryService.Compatibility
                 // Reads the current rows past the cache so each saved record keeps the stored
                 // PurchaseAvailableUtc. That value has no counterpart on IWarehouseInventory and
                 // would otherwise be lost on every save.
-                var cachedCollection = _storage.GetCacheSkippingInstance().QueryInventory(cachedKeys).ToDictionary(x => (InventoryKey)x, x => x, InventoryKey.KeyComparer);
+                var cachedCollection = _storage.GetCacheSkippingInstance().QueryInventory(cachedKeys).ToDictionary(x => x, x => x, InventoryKey.KeyComparer);
                 var updatedRecords = new List<InventoryRecord>(converted.Count);
 
                 foreach (var item in converted)

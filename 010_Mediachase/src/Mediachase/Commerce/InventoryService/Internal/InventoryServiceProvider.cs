@@ -39,7 +39,7 @@ namespace Mediachase.Commerce.InventoryService.Internal
             // The cache-skipping instance points to itself, so repeated calls to
             // GetCacheSkippingInstance stop after one level instead of creating instances without
             // end.
-            _cacheSkippingInstance = isCacheSkippingInstance ? (IInventoryService)this : new InventoryServiceProvider(storage.GetCacheSkippingInstance(), processorFactory, true);
+            _cacheSkippingInstance = isCacheSkippingInstance ? this : new InventoryServiceProvider(storage.GetCacheSkippingInstance(), processorFactory, true);
         }
 
         #region IInventoryService members

@@ -71,16 +71,16 @@ namespace Mediachase.Commerce.Marketing.Dto
             }
 
             /// <summary>Gets the campaign the promotion runs in; null when it is in none.</summary>
-            public int? CampaignId => IsNull("CampaignId") ? (int?)null : (int)this["CampaignId"];
+            public int? CampaignId => IsNull("CampaignId") ? null : (int)this["CampaignId"];
 
             /// <summary>Gets the status, one of the <see cref="PromotionStatus"/> values.</summary>
             public string Status => this["Status"] as string;
 
             /// <summary>Gets the first day the promotion runs; null when it runs from its creation.</summary>
-            public DateTime? StartDate => IsNull("StartDate") ? (DateTime?)null : (DateTime)this["StartDate"];
+            public DateTime? StartDate => IsNull("StartDate") ? null : (DateTime)this["StartDate"];
 
             /// <summary>Gets the moment the promotion ends; null when it does not end.</summary>
-            public DateTime? EndDate => IsNull("EndDate") ? (DateTime?)null : (DateTime)this["EndDate"];
+            public DateTime? EndDate => IsNull("EndDate") ? null : (DateTime)this["EndDate"];
 
             /// <summary>Gets the text of the promotion's group (<see cref="Marketing.PromotionGroup"/>).</summary>
             public string PromotionGroup => this["PromotionGroup"] as string;

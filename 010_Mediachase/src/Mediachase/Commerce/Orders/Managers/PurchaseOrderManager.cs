@@ -38,7 +38,7 @@ namespace Mediachase.Commerce.Orders.Managers
 
 			PurchaseOrder po = (PurchaseOrder)OrderContext.Current.PurchaseOrderClassInfo.CreateInstance();
 
-			((OrderGroup)po).Initialize((OrderGroup)cartClone);
+			po.Initialize(cartClone);
 
 			po.OrderNotes = cartClone.OrderNotes;
 			po.OrderNotes.SetParent(po);
@@ -81,7 +81,7 @@ namespace Mediachase.Commerce.Orders.Managers
 
 			PaymentPlan po = (PaymentPlan)OrderContext.Current.PaymentPlanClassInfo.CreateInstance();
 
-			po.Initialize((OrderGroup)cartClone);
+			po.Initialize(cartClone);
 
 			po.Status = _orderOptions.Service.NewOrderStatus;
 

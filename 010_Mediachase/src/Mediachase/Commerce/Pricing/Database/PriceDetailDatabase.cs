@@ -316,7 +316,7 @@ namespace Mediachase.Commerce.Pricing.Database
 	                command.Parameters.Add(new SqlParameter("catalogNodeId", (contentType == CatalogContentType.CatalogNode) ? contentId : (int?)null));
 	                // MarketId.Empty is passed through as its value; the procedure is expected to
 	                // treat it as no market restriction.
-	                command.Parameters.Add(new SqlParameter("MarketId", (string)marketId.Value));
+	                command.Parameters.Add(new SqlParameter("MarketId", marketId.Value));
 	                command.Parameters.Add(new SqlParameter("CurrencyCodes", TableTypeSerializers.CreateCurrencyCodesTable(filter.Currencies)));
                     command.Parameters.Add(new SqlParameter("CustomerPricing",
                         TableTypeSerializers.CreateCustomerPricingTable(filter.CustomerPricing)));

@@ -27,7 +27,7 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
 
             // Starts from a copy of the existing types so duplicates in both the database and the
             // file are found by the Select below.
-            CatalogAssociationDto dto = (CatalogAssociationDto)_catalogSystem.GetCatalogAssociationDto(0).Copy();
+            CatalogAssociationDto dto = _catalogSystem.GetCatalogAssociationDto(0).Copy();
 
             foreach (XElement xml in _context.StreamElements("AssociationType"))
             {

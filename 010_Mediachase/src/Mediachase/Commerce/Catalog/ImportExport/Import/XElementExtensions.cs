@@ -146,7 +146,7 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
         /// </summary>
         public static DateTime? GetDateTimeUtcOrNull(this XElement element, string name)
         {
-            return DateTimeHandling.TryParseToUtc(element.Get(name), out var result) ? result : (DateTime?)null;
+            return DateTimeHandling.TryParseToUtc(element.Get(name), out var result) ? result : null;
         }
 
         private static string Required(XElement element, string name)

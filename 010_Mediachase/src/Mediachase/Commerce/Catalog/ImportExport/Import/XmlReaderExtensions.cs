@@ -28,7 +28,7 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
 
         public static System.DateTime? GetDateTimeUtcOrNull(this XmlReader reader, string attributeName)
         {
-            return DateTimeHandling.TryParseToUtc(reader.GetAttribute(attributeName), out System.DateTime result) ? result : (System.DateTime?)null;
+            return DateTimeHandling.TryParseToUtc(reader.GetAttribute(attributeName), out System.DateTime result) ? result : null;
         }
 
         public static int GetIntOrDefault(this XmlReader reader, string attributeName)
