@@ -471,8 +471,7 @@ namespace Mediachase.Commerce.Assets
 			// Throws if folderId does not exist, because GetFolderById then returns null.
 			string name = folder.Name;
 
-			FolderEntity[] folders = GetChildFolders((PrimaryKeyId)targetFolderId);
-			foreach (FolderEntity tmpFolder in folders)
+			foreach (FolderEntity tmpFolder in GetChildFolders((PrimaryKeyId)targetFolderId))
 			{
 				if (tmpFolder.PrimaryKeyId != folder.PrimaryKeyId &&
 					string.Equals(tmpFolder.Name, name, StringComparison.CurrentCultureIgnoreCase))

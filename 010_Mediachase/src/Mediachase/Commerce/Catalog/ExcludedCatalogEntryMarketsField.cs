@@ -82,9 +82,7 @@ namespace Mediachase.Commerce.Catalog
                     true,
                     false);
 
-                var markets = _marketService.GetAllMarkets();
-
-                foreach (var market in markets)
+                foreach (var market in _marketService.GetAllMarkets())
                 {
                     res.Dictionary.Add(new MetaDictionaryItem(market.MarketId.Value));
                 }

@@ -45,8 +45,7 @@ namespace Mediachase.Commerce.Customers
 		/// <returns></returns>
 		public static CustomerContact CreateInstance()
 		{
-			CustomerContact _retVal = new CustomerContact();
-			return _retVal;
+			return new CustomerContact();
 		}
 
 		/// <summary>

@@ -48,7 +48,7 @@ namespace Mediachase.Commerce.Customers
 		#region Security role assignment data maintenance routines
 		private Security_RoleAssignmentRow SecurityRoleAssignment2Row(SecurityRoleAssignment roleAssignment)
 		{
-			var assignerRow = new Security_RoleAssignmentRow()
+			return new Security_RoleAssignmentRow()
 			{
 				PrimaryKeyId = Guid.NewGuid(),
 				RoleParticipant = new Guid(roleAssignment.Principal.Identity), // principal identity should be guid for customer principal
@@ -57,7 +57,6 @@ namespace Mediachase.Commerce.Customers
 				CheckMode = roleAssignment.CheckMode == null ? null : (int)roleAssignment.CheckMode,
 				IsOnlyForOwner = roleAssignment.IsOnlyForOwner
 			};
-			return assignerRow;
 		}
 
 		private SecurityRoleAssignment Row2SecurityRoleAssignment(Security_RoleAssignmentRow row)
@@ -135,8 +134,7 @@ namespace Mediachase.Commerce.Customers
 			var permissions = new List<SecurityPermission>();
 
 			var filter = new FilterElement("RoleName", FilterElementType.Equal, roleName);
-			var rows = RolePermissionRow.List(filter);
-			foreach (var row in rows)
+			foreach (var row in RolePermissionRow.List(filter))
 			{
 				// Result stays null when no row matches, so a role name with no rows loads as null
 				// rather than as an empty role.
@@ -294,8 +292,7 @@ namespace Mediachase.Commerce.Customers
 			{
 				// Unlike LoadRole, this does not filter out the "empty" marker, so every listed
 				// role carries it among its permissions.
-				var securityRole = new SecurityRole(row.Key) {Permissions = row.Select(x => new SecurityPermission(x.Permission)).ToArray()};
-				yield return securityRole;
+				yield return new SecurityRole(row.Key) {Permissions = row.Select(x => new SecurityPermission(x.Permission)).ToArray()};
 			}
 		}
 		#endregion

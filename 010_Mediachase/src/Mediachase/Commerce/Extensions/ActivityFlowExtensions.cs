@@ -57,8 +57,7 @@ namespace Mediachase.Commerce.Extensions
             // Only properties marked with the attribute are used, and attributes inherited from
             // base declarations also count. Each matching property must have a public setter, or
             // SetValue throws.
-            var props = type.GetProperties().Where(p => HasPropertyAttribute(p));
-            foreach (var prop in props)
+            foreach (var prop in type.GetProperties().Where(p => HasPropertyAttribute(p)))
             {
                 // Whatever value the context returns, including null, is written into the property
                 // and replaces its current value.
@@ -85,8 +84,7 @@ namespace Mediachase.Commerce.Extensions
             // This mirrors RegisterObjectProperties: each marked property's current value is
             // stored back under the property name, so names must match those used when the
             // property was registered.
-            var props = model.GetType().GetProperties().Where(p => HasPropertyAttribute(p));
-            foreach (var prop in props)
+            foreach (var prop in model.GetType().GetProperties().Where(p => HasPropertyAttribute(p)))
             {
                 context.SetValue(prop.Name, prop.GetValue(model));
             }

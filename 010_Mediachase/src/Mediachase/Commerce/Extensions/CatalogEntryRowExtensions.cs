@@ -26,9 +26,7 @@ namespace Mediachase.Commerce.Extensions
 
             // Both publish bounds are inclusive and are compared in UTC, so the row dates are
             // assumed to be stored in UTC.
-            var res = catalogEntryRow != null && catalogEntryRow.IsActive && catalogEntryRow.StartDate <= utcNow && utcNow <= catalogEntryRow.EndDate;
-
-            return res;
+            return catalogEntryRow != null && catalogEntryRow.IsActive && catalogEntryRow.StartDate <= utcNow && utcNow <= catalogEntryRow.EndDate;
         }
 
         /// <summary>
@@ -52,9 +50,7 @@ namespace Mediachase.Commerce.Extensions
             DateTime utcNow = DateTime.UtcNow;
             bool isPublished = GetIsPublished(catalogEntryRow , localMetaContext);
             // Start and end dates are read separately, and each call loads the meta object again.
-            bool res = (isPublished && catalogEntryRow.StartDate(localMetaContext) <= utcNow && utcNow <= catalogEntryRow.EndDate(localMetaContext));
-
-            return res;
+            return isPublished && catalogEntryRow.StartDate(localMetaContext) <= utcNow && utcNow <= catalogEntryRow.EndDate(localMetaContext);
         }
 
         /// <summary>
@@ -68,8 +64,7 @@ namespace Mediachase.Commerce.Extensions
                 return catalogEntryRow.StartDate;
             }
 
-            DateTime res = catalogEntryRow.StartDate(localMetaContext);
-            return res;
+            return catalogEntryRow.StartDate(localMetaContext);
         }
 
         /// <summary>
@@ -92,8 +87,7 @@ namespace Mediachase.Commerce.Extensions
             }
 
             // A null Epi_StartPublish means the row's own StartDate is used.
-            DateTime result = ((DateTime?)metaObject["Epi_StartPublish"] ?? catalogEntryRow.StartDate);
-            return result;
+            return (DateTime?)metaObject["Epi_StartPublish"] ?? catalogEntryRow.StartDate;
         }
 
         /// <summary>
@@ -107,8 +101,7 @@ namespace Mediachase.Commerce.Extensions
                 return catalogEntryRow.EndDate;
             }
 
-            DateTime res = catalogEntryRow.EndDate(localMetaContext);
-            return res;
+            return catalogEntryRow.EndDate(localMetaContext);
         }
 
         /// <summary>
@@ -130,8 +123,7 @@ namespace Mediachase.Commerce.Extensions
 
 
             // A null Epi_StopPublish means the row's own EndDate is used.
-            DateTime result = ((DateTime?)metaObject["Epi_StopPublish"] ?? catalogEntryRow.EndDate);
-            return result;
+            return (DateTime?)metaObject["Epi_StopPublish"] ?? catalogEntryRow.EndDate;
         }
 
         /// <summary>

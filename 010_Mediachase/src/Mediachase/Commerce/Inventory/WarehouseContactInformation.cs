@@ -298,7 +298,7 @@ namespace Mediachase.Commerce.Inventory
         /// </summary>
         public OrderAddress ToOrderAddress()
         {
-            OrderAddress address = new OrderAddress
+            return new OrderAddress
             {
                 City = City,
                 CountryCode = CountryCode,
@@ -315,7 +315,6 @@ namespace Mediachase.Commerce.Inventory
                 RegionCode = RegionCode,
                 State = State
             };
-            return address;
         }
 
         /// <summary>

@@ -43,9 +43,8 @@ namespace Mediachase.Commerce.Orders
                 throw new ArgumentNullException(nameof(operationKeysMap));
             }
 
-            var operationKeyString = String.Join(",",
+            return String.Join(",",
                     operationKeysMap.Select(x => x.Key.ToString() + ":" + String.Join( ".", x.Value )));
-            return operationKeyString;
         }
 
         public bool RemoveOperationKey(int index, string operationKey, IDictionary<int, IEnumerable<string>> operationKeysMap)

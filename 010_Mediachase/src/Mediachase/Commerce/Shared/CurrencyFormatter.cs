@@ -36,8 +36,7 @@ namespace Mediachase.Commerce.Shared
 						// get the lock loads the cultures.
 						if (_Cultures == null)
 						{
-							var cultures = CultureInfo.GetCultures(CultureTypes.SpecificCultures);
-							_Cultures = cultures;
+							_Cultures = CultureInfo.GetCultures(CultureTypes.SpecificCultures);
 						}
 					}
 				}

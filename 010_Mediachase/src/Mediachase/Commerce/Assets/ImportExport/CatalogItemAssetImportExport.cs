@@ -180,7 +180,7 @@ namespace Mediachase.Commerce.Assets.ImportExport
             var assetPath = BuildAssetPath(media);
             var mimeType = _mimeTypeResolver.GetMimeMapping(media.Name);
 
-            var catalogItemAsset = new CatalogItemAsset()
+            return new CatalogItemAsset()
                 {
                     AssetName = media.Name,
                     AssetPath = assetPath,
@@ -191,7 +191,6 @@ namespace Mediachase.Commerce.Assets.ImportExport
                     MimeType = mimeType,
                     SortOrder = assetRow.SortOrder
                 };
-            return catalogItemAsset;
         }
         private CatalogItemAsset CreateNodeCatalogItemAsset(CatalogNodeDto.CatalogItemAssetRow assetRow)
         {
@@ -211,7 +210,7 @@ namespace Mediachase.Commerce.Assets.ImportExport
             var assetPath = BuildAssetPath(media);
             var mimeType = _mimeTypeResolver.GetMimeMapping(media.Name);
 
-            var catalogItemAsset = new CatalogItemAsset()
+            return new CatalogItemAsset()
                 {
                     AssetName = media.Name,
                     AssetPath = assetPath,
@@ -222,7 +221,6 @@ namespace Mediachase.Commerce.Assets.ImportExport
                     MimeType = mimeType,
                     SortOrder = assetRow.SortOrder
                 };
-            return catalogItemAsset;
         }
 
         /// <summary>

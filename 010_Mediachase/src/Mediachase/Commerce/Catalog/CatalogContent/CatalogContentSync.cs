@@ -114,7 +114,7 @@ namespace Mediachase.Commerce.Catalog.CatalogContent
         /// </summary>
         private DataTable CreateContentDraftTable()
         {
-            var result = new DataTable
+            return new DataTable
             {
                 Columns =
                 {
@@ -141,8 +141,6 @@ namespace Mediachase.Commerce.Catalog.CatalogContent
                     { "SeoUriSegment",typeof(string)},
                 }
             };
-
-            return result;
         }
 
         /// <summary>

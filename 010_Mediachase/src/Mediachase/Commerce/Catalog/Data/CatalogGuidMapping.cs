@@ -122,9 +122,7 @@ namespace Mediachase.Commerce.Catalog.Data
             // once per content type.
             var missingReferences = contentLinks.Where(x => !resolvedContentGuids.ContainsKey(x.ID)).ToList();
 
-            var commandsForContentLinks = GetCommandsForContentLinks(missingReferences);
-
-            foreach (var contentLinksForCommand in commandsForContentLinks)
+            foreach (var contentLinksForCommand in GetCommandsForContentLinks(missingReferences))
             {
                 AddGuidMappings(contentLinksForCommand, ref resolvedContentGuids);
             }

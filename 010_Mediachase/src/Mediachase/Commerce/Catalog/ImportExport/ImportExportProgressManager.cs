@@ -79,14 +79,12 @@ namespace Mediachase.Commerce.Catalog.ImportExport
 
         private int GetTotalImportSteps()
         {
-            var length = Enum.GetValues(typeof(ImportSteps)).Length;
-            return length;
+            return Enum.GetValues(typeof(ImportSteps)).Length;
         }
 
         private int GetTotalExportSteps()
         {
-            var length = Enum.GetValues(typeof(ExportSteps)).Length;
-            return length;
+            return Enum.GetValues(typeof(ExportSteps)).Length;
         }
     }
 }

@@ -121,8 +121,7 @@ namespace Mediachase.Commerce.Customers.Handlers
 					break;
 				}
 				var filter = new FilterElement(metaField.Name, FilterElementType.Equal, orgPk);
-				var records = BusinessManager.List(metaField.MetaClass.Name, new[] { filter });
-				foreach (var record in records)
+				foreach (var record in BusinessManager.List(metaField.MetaClass.Name, new[] { filter }))
 				{
 					if (metaField.MetaClass.IsBridge)
 					{

@@ -222,8 +222,7 @@ namespace Mediachase.Commerce.Customers.Plugins
 		private static bool CheckNeedUpgradeContactPassword()
 		{
 			MetaFieldCollection mfc = DataContext.Current.MetaModel.MetaClasses["Contact"].Fields;
-			bool retVal = !(mfc.Contains("Password"));
-			return retVal;
+			return !(mfc.Contains("Password"));
 		}
 
 		private static bool CheckNeedUpgradeContactConsentData()
@@ -231,8 +230,7 @@ namespace Mediachase.Commerce.Customers.Plugins
 			MetaFieldCollection mfc = DataContext.Current.MetaModel.MetaClasses["Contact"].Fields;
 			// Both consent fields must exist; if only one does, this still reports an upgrade is
 			// needed.
-			bool retVal = !(mfc.Contains("AcceptMarketingEmail") && mfc.Contains("ConsentUpdated"));
-			return retVal;
+			return !(mfc.Contains("AcceptMarketingEmail") && mfc.Contains("ConsentUpdated"));
 		}
 
 		/// <summary>

@@ -349,8 +349,7 @@ namespace Mediachase.Commerce.Customers.Profile
 					// same instance and changes made to it stay in the profile.
 					if (base[_PageSettingsProperty] == null)
 					{
-						CMPageSettings settings = new CMPageSettings();
-						base[_PageSettingsProperty] = settings;
+						base[_PageSettingsProperty] = new CMPageSettings();
 						return (CMPageSettings)base[_PageSettingsProperty];
 					}
 					else

@@ -83,14 +83,12 @@ namespace Mediachase.Commerce.Customers.Security
 
         public SecurityRole CreateRole(string roleName, IEnumerable<SecurityPermission> permissions)
         {
-            var role = Repository.CreateRole(roleName, permissions);
-            return role;
+            return Repository.CreateRole(roleName, permissions);
         }
 
         public SecurityRole GetRoleByName(string roleName)
         {
-            var role = this.Repository.LoadRole(roleName);
-            return role;
+            return this.Repository.LoadRole(roleName);
         }
 
         /// <summary>
@@ -199,8 +197,7 @@ namespace Mediachase.Commerce.Customers.Security
 
         public IEnumerable<SecurityRole> GetAllRegisteredRoles()
         {
-            var result = this.Repository.ListAllRegisteredRoles();
-            return result;
+            return this.Repository.ListAllRegisteredRoles();
         }
 
         public virtual IEnumerable<Principal> DeployPrincipalByUser(MembershipUser user)
@@ -255,8 +252,7 @@ namespace Mediachase.Commerce.Customers.Security
 
             var principals = DeployPrincipalByUser(user);
 
-            var ret = principals.All((x) => InnerCheckPermission(x, permission, scope, owner));
-            return ret;
+            return principals.All((x) => InnerCheckPermission(x, permission, scope, owner));
         }
 
         /// <summary>
@@ -320,9 +316,7 @@ namespace Mediachase.Commerce.Customers.Security
 
         private bool RoleAssignmentHavePermission(IEnumerable<SecurityRoleAssignment> assignments, SecurityPermission permission)
         {
-            var r = assignments.Select(assign => GetRoleByName(assign.RoleName)).Any(role => role.Permissions.Contains(permission));
-
-            return r;
+            return assignments.Select(assign => GetRoleByName(assign.RoleName)).Any(role => role.Permissions.Contains(permission));
         }
 
         /// <summary>
@@ -453,9 +447,7 @@ namespace Mediachase.Commerce.Customers.Security
         {
             var ret = false;
 
-            var principals = DeployPrincipalByUser(user);
-
-            foreach (var principal in principals)
+            foreach (var principal in DeployPrincipalByUser(user))
             {
                 var assignments = Repository.ListUserSecurityRoleAssignments(principal)
                                             .Where(x => x is GlobalRoleAssignment && x.RoleName == roleName);

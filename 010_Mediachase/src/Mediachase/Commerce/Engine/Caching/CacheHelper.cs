@@ -22,9 +22,7 @@ public class CacheHelper
             result.Append(key);
         }
 
-        var s = result.ToString();
-
-        return s;
+        return result.ToString();
     }
 
     /// <summary>
@@ -103,7 +101,6 @@ public class CacheHelper
     /// <returns></returns>
     public static object GetLock(string key)
     {
-        var result = CacheEntries.GetLock(key);
-        return result;
+        return CacheEntries.GetLock(key);
     }
 }

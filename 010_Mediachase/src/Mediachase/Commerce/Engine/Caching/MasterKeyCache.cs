@@ -124,8 +124,7 @@ namespace Mediachase.Commerce.Engine.Caching
         /// </returns>
         public object Get(string key)
         {
-            var result = this._cache != null ? this._cache.Get(key) : null;
-            return result;
+            return this._cache != null ? this._cache.Get(key) : null;
         }
 
         /// <summary>

@@ -638,9 +638,8 @@ namespace Mediachase.Commerce.InventoryService.Compatibility
             var reserved = source.ReservedQuantity;
             var reorderMin = source.ReorderMinQuantity;
 
-            var result = new InventoryRecord(code, warehouseCode, isTracked, purchaseAvailable, preorderAvailable, backorderAvailable, purchaseRequested, preorderRequested,
-                                             backorderRequested, purchaseAvailableUtcResult, preorderAvailableUtc, backorderAvailableUtc, reserved, reorderMin);
-            return result;
+            return new InventoryRecord(code, warehouseCode, isTracked, purchaseAvailable, preorderAvailable, backorderAvailable, purchaseRequested, preorderRequested,
+                                       backorderRequested, purchaseAvailableUtcResult, preorderAvailableUtc, backorderAvailableUtc, reserved, reorderMin);
         }
 
         private Commerce.Inventory.IWarehouseInventory RecordToInventory(InventoryRecord source)

@@ -308,15 +308,13 @@ namespace Mediachase.Commerce.Orders.Managers
         /// <returns>OrderLock.</returns>
         private static OrderLock Deserialize(IDataReader reader)
         {
-            OrderLock orderLock = new OrderLock()
+            return new OrderLock()
             {
                 OrderLockId = (int)reader["OrderLockId"],
                 OrderGroupId = (int)reader["OrderGroupId"],
                 CustomerId = (Guid)reader["CustomerId"],
                 Created = DateTimeHelper.ConvertDatabaseValue(reader["Created"]).Value
             };
-
-            return orderLock;
         }
 
         /// <summary>

@@ -44,8 +44,7 @@ namespace Mediachase.Commerce.Orders.Managers
             // Only payments whose own TransactionType equals the requested type are considered;
             // the related payments are then looked up across the whole order form, not just this
             // input.
-            IEnumerable<Payment> paymentsByTransactionType = GetPaymentsByTransactionType(payments, new[] { type });
-            foreach (Payment payment in paymentsByTransactionType)
+            foreach (Payment payment in GetPaymentsByTransactionType(payments, new[] { type }))
             {
                 // GetAllRelatedPayments tracks all the side effects from the current transaction with list of all payments by the payment's TransactionID.
                 // ex) Authorization has Void as a side effect

@@ -489,7 +489,7 @@ namespace Mediachase.Commerce.Pricing.Database
 
 		private IPriceDetailValue ReadPriceDetailValue(IDataReader reader)
 		{
-			var value = new PriceDetailValue
+			return new PriceDetailValue
 			{
 				PriceValueId = (long)reader["PriceValueId"],
 				CatalogKey = new CatalogKey((string)reader["CatalogEntryCode"]),
@@ -500,7 +500,6 @@ namespace Mediachase.Commerce.Pricing.Database
 				MinQuantity = (decimal)reader["MinQuantity"],
 				UnitPrice = new Money((decimal)reader["UnitPrice"], (Currency)(string)reader["CurrencyCode"]),
 			};
-			return value;
 		}
 	}
 }

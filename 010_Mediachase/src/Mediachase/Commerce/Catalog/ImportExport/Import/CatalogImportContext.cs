@@ -118,8 +118,7 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
                 {
                     if ((xmlReader.NodeType == XmlNodeType.Element) && (xmlReader.Name == elementName))
                     {
-                        var xElement = XNode.ReadFrom(xmlReader) as XElement;
-                        yield return xElement;
+                        yield return XNode.ReadFrom(xmlReader) as XElement;
                     }
                     else
                     {

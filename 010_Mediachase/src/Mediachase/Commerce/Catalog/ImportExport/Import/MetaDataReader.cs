@@ -367,14 +367,12 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
                 fs.Read(buffer, 0, len);
 
                 // An empty file yields null, which the caller treats as no value.
-                var metaFile = len == 0 ? null : new MetaFile
+                return len == 0 ? null : new MetaFile
                 {
                     Buffer = buffer,
                     ContentType = xData.Get("ContentType"),
                     Name = xData.Get("Name")
                 };
-
-                return metaFile;
             }
         }
 
