@@ -50,7 +50,7 @@ namespace Mediachase.Commerce.Catalog
         public virtual ContentReference GetRootLink()
         {
             // Root is object id 1 with the root content type and version 0.
-            return GetContentLink(1, CatalogContentType.Root, 0);
+            return GetContentLink(RootId, CatalogContentType.Root, 0);
         }
 
         /// <summary>
