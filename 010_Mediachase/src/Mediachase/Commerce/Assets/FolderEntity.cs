@@ -246,9 +246,9 @@ namespace Mediachase.Commerce.Assets
 			}
 
 			// Copy folders
-			foreach (FolderEntity tmpFolder in GetChildFolders(folderId))
+			foreach (FolderEntity childFolder in GetChildFolders(folderId))
 			{
-				CopyRecursive(tmpFolder.PrimaryKeyId.Value, folder.PrimaryKeyId.Value);
+				CopyRecursive(childFolder.PrimaryKeyId.Value, folder.PrimaryKeyId.Value);
 			}
 		}
 
@@ -259,9 +259,9 @@ namespace Mediachase.Commerce.Assets
 		/// </summary>
 		public static void DeleteRecursive(FolderEntity folder)
 		{
-			foreach (FolderEntity tmpFolder in GetChildFolders(folder.PrimaryKeyId.Value))
+			foreach (FolderEntity childFolder in GetChildFolders(folder.PrimaryKeyId.Value))
 			{
-				DeleteRecursive(tmpFolder);
+				DeleteRecursive(childFolder);
 			}
 
 			foreach (FolderElementEntity element in GetChildElements(folder.PrimaryKeyId.Value))
@@ -471,10 +471,10 @@ namespace Mediachase.Commerce.Assets
 			// Throws if folderId does not exist, because GetFolderById then returns null.
 			string name = folder.Name;
 
-			foreach (FolderEntity tmpFolder in GetChildFolders((PrimaryKeyId)targetFolderId))
+			foreach (FolderEntity childFolder in GetChildFolders((PrimaryKeyId)targetFolderId))
 			{
-				if (tmpFolder.PrimaryKeyId != folder.PrimaryKeyId &&
-					string.Equals(tmpFolder.Name, name, StringComparison.CurrentCultureIgnoreCase))
+				if (childFolder.PrimaryKeyId != folder.PrimaryKeyId &&
+					string.Equals(childFolder.Name, name, StringComparison.CurrentCultureIgnoreCase))
 				{
 					return true;
 				}

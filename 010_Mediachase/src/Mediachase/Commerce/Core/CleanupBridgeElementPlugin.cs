@@ -34,11 +34,11 @@ namespace Mediachase.Commerce.Core
 								new FilterElement[] { FilterElement.EqualElement(mf.Name, context.GetTargetPrimaryKeyId().Value) });
 
 							// Iterate through them and delete all objects in database
-							foreach (var onj in entities)
+							foreach (var entity in entities)
 							{
 								// Bridge rows are deleted one at a time, so each delete passes
 								// through its own handlers and plugins.
-								BusinessManager.Delete(onj);
+								BusinessManager.Delete(entity);
 							}
 						}
 					}

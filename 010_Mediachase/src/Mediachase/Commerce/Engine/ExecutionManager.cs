@@ -65,8 +65,8 @@ public class ExecutionManager
 
         // Built-in flows are registered before custom ones, so a custom flow with the same name,
         // mode and an equal or higher priority replaces the built-in entry.
-        var optimizedSortedActivityFlowTypes = builtInActivityFlowTypes.Concat(customActivityFlowTypes).ToList();
-        foreach (var activityType in optimizedSortedActivityFlowTypes)
+        var builtInThenCustomActivityFlowTypes = builtInActivityFlowTypes.Concat(customActivityFlowTypes).ToList();
+        foreach (var activityType in builtInThenCustomActivityFlowTypes)
         {
             // SingleOrDefault throws if a type carries more than one configuration attribute; with
             // none, the model falls back to the class name.

@@ -211,9 +211,9 @@ namespace Mediachase.Commerce.Catalog.Events
             // Each message is raised on its own under the same raiser id, so one call can produce
             // several remote events.
             byte[][] messages = RemoteEventDataSerializer.Serialize(e).ToArray();
-            foreach (byte[] barr in messages)
+            foreach (byte[] message in messages)
             {
-                catalogSystemEvent.Raise(EventRaiserId, barr);
+                catalogSystemEvent.Raise(EventRaiserId, message);
             }
         }
 

@@ -90,10 +90,10 @@ namespace Mediachase.Commerce.Customers.Handlers
 			{
 				// Each card is decrypted in place. One undecodable value throws and ends the whole
 				// listing.
-				foreach (var objj in r.EntityObjects)
+				foreach (var entityObject in r.EntityObjects)
 				{
 
-					CreditCardEntity co = objj as CreditCardEntity;
+					CreditCardEntity co = entityObject as CreditCardEntity;
 					if (co != null)
 					{
 						co.CreditCardNumber = this.DecryptValue(co.CreditCardNumber);
