@@ -70,7 +70,6 @@ namespace Mediachase.Commerce.Customers.Plugins
 				else if (!CheckNeedInstall(this.MetaDataConnectionString))
 				{
 					// Prevent this installation when custoemr module install first time there is not access to mataclass manager.
-					// Fix #15524, 15498
 					if (CheckNeedUpgradeContact(this.MetaDataConnectionString))
 					{
 						if (_customerOptions.Service.Value.AutoInstall)
