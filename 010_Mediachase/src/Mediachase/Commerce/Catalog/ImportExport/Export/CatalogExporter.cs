@@ -127,7 +127,7 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Export
                 writer.WriteElementString("InStockQuantity", (record.PurchaseAvailableQuantity + record.AdditionalQuantity).ToString(CultureInfo.InvariantCulture));
                 // Writes the enum member name, which the reader parses case-insensitively and
                 // compares with Enabled.
-                writer.WriteElementString("InventoryStatus", ((Inventory.InventoryTrackingStatus)(record.IsTracked ? 1 : 0)).ToString());
+                writer.WriteElementString("InventoryStatus", (record.IsTracked ? Inventory.InventoryTrackingStatus.Enabled : Inventory.InventoryTrackingStatus.Disabled).ToString());
 
                 writer.WriteElementString("PreorderAvailabilityDate", record.PreorderAvailableUtc.ToString("u"));
                 writer.WriteElementString("PreorderQuantity", record.PreorderAvailableQuantity.ToString(CultureInfo.InvariantCulture));
