@@ -26,10 +26,10 @@ namespace Mediachase.Commerce.Catalog.ImportExport.Import
 
             Action<IBackgroundTaskMessage> messageAction = msg =>
             {
-                // Progress is computed from a base of 19 plus this stage's share, so asset
-                // messages report relative to that step of the import.
+                // Progress is computed from the StartImportCatalogItemAssets step plus this stage's
+                // share, so asset messages report relative to that step of the import.
                 var progress = _context.ProgressManager.GetProgressPercentForImport(
-                    19 + msg.StageProgress / msg.StageTotalProgress);
+                    (int)ImportSteps.StartImportCatalogItemAssets + msg.StageProgress / msg.StageTotalProgress);
 
                 if (msg is TaskWarningMessage)
                 {
