@@ -88,12 +88,12 @@ namespace Mediachase.FileUploader.Web
 			{
 				throw new ArgumentNullException("Str");
 			}
-			int num = Str.IndexOf(Separator);
-			if (num == -1)
+			int separatorIndex = Str.IndexOf(Separator);
+			if (separatorIndex == -1)
 			{
 				throw new ArgumentException("Wrong Ticket string.", "Str");
 			}
-			string guidStr = Str.Substring(num + Separator.Length);
+			string guidStr = Str.Substring(separatorIndex + Separator.Length);
 			return new FileStreamTicket(new Guid(guidStr));
 		}
 

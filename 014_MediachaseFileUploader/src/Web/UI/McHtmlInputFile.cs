@@ -225,8 +225,8 @@ namespace Mediachase.FileUploader.Web.UI
 			// With no Site, the code walks the call stack looking for a ControlDesigner frame, to
 			// detect rendering inside a designer that does not site the control.
 			StackTrace trace = new StackTrace();
-			int num = trace.FrameCount - 1;
-			for (int i = 0; i < num; i++)
+			int lastFrame = trace.FrameCount - 1;
+			for (int i = 0; i < lastFrame; i++)
 			{
 				Type declaringType = trace.GetFrame(i).GetMethod().DeclaringType;
 				if (typeof(ControlDesigner).IsAssignableFrom(declaringType))

@@ -23,17 +23,17 @@ namespace Mediachase.Commerce.Security
             if (obj == this)
                 return true;
 
-            bool flag = false;
+            bool isEqual = false;
             SecurityRoleAssignment sra = obj as SecurityRoleAssignment;
             // Principal is dereferenced on both sides, so comparing assignments without a
             // Principal throws NullReferenceException.
             if (sra != null)
-                flag = sra.Principal.Identity == Principal.Identity
+                isEqual = sra.Principal.Identity == Principal.Identity
                     && sra.RoleName == RoleName
                     && sra.Scope == Scope
                     && sra.CheckMode == CheckMode
                     && sra.IsOnlyForOwner == IsOnlyForOwner;
-            return flag;
+            return isEqual;
         }
 
         public override int GetHashCode()

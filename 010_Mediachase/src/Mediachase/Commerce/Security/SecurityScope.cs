@@ -24,11 +24,11 @@ namespace Mediachase.Commerce.Security
             if (obj == this)
                 return true;
 
-            bool flag = false;
+            bool isEqual = false;
             SecurityScope ss = obj as SecurityScope;
             if (ss != null)
-                flag = ss.ScopeIdentity == ScopeIdentity;
-            return flag;
+                isEqual = ss.ScopeIdentity == ScopeIdentity;
+            return isEqual;
         }
 
         public override int GetHashCode()
