@@ -371,7 +371,7 @@ namespace Mediachase.BusinessFoundation.Data.Sql.Management
 						bufferLength /= 2;
 					}
 
-					Column column = new Column(table, name, col_type, isNullable == (short)1, bufferLength, defaultValue, isIdentity, isPrimaryKey, columnSize, numericScale);
+					Column column = new Column(table, name, col_type, isNullable == 1, bufferLength, defaultValue, isIdentity, isPrimaryKey, columnSize, numericScale);
 
 					// We need to exclude all columns that are binary and may represent any data structures.
 					// Use of binary columns will be disabled for now, until there is a real need to use them.
