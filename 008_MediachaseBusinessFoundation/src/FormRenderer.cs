@@ -724,9 +724,9 @@ namespace Mediachase.BusinessFoundation
 
 								bet.ReadOnly = (TableLayoutMode == TableLayoutModeType.Designer || currentItem.Control.ReadOnly);
 
-								// Text fields and primary key fields are forced read-only whatever
+								// File fields and primary key fields are forced read-only whatever
 								// the layout says.
-								if (_metaField.GetOriginalMetaType().McDataType == McDataType.Text
+								if (_metaField.GetOriginalMetaType().McDataType == McDataType.File
 									|| _metaField.InPrimaryKey) // can't edit primary key attributes
 									bet.ReadOnly = true;
 
