@@ -491,7 +491,8 @@ namespace Mediachase.BusinessFoundation
 
 		private void GenerateBlock(Block block, string cssClass)
 		{
-			Form subTabControls = XmlModelHelper.GetForm(String.Format("{0}-{1}", ClassName, this.LayoutType.ToString()), PlaceName);
+			// The child blocks of the block, as a form of their own for BindBlocks.
+			Form subTabControls = new Form { Layout = new FormLayout { Block = Array.ConvertAll(Array.FindAll(block.Items, o => o is Block), o => (Block)o) } };
 
 			int count = 0;
 			foreach (object obj in block.Items)
