@@ -337,16 +337,17 @@ namespace Mediachase.Commerce.Security.SecurityProviders.Sql {
 
 			}
 			else if (this._state == DataRowState.Added) {
-				// The insert result is not read back, so the key in use is whatever was set before
-				// this call, and it may still be null. The row stays in the Added state after
-				// inserting.
-				DataHelper.Insert("Security_RoleAssignment",
+				// The key set before this call is used, or a new one when it is still null, and it
+				// is stored back. The row is then Unchanged, so a later change is written by an
+				// update rather than inserted again.
+				_SecurityRoleAssignmentId = (Guid)DataHelper.Insert("Security_RoleAssignment", ColumnSecurityRoleAssignmentId,
 					SqlHelper.SqlParameter("@SecurityRoleAssignmentId", SqlDbType.UniqueIdentifier, _SecurityRoleAssignmentId),
 					SqlHelper.SqlParameter("@RoleParticipant", SqlDbType.UniqueIdentifier, _RoleParticipant),
 					SqlHelper.SqlParameter("@Role", SqlDbType.NVarChar, 255, _Role),
 					SqlHelper.SqlParameter("@Scope", SqlDbType.NText, _Scope),
 					SqlHelper.SqlParameter("@CheckMode", SqlDbType.Int, _CheckMode),
 					SqlHelper.SqlParameter("@IsOnlyForOwner", SqlDbType.Bit, _IsOnlyForOwner));
+				_state = DataRowState.Unchanged;
 
 			}
 		}
