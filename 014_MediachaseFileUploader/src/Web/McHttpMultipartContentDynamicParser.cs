@@ -138,11 +138,13 @@ namespace Mediachase.FileUploader.Web
 						case DataParserStep.Header:
 							this.ParsePartHeaders();
 							FlushData();
+							// Set before asking for more data, so a chunk that ends right after the
+							// headers goes on with the part's data.
+							this._dataParserStep = DataParserStep.Data;
 
 							if (AtEndOfData()) // need to ask for more data
 								return;
 
-							this._dataParserStep = DataParserStep.Data;
 							continue;
 
 						case DataParserStep.Data:

@@ -63,15 +63,18 @@ namespace Commerce.Tests.Part014
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/upload.aspx", ""), new HttpResponse(new StringWriter()));
         }
 
-        [Fact]
-        public void StoresFilePartInTempStorageAndLeavesATicketInTheBody()
+        /// <summary>The chunk ends inside the file's data, or right after the blank line that closes the file part's headers.</summary>
+        [Theory]
+        [InlineData("line two")]
+        [InlineData("line one")]
+        public void StoresFilePartInTempStorageAndLeavesATicketInTheBody(string secondChunkStart)
         {
             var storage = new MemoryTempFileStorage();
             FileUploaderContext.Current.TempFileStorageProvider = storage;
             string content = "line one\r\nline two";
             string body = Body(content);
 
-            string output = Encoding.ASCII.GetString(Parse(body, body.IndexOf("line two")));
+            string output = Encoding.ASCII.GetString(Parse(body, body.IndexOf(secondChunkStart)));
 
             var stored = Assert.Single(storage.Streams);
             Assert.Equal(content, Encoding.ASCII.GetString(stored.Value.ToArray()));
