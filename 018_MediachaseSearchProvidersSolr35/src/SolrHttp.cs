@@ -111,7 +111,9 @@ namespace Mediachase.Search.Providers.Solr35
 
             if (cache != null)
             {
-                cachedResponse = cache[url];
+                // Keyed by the URL with the body, as for the same query sent by Get, since the
+                // body holds the query.
+                cachedResponse = cache[url + "?" + content];
                 if (cachedResponse != null)
                 {
                     request.Headers.Add(HttpRequestHeader.IfNoneMatch, cachedResponse.ETag);
@@ -149,7 +151,7 @@ namespace Mediachase.Search.Providers.Solr35
 
                     if (cache != null && eTag != null)
                     {
-                        cache[url] = response;
+                        cache[url + "?" + content] = response;
                     }
                 }
             }

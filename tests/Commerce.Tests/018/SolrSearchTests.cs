@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using EPiServer.Framework.Initialization;
 using Mediachase.Search;
 using Mediachase.Search.Extensions;
@@ -201,6 +205,92 @@ namespace Commerce.Tests.Part018
             {
                 CultureInfo.CurrentCulture = culture;
                 engine.Uninitialize();
+            }
+        }
+
+        /// <summary>
+        /// Passes requests on to the Solr stand-in and answers as a Solr server with HTTP caching does while its index
+        /// is unchanged: each answer carries the index's ETag, and a request that sends that ETag back gets Not Modified.
+        /// </summary>
+        private sealed class CachingSolr : IDisposable
+        {
+            private const string IndexETag = "\"index1\"";
+            private readonly HttpListener _listener = new HttpListener();
+            public readonly string Url;
+
+            public CachingSolr()
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/solr/";
+                probe.Stop();
+                _listener.Prefixes.Add(Url);
+                _listener.Start();
+                Task.Run(() =>
+                {
+                    try
+                    {
+                        while (true) Answer(_listener.GetContext());
+                    }
+                    catch (Exception) when (!_listener.IsListening)
+                    {
+                    }
+                });
+            }
+
+            private static void Answer(HttpListenerContext context)
+            {
+                using (HttpListenerResponse response = context.Response)
+                {
+                    if (context.Request.Headers["If-None-Match"] == IndexETag)
+                    {
+                        response.StatusCode = 304;
+                        return;
+                    }
+
+                    using (var client = new WebClient())
+                    {
+                        string url = SolrUrl + context.Request.Url.PathAndQuery.Substring("/solr/".Length);
+                        byte[] answer;
+                        if (context.Request.HttpMethod == "POST")
+                        {
+                            client.Headers[HttpRequestHeader.ContentType] = context.Request.ContentType;
+                            answer = client.UploadData(url, new BinaryReader(context.Request.InputStream).ReadBytes((int)context.Request.ContentLength64));
+                        }
+                        else
+                        {
+                            answer = client.DownloadData(url);
+                        }
+                        response.ContentType = client.ResponseHeaders[HttpResponseHeader.ContentType];
+                        response.Headers[HttpResponseHeader.CacheControl] = "max-age=0";
+                        response.Headers[HttpResponseHeader.ETag] = IndexETag;
+                        response.OutputStream.Write(answer, 0, answer.Length);
+                    }
+                }
+            }
+
+            public void Dispose() => _listener.Close();
+        }
+
+        [Fact]
+        public void With_caching_on_two_queries_posted_to_an_unchanged_index_each_find_their_own_entries()
+        {
+            using (var solr = new CachingSolr())
+            {
+                var engine = StartWith("Mediachase.Search.Providers.Solr35.SolrSearchProvider, Mediachase.Search.Providers.Solr35",
+                    "Mediachase.Search.Providers.Solr35.SolrSearchQueryBuilder, Mediachase.Search.Providers.Solr35", solr.Url, "enableCaching", "true");
+                try
+                {
+                    var manager = new SearchManager("shop");
+                    IndexThreeEntries(manager);
+
+                    Assert.Equal(new[] { 1, 2 }, manager.Search(Criteria("shirt")).GetKeyFieldValues<int>().OrderBy(i => i));
+                    Assert.Equal(new[] { 3 }, manager.Search(Criteria("hat")).GetKeyFieldValues<int>());
+                }
+                finally
+                {
+                    engine.Uninitialize();
+                }
             }
         }
 
