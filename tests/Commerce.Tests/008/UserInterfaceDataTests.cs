@@ -48,6 +48,28 @@ namespace Commerce.Tests.Part008
         }
 
         [Fact]
+        public void A_new_filter_set_row_and_profile_row_saved_again_after_a_change_stay_one_row_each()
+        {
+            using (new DatabaseHost())
+            {
+                DataContext.Current = new DataContext(DatabaseHost.ConnectionString);
+                string className = "Asset" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+                var filterSet = new mcweb_FilterSetRow { UserId = 7, MetaClassName = className, Id = "chairs", Name = "Chairs", XSFilters = string.Empty };
+                filterSet.Update();
+                filterSet.Name = "Tables";
+                filterSet.Update();
+                Assert.Equal("Tables", Assert.Single(mcweb_FilterSetRow.List(FilterElement.EqualElement("MetaClassName", className))).Name);
+
+                var profile = new mcweb_ListViewProfileRow { UserId = 7, MetaClassName = className, ViewName = "chairs", PlaceName = "List", XSListViewProfile = string.Empty };
+                profile.Update();
+                profile.IsPublic = true;
+                profile.Update();
+                Assert.True(Assert.Single(mcweb_ListViewProfileRow.List(FilterElement.EqualElement("MetaClassName", className))).IsPublic);
+            }
+        }
+
+        [Fact]
         public void A_system_list_view_profile_loads_back_as_a_system_profile()
         {
             using (new DatabaseHost())
