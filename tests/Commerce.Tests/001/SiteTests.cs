@@ -246,6 +246,11 @@ namespace Commerce.Tests.Part001
             Assert.Contains("value=\"Lee\"", settings);
             Assert.Contains("value=\"ann@example.com\"", settings);
             Assert.Matches("_RequiredLastName\" style=\"color:Red;\">Required\\.<", save(settings, ""));
+            settings = _client.GetStringAsync("my-page/my-settings/").Result;
+            Assert.Contains("value=\"Lee\"", settings);
+            // A post from another site's form carries the member's cookies but not the page's view state, which holds the
+            // form's token: nothing is saved.
+            save(Regex.Replace(settings, "<input[^>]*name=\"__VIEWSTATE\"[^>]*>", ""), "Forged");
             Assert.Contains("value=\"Lee\"", _client.GetStringAsync("my-page/my-settings/").Result);
             Assert.Contains("\"IsSuccess\":true", Post("RecentReviewsService.svc/GetMyProfileReviews", "{\"viewAllMode\":false,\"languageCode\":\"en\"}"));
             Assert.Contains("\"TotalCount\":", Post("CompanyOrderService.svc/GetCompanyOrders", "{\"startingRecord\":0,\"recordsToRetrieve\":5}"));

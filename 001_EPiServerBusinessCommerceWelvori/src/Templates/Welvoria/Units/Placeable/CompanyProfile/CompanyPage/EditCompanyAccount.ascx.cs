@@ -90,8 +90,8 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
 
         protected override void OnInit(EventArgs e)
         {
-            // A new token is set in the cookie only on a first load; postbacks keep it so Save can
-            // check it.
+            // A new token is set in the cookie only on a first load; postbacks keep it, and the form
+            // carries it, so Save can check it.
             if (!IsPostBack)
             {
                 // Generate the anti-forgery token in post-get request.
@@ -111,11 +111,20 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
             base.OnInit(e);
         }
 
+        protected override void OnPreRender(EventArgs e)
+        {
+            // The form carries the cookie's current token in its view state, for Save to check.
+            ViewState["AntiForgery"] = CookieHelper.Get("AntiForgery");
+
+            base.OnPreRender(e);
+        }
+
         protected void SaveCommand_Click(object sender, EventArgs e)
         {
-            // A missing or invalid token skips the whole save without any message and leaves the
-            // token as it was.
-            if (AntiForgeryHelper.Instance.IsValid(CookieHelper.Get("AntiForgery")))
+            // A missing or invalid token in the form's view state (a post from another site carries
+            // the cookie but not the form's token) skips the whole save without any message and
+            // leaves the token as it was.
+            if (AntiForgeryHelper.Instance.IsValid((string)ViewState["AntiForgery"]))
             {
                 // The token is checked before validation; a failed validation still renews the
                 // token below.

@@ -58,9 +58,10 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
 
 		public void UpdateAccountDetails()
 		{
-            // Saves only when the cookie token is valid; a new token is issued after each
-            // successful save, so a replayed form fails.
-            if (AntiForgeryHelper.Instance.IsValid(CookieHelper.Get("AntiForgery")))
+            // Saves only when the token that the form carries in its view state is valid (a post
+            // from another site carries the cookie but not the form's token); a new token is issued
+            // after each successful save, so a replayed form fails.
+            if (AntiForgeryHelper.Instance.IsValid((string)ViewState["AntiForgery"]))
             {
                 // Membership is updated first so the login e-mail and password change with the
                 // contact record.
@@ -85,6 +86,14 @@ namespace EPiServer.Business.Commerce.Welvoria.Templates.Welvoria.Units.Placeabl
 			}
 
 			base.OnInit(e);
+		}
+
+		protected override void OnPreRender(EventArgs e)
+		{
+			// The form carries the cookie's current token in its view state, for the save to check.
+			ViewState["AntiForgery"] = CookieHelper.Get("AntiForgery");
+
+			base.OnPreRender(e);
 		}
 
 		private void DefaultSettings()
