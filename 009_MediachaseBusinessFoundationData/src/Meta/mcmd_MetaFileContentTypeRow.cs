@@ -265,6 +265,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 					SqlHelper.SqlParameter("@ContentTypeString", SqlDbType.NVarChar, 255, _ContentTypeString),
 					SqlHelper.SqlParameter("@FriendlyName", SqlDbType.NVarChar, 50, _FriendlyName)
 				});
+				_state = DataRowState.Unchanged;
 			}
 		}
 

@@ -228,11 +228,14 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 			}
 
 			if (_state == DataRowState.Added)
+			{
 				_FileId = (int)DataHelper.Insert("mcmd_MetaFile", ColumnFileId,
 					SqlHelper.SqlParameter("@FileId", SqlDbType.Int, _FileId),
 					SqlHelper.SqlParameter("@FileUID", SqlDbType.UniqueIdentifier, _FileUID),
 					SqlHelper.SqlParameter("@FileName", SqlDbType.NVarChar, 255, _FileName),
 					SqlHelper.SqlParameter("@Length", SqlDbType.Int, _Length));
+				_state = DataRowState.Unchanged;
+			}
 		}
 
 		/// <summary>

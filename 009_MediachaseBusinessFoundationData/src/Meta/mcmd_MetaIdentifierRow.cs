@@ -292,9 +292,10 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 					);
 
 				// Read the output only after the insert has run; before that the parameter still
-				// holds the input value. The state is left Added, so calling Update again inserts
-				// another row.
+				// holds the input value. The state then becomes Unchanged, so calling Update again
+				// updates this row.
 				_Value = (string)result.Value;
+				_state = DataRowState.Unchanged;
 			}
 		}
 

@@ -343,9 +343,10 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 			{
 				SqlParameter[] parms = new SqlParameter[]{
 SqlHelper.SqlParameter("@LinkId", SqlDbType.Int, _LinkId), SqlHelper.SqlParameter("@MetaClassName", SqlDbType.NVarChar, 50, _MetaClassName), SqlHelper.SqlParameter("@MetaObjectId", SqlDbType.Int, _MetaObjectId), SqlHelper.SqlParameter("@UID", SqlDbType.NText, _UID)};
-				// The key returned by Insert replaces the placeholder LinkId. The state is not
-				// reset afterwards, so a second Update inserts the row again.
+				// The key returned by Insert replaces the placeholder LinkId. The state is then
+				// reset, so a second Update updates the row instead of inserting it again.
 				_LinkId = (int) DataHelper.Insert ("mcmd_MetaLink", "LinkId", parms);
+				_state = DataRowState.Unchanged;
 			}
 		}
 

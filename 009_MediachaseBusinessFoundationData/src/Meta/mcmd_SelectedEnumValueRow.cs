@@ -337,9 +337,10 @@ namespace Mediachase.BusinessFoundation.Data.Meta
 			{
 				SqlParameter[] parms = new SqlParameter[]{
 SqlHelper.SqlParameter("@SelectedEnumValueId", SqlDbType.Int, _SelectedEnumValueId), SqlHelper.SqlParameter("@Key", SqlDbType.UniqueIdentifier, _Key), SqlHelper.SqlParameter("@TypeName", SqlDbType.NVarChar, 50, _TypeName), SqlHelper.SqlParameter("@Id", SqlDbType.Int, _Id)};
-				// The key returned by Insert replaces the placeholder. The state stays Added, so
-				// calling Update again inserts another row.
+				// The key returned by Insert replaces the placeholder. The state then becomes
+				// Unchanged, so calling Update again updates this row.
 				_SelectedEnumValueId = (int) DataHelper.Insert ("mcmd_SelectedEnumValue", "SelectedEnumValueId", parms);
+				_state = DataRowState.Unchanged;
 			}
 		}
 

@@ -228,11 +228,14 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 			}
 
 			if (_state == DataRowState.Added)
+			{
 				_MetaClassDataSourceId = (int)DataHelper.Insert("mcmd_MetaClassDataSource", ColumnMetaClassDataSourceId,
 					SqlHelper.SqlParameter("@MetaClassDataSourceId", SqlDbType.Int, _MetaClassDataSourceId),
 					SqlHelper.SqlParameter("@MetaClassId", SqlDbType.Int, _MetaClassId),
 					SqlHelper.SqlParameter("@PrimaryTable", SqlDbType.NVarChar, 255, _PrimaryTable),
 					SqlHelper.SqlParameter("@XSExtendedTables", SqlDbType.NText, _XSExtendedTables));
+				_state = DataRowState.Unchanged;
+			}
 		}
 
 		/// <summary>

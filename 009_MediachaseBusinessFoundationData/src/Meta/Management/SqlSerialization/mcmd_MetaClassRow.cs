@@ -565,8 +565,9 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 
 			// On insert the key value returned by DataHelper.Insert for ColumnMetaClassId is
 			// stored back into _MetaClassId, so MetaClassId and PrimaryKeyId can be read after
-			// this call. The row state is left as Added.
+			// this call. The state then becomes Unchanged, so another Update inserts nothing.
 			if (_state == DataRowState.Added)
+			{
 				_MetaClassId = (int)DataHelper.Insert("mcmd_MetaClass", ColumnMetaClassId,
 					SqlHelper.SqlParameter("@MetaClassId", SqlDbType.Int, _MetaClassId),
 					SqlHelper.SqlParameter("@Name", SqlDbType.NVarChar, 50,_Name),
@@ -579,6 +580,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 					SqlHelper.SqlParameter("@Owner", SqlDbType.NVarChar, 255,_Owner),
 					SqlHelper.SqlParameter("@AccessLevel", SqlDbType.Int, _AccessLevel),
 					SqlHelper.SqlParameter("@XSModules", SqlDbType.NText, _XSModules));
+				_state = DataRowState.Unchanged;
+			}
 		}
 
         /// <summary>

@@ -291,6 +291,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 			}
 
 			if (_state == DataRowState.Added)
+			{
 				_MetaEnumId = (int)DataHelper.Insert("mcmd_MetaEnum", ColumnMetaEnumId,
 					SqlHelper.SqlParameter("@MetaEnumId", SqlDbType.Int, _MetaEnumId),
 					SqlHelper.SqlParameter("@Id", SqlDbType.Int, _Id),
@@ -299,6 +300,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 					SqlHelper.SqlParameter("@OrderId", SqlDbType.Int, _OrderId),
 					SqlHelper.SqlParameter("@Owner", SqlDbType.NVarChar, 255, _Owner),
 					SqlHelper.SqlParameter("@AccessLevel", SqlDbType.Int, _AccessLevel));
+				_state = DataRowState.Unchanged;
+			}
 		}
 
 		/// <summary>

@@ -270,6 +270,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 			}
 
 			if (_state == DataRowState.Added)
+			{
 				_MetaFieldMapId = (int)DataHelper.Insert("mcmd_MetaFieldMap", ColumnMetaFieldMapId,
 					SqlHelper.SqlParameter("@MetaFieldMapId", SqlDbType.Int, _MetaFieldMapId),
 					SqlHelper.SqlParameter("@Name", SqlDbType.NVarChar, 50, _Name),
@@ -277,6 +278,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 					SqlHelper.SqlParameter("@DestMetaClassId", SqlDbType.Int, _DestMetaClassId),
 					SqlHelper.SqlParameter("@XSReferences", SqlDbType.NText, _XSReferences),
 					SqlHelper.SqlParameter("@XSElements", SqlDbType.NText, _XSElements));
+				_state = DataRowState.Unchanged;
+			}
 		}
 
 		/// <summary>

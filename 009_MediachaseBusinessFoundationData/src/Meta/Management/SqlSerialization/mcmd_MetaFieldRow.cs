@@ -396,6 +396,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 			}
 
 			if (_state == DataRowState.Added)
+			{
 				_MetaFieldId = (int)DataHelper.Insert("mcmd_MetaField", ColumnMetaFieldId,
 					SqlHelper.SqlParameter("@MetaFieldId", SqlDbType.Int, _MetaFieldId),
 					SqlHelper.SqlParameter("@MetaClassId", SqlDbType.Int, _MetaClassId),
@@ -409,6 +410,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 					SqlHelper.SqlParameter("@XSDataSource", SqlDbType.NText, _XSDataSource),
 					SqlHelper.SqlParameter("@Owner", SqlDbType.NVarChar, 255, _Owner),
 					SqlHelper.SqlParameter("@AccessLevel", SqlDbType.Int, _AccessLevel));
+				_state = DataRowState.Unchanged;
+			}
 		}
 
 		/// <summary>

@@ -396,8 +396,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 			else if( _state == DataRowState.Added )
 			{
 				// Insert returns the new key, which replaces any PrimaryKeyId set beforehand. The
-				// state stays Added after this, so a second call to Update inserts another row
-				// rather than updating this one.
+				// state then becomes Unchanged, so a second call to Update updates this row
+				// rather than inserting another one.
 				_MetaFieldTypeId = (int)DataHelper.Insert(
 					"mcmd_MetaFieldType", ColumnMetaFieldTypeId,
 					Sql.SqlHelper.SqlParameter( "@MetaFieldTypeId", SqlDbType.Int, _MetaFieldTypeId ),
@@ -408,6 +408,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 					Sql.SqlHelper.SqlParameter( "@XSAttributes", SqlDbType.NText, _XSAttributes ),
 					Sql.SqlHelper.SqlParameter( "@Owner", SqlDbType.NVarChar, 255, _Owner ),
 					Sql.SqlHelper.SqlParameter( "@AccessLevel", SqlDbType.Int, _AccessLevel ) );
+				_state = DataRowState.Unchanged;
 			}
 		}
 

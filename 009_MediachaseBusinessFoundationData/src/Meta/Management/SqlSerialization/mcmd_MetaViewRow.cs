@@ -375,6 +375,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 			}
 
 			if (_state == DataRowState.Added)
+			{
 				_MetaViewId = (int)DataHelper.Insert("mcmd_MetaView", ColumnMetaViewId,
 					SqlHelper.SqlParameter("@MetaViewId", SqlDbType.Int, _MetaViewId),
 					SqlHelper.SqlParameter("@MetaClassId", SqlDbType.Int, _MetaClassId),
@@ -387,6 +388,8 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management.SqlSerialization
 					SqlHelper.SqlParameter("@XSAvailableFields", SqlDbType.NText, _XSAvailableFields),
 					SqlHelper.SqlParameter("@Owner", SqlDbType.NVarChar, 255, _Owner),
 					SqlHelper.SqlParameter("@AccessLevel", SqlDbType.Int, _AccessLevel));
+				_state = DataRowState.Unchanged;
+			}
 		}
 
 		/// <summary>
