@@ -40,6 +40,32 @@ namespace Commerce.Tests.Part009
         }
 
         [Fact]
+        public void FindModificationsFromFilesComparesByTheGivenSchemaFile()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                string schemaFile = System.IO.Path.Combine(folder, "schema.xml");
+                string updatedFile = System.IO.Path.Combine(folder, "updated.xml");
+                string originalFile = System.IO.Path.Combine(folder, "original.xml");
+                System.IO.File.WriteAllText(schemaFile, Schema);
+                Model("<MetaClass><Name>Order</Name><FriendlyName>Orders</FriendlyName></MetaClass>").Save(updatedFile);
+                Model("<MetaClass><Name>Order</Name><FriendlyName>Order</FriendlyName></MetaClass>").Save(originalFile);
+
+                SyncCommand[] commands = MetaModelSync.FindModifications(schemaFile, updatedFile, originalFile);
+
+                SyncCommand update = Assert.Single(commands);
+                Assert.Equal("FriendlyName", update.SchemaElementId);
+                Assert.Equal(new[] { "Order" }, update.ParentKeys);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void DefaultSchemaComparesClassesAndFields()
         {
             var schema = new SchemaDocument();

@@ -121,7 +121,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Schema
 				throw new ArgumentNullException("originalMetaModelPath");
 
 			SchemaDocument schema = new SchemaDocument();
-			schema.LoadDefault();
+			schema.Load(schemaFile);
 
 			XmlDocument updatedMetaModel = new XmlDocument();
 			updatedMetaModel.XmlResolver = null;
