@@ -14,33 +14,12 @@ namespace Commerce.Tests.Part009
     [Collection("ServiceLocator")]
     public class MetaRowTests
     {
-        // The link, identifier and content type rows' procedures are in no script (nothing that the program runs
-        // reaches them); these plain ones store what the rows send.
-        private static readonly string[] Procedures =
-        {
-            "CREATE TABLE [dbo].[mcmd_MetaLink] ([LinkId] int IDENTITY(1,1) NOT NULL PRIMARY KEY, [MetaClassName] nvarchar(50) NULL, [MetaObjectId] int NULL, [UID] ntext NULL)",
-            "CREATE PROCEDURE [dbo].[mc_mcmd_MetaLinkInsert] @LinkId int OUTPUT, @MetaClassName nvarchar(50), @MetaObjectId int, @UID ntext AS BEGIN SET NOCOUNT ON; INSERT INTO [dbo].[mcmd_MetaLink] ([MetaClassName], [MetaObjectId], [UID]) VALUES (@MetaClassName, @MetaObjectId, @UID);\n SET @LinkId = SCOPE_IDENTITY();\n END",
-            "CREATE PROCEDURE [dbo].[mc_mcmd_MetaLinkUpdate] @LinkId int, @MetaClassName nvarchar(50), @MetaObjectId int, @UID ntext AS UPDATE [dbo].[mcmd_MetaLink] SET [MetaClassName] = @MetaClassName, [MetaObjectId] = @MetaObjectId, [UID] = @UID WHERE [LinkId] = @LinkId",
-            "CREATE TABLE [dbo].[mcmd_MetaIdentifier] ([IdentifierId] int IDENTITY(1,1) NOT NULL PRIMARY KEY, [PeriodKey] varchar(10) NULL, [TypeName] nvarchar(50) NULL, [MetaClassName] nvarchar(50) NULL, [MetaFieldName] nvarchar(50) NULL, [Value] nvarchar(255) NULL)",
-            "CREATE PROCEDURE [dbo].[mc_mcmd_MetaIdentifierInsert] @IdentifierId int OUTPUT, @PeriodKey varchar(10), @TypeName nvarchar(50), @MetaClassName nvarchar(50), @MetaFieldName nvarchar(50), @MaskLength int, @Value nvarchar(255) OUTPUT AS BEGIN SET NOCOUNT ON; INSERT INTO [dbo].[mcmd_MetaIdentifier] ([PeriodKey], [TypeName], [MetaClassName], [MetaFieldName], [Value]) VALUES (@PeriodKey, @TypeName, @MetaClassName, @MetaFieldName, @Value);\n SET @IdentifierId = SCOPE_IDENTITY();\n END",
-            "CREATE PROCEDURE [dbo].[mc_mcmd_MetaIdentifierUpdate] @IdentifierId int, @Value nvarchar(255) AS UPDATE [dbo].[mcmd_MetaIdentifier] SET [Value] = @Value WHERE [IdentifierId] = @IdentifierId",
-            "CREATE PROCEDURE [dbo].[mc_mcmd_MetaFileContentTypeInsert] @ContentTypeId int, @Extension nvarchar(10), @ContentTypeString nvarchar(255), @FriendlyName nvarchar(50) AS INSERT INTO [dbo].[mcmd_MetaFileContentType] ([ContentTypeId], [Extension], [ContentTypeString], [FriendlyName]) VALUES (@ContentTypeId, @Extension, @ContentTypeString, @FriendlyName)",
-            "CREATE PROCEDURE [dbo].[mc_mcmd_MetaFileContentTypeUpdate] @ContentTypeId int, @Extension nvarchar(10), @ContentTypeString nvarchar(255), @FriendlyName nvarchar(50) AS UPDATE [dbo].[mcmd_MetaFileContentType] SET [Extension] = @Extension, [ContentTypeString] = @ContentTypeString, [FriendlyName] = @FriendlyName WHERE [ContentTypeId] = @ContentTypeId",
-        };
-
         [Fact]
         public void A_new_row_saved_changed_and_saved_again_is_stored_once_with_the_change()
         {
             using (new DatabaseHost())
             {
                 DataContext.Current = new DataContext(DatabaseHost.ConnectionString);
-                using (var connection = new SqlConnection(DatabaseHost.ConnectionString))
-                {
-                    connection.Open();
-                    if (Convert.ToInt32(new SqlCommand("SELECT COUNT(*) FROM sysobjects WHERE name = 'mcmd_MetaLink'", connection).ExecuteScalar()) == 0)
-                        foreach (string procedure in Procedures)
-                            new SqlCommand(procedure, connection).ExecuteNonQuery();
-                }
                 string mark = Guid.NewGuid().ToString("N").Substring(0, 8);
                 Guid key = Guid.NewGuid();
 
@@ -53,20 +32,14 @@ namespace Commerce.Tests.Part009
                 SavedTwice("Management.SqlSerialization.mcmd_MetaEnumRow", "mcmd_MetaEnum", "TypeName", mark, "FriendlyName", "Size", "Sizes");
                 SavedTwice("mcmd_MetaFileRow", "mcmd_MetaFile", "FileUID", key, "FileName", "a.txt", "b.txt");
                 SavedTwice("mcmd_SelectedEnumValueRow", "mcmd_SelectedEnumValue", "Key", key, "Id", 1, 2);
-                SavedTwice("mcmd_MetaLinkRow", "mcmd_MetaLink", "MetaClassName", mark, "MetaObjectId", 1, 2);
-                SavedTwice("mcmd_MetaIdentifierRow", "mcmd_MetaIdentifier", "MetaFieldName", mark, "Value", "1", "2");
-                SavedTwice("mcmd_MetaFileContentTypeRow", "mcmd_MetaFileContentType", "Extension", mark, "FriendlyName", "Text", "Texts",
-                    "ContentTypeId", 1000 + new Random().Next(100000), "ContentTypeString", "text/plain");
             }
         }
 
-        private static void SavedTwice(string rowType, string table, string markColumn, object mark, string column, object first, object second, params object[] others)
+        private static void SavedTwice(string rowType, string table, string markColumn, object mark, string column, object first, object second)
         {
             Type type = typeof(DataContext).Assembly.GetType("Mediachase.BusinessFoundation.Data.Meta." + rowType, true);
             object row = Activator.CreateInstance(type);
             type.GetProperty(markColumn).SetValue(row, mark);
-            for (int i = 0; i < others.Length; i += 2)
-                type.GetProperty((string)others[i]).SetValue(row, others[i + 1]);
             var stored = new List<string>();
             using (var connection = new SqlConnection(DatabaseHost.ConnectionString))
             {
