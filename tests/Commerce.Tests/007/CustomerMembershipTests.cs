@@ -209,45 +209,69 @@ namespace Commerce.Tests.Part007
 			return Field<Label>(dialog, "lblErrorInfo").Text;
 		}
 
-		[Fact]
-		public void A_role_is_assigned_in_the_role_dialog_and_the_edited_assignment_replaces_it()
+		/// <summary>A contact with a login of the given name.</summary>
+		private static CustomerContact ContactWithLogin(string name)
 		{
 			var contact = Contact();
-			string name = NewName();
 			MembershipCreateStatus status;
 			Membership.CreateUser(name, "right1", name + "@example.com", null, null, true, out status);
+			Assert.Equal(MembershipCreateStatus.Success, status);
 			contact.UserId = new MapUserKey().ToTypedString(name);
-			contact.SaveChanges();
-			string clerks = "Clerks" + Guid.NewGuid().ToString("N");
-			string buyers = "Buyers" + Guid.NewGuid().ToString("N");
+			return contact.SaveChanges();
+		}
 
-			Assert.Equal(String.Empty, SaveRoleAssignment("CustomerContactId=" + contact.PrimaryKeyId, clerks));
-			Assert.True(Roles.RoleExists(clerks));
-
-			// Edited, the old assignment's role goes and the new one comes, in the dialog's one transaction.
-			string assignment = String.Join("|", contact.PrimaryKeyId, clerks, String.Empty, false, String.Empty);
-			Assert.Equal(String.Empty, SaveRoleAssignment("CustomerContactId=" + contact.PrimaryKeyId + "&RoleAssignId=" + HttpUtility.UrlEncode(assignment), buyers));
-			Assert.False(Roles.RoleExists(clerks));
-			Assert.True(Roles.RoleExists(buyers));
+		/// <summary>The row keys of the contact's role assignment list, as the contact view's related list writes them.</summary>
+		private static string[] ListedAssignments(CustomerContact contact)
+		{
+			var list = (System.Collections.Generic.IEnumerable<Mediachase.Commerce.Manager.Apps_Code.Customer.RoleAssignmentInfo>)typeof(RelatedEntityView)
+				.GetMethod("GetContactRoleAssignments", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { contact.PrimaryKeyId.Value });
+			return list.Select(a => a.RoleAssignId).ToArray();
 		}
 
 		[Fact]
-		public void Removing_a_contacts_role_assignment_deletes_its_role()
+		public void A_role_is_assigned_in_the_role_dialog_and_the_edited_assignment_replaces_it()
 		{
-			var organization = Organization.CreateInstance();
-			organization.Name = "Buyers " + Guid.NewGuid().ToString("N");
-			organization = organization.SaveChanges();
-			var contact = Contact();
-			string role = "Buyers" + Guid.NewGuid().ToString("N");
-			// As the role dialog's save makes it.
-			Roles.CreateRole(role);
+			string name = NewName();
+			var contact = ContactWithLogin(name);
+			string clerks = "Clerks" + Guid.NewGuid().ToString("N");
+			string buyers = "Buyers" + Guid.NewGuid().ToString("N");
+			// The role filter offers the roles there are; another user holds the first one throughout.
+			Roles.CreateRole(clerks);
+			Roles.CreateRole(buyers);
+			string other = NewName();
+			MembershipCreateStatus status;
+			Membership.CreateUser(other, "right1", other + "@example.com", null, null, true, out status);
+			Roles.AddUserToRole(other, clerks);
 
-			// The assignment's row key as the contact's role list writes it (RoleAssignmentInfo).
-			string assignment = String.Join("|", contact.PrimaryKeyId, role, organization.PrimaryKeyId, false, (int)SecurityCheckMode.AllowInheritRole);
+			Assert.Equal(String.Empty, SaveRoleAssignment("CustomerContactId=" + contact.PrimaryKeyId, clerks));
+			Assert.Equal(new[] { clerks }, Roles.GetRolesForUser(name));
+
+			// Edited from the contact's list, the user leaves the old role for the new one.
+			string assignment = ListedAssignments(contact).Single();
+			Assert.Equal(String.Empty, SaveRoleAssignment("CustomerContactId=" + contact.PrimaryKeyId + "&RoleAssignId=" + HttpUtility.UrlEncode(assignment), buyers));
+			Assert.Equal(new[] { buyers }, Roles.GetRolesForUser(name));
+			Assert.True(Roles.IsUserInRole(other, clerks));
+		}
+
+		[Fact]
+		public void Removing_a_contacts_role_assignment_takes_only_its_user_out_of_the_role()
+		{
+			string name = NewName();
+			var contact = ContactWithLogin(name);
+			string other = NewName();
+			MembershipCreateStatus status;
+			Membership.CreateUser(other, "right1", other + "@example.com", null, null, true, out status);
+			string role = "Buyers" + Guid.NewGuid().ToString("N");
+			Roles.CreateRole(role);
+			Roles.AddUsersToRole(new[] { name, other }, role);
+
+			// The assignment selected in the contact's role list.
+			string assignment = ListedAssignments(contact).Single();
 			Page(null);
 			var args = new System.Collections.Generic.Dictionary<string, string> { { "GridId", "grid" }, { "GridSelectedItems", Mediachase.Web.Console.Controls.CalretecListView.MakePrimaryKeyIdString(assignment) + ";" } };
 			((ICommand)AssemblyUtil.LoadObject("Mediachase.Commerce.Manager.Apps.Customer.CommandHandlers.DeleteSelectedRoleAssignmentHandler, Mediachase.Commerce.Manager")).Invoke(null, new CommandParameters("Delete", args));
-			Assert.False(Roles.RoleExists(role));
+			Assert.Empty(Roles.GetRolesForUser(name));
+			Assert.True(Roles.IsUserInRole(other, role));
 		}
 	}
 }

@@ -95,12 +95,12 @@ namespace Mediachase.Commerce.Manager.Apps_Code.Customer
 		/// <param name="roleAssignment">The role assignment.</param>
 		public RoleAssignmentInfo(SecurityRoleAssignment roleAssignment)
 		{
-			// The principal identity may be a user name or a raw contact id; when no membership
-			// user matches, the identity itself is parsed as the key.
+			// The principal identity may be a user name, whose contact gives the key, or a raw
+			// contact id; when no membership user matches, the identity itself is parsed as the key.
 			MembershipUser user = Membership.GetUser(roleAssignment.Principal.Identity);
 			if (user != null)
 			{
-				this.ContactId = PrimaryKeyId.Parse(user.ProviderUserKey.ToString());
+				this.ContactId = CustomerContext.Current.GetContactForUser(user).PrimaryKeyId.Value;
 			}
 			else
 			{

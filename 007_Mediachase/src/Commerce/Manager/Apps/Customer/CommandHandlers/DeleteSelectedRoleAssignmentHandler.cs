@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Web.Security;
 using Mediachase.Commerce.Core;
+using Mediachase.Commerce.Customers;
 using Mediachase.Commerce.Manager.Apps.Core.CommandHandlers.Common;
 using Mediachase.Commerce.Manager.Apps_Code.Customer;
 using Mediachase.Commerce.Security;
@@ -23,8 +24,8 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.CommandHandlers
 					var roleAssignInfo = RoleAssignmentInfo.Parse(itemKeys.First());
 					if (roleAssignInfo != null)
 					{
-						//remove role
-						Roles.DeleteRole(roleAssignInfo.RoleName);
+						//remove the user from the role, which other users keep
+						Roles.RemoveUserFromRole(CustomerContext.Current.GetUserForContactId(roleAssignInfo.ContactId).UserName, roleAssignInfo.RoleName);
 					}
 				}
 			}

@@ -313,7 +313,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 						// GLOBAL role
 						GlobalRoleAssignment roleAss = new GlobalRoleAssignment(principal, roleName);
 					}
-					Roles.CreateRole(roleName);
+					Roles.AddUserToRole(mu.UserName, roleName);
 
 					ts.Commit();
 				}
@@ -356,7 +356,7 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Modules
 			if (mu != null)
 			{
 				SecurityRoleAssignment roleAss = (SecurityRoleAssignment)roleAssignInfo;
-				Roles.DeleteRole(roleAssignInfo.RoleName);
+				Roles.RemoveUserFromRole(mu.UserName, roleAssignInfo.RoleName);
 			}
 		}
 
