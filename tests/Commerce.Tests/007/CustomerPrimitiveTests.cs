@@ -15,7 +15,8 @@ namespace Commerce.Tests.Part007
 {
 	/// <summary>
 	/// The customer edit forms' own primitives (Apps/Customer/Primitives), as the business-foundation form renderer binds
-	/// them: a contact's preferred address among its addresses, and a credit card's last four digits against its number.
+	/// them: a contact's preferred address among its addresses, its preferred currency and language kept on a refresh of their
+	/// lists, and a credit card's last four digits against its number.
 	/// </summary>
 	[Collection("ServiceLocator")]
 	public class CustomerPrimitiveTests : IDisposable
@@ -77,6 +78,36 @@ namespace Commerce.Tests.Part007
 			// A new contact (no id yet) has no addresses to choose from.
 			var blank = Primitive<Reference_Edit_Contact_PreferredBillingAddressId>(Page(""));
 			Assert.True(blank.ReadOnly);
+		}
+
+		/// <summary>The primitive's choice after the user picks the last of its items and clicks its refresh button.</summary>
+		private static object PickLastAndRefresh(Control primitive)
+		{
+			var list = (DropDownList)primitive.GetType().GetField("ddlValue", Members).GetValue(primitive);
+			Assert.True(list.Items.Count > 1);
+			list.SelectedValue = list.Items[list.Items.Count - 1].Value;
+			primitive.GetType().GetMethod("btnRefresh_Click", Members).Invoke(primitive, new object[] { primitive, EventArgs.Empty });
+			Assert.Equal(list.Items[list.Items.Count - 1].Value, list.SelectedValue);
+			return ((Mediachase.BusinessFoundation.IEditControl)primitive).Value;
+		}
+
+		[Fact]
+		public void A_contacts_preferred_currency_and_language_stay_picked_when_their_lists_are_refreshed()
+		{
+			// The one enabled language after the no-value entry.
+			var language = Primitive<Text_Edit_Contact_PreferredLanguage>(Page(""));
+			language.AllowNulls = true;
+			language.BindData(DataContext.Current.GetMetaClass(ContactEntity.ClassName).Fields["PreferredLanguage"]);
+			Assert.Equal("en", PickLastAndRefresh(language));
+
+			// The catalog's currencies, read as a program's start-up reads them past the catalog's licence check.
+			_host.Dispose();
+			using (SmallCatalog.StartHost())
+			{
+				var currency = Primitive<Text_Edit_Contact_PreferredCurrency>(Page(""));
+				currency.BindData(DataContext.Current.GetMetaClass(ContactEntity.ClassName).Fields["PreferredCurrency"]);
+				Assert.Equal(Mediachase.Commerce.Catalog.CatalogContext.Current.GetCurrencyDto().Currency.Last().CurrencyCode, PickLastAndRefresh(currency));
+			}
 		}
 
 		[Fact]

@@ -149,13 +149,13 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Primitives
 
         private void BindAvailableCurrency()
         {
-            ddlValue.Items.Clear();
-
             //preserve value
             bool bAvailableItem = false;
             // Read before the list is rebuilt so a refresh can keep the user's choice; the value
             // is still available through view state or the posted form.
             object objSelectedValue = this.Value;
+
+            ddlValue.Items.Clear();
 
             if (AllowNulls)
             {

@@ -21,13 +21,13 @@ namespace Mediachase.Commerce.Manager.Apps.Customer.Primitives
 		}
 		private void BindAvailableLanguages()
         {
-            ddlValue.Items.Clear();
-
             //preserve value
             bool bAvailableItem = false;
             // Captured before the items are cleared so the earlier choice can be selected again
             // after the rebuild.
             object objSelectedValue = this.Value;
+
+            ddlValue.Items.Clear();
 
             if (AllowNulls)
             {
