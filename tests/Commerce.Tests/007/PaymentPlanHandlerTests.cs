@@ -12,7 +12,7 @@ namespace Commerce.Tests.Part007
 {
 	/// <summary>
 	/// The payment plan's commands, run by type name as the command bar runs them (OrderCommandTests), on a plan of
-	/// two line items in the database stand-in.
+	/// two line items in the database stand-in, and the link of each order in the plan's list of orders.
 	/// </summary>
 	[Collection("ServiceLocator")]
 	public class PaymentPlanHandlerTests
@@ -50,6 +50,28 @@ namespace Commerce.Tests.Part007
 				Assert.True(Run(Handlers + "UnlockHandler"));
 				Guid? editor;
 				Assert.False(OrderHelper.IsPaymentPlanInEditMode(planId, out editor));
+			}
+		}
+
+		/// <summary>
+		/// A purchase order in the plan's list of orders shows its tracking number as its link, with permissions not checked.
+		/// </summary>
+		[Fact]
+		public void A_plans_order_is_listed_by_its_tracking_number_when_permissions_are_not_checked()
+		{
+			using (var host = new CommerceDatabaseHost("ReadWrite"))
+			{
+				var orderId = host.Get<IOrderRepository>().SaveAsPurchaseOrder(Cart(host, Guid.NewGuid())).OrderGroupId;
+				var order = (PurchaseOrder)host.Get<IOrderRepository>().Load<IPurchaseOrder>(orderId);
+				Assert.False(Mediachase.Commerce.Security.SecurityContext.Current.IsPermissionCheckEnable);
+
+				var link = new Mediachase.Commerce.Manager.Apps.Order.GridTemplates.OrderLinkFromPaymentPlan { DataItem = order };
+				var hyperLink = new System.Web.UI.WebControls.HyperLink();
+				link.GetType().GetField("HyperLink1", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(link, hyperLink);
+				link.GetType().GetMethod("Page_Load", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(link, new object[] { link, EventArgs.Empty });
+				Assert.False(String.IsNullOrEmpty(order.TrackingNumber));
+				Assert.Equal(order.TrackingNumber, hyperLink.Text);
+				Assert.True(hyperLink.Enabled);
 			}
 		}
 	}

@@ -32,8 +32,8 @@ namespace Mediachase.Commerce.Manager.Apps.Order.GridTemplates
         #endregion
 
         /// <summary>
-        /// Everything here runs only when permission checks are enabled. Without order View
-        /// permission, the link is disabled but its text is still set.
+        /// The link text is set whether or not permission checks are enabled. With them enabled
+        /// and no order View permission, the link is disabled.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -43,21 +43,21 @@ namespace Mediachase.Commerce.Manager.Apps.Order.GridTemplates
                 {
                     this.HyperLink1.Enabled = false;
                 }
+            }
 			
-				// Purchase orders show their tracking number. Other order groups show the numeric
-				// order group id.
-				if (this.DataItem is OrderGroup)
+			// Purchase orders show their tracking number. Other order groups show the numeric
+			// order group id.
+			if (this.DataItem is OrderGroup)
+			{
+				OrderGroup orderGroup = (this.DataItem as OrderGroup);
+				string text = orderGroup.OrderGroupId.ToString();
+				PurchaseOrder purchaseOrder = orderGroup as PurchaseOrder;
+				if (purchaseOrder != null)
 				{
-					OrderGroup orderGroup = (this.DataItem as OrderGroup);
-					string text = orderGroup.OrderGroupId.ToString();
-					PurchaseOrder purchaseOrder = orderGroup as PurchaseOrder;
-					if (purchaseOrder != null)
-					{
-						text = purchaseOrder.TrackingNumber;
-					}
-
-					this.HyperLink1.Text = text;
+					text = purchaseOrder.TrackingNumber;
 				}
+
+				this.HyperLink1.Text = text;
 			}
 
       }
