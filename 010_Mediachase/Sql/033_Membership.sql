@@ -2,7 +2,7 @@
 -- CustomerSqlMembershipProvider and CustomerSqlRoleProvider, on the framework's SqlMembershipProvider and
 -- SqlRoleProvider): users, their passwords and lock-out state, roles and the users in them, per application, and the
 -- procedures those providers call, with the return codes they read (0 done; 1 not found or taken; 2 not empty or not
--- found; 3 wrong answer or already in the role; 6 and 7 user name and e-mail taken; 99 locked out).
+-- found; 3 wrong answer, already in the role or not in it; 6 and 7 user name and e-mail taken; 99 locked out).
 
 CREATE TABLE [dbo].[aspnet_SchemaVersions] (
     [Feature] nvarchar(128) NOT NULL,
@@ -372,6 +372,59 @@ BEGIN
                     RETURN 3
                 IF @Pass = 1
                     INSERT INTO [dbo].[aspnet_UsersInRoles] ([UserId], [RoleId]) VALUES (@UserId, @RoleId)
+            END
+        END
+        SET @Pass = @Pass + 1
+    END
+    RETURN 0
+END
+GO
+
+-- Each user of the comma-separated @UserNames out of each role of @RoleNames: 1 when a user is not found, 2 when a role
+-- is not found, 3 when a user is not in one of the roles (nothing is removed then).
+CREATE PROCEDURE [dbo].[aspnet_UsersInRoles_RemoveUsersFromRoles] @ApplicationName nvarchar(256), @UserNames nvarchar(4000), @RoleNames nvarchar(4000)
+AS
+BEGIN
+    DECLARE @ApplicationId uniqueidentifier
+    DECLARE @Users nvarchar(4000)
+    DECLARE @Roles nvarchar(4000)
+    DECLARE @UserName nvarchar(256)
+    DECLARE @RoleName nvarchar(256)
+    DECLARE @UserId uniqueidentifier
+    DECLARE @RoleId uniqueidentifier
+    DECLARE @Pass int
+    DECLARE @At int
+    SELECT @ApplicationId = [ApplicationId] FROM [dbo].[aspnet_Applications] WHERE [LoweredApplicationName] = LOWER(@ApplicationName)
+    IF @ApplicationId IS NULL
+        RETURN 1
+    SET @Pass = 0
+    -- The first pass checks every pair, the second removes them.
+    WHILE @Pass < 2
+    BEGIN
+        SET @Users = @UserNames + ','
+        WHILE LEN(@Users) > 0
+        BEGIN
+            SET @At = CHARINDEX(',', @Users)
+            SET @UserName = SUBSTRING(@Users, 1, @At - 1)
+            SET @Users = SUBSTRING(@Users, @At + 1, 4000)
+            SET @UserId = NULL
+            SELECT @UserId = [UserId] FROM [dbo].[aspnet_Users] WHERE [ApplicationId] = @ApplicationId AND [LoweredUserName] = LOWER(@UserName)
+            IF @UserId IS NULL
+                RETURN 1
+            SET @Roles = @RoleNames + ','
+            WHILE LEN(@Roles) > 0
+            BEGIN
+                SET @At = CHARINDEX(',', @Roles)
+                SET @RoleName = SUBSTRING(@Roles, 1, @At - 1)
+                SET @Roles = SUBSTRING(@Roles, @At + 1, 4000)
+                SET @RoleId = NULL
+                SELECT @RoleId = [RoleId] FROM [dbo].[aspnet_Roles] WHERE [ApplicationId] = @ApplicationId AND [LoweredRoleName] = LOWER(@RoleName)
+                IF @RoleId IS NULL
+                    RETURN 2
+                IF @Pass = 0 AND NOT EXISTS (SELECT * FROM [dbo].[aspnet_UsersInRoles] WHERE [UserId] = @UserId AND [RoleId] = @RoleId)
+                    RETURN 3
+                IF @Pass = 1
+                    DELETE FROM [dbo].[aspnet_UsersInRoles] WHERE [UserId] = @UserId AND [RoleId] = @RoleId
             END
         END
         SET @Pass = @Pass + 1
