@@ -160,6 +160,35 @@ namespace Commerce.Tests.Part018
         }
 
         [Fact]
+        public void With_all_facet_values_on_a_colour_not_on_the_filter_comes_back_keyless_beside_a_selected_colour()
+        {
+            var engine = StartWith("Mediachase.Search.Providers.Solr35.SolrSearchProvider, Mediachase.Search.Providers.Solr35",
+                "Mediachase.Search.Providers.Solr35.SolrSearchQueryBuilder, Mediachase.Search.Providers.Solr35", null, "facetLocalizedFieldValuesOnly", "false");
+            try
+            {
+                var manager = new SearchManager("shop");
+                IndexThreeEntries(manager);
+                manager.Index(Scope, Entry(4, "Green Polo Shirt", "Green", 20));
+                manager.Commit();
+
+                var criteria = Criteria(null);
+                criteria.Add("color", new SimpleValue { key = "Red", value = "Red" });
+                criteria.Add("color", new SimpleValue { key = "Green", value = "Green" });
+                ISearchFacetGroup colours = manager.Search(criteria).FacetGroups.Single(g => g.FieldName == "color");
+
+                var green = (Facet)colours.Facets.Single(f => f.Name == "Green");
+                Assert.Null(green.Key);
+                Assert.Equal(1, green.Count);
+                Assert.True(green.IsSelected);
+                Assert.True(((Facet)colours.Facets.Single(f => f.Key == "Red")).IsSelected);
+            }
+            finally
+            {
+                engine.Uninitialize();
+            }
+        }
+
+        [Fact]
         public void With_the_date_filter_off_entries_not_yet_started_are_found_and_selected_filters_still_apply()
         {
             var engine = StartWith("Mediachase.Search.Providers.Solr35.SolrSearchProvider, Mediachase.Search.Providers.Solr35",
