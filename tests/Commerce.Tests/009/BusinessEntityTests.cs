@@ -92,6 +92,42 @@ namespace Commerce.Tests.Part009
             }
         }
 
+        [Fact]
+        public void A_view_on_a_card_lists_only_the_objects_of_that_card()
+        {
+            using (new DatabaseHost(typeof(DataContext)))
+            {
+                DataContext.Current = new DataContext(DatabaseHost.ConnectionString);
+                string name = "Vehicle" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                using (MetaClassManagerEditScope scope = DataContext.Current.MetaModel.BeginEdit())
+                {
+                    MetaClass metaClass = DataContext.Current.MetaModel.CreateMetaClass(name, "Vehicle", "Vehicles", "cls_" + name, PrimaryKeyIdValueType.Identity);
+                    using (MetaFieldBuilder builder = new MetaFieldBuilder(metaClass))
+                    {
+                        metaClass.TitleFieldName = "Title";
+                        builder.CreateText("Title", "Title", false, 100, false);
+                        builder.CreateCardField("Kind", "Kind", true);
+                        builder.SaveChanges();
+                    }
+                    DataContext.Current.MetaModel.CreateCardMetaClass(metaClass, name + "Car", "Car", "Cars", "cls_" + name + "Car");
+                    DataContext.Current.MetaModel.CreateCardMetaClass(metaClass, name + "Boat", "Boat", "Boats", "cls_" + name + "Boat");
+                    DataContext.Current.MetaModel.CreateMetaView(name, name + "Car", name + "Cars", "Cars", new[] { "Title" });
+                    scope.SaveChanges();
+                }
+                var car = BusinessManager.InitializeEntity(name);
+                car["Title"] = "Car";
+                car["Kind"] = name + "Car";
+                BusinessManager.Create(car);
+                var boat = BusinessManager.InitializeEntity(name);
+                boat["Title"] = "Boat";
+                boat["Kind"] = name + "Boat";
+                BusinessManager.Create(boat);
+
+                MetaView view = DataContext.Current.MetaModel.MetaViews[name + "Cars"];
+                Assert.Equal(new[] { "Car" }, view.List().Select(o => (string)o.Properties["Title"].Value));
+            }
+        }
+
         private static string[] TempProcedures()
         {
             using (var reader = SqlHelper.ExecuteReader(SqlContext.Current, System.Data.CommandType.StoredProcedure, "mc_tempsp_List"))

@@ -498,9 +498,9 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 		/// <returns></returns>
 		public T[] List<T>() where T : MetaObject
 		{
-			// These overloads use only the view's own Filters. The card filter that CombineFilters
-			// would add is not applied, and neither is Sorting.
-			return MetaObject.List<T>(this.MetaClass, Filters.ToArray());
+			// These overloads use the view's own Filters and, through CombineFilters, its card
+			// filter. Sorting is not applied.
+			return MetaObject.List<T>(this.MetaClass, CombineFilters(this, Filters).ToArray());
 		}
 
 		/// <summary>
@@ -509,7 +509,7 @@ namespace Mediachase.BusinessFoundation.Data.Meta.Management
 		/// <returns></returns>
 		public MetaObject[] List()
 		{
-			return MetaObject.List(this.MetaClass, Filters.ToArray());
+			return MetaObject.List(this.MetaClass, CombineFilters(this, Filters).ToArray());
 		}
 
 		/// <summary>
