@@ -20,8 +20,8 @@ namespace EPiServer.Commerce.ODP
 {
     /// <summary>
     /// Restartable lets the scheduler start the job again after an interrupted run; the delta
-    /// timestamps are only advanced after each export finishes, so a restarted run exports the same
-    /// window again.
+    /// timestamps are only advanced after each export finishes without errors, so a restarted run
+    /// or the run after a failed one exports the same window again.
     /// </summary>
     [EPiServer.PlugIn.ScheduledPlugIn(DisplayName = "Export data To ODP", Description = "Export data to Episerver ODP.", LanguagePath = "/Commerce/scheduledjobs/odpexportjob", Restartable = true, GUID = "b52f3957-0f8c-4eb1-8518-d5c863a6a711")]
     [ServiceConfiguration]
@@ -257,7 +257,8 @@ namespace EPiServer.Commerce.ODP
 
         /// <summary>
         /// Runs a delta export from the last saved timestamp when one exists and delta is enabled;
-        /// otherwise exports the whole catalog. Either way it records this run's start time.
+        /// otherwise exports the whole catalog. Either way it records this run's start time when the
+        /// export reported no errors.
         /// </summary>
         private ExportResult ExportProducts()
         {
@@ -276,10 +277,13 @@ namespace EPiServer.Commerce.ODP
                 OnStatusChanged(_localizationService.GetString("/Commerce/scheduledjobs/odpexportjob/doneexportingcatalogs",
                     "Finished export of catalog"));
 
-                // Saved only after a successful export; if the export throws, the timestamp stays
-                // unchanged and the next run exports the same window again.
-                settings.LastRunExportProduct = now;
-                this.SaveJobSettings(settings);
+                // Saved only after a successful export; if the export throws or reports errors, the
+                // timestamp stays unchanged and the next run exports the same window again.
+                if (deltaResult.ErrorCount == 0)
+                {
+                    settings.LastRunExportProduct = now;
+                    this.SaveJobSettings(settings);
+                }
                 return deltaResult;
             }
 
@@ -289,8 +293,11 @@ namespace EPiServer.Commerce.ODP
             OnStatusChanged(_localizationService.GetString("/Commerce/scheduledjobs/odpexportjob/doneexportingcatalogs",
                 "Finished export of catalog"));
 
-            settings.LastRunExportProduct = now;
-            this.SaveJobSettings(settings);
+            if (result.ErrorCount == 0)
+            {
+                settings.LastRunExportProduct = now;
+                this.SaveJobSettings(settings);
+            }
             return result;
         }
 
@@ -309,8 +316,11 @@ namespace EPiServer.Commerce.ODP
                 OnStatusChanged(_localizationService.GetString("/Commerce/scheduledjobs/odpexportjob/doneexportingorders",
                     "Finished export of orders"));
 
-                settings.LastRunExportOrder = now;
-                this.SaveJobSettings(settings);
+                if (deltaResult.ErrorCount == 0)
+                {
+                    settings.LastRunExportOrder = now;
+                    this.SaveJobSettings(settings);
+                }
                 return deltaResult;
             }
 
@@ -320,8 +330,11 @@ namespace EPiServer.Commerce.ODP
             OnStatusChanged(_localizationService.GetString("/Commerce/scheduledjobs/odpexportjob/doneexportingorders",
                 "Finished export of orders"));
 
-            settings.LastRunExportOrder = now;
-            this.SaveJobSettings(settings);
+            if (result.ErrorCount == 0)
+            {
+                settings.LastRunExportOrder = now;
+                this.SaveJobSettings(settings);
+            }
             return result;
         }
 
@@ -340,8 +353,11 @@ namespace EPiServer.Commerce.ODP
                 OnStatusChanged(_localizationService.GetString("/Commerce/scheduledjobs/odpexportjob/doneexportingcustomers",
                     "Finished export of customers"));
 
-                settings.LastRunExportCustomer = now;
-                this.SaveJobSettings(settings);
+                if (deltaResult.ErrorCount == 0)
+                {
+                    settings.LastRunExportCustomer = now;
+                    this.SaveJobSettings(settings);
+                }
                 return deltaResult;
             }
 
@@ -351,9 +367,12 @@ namespace EPiServer.Commerce.ODP
             OnStatusChanged(_localizationService.GetString("/Commerce/scheduledjobs/odpexportjob/doneexportingcustomers",
                 "Finished export of customers"));
 
-            settings.LastRunExportCustomer = now;
+            if (result.ErrorCount == 0)
+            {
+                settings.LastRunExportCustomer = now;
 
-            this.SaveJobSettings(settings);
+                this.SaveJobSettings(settings);
+            }
             return result;
         }
 

@@ -62,6 +62,22 @@ namespace Commerce.Tests.Part023
         }
 
         [Fact]
+        public void ARunWhoseDeltaExportReportsFailedItemsLeavesTheWindowForTheNextRun()
+        {
+            var job = Job(new ODPJobOptions { MarketKeys = { OdpServers.NewMarketKey() }, ExportCatalog = false, ExportCustomers = false }, out _, out var orders);
+            job.Execute();
+            // With no customers' export the platform does not know the order event's identifier and refuses the order.
+            orders.Orders.Add(InMemoryOrderExporter.Order("PO-1", Guid.NewGuid(), ("SKU-1", 1m, 10m)));
+            System.Threading.Thread.Sleep(5);
+
+            var failed = Assert.Throws<InvalidOperationException>(() => job.Execute());
+            var again = Assert.Throws<InvalidOperationException>(() => job.Execute());
+
+            Assert.Contains("1 items exported fail", failed.Message);
+            Assert.Equal(failed.Message, again.Message);
+        }
+
+        [Fact]
         public void MissingSettingsAndUnknownMarketsFailTheJobWithTheirMessages()
         {
             var noEndpoint = OdpServers.NewMarketKey();
