@@ -66,7 +66,7 @@ namespace Commerce.Tests.Part010
             Assert.Equal(new[] { "ok", "false", "throws", "cancelled" }, log);
             var states = manager.QueryTasks(ids).ToDictionary(t => t.TaskId, t => t.TaskStatus);
             Assert.Equal(BackgroundTaskStatus.Succeeded, states[ids[0]]);
-            Assert.Equal(BackgroundTaskStatus.Failed, states[ids[1]]);
+            Assert.Equal(BackgroundTaskStatus.Interrupted, states[ids[1]]);
             Assert.Equal(BackgroundTaskStatus.Failed, states[ids[2]]);
             Assert.Equal(BackgroundTaskStatus.Interrupted, states[ids[3]]);
 
@@ -76,13 +76,14 @@ namespace Commerce.Tests.Part010
             Assert.Equal(BackgroundTaskMessageType.Success, Assert.Single(messages).MessageType);
             Assert.Equal(2, messages[0].StageTotalProgress);
             Assert.Equal(BackgroundTaskMessageType.Error, manager.GetProgress(ids[2]).MessageType);
+            Assert.Equal("Task interrupted.", manager.GetProgress(ids[1]).Message);
             Assert.Equal("Task interrupted.", manager.GetProgress(ids[3]).Message);
 
             int total;
             Assert.Empty(manager.GetMessages(ids[0], 0, 5, out total, new[] { BackgroundTaskMessageType.Progress }));
             Assert.Equal(0, total);
 
-            Assert.Equal(new[] { ids[3] }, manager.QueryTasks(taskStatuses: new[] { BackgroundTaskStatus.Interrupted }).Select(t => t.TaskId));
+            Assert.Equal(new[] { ids[1], ids[3] }, manager.QueryTasks(taskStatuses: new[] { BackgroundTaskStatus.Interrupted }).Select(t => t.TaskId));
             Assert.Empty(manager.QueryTasks(taskTypes: new[] { typeof(string) }));
         }
 

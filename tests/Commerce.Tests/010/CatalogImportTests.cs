@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Threading;
 using EPiServer.ServiceLocation;
@@ -107,6 +108,36 @@ namespace Commerce.Tests.Part010
                 finally
                 {
                     Directory.Delete(folder, true);
+                }
+            }
+        }
+
+        [Fact]
+        public void The_import_job_reads_its_catalog_file_from_a_zip_archive_that_holds_folder_entries()
+        {
+            using (new CommerceDatabaseHost("ReadWrite"))
+            {
+                string s = Guid.NewGuid().ToString("N").Substring(0, 6);
+                string zip = Path.Combine(Path.GetTempPath(), "import-" + s + ".zip");
+                try
+                {
+                    // As zip -r writes it: the folder "assets/" is an entry of its own, beside the catalog file.
+                    using (var archive = new ZipArchive(File.Create(zip), ZipArchiveMode.Create))
+                    {
+                        archive.CreateEntry("assets/");
+                        using (var writer = new StreamWriter(archive.CreateEntry(ImportJob.DefaultXmlFileInZip).Open()))
+                        {
+                            writer.Write($@"<?xml version=""1.0"" encoding=""utf-8""?>
+<Catalogs Version=""1.0""><Dictionaries><TaxCategories><TaxCategory><Name>Zipped {s}</Name></TaxCategory></TaxCategories></Dictionaries></Catalogs>");
+                        }
+                    }
+                    var messages = new List<IBackgroundTaskMessage>();
+                    Assert.True(new ImportJob(zip, ImportJob.DefaultXmlFileInZip, false).Execute(messages.Add, CancellationToken.None));
+                    Assert.Equal(1, CatalogTaxManager.GetTaxCategoryByName("Zipped " + s).TaxCategory.Count);
+                }
+                finally
+                {
+                    File.Delete(zip);
                 }
             }
         }

@@ -1,4 +1,6 @@
+using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Mediachase.Commerce.Security;
 using Xunit;
 
@@ -37,6 +39,17 @@ namespace Commerce.Tests.Part010
                 Thread.Sleep(3000);
                 Assert.False(Validate(second, "ann"));
             }
+        }
+
+        [Fact]
+        public void Tickets_encrypted_at_once_on_many_threads_by_the_shared_service_each_get_the_hash_they_get_alone()
+        {
+            var service = SingleSignOnService.Current;
+            var tickets = Enumerable.Range(0, 20000).Select(i => "TICKET" + i).ToArray();
+            var alone = tickets.Select(t => service.EncryptTicket(t, "test-secret")).ToArray();
+            var together = new string[tickets.Length];
+            Parallel.For(0, tickets.Length, new ParallelOptions { MaxDegreeOfParallelism = 8 }, i => together[i] = service.EncryptTicket(tickets[i], "test-secret"));
+            Assert.Equal(alone, together);
         }
     }
 }

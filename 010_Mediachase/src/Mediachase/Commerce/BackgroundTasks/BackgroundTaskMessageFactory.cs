@@ -45,7 +45,7 @@ namespace Mediachase.Commerce.BackgroundTasks
             mostRecentMessage = mostRecentMessage ?? _defaultMostRecentMessage;
             return mostRecentMessage.MessageType == BackgroundTaskMessageType.Error
                 ? null
-                : new TaskErrorMessage("Task failed.", mostRecentMessage.StageName, mostRecentMessage.StageCount - 1, mostRecentMessage.StageCount, mostRecentMessage.StageTotalProgress, mostRecentMessage.StageTotalProgress, null);
+                : new TaskErrorMessage("Task interrupted.", mostRecentMessage.StageName, mostRecentMessage.StageCount - 1, mostRecentMessage.StageCount, mostRecentMessage.StageTotalProgress, mostRecentMessage.StageTotalProgress, null);
         }
 
         /// <summary>

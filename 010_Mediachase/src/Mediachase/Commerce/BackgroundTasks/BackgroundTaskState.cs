@@ -118,7 +118,7 @@ namespace Mediachase.Commerce.BackgroundTasks
                             AddMessage(failureMessage);
                     }
 
-                    this.TaskStatus = BackgroundTaskStatus.Failed;
+                    this.TaskStatus = BackgroundTaskStatus.Interrupted;
                 }
             }
             catch (Exception ex)

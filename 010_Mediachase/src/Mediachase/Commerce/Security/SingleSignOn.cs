@@ -189,7 +189,11 @@ namespace Mediachase.Commerce.Security
 			byte[] rawTicket = System.Text.Encoding.UTF8.GetBytes(string.Format("{0}:{1}", ticket, sharedSecret));
 
 			// Hash the combined value.
-			byte[] hashedTicket = cryptoSha256.ComputeHash(rawTicket);
+			byte[] hashedTicket;
+			lock ( cryptoSha256 )
+			{
+				hashedTicket = cryptoSha256.ComputeHash(rawTicket);
+			}
 
 			// Return a base32 encoded string.
 			return Base32Encode(hashedTicket, cryptoSha256.HashSize);

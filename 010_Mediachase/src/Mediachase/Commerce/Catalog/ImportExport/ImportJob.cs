@@ -243,8 +243,11 @@ namespace Mediachase.Commerce.Catalog.ImportExport
                     }
 
                     // Only the entry name is used, so folders inside the archive are flattened and
-                    // entries with the same name overwrite each other.
-                    entry.ExtractToFile(Path.Combine(tempDirectory, entry.Name), true);
+                    // entries with the same name overwrite each other; a folder entry has no name.
+                    if (entry.Name.Length > 0)
+                    {
+                        entry.ExtractToFile(Path.Combine(tempDirectory, entry.Name), true);
+                    }
                     completedProgress += entry.CompressedLength;
                 }
             }
